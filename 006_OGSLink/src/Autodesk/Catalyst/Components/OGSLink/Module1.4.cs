@@ -1,0 +1,1002 @@
+using global::Autodesk.Catalyst.Components.Display.Scene;
+using global::Autodesk.Catalyst.Components.Display.Scene.Resolve;
+using global::OGS;
+using global::OGS.Devices;
+using global::OGS.Graphics;
+using global::OGS.Objects;
+using global::System;
+using global::System.Collections.Generic;
+using global::System.Diagnostics;
+using global::System.Runtime.InteropServices;
+using global::System.Security;
+
+namespace Autodesk.Catalyst.Components.OGSLink
+{
+
+	internal partial class Module1
+	{
+		/// <summary>
+		/// Packs the pointer into the first 4 bytes and the flag at offset 4. Pointers are cut to
+		/// int, so this layout holds only in a 32-bit process.
+		/// </summary>
+		internal static unsafe caf* rzb(caf* self, _CheckPlaneWithViewDirection* checkPlane, [MarshalAs(UnmanagedType.U1)] bool bRevertNormal)
+		{
+			*(int*)self = (int)checkPlane;
+			*(bool*)((nint)self + 4) = bRevertNormal;
+			return self;
+		}
+
+		/// <summary>
+		/// Same two-slot layout as rzb: the map pointer at offset 0 and the caf record at offset 4,
+		/// both stored as 32-bit values.
+		/// </summary>
+		internal static unsafe cag* rzc(cag* self, std.bzs* planeSetsMap, caf* createPlaneSetForStencil)
+		{
+			*(int*)self = (int)planeSetsMap;
+			*(int*)((nint)self + 4) = (int)createPlaneSetForStencil;
+			return self;
+		}
+
+		/// <summary>
+		/// Pairs the begin operation with the end operation in two 32-bit slots.
+		/// </summary>
+		internal static unsafe cah* rzd(cah* self, cag* opBegin, _RecordNodePlaneSetMap* opEnd)
+		{
+			*(int*)self = (int)opBegin;
+			*(int*)((nint)self + 4) = (int)opEnd;
+			return self;
+		}
+
+		/// <summary>
+		/// Same layout as rzb, built around a key-based plane check.
+		/// </summary>
+		internal static unsafe cai* rze(cai* self, _CheckPlaneWithKey* checkPlane, [MarshalAs(UnmanagedType.U1)] bool bRevertNormal)
+		{
+			*(int*)self = (int)checkPlane;
+			*(bool*)((nint)self + 4) = bRevertNormal;
+			return self;
+		}
+
+		internal static unsafe caj* rzf(caj* self, cai* opBegin, _RecordNodePlaneSetMap* opEnd)
+		{
+			*(int*)self = (int)opBegin;
+			*(int*)((nint)self + 4) = (int)opEnd;
+			return self;
+		}
+
+		internal static unsafe cak* rzg(cak* self, cai* opBegin, _Noop* opEnd)
+		{
+			*(int*)self = (int)opBegin;
+			*(int*)((nint)self + 4) = (int)opEnd;
+			return self;
+		}
+
+		internal static unsafe GeometryNode** rzt(GeometryNode** _Arg)
+		{
+			return _Arg;
+		}
+
+		internal static unsafe std.bzn* rzu(std.bzn* self, GeometryNode** _Val1, py* _Val2)
+		{
+			*(int*)self = *(int*)_Val1;
+			ueu((py*)((nint)self + 4), _Val2);
+			return self;
+		}
+
+		internal static unsafe std.bzn* rzv(std.bzn* _Arg)
+		{
+			return _Arg;
+		}
+
+		internal static unsafe adt* rzw(adt* _Arg)
+		{
+			return _Arg;
+		}
+
+		internal static unsafe aal* rzx(aal* _Arg)
+		{
+			return _Arg;
+		}
+
+		internal static unsafe std.bzq* rzz(std.bzq* _Arg)
+		{
+			return _Arg;
+		}
+
+		/// <summary>
+		/// Destructor entry point. It always releases the member at offset 4. Bit 0 of flags also
+		/// frees the object's own memory. The returned pointer is then dangling and must not be
+		/// read.
+		/// </summary>
+		internal static unsafe void* sac(std.bzx* self, uint flags)
+		{
+			uev((py*)((nint)self + 4));
+			if ((flags & 1U) != 0)
+			{
+				delete((void*)self);
+			}
+			return (void*)self;
+		}
+
+		internal static unsafe py* sai(py* _Arg)
+		{
+			return _Arg;
+		}
+
+		internal static unsafe std.bzo* saj(std.bzo* self, GeometryNode** _Val1, py* _Val2)
+		{
+			*(int*)self = *(int*)_Val1;
+			ueu((py*)((nint)self + 4), _Val2);
+			return self;
+		}
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		internal static unsafe bool sal(cah* self, msclr.gu* aTreeNode)
+		{
+			return mvu(aTreeNode).Attributes.HasUnionClippingPlanes;
+		}
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		internal static unsafe bool san(caj* self, msclr.gu* aTreeNode)
+		{
+			return mvu(aTreeNode).Attributes.HasUnionClippingPlanes;
+		}
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		internal static unsafe bool sap(cak* self, msclr.gu* aTreeNode)
+		{
+			return mvu(aTreeNode).Attributes.HasUnionClippingPlanes;
+		}
+
+		internal static unsafe py* sat(py* _Arg)
+		{
+			return _Arg;
+		}
+
+		internal static unsafe std.cbu* sav(std.cbu* _Arg)
+		{
+			return _Arg;
+		}
+
+		/// <summary>
+		/// Copies the leading 32-bit value, then builds the offset-4 member from the source's
+		/// member at the same offset.
+		/// </summary>
+		internal static unsafe std.bzx* sax(std.bzx* self, std.bzn* _Right)
+		{
+			*(int*)self = *(int*)_Right;
+			ueu((py*)((nint)self + 4), (py*)((nint)_Right + 4));
+			return self;
+		}
+
+		internal static void sbb()
+		{
+			lod = svt();
+		}
+
+		internal static void sbc()
+		{
+			lob = svs();
+		}
+
+		/// <summary>
+		/// The argument is ignored; the result is always filled through syi with the values 2 and
+		/// 2.
+		/// </summary>
+		internal static unsafe oh* sbg(CatalystSceneStage* self, oh* result, oh* argument)
+		{
+			syi(result, 2, 2);
+			return result;
+		}
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		internal static unsafe bool sbi(CatalystSceneStage* self, double time, void* userData, [MarshalAs(UnmanagedType.U1)] bool trulyRun)
+		{
+			bool rendered;
+			// When trulyRun is false, nothing is rendered and false is returned.
+			if (trulyRun)
+			{
+				// The renderer at offset 184 draws with the object held at offset 188.
+				rendered = myh((msclr.gm*)((nint)self + 184))._Render(myl((msclr.sk*)((nint)self + 188)));
+			}
+			else
+			{
+				rendered = false;
+			}
+			return rendered;
+		}
+
+		internal static void sbj()
+		{
+			lpo = svt();
+		}
+
+		internal static void sbk()
+		{
+			lpm = svs();
+		}
+
+		internal static unsafe Tile* sbz(Tile* _Arg)
+		{
+			return _Arg;
+		}
+
+		internal static unsafe Tile* sca(Tile* _Arg)
+		{
+			return _Arg;
+		}
+
+		internal static unsafe Tile* scb(Tile* _Arg)
+		{
+			return _Arg;
+		}
+
+		internal static unsafe Tile* scc(Tile* _Arg)
+		{
+			return _Arg;
+		}
+
+		internal static void scd()
+		{
+			lqf = svt();
+		}
+
+		internal static void sce()
+		{
+			lqd = svs();
+		}
+
+		[SecuritySafeCritical]
+		internal static unsafe Autodesk.Catalyst.Components.Display.Analyses.Analyses scn(msclr.bvi* root)
+		{
+			// The slot holds a GCHandle value. A zero slot makes the cast throw
+			// InvalidOperationException, and a target of another type makes the cast throw
+			// InvalidCastException.
+			IntPtr handle = new IntPtr(*(int*)root);
+			GCHandle gCHandle = (GCHandle)handle;
+			return (Autodesk.Catalyst.Components.Display.Analyses.Analyses)gCHandle.Target;
+		}
+
+		internal static void sco()
+		{
+			lrb = svt();
+		}
+
+		internal static void scp()
+		{
+			lqz = svs();
+		}
+
+		internal static void scz()
+		{
+			ltd = svt();
+		}
+
+		internal static void sda()
+		{
+			ltb = svs();
+		}
+
+		internal static unsafe int sdd(FlatShadedStage.Config* self)
+		{
+			return lsw;
+		}
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		internal static unsafe bool sdl(FlatShadedStage* self)
+		{
+			return ser((FragmentStage*)self);
+		}
+
+		internal static void sej()
+		{
+			lvz = svt();
+		}
+
+		internal static void sek()
+		{
+			lvx = svs();
+		}
+
+		/// <summary>
+		/// The setter and the getter below share the byte at offset 560. Keep the two offsets in
+		/// step.
+		/// </summary>
+		internal static unsafe void seo(CatalystScriptInterpreter* self, [MarshalAs(UnmanagedType.U1)] bool bMultiThreaded)
+		{
+			*(bool*)((nint)self + 560) = bMultiThreaded;
+		}
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		internal static unsafe bool seo(CatalystScriptInterpreter* self)
+		{
+			return *(byte*)((nint)self + 560) != 0;
+		}
+
+		/// <summary>
+		/// Clones through the interface pointer, which sits 16 bytes into the full object. It
+		/// allocates 52 bytes and copy-constructs from self minus 16. If construction throws, the
+		/// raw block is released by the unwind helper. A failed allocation returns null rather than
+		/// null plus 16.
+		/// </summary>
+		internal static unsafe IClone* sep(CatalystScriptPipeRenderer* self)
+		{
+			CatalystScriptPipeRenderer* ptr;
+			nint intPtr;
+			CatalystScriptPipeRenderer* ptr2 = (CatalystScriptPipeRenderer*)(void*)syk(52u);
+			bool flag = false;
+			try
+			{
+				if (ptr2 != null)
+				{
+					ptr = vkk(ptr2, (CatalystScriptPipeRenderer*)((nint)self - 16));
+				}
+				else
+				{
+					ptr = null;
+				}
+				flag = true;
+			}
+			finally
+			{
+				if (!flag)
+				{
+					___CxxCallUnwindDelDtor((delegate*<void*, void>)(&suj), (void*)ptr2);
+				}
+			}
+			// Turns the full-object pointer back into the interface pointer, keeping null as null.
+			if (ptr != null)
+			{
+				intPtr = (nint)ptr + 16;
+			}
+			else
+			{
+				intPtr = 0;
+			}
+			return (IClone*)intPtr;
+		}
+
+		/// <summary>
+		/// The base stage is aborted or finished first. Then, only if the member at offset 188
+		/// holds an interpreter, the same isAbort value is passed on to it.
+		/// </summary>
+		internal static unsafe void seu(FragmentStage* self, [MarshalAs(UnmanagedType.U1)] bool isAbort)
+		{
+			vkt((BaseStage*)self, isAbort);
+			FragmentStage* ptr = (FragmentStage*)((nint)self + 188);
+			if ((nint)vkn((gt*)ptr) != 0)
+			{
+				vkw(vbc((ScriptInterpreter*)vko((gt*)ptr)), isAbort);
+			}
+		}
+
+		/// <summary>
+		/// Counts the commands whose name and six arguments all match, and returns the index of the
+		/// first match. It returns -1 when nothing matches or pFragment is null; count is then 0.
+		/// Matching compares string pointers, not text, so equal text in separate UString objects
+		/// does not match. Arguments start at offset 8 with a 24-byte stride, so the sixth is at
+		/// 128.
+		/// </summary>
+		internal static unsafe int sex(FragmentStage* self, ScriptFragment* pFragment, UString* cmdName, int* count, UString* arg0, UString* arg1, UString* arg2, UString* arg3, UString* arg4, UString* arg5)
+		{
+			int num;
+			int result = -1;
+			*count = 0;
+			if (pFragment != null)
+			{
+				num = 0;
+				if (num < vkr(pFragment))
+				{
+					do
+					{
+						SScriptCommand* ptr = vkq(pFragment, num);
+						if ((nint)cmdName == (nint)(nuint)(uint)(*(int*)ptr)
+							&& (nint)arg0 == (nint)vkp((SScriptCommand.Argument*)((nint)vkq(pFragment, num) + 8))
+							&& (nint)arg1 == (nint)vkp((SScriptCommand.Argument*)((nint)vkq(pFragment, num) + 32))
+							&& (nint)arg2 == (nint)vkp((SScriptCommand.Argument*)((nint)vkq(pFragment, num) + 56))
+							&& (nint)arg3 == (nint)vkp((SScriptCommand.Argument*)((nint)vkq(pFragment, num) + 80))
+							&& (nint)arg4 == (nint)vkp((SScriptCommand.Argument*)((nint)vkq(pFragment, num) + 104))
+							&& (nint)arg5 == (nint)vkp((SScriptCommand.Argument*)((nint)vkq(pFragment, num) + 128)))
+						{
+							*count += 1;
+							// Only the first match sets the index; later matches only raise the
+							// count.
+							if (result == -1)
+							{
+								result = num;
+							}
+						}
+						num++;
+					}
+					while (num < vkr(pFragment));
+				}
+			}
+			return result;
+		}
+
+		internal static void sfa()
+		{
+			lwu = svt();
+		}
+
+		internal static void sfb()
+		{
+			lws = svs();
+		}
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		internal static unsafe bool sfk(GrayscaleStage* self, double time, void* userData, [MarshalAs(UnmanagedType.U1)] bool trulyRun)
+		{
+			return ses((FragmentStage*)self, time, userData, trulyRun);
+		}
+
+		internal static void sfl()
+		{
+			lxo = svt();
+		}
+
+		internal static void sfm()
+		{
+			lxm = svs();
+		}
+
+		/// <summary>
+		/// Acts only for argument lists, and only when childStage is one of the two stages held at
+		/// offsets 132 and 136. Three names are then appended to the child's exclusion list.
+		/// </summary>
+		internal static unsafe void sfv(HighlightingStage* self, [MarshalAs(UnmanagedType.U1)] bool isArguments, IStage* childStage, ListOfPUStrings* excludeFromChild)
+		{
+			if (isArguments)
+			{
+				if ((nint)uqk((ahq*)((nint)self + 132)) == (nint)childStage || (nint)uqk((ahq*)((nint)self + 136)) == (nint)childStage)
+				{
+					tfj((hu*)excludeFromChild, sxy());
+					tfj((hu*)excludeFromChild, tig());
+					tfj((hu*)excludeFromChild, syd());
+				}
+			}
+		}
+
+		internal static void sga()
+		{
+			lym = svt();
+		}
+
+		internal static void sgb()
+		{
+			lyk = svs();
+		}
+
+		/// <summary>
+		/// Runs tku on the base stage and always reports success.
+		/// </summary>
+		[return: MarshalAs(UnmanagedType.U1)]
+		internal static unsafe bool sgh(IdentificationAnalysisStage* self)
+		{
+			tku((BaseStage*)self);
+			return true;
+		}
+
+		[DebuggerStepThrough]
+		[SecuritySafeCritical]
+		internal static unsafe msclr.ccg* sgl(msclr.ccg* root)
+		{
+			// Allocates the handle with a null target; the target is set later through sgn. Each
+			// handle must be released once through sgm, or the handle leaks.
+			IntPtr value = (IntPtr)GCHandle.Alloc(null);
+			*(int*)root = (int)value.ToPointer();
+			return root;
+		}
+
+		[DebuggerStepThrough]
+		[SecurityCritical]
+		internal static unsafe void sgm(msclr.ccg* root)
+		{
+			// Frees the handle and zeroes the slot, so later reads see zero and throw instead of
+			// using a freed handle. Calling this twice throws for the same reason.
+			IntPtr intPtr = new IntPtr(*(int*)root);
+			GCHandle gCHandle = (GCHandle)intPtr;
+			gCHandle.Free();
+			*(int*)root = 0;
+		}
+
+		[SecurityCritical]
+		[DebuggerStepThrough]
+		internal static unsafe msclr.ccg* sgn(msclr.ccg* root, Dictionary<System.Drawing.Color, TreeNode> t)
+		{
+			IntPtr intPtr = new IntPtr(*(int*)root);
+			GCHandle obj = (GCHandle)intPtr;
+			// Replaces the target of the existing handle; no new handle is allocated.
+			obj.Target = t;
+			return root;
+		}
+
+		[SecuritySafeCritical]
+		internal static unsafe Dictionary<System.Drawing.Color, TreeNode> sgo(msclr.ccg* root)
+		{
+			IntPtr value = new IntPtr(*(int*)root);
+			GCHandle gCHandle = (GCHandle)value;
+			return (Dictionary<System.Drawing.Color, TreeNode>)gCHandle.Target;
+		}
+
+		internal static void sgp()
+		{
+			lyx = svt();
+		}
+
+		internal static void sgq()
+		{
+			lyv = svs();
+		}
+
+		/// <summary>
+		/// Runs the child stages in order and stops after the first one that returns false. The
+		/// result is then false. An empty list runs nothing and returns true.
+		/// </summary>
+		[return: MarshalAs(UnmanagedType.U1)]
+		internal static unsafe bool shb(MutableSeriesStage* self, double time, void* userData, [MarshalAs(UnmanagedType.U1)] bool trulyRun)
+		{
+			int num;
+			bool result = true;
+			num = 0;
+			if (num < tdm(*(int*)((nint)self + 128)))
+			{
+				while (result)
+				{
+					*(int*)((nint)self + 160) = num;
+					IStage* stage = (IStage*)*(int*)ugv(*(int*)((nint)self + 128), num);
+					if (!ugw((AParentStage*)self, stage, time, userData, trulyRun))
+					{
+						result = false;
+					}
+					num = num + 1;
+					if (num >= tdm(*(int*)((nint)self + 128)))
+					{
+						break;
+					}
+				}
+			}
+			*(int*)((nint)self + 160) = -1;
+			return result;
+		}
+
+		internal static void shg()
+		{
+			mal = svt();
+		}
+
+		internal static void shh()
+		{
+			maj = svs();
+		}
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		internal static unsafe bool shn(OcclusionAnalysisStage* self)
+		{
+			tku((BaseStage*)self);
+			return true;
+		}
+
+		[SecuritySafeCritical]
+		[DebuggerStepThrough]
+		internal static unsafe msclr.cci* shr(msclr.cci* root)
+		{
+			// Same lifecycle as sgl: the handle starts empty and is freed exactly once through
+			// shs.
+			IntPtr value = (IntPtr)GCHandle.Alloc(null);
+			*(int*)root = (int)value.ToPointer();
+			return root;
+		}
+
+		[SecurityCritical]
+		[DebuggerStepThrough]
+		internal static unsafe void shs(msclr.cci* root)
+		{
+			IntPtr intPtr = new IntPtr(*(int*)root);
+			GCHandle gCHandle = (GCHandle)intPtr;
+			gCHandle.Free();
+			*(int*)root = 0;
+		}
+
+		[DebuggerStepThrough]
+		[SecurityCritical]
+		internal static unsafe msclr.cci* sht(msclr.cci* root, List<Node> t)
+		{
+			IntPtr intPtr = new IntPtr(*(int*)root);
+			GCHandle obj = (GCHandle)intPtr;
+			obj.Target = t;
+			return root;
+		}
+
+		[SecuritySafeCritical]
+		internal static unsafe List<Node> shu(msclr.cci* root)
+		{
+			IntPtr intPtr = new IntPtr(*(int*)root);
+			GCHandle gCHandle = (GCHandle)intPtr;
+			return (List<Node>)gCHandle.Target;
+		}
+
+		[SecuritySafeCritical]
+		internal static unsafe List<Node> shv(msclr.cci* root)
+		{
+			IntPtr intPtr = new IntPtr(*(int*)root);
+			GCHandle gCHandle = (GCHandle)intPtr;
+			return (List<Node>)gCHandle.Target;
+		}
+
+		internal static void shw()
+		{
+			mbc = svt();
+		}
+
+		internal static void shx()
+		{
+			mba = svs();
+		}
+
+		internal static void sid()
+		{
+			mgx = svt();
+		}
+
+		internal static void sie()
+		{
+			mgv = svs();
+		}
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		internal static unsafe bool siw(PositioningShaderStage* self, [MarshalAs(UnmanagedType.U1)] bool bInitialize)
+		{
+			return tin((BaseStage*)self, bInitialize);
+		}
+
+		internal static unsafe void sjf(std.ccn* self)
+		{
+			vmo((std.cco*)self);
+		}
+
+		internal static unsafe std.ccz* sjg(std.ccz* self, UString** _Val1, char** _Val2)
+		{
+			*(int*)self = *(int*)_Val1;
+			*(int*)((nint)self + 4) = *(int*)_Val2;
+			return self;
+		}
+
+		internal static unsafe std.cdb* sjh(std.cdb* self, UString** _Val1, char** _Val2)
+		{
+			*(int*)self = *(int*)_Val1;
+			*(int*)((nint)self + 4) = *(int*)_Val2;
+			return self;
+		}
+
+		internal static unsafe char** sji(char** _Arg)
+		{
+			return _Arg;
+		}
+
+		internal static unsafe std.ccz* sjl(std.ccz* _Arg)
+		{
+			return _Arg;
+		}
+
+		internal static unsafe std.cct* sjn(std.cct* _Arg)
+		{
+			return _Arg;
+		}
+
+		internal static unsafe std.cct* sjo(std.cct* _Arg)
+		{
+			return _Arg;
+		}
+
+		internal static unsafe std.ccw* sjq(std.ccw* self, std.ccz* _Right)
+		{
+			*(int*)self = *(int*)_Right;
+			*(int*)((nint)self + 4) = *(int*)((nint)_Right + 4);
+			return self;
+		}
+
+		internal static unsafe int sjr(PosterizedIllustrationStage.Config* self)
+		{
+			return mig;
+		}
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		internal static unsafe bool ska(PosterizedIllustrationStage* self)
+		{
+			return ser((FragmentStage*)self);
+		}
+
+		internal static void skf()
+		{
+			mjt = svt();
+		}
+
+		internal static void skg()
+		{
+			mjr = svs();
+		}
+
+		internal static unsafe int skj(SilhouetteStage.Config* self)
+		{
+			return mjm;
+		}
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		internal static unsafe bool sko(SilhouetteStage* self)
+		{
+			return ser((FragmentStage*)self);
+		}
+
+		internal static void sle()
+		{
+			mlv = svt();
+		}
+
+		internal static void slf()
+		{
+			mlt = svs();
+		}
+
+		internal static unsafe int slk(ViewportStage* self)
+		{
+			return mln;
+		}
+
+		internal static unsafe DrawManager* slm()
+		{
+			return jrh;
+		}
+
+		/// <summary>
+		/// Turns the projection matrix into six bounds, stored as [-x, +x, -y, +y, a, b]. The x and
+		/// y bounds are always symmetric about zero. The branch is chosen by whether vbp is
+		/// nonzero.
+		/// </summary>
+		internal static unsafe void sly(ViewportStage* self, float* viewVolume, SharedMatrix* projMat)
+		{
+			float num;
+			float num2;
+			float num3;
+			float num4;
+			float num5;
+			float num6;
+			if (vbp(projMat) != 0f)
+			{
+				// Here a = -uug/uuh and b = uuh*a/(uuh-1). The x and y extents are a divided by
+				// uub and by una. For example, uug = -2 and uuh = 2 give a = 1 and b = 2. Then uub
+				// = 0.5 gives x bounds of ±2.
+				double num7 = -uug(projMat);
+				float num8 = (float)(num7 / uuh(projMat));
+				double num9 = (double)uuh(projMat) * (double)num8;
+				float num10 = (float)(num9 / (uuh(projMat) - 1d));
+				num5 = (float)((double)num8 / (double)uub(projMat));
+				num6 = -num5;
+				num3 = (float)((double)num8 / (double)una(projMat));
+				num4 = -num3;
+				num = num8;
+				num2 = num10;
+			}
+			else
+			{
+				// Here a = -uug/uuh and b = a + 1/uuh. The extents are 1/uub and 1/una. For
+				// example, uug = -0.5 and uuh = 0.5 give a = 1 and b = 3. Then uub = 0.5 gives x
+				// bounds of ±2.
+				double negOffset = -uug(projMat);
+				float num11 = (float)(negOffset / uuh(projMat));
+				float num12 = (float)(1d / uuh(projMat) + num11);
+				float num13 = (float)(1d / uub(projMat));
+				num6 = -num13;
+				float num14 = (float)(1d / una(projMat));
+				num4 = -num14;
+				num = num11;
+				num2 = num12;
+				num5 = num13;
+				num3 = num14;
+			}
+			viewVolume[0] = num6;
+			viewVolume[1] = num5;
+			viewVolume[2] = num4;
+			viewVolume[3] = num3;
+			viewVolume[4] = num;
+			viewVolume[5] = num2;
+		}
+
+		/// <summary>
+		/// Narrows the projection to a sub-rectangle of the view volume. x runs from viewVolume[0]
+		/// at 0 to viewVolume[1] at 1. y runs from viewVolume[3] at 0 to viewVolume[2] at 1, so the
+		/// y direction is reversed. For example, bounds [-2, 2] and x0 = 0.25 give -1.
+		/// </summary>
+		internal static unsafe void slz(ViewportStage* self, float x0, float x1, float y0, float y1, float* viewVolume, SharedMatrix* pProjMatrix)
+		{
+			float num3;
+			float num4;
+			float num5;
+			float num6 = (float)((1d - x0) * viewVolume[0] + (double)viewVolume[1] * (double)x0);
+			num5 = (float)((1d - x1) * viewVolume[0] + (double)viewVolume[1] * (double)x1);
+			num4 = (float)((1d - y0) * viewVolume[3] + (double)viewVolume[2] * (double)y0);
+			num3 = (float)((1d - y1) * viewVolume[3] + (double)viewVolume[2] * (double)y1);
+			float num7 = viewVolume[4];
+			// The vbp branch scales by 2 times viewVolume[4], and the other branch by 2. The two
+			// branches write the offset terms through different setters. x0 equal to x1, or y0
+			// equal to y1, gives a zero width. The double division then gives infinity or NaN
+			// rather than throwing.
+			if (vbp(pProjMatrix) != 0f)
+			{
+				double num8 = num7 * 2.0;
+				double num9 = (double)num5 - (double)num6;
+				uub(pProjMatrix, (float)(num8 / num9));
+				double value = (double)num4 - (double)num3;
+				una(pProjMatrix, (float)(num8 / value));
+				utq(pProjMatrix, (float)(-(((double)num5 + (double)num6) / num9)));
+				uto(pProjMatrix, (float)(-(((double)num3 + (double)num4) / value)));
+			}
+			else
+			{
+				double num10 = (double)num5 - (double)num6;
+				uub(pProjMatrix, (float)(2.0 / num10));
+				double value2 = (double)num4 - (double)num3;
+				una(pProjMatrix, (float)(2.0 / value2));
+				utp(pProjMatrix, (float)(-(((double)num5 + (double)num6) / num10)));
+				utn(pProjMatrix, (float)(-(((double)num3 + (double)num4) / value2)));
+			}
+		}
+
+		[SecuritySafeCritical]
+		internal static unsafe SceneWorlds sma(msclr.aic* root)
+		{
+			IntPtr value = new IntPtr(*(int*)root);
+			GCHandle gCHandle = (GCHandle)value;
+			return (SceneWorlds)gCHandle.Target;
+		}
+
+		[SecuritySafeCritical]
+		internal static unsafe IEnvironmentInfo smb(msclr.bvg* root)
+		{
+			IntPtr value = new IntPtr(*(int*)root);
+			GCHandle gCHandle = (GCHandle)value;
+			return (IEnvironmentInfo)gCHandle.Target;
+		}
+
+		internal static unsafe float nxh(RenderContext* self)
+		{
+			return *(float*)((nint)self + 48);
+		}
+
+		internal static unsafe int smg(VizStandardHighlightStage.Config* self)
+		{
+			return mof;
+		}
+
+		/// <summary>
+		/// The colour getters below copy 16-byte values from fixed Config offsets (8, 24, 40, 60,
+		/// 80, 96). The int and flag fields sit between them. Any change to the Config layout must
+		/// move these offsets.
+		/// </summary>
+		internal static unsafe ey* smh(VizStandardHighlightStage.Config* self, ey* result)
+		{
+			tii(result, (ey*)((nint)self + 8));
+			return result;
+		}
+
+		internal static unsafe ey* smi(VizStandardHighlightStage.Config* self, ey* result)
+		{
+			tii(result, (ey*)((nint)self + 24));
+			return result;
+		}
+
+		internal static unsafe ey* smj(VizStandardHighlightStage.Config* self, ey* result)
+		{
+			tii(result, (ey*)((nint)self + 40));
+			return result;
+		}
+
+		internal static unsafe int smk(VizStandardHighlightStage.Config* self)
+		{
+			return *(int*)((nint)self + 56);
+		}
+
+		internal static unsafe ey* sml(VizStandardHighlightStage.Config* self, ey* result)
+		{
+			tii(result, (ey*)((nint)self + 60));
+			return result;
+		}
+
+		internal static unsafe int smm(VizStandardHighlightStage.Config* self)
+		{
+			return *(int*)((nint)self + 76);
+		}
+
+		internal static unsafe ey* smn(VizStandardHighlightStage.Config* self, ey* result)
+		{
+			tii(result, (ey*)((nint)self + 80));
+			return result;
+		}
+
+		internal static unsafe ey* smo(VizStandardHighlightStage.Config* self, ey* result)
+		{
+			tii(result, (ey*)((nint)self + 96));
+			return result;
+		}
+
+		internal static unsafe int smp(VizStandardHighlightStage.Config* self)
+		{
+			return *(int*)((nint)self + 112);
+		}
+
+		/// <summary>
+		/// The six flags are single bytes at offsets 116 to 121; any nonzero byte counts as true.
+		/// </summary>
+		[return: MarshalAs(UnmanagedType.U1)]
+		internal static unsafe bool smq(VizStandardHighlightStage.Config* self)
+		{
+			return *(byte*)((nint)self + 116) != 0;
+		}
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		internal static unsafe bool smr(VizStandardHighlightStage.Config* self)
+		{
+			return *(byte*)((nint)self + 117) != 0;
+		}
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		internal static unsafe bool sms(VizStandardHighlightStage.Config* self)
+		{
+			return *(byte*)((nint)self + 118) != 0;
+		}
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		internal static unsafe bool smt(VizStandardHighlightStage.Config* self)
+		{
+			return *(byte*)((nint)self + 119) != 0;
+		}
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		internal static unsafe bool smu(VizStandardHighlightStage.Config* self)
+		{
+			return *(byte*)((nint)self + 120) != 0;
+		}
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		internal static unsafe bool smv(VizStandardHighlightStage.Config* self)
+		{
+			return *(byte*)((nint)self + 121) != 0;
+		}
+
+		/// <summary>
+		/// The Guid follows the flag bytes at offset 124.
+		/// </summary>
+		internal static unsafe Guid smw(VizStandardHighlightStage.Config* self)
+		{
+			return *(Guid*)((nint)self + 124);
+		}
+
+		internal static void sna()
+		{
+			mob = svt();
+		}
+
+		internal static void snb()
+		{
+			mnz = svs();
+		}
+
+		/// <summary>
+		/// True only when all four bytes are nonzero; a single zero byte gives false.
+		/// </summary>
+		[return: MarshalAs(UnmanagedType.U1)]
+		internal static unsafe bool sni(_bvec4* @in)
+		{
+			int result;
+			if (*(byte*)@in != 0 && *(byte*)((nint)@in + 1) != 0 && *(byte*)((nint)@in + 2) != 0 && *(byte*)((nint)@in + 3) != 0)
+			{
+				result = 1;
+			}
+			else
+			{
+				result = 0;
+			}
+			return (byte)result != 0;
+		}
+	}
+}

@@ -1,0 +1,25 @@
+using Autodesk.Catalyst.Freeway.Components.FIModeling;
+using aiBase;
+using aiHistory;
+using aiModel;
+using Autodesk.Catalyst.Components.Framework;
+using aiGeomBase;
+using Autodesk.Catalyst.Freeway.Components.FITag;
+using aiDiagnostics;
+using Autodesk.Catalyst.Components.Framework.Events;
+using Autodesk.Catalyst.Components.Display;
+
+namespace Autodesk.Catalyst.Freeway.Components.FIFreeformCommonModel
+{
+    public partial class AliasShutter
+    {
+        /// <summary>
+        /// Native memory is released only when the application closes, so it must not be used by
+        /// any handler that runs later.
+        /// </summary>
+        public static void ApplicationEvents_OnApplicationClose( ApplicationEventContext context )
+        {
+            CleanupInNativeMemory();
+        }
+    }
+}

@@ -1,0 +1,33 @@
+using Autodesk.Catalyst.Components.Framework;
+using Autodesk.Catalyst.Components.Framework.Objects;
+using Autodesk.Catalyst.Freeway.CommandFramework.Modifiers;
+using Autodesk.Catalyst.Freeway.PlugIns.Objects;
+
+namespace Autodesk.Catalyst.Freeway.CommandFramework
+{ 
+    /// <summary>
+    /// The implementation of command states for commands that modify a Freeform SolidBody
+    /// </summary>
+    public class FilletRadiusCommandState : LinearDistanceValueState
+    {
+        /// <summary>
+        /// Adds nothing beyond the base. Units and limits come from LinearDistanceValueState.
+        /// </summary>
+        public FilletRadiusCommandState(Application app, FreewayCmdInteractor interactor) : base(app, interactor)
+        {
+        }
+
+        //---- Begin Modifiers.DistanceModifier Virtual Override Method Polymorphism
+
+        override protected Modifiers.DistanceModifier ModifierCreator(FreewayDocument freewayDocument, Modifiers.DataForModifier dataForModifier)
+        {
+            Modifiers.DistanceModifier result = null;
+            // Only the modifier differs from LinearDistanceValueState. It creates the fillet
+            // radius handle.
+            result = FilletRadiusModifier.CreateModifier(freewayDocument, dataForModifier);
+            return result;
+        }
+        //---- End Modifiers.DistanceModifier Virtual Override Method Polymorphism
+
+    }
+}
