@@ -1,0 +1,13 @@
+// The program's start: does the absent CAD host's part, and no more.
+using System;
+
+namespace Example
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            return 0;
+        }
+    }
+}
