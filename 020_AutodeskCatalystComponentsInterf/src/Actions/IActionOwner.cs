@@ -1,0 +1,9 @@
+namespace Autodesk.Catalyst.Components.Interfaces.Actions
+{
+	/// <summary>
+	/// An object on which actions are offered.
+	/// </summary>
+	public interface IActionOwner
+	{
+	}
+}
