@@ -3,14 +3,8 @@ using Autodesk.Catalyst.Components.Core.Math;
         using System.Drawing;
         using Autodesk.Catalyst;
         using Autodesk.Catalyst.Components;
-        using Autodesk.Catalyst.Components.Model;
-        using Autodesk.Catalyst.Components.Spatial;
-        using Autodesk.Catalyst.Components.Controls;
-        using Autodesk.Catalyst.Components.FileInterfaces;
         using Autodesk.Catalyst.Components.Interfaces.Types;
         using Autodesk.Catalyst.Components.Interfaces.Storage;
-        using Autodesk.Catalyst.Components.Graphics.Derived;
-        using Autodesk.Catalyst.Freeway.Components.FreewayInterfaces;
 
         namespace Autodesk.Catalyst.Freeway.PlugIns.Objects
 {

@@ -2,10 +2,7 @@ using System.Collections.Generic;
 using System.Text;
 using Autodesk.Catalyst.Components.Interfaces.Types;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
-using Autodesk.Catalyst.Components.Model;
 using Autodesk.Catalyst.Freeway.Components.FITag;
-using Autodesk.Catalyst.Freeway.Components.FIBodyUtil;
-using Autodesk.Catalyst.Freeway.Components.FIDwgUtility;
 
 namespace Autodesk.Catalyst.Freeway.PlugIns.Objects
 {

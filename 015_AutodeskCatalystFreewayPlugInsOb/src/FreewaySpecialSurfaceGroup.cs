@@ -2,25 +2,11 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.Objects
 {
     using System;
     using Autodesk.Catalyst;
-    using Autodesk.Catalyst.Utilities;
     using Autodesk.Catalyst.Components;
-    using Autodesk.Catalyst.Components.Storage.XML;
-    using Autodesk.Catalyst.Components.Spatial;
-    using Autodesk.Catalyst.Components.Graphics;
-    using Autodesk.Catalyst.Components.Graphics.Bodies;
-    using Autodesk.Catalyst.Components.Display.Bodies;
-    using Autodesk.Catalyst.Components.Model;
     using Autodesk.Catalyst.Components.Interfaces;
     using Autodesk.Catalyst.Components.Interfaces.Types;
     using Autodesk.Catalyst.Components.Interfaces.Storage;
-    using Autodesk.Catalyst.Components.Interfaces.Update;
-    using Autodesk.Catalyst.Components.Registries;
-    using Autodesk.Catalyst.Components.FileInterfaces;
-    using Autodesk.Catalyst.Components.FileInterfaces.Dwg;
-    using Autodesk.Catalyst.Freeway.Components.FreewayInterfaces;
     using Autodesk.Catalyst.Freeway.Components.FITag;
-    using Autodesk.Catalyst.Freeway.Components.FIEntityTracking;
-    using Autodesk.Catalyst.Freeway.Components.FIExternalDatabaseInfo;
 
     /// <summary>
     /// FreewaySpecialSurfaceGroup class.

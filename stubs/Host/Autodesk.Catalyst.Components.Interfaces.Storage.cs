@@ -19,7 +19,7 @@ namespace Autodesk.Catalyst.Components.Interfaces.Storage
     /// <summary>The object being saved or loaded: the version its data was written with.</summary>
     public partial class StoredObjectInfo
     {
-        public int StorageObjectVersion { get; set; }
+        public ulong StorageObjectVersion { get; set; }
     }
 
     public partial interface IStorageContext
@@ -31,7 +31,7 @@ namespace Autodesk.Catalyst.Components.Interfaces.Storage
     /// <summary>A context over one stream, as the platform hands to Save and Load.</summary>
     public partial class StorageContext : IStorageContext
     {
-        public StorageContext(StorageStream stream, int version)
+        public StorageContext(StorageStream stream, ulong version)
         {
             CurrentStream = stream;
             CurrentObject = new StoredObjectInfo { StorageObjectVersion = version };

@@ -124,10 +124,10 @@ namespace Tests.Interfaces
         {
             var style = new TestStyle(NewAsset("a"), "Bold");
             var stream = new StorageStream();
-            style.Save(new StorageContext(stream, (int)Versions.StorageObjectIdentified));
+            style.Save(new StorageContext(stream, (ulong)Versions.StorageObjectIdentified));
 
             var loaded = new TestStyle(new Activation());
-            loaded.Load(new StorageContext(stream, (int)Versions.StorageObjectIdentified));
+            loaded.Load(new StorageContext(stream, (ulong)Versions.StorageObjectIdentified));
             Assert.Equal("Bold", loaded.DisplayName);
             Assert.Equal("description", loaded.Description);
             Assert.Equal(style.StyleId, loaded.StyleId);
@@ -141,7 +141,7 @@ namespace Tests.Interfaces
             stream.SaveGuid("UniqueId", id);
             stream.SaveString("DisplayName", "Old");
             var loaded = new TestStyle(new Activation());
-            loaded.Load(new StorageContext(stream, (int)Versions.Initial));
+            loaded.Load(new StorageContext(stream, (ulong)Versions.Initial));
             Assert.Equal("Old", loaded.DisplayName);
             Assert.Equal(id, loaded.StyleId);
         }

@@ -1,0 +1,34 @@
+// Stand-in for the platform's body objects (bodies and their face collections); not the real API.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace Autodesk.Catalyst.Components.Body.Objects
+{
+    public partial class Body
+    {
+    }
+
+    public partial class Face
+    {
+    }
+
+    /// <summary>The faces of a body.</summary>
+    public partial class Faces : IEnumerable<Face>
+    {
+        private readonly List<Face> mFaces = new List<Face>();
+
+        public Faces(Body body) { Body = body; }
+
+        public Body Body { get; private set; }
+
+        public int Count { get { return mFaces.Count; } }
+
+        public virtual void Add(Face entity) { mFaces.Add(entity); }
+
+        public void Remove(Face entity) { mFaces.Remove(entity); }
+
+        public IEnumerator<Face> GetEnumerator() { return mFaces.GetEnumerator(); }
+
+        IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
+    }
+}
