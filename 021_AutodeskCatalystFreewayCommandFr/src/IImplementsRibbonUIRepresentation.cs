@@ -18,28 +18,16 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
         // Ribbon Icon section
         Icon ControlIcon { set; }
 
-        RibbonPageGroup RibbonPageGroup { get; }
-
-        IDictionary<string, Icon> OptionRibbonIcons { get; }
-
         // Ribbon Text section.
         string ControlText { set; }
 
         // Group related methods
         string ControlRibbonGroupName { get; set; }
 
-        // Group removal methods
-        bool SupportRibbonPageRemoval { get; set; }
-
         /// <summary>
         /// This may reuse an existing group on the page rather than always creating a new one.
         /// </summary>
         void CreateRibbonUIRepresentation(ControlDefinitions controlDefinitions, RibbonPage ribbonPage);
-
-        /// <summary>
-        /// Whether anything is removed depends on SupportRibbonPageRemoval.
-        /// </summary>
-        void RemoveRibbonUIRepresentation(RibbonPage ribbonPage);
 
         void UpdateRibbonControl();
     }

@@ -1,0 +1,688 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using Autodesk.Catalyst.Components.Body.Objects;
+using Autodesk.Catalyst.Components.Framework.Events;
+using Autodesk.Catalyst.Components.Framework.Objects;
+using Autodesk.Catalyst.Components.Framework.Selections;
+using Autodesk.Catalyst.Components.Model.Objects;
+using Autodesk.Catalyst.Freeway.Components.FITag;
+using Autodesk.Catalyst.Freeway.PlugIns.Objects;
+using Autodesk.Catalyst.Freeway.PlugIns.Selections;
+using Autodesk.Catalyst.Freeway.UI.CommandFramework.CmdUI;
+using Autodesk.Catalyst.Freeway.UI.CommandFramework.Selectionmodes;
+
+namespace Autodesk.Catalyst.Freeway.CommandFramework
+{
+    /// <summary>
+    /// A state that takes the user's picks of one kind of entity into its own selection set. While
+    /// it is active it hears the host's selection events: a pick that its filters accept is added
+    /// (or replaces the set when only one object is taken) and reported to the interactor, and a
+    /// pick it refuses is left alone.
+    /// </summary>
+    public class SelectionCommandState : FreewayCommandState, IPillSlot
+    {
+        /// <summary>
+        /// The kinds of entity a state accepts; Any accepts every kind.
+        /// </summary>
+        [Flags]
+        public enum SelectionCmdStateFilter
+        {
+            None = 0,
+            Body = 0x1,
+            ComponentInstance = 0x2,
+            Face = 0x4,
+            PlanarFace = 0x8,
+            Edge = 0x10,
+            Vertex = 0x20,
+            WorkPlane = 0x40,
+            WorkAxis = 0x80,
+            WorkPoint = 0x100,
+            SketchCurve = 0x200,
+            SketchPoint = 0x400,
+            SketchProfile = 0x800,
+            MeshBody = 0x1000,
+            Plane = PlanarFace | WorkPlane,
+            WorkGeometry = WorkPlane | WorkAxis | WorkPoint,
+            Any = 0xFFFF,
+            /// <summary>
+            /// The interactor adds its own test to the state's.
+            /// </summary>
+            UserDefined = 0x10000
+        }
+
+        /// <summary>
+        /// The kinds of body a state accepts, or whose entities it accepts.
+        /// </summary>
+        public enum SelectionCmdStateBodyTypeFilter
+        {
+            Any,
+            Solids,
+            Surfaces
+        }
+
+        protected string mSelStateName;
+        protected SelectionSet mSelectionSet;
+        protected Selection mLastSelection;
+        protected CommandStateSelectionMode mSiblingFilterMode;
+
+        private SelectionCmdStateFilter mFilter = SelectionCmdStateFilter.Any;
+        private SelectionCmdStateBodyTypeFilter mBodyTypeFilter = SelectionCmdStateBodyTypeFilter.Any;
+        private bool mbMultiSelection = true;
+        private bool mbDefaultActive;
+        private bool mbValidSelectionEssentialForCmdPreview = true;
+        private bool mbValidForAutoSelect;
+        private bool mbValidForSelectionPill = true;
+        private bool mbPerformingSelection;
+        private string mPrompt = string.Empty;
+        private Dictionary<PathedObject, object> mSelectedEntityInfo = new Dictionary<PathedObject, object>();
+
+        public SelectionCommandState(Autodesk.Catalyst.Components.Framework.Objects.Application app, FreewayCmdInteractor interactor, string name, bool useSelectionFromDefaultSet)
+            : base(app, interactor)
+        {
+            mSelStateName = name;
+            if (useSelectionFromDefaultSet)
+                mSelectionSet = interactor.CommandSelectionMode.DefaultSelectionSet;
+            else
+                mSelectionSet = new FreewaySelectionSet(name);
+        }
+
+        #region Properties
+
+        public bool MultiSelection
+        {
+            get { return mbMultiSelection; }
+            set { mbMultiSelection = value; }
+        }
+
+        /// <summary>
+        /// The selection state that is in focus when the command begins.
+        /// </summary>
+        public bool DefaultActive
+        {
+            get { return mbDefaultActive; }
+            set { mbDefaultActive = value; }
+        }
+
+        /// <summary>
+        /// When true, the command shows no preview while this state's selection is empty.
+        /// </summary>
+        public bool ValidSelectionEssentialForCmdPreview
+        {
+            get { return mbValidSelectionEssentialForCmdPreview; }
+            set { mbValidSelectionEssentialForCmdPreview = value; }
+        }
+
+        /// <summary>
+        /// When true, objects already selected when the state is activated are taken as picks.
+        /// </summary>
+        public bool ValidForAutoSelect
+        {
+            get { return mbValidForAutoSelect; }
+            set { mbValidForAutoSelect = value; }
+        }
+
+        public string Prompt
+        {
+            get { return mPrompt; }
+            set { mPrompt = value; }
+        }
+
+        public string SelectionStateName
+        {
+            get { return mSelStateName; }
+        }
+
+        public SelectionCmdStateFilter Filter
+        {
+            get { return mFilter; }
+        }
+
+        public SelectionCmdStateBodyTypeFilter BodyTypeFilter
+        {
+            get { return mBodyTypeFilter; }
+        }
+
+        #endregion
+
+        #region Filters
+
+        public void SetSelectionCmdStateFilter(SelectionCmdStateFilter filter)
+        {
+            mFilter = filter;
+        }
+
+        public void SetSelectionCmdStateBodyTypeFilter(SelectionCmdStateBodyTypeFilter filter)
+        {
+            mBodyTypeFilter = filter;
+        }
+
+        public bool HasFilter(SelectionCmdStateFilter filter)
+        {
+            return (mFilter & filter) == filter;
+        }
+
+        /// <summary>
+        /// True when the selected object passes this state's filters.
+        /// </summary>
+        public virtual bool IsValidSelection(Selection selection)
+        {
+            if (selection == null)
+                return false;
+            return IsValidObjectForSelection(mFilter, mBodyTypeFilter, selection.PathedObject);
+        }
+
+        public static bool IsValidObjectForSelection(SelectionCmdStateFilter filter, PathedObject pathedObject)
+        {
+            return IsValidObjectForSelection(filter, SelectionCmdStateBodyTypeFilter.Any, pathedObject);
+        }
+
+        /// <summary>
+        /// Tests the kind of the object against the filter, and the kind of its body against the
+        /// body type filter.
+        /// </summary>
+        public static bool IsValidObjectForSelection(SelectionCmdStateFilter filter, SelectionCmdStateBodyTypeFilter bodyTypeFilter, PathedObject pathedObject)
+        {
+            if (pathedObject == null || pathedObject.Object == null)
+                return false;
+            object obj = pathedObject.Object;
+            SelectionCmdStateFilter kind = GetEntityKind(obj);
+            if (kind == SelectionCmdStateFilter.None || (filter & kind) == 0)
+            {
+                // A planar face also passes a plain face filter, and a face a planar one only
+                // when it is planar.
+                if (!(kind == SelectionCmdStateFilter.PlanarFace && (filter & SelectionCmdStateFilter.Face) != 0))
+                    return false;
+            }
+            if (bodyTypeFilter == SelectionCmdStateBodyTypeFilter.Any)
+                return true;
+            FreewayBody body = GetBody(obj);
+            if (body == null)
+                return kind != SelectionCmdStateFilter.Body;
+            bool solid = body.IsSolid();
+            return bodyTypeFilter == SelectionCmdStateBodyTypeFilter.Solids ? solid : !solid;
+        }
+
+        /// <summary>
+        /// The kind of a model object as a single filter flag; None for anything else.
+        /// </summary>
+        public static SelectionCmdStateFilter GetEntityKind(object obj)
+        {
+            if (obj is Face)
+            {
+                Face face = obj as Face;
+                Autodesk.Catalyst.Components.Core.Math.Plane plane;
+                if (face.Surface != null && face.Surface.isPlanar(out plane))
+                    return SelectionCmdStateFilter.PlanarFace;
+                return SelectionCmdStateFilter.Face;
+            }
+            if (obj is Edge)
+                return SelectionCmdStateFilter.Edge;
+            if (obj is Vertex)
+                return SelectionCmdStateFilter.Vertex;
+            if (obj is FreewayMeshBody)
+                return SelectionCmdStateFilter.MeshBody;
+            if (obj is Body)
+                return SelectionCmdStateFilter.Body;
+            if (obj is ComponentInstance)
+                return SelectionCmdStateFilter.ComponentInstance;
+            if (obj is WorkPlane)
+                return SelectionCmdStateFilter.WorkPlane;
+            if (obj is WorkAxis)
+                return SelectionCmdStateFilter.WorkAxis;
+            if (obj is WorkPoint)
+                return SelectionCmdStateFilter.WorkPoint;
+            if (obj is SketchCurve)
+                return SelectionCmdStateFilter.SketchCurve;
+            if (obj is SketchPoint)
+                return SelectionCmdStateFilter.SketchPoint;
+            if (obj is SketchProfile)
+                return SelectionCmdStateFilter.SketchProfile;
+            return SelectionCmdStateFilter.None;
+        }
+
+        private static FreewayBody GetBody(object obj)
+        {
+            if (obj is FreewayBody)
+                return obj as FreewayBody;
+            Entity entity = obj as Entity;
+            if (entity != null)
+                return entity.Body as FreewayBody;
+            return null;
+        }
+
+        #endregion
+
+        #region Selection set
+
+        public SelectionSet GetSelectionSet()
+        {
+            return mSelectionSet;
+        }
+
+        /// <summary>
+        /// Drops the objects that no longer pass the filters, such as entities of a body that was
+        /// changed by a preview.
+        /// </summary>
+        public void UpdateSelectionSet()
+        {
+            if (mSelectionSet == null)
+                return;
+            for (int i = mSelectionSet.Count - 1; i >= 0; i--)
+            {
+                if (!IsValidObjectForSelection(mFilter, mBodyTypeFilter, mSelectionSet[i]))
+                {
+                    mSelectedEntityInfo.Remove(mSelectionSet[i]);
+                    mSelectionSet.Remove(mSelectionSet[i]);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Records the identifiers of a selected edge or face, read from its provider.
+        /// </summary>
+        public void UpdateSelectedEntityInformation(PathedObject pathedObject, FreewaySelectionSet selectionSet)
+        {
+            if (pathedObject == null)
+                return;
+            Edge edge = pathedObject.Object as Edge;
+            Face face = pathedObject.Object as Face;
+            if (edge != null)
+            {
+                FreewayProviderInformationForEdge provider = edge.ProviderInformation as FreewayProviderInformationForEdge;
+                if (provider != null)
+                    mSelectedEntityInfo[pathedObject] = new SelectedEdgeInformation(edge, provider.mEdgeID);
+            }
+            else if (face != null)
+            {
+                FreewayProviderInformationForFace provider = face.ProviderInformation as FreewayProviderInformationForFace;
+                if (provider != null)
+                    mSelectedEntityInfo[pathedObject] = new SelectedFaceInformation(face, provider.mFaceID);
+            }
+        }
+
+        /// <summary>
+        /// The recorded information of a selected object, or null.
+        /// </summary>
+        public object GetSelectedEntityInfo(PathedObject pathedObject)
+        {
+            object info;
+            if (pathedObject != null && mSelectedEntityInfo.TryGetValue(pathedObject, out info))
+                return info;
+            foreach (KeyValuePair<PathedObject, object> pair in mSelectedEntityInfo)
+            {
+                if (pair.Key.Object == pathedObject.Object)
+                    return pair.Value;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// False while the state still needs a pick.
+        /// </summary>
+        protected virtual bool IsSelectionSatisfied()
+        {
+            return mSelectionSet != null && mSelectionSet.Count > 0;
+        }
+
+        /// <summary>
+        /// Once the selection is satisfied, asks the interactor which selection state to go on
+        /// with.
+        /// </summary>
+        protected void GoForNextSelection()
+        {
+            if (!IsSelectionSatisfied())
+                return;
+            FireCommandStateEvent(new QueryNextSelectionStateOnCompletionArgs(this));
+        }
+
+        #endregion
+
+        #region Activation
+
+        internal override void Activate(bool resuming)
+        {
+            bool wasActive = mActive;
+            base.Activate(resuming);
+            if (!wasActive)
+                SubscribeToSelectionEvents(true);
+            CommandSelectionMode commandSelectionMode = mFwInteractor.CommandSelectionMode;
+            mSiblingFilterMode = commandSelectionMode.GetCommandStateSelectionMode(mSelStateName);
+            if (mSiblingFilterMode == null)
+            {
+                mSiblingFilterMode = new CommandStateSelectionMode(commandSelectionMode, this);
+                commandSelectionMode.AddCommandStateSelectionMode(mSiblingFilterMode);
+            }
+            commandSelectionMode.ActivateCommandStateSelectionMode(mSiblingFilterMode);
+            if (mFwInteractor.SelectionPill != null)
+                mFwInteractor.SelectionPill.Activate(this);
+            SelectionCommandStateEventArgs args = new SelectionCommandStateEventArgs(
+                resuming ? SelectionCommandStateEventArgs.SelectionStateContext.Resumed : SelectionCommandStateEventArgs.SelectionStateContext.Activated,
+                mLastSelection, mSelectionSet, null);
+            args.eventTriggersPreview = false;
+            FireSelCmdStateActivatedEvent(args);
+        }
+
+        internal override void Deactivate(bool temporary)
+        {
+            if (mActive)
+                SubscribeToSelectionEvents(false);
+            if (mSiblingFilterMode != null && mFwInteractor != null)
+                mFwInteractor.CommandSelectionMode.DeactivateCommandStateSelectionMode(mSiblingFilterMode, temporary);
+            if (mFwInteractor != null && mFwInteractor.SelectionPill != null)
+                mFwInteractor.SelectionPill.Deactivate(this);
+            base.Deactivate(temporary);
+        }
+
+        private void SubscribeToSelectionEvents(bool subscribe)
+        {
+            SelectionEvents events = mApplication.EventManager.SelectionEvents;
+            if (subscribe)
+            {
+                events.OnSelectionEventSelect += selectionEvents_OnSelectionEventSelect;
+                events.OnSelectionEventUnSelect += selectionEvents_OnSelectionEventUnSelect;
+                events.OnSelectionEventPreSelect += selectionEvents_OnSelectionEventPreSelect;
+                events.OnSelectionEventUnPreSelect += selectionEvents_OnSelectionEventUnPreSelect;
+                events.OnSelectionEventEmpty += selectionEvents_OnSelectionEventEmpty;
+                events.OnSelectionEventSelectPermitted += selectionEvents_OnSelectionEventSelectPermitted;
+                events.OnSelectionEventPreSelectFilteringQuery += selectionEvents_OnSelectionEventPreSelectFilteringQuery;
+                events.OnSelectionEventUnPreSelectionPermitted += selectionEvents_OnSelectionEventUnPreSelectionPermitted;
+            }
+            else
+            {
+                events.OnSelectionEventSelect -= selectionEvents_OnSelectionEventSelect;
+                events.OnSelectionEventUnSelect -= selectionEvents_OnSelectionEventUnSelect;
+                events.OnSelectionEventPreSelect -= selectionEvents_OnSelectionEventPreSelect;
+                events.OnSelectionEventUnPreSelect -= selectionEvents_OnSelectionEventUnPreSelect;
+                events.OnSelectionEventEmpty -= selectionEvents_OnSelectionEventEmpty;
+                events.OnSelectionEventSelectPermitted -= selectionEvents_OnSelectionEventSelectPermitted;
+                events.OnSelectionEventPreSelectFilteringQuery -= selectionEvents_OnSelectionEventPreSelectFilteringQuery;
+                events.OnSelectionEventUnPreSelectionPermitted -= selectionEvents_OnSelectionEventUnPreSelectionPermitted;
+            }
+        }
+
+        #endregion
+
+        #region Selection events
+
+        /// <summary>
+        /// A pick the filters accept is taken into the set and reported.
+        /// </summary>
+        protected virtual void selectionEvents_OnSelectionEventSelect(SelectionEventContext context)
+        {
+            if (!mActive || context.Selection == null || !IsValidSelection(context.Selection))
+                return;
+            PathedObject pathedObject = context.Selection.PathedObject;
+            mbPerformingSelection = true;
+            if (!mbMultiSelection)
+            {
+                mSelectionSet.Clear();
+                mSelectedEntityInfo.Clear();
+            }
+            if (!mSelectionSet.Contains(pathedObject))
+                mSelectionSet.Add(pathedObject);
+            mLastSelection = context.Selection;
+            UpdateSelectedEntityInformation(pathedObject, mSelectionSet as FreewaySelectionSet);
+            mbPerformingSelection = false;
+            if (mFwInteractor.SelectionPill != null)
+                mFwInteractor.SelectionPill.SelectionChanged(this);
+            FireSelectedEvent(context);
+        }
+
+        protected virtual void selectionEvents_OnSelectionEventUnSelect(SelectionEventContext context)
+        {
+            if (!mActive || context.Selection == null)
+                return;
+            PathedObject pathedObject = context.Selection.PathedObject;
+            if (!mSelectionSet.Contains(pathedObject))
+                return;
+            mSelectionSet.Remove(pathedObject);
+            mSelectedEntityInfo.Remove(pathedObject);
+            mLastSelection = context.Selection;
+            if (mFwInteractor.SelectionPill != null)
+                mFwInteractor.SelectionPill.SelectionChanged(this);
+            FireCommandStateEvent(new SelectionCommandStateEventArgs(SelectionCommandStateEventArgs.SelectionStateContext.UnSelected,
+                context.Selection, mSelectionSet, context));
+        }
+
+        protected virtual void selectionEvents_OnSelectionEventPreSelect(SelectionEventContext context)
+        {
+            if (!mActive || context.Selection == null || !IsValidSelection(context.Selection))
+                return;
+            SelectionCommandStateEventArgs args = new SelectionCommandStateEventArgs(SelectionCommandStateEventArgs.SelectionStateContext.Preselected,
+                context.Selection, mSelectionSet, context);
+            args.eventTriggersPreview = false;
+            FireCommandStateEvent(args);
+        }
+
+        protected virtual void selectionEvents_OnSelectionEventUnPreSelect(SelectionEventContext context)
+        {
+            if (!mActive)
+                return;
+            SelectionCommandStateEventArgs args = new SelectionCommandStateEventArgs(SelectionCommandStateEventArgs.SelectionStateContext.UnPreselected,
+                context.Selection, mSelectionSet, context);
+            args.eventTriggersPreview = false;
+            FireCommandStateEvent(args);
+        }
+
+        protected virtual void selectionEvents_OnSelectionEventEmpty(SelectionEventContext context)
+        {
+        }
+
+        /// <summary>
+        /// Answers the host's question whether the pick may be selected.
+        /// </summary>
+        protected virtual void selectionEvents_OnSelectionEventSelectPermitted(SelectionEventQueryContext context)
+        {
+            if (!mActive || context.Selection == null)
+                return;
+            if (mSiblingFilterMode != null && mSiblingFilterMode.CommandSelectionMode.IsSelectionAddedToOtherSelectionSet(context.Selection))
+            {
+                context.IsPermitted = false;
+                return;
+            }
+            context.IsPermitted = IsValidSelection(context.Selection);
+        }
+
+        protected virtual void selectionEvents_OnSelectionEventPreSelectFilteringQuery(SelectionEventQueryContext context)
+        {
+            if (!mActive || context.Selection == null)
+                return;
+            context.IsPermitted = IsValidSelection(context.Selection);
+        }
+
+        protected virtual void selectionEvents_OnSelectionEventUnPreSelectionPermitted(SelectionEventQueryContext context)
+        {
+        }
+
+        /// <summary>
+        /// Reports a pick to the interactor and, when the selection is complete and only one
+        /// object is taken, asks for the next state.
+        /// </summary>
+        protected virtual void FireSelectedEvent(SelectionEventContext context)
+        {
+            FireCommandStateEvent(new SelectionCommandStateEventArgs(SelectionCommandStateEventArgs.SelectionStateContext.Selected,
+                context.Selection, mSelectionSet, context));
+            if (!mbMultiSelection)
+                GoForNextSelection();
+        }
+
+        protected virtual void FireSelCmdStateActivatedEvent(CommandStateEventArgs cmdStateEventArgs)
+        {
+            FireCommandStateEvent(cmdStateEventArgs);
+        }
+
+        #endregion
+
+        #region IPillSlot
+
+        public bool ValidForSelectionPill
+        {
+            get { return mbValidForSelectionPill; }
+            set { mbValidForSelectionPill = value; }
+        }
+
+        public virtual Bitmap IconSatisfied
+        {
+            get { return CmdUiUtils.Select_Component_Selected; }
+        }
+
+        public virtual Bitmap IconUnSatisfied
+        {
+            get { return CmdUiUtils.Select_Component_Unselected; }
+        }
+
+        public virtual Bitmap IconDisabled
+        {
+            get { return CmdUiUtils.Select_Component_Disabled; }
+        }
+
+        public bool Satisfied
+        {
+            get { return IsSelectionSatisfied(); }
+        }
+
+        public bool PerformingSelection
+        {
+            get { return mbPerformingSelection; }
+        }
+
+        public bool IsSlotActive
+        {
+            get { return mActive; }
+        }
+
+        public virtual PillSlotType SlotPriority
+        {
+            get { return PillSlotType.SelectionState; }
+        }
+
+        public bool PermitPillHide
+        {
+            get { return true; }
+        }
+
+        public void ActivateSlot()
+        {
+            Activate(true);
+        }
+
+        public void DeactivateSlot()
+        {
+            Deactivate(true);
+        }
+
+        public void ActivatePrompt()
+        {
+            if (!string.IsNullOrEmpty(mPrompt))
+                mApplication.StatusBarText = mPrompt;
+        }
+
+        public void DeactivatePrompt()
+        {
+            if (mApplication.StatusBarText == mPrompt)
+                mApplication.StatusBarText = string.Empty;
+        }
+
+        public void Highlight()
+        {
+            foreach (PathedObject pathedObject in mSelectionSet)
+                mApplication.ActiveDocument.HighlightSet.Add(pathedObject);
+        }
+
+        public void UnHighlight()
+        {
+            mApplication.ActiveDocument.HighlightSet.Clear();
+        }
+
+        public bool Contains(PathedObject po)
+        {
+            return mSelectionSet != null && mSelectionSet.Contains(po);
+        }
+
+        #endregion
+    }
+
+    /// <summary>
+    /// An event of a selection state: what happened, the last pick and the state's set.
+    /// </summary>
+    public class SelectionCommandStateEventArgs : CommandStateEventArgs
+    {
+        public enum SelectionStateContext
+        {
+            Activated,
+            Selected,
+            UnSelected,
+            Preselected,
+            UnPreselected,
+            PreselectChanged,
+            SelectionGraphicsQuery,
+            Resumed
+        }
+
+        public SelectionStateContext mSelectionStateContext;
+        public Selection mLastSelection;
+        public SelectionSet mSelectionSet;
+        public SelectionEventContext mSelectionEventContext;
+
+        public SelectionCommandStateEventArgs(SelectionStateContext context, Selection lastSelection, SelectionSet selectionSet, SelectionEventContext selectionEventContext)
+        {
+            mSelectionStateContext = context;
+            mLastSelection = lastSelection;
+            mSelectionSet = selectionSet;
+            mSelectionEventContext = selectionEventContext;
+        }
+    }
+
+    /// <summary>
+    /// Raised when a selection state's selection is complete: the interactor may name the
+    /// selection state to activate next.
+    /// </summary>
+    public class QueryNextSelectionStateOnCompletionArgs : CommandStateEventArgs
+    {
+        private SelectionCommandState mCompletedState;
+
+        public SelectionCommandState mNextSelectionState;
+
+        public QueryNextSelectionStateOnCompletionArgs(SelectionCommandState completedState)
+        {
+            mCompletedState = completedState;
+            eventTriggersPreview = false;
+        }
+
+        public SelectionCommandState CompletedState
+        {
+            get { return mCompletedState; }
+        }
+    }
+
+    /// <summary>
+    /// What a selection state recorded of a selected edge.
+    /// </summary>
+    public class SelectedEdgeInformation
+    {
+        public Edge mEdge;
+        public TagIdType mEdgeId;
+
+        public SelectedEdgeInformation(Edge edge, TagIdType edgeId)
+        {
+            mEdge = edge;
+            mEdgeId = edgeId;
+        }
+    }
+
+    /// <summary>
+    /// What a selection state recorded of a selected face.
+    /// </summary>
+    public class SelectedFaceInformation
+    {
+        public Face mFace;
+        public TagIdType mFaceId;
+
+        public SelectedFaceInformation(Face face, TagIdType faceId)
+        {
+            mFace = face;
+            mFaceId = faceId;
+        }
+    }
+}
