@@ -1,21 +1,11 @@
 using System;
 using Autodesk.Catalyst.Components.Core;
-using Autodesk.Catalyst.Components.Display;
 using Autodesk.Catalyst.Components.Interfaces;
 using Autodesk.Catalyst.Components.Body;
-using Autodesk.Catalyst.Freeway.Components.ComponentUtility;
-using Autodesk.Catalyst.Components.Model;
 using Autodesk.Catalyst.Components.Framework;
 
 using Catalyst = Autodesk.Catalyst.Components;
-using Autodesk.Catalyst.Components.Materials;
-using Autodesk.Catalyst.Freeway.Components.FIUtility;
-using Autodesk.Catalyst.Freeway.Components.FIModeling;
-using Autodesk.Catalyst.Freeway.Components.FIBodyUtil;
 using Autodesk.Catalyst.Freeway.Components.FITag;
-using Autodesk.Catalyst.Freeway.Components.FIDwgUtility;
-using Autodesk.Catalyst.Freeway.Components.FIEntityTracking;
-using Autodesk.Catalyst.Freeway.Components.FIDwg;
 using System.Runtime.InteropServices;
 
 namespace Autodesk.Catalyst.Freeway.Components.FIAssemblyUtil
