@@ -18,7 +18,6 @@ using PriveRo.LidarAccessAPI.ImportExport;
 using PriveRo.LidarAccessAPI.LidarGridGenerator;
 using PriveRo.LidarAccessAPI.Merge;
 using PriveRo.LidarAccessAPI.Reprojection;
-using g;
 
 internal unsafe partial class Module1
 {
@@ -58,380 +57,340 @@ internal unsafe partial class Module1
 	[FixedAddressValueType]
 	internal static Int32 lockReferenceCount;
 
-	[DllImport("KERNEL32.dll", EntryPoint = "DecodePointer")]
 	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
 	[SuppressUnmanagedCodeSecurity]
 	[SecurityCritical]
-	public static extern void* DecodePointer(void* Ptr);
+	public static partial void* DecodePointer(void* Ptr);
 
-	[DllImport("MSVCR100.dll", EntryPoint = "_encoded_null", CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
 	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
 	[SecurityCritical]
-	public static extern void* _encoded_null();
+	public static partial void* _encoded_null();
 
-	[DllImport("KERNEL32.dll", EntryPoint = "EncodePointer")]
 	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
 	[SecurityCritical]
 	[SuppressUnmanagedCodeSecurity]
-	public static extern void* EncodePointer(void* Ptr);
+	public static partial void* EncodePointer(void* Ptr);
 
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern void OrphanAll(std._Container_base0* __p0);
+	internal static partial void OrphanAll(std._Container_base0* __p0);
 
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern void SwapAll(std._Container_base0* __p0, std._Container_base0* __p1);
+	internal static partial void SwapAll(std._Container_base0* __p0, std._Container_base0* __p1);
 
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern void* @new(UInt32 __p0);
+	internal static partial void* @new(UInt32 __p0);
 
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern Int32 __CxxQueryExceptionSize();
+	internal static partial Int32 __CxxQueryExceptionSize();
 
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern Int32 __CxxDetectRethrow(void* __p0);
+	internal static partial Int32 __CxxDetectRethrow(void* __p0);
 
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern Int32 fclose(_iobuf* __p0);
+	internal static partial Int32 fclose(_iobuf* __p0);
 
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern void DeleteCriticalSection(_RTL_CRITICAL_SECTION* __p0);
+	internal static partial void DeleteCriticalSection(_RTL_CRITICAL_SECTION* __p0);
 
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern void _CxxThrowException(void* __p0, _s__ThrowInfo* __p1);
+	internal static partial void _CxxThrowException(void* __p0, _s__ThrowInfo* __p1);
 
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern void EnterCriticalSection(_RTL_CRITICAL_SECTION* __p0);
+	internal static partial void EnterCriticalSection(_RTL_CRITICAL_SECTION* __p0);
 
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern Int32 SHGetFolderPathW(HWND__* __p0, Int32 __p1, void* __p2, UInt32 __p3, Char* __p4);
+	internal static partial Int32 SHGetFolderPathW(HWND__* __p0, Int32 __p1, void* __p2, UInt32 __p3, Char* __p4);
 
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern void __CxxUnregisterExceptionObject(void* __p0, Int32 __p1);
+	internal static partial void __CxxUnregisterExceptionObject(void* __p0, Int32 __p1);
 
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern void delete(void* __p0);
+	internal static partial void delete(void* __p0);
 
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern UInt32 GetLastError();
+	internal static partial UInt32 GetLastError();
 
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern Int32 __CxxExceptionFilter(void* __p0, void* __p1, Int32 __p2, void* __p3);
+	internal static partial Int32 __CxxExceptionFilter(void* __p0, void* __p1, Int32 __p2, void* __p3);
 
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern void DeleteArray(void* __p0);
+	internal static partial void DeleteArray(void* __p0);
 
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern Int32 _read(Int32 __p0, void* __p1, UInt32 __p2);
+	internal static partial Int32 _read(Int32 __p0, void* __p1, UInt32 __p2);
 
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern SByte* fgets(SByte* __p0, Int32 __p1, _iobuf* __p2);
+	internal static partial SByte* fgets(SByte* __p0, Int32 __p1, _iobuf* __p2);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern Single GetGridRadius(GridCreationParams* __p0);
+	internal static partial Single GetGridRadius(GridCreationParams* __p0);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern void SetGridRadius(GridCreationParams* __p0, Single __p1);
+	internal static partial void SetGridRadius(GridCreationParams* __p0, Single __p1);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static extern Boolean GetFillGaps(GridCreationParams* __p0);
+	internal static partial Boolean GetFillGaps(GridCreationParams* __p0);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern void SetFillGaps(GridCreationParams* __p0, [MarshalAs(UnmanagedType.U1)] Boolean __p1);
+	internal static partial void SetFillGaps(GridCreationParams* __p0, [MarshalAs(UnmanagedType.U1)] Boolean __p1);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern Single GetGapRadius(GridCreationParams* __p0);
+	internal static partial Single GetGapRadius(GridCreationParams* __p0);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern void SetGapRadius(GridCreationParams* __p0, Single __p1);
+	internal static partial void SetGapRadius(GridCreationParams* __p0, Single __p1);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern GridCreationParams.InterpolationMethod GetInterpolationMethod(GridCreationParams* __p0);
+	internal static partial GridCreationParams.InterpolationMethod GetInterpolationMethod(GridCreationParams* __p0);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern void SetInterpolationMethod(GridCreationParams* __p0, GridCreationParams.InterpolationMethod __p1);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	[return: MarshalAs(UnmanagedType.U1)]
-	internal static extern Boolean GetGapping(GridCreationParams* __p0);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern void SetGapping(GridCreationParams* __p0, [MarshalAs(UnmanagedType.U1)] Boolean __p1);
+	internal static partial void SetInterpolationMethod(GridCreationParams* __p0, GridCreationParams.InterpolationMethod __p1);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static extern Boolean GetFillAll(GridCreationParams* __p0);
+	internal static partial Boolean GetGapping(GridCreationParams* __p0);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern void SetFillAll(GridCreationParams* __p0, [MarshalAs(UnmanagedType.U1)] Boolean __p1);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern Single GetFillRadius(GridCreationParams* __p0);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern void SetFillRadius(GridCreationParams* __p0, Single __p1);
+	internal static partial void SetGapping(GridCreationParams* __p0, [MarshalAs(UnmanagedType.U1)] Boolean __p1);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static extern Boolean GetFillBound(GridCreationParams* __p0);
+	internal static partial Boolean GetFillAll(GridCreationParams* __p0);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern void SetFillBound(GridCreationParams* __p0, [MarshalAs(UnmanagedType.U1)] Boolean __p1);
+	internal static partial void SetFillAll(GridCreationParams* __p0, [MarshalAs(UnmanagedType.U1)] Boolean __p1);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern Single GetMaxIntensity(GridCreationParams* __p0);
+	internal static partial Single GetFillRadius(GridCreationParams* __p0);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern void SetMaxIntensity(GridCreationParams* __p0, Single __p1);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern Single GetMinIntensity(GridCreationParams* __p0);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern void SetMinIntensity(GridCreationParams* __p0, Single __p1);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern Single GetCellSize(GridCreationParams* __p0);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern void SetCellSize(GridCreationParams* __p0, Single __p1);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern GridCreationParams.GridStyle GetGridStyle(GridCreationParams* __p0);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern void SetGridStyle(GridCreationParams* __p0, GridCreationParams.GridStyle __p1);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern UInt16 GetGridEpsgCode(GridCreationParams* __p0);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern void SetGridEpsgCode(GridCreationParams* __p0, UInt16 __p1);
-
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern void LeaveCriticalSection(_RTL_CRITICAL_SECTION* __p0);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern Char* GetTempFolder();
-
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern Int32 InitializeCriticalSectionAndSpinCount(_RTL_CRITICAL_SECTION* __p0, UInt32 __p1);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern void GetFrustumCorner0(AcPointCloudViewFrustum* __p0, Double* __p1, Double* __p2, Double* __p3);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern void GetFrustumCorner1(AcPointCloudViewFrustum* __p0, Double* __p1, Double* __p2, Double* __p3);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern void GetFrustumCorner2(AcPointCloudViewFrustum* __p0, Double* __p1, Double* __p2, Double* __p3);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern void GetFrustumCorner3(AcPointCloudViewFrustum* __p0, Double* __p1, Double* __p2, Double* __p3);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern void GetFrustumCorner4(AcPointCloudViewFrustum* __p0, Double* __p1, Double* __p2, Double* __p3);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern void GetFrustumCorner5(AcPointCloudViewFrustum* __p0, Double* __p1, Double* __p2, Double* __p3);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern void GetFrustumCorner6(AcPointCloudViewFrustum* __p0, Double* __p1, Double* __p2, Double* __p3);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern void GetFrustumCorner7(AcPointCloudViewFrustum* __p0, Double* __p1, Double* __p2, Double* __p3);
+	internal static partial void SetFillRadius(GridCreationParams* __p0, Single __p1);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static extern Boolean GetFrustumState0(AcPointCloudViewFrustum* __p0);
+	internal static partial Boolean GetFillBound(GridCreationParams* __p0);
+
+	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	internal static partial void SetFillBound(GridCreationParams* __p0, [MarshalAs(UnmanagedType.U1)] Boolean __p1);
+
+	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	internal static partial Single GetMaxIntensity(GridCreationParams* __p0);
+
+	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	internal static partial void SetMaxIntensity(GridCreationParams* __p0, Single __p1);
+
+	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	internal static partial Single GetMinIntensity(GridCreationParams* __p0);
+
+	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	internal static partial void SetMinIntensity(GridCreationParams* __p0, Single __p1);
+
+	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	internal static partial Single GetCellSize(GridCreationParams* __p0);
+
+	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	internal static partial void SetCellSize(GridCreationParams* __p0, Single __p1);
+
+	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	internal static partial GridCreationParams.GridStyle GetGridStyle(GridCreationParams* __p0);
+
+	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	internal static partial void SetGridStyle(GridCreationParams* __p0, GridCreationParams.GridStyle __p1);
+
+	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	internal static partial UInt16 GetGridEpsgCode(GridCreationParams* __p0);
+
+	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	internal static partial void SetGridEpsgCode(GridCreationParams* __p0, UInt16 __p1);
+
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static partial void LeaveCriticalSection(_RTL_CRITICAL_SECTION* __p0);
+
+	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	internal static partial Char* GetTempFolder();
+
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static partial Int32 InitializeCriticalSectionAndSpinCount(_RTL_CRITICAL_SECTION* __p0, UInt32 __p1);
+
+	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	internal static partial void GetFrustumCorner0(AcPointCloudViewFrustum* __p0, Double* __p1, Double* __p2, Double* __p3);
+
+	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	internal static partial void GetFrustumCorner1(AcPointCloudViewFrustum* __p0, Double* __p1, Double* __p2, Double* __p3);
+
+	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	internal static partial void GetFrustumCorner2(AcPointCloudViewFrustum* __p0, Double* __p1, Double* __p2, Double* __p3);
+
+	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	internal static partial void GetFrustumCorner3(AcPointCloudViewFrustum* __p0, Double* __p1, Double* __p2, Double* __p3);
+
+	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	internal static partial void GetFrustumCorner4(AcPointCloudViewFrustum* __p0, Double* __p1, Double* __p2, Double* __p3);
+
+	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	internal static partial void GetFrustumCorner5(AcPointCloudViewFrustum* __p0, Double* __p1, Double* __p2, Double* __p3);
+
+	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	internal static partial void GetFrustumCorner6(AcPointCloudViewFrustum* __p0, Double* __p1, Double* __p2, Double* __p3);
+
+	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	internal static partial void GetFrustumCorner7(AcPointCloudViewFrustum* __p0, Double* __p1, Double* __p2, Double* __p3);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static extern Boolean GetFrustumState1(AcPointCloudViewFrustum* __p0);
-
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern Int32 __CxxRegisterExceptionObject(void* __p0, void* __p1);
-
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern void* __RTDynamicCast(void* __p0, Int32 __p1, void* __p2, void* __p3, Int32 __p4);
-
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern SByte* strtok_s(SByte* __p0, SByte* __p1, SByte** __p2);
-
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern Int32 CLSIDFromString(Char* __p0, _GUID* __p1);
-
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern Int32 _wtoi(Char* __p0);
-
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern void* memmove(void* __p0, void* __p1, UInt32 __p2);
-
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern Int32 _wsopen_s(Int32* __p0, Char* __p1, Int32 __p2, Int32 __p3, Int32 __p4);
-
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern void ThrowLengthError(SByte* __p0);
-
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern void ThrowOutOfRange(SByte* __p0);
-
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern std.exception* ConstructException(std.exception* __p0, std.exception* __p1);
-
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern std.exception* ConstructException(std.exception* __p0, SByte** __p1);
-
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern void DestroyException(std.exception* __p0);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern CalneRex* Engine();
-
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern Int32 _wfopen_s(_iobuf** __p0, Char* __p1, Char* __p2);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern ISelDefCollection* GetSelDefCollection();
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern IPointCloudEngine* GetPointCloudEngine();
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern ICalneRex* GetCalneRex();
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern PointCloudSelectionDef* ConstructSelectionDef(PointCloudSelectionDef* __p0, PointCloudSelectionDef* __p1);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern PointCloudSelectionDef* ConstructSelectionDef(PointCloudSelectionDef* __p0);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern void DestroySelectionDef(PointCloudSelectionDef* __p0);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern void SetSelectionBox(PointCloudSelectionDef* __p0, Double* __p1, Double* __p2);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern void SetSelectionProximity(PointCloudSelectionDef* __p0, Double* __p1, UInt64 __p2);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern void SetSelectionCircle(PointCloudSelectionDef* __p0, Double* __p1, Double __p2);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern void SetSelectionSphere(PointCloudSelectionDef* __p0, Double* __p1, Double __p2);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern void SetSelectionElevation(PointCloudSelectionDef* __p0, Double* __p1, Double* __p2);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern void SetSelectionClass(PointCloudSelectionDef* __p0, Byte __p1, Byte __p2);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern void SetSelectionIntensity(PointCloudSelectionDef* __p0, Single __p1, Single __p2);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern void SetSelectionPolygon(PointCloudSelectionDef* __p0, Double* __p1, UInt32 __p2, Double* __p3, Double* __p4);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern PointCloudSelectionDef.SelectionType GetSelectionType(PointCloudSelectionDef* __p0);
+	internal static partial Boolean GetFrustumState0(AcPointCloudViewFrustum* __p0);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static extern Boolean GetSelectionPolygon(PointCloudSelectionDef* __p0, UInt32* __p1, Double* __p2, Double* __p3);
+	internal static partial Boolean GetFrustumState1(AcPointCloudViewFrustum* __p0);
 
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern Double* GetSelectionPolygonPoints(PointCloudSelectionDef* __p0);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	[return: MarshalAs(UnmanagedType.U1)]
-	internal static extern Boolean GetSelectionBox(PointCloudSelectionDef* __p0, Double* __p1, Double* __p2);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	[return: MarshalAs(UnmanagedType.U1)]
-	internal static extern Boolean GetSelectionProximity(PointCloudSelectionDef* __p0, Double* __p1, UInt64* __p2);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	[return: MarshalAs(UnmanagedType.U1)]
-	internal static extern Boolean GetSelectionCircle(PointCloudSelectionDef* __p0, Double* __p1, Double* __p2, Double* __p3);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	[return: MarshalAs(UnmanagedType.U1)]
-	internal static extern Boolean GetSelectionSphere(PointCloudSelectionDef* __p0, Double* __p1, Double* __p2, Double* __p3);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	[return: MarshalAs(UnmanagedType.U1)]
-	internal static extern Boolean GetSelectionElevation(PointCloudSelectionDef* __p0, Double* __p1, Double* __p2);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	[return: MarshalAs(UnmanagedType.U1)]
-	internal static extern Boolean GetSelectionClass(PointCloudSelectionDef* __p0, Byte* __p1, Byte* __p2);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	[return: MarshalAs(UnmanagedType.U1)]
-	internal static extern Boolean GetSelectionIntensity(PointCloudSelectionDef* __p0, Single* __p1, Single* __p2);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern void* AllocateMemory(UInt32 __p0);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	internal static extern void* _getFiberPtrId();
-
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern void _amsg_exit(Int32 __p0);
+	internal static partial Int32 __CxxRegisterExceptionObject(void* __p0, void* __p1);
+
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static partial void* __RTDynamicCast(void* __p0, Int32 __p1, void* __p2, void* __p3, Int32 __p4);
+
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static partial SByte* strtok_s(SByte* __p0, SByte* __p1, SByte** __p2);
+
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static partial Int32 CLSIDFromString(Char* __p0, _GUID* __p1);
+
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static partial Int32 _wtoi(Char* __p0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static partial void* memmove(void* __p0, void* __p1, UInt32 __p2);
+
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static partial Int32 _wsopen_s(Int32* __p0, Char* __p1, Int32 __p2, Int32 __p3, Int32 __p4);
+
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static partial void ThrowLengthError(SByte* __p0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static partial void ThrowOutOfRange(SByte* __p0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static partial std.exception* ConstructException(std.exception* __p0, std.exception* __p1);
+
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static partial std.exception* ConstructException(std.exception* __p0, SByte** __p1);
+
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static partial void DestroyException(std.exception* __p0);
+
+	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	internal static partial CalneRex* Engine();
+
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static partial Int32 _wfopen_s(_iobuf** __p0, Char* __p1, Char* __p2);
+
+	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	internal static partial ISelDefCollection* GetSelDefCollection();
+
+	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	internal static partial IPointCloudEngine* GetPointCloudEngine();
+
+	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	internal static partial ICalneRex* GetCalneRex();
+
+	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	internal static partial PointCloudSelectionDef* ConstructSelectionDef(PointCloudSelectionDef* __p0, PointCloudSelectionDef* __p1);
+
+	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	internal static partial PointCloudSelectionDef* ConstructSelectionDef(PointCloudSelectionDef* __p0);
+
+	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	internal static partial void DestroySelectionDef(PointCloudSelectionDef* __p0);
+
+	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	internal static partial void SetSelectionBox(PointCloudSelectionDef* __p0, Double* __p1, Double* __p2);
+
+	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	internal static partial void SetSelectionProximity(PointCloudSelectionDef* __p0, Double* __p1, UInt64 __p2);
+
+	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	internal static partial void SetSelectionCircle(PointCloudSelectionDef* __p0, Double* __p1, Double __p2);
+
+	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	internal static partial void SetSelectionSphere(PointCloudSelectionDef* __p0, Double* __p1, Double __p2);
+
+	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	internal static partial void SetSelectionElevation(PointCloudSelectionDef* __p0, Double* __p1, Double* __p2);
+
+	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	internal static partial void SetSelectionClass(PointCloudSelectionDef* __p0, Byte __p1, Byte __p2);
+
+	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	internal static partial void SetSelectionIntensity(PointCloudSelectionDef* __p0, Single __p1, Single __p2);
+
+	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	internal static partial void SetSelectionPolygon(PointCloudSelectionDef* __p0, Double* __p1, UInt32 __p2, Double* __p3, Double* __p4);
+
+	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	internal static partial PointCloudSelectionDef.SelectionType GetSelectionType(PointCloudSelectionDef* __p0);
+
+	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static partial Boolean GetSelectionPolygon(PointCloudSelectionDef* __p0, UInt32* __p1, Double* __p2, Double* __p3);
+
+	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	internal static partial Double* GetSelectionPolygonPoints(PointCloudSelectionDef* __p0);
+
+	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static partial Boolean GetSelectionBox(PointCloudSelectionDef* __p0, Double* __p1, Double* __p2);
+
+	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static partial Boolean GetSelectionProximity(PointCloudSelectionDef* __p0, Double* __p1, UInt64* __p2);
+
+	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static partial Boolean GetSelectionCircle(PointCloudSelectionDef* __p0, Double* __p1, Double* __p2, Double* __p3);
+
+	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static partial Boolean GetSelectionSphere(PointCloudSelectionDef* __p0, Double* __p1, Double* __p2, Double* __p3);
+
+	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static partial Boolean GetSelectionElevation(PointCloudSelectionDef* __p0, Double* __p1, Double* __p2);
+
+	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static partial Boolean GetSelectionClass(PointCloudSelectionDef* __p0, Byte* __p1, Byte* __p2);
+
+	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static partial Boolean GetSelectionIntensity(PointCloudSelectionDef* __p0, Single* __p1, Single* __p2);
+
+	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	internal static partial void* AllocateMemory(UInt32 __p0);
+
+	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	internal static partial void* _getFiberPtrId();
+
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	internal static partial void _amsg_exit(Int32 __p0);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern void __security_init_cookie();
+	internal static partial void __security_init_cookie();
 
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern void Sleep(UInt32 __p0);
+	internal static partial void Sleep(UInt32 __p0);
 
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern void _cexit();
+	internal static partial void _cexit();
 
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern Int32 __FrameUnwindFilter(_EXCEPTION_POINTERS* __p0);
+	internal static partial Int32 __FrameUnwindFilter(_EXCEPTION_POINTERS* __p0);
 
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern void terminate();
+	internal static partial void terminate();
 
 	internal static void delete(void* pointer, void* place)
 	{
@@ -652,9 +611,8 @@ internal unsafe partial class Module1
 		{
 			failed = true;
 		}
-		// The result is true only when an exception was thrown, so false means the cancel
-		// succeeded.
-		return failed;
+		// The result is true when the cancel succeeded, as for ProcessRemove.
+		return !failed;
 	}
 
 	internal static BaseExport CreateVectorExporter(String dstFile)
@@ -943,7 +901,7 @@ internal unsafe partial class Module1
 			{
 				GenerateParameters defaults = gg.GetDefaultParameters(srcs, cs, prj);
 				gp = defaults;
-				copyParams(p, defaults);
+				copyParams(defaults, p);
 			}
 		}
 		return ok;
@@ -1330,8 +1288,8 @@ internal unsafe partial class Module1
 		{
 			if (layer != null)
 			{
-				Guid left = jr(*lhs);
-				Guid right = jr(*rhs);
+				Guid left = FromGUID(lhs);
+				Guid right = FromGUID(rhs);
 				UnionTaggedSetsSelection selection = new UnionTaggedSetsSelection(left, right);
 				result = TagObjects(layer, selection, desc);
 			}
@@ -1351,8 +1309,8 @@ internal unsafe partial class Module1
 		{
 			if (layer != null)
 			{
-				Guid left = jr(*lhs);
-				Guid right = jr(*rhs);
+				Guid left = FromGUID(lhs);
+				Guid right = FromGUID(rhs);
 				IntersectionTaggedSetsSelection selection = new IntersectionTaggedSetsSelection(left, right);
 				result = TagObjects(layer, selection, desc);
 			}
@@ -1372,8 +1330,8 @@ internal unsafe partial class Module1
 		{
 			if (layer != null)
 			{
-				Guid left = jr(*lhs);
-				Guid right = jr(*rhs);
+				Guid left = FromGUID(lhs);
+				Guid right = FromGUID(rhs);
 				SymmetricDifferenceTaggedSetsSelection selection = new SymmetricDifferenceTaggedSetsSelection(left, right);
 				result = TagObjects(layer, selection, desc);
 			}
@@ -1667,9 +1625,9 @@ internal unsafe partial class Module1
 		String folder = new String(GetTempFolder());
 		if (folder.Length > 0 && Directory.Exists(folder))
 		{
-			if (!folder.EndsWith("\\"))
+			if (!folder.EndsWith(Path.DirectorySeparatorChar.ToString()))
 			{
-				folder = String.Concat(folder, "\\");
+				folder = String.Concat(folder, Path.DirectorySeparatorChar.ToString());
 			}
 			String fileName;
 			// Random names are tried until one does not exist. If the temp folder is missing, the
@@ -1757,18 +1715,18 @@ internal unsafe partial class Module1
 	internal static void PushBackUInt64(std.ak* vector, UInt64* value)
 	{
 		Byte* first = *(Byte**)vector;
-		Byte* last = *(Byte**)((Byte*)vector + 4);
+		Byte* last = *(Byte**)((Byte*)vector + sizeof(void*));
 		// When the value already lives inside the vector, its index is saved first, because
 		// growing the buffer would leave the pointer dangling.
 		if ((Byte*)value < last && first <= (Byte*)value)
 		{
 			// Elements are 8 bytes wide, so the shift by 3 turns a byte offset into an index.
 			Int32 index = (Int32)(((Byte*)value - first) >> 3);
-			if (last == *(Byte**)((Byte*)vector + 8))
+			if (last == *(Byte**)((Byte*)vector + 2 * sizeof(void*)))
 			{
 				ki(vector, 1u);
 			}
-			UInt64* dest = *(UInt64**)((Byte*)vector + 4);
+			UInt64* dest = *(UInt64**)((Byte*)vector + sizeof(void*));
 			if (dest != null)
 			{
 				*dest = *(UInt64*)(*(Byte**)vector + index * 8);
@@ -1776,31 +1734,31 @@ internal unsafe partial class Module1
 		}
 		else
 		{
-			if (last == *(Byte**)((Byte*)vector + 8))
+			if (last == *(Byte**)((Byte*)vector + 2 * sizeof(void*)))
 			{
 				ki(vector, 1u);
 			}
-			UInt64* dest = *(UInt64**)((Byte*)vector + 4);
+			UInt64* dest = *(UInt64**)((Byte*)vector + sizeof(void*));
 			if (dest != null)
 			{
 				*dest = *value;
 			}
 		}
-		*(Byte**)((Byte*)vector + 4) += 8;
+		*(Byte**)((Byte*)vector + sizeof(void*)) += 8;
 	}
 
 	internal static void PushBackDouble(std.al* vector, Double* value)
 	{
 		Byte* first = *(Byte**)vector;
-		Byte* last = *(Byte**)((Byte*)vector + 4);
+		Byte* last = *(Byte**)((Byte*)vector + sizeof(void*));
 		if ((Byte*)value < last && first <= (Byte*)value)
 		{
 			Int32 index = (Int32)(((Byte*)value - first) >> 3);
-			if (last == *(Byte**)((Byte*)vector + 8))
+			if (last == *(Byte**)((Byte*)vector + 2 * sizeof(void*)))
 			{
 				kj(vector, 1u);
 			}
-			Double* dest = *(Double**)((Byte*)vector + 4);
+			Double* dest = *(Double**)((Byte*)vector + sizeof(void*));
 			if (dest != null)
 			{
 				*dest = *(Double*)(*(Byte**)vector + index * 8);
@@ -1808,39 +1766,39 @@ internal unsafe partial class Module1
 		}
 		else
 		{
-			if (last == *(Byte**)((Byte*)vector + 8))
+			if (last == *(Byte**)((Byte*)vector + 2 * sizeof(void*)))
 			{
 				kj(vector, 1u);
 			}
-			Double* dest = *(Double**)((Byte*)vector + 4);
+			Double* dest = *(Double**)((Byte*)vector + sizeof(void*));
 			if (dest != null)
 			{
 				*dest = *value;
 			}
 		}
-		*(Byte**)((Byte*)vector + 4) += 8;
+		*(Byte**)((Byte*)vector + sizeof(void*)) += 8;
 	}
 
 	internal static UInt32 GetStringVectorSize(std.ai* vector)
 	{
 		// The count is the byte span divided by the 28-byte element width.
-		return (UInt32)((*(Byte**)((Byte*)vector + 4) - *(Byte**)vector) / 28);
+		return (UInt32)((*(Byte**)((Byte*)vector + sizeof(void*)) - *(Byte**)vector) / 28);
 	}
 
 	internal static void PushBackCodecEntry(std.w* vector, std.am* value)
 	{
 		Byte* first = *(Byte**)vector;
-		Byte* last = *(Byte**)((Byte*)vector + 4);
+		Byte* last = *(Byte**)((Byte*)vector + sizeof(void*));
 		if ((Byte*)value < last && first <= (Byte*)value)
 		{
 			// Codec entries are 56 bytes wide. The source element is found again by index after
 			// any reallocation.
 			Int32 index = (Int32)(((Byte*)value - first) / 56);
-			if (last == *(Byte**)((Byte*)vector + 8))
+			if (last == *(Byte**)((Byte*)vector + 2 * sizeof(void*)))
 			{
 				kk(vector, 1u);
 			}
-			std.am* dest = *(std.am**)((Byte*)vector + 4);
+			std.am* dest = *(std.am**)((Byte*)vector + sizeof(void*));
 			if (dest != null)
 			{
 				mm(dest, (std.am*)(*(Byte**)vector + index * 56));
@@ -1848,17 +1806,17 @@ internal unsafe partial class Module1
 		}
 		else
 		{
-			if (last == *(Byte**)((Byte*)vector + 8))
+			if (last == *(Byte**)((Byte*)vector + 2 * sizeof(void*)))
 			{
 				kk(vector, 1u);
 			}
-			std.am* dest = *(std.am**)((Byte*)vector + 4);
+			std.am* dest = *(std.am**)((Byte*)vector + sizeof(void*));
 			if (dest != null)
 			{
 				mm(dest, value);
 			}
 		}
-		*(Byte**)((Byte*)vector + 4) += 56;
+		*(Byte**)((Byte*)vector + sizeof(void*)) += 56;
 	}
 
 	internal static void TidyUIntVector(std.aj* vector)
