@@ -3,7 +3,7 @@ using System;
 
 namespace PriveRo.Igmap.Core.SdeBridge.SystemNet
 {
-	public partial class Box3DNet
+	public partial struct Box3DNet
 	{
 		public Double left;
 		public Double bottom;
