@@ -6,9 +6,9 @@ using PriveRo.IsdCodecAPI.Common;
 // through the codec assembly it names.
 internal static unsafe class CODEC_Collection
 {
-	internal static List<CodecInfo> codecs = new List<CodecInfo>();
+	private static List<CodecInfo> codecs = new List<CodecInfo>();
 
-	internal static Boolean Supports(CodecInfo codec, Boolean import, Boolean vector)
+	private static Boolean Supports(CodecInfo codec, Boolean import, Boolean vector)
 	{
 		if (import)
 		{

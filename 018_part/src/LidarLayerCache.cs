@@ -5,9 +5,9 @@ using PriveRo.LidarAccessAPI.Core;
 // The ISD files the engine holds open, by handle. Handles count from 1; 0 stands for no file.
 internal static class LidarLayerCache
 {
-	internal static Dictionary<UInt32, LidarLayer> layers = new Dictionary<UInt32, LidarLayer>();
+	private static Dictionary<UInt32, LidarLayer> layers = new Dictionary<UInt32, LidarLayer>();
 
-	internal static UInt32 lastHandle;
+	private static UInt32 lastHandle;
 
 	internal static UInt32 Open(String fileName)
 	{

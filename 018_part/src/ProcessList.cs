@@ -7,7 +7,7 @@ using PriveRo.Igmap.Common;
 // its progress, removes or cancels it by the same name.
 internal static class ProcessList
 {
-	internal static Dictionary<String, IProcess> processes = new Dictionary<String, IProcess>();
+	private static Dictionary<String, IProcess> processes = new Dictionary<String, IProcess>();
 
 	internal static Boolean Add(String name, IProcess process)
 	{

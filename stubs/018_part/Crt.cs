@@ -2,6 +2,7 @@
 // support, load exceptions, uninitializer) that the bridge's native half declares.
 using System;
 using System.Collections.Generic;
+using System.Runtime.InteropServices;
 
 internal struct _iobuf
 {
@@ -24,12 +25,9 @@ internal struct HWND__
 }
 
 /// <summary>The Win32 GUID: a 4-byte field, two 2-byte fields, 8 bytes.</summary>
-internal unsafe struct _GUID
+[StructLayout(LayoutKind.Sequential, Size = 16)]
+internal struct _GUID
 {
-	public UInt32 Data1;
-	public UInt16 Data2;
-	public UInt16 Data3;
-	public fixed Byte Data4[8];
 }
 
 internal unsafe struct df
@@ -44,18 +42,14 @@ internal struct LanguageSupport
 
 internal enum __enative_startup_state
 {
-	uninitialized,
-	initializing,
-	initialized
+	uninitialized
 }
 
 internal static class Progress
 {
 	internal enum State
 	{
-		Uninitialized,
-		Started,
-		Completed
+		Uninitialized
 	}
 }
 
@@ -76,11 +70,8 @@ internal class ModuleLoadException : Exception
 
 internal class ModuleLoadExceptionHandlerException : ModuleLoadException
 {
-	public Exception NestedException;
-
 	public ModuleLoadExceptionHandlerException(String message, Exception innerException, Exception nestedException) : base(message, innerException)
 	{
-		NestedException = nestedException;
 	}
 }
 

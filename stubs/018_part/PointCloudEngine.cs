@@ -143,7 +143,6 @@ internal struct IProgressReport
 
 internal struct CalneRex
 {
-	public Int32 mReserved;
 }
 
 internal struct ICalneRex
@@ -156,5 +155,4 @@ internal struct IPointCloudEngine
 
 internal struct ISelDefCollection
 {
-	public Int32 mReserved;
 }
