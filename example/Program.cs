@@ -16,6 +16,9 @@ namespace Example
             string command = args.Length > 0 ? args[0] : string.Empty;
             switch (command)
             {
+                case "pointcloud":
+                    // Part 018: the host reaches the point-cloud engine, then imports, exports, merges or tags the files given.
+                    return PointCloud.Run(args);
                 case "connection-check":
                     // Part 001: the host reports a failed connection to the web service at the address given.
                     MainApp.Instance.ServletsUrl = args.Length > 1 ? args[1] : null;
@@ -23,7 +26,7 @@ namespace Example
                     Console.WriteLine("checked " + MainApp.Instance.ServletsUrl);
                     return 0;
                 default:
-                    Console.WriteLine("usage: Example connection-check <url>");
+                    Console.WriteLine("usage: Example connection-check <url> | pointcloud <import|export|merge|tagbox|copy> ...");
                     return 1;
             }
         }
