@@ -1,0 +1,144 @@
+// Stand-in for the platform's application objects (application, window, document, commands, control
+// and hot-key managers) as the UI hosts use them: plain state, kept as set or handed over.
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+using Autodesk.Catalyst.Components.Framework.Events;
+using Autodesk.Catalyst.Components.Framework.Services;
+
+namespace Autodesk.Catalyst.Components.Framework.Objects
+{
+    public partial class Application
+    {
+        public ApplicationEvents ApplicationEvents { get; } = new ApplicationEvents();
+        public EventManager EventManager { get; } = new EventManager();
+        public ServiceManager ServiceManager { get; } = new ServiceManager();
+        public CommandManager CommandManager { get; } = new CommandManager();
+        public ControlManager ControlManager { get; } = new ControlManager();
+        public HotKeyManager HotKeyManager { get; } = new HotKeyManager();
+        public CommandLineManager CommandLineManager { get; set; }
+        public Document ActiveDocument { get; set; }
+        public ThemeSetting Theme { get; set; }
+        public bool IsInitialized { get; private set; }
+
+        public void Initialize()
+        {
+            IsInitialized = true;
+        }
+
+        public void Terminate()
+        {
+            IsInitialized = false;
+        }
+    }
+
+    public partial class Window
+    {
+        public Window(Application application)
+        {
+            Application = application;
+        }
+
+        public Application Application { get; }
+        public Document Document { get; set; }
+        public Cursor Cursor { get; set; }
+        public Size Size { get; private set; }
+
+        public void Resize(Size size)
+        {
+            Size = size;
+        }
+
+        public void Paint()
+        {
+        }
+
+        public void OnRenderRequestPended()
+        {
+        }
+
+        public Bitmap CreateImage(int width, int height)
+        {
+            return new Bitmap(width, height);
+        }
+
+        public void SizeInPlaceTextBox(int nType, int cx, int cy)
+        {
+        }
+    }
+
+    public partial class Document
+    {
+        public bool IsDrawSuspended { get; private set; }
+
+        public void DrawSuspend()
+        {
+            IsDrawSuspended = true;
+        }
+
+        public void DrawResume(bool redraw)
+        {
+            IsDrawSuspended = false;
+        }
+    }
+
+    public partial class Command
+    {
+        public object ExecutedArgument { get; private set; }
+
+        public void Execute(object argument)
+        {
+            ExecutedArgument = argument;
+        }
+    }
+
+    public partial class CommandCollection
+    {
+        private readonly Dictionary<string, Command> mCommands = new Dictionary<string, Command>();
+
+        public Command this[string name]
+        {
+            get
+            {
+                Command command;
+                mCommands.TryGetValue(name, out command);
+                return command;
+            }
+            set { mCommands[name] = value; }
+        }
+    }
+
+    public partial class CommandManager
+    {
+        public CommandCollection Commands { get; } = new CommandCollection();
+    }
+
+    public partial class ControlManager
+    {
+        public bool IsDropDownControlOpened { get; set; }
+    }
+
+    public partial class HotKeyAssignment
+    {
+        public string CommandId { get; set; }
+    }
+
+    public partial class HotKeyManager
+    {
+        public Dictionary<Keys, HotKeyAssignment> HotKeyAssignments { get; } = new Dictionary<Keys, HotKeyAssignment>();
+        public HotKeyAssignment LastHotKeyDown { get; private set; }
+        public HotKeyAssignment LastHotKeyUp { get; private set; }
+
+        public bool HotKeyDown(HotKeyAssignment assignment)
+        {
+            LastHotKeyDown = assignment;
+            return false;
+        }
+
+        public bool HotKeyUp(HotKeyAssignment assignment)
+        {
+            LastHotKeyUp = assignment;
+            return false;
+        }
+    }
+}
