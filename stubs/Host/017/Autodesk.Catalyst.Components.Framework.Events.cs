@@ -1,7 +1,7 @@
 // Stand-in for the platform's event manager: keyboard, mouse, window, document, application and
 // drag-and-drop events, each Fire/Process call raising its event to the listeners with its context.
 using System.Windows.Forms;
-using Autodesk.Catalyst.Components.Core.Win32;
+using static Autodesk.Catalyst.Components.Core.Win32;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Framework.Events;
 using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
