@@ -62,19 +62,9 @@ namespace Autodesk.Catalyst.Components.Core.Math
             return this;
         }
 
-        public Point3d transformBy(Matrix3d matrix)
-        {
-            this = matrix * this;
-            return this;
-        }
-
         public static Point3d operator +(Point3d p, Vector3d v) { return new Point3d(p.x + v.x, p.y + v.y, p.z + v.z); }
         public static Point3d operator -(Point3d p, Vector3d v) { return new Point3d(p.x - v.x, p.y - v.y, p.z - v.z); }
         public static Vector3d operator -(Point3d a, Point3d b) { return new Vector3d(a.x - b.x, a.y - b.y, a.z - b.z); }
-        public static bool operator ==(Point3d a, Point3d b) { return a.x == b.x && a.y == b.y && a.z == b.z; }
-        public static bool operator !=(Point3d a, Point3d b) { return !(a == b); }
-        public override bool Equals(object obj) { return obj is Point3d && this == (Point3d)obj; }
-        public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() * 397) ^ (z.GetHashCode() * 7919); }
         public override string ToString() { return "(" + x + ", " + y + ", " + z + ")"; }
     }
 
@@ -173,12 +163,6 @@ namespace Autodesk.Catalyst.Components.Core.Math
             return this;
         }
 
-        public Vector3d transformBy(Matrix3d matrix)
-        {
-            this = matrix * this;
-            return this;
-        }
-
         public bool isZeroLength() { return isZeroLength(Tol.defaultTol); }
 
         public bool isZeroLength(Tol tol) { return length() <= tol.equalVector; }
@@ -218,10 +202,6 @@ namespace Autodesk.Catalyst.Components.Core.Math
         public static Vector3d operator *(Vector3d v, double s) { return new Vector3d(v.x * s, v.y * s, v.z * s); }
         public static Vector3d operator *(double s, Vector3d v) { return v * s; }
         public static Vector3d operator /(Vector3d v, double s) { return new Vector3d(v.x / s, v.y / s, v.z / s); }
-        public static bool operator ==(Vector3d a, Vector3d b) { return a.x == b.x && a.y == b.y && a.z == b.z; }
-        public static bool operator !=(Vector3d a, Vector3d b) { return !(a == b); }
-        public override bool Equals(object obj) { return obj is Vector3d && this == (Vector3d)obj; }
-        public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() * 397) ^ (z.GetHashCode() * 7919); }
         public override string ToString() { return "(" + x + ", " + y + ", " + z + ")"; }
     }
 
@@ -280,13 +260,15 @@ namespace Autodesk.Catalyst.Components.Core.Math
 
         public void makeIdentity() { this = new Matrix3d(true); }
 
-        public bool isIdentity() { return this == Identity; }
+        public bool isIdentity() { return IsWithin(0); }
 
-        public bool isNearIdentity()
+        public bool isNearIdentity() { return IsWithin(Tol.defaultTol.equalVector); }
+
+        private bool IsWithin(double tolerance)
         {
             for (int r = 0; r < 4; r++)
                 for (int c = 0; c < 4; c++)
-                    if (System.Math.Abs(this[r, c] - (r == c ? 1 : 0)) > Tol.defaultTol.equalVector)
+                    if (System.Math.Abs(this[r, c] - (r == c ? 1 : 0)) > tolerance)
                         return false;
             return true;
         }
@@ -407,19 +389,6 @@ namespace Autodesk.Catalyst.Components.Core.Math
 
         /// <summary>A transformed copy of the plane.</summary>
         public static Plane operator *(Matrix3d m, Plane plane) { return (Plane)new Plane(plane).transformBy(m); }
-
-        public static bool operator ==(Matrix3d a, Matrix3d b)
-        {
-            for (int r = 0; r < 4; r++)
-                for (int c = 0; c < 4; c++)
-                    if (a[r, c] != b[r, c])
-                        return false;
-            return true;
-        }
-
-        public static bool operator !=(Matrix3d a, Matrix3d b) { return !(a == b); }
-        public override bool Equals(object obj) { return obj is Matrix3d && this == (Matrix3d)obj; }
-        public override int GetHashCode() { return m00.GetHashCode() ^ m03.GetHashCode() ^ m13.GetHashCode() ^ m23.GetHashCode(); }
     }
 
     /// <summary>A 3x3 transform of the plane; the translation in the last column.</summary>
@@ -485,8 +454,6 @@ namespace Autodesk.Catalyst.Components.Core.Math
             return this;
         }
 
-        public static Vector2d operator +(Vector2d a, Vector2d b) { return new Vector2d(a.x + b.x, a.y + b.y); }
-        public static Vector2d operator -(Vector2d a, Vector2d b) { return new Vector2d(a.x - b.x, a.y - b.y); }
         public static Vector2d operator -(Vector2d a) { return new Vector2d(-a.x, -a.y); }
         public static Vector2d operator *(Vector2d v, double s) { return new Vector2d(v.x * s, v.y * s); }
         public static Vector2d operator *(double s, Vector2d v) { return v * s; }
