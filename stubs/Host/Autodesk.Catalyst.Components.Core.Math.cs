@@ -1050,8 +1050,8 @@ namespace Autodesk.Catalyst.Components.Core.Math
 
         public override Entity3d transformBy(Matrix3d matrix)
         {
-            for (int i = 0; i < mControlPoints.Count; i++)
-                mControlPoints[i] = matrix * mControlPoints[i];
+            // A new list, so that a clone sharing the old one keeps its points.
+            mControlPoints = mControlPoints.ConvertAll(point => matrix * point);
             return this;
         }
     }
