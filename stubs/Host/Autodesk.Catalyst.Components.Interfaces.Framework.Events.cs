@@ -31,4 +31,10 @@ namespace Autodesk.Catalyst.Components.Interfaces.Framework.Events
         protected Delegate IncrementListeners(Delegate listeners, Delegate listener) { return Delegate.Combine(listeners, listener); }
         protected Delegate DecrementListeners(Delegate listeners, Delegate listener) { return Delegate.Remove(listeners, listener); }
     }
+
+    public enum EventContextTiming
+    {
+        Before,
+        After
+    }
 }
