@@ -504,9 +504,9 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
         public SnappedSelection.eEntityType InteractiveEntitySnap_GetSelectionFilter(List<object> sources)
         {
             return SnappedSelection.eEntityType.REFERENCE |
-                    SnappedSelection.eEntityType.WORKPLANE |
-                    SnappedSelection.eEntityType.VERT |
-                    SnappedSelection.eEntityType.WORKPOINT;
+                    SnappedSelection.eEntityType.WorkPlane |
+                    SnappedSelection.eEntityType.Vertex |
+                    SnappedSelection.eEntityType.WorkPoint;
         }
 
         public void InteractiveEntitySnap_GetSourceAndInferenceTypes(ref Dictionary<object, SnappedSelection.eSnapReferenceType> sources)
