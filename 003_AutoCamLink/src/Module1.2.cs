@@ -1078,15 +1078,15 @@ internal partial class Module1
         DocumentHandleSlot* ptr = (DocumentHandleSlot*)((nint)me + 2384);
         // Each link of the chain may be null, so each is checked before the next is used. The
         // redraw is then deferred through DrawLater rather than drawn at once.
-        if (byt(ptr) != null)
+        if (GetDocument(ptr) != null)
         {
-            if (byu(ptr).ActiveModelSheet != null)
+            if (ReadDocumentHandle(ptr).ActiveModelSheet != null)
             {
-                if (byu(ptr).ActiveModelSheet.ActiveCamera != null)
+                if (ReadDocumentHandle(ptr).ActiveModelSheet.ActiveCamera != null)
                 {
-                    if (byu(ptr).ActiveModelSheet.ActiveCamera.Window != null)
+                    if (ReadDocumentHandle(ptr).ActiveModelSheet.ActiveCamera.Window != null)
                     {
-                        byu(ptr).ActiveModelSheet.ActiveCamera.Window.DrawLater();
+                        ReadDocumentHandle(ptr).ActiveModelSheet.ActiveCamera.Window.DrawLater();
                     }
                 }
             }
@@ -1097,17 +1097,17 @@ internal partial class Module1
     internal static unsafe void NotifyShotBegin(Autodesk.Catalyst.Components.AutoCamLink.CameraOperationsNative* me, Shot* pShot) {
         // The receiver handle lives at offset 2388. The shot pointer is not passed on; the managed
         // side only gets the begin notice.
-        byx((kn*)((nint)me + 2388)).OnBeginShot();
+        GetCameraOps((CameraOpsHandle*)((nint)me + 2388)).OnBeginShot();
     }
 
     /// <summary>Notifies CLR code that a shot operation has ended.</summary><param name="pShot">The shot.</param>
     internal static unsafe void NotifyShotEnd(Autodesk.Catalyst.Components.AutoCamLink.CameraOperationsNative* me, Shot* pShot) {
         // Pairs with NotifyShotBegin on the same receiver. The shot pointer is not passed on.
-        byx((kn*)((nint)me + 2388)).OnEndShot();
+        GetCameraOps((CameraOpsHandle*)((nint)me + 2388)).OnEndShot();
     }
 
     internal static unsafe void RecalculateSelection(Autodesk.Catalyst.Components.AutoCamLink.CameraOperationsNative* me) {
         // The work is passed to the same receiver at offset 2388.
-        byx((kn*)((nint)me + 2388)).RecalculateSelectionBounds();
+        GetCameraOps((CameraOpsHandle*)((nint)me + 2388)).RecalculateSelectionBounds();
     }
 }

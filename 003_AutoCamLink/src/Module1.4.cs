@@ -287,4 +287,12 @@ internal unsafe partial class Module1
 		handle.Free();
 		*(IntPtr*)root = IntPtr.Zero;
 	}
+
+	[System.Security.SecuritySafeCritical]
+	internal static AutoCamLink.SteeringWheelObserver ResolveSteeringWheelObserver(SteeringWheelObserverRoot* root)
+	{
+		// Only valid while the handle allocated by AllocateSteeringWheelHandle is still live.
+		GCHandle handle = GCHandle.FromIntPtr(*(IntPtr*)root);
+		return (AutoCamLink.SteeringWheelObserver)handle.Target;
+	}
 }

@@ -46,7 +46,7 @@ public partial class AcRenderer : IDisposable
     /// Yields the override when one is set, else the owned native renderer, so callers always reach
     /// the native object that is currently in effect.
     /// </summary>
-    internal unsafe static implicit operator AutoCam.Renderer*(AcRenderer n)
+    public unsafe static implicit operator AutoCam.Renderer*(AcRenderer n)
     {
         AutoCam.Renderer* pRenderer = n._pRendererOverride;
         return ((pRenderer != null) ? (pRenderer) : ((AutoCam.Renderer*)n._pRenderer));
@@ -103,6 +103,19 @@ public partial class AcRenderer : IDisposable
         }
     }
 
+    /// <summary>
+    /// Binds the model window the native renderer picks, moves the cursor and draws through, and
+    /// targets its document for queued actions.
+    /// </summary>
+    public unsafe ModelWindow ModelWindow
+    {
+        set
+        {
+            _mpDoc = value.ModelDocument;
+            Module1.BindModelWindow(_pRenderer, value);
+        }
+    }
+
     public unsafe IAppReceiver AppReceiver
     {
         set
@@ -132,6 +145,20 @@ public partial class AcRenderer : IDisposable
             _mpDoc.ActiveModelSheet.ActiveCamera.Window.Renderer.ProcessQueuedRequests();
             // Not reached if processing throws, and the swapped receiver stays in place.
             _mpDoc.ActiveModelSheet.ActiveCamera.Window.Renderer.AutoCamLink.AppReceiver = previousReceiver;
+        }
+    }
+
+    /// <summary>
+    /// Both paths free the native renderer's handles and then its memory, once.
+    /// </summary>
+    protected virtual unsafe void Dispose([MarshalAs(UnmanagedType.U1)] bool b)
+    {
+        RendererNative* pRenderer = _pRenderer;
+        if (pRenderer != null)
+        {
+            Module1.RendererNative_Destruct(pRenderer);
+            Module1.delete((void*)pRenderer);
+            _pRenderer = (RendererNative*)0;
         }
     }
 

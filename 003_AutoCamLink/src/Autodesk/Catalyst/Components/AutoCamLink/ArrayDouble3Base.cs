@@ -80,6 +80,34 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
             return this;
         }
 
+        /// <summary>
+        /// Copies the x, y and z of a Point3d or a Vector3d into the three doubles.
+        /// </summary>
+        [SpecialName]
+        public unsafe ArrayDouble3Base op_Assign(ValueType other) 
+        {
+            double* source = stackalloc double[3];
+            if (other is Point3d)
+            {
+                Point3d point = (Point3d)other;
+                source[0] = point.x;
+                source[1] = point.y;
+                source[2] = point.z;
+            }
+            else
+            {
+                Vector3d vector = (Vector3d)other;
+                source[0] = vector.x;
+                source[1] = vector.y;
+                source[2] = vector.z;
+            }
+            double* local_reference = _array;
+            *local_reference = source[0];
+            local_reference[1] = source[1];
+            local_reference[2] = source[2];
+            return this;
+        }
+
         public ArrayDouble3Base AssignFromValue(ValueType other) 
         {
             op_Assign(other);

@@ -2,7 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 
 using Autodesk.Catalyst.Components.Core;
-using Autodesk.Catalyst.Components.Framework;
 using Autodesk.Catalyst.Components.Interfaces;
 using Autodesk.Catalyst.Components.Model;
 using Autodesk.Catalyst.Components.Model.Objects;
@@ -1019,6 +1018,42 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
     {
       return other._observerNative;
     }
+
+    /// <summary>
+    /// Creates the native observer the toolkit calls back through. Its slot at byte 4 holds a
+    /// handle to this observer, which keeps it alive until Dispose.
+    /// </summary>
+    protected unsafe OperationObserver()
+    {
+      _pParent = null;
+      OperationObserverNative* pNative = (OperationObserverNative*)Module1.@new(8u);
+      Module1.InitObserverHandle((GcHandleSlot*)((IntPtr)pNative + 4), this);
+      _observerNative = (AutoCam.OperationObserver*)pNative;
+    }
+
+    /// <summary>
+    /// Frees the handle to this observer, then the native observer it owns.
+    /// </summary>
+    private unsafe void dgf()
+    {
+      if (null == _pParent && null != _observerNative)
+      {
+        Module1.FreeGcHandle((GcHandleSlot*)((IntPtr)_observerNative + 4));
+        dge();
+      }
+    }
+
+    /// <summary>
+    /// Frees the native observer this wrapper owns; one held by a parent is left alone.
+    /// </summary>
+    private unsafe void dge()
+    {
+      if (null == _pParent && null != _observerNative)
+      {
+        Module1.delete((void*)_observerNative);
+        _observerNative = null;
+      }
+    }
   }
 
   unsafe public partial class CameraOps : IDisposable
@@ -1075,6 +1110,29 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
     }
 
     /// <summary>
+    /// Updates the parameters of the given operation type from the cursor position.
+    /// </summary>
+    public bool UpdateOperationParams(Int32 cursorX, Int32 cursorY, eOperationType_t type)
+    {
+      return Module1.CameraOperations_UpdateOperationParams((AutoCam.CameraOperations*)_pCamOps, cursorX, cursorY, (AutoCam.OperationType)type);
+    }
+
+    /// <summary>
+    /// Both paths free the document and CameraOps handles and then the native object, once.
+    /// </summary>
+    protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool b)
+    {
+      CameraOperationsNative* p = _pCamOps;
+      if (p != null)
+      {
+        Module1.FreeDocumentHandle((DocumentHandleSlot*)((IntPtr)((void*)p) + 2384));
+        Module1.FreeCameraOpsHandle((CameraOpsHandle*)((IntPtr)((void*)p) + 2388));
+        Module1.delete((void*)p);
+        _pCamOps = null;
+      }
+    }
+
+    /// <summary>
     /// The shot and bounds hooks do nothing by default. Derived classes override the ones they
     /// need.
     /// </summary>
@@ -1120,6 +1178,14 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
     private void FinalizeNative()
     {
       dgi();
+    }
+
+    /// <summary>
+    /// An Icon2D never owns its native icon (every constructor takes a parent), so nothing is
+    /// freed.
+    /// </summary>
+    private void dgi()
+    {
     }
 
     public double Width
@@ -1255,6 +1321,15 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
   {
     private AutoCam.DynamicIcon2D* _pConstIcon;
     private AutoCam.DynamicIcon2D* _pIcon;
+
+    /// <summary>
+    /// Read-only view of a native icon held by parent, like the two-argument Icon2D constructor.
+    /// </summary>
+    internal DynamicIcon2D(object parent, AutoCam.DynamicIcon2D* pIcon) : base(parent, (AutoCam.Icon2D*)pIcon)
+    {
+      _pConstIcon = pIcon;
+      _pIcon = null;
+    }
 
     internal unsafe AutoCam.DynamicIcon2D* op_Implicit()
     {

@@ -73,7 +73,7 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
                 if (null != localPNative) 
                 {
                     pBox = localPNative;
-                    Module1.DestroyBox2(pBox);
+                    Module1.DestroyBox2(pBox, 0u);
                     Module1.delete((void*)pBox);
                     _pNative = null;
                     _pConstNative = null;

@@ -13,10 +13,47 @@ public abstract partial class RewindHistoryObserver : IDisposable
 	private unsafe NativeRewindHistoryObserver* _pObserver;
 
 
-    internal static unsafe implicit operator AutoCam.RewindHistoryObserver*(RewindHistoryObserver rewindHistoryObserver)
+    public static unsafe implicit operator AutoCam.RewindHistoryObserver*(RewindHistoryObserver rewindHistoryObserver)
     {
         return (AutoCam.RewindHistoryObserver*)rewindHistoryObserver._pObserver;
     }
+
+	/// <summary>
+	/// Creates the native observer the history calls back through; its slot at byte 8 holds a
+	/// handle to this observer until Dispose.
+	/// </summary>
+	protected unsafe RewindHistoryObserver()
+	{
+		NativeRewindHistoryObserver* pNative = (NativeRewindHistoryObserver*)Module1.@new(12u);
+		Module1.CreateRewindObserverHandle((RewindObserverHandle*)((IntPtr)pNative + 8), this);
+		_pObserver = pNative;
+	}
+
+	/// <summary>
+	/// Frees the handle to this observer, then the native observer.
+	/// </summary>
+	private unsafe void ReleaseNativeObserver()
+	{
+		NativeRewindHistoryObserver* pNative = _pObserver;
+		if (pNative != null)
+		{
+			Module1.FreeRewindObserverHandle((RewindObserverHandle*)((IntPtr)pNative + 8));
+			DisposeNativeObserver();
+		}
+	}
+
+	/// <summary>
+	/// Frees the native observer once.
+	/// </summary>
+	private unsafe void DisposeNativeObserver()
+	{
+		NativeRewindHistoryObserver* pNative = _pObserver;
+		if (pNative != null)
+		{
+			Module1.delete((void*)pNative);
+			_pObserver = null;
+		}
+	}
 
 	/// <summary>
 	/// Called when the camera timeline is opened.
@@ -123,7 +160,7 @@ public class RewindHistory : IDisposable
     }
 
 
-    internal unsafe static implicit operator AutoCam.RewindHistory*(RewindHistory history)
+    public unsafe static implicit operator AutoCam.RewindHistory*(RewindHistory history)
     {
         return history._pHistory;
     }

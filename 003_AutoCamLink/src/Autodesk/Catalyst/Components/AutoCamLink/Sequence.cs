@@ -12,7 +12,7 @@ public class Sequence : IDisposable
     private Object _mpParent;
     private unsafe AutoCam.Sequence* _pSequence;
 
-    internal unsafe static implicit operator AutoCam.Sequence*(Sequence sequence)
+    public unsafe static implicit operator AutoCam.Sequence*(Sequence sequence)
     {
         return sequence._pSequence;
     }

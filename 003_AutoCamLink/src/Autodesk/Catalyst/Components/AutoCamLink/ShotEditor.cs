@@ -68,7 +68,7 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
 
 
 
-		internal unsafe static implicit operator AutoCam.ShotEditor*(ShotEditor shotEditor)
+		public unsafe static implicit operator AutoCam.ShotEditor*(ShotEditor shotEditor)
 		{
 			return (AutoCam.ShotEditor*)shotEditor._pEditor;
 		}
@@ -77,7 +77,7 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
     {
         get // gets the sequence used by the shot editor
 		{
-			AutoCam.Sequence* pSequence = Module1.GetShotSequence((AutoCam.ShotEditor*)this._pEditor);
+			AutoCam.Sequence* pSequence = Module1.GetShotSequenceFromEditor(this._pEditor);
 			// The wrapper is parented to this editor, so disposing it leaves the native sequence
 			// alone.
 			return new Sequence(this, pSequence);
@@ -88,7 +88,7 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
     {
         get // gets DynamicIcon to be drawn or set to represent the shot.
         {
-			AutoCam.DynamicIcon2D* pIcon = Module1.GetShotIcon((AutoCam.ShotEditor*)this._pEditor);
+			AutoCam.DynamicIcon2D* pIcon = Module1.GetShotIconFromEditor(this._pEditor);
 			// Parented to the editor, so disposing the icon wrapper does not free the native icon.
 			return new DynamicIcon2D(this, pIcon);
 		}
@@ -185,6 +185,20 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
 	}
 
 
+
+		/// <summary>
+		/// Frees the handle to this editor and the native editor once.
+		/// </summary>
+		private unsafe void ReleaseNativeEditor()
+		{
+			ShotEditorNative* pEditor = this._pEditor;
+			if (pEditor != null)
+			{
+				Module1.FreeShotEditorHandle((ShotEditorHandle*)((IntPtr)pEditor + 16));
+				Module1.delete((void*)pEditor);
+				this._pEditor = null;
+			}
+		}
 
 		/// <summary>
 		/// Disposes of the native ShotEditor class

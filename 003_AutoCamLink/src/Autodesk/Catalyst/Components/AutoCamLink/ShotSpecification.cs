@@ -236,6 +236,17 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
             }
 
             /// <summary>
+            /// Copies an element the shot holds, so this wrapper owns its copy; assigning the list
+            /// back clears the shot's own elements before the copies are added.
+            /// </summary>
+            internal unsafe RecordedElement(AutoCam.ShotSpecification.RecordedElement* pElement)
+            {
+                _pElement = AutoCam.ShotSpecification.RecordedElement.Create();
+                ((AutoCam.CameraParameters*)_pElement)->AssignFrom((AutoCam.CameraParameters*)pElement);
+                _pElement->elapsedTime = pElement->elapsedTime;
+            }
+
+            /// <summary>
             /// Exposes the raw pointer still owned by this element, so it is valid only until the
             /// element is disposed.
             /// </summary>

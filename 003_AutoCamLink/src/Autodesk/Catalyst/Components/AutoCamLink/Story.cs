@@ -75,7 +75,7 @@ public class Story : IDisposable
         _pWritable = pStory;
     }
 
-    internal unsafe static implicit operator AutoCam.Story*(Story story)
+    public unsafe static implicit operator AutoCam.Story*(Story story)
     {
         return story._pStory;
     }

@@ -48,6 +48,32 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
         };
 
         /// <summary>
+        /// Creates the native observer the Storyboard calls back through; its m_pThisObserver
+        /// holds a handle to this observer until Dispose.
+        /// </summary>
+        protected unsafe StoryboardObserver()
+        {
+            StoryboardObserverNative* pNative = (StoryboardObserverNative*)Module1.@new((uint)sizeof(StoryboardObserverNative));
+            *pNative = default(StoryboardObserverNative);
+            Module1.AllocateStoryboardHandle(&pNative->m_pThisObserver, this);
+            _pObserver = pNative;
+        }
+
+        /// <summary>
+        /// Frees the handle and the native observer once.
+        /// </summary>
+        private unsafe void StoryboardObserver_Destructor()
+        {
+            StoryboardObserverNative* pNative = _pObserver;
+            if (pNative != null)
+            {
+                Module1.FreeStoryboardHandle(&pNative->m_pThisObserver);
+                Module1.delete((void*)pNative);
+                _pObserver = null;
+            }
+        }
+
+        /// <summary>
         /// Called by the Storyboard when the Storyboard is opened
         /// </summary>
         public abstract void OnOpened( Storyboard.eMode_t mode );

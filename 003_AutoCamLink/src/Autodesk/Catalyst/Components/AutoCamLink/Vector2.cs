@@ -167,6 +167,32 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
         }
 
         /// <summary>
+        /// Copies the x and y of a Point2d or a Vector2d; throws when the target is read-only.
+        /// </summary>
+        [SpecialName]
+        public unsafe Vector2 op_Assign(ValueType other) 
+        {
+            AutoCam.Vector2* pWriteNative = _pWriteNative;
+            if (null == pWriteNative) 
+            {
+                throw new InvalidOperationException("Can not modify a \"const\" object");
+            }
+            if (other is Point2d)
+            {
+                Point2d point = (Point2d)other;
+                *((double*)pWriteNative) = point.x;
+                ((double*)pWriteNative)[1] = point.y;
+            }
+            else
+            {
+                Vector2d vector = (Vector2d)other;
+                *((double*)pWriteNative) = vector.x;
+                ((double*)pWriteNative)[1] = vector.y;
+            }
+            return this;
+        }
+
+        /// <summary>
         /// Throws before the native copy when the target is read-only.
         /// </summary>
         [SpecialName]

@@ -119,7 +119,7 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
                 if (null != localPNative) 
                 {
                     pt = localPNative;
-                    Module1.DestroyVector3(pt);
+                    Module1.DestroyVector3(pt, 0u);
                     Module1.delete((void*)pt);
                     _pNative = null;
                 }
@@ -350,7 +350,7 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
                     if (null != localPNative) 
                     {
                         pt = localPNative;
-                        Module1.DestroyVector3(pt);
+                        Module1.DestroyVector3(pt, 0u);
                         Module1.delete((void*)pt);
                         _pNative = null;
                     }
