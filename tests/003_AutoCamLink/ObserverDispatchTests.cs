@@ -99,10 +99,10 @@ namespace Tests.AutoCamLink
         public void ViewCubeAndNavigationBarCallbacksKeepTheirValues()
         {
             Cube cube = new Cube();
-            AutoCam.ViewCubeObserver* cubeNative = ViewCubeObserver.op_Implicit(cube);
-            Module1.NotifyViewCubeClicked((ViewCubeObserverNative*)cubeNative, (AutoCam.ViewCubeObserver.ViewCubePart)3);
-            Module1.NotifyViewCubeDragBegin((ViewCubeObserverNative*)cubeNative, (AutoCam.ViewCubeObserver.ViewCubePart)1);
-            Module1.NotifyViewCubeDragEnd((ViewCubeObserverNative*)cubeNative);
+            ViewCubeObserverNative* cubeNative = ViewCubeObserver.op_Implicit(cube);
+            Module1.NotifyViewCubeClicked(cubeNative, (AutoCam.ViewCubeObserver.ViewCubePart)3);
+            Module1.NotifyViewCubeDragBegin(cubeNative, (AutoCam.ViewCubeObserver.ViewCubePart)1);
+            Module1.NotifyViewCubeDragEnd(cubeNative);
             Assert.Equal("clicked 3;drag 1;dragged;", cube.Calls);
 
             Bar bar = new Bar();

@@ -86,25 +86,27 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
         [SpecialName]
         public unsafe ArrayDouble3Base op_Assign(ValueType other) 
         {
-            double* source = stackalloc double[3];
+            double x;
+            double y;
+            double z;
             if (other is Point3d)
             {
                 Point3d point = (Point3d)other;
-                source[0] = point.x;
-                source[1] = point.y;
-                source[2] = point.z;
+                x = point.x;
+                y = point.y;
+                z = point.z;
             }
             else
             {
                 Vector3d vector = (Vector3d)other;
-                source[0] = vector.x;
-                source[1] = vector.y;
-                source[2] = vector.z;
+                x = vector.x;
+                y = vector.y;
+                z = vector.z;
             }
             double* local_reference = _array;
-            *local_reference = source[0];
-            local_reference[1] = source[1];
-            local_reference[2] = source[2];
+            *local_reference = x;
+            local_reference[1] = y;
+            local_reference[2] = z;
             return this;
         }
 

@@ -34,9 +34,9 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
 
         public abstract void OnDragEnd();
 
-        internal static unsafe AutoCam.ViewCubeObserver* op_Implicit(ViewCubeObserver other)
+        internal static unsafe ViewCubeObserverNative* op_Implicit(ViewCubeObserver other)
         {
-            return (AutoCam.ViewCubeObserver*)other._pObserver;
+            return other._pObserver;
         }
 
         /// <summary>
