@@ -10,6 +10,7 @@ using Autodesk.Catalyst.Components.OGSLink.Renderer;
 using OGS.Devices;
 using OGS.Graphics;
 using OGS.Objects;
+using Plane = Autodesk.Catalyst.Components.Core.Math.Plane;
 
 internal partial class Module1
 {
@@ -695,7 +696,7 @@ internal partial class Module1
     {
         CapDetails_dtor(&a->Content);
     }
-    internal static unsafe void operator___(_Noop* a, CapDetails* details, GeometryNode* node)
+    internal static unsafe void operator___(_Noop* a, CapDetails* details, Autodesk.Catalyst.Components.OGSLink.GeometryNode* node)
     {
         CapDetails_dtor(details);
     }

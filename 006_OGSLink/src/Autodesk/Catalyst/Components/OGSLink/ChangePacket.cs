@@ -3,9 +3,6 @@ using System;
 using OGS;
 using OGS.Graphics;
 using OGS.Objects;
-using Autodesk.Catalyst.Components.Display.Shading;
-using Color = Autodesk.Catalyst.Components.Display.Shading.Color;
-using OGSColor = OGS.ColorValue;
 
 namespace Autodesk.Catalyst.Components.OGSLink
 {

@@ -5,7 +5,10 @@ using System.Diagnostics;
 using Autodesk.Catalyst.Components.Display;
 using Autodesk.Catalyst.Components.Display.Scene;
 
-using Autodesk.Catalyst.Components.Model;
+using InstanceRoot = msclr.InstanceRoot;
+using NodeRoot = msclr.gu;
+using RendererRoot = msclr.gm;
+using BoundedPoints = msclr.gv;
 
 namespace Autodesk.Catalyst.Components.OGSLink
 {

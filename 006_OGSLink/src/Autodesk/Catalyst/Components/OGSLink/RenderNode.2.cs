@@ -1,12 +1,7 @@
 using Autodesk.Catalyst.Components.Core;
-using Autodesk.Catalyst.Components.Core.Geometry;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Display.Attributes;
-using Autodesk.Catalyst.Components.Display.ShaderStage;
-using Autodesk.Catalyst.Components.Display.Shading;
 using Autodesk.Catalyst.Components.Interfaces;
-using Autodesk.Catalyst.Components.Interfaces.FabInt;
-using Autodesk.Catalyst.Components.Model;
 using Autodesk.Catalyst.Components.OGSLink;
 using OGS;
 using OGS.Devices;
@@ -14,14 +9,9 @@ using OGS.Graphics;
 using OGS.Objects;
 using Autodesk.Catalyst.Components.Display.Metrics;
 using Autodesk.Catalyst.Components.Core.Metrics;
-using Autodesk.Catalyst.Components.Display.Shading.Texture;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Display.Scene.Resolve;
-using Autodesk.Catalyst.Components.ProteinMaterialUtility;
-using Color = Autodesk.Catalyst.Components.Display.Shading.Color;
-using OGSColor = OGS.ColorValue;
 using Autodesk.Catalyst.Components.Display.Scene;
-using Autodesk.Catalyst.Components.Environments;
 
 namespace Autodesk.Catalyst.Components.OGSLink
 {

@@ -3,9 +3,7 @@ using OGS;
 using OGS.Graphics;
 using OGS.Devices;
 using OGS.Objects;
-using Autodesk.Catalyst.Components.Display.Shading;
 using Autodesk.Catalyst.Components.Core.Math;
-using Color = Autodesk.Catalyst.Components.Display.Shading.Color;
 
 namespace Autodesk.Catalyst.Components.OGSLink
 {

@@ -1,0 +1,6 @@
+namespace Autodesk.Catalyst.Components.OGSLink
+{
+    internal class MultiPassesClipped
+    {
+    }
+}

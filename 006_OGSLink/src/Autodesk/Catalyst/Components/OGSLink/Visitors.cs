@@ -1,0 +1,26 @@
+namespace Autodesk.Catalyst.Components.OGSLink
+{
+    internal class BackgroundVisitor
+    {
+    }
+
+    internal class AttributeVisitor
+    {
+    }
+
+    internal class BucketKeyVisitor
+    {
+    }
+
+    internal class BaseShaderVisitor
+    {
+    }
+
+    internal class SilhouetteShaderVisitor
+    {
+    }
+
+    internal class MeshImmediateModeVisitor
+    {
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the OGS renderer: its native shapes, used through pointers and byte offsets; the few
+// managed uses keep only what was set.
+
+namespace OGS.Text
+{
+    public struct ATextNode { }
+}

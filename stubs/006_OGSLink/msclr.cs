@@ -1,0 +1,53 @@
+// Stand-in for msclr (C++/CLI gcroot/auto_handle slots: a GCHandle value in native memory): empty native shapes, used only through pointers and byte offsets.
+
+namespace msclr
+{
+    public struct AnalysesRoot { }
+    public struct AnalysisRequestsRoot { }
+    public struct BackgroundVisitorRoot { }
+    public struct ClippingRoot { }
+    public struct EnvironmentInfoRoot { }
+    public struct HatchingStyleRoot { }
+    public struct InstanceRoot { }
+    public struct MeshVisitorRoot { }
+    public struct MultiPassesClippedRoot { }
+    public struct RendererRoot { }
+    public struct SceneRoot { }
+    public struct SceneWorldsRoot { }
+    public struct SortListRoot { }
+    public struct StringRoot { }
+    public struct TreeNodeRoot { }
+    public struct ViewportRoot { }
+    public struct VisitableGeometryRoot { }
+    public struct VisitorListRoot { }
+    public struct aam { }
+    public struct aaw { }
+    public struct adw { }
+    public struct agj { }
+    public struct aha { }
+    public struct ahb { }
+    public struct ahk { }
+    public struct ahv { }
+    public struct ahw { }
+    public struct aic { }
+    public struct auto_handle<T> { }
+    public struct buz { }
+    public struct bvb { }
+    public struct bvg { }
+    public struct bvi { }
+    public struct bvx { }
+    public struct bxx { }
+    public struct ccg { }
+    public struct cci { }
+    public struct fz { }
+    public struct ga { }
+    public struct gb { }
+    public struct gc { }
+    public struct gm { }
+    public struct gr { }
+    public struct gu { }
+    public struct gv { }
+    public struct il { }
+    public struct sk { }
+    public struct us { }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the platform's Autodesk.Catalyst.Components.Display.Shaders.FloorReflection namespace: only what the OGS link calls.
+namespace Autodesk.Catalyst.Components.Display.Shaders.FloorReflection
+{
+    public static partial class ShaderFactory
+    {
+        public static System.Guid kUniqueIdentifier = System.Guid.NewGuid();
+    }
+}
