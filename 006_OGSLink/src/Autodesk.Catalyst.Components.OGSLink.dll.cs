@@ -160,35 +160,35 @@ internal partial class Module1 {
 
     /// <summary>
     /// Matches only exact unit axes, with z tested before y and before x. Anything else, such as
-    /// (0, 0.707, 0.707), falls back to PlaneXYup. An up vector that is off-axis or not normalised
+    /// (0, 0.707, 0.707), falls back to PositiveZ. An up vector that is off-axis or not normalised
     /// therefore always yields the XY plane.
     /// </summary>
     internal static Autodesk.Catalyst.Components.OGSLink.FloorEffectsUtility.PlaneOrientation qup(Autodesk.Catalyst.Components.Core.Math.Vector3d up) {
         if (up.z.Equals(1)) {
-            return Autodesk.Catalyst.Components.OGSLink.FloorEffectsUtility.PlaneOrientation.PlaneXYup;
+            return Autodesk.Catalyst.Components.OGSLink.FloorEffectsUtility.PlaneOrientation.PositiveZ;
         }
 
         if (up.z.Equals(-1)) {
-            return Autodesk.Catalyst.Components.OGSLink.FloorEffectsUtility.PlaneOrientation.PlaneXYdown;
+            return Autodesk.Catalyst.Components.OGSLink.FloorEffectsUtility.PlaneOrientation.NegativeZ;
         }
 
         if (up.y.Equals(1)) {
-            return Autodesk.Catalyst.Components.OGSLink.FloorEffectsUtility.PlaneOrientation.PlaneZXup;
+            return Autodesk.Catalyst.Components.OGSLink.FloorEffectsUtility.PlaneOrientation.PositiveY;
         }
 
         if (up.y.Equals(-1)) {
-            return Autodesk.Catalyst.Components.OGSLink.FloorEffectsUtility.PlaneOrientation.PlaneZXdown;
+            return Autodesk.Catalyst.Components.OGSLink.FloorEffectsUtility.PlaneOrientation.NegativeY;
         }
 
         if (up.x.Equals(1)) {
-            return Autodesk.Catalyst.Components.OGSLink.FloorEffectsUtility.PlaneOrientation.PlaneYZup;
+            return Autodesk.Catalyst.Components.OGSLink.FloorEffectsUtility.PlaneOrientation.PositiveX;
         }
 
         if (up.x.Equals(-1)) {
-            return Autodesk.Catalyst.Components.OGSLink.FloorEffectsUtility.PlaneOrientation.PlaneYZdown;
+            return Autodesk.Catalyst.Components.OGSLink.FloorEffectsUtility.PlaneOrientation.NegativeX;
         }
 
-        return Autodesk.Catalyst.Components.OGSLink.FloorEffectsUtility.PlaneOrientation.PlaneXYup;
+        return Autodesk.Catalyst.Components.OGSLink.FloorEffectsUtility.PlaneOrientation.PositiveZ;
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -574,35 +574,35 @@ internal partial class Module1 {
     }
 
     /// <summary>
-    /// Same mapping as the overload above: exact ±1 on z, then y, then x, with PlaneXYup as the
+    /// Same mapping as the overload above: exact ±1 on z, then y, then x, with PositiveZ as the
     /// fallback.
     /// </summary>
     internal static Autodesk.Catalyst.Components.OGSLink.FloorEffectsUtility.PlaneOrientation qzo(Autodesk.Catalyst.Components.Core.Math.Vector3d up) {
         if (up.z.Equals(1)) {
-            return Autodesk.Catalyst.Components.OGSLink.FloorEffectsUtility.PlaneOrientation.PlaneXYup;
+            return Autodesk.Catalyst.Components.OGSLink.FloorEffectsUtility.PlaneOrientation.PositiveZ;
         }
 
         if (up.z.Equals(-1)) {
-            return Autodesk.Catalyst.Components.OGSLink.FloorEffectsUtility.PlaneOrientation.PlaneXYdown;
+            return Autodesk.Catalyst.Components.OGSLink.FloorEffectsUtility.PlaneOrientation.NegativeZ;
         }
 
         if (up.y.Equals(1)) {
-            return Autodesk.Catalyst.Components.OGSLink.FloorEffectsUtility.PlaneOrientation.PlaneZXup;
+            return Autodesk.Catalyst.Components.OGSLink.FloorEffectsUtility.PlaneOrientation.PositiveY;
         }
 
         if (up.y.Equals(-1)) {
-            return Autodesk.Catalyst.Components.OGSLink.FloorEffectsUtility.PlaneOrientation.PlaneZXdown;
+            return Autodesk.Catalyst.Components.OGSLink.FloorEffectsUtility.PlaneOrientation.NegativeY;
         }
 
         if (up.x.Equals(1)) {
-            return Autodesk.Catalyst.Components.OGSLink.FloorEffectsUtility.PlaneOrientation.PlaneYZup;
+            return Autodesk.Catalyst.Components.OGSLink.FloorEffectsUtility.PlaneOrientation.PositiveX;
         }
 
         if (up.x.Equals(-1)) {
-            return Autodesk.Catalyst.Components.OGSLink.FloorEffectsUtility.PlaneOrientation.PlaneYZdown;
+            return Autodesk.Catalyst.Components.OGSLink.FloorEffectsUtility.PlaneOrientation.NegativeX;
         }
 
-        return Autodesk.Catalyst.Components.OGSLink.FloorEffectsUtility.PlaneOrientation.PlaneXYup;
+        return Autodesk.Catalyst.Components.OGSLink.FloorEffectsUtility.PlaneOrientation.PositiveZ;
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]

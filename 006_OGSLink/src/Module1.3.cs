@@ -750,7 +750,7 @@ internal partial class Module1
 
 	public unsafe static void TreeNodeRenderNode_SetRenderer(TreeNodeRenderNode* node, msclr.RendererRoot* pRenderer)
 	{
-		Renderer.Renderer renderer = RendererRoot_Value(pRenderer);
+		Autodesk.Catalyst.Components.OGSLink.Renderer.Renderer renderer = RendererRoot_Value(pRenderer);
 		IntPtr intPtr = new IntPtr(*(int*)((nint)node + 4));
 		GCHandle gchandle = (GCHandle)intPtr;
 		gchandle.Target = renderer;

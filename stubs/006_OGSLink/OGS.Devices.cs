@@ -15,7 +15,12 @@ namespace OGS.Devices
     public struct IRenderItem { }
     public struct RandomSamplePattern2D { }
     public struct RenderItem { }
-    public struct SolidEffectInstance { }
+    [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Explicit)]
+    public unsafe struct SolidEffectInstance
+    {
+        [System.Runtime.InteropServices.FieldOffset(76)]
+        public ParameterValues* parameterId;
+    }
     public struct StaticSamplePattern2D { }
     public struct TextureInstance { }
     public struct UStringPair { }
@@ -68,23 +73,23 @@ namespace OGS.Devices
     }
 
     /// <summary>
-    /// An effect instance. Its parameter table is held, as a 32-bit pointer, at byte 76, where the
-    /// module reads it.
+    /// An effect instance. Its parameter table is held at byte 76, where the module reads it as a
+    /// 32-bit value.
     /// </summary>
-    [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Explicit, Size = 80)]
+    [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Explicit)]
     public unsafe struct EffectInstance
     {
         [System.Runtime.InteropServices.FieldOffset(76)]
-        private int mParameterTable;
+        public ParameterValues* parameterId;
 
         public ParameterValues Parameters
         {
-            get { return *(ParameterValues*)mParameterTable; }
+            get { return *parameterId; }
         }
 
         public ParameterValues GetParameterValues()
         {
-            return *(ParameterValues*)mParameterTable;
+            return *parameterId;
         }
     }
 }

@@ -27,4 +27,18 @@ namespace OGS.Graphics
     public struct Tile { }
     public struct ScriptFragment { }
     public struct ListOfPUStrings { }
+    public struct BaseStage { }
+    public struct AParentStage { }
+    public struct SScriptCommand
+    {
+        public struct Argument { }
+    }
+    public struct StageLinks { }
+    public struct gt { }
+    public struct hu { }
+
+    public struct StageView
+    {
+        public StageLinks m_viewLinks;
+    }
 }

@@ -145,4 +145,6 @@ namespace OGS.Objects
             return left.mText != right.mText;
         }
     }
+
+    public struct UnicodeString { }
 }

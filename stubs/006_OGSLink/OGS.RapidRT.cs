@@ -3,6 +3,8 @@
 
 namespace OGS.RapidRT
 {
+    public struct RapidRTSingleShotFragment { }
+    public struct RapidRTProgressiveFragment { }
     public struct RenderSettings
     {
         public struct FilterInfo { }

@@ -58,4 +58,6 @@ namespace OGS
     }
 
     public struct _bvec4 { }
+    public struct qn { }
+    public struct gp { }
 }

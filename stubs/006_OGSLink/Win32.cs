@@ -5,6 +5,8 @@ public struct HDC__ { }
 public struct HFONT__ { }
 public struct HINSTANCE__ { }
 public struct HKEY__ { }
+public struct HRSRC__ { }
+public struct _RTL_CRITICAL_SECTION { }
 public struct tagGLYPHSET { }
 public struct tagVARIANT { }
 public struct IMLangFontLink2 { }

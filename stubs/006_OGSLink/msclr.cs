@@ -2,20 +2,35 @@
 
 namespace msclr
 {
-    public struct AnalysesRoot { }
-    public struct AnalysisRequestsRoot { }
+    public unsafe struct AnalysesRoot
+    {
+        public void* _handle;
+    }
+    public unsafe struct AnalysisRequestsRoot
+    {
+        public void* _handle;
+    }
     public struct BackgroundVisitorRoot { }
     public struct ClippingRoot { }
     public struct EnvironmentInfoRoot { }
     public struct HatchingStyleRoot { }
     public struct InstanceRoot { }
-    public struct MeshVisitorRoot { }
+    public unsafe struct MeshVisitorRoot
+    {
+        public void* _handle;
+    }
     public struct MultiPassesClippedRoot { }
     public struct RendererRoot { }
-    public struct SceneRoot { }
+    public unsafe struct SceneRoot
+    {
+        public void* _handle;
+    }
     public struct SceneWorldsRoot { }
     public struct SortListRoot { }
-    public struct StringRoot { }
+    public unsafe struct StringRoot
+    {
+        public void* _handle;
+    }
     public struct TreeNodeRoot { }
     public struct ViewportRoot { }
     public struct VisitableGeometryRoot { }

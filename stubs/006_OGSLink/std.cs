@@ -14,7 +14,10 @@ namespace std
     public struct AnalysisStageListValue { }
     public struct AnalysisStageNodeAllocator { }
     public struct CameraEntry { }
-    public struct DoubleEntry { }
+    public struct DoubleEntry
+    {
+        internal Autodesk.Catalyst.Components.OGSLink.CapDetails Content;
+    }
     public struct HatchingKeyPair { }
     public struct HatchingStageMap { }
     public struct HatchingStageTree { }
@@ -29,10 +32,21 @@ namespace std
         public struct _Node { }
     }
     public struct IdNodePairUncheckedIterator { }
-    public struct LayerDeque { }
+    public struct LayerDeque
+    {
+        public uint _Mysize;
+        public LayerAllocator _Alval;
+    }
+    public struct LayerAllocator { }
     public struct LayerDequeConstIterator { }
-    public struct LayerDequeIterator { }
-    public struct LayerQueue { }
+    public struct LayerDequeIterator
+    {
+        public int _Myoff;
+    }
+    public struct LayerQueue
+    {
+        public LayerDeque c;
+    }
     public struct NodePlaneSetMap { }
     public struct NodePlaneSetMapBase { }
     public struct OcclusionTypeAllocator { }
@@ -44,7 +58,10 @@ namespace std
     public struct PlaneSetListBase { }
     public struct PlaneWorldMap { }
     public struct PlaneWorldMapBase { }
-    public struct SingleEntry { }
+    public struct SingleEntry
+    {
+        internal Autodesk.Catalyst.Components.OGSLink.CapDetails Content;
+    }
     public struct StorageBase { }
     public struct VertexBufferVector { }
     public struct ViewportNodeAllocator { }
@@ -142,4 +159,5 @@ namespace std
     {
         public struct _Node { }
     }
+    public struct wb { }
 }

@@ -86,6 +86,12 @@ namespace Autodesk.Catalyst.Components.Core.Math
         public float x;
         public float y;
         public float z;
+
+        /// <summary>Component 0, 1 or 2: x, y or z.</summary>
+        public float this[int index]
+        {
+            get { return index == 0 ? x : index == 1 ? y : index == 2 ? z : throw new IndexOutOfRangeException(); }
+        }
     }
 
     /// <summary>A plane through a point, with its normal.</summary>

@@ -8,13 +8,19 @@ using Autodesk.Catalyst.Components.Interfaces.Storage;
 
 namespace Autodesk.Catalyst.Components.Display.Attributes
 {
-    public partial class Attribute
+    public partial class Attribute : StorageObject
     {
         public AttributeType AttributeType { get; set; }
     }
 
     public partial class ShaderAttribute : Attribute
     {
+        public ShaderAttribute(Guid shaderId)
+        {
+            ShaderId = shaderId;
+            AttributeType = AttributeType.Shader;
+        }
+
         public Guid ShaderId { get; set; }
     }
 
@@ -28,13 +34,14 @@ namespace Autodesk.Catalyst.Components.Display.Attributes
 
     public partial class DepthPriorityAttribute : Attribute
     {
+        public int DepthPriority { get; set; }
     }
 
     public partial class OcclusionGroupAttribute : Attribute
     {
         public int OcclusionType { get; set; }
 
-        public int GroupId { get; set; }
+        public Guid GroupId { get; set; }
     }
 
     /// <summary>The attributes of a tree node: the list holds what was added.</summary>

@@ -17,7 +17,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         /// <summary>
         /// Answers for IChangePacket itself and defers every other interface to the base class.
         /// </summary>
-        internal object QueryInterface(UString interfaceID)
+        internal override object QueryInterface(UString interfaceID)
         {
             if (interfaceID == IChangePacket.InterfaceId)
             {
@@ -76,7 +76,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         internal int Flags;
         internal int Priority;
 
-        internal object QueryInterface(UString interfaceID)
+        internal override object QueryInterface(UString interfaceID)
         {
             if (interfaceID == IChangePacket.InterfaceId)
             {
@@ -120,7 +120,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         internal int Flags;
         internal int Priority;
 
-        internal object QueryInterface(UString interfaceID)
+        internal override object QueryInterface(UString interfaceID)
         {
             if (interfaceID == IChangePacket.InterfaceId)
             {

@@ -9,6 +9,8 @@ using InstanceRoot = msclr.InstanceRoot;
 using NodeRoot = msclr.gu;
 using RendererRoot = msclr.gm;
 using BoundedPoints = msclr.gv;
+using AttributesRoot = msclr.fz;
+using static global::Module1;
 
 namespace Autodesk.Catalyst.Components.OGSLink
 {

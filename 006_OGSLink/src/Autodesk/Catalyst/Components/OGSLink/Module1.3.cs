@@ -22,6 +22,7 @@ using FloorShadowShaderFactory = Autodesk.Catalyst.Components.Display.Shaders.Fl
 using GrayscaleShaderFactory = Autodesk.Catalyst.Components.Display.Shaders.Grayscale.ShaderFactory;
 using HighlightShaderFactory = Autodesk.Catalyst.Components.Display.Shaders.Highlight.ShaderFactory;
 using SelectionShaderFactory = Autodesk.Catalyst.Components.Display.Shaders.Selection.ShaderFactory;
+using static global::Module1;
 
 
 namespace Autodesk.Catalyst.Components.OGSLink

@@ -9,6 +9,7 @@ using global::System.Collections.Generic;
 using global::System.Diagnostics;
 using global::System.Runtime.InteropServices;
 using global::System.Security;
+using static global::Module1;
 
 namespace Autodesk.Catalyst.Components.OGSLink
 {

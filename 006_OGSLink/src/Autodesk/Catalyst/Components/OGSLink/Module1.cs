@@ -5,6 +5,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Security;
 using SysMath = System.Math;
+using static global::Module1;
 
 namespace Autodesk.Catalyst.Components.OGSLink
 {

@@ -1,6 +1,10 @@
 namespace Autodesk.Catalyst.Components.OGSLink
 {
-    internal class MultiPassesClipped
+    /// <summary>
+    /// Clipping that draws a render item in several passes; it knows the item it clips.
+    /// </summary>
+    internal unsafe class MultiPassesClipped
     {
+        internal OGS.Devices.IRenderItem* RenderItem;
     }
 }

@@ -1,16 +1,52 @@
 // The link's own native classes, as the module uses them: only through pointers and byte offsets,
-// so each is an empty shape here.
+// so each is an empty shape here, but for the fields the module reads by name.
+using System.Runtime.InteropServices;
 
 namespace Autodesk.Catalyst.Components.OGSLink
 {
+    internal struct StageHandle { }
+    internal struct PriorityData { }
+    internal struct SceneNodeBase { }
+    internal struct ahq { }
+    internal struct ahu { }
+    internal struct agz { }
+    internal struct ahy { }
+    internal struct akx { }
+    internal struct aib { }
+    internal struct ahx { }
+    internal struct DrawableChangePacket3d { }
+    internal struct DrawableChangePacket { }
+    internal struct XRenderNode3dExtended { }
+    internal struct XRenderNodeExtended { }
+    internal struct XRenderNode3dBase { }
+    internal struct XRenderNodeBase { }
+    internal struct iq { }
     internal struct _CallBegin { }
-    internal struct _CheckPlaneWithKey { }
-    internal struct _CheckPlaneWithViewDirection { }
-    internal struct _CollectCappingWorld { }
+    internal unsafe struct _CheckPlaneWithKey
+    {
+        internal PlaneSet key;
+    }
+    internal unsafe struct _CheckPlaneWithViewDirection
+    {
+        internal CappingStage* pStage;
+    }
+    internal unsafe struct _CollectCappingWorld
+    {
+        internal PlaneSet worldVals;
+    }
     internal struct _Noop { }
-    internal struct _RecordNodePlaneSetMap { }
-    internal struct _RecordPlaneWorldMap { }
-    internal struct _RestoreNodePlaneSet { }
+    internal unsafe struct _RecordNodePlaneSetMap
+    {
+        internal std.NodePlaneSetMap* nodePlaneSetMap;
+    }
+    internal unsafe struct _RecordPlaneWorldMap
+    {
+        internal std.PlaneWorldMap* planeWorldMap;
+    }
+    internal unsafe struct _RestoreNodePlaneSet
+    {
+        internal std.NodePlaneSetMap* nodePlaneSetMap;
+    }
     internal struct aal { }
     internal struct abi { }
     internal struct abj { }
@@ -124,8 +160,18 @@ namespace Autodesk.Catalyst.Components.OGSLink
     internal struct PositioningBlendEffect { }
     internal struct PositioningBlendEffectInstance { }
     internal struct PositioningDepthEffect { }
-    internal struct PositioningIntersectEffect { }
-    internal struct PositioningIntersectEffectInstance { }
+    internal unsafe struct PositioningIntersectEffect
+    {
+        internal int posSz_p;
+        internal int posSize_p;
+        internal int posSizeY_p;
+    }
+    [StructLayout(LayoutKind.Explicit)]
+    internal unsafe struct PositioningIntersectEffectInstance
+    {
+        [FieldOffset(76)]
+        internal OGS.Devices.ParameterValues* parameterId;
+    }
     internal struct PositioningShaderAgent { }
     internal struct PositioningShaderStage { }
     internal struct PosterizedIllustrationStage
@@ -136,11 +182,29 @@ namespace Autodesk.Catalyst.Components.OGSLink
     internal struct py { }
     internal struct qe { }
     internal struct qq { }
-    internal struct RenderContext
+    internal unsafe struct RenderContext
     {
-        internal struct LayerData { }
+        internal struct LayerData
+        {
+            internal StageHandle helperStage;
+            internal StageHandle hiddenLineStage;
+            internal byte onePixelLineMode;
+        }
+
+        internal bool m_capToClip;
+        internal bool m_writeState;
+        internal std.LayerDeque m_visibility;
+        internal PriorityData m_default_priority_data;
+        internal msclr.SceneRoot m_scn;
+        internal msclr.MeshVisitorRoot m_meshVisitor;
     }
-    internal struct RenderContextStage { }
+    internal unsafe struct RenderContextStage
+    {
+        internal OGS.Graphics.StageLinks m_links;
+        internal OGS.Devices.AVirtualDevice* m_device;
+        internal bool m_originalCapToClip;
+        internal bool m_originalWriteState;
+    }
     internal struct RenderItemInstanceData { }
     internal struct RenderNodeChangePacket { }
     internal struct SelectionHighlightingShaderAgent { }
@@ -149,8 +213,20 @@ namespace Autodesk.Catalyst.Components.OGSLink
     internal struct ShaderAgent { }
     internal struct ShaderAgentRecord { }
     internal struct SilhouetteAttachedData { }
-    internal struct SilhouettePostProcessEffect { }
-    internal struct SilhouettePostProcessEffectInstance { }
+    internal unsafe struct SilhouettePostProcessEffect
+    {
+        internal int p_Thick;
+        internal int p_MatColorMap;
+        internal int p_MatColorMapS;
+        internal int p_MixColorMap;
+        internal int p_MixColorMapS;
+    }
+    [StructLayout(LayoutKind.Explicit)]
+    internal unsafe struct SilhouettePostProcessEffectInstance
+    {
+        [FieldOffset(76)]
+        internal OGS.Devices.ParameterValues* parameterId;
+    }
     internal struct SilhouetteShaderAgent { }
     internal struct SilhouetteStage
     {
@@ -158,6 +234,8 @@ namespace Autodesk.Catalyst.Components.OGSLink
     }
     internal struct SolidDepth
     {
+        internal int effectInstanceId;
+
         internal enum TextureBlendMode
         {
         }

@@ -137,7 +137,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         /// <summary>
         /// Answers for IRenderNode and defers every other interface to the base class.
         /// </summary>
-        internal object QueryInterface(UString interfaceID)
+        internal override object QueryInterface(UString interfaceID)
         {
             if (interfaceID == IRenderNode.InterfaceId)
             {
@@ -147,14 +147,14 @@ namespace Autodesk.Catalyst.Components.OGSLink
             return base.QueryInterface(interfaceID);
         }
 
-        internal void Draw(ADrawContext dc, TraversalState objectState, ref IWorldIterator iterator)
+        internal override void Draw(ADrawContext dc, TraversalState objectState, ref IWorldIterator iterator)
         {
         }
 
         /// <summary>
         /// Grid changes are always reported as an update, never as an add.
         /// </summary>
-        internal OGS.Graphics.IChangePacket CreateChangePacket()
+        internal override ChangePacketBase CreateChangePacket()
         {
             return new UpdateAgentChange(this);
         }
@@ -165,7 +165,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         /// attribute object still counts as a change. If the tree node has no attributes, nothing
         /// is compared and the render item is kept.
         /// </summary>
-        internal void Dirty(IRenderNode.DirtyFlags dirtyFlags)
+        internal override void Dirty(IRenderNode.DirtyFlags dirtyFlags)
         {
             LineAppearanceAttribute lineAppearance = null;
             if (null != TreeNode.Attributes)
@@ -265,7 +265,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         private bool _drawEnabled;
         private int _drawCounter;
 
-        internal void Draw(ADrawContext dc, TraversalState objectState, ref IWorldIterator iterator)
+        internal override void Draw(ADrawContext dc, TraversalState objectState, ref IWorldIterator iterator)
         {
         }
 

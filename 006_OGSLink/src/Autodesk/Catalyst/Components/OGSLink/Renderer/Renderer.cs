@@ -12,5 +12,43 @@ namespace Autodesk.Catalyst.Components.OGSLink.Renderer
         /// holding resources of the old device can tell.
         /// </summary>
         internal byte kDeviceGeneration;
+
+        private DisplayList mDisplayList;
+
+        /// <summary>
+        /// The display list drawn last.
+        /// </summary>
+        internal DisplayList DisplayList
+        {
+            get { return mDisplayList; }
+        }
+
+        /// <summary>
+        /// Draws the display list. Without one there is nothing to draw, and false is returned.
+        /// </summary>
+        internal bool _Render(DisplayList displayList)
+        {
+            if (null == displayList)
+            {
+                return false;
+            }
+
+            mDisplayList = displayList;
+            return true;
+        }
+
+        /// <summary>
+        /// The device's lost callback. pData is the renderer's handle slot given when the callback
+        /// was registered; the renderer's generation moves on so that every node rebuilds what it
+        /// made on the lost device.
+        /// </summary>
+        internal static unsafe void _HandleDeviceLost(void* pData, OGS.Devices.AVirtualDevice* pDevice)
+        {
+            Renderer renderer = global::Module1.myh((msclr.gm*)pData);
+            if (null != renderer)
+            {
+                renderer.kDeviceGeneration++;
+            }
+        }
     }
 }
