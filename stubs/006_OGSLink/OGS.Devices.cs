@@ -43,6 +43,7 @@ namespace OGS.Devices
             public bool IsSet;
             public Float3 Float3Value;
             public int IntValue;
+            public float FloatValue;
             public void* PointerValue;
         }
 
@@ -66,6 +67,10 @@ namespace OGS.Devices
         public int GetInt(int index) { return mSlots[index].IntValue; }
 
         public void SetInt(int index, int value) { mSlots[index].IntValue = value; mSlots[index].IsSet = true; }
+
+        public float GetFloat(int index) { return mSlots[index].FloatValue; }
+
+        public void SetFloat(int index, float value) { mSlots[index].FloatValue = value; mSlots[index].IsSet = true; }
 
         public void* GetPointer(int index) { return mSlots[index].PointerValue; }
 

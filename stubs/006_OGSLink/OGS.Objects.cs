@@ -75,7 +75,11 @@ namespace OGS.Objects
         public struct ValueList { }
     }
     public struct ShaderMapValues { }
-    public struct SharedMatrix { }
+    /// <summary>A 4x4 matrix of floats.</summary>
+    public unsafe struct SharedMatrix
+    {
+        public fixed float Elements[16];
+    }
     public struct TechniqueMap
     {
         public struct ValueList { }

@@ -95,7 +95,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         {
             // The packet needs 144 bytes of native memory. If the allocation returns null, the
             // method returns null without constructing anything.
-            ChangePacket* memory = (ChangePacket*)syk(144u);
+            RenderNodeChangePacket* memory = (RenderNodeChangePacket*)syk(144u);
             // Stays false until the constructor returns. If the constructor throws, the finally
             // block releases the raw memory so it does not leak. On success, ownership of the
             // packet passes to the caller.
@@ -259,7 +259,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         unsafe internal static OGS.Graphics.IChangePacket* CreateChangePacket(XRenderNode3d* a)
         {
             // Same 144-byte allocation and cleanup-on-throw rule as the 2D packet.
-            ChangePacket* memory = (ChangePacket*)syk(144u);
+            RenderNodeChangePacket* memory = (RenderNodeChangePacket*)syk(144u);
             bool constructed = false;
             try
             {

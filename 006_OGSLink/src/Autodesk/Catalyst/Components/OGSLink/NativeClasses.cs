@@ -125,7 +125,6 @@ namespace Autodesk.Catalyst.Components.OGSLink
     internal struct GrayscaleShaderAgent { }
     internal struct GrayscaleStage { }
     internal struct gw { }
-    internal struct HatchingStyleContext { }
     internal struct HighlightBlendEffect { }
     internal struct HighlightBlurEffect { }
     internal struct HighlightBlurEffect2 { }

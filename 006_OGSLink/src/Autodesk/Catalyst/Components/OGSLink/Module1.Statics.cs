@@ -1,0 +1,46 @@
+using OGS.Objects;
+
+namespace Autodesk.Catalyst.Components.OGSLink
+{
+    internal partial class Module1
+    {
+        /// <summary>
+        /// Bit 0 is set once fbg holds Log(2).
+        /// </summary>
+        internal static uint fbh;
+        internal static double fbg;
+
+        // Interface ids, compared by address.
+        internal static unsafe UString* fyp;
+        internal static unsafe UString* fyw;
+        internal static unsafe UString* fzd;
+        internal static unsafe UString* fzk;
+        internal static unsafe UString* fzr;
+        internal static unsafe UString* gai;
+        internal static unsafe UString* lhm;
+
+        // Class ids of the native classes.
+        internal static int esa;
+        internal static int eyn;
+        internal static int lsw;
+        internal static int mig;
+        internal static int mjm;
+        internal static int mln;
+        internal static int mof;
+
+        // Shader agent ids.
+        internal static UString ivs;
+        internal static UString iwx;
+        internal static UString ixu;
+        internal static UString iyo;
+        internal static UString izi;
+        internal static UString izv;
+        internal static UString jao;
+
+        // Set once by the module's static initializers, and read nowhere else.
+        internal static int fcd, fcf, fcn, fcp, gex, gez, iwb, iwd, iwm, iwo, ixi, ixk, iyd, iyf;
+        internal static int iyx, iyz, izr, izt, jab, jad, jau, jaw, lob, lod, lpm, lpo, lqd, lqf;
+        internal static int lqz, lrb, ltb, ltd, lvx, lvz, lws, lwu, lxm, lxo, lyk, lym, lyv, lyx;
+        internal static int maj, mal, mba, mbc, mgv, mgx, mjr, mjt, mlt, mlv, mnz, mob;
+    }
+}
