@@ -1,8 +1,8 @@
 // Stand-in for the C++ runtime's heap (operator new/delete and the unwind helper the compiler emits
 // around a constructor). The module keeps native pointers in 32-bit slots, as a 32-bit process does;
-// so that those slots hold on a 64-bit machine, blocks come from memory below 2 GiB where the
-// system offers it (Linux on x86-64), and from the ordinary heap elsewhere. Blocks are zeroed and
-// are not reused.
+// so that those slots hold on a 64-bit machine, blocks come from an arena mapped below 2 GiB where
+// the system allows it (Linux), and from the ordinary heap elsewhere. Blocks are zeroed and are not
+// reused.
 using System;
 using System.Runtime.InteropServices;
 
@@ -12,8 +12,9 @@ internal static unsafe class NativeHeap
     private const int PROT_WRITE = 2;
     private const int MAP_PRIVATE = 2;
     private const int MAP_ANONYMOUS = 0x20;
-    private const int MAP_32BIT = 0x40;
+    private const int MAP_FIXED_NOREPLACE = 0x100000;
     private const long ArenaSize = 64L * 1024 * 1024;
+    private const long Below2GiB = 0x80000000L;
 
     private static readonly object mLock = new object();
     private static byte* mArena;
@@ -22,6 +23,29 @@ internal static unsafe class NativeHeap
 
     [DllImport("libc", EntryPoint = "mmap", SetLastError = true)]
     private static extern IntPtr mmap(IntPtr address, UIntPtr length, int protection, int flags, int fd, IntPtr offset);
+
+    [DllImport("libc", EntryPoint = "munmap", SetLastError = true)]
+    private static extern int munmap(IntPtr address, UIntPtr length);
+
+    // Maps the arena at the first free low address tried; a kernel that does not know
+    // MAP_FIXED_NOREPLACE takes the address as a hint, so the result is checked either way.
+    private static byte* MapLowArena()
+    {
+        for (long address = 0x10000000L; address + ArenaSize <= Below2GiB; address += 0x10000000L)
+        {
+            IntPtr arena = mmap(new IntPtr(address), (UIntPtr)(ulong)ArenaSize, PROT_READ | PROT_WRITE, MAP_PRIVATE | MAP_ANONYMOUS | MAP_FIXED_NOREPLACE, -1, IntPtr.Zero);
+            if (arena == new IntPtr(-1))
+            {
+                continue;
+            }
+            if (arena.ToInt64() + ArenaSize <= Below2GiB)
+            {
+                return (byte*)arena;
+            }
+            munmap(arena, (UIntPtr)(ulong)ArenaSize);
+        }
+        return null;
+    }
 
     internal static void* Allocate(uint size)
     {
@@ -34,11 +58,7 @@ internal static unsafe class NativeHeap
                 {
                     try
                     {
-                        IntPtr arena = mmap(IntPtr.Zero, (UIntPtr)(ulong)ArenaSize, PROT_READ | PROT_WRITE, MAP_PRIVATE | MAP_ANONYMOUS | MAP_32BIT, -1, IntPtr.Zero);
-                        if (arena != new IntPtr(-1))
-                        {
-                            mArena = (byte*)arena;
-                        }
+                        mArena = MapLowArena();
                     }
                     catch (Exception)
                     {
