@@ -3,9 +3,6 @@ using System;
 using System.Collections.Generic;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 
-using System.Collections.Generic;
-using Autodesk.Catalyst.Components.Interfaces.Storage;
-
 namespace Autodesk.Catalyst.Components.Display.Attributes
 {
     public partial class Attribute : StorageObject
