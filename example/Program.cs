@@ -7,6 +7,10 @@ namespace Example
     {
         public static int Main(string[] args)
         {
+            if (args.Length > 0 && args[0] == "render-frame")
+            {
+                return OGSLinkStart.RenderFrame(Console.Out);
+            }
             return 0;
         }
     }
