@@ -1,4 +1,5 @@
-// Stand-in for msclr (C++/CLI gcroot/auto_handle slots: a GCHandle value in native memory): empty native shapes, used only through pointers and byte offsets.
+// Stand-in for msclr (C++/CLI gcroot/auto_handle slots: a GCHandle value in native memory): the
+// slot shapes, with the handle field the module reads by name.
 
 namespace msclr
 {

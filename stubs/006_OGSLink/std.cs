@@ -1,4 +1,5 @@
-// Stand-in for the C++ standard library (native containers, iterators, allocators): empty native shapes, used only through pointers and byte offsets.
+// Stand-in for the C++ standard library (native containers, iterators, allocators): its shapes, used
+// through pointers and byte offsets, with the few fields the module reads by name.
 
 namespace std
 {
