@@ -19,6 +19,9 @@ namespace Example
                 case "pointcloud":
                     // Part 018: the host reaches the point-cloud engine, then imports, exports, merges or tags the files given.
                     return PointCloud.Run(args);
+                case "render-frame":
+                    // Part 006: the display platform builds the renderer link and its scene stage, and renders one frame.
+                    return OGSLinkStart.RenderFrame(Console.Out);
                 case "connection-check":
                     // Part 001: the host reports a failed connection to the web service at the address given.
                     MainApp.Instance.ServletsUrl = args.Length > 1 ? args[1] : null;
@@ -26,7 +29,7 @@ namespace Example
                     Console.WriteLine("checked " + MainApp.Instance.ServletsUrl);
                     return 0;
                 default:
-                    Console.WriteLine("usage: Example connection-check <url> | pointcloud <import|export|merge|tagbox|copy> ...");
+                    Console.WriteLine("usage: Example connection-check <url> | render-frame | pointcloud <import|export|merge|tagbox|copy> ...");
                     return 1;
             }
         }

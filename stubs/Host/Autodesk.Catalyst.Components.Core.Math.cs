@@ -47,7 +47,7 @@ namespace Autodesk.Catalyst.Components.Core.Math
         public Vector3d ToVector3d() { return new Vector3d(x, y, z); }
 
         /// <summary>Coordinate 0, 1 or 2.</summary>
-        public double this[int index] { get { return index == 0 ? x : index == 1 ? y : z; } }
+        public double this[int index] { get { return index == 0 ? x : index == 1 ? y : index == 2 ? z : throw new IndexOutOfRangeException(); } }
 
         public double distanceTo(Point3d point) { return (this - point).length(); }
 
@@ -87,7 +87,7 @@ namespace Autodesk.Catalyst.Components.Core.Math
         public void set(double x, double y, double z) { this.x = x; this.y = y; this.z = z; }
 
         /// <summary>Component 0, 1 or 2.</summary>
-        public double this[int index] { get { return index == 0 ? x : index == 1 ? y : z; } }
+        public double this[int index] { get { return index == 0 ? x : index == 1 ? y : index == 2 ? z : throw new IndexOutOfRangeException(); } }
 
         public double length() { return System.Math.Sqrt(x * x + y * y + z * z); }
 
@@ -1267,7 +1267,7 @@ namespace Autodesk.Catalyst.Components.Core.Math
         public Vector3f(Point3f from, Point3f to) : this(to.x - from.x, to.y - from.y, to.z - from.z) { }
 
         /// <summary>Component 0, 1 or 2.</summary>
-        public float this[int index] { get { return index == 0 ? x : index == 1 ? y : z; } }
+        public float this[int index] { get { return index == 0 ? x : index == 1 ? y : index == 2 ? z : throw new IndexOutOfRangeException(); } }
 
         public Vector3f crossProduct(Vector3f v) { return new Vector3f(y * v.z - z * v.y, z * v.x - x * v.z, x * v.y - y * v.x); }
 

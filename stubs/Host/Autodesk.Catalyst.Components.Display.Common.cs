@@ -13,4 +13,11 @@ namespace Autodesk.Catalyst.Components.Display.Common
     {
         public Point3d PointWorld { get; set; }
     }
+
+    public partial class RealisticOptions
+    {
+        public FilterType ActiveFilterType { get; set; }
+
+        public LightingMode ActiveLightingMode { get; set; }
+    }
 }

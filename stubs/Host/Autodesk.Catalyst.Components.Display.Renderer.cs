@@ -24,4 +24,8 @@ namespace Autodesk.Catalyst.Components.Display.Renderer
     {
         public IAppReceiver AppReceiver { get; set; }
     }
+
+    public partial class DisplayList
+    {
+    }
 }

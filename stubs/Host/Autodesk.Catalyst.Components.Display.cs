@@ -13,7 +13,10 @@ namespace Autodesk.Catalyst.Components.Display
         {
         }
     }
+}
 
+namespace Autodesk.Catalyst.Components.Display.Scene
+{
     public partial class Scene
     {
         public virtual PickList Pick(Ray3d ray)

@@ -81,6 +81,7 @@ namespace Autodesk.Catalyst.Components.Interfaces.Storage
 
     public partial class StorageObject : IStorageObject
     {
+        public StorageObject() { }
         public StorageObject(IStorageProvider provider) { _StorageProvider = provider; }
         public StorageObject(IRegisteredTypeActivationContext context) { _StorageProvider = context.StorageProvider; }
 

@@ -4,6 +4,7 @@
 using System.Drawing;
 using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Display;
+using Autodesk.Catalyst.Components.Display.Scene;
 
 namespace Autodesk.Catalyst.Components.Model.Objects
 {

@@ -6,6 +6,7 @@ using System.Drawing;
 using AutoCamLink::Autodesk.Catalyst.Components.AutoCamLink;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Display;
+using Autodesk.Catalyst.Components.Display.Scene;
 using Autodesk.Catalyst.Components.Display.Common;
 using Autodesk.Catalyst.Components.Display.Renderer;
 using Autodesk.Catalyst.Components.Interfaces.Autocam;

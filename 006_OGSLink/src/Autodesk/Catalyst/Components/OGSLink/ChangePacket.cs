@@ -3,9 +3,6 @@ using System;
 using OGS;
 using OGS.Graphics;
 using OGS.Objects;
-using Autodesk.Catalyst.Components.Display.Shading;
-using Color = Autodesk.Catalyst.Components.Display.Shading.Color;
-using OGSColor = OGS.ColorValue;
 
 namespace Autodesk.Catalyst.Components.OGSLink
 {
@@ -20,7 +17,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         /// <summary>
         /// Answers for IChangePacket itself and defers every other interface to the base class.
         /// </summary>
-        internal object QueryInterface(UString interfaceID)
+        internal override object QueryInterface(UString interfaceID)
         {
             if (interfaceID == IChangePacket.InterfaceId)
             {
@@ -79,7 +76,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         internal int Flags;
         internal int Priority;
 
-        internal object QueryInterface(UString interfaceID)
+        internal override object QueryInterface(UString interfaceID)
         {
             if (interfaceID == IChangePacket.InterfaceId)
             {
@@ -123,7 +120,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         internal int Flags;
         internal int Priority;
 
-        internal object QueryInterface(UString interfaceID)
+        internal override object QueryInterface(UString interfaceID)
         {
             if (interfaceID == IChangePacket.InterfaceId)
             {
