@@ -1,6 +1,8 @@
+using System.Runtime.InteropServices;
 using DWFCore;
 
-class AnimationDataNode
+[StructLayout(LayoutKind.Explicit, Size = 288)]
+unsafe struct AnimationDataNode
 {
     public void SetViewId(DWFString strViewId)
     {
@@ -28,7 +30,7 @@ class AnimationDataNode
         m_bSmoothCamera = bSmoothCamera;
     }
 
-    public AnimationDataNode GetChildNode()
+    public AnimationDataNode* GetChildNode()
     {
         return m_pFirstChild;
     }
@@ -52,16 +54,25 @@ class AnimationDataNode
         return 0.0;
     }
 
+    [FieldOffset(244)]
     private bool m_bSmoothCamera;
+    [FieldOffset(40)]
     private DWFString m_strViewId;
+    [FieldOffset(8)]
     private DWFString m_strName;
+    [FieldOffset(136)]
     private DWFString m_strReference;
-    private DWFString m_strDefinition;
+    [FieldOffset(168)]
+    internal DWFString m_strDefinition;
+    [FieldOffset(200)]
     private DWFString m_strExpression;
     /// <summary>
     /// First of this step's child steps; null when it has none.
     /// </summary>
-    public AnimationDataNode m_pFirstChild;
-    private int m_iStepCount;
-    private int m_iCurrentStep;
+    [FieldOffset(272)]
+    public AnimationDataNode* m_pFirstChild;
+    [FieldOffset(280)]
+    internal int m_iStepCount;
+    [FieldOffset(284)]
+    internal int m_iCurrentStep;
 }

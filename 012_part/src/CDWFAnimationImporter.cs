@@ -2,9 +2,6 @@ using Autodesk.Catalyst.Components.Body;
 using Autodesk.Catalyst.Components.Core;
 using Autodesk.Catalyst.Components.Framework;
 using Autodesk.Catalyst.Components.Model;
-using Autodesk.Catalyst.Components.Shapes;
-using Autodesk.Catalyst.Freeway.PlugIns.FreewayObjects;
-using DWFModelImportExport;
 using DWFToolkit;
 using DWFCore;
 
@@ -12,9 +9,9 @@ using DWFCore;
 /// Importer for animation definitions in a DWF package; holds the package content and import
 /// context once Initialize has run.
 /// </summary>
-class CDWFAnimationImporter : CDWFModelScene
+unsafe class CDWFAnimationImporter : CDWFModelScene
 {
-    public void Initialize(CHoopsImporterContext hoopsImporterContext, DWFContent pContent)
+    public void Initialize(CHoopsImporterContext* hoopsImporterContext, DWFContent* pContent)
     {
         // The base scene is set up before this class stores its own copies, so both see the same
         // content and context.
@@ -24,6 +21,6 @@ class CDWFAnimationImporter : CDWFModelScene
         m_HoopsImporterContext = hoopsImporterContext;
     }
 
-    private CHoopsImporterContext m_HoopsImporterContext = null;
-    private DWFContent m_pContent = null;
+    private CHoopsImporterContext* m_HoopsImporterContext = null;
+    private DWFContent* m_pContent = null;
 }

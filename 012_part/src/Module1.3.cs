@@ -1,7 +1,6 @@
 using DWFToolkit;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Display.Geometry;
-using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Model.Objects;
 using System;
 using System.Collections.Generic;
@@ -87,7 +86,7 @@ internal static unsafe void SetInitialUri(
     CHoopsExporterContext*          c,
     DWFCore.DWFString*              initialURI)
 {
-    AssignDwfString((DWFCore.DWFString*)((uint)c + 116), initialURI);
+    AssignDWFString((DWFCore.DWFString*)((uint)c + 116), initialURI);
 }
 
 /// <summary>
@@ -209,7 +208,7 @@ internal static unsafe void ExportActiveSheet(
     CHoopsExporter*                 c,
     CHoopsExporterContext*          pContext)
 {
-    ModelSheet3D modelSheet = (ModelSheet3D)GetDocument(pContext).ActiveModelSheet;
+    ModelSheet3D modelSheet = (ModelSheet3D)GetModelDocumentHandle(&pContext->pDocument).ActiveModelSheet;
     if (modelSheet != null)
     {
         ComponentDefinition rootComponentDefinition =

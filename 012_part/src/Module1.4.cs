@@ -842,12 +842,12 @@ internal partial class Module1
     {
         // The material handle lives at a fixed offset of 56 bytes in the segment entry. The getter
         // below reads the same slot, so the two must stay in step with the entry layout.
-        hua((MaterialHandle*)((byte*)segment + 56), material);
+        AssignMaterial((MaterialHandle*)((byte*)segment + 56), material);
     }
 
     internal static unsafe Material GetSegmentMaterial(SegmentEntry* segment)
     {
-        return hub((MaterialHandle*)((byte*)segment + 56));
+        return GetMaterial((MaterialHandle*)((byte*)segment + 56));
     }
 
     internal static unsafe void SetPolygonHandedness(SegmentEntry* segment, SegmentEntry.PolygonHandednessType value)
@@ -864,12 +864,12 @@ internal partial class Module1
     {
         // Offsets 16, 36, 64 and 72 into the importer context are fixed layout positions. Every
         // context accessor in this file relies on them.
-        return hue((ContextStringSlot*)((byte*)context + 16));
+        return GetContextString((ContextStringSlot*)((byte*)context + 16));
     }
 
     internal static unsafe Autodesk.Catalyst.Components.Framework.Objects.Application GetContextApplication(CHoopsImporterContext* context)
     {
-        return huu((ApplicationHandle*)((byte*)context + 36));
+        return GetGcHandleApplication((ApplicationHandle*)((byte*)context + 36));
     }
 
     internal static unsafe CTextureService* GetTextureService(CHoopsImporterContext* context)
@@ -916,7 +916,7 @@ internal partial class Module1
         // The point is built with y and z set to zero, so the full matrix, including any
         // translation, is applied. Only the x result is kept.
         Autodesk.Catalyst.Components.Core.Math.Point3d point3d = new Autodesk.Catalyst.Components.Core.Math.Point3d(*dx, 0.0, 0.0);
-        point3d = (Autodesk.Catalyst.Components.Core.Math.Matrix3d)htm((HandleSlot*)((byte*)context + 64)) * point3d;
+        point3d = (Autodesk.Catalyst.Components.Core.Math.Matrix3d)GetHandleValue((HandleSlot*)((byte*)context + 64)) * point3d;
         *dx = point3d.x;
     }
 
@@ -925,7 +925,7 @@ internal partial class Module1
         // z is zero here, so translation and any z-dependent terms of the matrix affect x and y.
         // The transformed z is discarded.
         Autodesk.Catalyst.Components.Core.Math.Point3d point3d = new Autodesk.Catalyst.Components.Core.Math.Point3d(*dx, *dy, 0.0);
-        point3d = (Autodesk.Catalyst.Components.Core.Math.Matrix3d)htm((HandleSlot*)((byte*)context + 64)) * point3d;
+        point3d = (Autodesk.Catalyst.Components.Core.Math.Matrix3d)GetHandleValue((HandleSlot*)((byte*)context + 64)) * point3d;
         *dx = point3d.x;
         *dy = point3d.y;
     }
@@ -933,12 +933,12 @@ internal partial class Module1
     internal static unsafe Autodesk.Catalyst.Components.Core.Math.Matrix3d TransformByContext(CHoopsImporterContext* context, Autodesk.Catalyst.Components.Core.Math.Matrix3d mat)
     {
         // The context matrix is the left operand, so the context transform is applied after mat.
-        return (Autodesk.Catalyst.Components.Core.Math.Matrix3d)htm((HandleSlot*)((byte*)context + 64)) * mat;
+        return (Autodesk.Catalyst.Components.Core.Math.Matrix3d)GetHandleValue((HandleSlot*)((byte*)context + 64)) * mat;
     }
 
     internal static unsafe Autodesk.Catalyst.Components.Core.Math.Point3d TransformByContext(CHoopsImporterContext* context, Autodesk.Catalyst.Components.Core.Math.Point3d point)
     {
-        return (Autodesk.Catalyst.Components.Core.Math.Matrix3d)htm((HandleSlot*)((byte*)context + 64)) * point;
+        return (Autodesk.Catalyst.Components.Core.Math.Matrix3d)GetHandleValue((HandleSlot*)((byte*)context + 64)) * point;
     }
 
     /// <summary>

@@ -40,7 +40,7 @@ internal unsafe partial class Module1
 	internal static unsafe ComponentDefinition getCurrentDesign( CHoopsImporterContext* c )
 	{
 		// Returns null when the active document has no active 3D model sheet.
-		ModelSheet3D modelSheet3D = (ModelSheet3D)getDocument( &c->pDocument ).ActiveModelSheet;
+		ModelSheet3D modelSheet3D = (ModelSheet3D)GetModelDocumentHandle( &c->pDocument ).ActiveModelSheet;
 		if( (object)modelSheet3D == null )
 		{
 			return null;
@@ -178,7 +178,7 @@ internal unsafe partial class Module1
 
 	internal static unsafe ModelDocument getActiveModelDocument( CHoopsImporterContext* c )
 	{
-		return getDocument( &c->pDocument );
+		return GetModelDocumentHandle( &c->pDocument );
 	}
 
 	internal static unsafe void setPolygonHandedness( CHoopsImporterContext* c, SegmentEntry.PolygonHandednessType polygonHandedness )
@@ -345,14 +345,6 @@ internal unsafe partial class Module1
 		IntPtr pointer = new IntPtr( c->handle );
 		GCHandle handle = (GCHandle)pointer;
 		return (ValueType)handle.Target;
-	}
-
-	[SecuritySafeCritical]
-	internal static unsafe ComponentDefinition GetComponentDefinition( ComponentDefinitionHandle* c )
-	{
-		IntPtr pointer = new IntPtr( c->handle );
-		GCHandle handle = (GCHandle)pointer;
-		return (ComponentDefinition)handle.Target;
 	}
 
 	[SecuritySafeCritical]

@@ -12,7 +12,7 @@ internal partial class Module1
 	internal unsafe static TK_Status ImportCircle(CHoopsTKCircleHandler* c, BStreamFileToolkit* tk)
 	{
 		TK_Status num = ImportBase((BBaseOpcodeHandler*)c, tk);
-		CHoopsImporterContext* ptr = GetImporterContext();
+		CHoopsImporterContext* ptr = getActiveImporterContext();
 		float* ptr2 = GetCircleStart((TK_Circle*)c);
 		float* ptr3 = GetCircleMiddle((TK_Circle*)c);
 		float* ptr4 = GetCircleEnd((TK_Circle*)c);
@@ -41,35 +41,35 @@ internal partial class Module1
 	internal unsafe static TK_Status ImportCloseSegment(CHoopsTKCloseSegmentHandler* c, BStreamFileToolkit* tk)
 	{
 		TK_Status result = ImportBase((BBaseOpcodeHandler*)c, tk);
-		CloseSegment(GetImporterContext());
+		CloseSegment(getActiveImporterContext());
 		return result;
 	}
 
 	internal unsafe static TK_Status ImportColor(CHoopsTKColorHandler* c, BStreamFileToolkit* tk)
 	{
 		TK_Status result = ImportBase((BBaseOpcodeHandler*)c, tk);
-		ApplyColor(GetImporterContext(), (TK_Color*)c);
+		ApplyColor(getActiveImporterContext(), (TK_Color*)c);
 		return result;
 	}
 
 	internal unsafe static TK_Status ImportColorRgb(CHoopsTKColorRGBHandler* c, BStreamFileToolkit* tk)
 	{
 		TK_Status result = ImportBase((BBaseOpcodeHandler*)c, tk);
-		ApplyColor(GetImporterContext(), (TK_Color_RGB*)c);
+		ApplyColor(getActiveImporterContext(), (TK_Color_RGB*)c);
 		return result;
 	}
 
 	internal unsafe static TK_Status ImportCompression(CHoopsTKCompressionHandler* c, BStreamFileToolkit* tk)
 	{
 		TK_Status result = ImportCompressionBase((TK_Compression*)c, tk);
-		HandleCompression(GetImporterContext());
+		HandleCompression(getActiveImporterContext());
 		return result;
 	}
 
 	internal unsafe static TK_Status ImportEllipse(CHoopsTKEllipseHandler* c, BStreamFileToolkit* tk)
 	{
 		TK_Status num = ImportBase((BBaseOpcodeHandler*)c, tk);
-		CHoopsImporterContext* ptr = GetImporterContext();
+		CHoopsImporterContext* ptr = getActiveImporterContext();
 		float* ptr2 = GetEllipseCenter((TK_Ellipse*)c);
 		float* ptr3 = GetEllipseMajor((TK_Ellipse*)c);
 		float* ptr4 = GetEllipseMinor((TK_Ellipse*)c);
@@ -109,7 +109,7 @@ internal partial class Module1
 	internal unsafe static TK_Status ImportHeuristics(CHoopsTKHeuristicsHandler* c, BStreamFileToolkit* tk)
 	{
 		TK_Status num = ImportBase((BBaseOpcodeHandler*)c, tk);
-		CHoopsImporterContext* ptr = GetImporterContext();
+		CHoopsImporterContext* ptr = getActiveImporterContext();
 		if ((*(int*)((nuint)c + 68u) & 2) != 0 && (*(int*)((nuint)c + 72u) & 2) == 0)
 		{
 			SetDoubleSided(ptr);
@@ -136,7 +136,7 @@ internal partial class Module1
 	internal unsafe static TK_Status ImportIncludeSegment(CHoopsTKIncludeSegmentHandler* c, BStreamFileToolkit* tk)
 	{
 		TK_Status result = ImportBase((BBaseOpcodeHandler*)c, tk);
-		IncludeSegment(GetImporterContext(), (TK_Referenced_Segment*)c);
+		IncludeSegment(getActiveImporterContext(), (TK_Referenced_Segment*)c);
 		return result;
 	}
 
@@ -144,7 +144,7 @@ internal partial class Module1
 	{
 		TK_Status num = ImportBase((BBaseOpcodeHandler*)c, tk);
 		float* ptr = GetLinePoints((TK_Line*)c);
-		CHoopsImporterContext* ptr2 = GetImporterContext();
+		CHoopsImporterContext* ptr2 = getActiveImporterContext();
 		if ((nint)0 != (nint)ptr2)
 		{
 			PrepareGeometry(ptr2);
@@ -164,10 +164,10 @@ internal partial class Module1
 		switch (GetOpcode((BBaseOpcodeHandler*)c))
 		{
 		case 36:
-			ApplyTextureMatrix(GetImporterContext(), (TK_Matrix*)c);
+			ApplyTextureMatrix(getActiveImporterContext(), (TK_Matrix*)c);
 			break;
 		case 37:
-			ApplyModellingMatrix(GetImporterContext(), (TK_Matrix*)c);
+			ApplyModellingMatrix(getActiveImporterContext(), (TK_Matrix*)c);
 			break;
 		}
 		return num;
@@ -211,7 +211,7 @@ internal partial class Module1
 				return result;
 			}
 		}
-		CHoopsImporterContext* ptr3 = GetImporterContext();
+		CHoopsImporterContext* ptr3 = getActiveImporterContext();
 		if ((nint)0 != (nint)ptr3)
 		{
 			PrepareGeometry(ptr3);
@@ -281,7 +281,7 @@ internal partial class Module1
 	internal unsafe static TK_Status ImportOpenSegment(CHoopsTKOpenSegmentHandler* c, BStreamFileToolkit* tk)
 	{
 		TK_Status result = ImportBase((BBaseOpcodeHandler*)c, tk);
-		CHoopsImporterContext* v = GetImporterContext();
+		CHoopsImporterContext* v = getActiveImporterContext();
 		sbyte* str_id = GetSegmentName((TK_Open_Segment*)c);
 		string text = string.Empty;
 		if (str_id != null)
@@ -301,7 +301,7 @@ internal partial class Module1
 	internal unsafe static TK_Status ImportRenderingOptions(CHoopsTKRenderingOptionsHandler* c, BStreamFileToolkit* tk)
 	{
 		TK_Status result = ImportBase((BBaseOpcodeHandler*)c, tk);
-		CHoopsImporterContext* v = GetImporterContext();
+		CHoopsImporterContext* v = getActiveImporterContext();
 		if ((*(int*)((nuint)c + 68u) & 0x100000) != 0 && (*(int*)((nuint)c + 76u) & 0x100000) != 0 && (*(int*)((nuint)c + 104u) & 4) != 0 && (*(int*)((nuint)c + 108u) & 4) != 0 && (*(int*)((nuint)c + 112u) & 1) != 0 && (*(int*)((nuint)c + 116u) & 1) != 0)
 		{
 			ApplyRenderingOptions(v);
@@ -622,7 +622,7 @@ internal partial class Module1
 
 	internal unsafe static ValueType GetMatrix(CInstanceInfo* _Pthis)
 	{
-		return GetValueTypeTarget((HandleSlot*)((nuint)_Pthis + 116u));
+		return GetHandleValue((HandleSlot*)((nuint)_Pthis + 112u));
 	}
 
 	internal unsafe static void ResetInstanceState(CInstanceInfo* _Pthis)

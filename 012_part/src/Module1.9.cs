@@ -422,7 +422,7 @@ internal partial class Module1
             while (enumerator.MoveNext())
             {
                 Autodesk.Catalyst.Components.Framework.Objects.Storyboard current = enumerator.Current;
-                jdv(c, pContext, current, 0);
+                jdv(c, pContext, current, null);
             }
             // Name storage is cleared once, after every storyboard has been exported.
             jhg((std.bgl*)((byte*)c + 28));
