@@ -7,6 +7,8 @@ namespace Example
     {
         public static int Main(string[] args)
         {
+            if (args.Length == 7 && args[0] == "dwf-import-line")
+                return DwfTranslatorJoin.ImportLine(args);
             return 0;
         }
     }

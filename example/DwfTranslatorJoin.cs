@@ -1,0 +1,31 @@
+// Joins folder 012 (DWF translator) to the start: the host hands the translator a W3D line record, as the stream
+// toolkit would after reading it, and prints the geometry the import hands to the document.
+using System;
+using System.Globalization;
+using Autodesk.Catalyst.Components.Core.Math;
+using Autodesk.Catalyst.Components.Model.Objects;
+
+namespace Example
+{
+    public static unsafe class DwfTranslatorJoin
+    {
+        /// <summary>args: dwf-import-line x1 y1 z1 x2 y2 z2</summary>
+        public static int ImportLine(string[] coordinates)
+        {
+            CHoopsImporterContext* context = (CHoopsImporterContext*)Module1.AllocateMemory((uint)sizeof(CHoopsImporterContext));
+            Module1.initImporterContext(context, new ModelDocument());
+            Module1.setActiveImporterContext(context);
+            CHoopsTKLineHandler* line = Module1.constructLineHandler((CHoopsTKLineHandler*)Module1.AllocateMemory((uint)sizeof(CHoopsTKLineHandler)));
+            for (int i = 0; i < 6; i++)
+                line->m_record.m_points[i] = float.Parse(coordinates[i + 1], CultureInfo.InvariantCulture);
+            Module1.ImportLine(line, null);
+            foreach (object geometry in Module1.GetGeometryList(context))
+            {
+                LineSeg3d segment = (LineSeg3d)geometry;
+                Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "line ({0} {1} {2}) - ({3} {4} {5})",
+                    segment.startPoint.x, segment.startPoint.y, segment.startPoint.z, segment.endPoint.x, segment.endPoint.y, segment.endPoint.z));
+            }
+            return 0;
+        }
+    }
+}
