@@ -20,6 +20,5 @@ namespace Autodesk.Catalyst.Components.Display.Geometry
 
     public partial class Text : Geometry
     {
-        public string String { get; set; }
     }
 }

@@ -3,6 +3,5 @@ namespace Autodesk.Catalyst.Components.Interfaces.Core
 {
     public partial class Material
     {
-        public string Name { get; set; }
     }
 }
