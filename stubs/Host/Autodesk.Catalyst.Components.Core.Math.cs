@@ -234,7 +234,7 @@ namespace Autodesk.Catalyst.Components.Core.Math
         /// <summary>The translation to the point in the XY plane.</summary>
         public Matrix3d(Point2d translation) : this(true) { setTranslation(translation); }
 
-        private double this[int row, int column]
+        public double this[int row, int column]
         {
             get
             {
@@ -894,7 +894,7 @@ namespace Autodesk.Catalyst.Components.Core.Math
             mEndAng = mRefVec.angleTo(point3 - mCenter, mNormal);
         }
 
-        public Point3d center { get { return mCenter; } }
+        public Point3d center { get { return mCenter; } set { mCenter = value; } }
         public Vector3d normal { get { return mNormal; } }
         public Vector3d refVec { get { return mRefVec; } }
         public double radius { get { return mRadius; } }
@@ -996,6 +996,8 @@ namespace Autodesk.Catalyst.Components.Core.Math
         internal readonly List<double> mKnots;
 
         public KnotVector(List<double> knots) { mKnots = new List<double>(knots); }
+
+        public List<double> knots { get { return mKnots; } }
     }
 
     /// <summary>A rational B-spline curve, evaluated with de Boor's algorithm.</summary>
@@ -1013,6 +1015,10 @@ namespace Autodesk.Catalyst.Components.Core.Math
             mControlPoints = new List<Point3d>(controlPoints);
             mWeights = weights != null && weights.Count == controlPoints.Count ? new List<double>(weights) : null;
         }
+
+        public KnotVector knots { get { return mKnots; } }
+        public List<Point3d> controlPoints { get { return mControlPoints; } }
+        public List<double> weights { get { return mWeights; } }
 
         public override Entity3dType EntityType { get { return Entity3dType.kNurbCurve3d; } }
 

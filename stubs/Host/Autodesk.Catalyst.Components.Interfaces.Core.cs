@@ -8,4 +8,8 @@ namespace Autodesk.Catalyst.Components.Interfaces.Core
     public partial interface IGeometryVisitor
     {
     }
+
+    public partial class Material
+    {
+    }
 }

@@ -4,4 +4,17 @@ namespace Autodesk.Catalyst.Components.Interfaces.Framework
     public partial interface IApplication
     {
     }
+
+    public partial class TranslatorOpenOptions
+    { }
+    public partial class TranslatorImportOptions
+    { }
+    public partial class TranslatorOpenResults
+    { }
+    public partial class TranslatorImportResults
+    { }
+    public partial class TranslatorExportOptions
+    { }
+    public partial class TranslatorSaveOptions
+    { }
 }

@@ -1,8 +1,8 @@
 // Stand-in for the platform's storage layer (storage objects, handles, providers and the save/load
 // streams); not the real API. The stream keeps what is saved under its name so that a load reads it back.
-using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System;
 using Autodesk.Catalyst.Components.Interfaces.Types;
 
 namespace Autodesk.Catalyst.Components.Interfaces.Storage
@@ -100,5 +100,14 @@ namespace Autodesk.Catalyst.Components.Interfaces.Storage
         public Guid Identifier { get; private set; }
 
         public void AcquireIdentifier() { Identifier = Guid.NewGuid(); }
+    }
+
+    public partial class GlobalStorageProvider
+    {
+        public static GlobalStorageProvider Instance { get; } = new GlobalStorageProvider();
+    }
+
+    public partial class PathedStorageObject
+    {
     }
 }
