@@ -47,7 +47,7 @@ namespace Autodesk.Catalyst.Components.Core.Math
         public Vector3d ToVector3d() { return new Vector3d(x, y, z); }
 
         /// <summary>Coordinate 0, 1 or 2.</summary>
-        public double this[int index] { get { return index == 0 ? x : index == 1 ? y : z; } }
+        public double this[int index] { get { return index == 0 ? x : index == 1 ? y : index == 2 ? z : throw new IndexOutOfRangeException(); } }
 
         public double distanceTo(Point3d point) { return (this - point).length(); }
 
@@ -87,7 +87,7 @@ namespace Autodesk.Catalyst.Components.Core.Math
         public void set(double x, double y, double z) { this.x = x; this.y = y; this.z = z; }
 
         /// <summary>Component 0, 1 or 2.</summary>
-        public double this[int index] { get { return index == 0 ? x : index == 1 ? y : z; } }
+        public double this[int index] { get { return index == 0 ? x : index == 1 ? y : index == 2 ? z : throw new IndexOutOfRangeException(); } }
 
         public double length() { return System.Math.Sqrt(x * x + y * y + z * z); }
 
@@ -234,7 +234,7 @@ namespace Autodesk.Catalyst.Components.Core.Math
         /// <summary>The translation to the point in the XY plane.</summary>
         public Matrix3d(Point2d translation) : this(true) { setTranslation(translation); }
 
-        private double this[int row, int column]
+        public double this[int row, int column]
         {
             get
             {
@@ -894,7 +894,7 @@ namespace Autodesk.Catalyst.Components.Core.Math
             mEndAng = mRefVec.angleTo(point3 - mCenter, mNormal);
         }
 
-        public Point3d center { get { return mCenter; } }
+        public Point3d center { get { return mCenter; } set { mCenter = value; } }
         public Vector3d normal { get { return mNormal; } }
         public Vector3d refVec { get { return mRefVec; } }
         public double radius { get { return mRadius; } }
@@ -996,6 +996,8 @@ namespace Autodesk.Catalyst.Components.Core.Math
         internal readonly List<double> mKnots;
 
         public KnotVector(List<double> knots) { mKnots = new List<double>(knots); }
+
+        public List<double> knots { get { return mKnots; } }
     }
 
     /// <summary>A rational B-spline curve, evaluated with de Boor's algorithm.</summary>
@@ -1013,6 +1015,10 @@ namespace Autodesk.Catalyst.Components.Core.Math
             mControlPoints = new List<Point3d>(controlPoints);
             mWeights = weights != null && weights.Count == controlPoints.Count ? new List<double>(weights) : null;
         }
+
+        public KnotVector knots { get { return mKnots; } }
+        public List<Point3d> controlPoints { get { return mControlPoints; } }
+        public List<double> weights { get { return mWeights; } }
 
         public override Entity3dType EntityType { get { return Entity3dType.kNurbCurve3d; } }
 
@@ -1267,7 +1273,7 @@ namespace Autodesk.Catalyst.Components.Core.Math
         public Vector3f(Point3f from, Point3f to) : this(to.x - from.x, to.y - from.y, to.z - from.z) { }
 
         /// <summary>Component 0, 1 or 2.</summary>
-        public float this[int index] { get { return index == 0 ? x : index == 1 ? y : z; } }
+        public float this[int index] { get { return index == 0 ? x : index == 1 ? y : index == 2 ? z : throw new IndexOutOfRangeException(); } }
 
         public Vector3f crossProduct(Vector3f v) { return new Vector3f(y * v.z - z * v.y, z * v.x - x * v.z, x * v.y - y * v.x); }
 
