@@ -628,5 +628,572 @@ namespace Autodesk.Catalyst.Freeway.Components.FIBodyUtil
             return -1;
         }
         #endregion
+
+        #region Geometry queries
+
+        /// <summary>
+        /// Get the start position of an edge.
+        /// </summary>
+        /// <param name="edgeID">The specified DB id</param>
+        public static unsafe Point3d GetEdgeStartPos(TagIdType edgeID)
+        {
+            ASM.position pos = new ASM.position();
+            Module1.edge_start_pos_((EDGE*)FITagUtil.FIGetEdgeFromTag(edgeID), &pos);
+            return new Point3d(pos.x, pos.y, pos.z);
+        }
+
+        /// <summary>
+        /// Get the end position of an edge.
+        /// </summary>
+        /// <param name="edgeID">The specified DB id</param>
+        public static unsafe Point3d GetEdgeEndPos(TagIdType edgeID)
+        {
+            ASM.position pos = new ASM.position();
+            Module1.edge_end_pos_((EDGE*)FITagUtil.FIGetEdgeFromTag(edgeID), &pos);
+            return new Point3d(pos.x, pos.y, pos.z);
+        }
+
+        /// <summary>
+        /// Get the point at the middle of an edge's parameter range.
+        /// </summary>
+        /// <param name="edgeID">The specified DB id</param>
+        public static unsafe Point3d GetEdgeMidPoint(TagIdType edgeID)
+        {
+            ASM.position pos = new ASM.position();
+            Module1.edge_mid_pos_((EDGE*)FITagUtil.FIGetEdgeFromTag(edgeID), &pos);
+            return new Point3d(pos.x, pos.y, pos.z);
+        }
+
+        /// <summary>
+        /// Get the geometry of an edge as a 3d curve.
+        /// </summary>
+        /// <param name="edgeID">The specified DB id</param>
+        /// <returns>The curve, or null when the edge has none</returns>
+        public static unsafe Curve3d GetEdgeSegment(TagIdType edgeID)
+        {
+            return Module1._FIGetEdgeCurve((EDGE*)FITagUtil.FIGetEdgeFromTag(edgeID));
+        }
+
+        /// <summary>
+        /// Get the tangent of an edge at a point, oriented by the face that uses it.
+        /// </summary>
+        /// <param name="edgeID">The specified DB id of the edge</param>
+        /// <param name="faceID">The specified DB id of a face of the edge</param>
+        /// <param name="point">The point on the edge</param>
+        /// <param name="tangent">Returned tangent</param>
+        public static unsafe bool GetEdgeTangent(TagIdType edgeID, TagIdType faceID, Point3d point, ref Vector3d tangent)
+        {
+            ASM.position pos = ToPosition(point);
+            ASM.vector dir = new ASM.vector();
+            bool found = Module1.edge_tangent_at_((EDGE*)FITagUtil.FIGetEdgeFromTag(edgeID), (FACE*)FITagUtil.FIGetFaceFromTag(faceID), &pos, &dir);
+            if (found)
+            {
+                tangent = new Vector3d(dir.x, dir.y, dir.z);
+            }
+            return found;
+        }
+
+        /// <summary>
+        /// Get the normal of the plane a planar edge lies in.
+        /// </summary>
+        /// <param name="edgeID">The specified DB id</param>
+        public static unsafe Vector3d GetEdgeNormalVector(TagIdType edgeID)
+        {
+            ASM.vector normal = new ASM.vector();
+            Module1.edge_plane_normal_((EDGE*)FITagUtil.FIGetEdgeFromTag(edgeID), &normal);
+            return new Vector3d(normal.x, normal.y, normal.z);
+        }
+
+        /// <summary>
+        /// Evaluate an edge at a parameter: position, tangent and curvature vector.
+        /// </summary>
+        /// <param name="edgeID">The specified DB id</param>
+        /// <param name="param">The parameter on the edge</param>
+        public static unsafe bool GetEdgeCurvature(TagIdType edgeID, double param, ref Point3d position, ref Vector3d tangent, ref Vector3d curvature)
+        {
+            ASM.position pos = new ASM.position();
+            ASM.vector dir = new ASM.vector();
+            ASM.vector curv = new ASM.vector();
+            bool found = Module1.edge_eval_curvature_((EDGE*)FITagUtil.FIGetEdgeFromTag(edgeID), param, &pos, &dir, &curv);
+            if (found)
+            {
+                position = new Point3d(pos.x, pos.y, pos.z);
+                tangent = new Vector3d(dir.x, dir.y, dir.z);
+                curvature = new Vector3d(curv.x, curv.y, curv.z);
+            }
+            return found;
+        }
+
+        /// <summary>
+        /// Determine whether an edge lies in a plane, and give that plane's normal.
+        /// </summary>
+        /// <param name="edgeID">The specified DB id</param>
+        /// <param name="normal">Returned normal of the plane, when the edge is planar</param>
+        public static unsafe bool IsEdgePlanar(TagIdType edgeID, ref Vector3d normal)
+        {
+            ASM.vector dir = new ASM.vector();
+            bool planar = Module1.edge_is_planar_((EDGE*)FITagUtil.FIGetEdgeFromTag(edgeID), &dir);
+            if (planar)
+            {
+                normal = new Vector3d(dir.x, dir.y, dir.z);
+            }
+            return planar;
+        }
+
+        /// <summary>
+        /// Get the centre, normal and radius of a circular edge.
+        /// </summary>
+        /// <param name="edgeID">The specified DB id</param>
+        /// <returns>False when the edge is not circular; the values are then left as they were</returns>
+        public static unsafe bool GetCircularEdgeDefinition(TagIdType edgeID, ref Point3d center, ref Vector3d normal, ref double radius)
+        {
+            ASM.position pos = new ASM.position();
+            ASM.vector dir = new ASM.vector();
+            double r = 0.0;
+            bool found = Module1.edge_circle_definition_((EDGE*)FITagUtil.FIGetEdgeFromTag(edgeID), &pos, &dir, &r);
+            if (found)
+            {
+                center = new Point3d(pos.x, pos.y, pos.z);
+                normal = new Vector3d(dir.x, dir.y, dir.z);
+                radius = r;
+            }
+            return found;
+        }
+
+        /// <summary>
+        /// Get the point of an edge closest to a given point.
+        /// </summary>
+        public static unsafe Point3d CalculateClosestPoint(Point3d point, TagIdType edgeID)
+        {
+            ASM.position pos = ToPosition(point);
+            ASM.position closest = new ASM.position();
+            Module1.edge_closest_point_((EDGE*)FITagUtil.FIGetEdgeFromTag(edgeID), &pos, &closest);
+            return new Point3d(closest.x, closest.y, closest.z);
+        }
+
+        /// <summary>
+        /// Get the position of a vertex.
+        /// </summary>
+        /// <param name="vertexID">The specified DB id</param>
+        public static unsafe Point3d GetPosFromVertex(TagIdType vertexID)
+        {
+            ASM.position pos = new ASM.position();
+            Module1.vertex_pos_((VERTEX*)FITagUtil.FIGetVertexFromTag(vertexID), &pos);
+            return new Point3d(pos.x, pos.y, pos.z);
+        }
+
+        /// <summary>
+        /// Get the plane of a planar face.
+        /// </summary>
+        /// <param name="faceID">The specified DB id</param>
+        /// <returns>The plane through the face's root point with its normal, or null when the face is not planar</returns>
+        public static unsafe BoundedPlane GetPlaneInfo(TagIdType faceID)
+        {
+            ASM.position root = new ASM.position();
+            ASM.vector normal = new ASM.vector();
+            if (!Module1.face_plane_info_((FACE*)FITagUtil.FIGetFaceFromTag(faceID), &root, &normal))
+            {
+                return null;
+            }
+            return new BoundedPlane(new Point3d(root.x, root.y, root.z), new Vector3d(normal.x, normal.y, normal.z));
+        }
+
+        /// <summary>
+        /// Get the normal of a face at a point, as the face is oriented.
+        /// </summary>
+        public static unsafe Vector3d GetFaceNormalVector(TagIdType faceID, Point3d point)
+        {
+            ASM.position pos = ToPosition(point);
+            ASM.vector normal = new ASM.vector();
+            Module1.face_normal_at_((FACE*)FITagUtil.FIGetFaceFromTag(faceID), &pos, &normal);
+            return new Vector3d(normal.x, normal.y, normal.z);
+        }
+
+        /// <summary>
+        /// Get the normal line of a face through the point on the face nearest to the given one.
+        /// </summary>
+        public static unsafe Line3d GetNormalAxisInfo(TagIdType faceID, Point3d point)
+        {
+            ASM.position pos = ToPosition(point);
+            ASM.position foot = new ASM.position();
+            ASM.vector normal = new ASM.vector();
+            Module1.face_normal_axis_((FACE*)FITagUtil.FIGetFaceFromTag(faceID), &pos, &foot, &normal);
+            return new Line3d(new Point3d(foot.x, foot.y, foot.z), new Vector3d(normal.x, normal.y, normal.z));
+        }
+
+        /// <summary>
+        /// Get the axis direction of a conical face.
+        /// </summary>
+        public static unsafe Vector3d GetConeAxis(TagIdType faceID)
+        {
+            ASM.position root = new ASM.position();
+            ASM.vector axis = new ASM.vector();
+            Module1.face_cone_axis_((FACE*)FITagUtil.FIGetFaceFromTag(faceID), &root, &axis);
+            return new Vector3d(axis.x, axis.y, axis.z);
+        }
+
+        /// <summary>
+        /// Get the centre of the base of a conical face.
+        /// </summary>
+        public static unsafe Point3d GetConeBasePoint(TagIdType faceID)
+        {
+            ASM.position root = new ASM.position();
+            ASM.vector axis = new ASM.vector();
+            Module1.face_cone_axis_((FACE*)FITagUtil.FIGetFaceFromTag(faceID), &root, &axis);
+            return new Point3d(root.x, root.y, root.z);
+        }
+
+        /// <summary>
+        /// Get the radius and axis of a cylindrical face, and whether its normal points inwards.
+        /// </summary>
+        /// <returns>False when the face is not cylindrical; the values are then left as they were</returns>
+        public static unsafe bool GetCylinderInfo(TagIdType faceID, ref double radius, ref Point3d axisPoint, ref Vector3d axis, ref bool normalFlipped)
+        {
+            ASM.position root = new ASM.position();
+            ASM.vector dir = new ASM.vector();
+            double r = 0.0;
+            bool reversed = false;
+            bool found = Module1.face_cylinder_definition_((FACE*)FITagUtil.FIGetFaceFromTag(faceID), &root, &dir, &r, &reversed);
+            if (found)
+            {
+                radius = r;
+                axisPoint = new Point3d(root.x, root.y, root.z);
+                axis = new Vector3d(dir.x, dir.y, dir.z);
+                normalFlipped = reversed;
+            }
+            return found;
+        }
+
+        /// <summary>
+        /// Get the centre and radius of a spherical face.
+        /// </summary>
+        /// <returns>False when the face is not spherical; the values are then left as they were</returns>
+        public static unsafe bool GetSphereDefinition(TagIdType faceID, ref Point3d center, ref double radius)
+        {
+            ASM.position pos = new ASM.position();
+            double r = 0.0;
+            bool found = Module1.face_sphere_definition_((FACE*)FITagUtil.FIGetFaceFromTag(faceID), &pos, &r);
+            if (found)
+            {
+                center = new Point3d(pos.x, pos.y, pos.z);
+                radius = r;
+            }
+            return found;
+        }
+
+        /// <summary>
+        /// Get the surface of a face.
+        /// </summary>
+        /// <returns>The surface, or null when it has no analytic form</returns>
+        public static unsafe Surface GetSurface(TagIdType faceID)
+        {
+            return Module1._FIGetFaceSurface((FACE*)FITagUtil.FIGetFaceFromTag(faceID));
+        }
+
+        /// <summary>
+        /// Get the nearest edge of a face to a point, and the nearest point on it.
+        /// </summary>
+        public static unsafe TagIdType GetNearestEdge(TagIdType faceID, Point3d point, ref Point3d pointOnEdge)
+        {
+            ASM.position pos = ToPosition(point);
+            ASM.position nearest = new ASM.position();
+            EDGE* edge = Module1.face_nearest_edge_((FACE*)FITagUtil.FIGetFaceFromTag(faceID), &pos, &nearest);
+            if (edge == null)
+            {
+                return null;
+            }
+            pointOnEdge = new Point3d(nearest.x, nearest.y, nearest.z);
+            return FITagUtil.FIGetEntityTag(edge);
+        }
+
+        /// <summary>
+        /// Get the point nearest to the given one on the edges of a face's external loop.
+        /// </summary>
+        public static unsafe bool GetPointOnNearestExternalLoopEdge(TagIdType faceID, Point3d point, ref Point3d nearestPoint)
+        {
+            ASM.position pos = ToPosition(point);
+            ASM.position nearest = new ASM.position();
+            bool found = Module1.face_nearest_external_loop_point_((FACE*)FITagUtil.FIGetFaceFromTag(faceID), &pos, &nearest);
+            if (found)
+            {
+                nearestPoint = new Point3d(nearest.x, nearest.y, nearest.z);
+            }
+            return found;
+        }
+
+        /// <summary>
+        /// Get the distance between two faces, each placed by its transformation.
+        /// </summary>
+        /// <param name="distance">Returned distance; left as it was when the faces cannot be measured</param>
+        public static unsafe void GetFaceFaceDistance(TagIdType faceID1, Matrix3d transform1, TagIdType faceID2, Matrix3d transform2, ref double distance)
+        {
+            double value = distance;
+            if (Module1._FIGetFaceFaceDistance((FACE*)FITagUtil.FIGetFaceFromTag(faceID1), transform1, (FACE*)FITagUtil.FIGetFaceFromTag(faceID2), transform2, &value))
+            {
+                distance = value;
+            }
+        }
+
+        /// <summary>
+        /// Get the boundary loops of a set of faces merged into one region: sketch faces placed by the sketch
+        /// transformation, and cut faces as they are.
+        /// </summary>
+        public static unsafe void GetCombinedFacesBoundaryCurves(List<TagIdType> sketchFaceIds, Matrix3d sketchTransform, List<TagIdType> cutFaceIds
+            , List<List<Curve3d>> allBoundaryCurves)
+        {
+            Module1._FIGetCombinedFacesBoundaryCurves(sketchFaceIds, sketchTransform, cutFaceIds, allBoundaryCurves);
+        }
+
+        /// <summary>
+        /// Get the mirror plane of a symmetric body.
+        /// </summary>
+        /// <returns>The plane, or null when the body has none</returns>
+        public static unsafe BoundedPlane GetMirrorPlane(TagIdType bodyID)
+        {
+            ASM.position root = new ASM.position();
+            ASM.vector normal = new ASM.vector();
+            if (!Module1.body_mirror_plane_((BODY*)FITagUtil.FIGetBodyFromTag(bodyID), &root, &normal))
+            {
+                return null;
+            }
+            return new BoundedPlane(new Point3d(root.x, root.y, root.z), new Vector3d(normal.x, normal.y, normal.z));
+        }
+
+        /// <summary>
+        /// Get the bounding box of a body.
+        /// </summary>
+        public static unsafe BoundBlock3d GetBoundingBox(TagIdType bodyID)
+        {
+            BoundingBox box = new BoundingBox();
+            Module1.ResetBox(&box);
+            Module1.body_bounding_box_((BODY*)FITagUtil.FIGetBodyFromTag(bodyID), &box);
+            ASM.position min = new ASM.position();
+            ASM.position max = new ASM.position();
+            Module1.BoxMinPoint(&box, &min);
+            Module1.BoxMaxPoint(&box, &max);
+            return new BoundBlock3d(new Point3d(min.x, min.y, min.z), new Point3d(max.x, max.y, max.z));
+        }
+
+        /// <summary>
+        /// Get the centre of the bounding box of a body.
+        /// </summary>
+        public static unsafe Point3d GetBoundingBoxCentre(TagIdType bodyID)
+        {
+            BoundingBox box = new BoundingBox();
+            Module1.ResetBox(&box);
+            Module1.body_bounding_box_((BODY*)FITagUtil.FIGetBodyFromTag(bodyID), &box);
+            ASM.position center = new ASM.position();
+            Module1.BoxCenter(&box, &center);
+            return new Point3d(center.x, center.y, center.z);
+        }
+
+        /// <summary>
+        /// Compute the area of a face.
+        /// </summary>
+        /// <param name="area">Returned area; written only when the result is true</param>
+        public static unsafe bool ComputeFaceArea(TagIdType faceID, ref double area)
+        {
+            FACE* face = (FACE*)FITagUtil.FIGetFaceFromTag(faceID);
+            if (null == face)
+            {
+                return false;
+            }
+            area = Module1.face_area(face);
+            return true;
+        }
+
+        /// <summary>
+        /// Compute the perimeter of a face, the length of all its loops.
+        /// </summary>
+        /// <returns>The perimeter, or zero for a tag that is not a face</returns>
+        public static unsafe double ComputeFacePerimeter(TagIdType faceID)
+        {
+            FACE* face = (FACE*)FITagUtil.FIGetFaceFromTag(faceID);
+            if (null == face)
+            {
+                return 0.0;
+            }
+            return Module1.face_perimeter(face);
+        }
+        #endregion Geometry queries
+
+        #region Topology queries
+
+        /// <summary>
+        /// Get the faces that use an edge.
+        /// </summary>
+        /// <param name="faces">The list the faces are added to</param>
+        public static unsafe void GetFacesFromEdge(TagIdType edgeID, ref List<TagIdType> faces)
+        {
+            ENTITY_LIST list = new ENTITY_LIST();
+            Module1.edge_get_faces_((EDGE*)FITagUtil.FIGetEdgeFromTag(edgeID), &list);
+            AddTags(&list, faces);
+        }
+
+        /// <summary>
+        /// Get the faces of a body.
+        /// </summary>
+        public static unsafe void GetFacesFromBody(TagIdType bodyID, ref List<TagIdType> faces)
+        {
+            ENTITY_LIST list = new ENTITY_LIST();
+            Module1.body_get_faces_((BODY*)FITagUtil.FIGetBodyFromTag(bodyID), &list);
+            AddTags(&list, faces);
+        }
+
+        /// <summary>
+        /// Get the edges of a face's loops.
+        /// </summary>
+        public static unsafe void GetEdgesFromFace(TagIdType faceID, ref List<TagIdType> edges)
+        {
+            ENTITY_LIST list = new ENTITY_LIST();
+            Module1.face_get_edges_((FACE*)FITagUtil.FIGetFaceFromTag(faceID), false, &list);
+            AddTags(&list, edges);
+        }
+
+        /// <summary>
+        /// Get the edges of a face, of its external loop only or of all its loops.
+        /// </summary>
+        public static unsafe void GetAllEdges(TagIdType faceID, ref List<TagIdType> edges, bool externalLoopOnly)
+        {
+            ENTITY_LIST list = new ENTITY_LIST();
+            Module1.face_get_edges_((FACE*)FITagUtil.FIGetFaceFromTag(faceID), externalLoopOnly, &list);
+            AddTags(&list, edges);
+        }
+
+        /// <summary>
+        /// Get the edges that meet at a vertex.
+        /// </summary>
+        public static unsafe void GetEdgesFromVertex(TagIdType vertexID, ref List<TagIdType> edges)
+        {
+            ENTITY_LIST list = new ENTITY_LIST();
+            Module1.vertex_get_edges_((VERTEX*)FITagUtil.FIGetVertexFromTag(vertexID), &list);
+            AddTags(&list, edges);
+        }
+
+        /// <summary>
+        /// Get the chain of free edges connected to a free edge, the edge itself included.
+        /// </summary>
+        public static unsafe void GetConnectedFreeEdges(TagIdType edgeID, ref List<TagIdType> edges)
+        {
+            ENTITY_LIST list = new ENTITY_LIST();
+            Module1.edge_connected_free_edges_((EDGE*)FITagUtil.FIGetEdgeFromTag(edgeID), &list);
+            AddTags(&list, edges);
+        }
+
+        /// <summary>
+        /// Get the chain of edges connected to an edge with tangent continuity.
+        /// </summary>
+        public static unsafe void GetSmoothConnectedEdges(TagIdType edgeID, ref List<TagIdType> edges)
+        {
+            ENTITY_LIST list = new ENTITY_LIST();
+            Module1.edge_smooth_connected_edges_((EDGE*)FITagUtil.FIGetEdgeFromTag(edgeID), &list);
+            AddTags(&list, edges);
+        }
+
+        /// <summary>
+        /// Get the edges of the inner loop an edge belongs to.
+        /// </summary>
+        public static unsafe void GetConnectedEdgesBelongInnerLoop(TagIdType edgeID, ref List<TagIdType> edges)
+        {
+            ENTITY_LIST list = new ENTITY_LIST();
+            Module1.edge_inner_loop_edges_((EDGE*)FITagUtil.FIGetEdgeFromTag(edgeID), &list);
+            AddTags(&list, edges);
+        }
+
+        /// <summary>
+        /// Get the faces adjacent to a planar face that lie in its plane.
+        /// </summary>
+        public static unsafe void GetCopanarFacesFromFace(TagIdType faceID, ref List<TagIdType> faces)
+        {
+            ENTITY_LIST list = new ENTITY_LIST();
+            Module1.face_coplanar_faces_((FACE*)FITagUtil.FIGetFaceFromTag(faceID), &list);
+            AddTags(&list, faces);
+        }
+
+        /// <summary>
+        /// Get the body a face belongs to.
+        /// </summary>
+        /// <returns>The tag of the body, or null for a tag that is not a face</returns>
+        public static unsafe TagIdType GetBodyFromFace(TagIdType faceID)
+        {
+            BODY* body = Module1.face_get_body_((FACE*)FITagUtil.FIGetFaceFromTag(faceID));
+            if (body != null)
+            {
+                return FITagUtil.FIGetEntityTag(body);
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Determine whether a body has exactly one face.
+        /// </summary>
+        public static unsafe bool HasSingleFace(TagIdType bodyID)
+        {
+            List<TagIdType> faces = new List<TagIdType>();
+            GetFacesFromBody(bodyID, ref faces);
+            return faces.Count == 1;
+        }
+
+        /// <summary>
+        /// Make a wire body of a curve, tag it in the database and return the tag of its edge.
+        /// </summary>
+        public static unsafe TagIdType GetCurveTag(FINameTagDatabase tagDatabase, Curve3d curve)
+        {
+            BODY* body = Module1._FIMakeWireBody(curve);
+            FINameTagManager.TagSatInBody(tagDatabase, new FIBody(body));
+            return FITagUtil.FIGetEntityTag(Module1.body_first_edge_(body));
+        }
+
+        /// <summary>
+        /// Make a sheet body of a rectangle of the plane, tag it in the database and return the tag of its face.
+        /// </summary>
+        public static unsafe TagIdType MakePlaneTag(FINameTagDatabase tagDatabase, BoundedPlane plane, double width, double height)
+        {
+            ASM.position root = ToPosition(plane.pointOnPlane);
+            ASM.vector normal = new ASM.vector();
+            normal.x = plane.normal.x;
+            normal.y = plane.normal.y;
+            normal.z = plane.normal.z;
+            BODY* body = Module1.make_planar_sheet_body_(&root, &normal, width, height);
+            FINameTagManager.TagSatInBody(tagDatabase, new FIBody(body));
+            return FITagUtil.FIGetEntityTag(Module1.body_first_face_(body));
+        }
+
+        /// <summary>
+        /// Make an acorn body at a point, tag it in the database and return the tag of its vertex.
+        /// </summary>
+        public static unsafe TagIdType MakeVertexTag(FINameTagDatabase tagDatabase, Point3d point)
+        {
+            ASM.position pos = ToPosition(point);
+            BODY* body = Module1.make_acorn_body_(&pos);
+            FINameTagManager.TagSatInBody(tagDatabase, new FIBody(body));
+            return FITagUtil.FIGetEntityTag(Module1.body_first_vertex_(body));
+        }
+
+        /// <summary>
+        /// Add the tags of the listed entities to a list; entities without a tag are left out.
+        /// </summary>
+        private static unsafe void AddTags(ENTITY_LIST* list, List<TagIdType> tags)
+        {
+            int count = Module1.entity_list_count_(list);
+            for (int i = 0; i < count; i++)
+            {
+                TagIdType tag = FITagUtil.FIGetEntityTag(Module1.entity_list_at_(list, i));
+                if (tag != null)
+                {
+                    tags.Add(tag);
+                }
+            }
+        }
+
+        private static ASM.position ToPosition(Point3d point)
+        {
+            ASM.position pos = new ASM.position();
+            pos.x = point.x;
+            pos.y = point.y;
+            pos.z = point.z;
+            return pos;
+        }
+        #endregion Topology queries
     }
 }
