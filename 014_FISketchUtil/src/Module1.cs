@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
+using Autodesk.Catalyst.Freeway.Components.FISketchUtil;
 
 internal partial class Module1 {
 	[SpecialName]

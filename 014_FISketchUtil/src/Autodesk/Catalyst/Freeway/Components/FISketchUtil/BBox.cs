@@ -63,13 +63,17 @@ namespace Autodesk.Catalyst.Freeway.Components.FISketchUtil
             // negative and the box shrinks.
             double factor = val - 1.0;
 
-            m_min.x = m_min.x - (m_max.x - m_min.x) * factor;
-            m_min.y = m_min.y - (m_max.y - m_min.y) * factor;
-            m_min.z = m_min.z - (m_max.z - m_min.z) * factor;
+            double dx = (m_max.x - m_min.x) * factor;
+            double dy = (m_max.y - m_min.y) * factor;
+            double dz = (m_max.z - m_min.z) * factor;
 
-            m_max.x = (m_max.x - m_min.x) * factor + m_max.x;
-            m_max.y = (m_max.y - m_min.y) * factor + m_max.y;
-            m_max.z = (m_max.z - m_min.z) * factor + m_max.z;
+            m_min.x = m_min.x - dx;
+            m_min.y = m_min.y - dy;
+            m_min.z = m_min.z - dz;
+
+            m_max.x = dx + m_max.x;
+            m_max.y = dy + m_max.y;
+            m_max.z = dz + m_max.z;
         }
 
         public bool Contains(AcGePoint3d pt, double tol)

@@ -6,35 +6,28 @@ using System.IO;
 using System.Runtime.InteropServices;
 using System.Runtime.CompilerServices;
 
-using StdCpp;
-using Autodesk.Catalyst.Freeway.Modeling;
-using Autodesk.Catalyst.Core;
-using Autodesk.Catalyst.Core.Model;
-using Autodesk.Catalyst.Core.Base;
-using Autodesk.Catalyst.Math;
-using Autodesk.Catalyst.Core.Display;
-using Autodesk.Catalyst.Core.Rendering;
-using Autodesk.Catalyst.Core.Tag;
-using Autodesk.Catalyst.Core.Geometry;
-
-using IZRange = Autodesk.Catalyst.Freeway.Tag.Range;
-using IZSolidOf = Autodesk.Catalyst.Freeway.Modeling.SolidOf;
-using IZString = StdCpp.String;
-using IZELESEM_ELE_CLONE_VIS = Autodesk.Catalyst.Freeway.Modeling.ELESEM.CLONE_VIS;
-using IZApplyMaterial = Autodesk.Catalyst.Freeway.Tag.ApplyMaterial;
-using IZApplyMaterials = Autodesk.Catalyst.Freeway.Tag.ApplyMaterials;
-using IZSelection = Autodesk.Catalyst.Freeway.Modeling.Selection;
-using IZConstruction = Autodesk.Catalyst.Freeway.Modeling.Construction;
-using IZUtility = Autodesk.Catalyst.Freeway.Utility;
-using IZFlagSet = Autodesk.Catalyst.Freeway.Utility.FlagSet;
-using IZProcedure = Autodesk.Catalyst.Freeway.Utility.Procedure;
-using IZFrame = Autodesk.Catalyst.Freeway.Framework.NFrame;
+using Autodesk.Catalyst.Components.Core;
+using Autodesk.Catalyst.Components.Core.Math;
 
 namespace Autodesk.Catalyst.Freeway.Components.FISketchUtil
 {
+	/// <summary>
+	/// Which edge of a connection a node stands on; a new node stands on none.
+	/// </summary>
+	public enum ConnectNodeEdge
+	{
+		eNoEdge
+	}
+
 	#region	ConnectNode type
 	public unsafe partial struct ConnectNode
 	{ 
+		public Int32 m_pointId;
+		public Int32 m_curveId;
+		public ConnectNodeEdge m_edge;
+		public ConnectNode* m_next;
+		public AcGeVector3d m_startDir; // TYPE AcGeVector3d
+		public AcGeVector3d m_outwardDir; // TYPE AcGeVector3d
 	}
 
 	#region ConnectNode hand-made methods
@@ -69,6 +62,8 @@ namespace Autodesk.Catalyst.Freeway.Components.FISketchUtil
 	#region	Path type
 	public unsafe partial struct Path
 	{ 
+		public byte* begin; // TYPE unsigned int*, read as a byte address
+		public byte* end;
 	}
 
 	#region Path hand-made methods
@@ -91,6 +86,8 @@ namespace Autodesk.Catalyst.Freeway.Components.FISketchUtil
 	#region	Segment type
 	public unsafe partial struct Segment
 	{ 
+		public PathCurve* m_pCurve;
+		public Boolean m_reversed;
 	}
 
 	#region Segment hand-made methods
@@ -126,13 +123,13 @@ namespace Autodesk.Catalyst.Freeway.Components.FISketchUtil
 	#endregion Loop type
 
 	#region	ProfileBuilder type
-	public unsafe partial struct ProfileBuilder
+	public unsafe partial class ProfileBuilder
 	{ 
 		public AcGeVector3d m_normal; // TYPE AcGeVector3d
 	}
 
 	#region ProfileBuilder hand-made methods
-	public unsafe partial struct ProfileBuilder
+	public unsafe partial class ProfileBuilder
 	{
 	public AcGeVector3d* GetNormal()
 	{
@@ -146,6 +143,9 @@ namespace Autodesk.Catalyst.Freeway.Components.FISketchUtil
 	#region	Loops type
 	public unsafe partial struct Loops
 	{ 
+		public IntPtr m_head;
+		public IntPtr m_pendingNode;
+		public IntPtr m_pendingDrawNode;
 	}
 
 	#region Loops hand-made methods

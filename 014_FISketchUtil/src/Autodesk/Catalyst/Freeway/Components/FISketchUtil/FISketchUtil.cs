@@ -4,29 +4,8 @@
 using System;
 using System.Runtime.CompilerServices;
 
-using StdCpp;
-using Autodesk.Catalyst.Freeway.Modeling;
-using Autodesk.Catalyst.Core;
-using Autodesk.Catalyst.Core.Model;
-using Autodesk.Catalyst.Core.Base;
-using Autodesk.Catalyst.Math;
-using Autodesk.Catalyst.Core.Display;
-using Autodesk.Catalyst.Core.Rendering;
-using Autodesk.Catalyst.Core.Tag;
-using Autodesk.Catalyst.Core.Geometry;
-
-using IZRange = Autodesk.Catalyst.Freeway.Tag.Range;
-using IZSolidOf = Autodesk.Catalyst.Freeway.Modeling.SolidOf;
-using IZString = StdCpp.String;
-using IZELESEM_ELE_CLONE_VIS = Autodesk.Catalyst.Freeway.Modeling.ELESEM.CLONE_VIS;
-using IZApplyMaterial = Autodesk.Catalyst.Freeway.Tag.ApplyMaterial;
-using IZApplyMaterials = Autodesk.Catalyst.Freeway.Tag.ApplyMaterials;
-using IZSelection = Autodesk.Catalyst.Freeway.Modeling.Selection;
-using IZConstruction = Autodesk.Catalyst.Freeway.Modeling.Construction;
-using IZUtility = Autodesk.Catalyst.Freeway.Utility;
-using IZFlagSet = Autodesk.Catalyst.Freeway.Utility.FlagSet;
-using IZProcedure = Autodesk.Catalyst.Freeway.Utility.Procedure;
-using IZFrame = Autodesk.Catalyst.Freeway.Framework.NFrame;
+using Autodesk.Catalyst.Components.Core;
+using Autodesk.Catalyst.Components.Core.Math;
 
 namespace Autodesk.Catalyst.Freeway.Components.FISketchUtil
 {
@@ -60,7 +39,7 @@ namespace Autodesk.Catalyst.Freeway.Components.FISketchUtil
 	#endregion PathPoint type
 
 	#region	PathCurve type
-	public unsafe partial struct PathCurve
+	public unsafe partial class PathCurve
 	{ 
 		public UInt32 m_id;
 		public UInt32 m_startPointId;
@@ -68,7 +47,7 @@ namespace Autodesk.Catalyst.Freeway.Components.FISketchUtil
 	}
 
 	#region PathCurve hand-made methods
-	public unsafe partial struct PathCurve
+	public unsafe partial class PathCurve
 	{
 	public UInt32 GetId()
 	{
@@ -100,7 +79,7 @@ namespace Autodesk.Catalyst.Freeway.Components.FISketchUtil
 	{
 	public AcGePoint3d GetPoint(UInt32 pointId)
 	{
-		return m_pBuilder->GetPoint(pointId);
+		return m_pBuilder->GetVertexPoint(pointId);
 	}
 
 	public Boolean IsLoopClosed(ConnectNode* pNode)

@@ -24,6 +24,10 @@ namespace Autodesk.Catalyst.Freeway.Components.FISketchUtil
         protected bool m_used;
         protected AcGeVector3d m_startTangent;
         protected AcGeVector3d m_endTangent;
+        /// <summary>
+        /// Number of points the curve is sampled at when it is drawn.
+        /// </summary>
+        protected uint m_sampleCount;
 
         public abstract CurveType Type { get; }
 
@@ -42,6 +46,11 @@ namespace Autodesk.Catalyst.Freeway.Components.FISketchUtil
         public BBox BoundingBox
         {
             get { return m_bbox; }
+        }
+
+        protected void SetSampleCount(uint count)
+        {
+            m_sampleCount = count;
         }
 
         public void SetUsed(bool val)
