@@ -1,11 +1,14 @@
 // Stand-in for the platform's body objects (bodies and their face collections); not the real API.
-using System.Collections;
 using System.Collections.Generic;
+using System.Collections;
+using Autodesk.Catalyst.Components.Display.Geometry;
+using Autodesk.Catalyst.Components.Interfaces.Core;
 
 namespace Autodesk.Catalyst.Components.Body.Objects
 {
     public partial class Body
     {
+        public Meshes Meshes { get; set; }
     }
 
     public partial class Face
@@ -30,5 +33,20 @@ namespace Autodesk.Catalyst.Components.Body.Objects
         public IEnumerator<Face> GetEnumerator() { return mFaces.GetEnumerator(); }
 
         IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
+    }
+
+    public partial class Bodies
+    {
+        public List<Body> Items { get; } = new List<Body>();
+        public Body ActiveBody() { return Items.Count > 0 ? Items[0] : null; }
+    }
+
+    public partial class Meshes : List<Mesh>
+    {
+    }
+
+    public partial class Mesh : Geometry, ITriangleMesh
+    {
+        public Material Material { get; set; }
     }
 }

@@ -5,4 +5,8 @@ namespace Autodesk.Catalyst.Components.Core.Utility
     {
         public static bool IsPerfMonActive { get; set; }
     }
+
+    public partial class TemporaryFile
+    {
+    }
 }

@@ -5,6 +5,8 @@ using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Services;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
+using Autodesk.Catalyst.Components.Interfaces.Traits;
+using Autodesk.Catalyst.Components.Model.Objects;
 
 namespace Autodesk.Catalyst.Components.Framework.Objects
 {
@@ -144,5 +146,41 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             LastHotKeyUp = assignment;
             return false;
         }
+    }
+
+    public partial class Storyboard
+    {
+        public List<SequenceEntry> Entries { get; } = new List<SequenceEntry>();
+    }
+
+    public partial class SequenceEntry
+    {
+    }
+
+    public partial class StoryboardSequenceEntry : SequenceEntry
+    {
+        public Storyboard Storyboard { get; set; }
+    }
+
+    public partial class SnapshotSequenceEntry : SequenceEntry
+    {
+        public Snapshot Snapshot { get; set; }
+    }
+
+    public partial class TransitionSequenceEntry : SequenceEntry
+    {
+        public Transition Transition { get; set; }
+    }
+
+    public partial class Snapshot
+    {
+        public bool Visible { get; set; } = true;
+        /// <summary>The traits the snapshot sets, per component instance.</summary>
+        public Dictionary<ComponentInstance, List<ITrait>> Traits { get; } = new Dictionary<ComponentInstance, List<ITrait>>();
+    }
+
+    public partial class Transition
+    {
+        public double Duration { get; set; }
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the platform's trait system (typed values that objects expose); not the real API.
+using Autodesk.Catalyst.Components.Interfaces.Storage;
+
 namespace Autodesk.Catalyst.Components.Interfaces.Traits
 {
     public partial interface ITraitType
@@ -11,7 +13,16 @@ namespace Autodesk.Catalyst.Components.Interfaces.Traits
         object Owner { get; }
     }
 
-    public partial class Trait<T>
+    /// <summary>A trait holding a value of its type.</summary>
+    public partial class Trait<T> : ITrait
     {
+        public T Value { get; set; }
+        public ITraitType Type { get; set; }
+        public object Owner { get; set; }
+    }
+
+    public partial class TraitLayerStack
+    {
+        public TraitLayerStack(GlobalStorageProvider provider) { }
     }
 }

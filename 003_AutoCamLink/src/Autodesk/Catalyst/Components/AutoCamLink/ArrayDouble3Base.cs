@@ -80,6 +80,36 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
             return this;
         }
 
+        /// <summary>
+        /// Copies the x, y and z of a Point3d or a Vector3d into the three doubles.
+        /// </summary>
+        [SpecialName]
+        public unsafe ArrayDouble3Base op_Assign(ValueType other) 
+        {
+            double x;
+            double y;
+            double z;
+            if (other is Point3d)
+            {
+                Point3d point = (Point3d)other;
+                x = point.x;
+                y = point.y;
+                z = point.z;
+            }
+            else
+            {
+                Vector3d vector = (Vector3d)other;
+                x = vector.x;
+                y = vector.y;
+                z = vector.z;
+            }
+            double* local_reference = _array;
+            *local_reference = x;
+            local_reference[1] = y;
+            local_reference[2] = z;
+            return this;
+        }
+
         public ArrayDouble3Base AssignFromValue(ValueType other) 
         {
             op_Assign(other);
