@@ -14,6 +14,7 @@ using Autodesk.Catalyst.Components.Framework.UI;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Freeway.CommandFramework;
 using Autodesk.Catalyst.Freeway.CommandFramework.HUDControls;
+using Autodesk.Catalyst.Freeway.Components.ComponentRequests;
 using Autodesk.Catalyst.Freeway.Components.ComponentUtility;
 using Autodesk.Catalyst.Freeway.Components.FIRequests;
 using Autodesk.Catalyst.Freeway.Components.FITag;
@@ -432,7 +433,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             ToggleOptionCommandState toggleOptionState = freewayCmdState as ToggleOptionCommandState;
             // The keep-target flag is matched by identifier. Every other toggle is treated as
             // keep-tools.
-            if (toggleOptionState.UniqueIdentifier == BodyModificationCommandsRes.IDS_BOOLEAN_KEEP_TARGET_TEXT)
+            if (toggleOptionState.UniqueIdentifier == IDS_BOOLEAN_KEEP_TARGET_TEXT)
             {
                 if (toogleCmdStateArgs != null)
                 {
@@ -982,6 +983,39 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             }
 
             doc.Draw();
+        }
+
+        /// <summary>
+        /// With the target kept, the boolean ran on a copy of the target in the target's own
+        /// component. The result is moved into a new component under the active occurrence, so
+        /// the kept target and the result stand apart; mTargetBody follows the result.
+        /// </summary>
+        private void PostProcessTargetBody(ref FreewayStatus status)
+        {
+            FreewayDocument doc = Application.ActiveDocument as FreewayDocument;
+            FreewayComponent component = mTargetBody.Owner as FreewayComponent;
+            FreewayProviderInformationForBody info = mTargetBody.ProviderInformation as FreewayProviderInformationForBody;
+            if (info == null)
+                return;
+
+            NewComponentRequest newCompRequest = new NewComponentRequest(doc, doc.Sheet3D.Freeway3DCreationContext.ActiveOccurrencePath);
+            doc.ProcessChangeRequest(newCompRequest, ref status);
+            if (status.IsError())
+                return;
+            FreewayComponent newComponent = newCompRequest.CreatedComponentInstance.Child as FreewayComponent;
+
+            FICopyBodyRequest copyRequest = new FICopyBodyRequest(doc, newComponent, info.mBodyID, mTargetBody, false);
+            doc.ProcessChangeRequest(copyRequest, ref status);
+
+            FIDeleteBodyRequest delBodyRequest = new FIDeleteBodyRequest(doc, component);
+            delBodyRequest.AddBody(info.mBodyID, mTargetBody);
+            doc.ProcessChangeRequest(delBodyRequest, ref status);
+
+            TagIdType newId = copyRequest.GetCopiedBodyId();
+            if (newId != null)
+            {
+                mTargetBody = newComponent.GetBodyFromTag(newId) as FreewayBody;
+            }
         }
     }
 }

@@ -395,6 +395,32 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
         }
 
         /// <summary>
+        /// Looks for the component below the instance, depth first, multiplying the instance
+        /// transforms on the way down. On finding it, transform is the component's transform in
+        /// the space of parentMatrix and true is returned; otherwise transform is identity.
+        /// </summary>
+        private bool CalcInstanceXformMatrix( FreewayDocument doc, FreewayComponent comp, ComponentInstance compInst, Matrix3d parentMatrix, out Matrix3d transform )
+        {
+            Matrix3d current = parentMatrix * compInst.ChildToParentTransform;
+            if ( compInst.Child == comp )
+            {
+                transform = current;
+                return true;
+            }
+
+            foreach ( ComponentInstance child in compInst.Child.ReferencedComponentInstances )
+            {
+                if ( CalcInstanceXformMatrix( doc, comp, child, current, out transform ) )
+                {
+                    return true;
+                }
+            }
+
+            transform = Matrix3d.Identity;
+            return false;
+        }
+
+        /// <summary>
         /// Builds one overlay quad per candidate plane. The origins and normals lists are filled in
         /// parallel, so index i of each describes the same plane, and overlayPoints follows that
         /// same index.
@@ -794,7 +820,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
         {
             mSymmetricEdges.Clear();
 
-            CleanAdorners( Adorners.HighlightAdornerStyles.SelectHighlight );
+            CleanAdorners( Adorners.HighlightAdornerStyles.Fill );
         }
 
         /// <summary>
@@ -834,7 +860,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                     if ( ed != null )
                     {
                         // create new edge adorner
-                        ColoredLineAdorner twinAdorner = new TwinSymmetryLineAdorner( GetPathedObjectFromEdge( ed ), Adorners.HighlightAdornerStyles.SelectHighlight );
+                        ColoredLineAdorner twinAdorner = new TwinSymmetryLineAdorner( GetPathedObjectFromEdge( ed ), Adorners.HighlightAdornerStyles.Fill );
                         AddAdorner( ed, twinAdorner );
                     }
                 }
@@ -846,7 +872,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                     if ( ed != null )
                     {
                         // create new edge adorner
-                        ColoredLineAdorner selfAdorner = new SelfSymmetryLineAdorner( GetPathedObjectFromEdge( ed ), Adorners.HighlightAdornerStyles.SelectHighlight );
+                        ColoredLineAdorner selfAdorner = new SelfSymmetryLineAdorner( GetPathedObjectFromEdge( ed ), Adorners.HighlightAdornerStyles.Fill );
                         AddAdorner( ed, selfAdorner );
                     }
                 }
@@ -858,7 +884,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                     if ( ed != null )
                     {
                         // create new edge adorner
-                        ColoredLineAdorner onPlaneAdorner = new OnPlaneLineAdorner( GetPathedObjectFromEdge( ed ), Adorners.HighlightAdornerStyles.SelectHighlight );
+                        ColoredLineAdorner onPlaneAdorner = new OnPlaneLineAdorner( GetPathedObjectFromEdge( ed ), Adorners.HighlightAdornerStyles.Fill );
                         AddAdorner( ed, onPlaneAdorner );
                     }
                 }
@@ -870,7 +896,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                     if ( ed != null )
                     {
                         // create new edge adorner
-                        ColoredLineAdorner noSymmetryAdorner = new NoSymmetryLineAdorner( GetPathedObjectFromEdge( ed ), Adorners.HighlightAdornerStyles.SelectHighlight );
+                        ColoredLineAdorner noSymmetryAdorner = new NoSymmetryLineAdorner( GetPathedObjectFromEdge( ed ), Adorners.HighlightAdornerStyles.Fill );
                         AddAdorner( ed, noSymmetryAdorner );
                     }
                 }
@@ -1593,7 +1619,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                     }
 
                     if ( !isSelectState && mFormSymmetryRequest.HasMirrorPlane() &&
-                         FIAliasUtility.EdgeExists( GetID( edgeA ) ) && !IsEdgeSelectable( edgeA ) && mFormSymmetryRequest.CrossesPlane( GetID( edgeA ) ) )
+                         FIAliasUtility.EdgeExists( GetID( edgeA ) ) && mFormSymmetryRequest.CrossesPlane( GetID( edgeA ) ) )
                     {
                         selectionSet.Clear();
                         return;

@@ -13,6 +13,7 @@ using Autodesk.Catalyst.Freeway.CommandFramework.HUDControls;
 using Autodesk.Catalyst.Freeway.CommandFramework.Modifiers;
 using Autodesk.Catalyst.Freeway.Components.ComponentRequests;
 using Autodesk.Catalyst.Freeway.Components.ComponentUtility;
+using Autodesk.Catalyst.Freeway.Components.FIBodyUtil;
 using Autodesk.Catalyst.Freeway.Components.FIRequests;
 using Autodesk.Catalyst.Freeway.Components.FreewayFramework;
 using Autodesk.Catalyst.Freeway.Components.SketchingRequests;
@@ -309,7 +310,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             Matrix3d mtxScale = GetScaleTransform(path, false);
             FIModificationRequest lMovRequest = null;
             // Work planes take a center and a factor, while axes and points take a matrix. Any
-            // other kind of work geometry leaves lMovRequest null.
+            // other kind of work geometry leaves lMovRequest null and is not scaled.
             if (workGeom is FreewayWorkPlane)
             {
                 Point3d lCenterPt = GetScaleCenter(path, false);
@@ -337,6 +338,9 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                     mtxScale, preview);
             }
             
+
+            if (lMovRequest == null)
+                return;
 
             List<FreewayOccurrencePath> lOccPaths = new List<FreewayOccurrencePath>();
             lOccPaths.Add(path);
@@ -518,6 +522,64 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
 	    private bool ProcessSelectionQuery(SelectionCommandState selCmdState, SelectionCommandStateEventArgs selStateEventArgs)
         {
             return true;
+        }
+
+        /// <summary>
+        /// Takes the selection of the state that changed. The entities state fills the map of
+        /// entities to scale with their occurrence paths, less those inside a selected instance;
+        /// the reference point state gives the scale center in world space: a vertex's position,
+        /// the start of a work axis, or the center of a body's bounding box.
+        /// </summary>
+        private void ProcessSelectionChange(SelectionCommandState selCmdState, SelectionCommandStateEventArgs selStateEventArgs)
+        {
+            SelectionSet lSelSet = selCmdState.GetSelectionSet();
+            if (selCmdState.UniqueIdentifier == BodyModificationCommandsRes.IDS_SCALE_SELECTENTITIES_STATE)
+            {
+                mEntityToPathObjectyMap.Clear();
+                foreach (PathedObject lPathObj in lSelSet)
+                {
+                    if (!mEntityToPathObjectyMap.ContainsKey(lPathObj.Object))
+                    {
+                        mEntityToPathObjectyMap.Add(lPathObj.Object, new FreewayOccurrencePath(lPathObj));
+                    }
+                }
+                RemoveDuplicatedEntityFromMap();
+                mbEntitiesPrepared = mEntityToPathObjectyMap.Count > 0;
+            }
+            else if (selCmdState.UniqueIdentifier == BodyModificationCommandsRes.IDS_SCALE_SELECTREFPOINT_STATE)
+            {
+                mbRefPointPrepared = false;
+                foreach (PathedObject lPathObj in lSelSet)
+                {
+                    Matrix3d lMtxNetTransform = new FreewayOccurrencePath(lPathObj).NetTransformation;
+                    FreewayProviderInformationForVertex lVertexInfo = null;
+                    FreewayProviderInformationForBody lBodyInfo = null;
+                    if (lPathObj.Object is FreewayVertex)
+                    {
+                        lVertexInfo = (lPathObj.Object as FreewayVertex).ProviderInformation as FreewayProviderInformationForVertex;
+                    }
+                    else if (lPathObj.Object is FreewayBody)
+                    {
+                        lBodyInfo = (lPathObj.Object as FreewayBody).ProviderInformation as FreewayProviderInformationForBody;
+                    }
+
+                    if (lVertexInfo != null)
+                    {
+                        mRefPoint = lMtxNetTransform * FIBodyUtility.GetPosFromVertex(lVertexInfo.mVertexID);
+                        mbRefPointPrepared = true;
+                    }
+                    else if (lPathObj.Object is FreewayWorkAxis)
+                    {
+                        mRefPoint = lMtxNetTransform * (lPathObj.Object as FreewayWorkAxis).Location.pointOnLine;
+                        mbRefPointPrepared = true;
+                    }
+                    else if (lBodyInfo != null)
+                    {
+                        mRefPoint = lMtxNetTransform * FIBodyUtility.GetBoundingBoxCentre(lBodyInfo.mBodyID);
+                        mbRefPointPrepared = true;
+                    }
+                }
+            }
         }
         
         void ProcessDistanceStateData(DistanceCommandStateEventArgs distCmdEventArgs)
