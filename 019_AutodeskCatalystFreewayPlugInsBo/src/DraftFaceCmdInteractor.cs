@@ -1305,7 +1305,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                                 }
                                 else if (selState.UniqueIdentifier == IDS_DRAFT_FACES_SEL_STATE)
                                 {
-                                    this.OnDraftFaceSelected(selState, selEventArgs, true);
+                                    this.OnDraftFaceUnSelected(selState, selEventArgs);
                                 }
                             }
                             break;

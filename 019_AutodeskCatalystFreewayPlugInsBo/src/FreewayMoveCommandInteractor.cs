@@ -2249,7 +2249,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
         protected override void OnTransactionManagerUndoRedo(Autodesk.Catalyst.Components.Framework.Objects.Transactions markTransactions)
         {
             MoveTriadTransaction pMoveTriad = null;
-            for (int i = 0; i < markTransactions.Count - 1; i++)
+            for (int i = 0; i <= markTransactions.Count - 1; i++)
             {
                 pMoveTriad = markTransactions.GetAt(i) as MoveTriadTransaction;
                 if (pMoveTriad != null)

@@ -87,10 +87,10 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
         #region Data members
         private FIPlanarizeRequest mPlanarizeRequest = null;
         /// <summary>
-        /// Starts true and is only ever set to true, so the single-transaction undo/redo overload
-        /// always returns early.
+        /// Set true when the command cancels, so the single-transaction undo/redo overload then
+        /// returns early.
         /// </summary>
-        private bool mCancelling = true;
+        private bool mCancelling = false;
         private bool mbCameraAdvise = false;
         /// <summary>
         /// Set true in OnBegin and false in OnEnd; nothing shown reads it.
