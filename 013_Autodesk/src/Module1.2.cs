@@ -8,7 +8,6 @@ using Autodesk.Catalyst.Components.Body.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Freeway.Components.FIFreeformCommonModel;
 using Autodesk.Catalyst.Freeway.Components.FITag;
-using Autodesk.Catalyst.Freeway.PlugIns.FreewayObjects.Utils;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
 using ASM;
 using msclr;

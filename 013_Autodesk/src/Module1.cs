@@ -1,7 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using aiSupport;
-using aw;
 using awLinear;
 using std;
 using Autodesk.Catalyst.Components.Core.Math;

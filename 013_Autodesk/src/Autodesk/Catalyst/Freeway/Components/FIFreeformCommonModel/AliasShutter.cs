@@ -1,11 +1,6 @@
-using Autodesk.Catalyst.Freeway.Components.FIModeling;
 using aiBase;
-using aiHistory;
-using aiModel;
 using Autodesk.Catalyst.Components.Framework;
-using aiGeomBase;
 using Autodesk.Catalyst.Freeway.Components.FITag;
-using aiDiagnostics;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Display;
 

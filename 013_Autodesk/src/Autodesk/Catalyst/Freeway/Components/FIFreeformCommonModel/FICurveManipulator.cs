@@ -2,7 +2,6 @@ using Autodesk.Catalyst.Components.Body;
 using Autodesk.Catalyst.Components.Core;
 using Autodesk.Catalyst.Components.Model;
 using Autodesk.Catalyst.Freeway.Components.FITag;
-using Autodesk.Catalyst.Freeway.Components.FIModeling;
 using aiForm;
 using Autodesk.Catalyst.Freeway.Components.UCFreeformInterface;
 using Autodesk.Catalyst.Components.Display;

@@ -5,13 +5,11 @@ using Autodesk.Catalyst.Components.Body;
 using Autodesk.Catalyst.Components.Core;
 using Autodesk.Catalyst.Components.Model;
 using Autodesk.Catalyst.Freeway.Components.FITag;
-using Autodesk.Catalyst.Freeway.Components.FIModeling;
 using aiForm;
 using Autodesk.Catalyst.Freeway.Components.UCFreeformInterface;
 using Autodesk.Catalyst.Components.Interfaces;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Display;
-using Autodesk.Catalyst.Components.Framework.DataModel;
 
 namespace Autodesk.Catalyst.Freeway.Components.FIFreeformCommonModel
 {
@@ -117,7 +115,7 @@ public unsafe bool IsEndPoint( int ptIndex )
         if ( edgeId != null )
         {
             // The tag is resolved to the native edge pointer on every call rather than cached.
-            EDGE* edge = (EDGE*)( FITagUtil.FIGetEdgeFromTag( edgeId ).ToPointer() );
+            EDGE* edge = (EDGE*)( FITagUtil.FIGetEdgeFromTag( edgeId ) );
             m_pEdgePointManip->SetDragAlongCurve( edge );
         }
         else

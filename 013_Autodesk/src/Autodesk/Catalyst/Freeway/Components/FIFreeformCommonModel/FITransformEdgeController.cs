@@ -2,13 +2,11 @@ using Autodesk.Catalyst.Components.Body;
 using Autodesk.Catalyst.Components.Core;
 using Autodesk.Catalyst.Components.Model;
 using Autodesk.Catalyst.Freeway.Components.FITag;
-using Autodesk.Catalyst.Freeway.Components.FIModeling;
 using aiForm;
 using Autodesk.Catalyst.Freeway.Components.UCFreeformInterface;
 using Autodesk.Catalyst.Components.Display;
 using Autodesk.Catalyst.Components.Interfaces;
 using Autodesk.Catalyst.Components.Core.Math;
-using Autodesk.Catalyst.Components.Framework.DataModel;
 
 namespace Autodesk.Catalyst.Freeway.Components.FIFreeformCommonModel
 {

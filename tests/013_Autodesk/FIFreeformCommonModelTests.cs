@@ -1,0 +1,152 @@
+extern alias FreeformModel;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+using Autodesk.Catalyst.Components.Core.Math;
+using Autodesk.Catalyst.Components.Framework.Events;
+using Autodesk.Catalyst.Components.Interfaces.Framework.Events;
+using Autodesk.Catalyst.Freeway.Components.FITag;
+using FreeformModel::Autodesk.Catalyst.Freeway.Components.FIFreeformCommonModel;
+using Xunit;
+using EdgePointManip = FreeformModel::aiForm.EdgePointManip;
+using EndPointManip = FreeformModel::aiForm.EndPointManip;
+using LineSeg = FreeformModel::aiForm.LineSeg;
+using PointList = FreeformModel::aiForm.PointList;
+using Session = FreeformModel::aiBase.Session;
+using AwPoint = FreeformModel::awLinear.Point;
+
+namespace Tests.FIFreeformCommonModel
+{
+    public unsafe class EdgePointManipulatorTests
+    {
+        sealed class Manipulator : FIEdgePointManipulator
+        {
+            public Manipulator(FIEditEdgeController context) : base(context) { }
+            public EdgePointManip* Native { get { return m_pEdgePointManip; } }
+        }
+
+        [Fact]
+        public void ADragHandsTheControllerPlaneAndPointsToTheNativeManipulatorAndReadsItsPreviews()
+        {
+            var controller = new FIEditEdgeController();
+            var manipulator = new Manipulator(controller);
+            void* edge = (void*)Marshal.AllocHGlobal(8);
+            TagIdType edgeId = FITagUtil.Register(TagEntityKind.Edge, edge);
+            Assert.True(manipulator.Native->Controller == controller.GetEditEdgeController());
+
+            manipulator.SetConstraintPlane(new Plane(new Point3d(1, 2, 3), new Vector3d(0, 0, 1)));
+            manipulator.StartDrag(2, new Point2d(10, 20), edgeId);
+            Assert.True(manipulator.Native->HasConstraintPlane);
+            Assert.Equal(3.0, manipulator.Native->ConstraintOrigin.z);
+            Assert.Equal(2, manipulator.Native->DragIndex);
+            Assert.True(manipulator.Native->DragEdge == edge);
+
+            var landed = new Point3d(5, 5, 5);
+            Assert.False(manipulator.OnDrag(new Point2d(11, 21), ref landed));
+            Assert.Equal(new Point3d(5, 5, 5), landed);
+            Assert.Equal(21.0, manipulator.Native->DragY);
+
+            var line = (LineSeg*)Marshal.AllocHGlobal(sizeof(LineSeg));
+            line->start = new AwPoint { x = 1 };
+            line->end = new AwPoint { y = 4 };
+            manipulator.Native->ExtensionLine = line;
+            var extension = new LineSegData();
+            Assert.True(manipulator.GetExtensionLine(ref extension));
+            Assert.Equal(new Point3d(0, 4, 0), extension.mEndPt);
+
+            var points = stackalloc AwPoint[2];
+            points[0] = new AwPoint { x = 1, y = 2, z = 3 };
+            points[1] = new AwPoint { x = 4, y = 5, z = 6 };
+            var preview = new PointList { m_nLength = 2, m_pData = points };
+            var data = new List<List<double>>();
+            Assert.False(manipulator.GetAlongCurvePreviewData(data));
+            manipulator.Native->AlongCurvePreview = &preview;
+            Assert.True(manipulator.GetAlongCurvePreviewData(data));
+            Assert.Equal(new[] { 1.0, 2, 3, 4, 5, 6 }, data[0]);
+
+            manipulator.EndDrag(new Point2d(12, 22));
+            Assert.False(manipulator.Native->Dragging);
+            manipulator.Dispose();
+            Assert.True(manipulator.Native == null);
+        }
+
+        [Fact]
+        public void TheClosestPointIsLeftAloneWithoutAControllerOrAHit()
+        {
+            var point = new Point3d(1, 1, 1);
+            Assert.False(FIEdgePointManipulator.GetClosestPointToCurve(ref point, new Point2d(), null, null, 3));
+            Assert.False(FIEdgePointManipulator.GetClosestPointToCurve(ref point, new Point2d(), new FIEditEdgeController(), null, 3));
+            Assert.Equal(new Point3d(1, 1, 1), point);
+        }
+    }
+
+    public unsafe class ControllerTests
+    {
+        sealed class EndManipulator : FIEndPointManipulator
+        {
+            public EndManipulator(FIEditEdgeController context) : base(context, true) { }
+            public EndPointManip* Native { get { return m_pEndPointManip; } }
+        }
+
+        [Fact]
+        public void ControllersForwardToTheirNativeControllersAndReleaseThemOnce()
+        {
+            var edit = new FIEditEdgeController();
+            edit.SetBodyCheckLevel(70);
+            edit.SetHoldCurves(new List<TagIdType> { new TagIdType(1), new TagIdType(2) });
+            Assert.Equal(70, edit.GetController()->BodyCheckLevel);
+            Assert.Equal(2, edit.GetController()->HoldCurveCount);
+            edit.ClearHoldCurves();
+            Assert.Equal(0, edit.GetController()->HoldCurveCount);
+            var point = new Point3d(7, 7, 7);
+            Assert.False(edit.EvalCurvePoint(new TagIdType(1), 0.5, ref point));
+            Assert.Equal(7.0, point.x);
+
+            var end = new EndManipulator(edit);
+            Assert.True(end.Native->IsLine && end.Native->Dragging);
+            end.EndDrag();
+            Assert.False(end.Native->Dragging);
+
+            var transform = new FITransformEdgeController();
+            transform.RespectSymmetry(true);
+            Assert.True(transform.GetTransformEdgeController()->Symmetry);
+            transform.Dispose();
+            Assert.True(transform.GetController() == null);
+            transform.Dispose();
+
+            var evaluation = new FICurveEvaluationController();
+            Assert.True(evaluation.GetController() != null);
+            evaluation.Dispose();
+            Assert.True(evaluation.GetController() == null);
+        }
+
+        [Fact]
+        public void ApplicationCloseReleasesTheKernelsNativeMemory()
+        {
+            var events = new ApplicationEvents();
+            events.OnApplicationClose += AliasShutter.ApplicationEvents_OnApplicationClose;
+            int before = Session.ShutdownCount;
+            events.FireApplicationClose(new ApplicationEventContext(null, null, EventContextTiming.Before));
+            Assert.Equal(before + 1, Session.ShutdownCount);
+        }
+
+        [Fact]
+        public void TrackersFollowOnlyTagsThatStandForAnEntity()
+        {
+            TagIdType edgeId = FITagUtil.Register(TagEntityKind.Edge, (void*)Marshal.AllocHGlobal(8));
+            var stray = new TagIdType(987654);
+            var tracker = new EntitiesTracker(null);
+            tracker.CreateTrackInstEnt(new List<TagIdType> { edgeId, stray });
+            Assert.True(tracker.Contains(edgeId));
+            Assert.False(tracker.Contains(stray));
+            Assert.Equal(edgeId, tracker.GetUpdatedTagId(edgeId));
+            Assert.Same(stray, tracker.GetUpdatedTagId(stray));
+            tracker.Clear();
+            Assert.False(tracker.Contains(edgeId));
+
+            Assert.False(FIAliasUtility.EdgeExists(stray));
+            Assert.False(FIAliasUtility.HasEdges(edgeId));
+            var chain = new List<TagIdType>();
+            Assert.Equal(0, FIAliasUtility.GetG2ContinuousEdges(edgeId, ref chain));
+        }
+    }
+}
