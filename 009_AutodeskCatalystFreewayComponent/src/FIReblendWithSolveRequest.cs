@@ -1,11 +1,8 @@
 using System.Collections.Generic;
 using Autodesk.Catalyst.Freeway.Components.FIAssemblyUtil;
-using Autodesk.Catalyst.Freeway.Components.ApplicationCommon;
 using Autodesk.Catalyst.Freeway.Components.FITag;
-using Autodesk.Catalyst.Freeway.Components.FIUtility;
 using Autodesk.Catalyst.Freeway.Components.FIBodyUtil;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
-using Autodesk.Catalyst.Freeway.Components.FIModeling;
 
 
 namespace Autodesk.Catalyst.Freeway.Components.FIRequests
@@ -54,6 +51,7 @@ namespace Autodesk.Catalyst.Freeway.Components.FIRequests
         public void SetRadius(double radius)
         {
           mFilletRadius = radius;
+          Tweaker.SetPrimaryReblendRadius(radius);
         }
 
         /// <summary>

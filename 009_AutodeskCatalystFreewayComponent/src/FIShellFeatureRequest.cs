@@ -1,11 +1,8 @@
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using Autodesk.Catalyst.Freeway.Components.FIAssemblyUtil;
-using Autodesk.Catalyst.Freeway.Components.ApplicationCommon;
 using Autodesk.Catalyst.Freeway.Components.FITag;
-using Autodesk.Catalyst.Freeway.Components.FIUtility;
 using Autodesk.Catalyst.Freeway.Components.FIBodyUtil;
-using Autodesk.Catalyst.Freeway.Components.FIModeling;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
 
 namespace Autodesk.Catalyst.Freeway.Components.FIRequests
