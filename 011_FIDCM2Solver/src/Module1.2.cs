@@ -465,11 +465,11 @@ internal partial class Module1
 		// either call, so every later solve takes the incremental path.
 		if (*(byte*)((byte*)self + 4) != 0)
 		{
-			blb(*(int*)self, 0, 0, 0, DCM_solving_mode.DCM_solving_mode_redundant);
+			blb(*self, 0, 0, 0, DCM_solving_mode.DCM_solving_mode_redundant);
 		}
 		else
 		{
-			bla(*(int*)self, 0, 0, DCM_solving_mode.DCM_solving_mode_redundant);
+			bla(*self, 0, 0, DCM_solving_mode.DCM_solving_mode_redundant);
 		}
 		*(sbyte*)((byte*)self + 4) = 1;
 		ahn(self, error);

@@ -75,7 +75,7 @@ internal partial class Module1
         DcmGeometry* pGeom = Module1.ahj(c, geomId);
         if (null != pGeom)
         {
-            g_node* node = pGeom->node;
+            g_node* node = Module1.vb(pGeom);
             if (null != node)
             {
                 status = bkz(*c, node);
@@ -103,7 +103,7 @@ internal partial class Module1
         g_node_status status = g_node_status.G_UNKNOWN;
         if (null != pGeom)
         {
-            g_node* node = pGeom->node;
+            g_node* node = Module1.vb(pGeom);
             if (null != node)
             {
                 status = bkz(*c, node);
@@ -126,7 +126,7 @@ internal partial class Module1
         d_node_status status = d_node_status.D_UNKNOWN;
         if (null != pDim)
         {
-            d_node* dim_node = pDim->dnode;
+            d_node* dim_node = Module1.agi(pDim);
             if (null != dim_node)
             {
                 // Same single retry as for geometry, but for a dimension node, with D_UNKNOWN as
@@ -212,7 +212,7 @@ internal partial class Module1
         // A null circle passes a null node, which makes the result false.
         return Module1.aho(c, DCM_d_type.DCM_RADIUS, 
                               (pCircGeom != null 
-                                 ? pCircGeom->node
+                                 ? Module1.vb((DcmGeometry*)pCircGeom)
                                  : null), null, null, null);
     }
 
@@ -227,7 +227,7 @@ internal partial class Module1
                                              current.Value);
             if (null != pGeom)
             {
-                g_node* node = pGeom->node;
+                g_node* node = Module1.vb(pGeom);
                 // Entries whose geometry or node is missing are skipped, and the loop goes on with
                 // the rest.
                 if (node != null)

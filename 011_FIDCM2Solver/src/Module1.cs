@@ -206,7 +206,7 @@ internal partial class Module1
     {
         *(double*)dir = *(double*)((int)c+32);
         *(double*)((int)dir+8) = *(double*)((int)c+40);
-        return (DCM_directed_type)*(int*)((int)c+24);
+        return (DCM_directed_type)(*(int*)((int)c+24));
     }
     
     /// <summary>
@@ -302,7 +302,7 @@ internal partial class Module1
     
     internal static unsafe DCM_d_type wt(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmDimension* c)
     {
-        return (DCM_d_type)*(int*)((int)c+12);
+        return (DCM_d_type)(*(int*)((int)c+12));
     }
     
     /// <summary>
@@ -389,7 +389,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe DCM_d_type DCM_dimension_type(void* ad)
     {
-        return (DCM_d_type)*(int*)((int)ad+12);
+        return (DCM_d_type)(*(int*)((int)ad+12));
     }
     
     internal static unsafe double DCM_dimension_value(void* ad)
