@@ -1,0 +1,101 @@
+// Stand-in for the platform's Freeway document model as part 019 reads it: occurrence paths (the instances from
+// the root down to an entity, with their net placement), mesh bodies, work geometry, components as component
+// definitions; compiled into part 015's assembly; not the real API.
+using System.Collections.Generic;
+using Autodesk.Catalyst.Components.Core.Math;
+using Autodesk.Catalyst.Components.Core.Utility;
+using Autodesk.Catalyst.Components.Model.Objects;
+
+namespace Autodesk.Catalyst.Freeway.PlugIns.Objects
+{
+    public partial class FreewayComponent : ComponentDefinition
+    {
+    }
+
+    /// <summary>
+    /// A pathed object seen as a chain of component instances: the net transform is the product of the
+    /// instances' placements from the root down.
+    /// </summary>
+    public partial class FreewayOccurrencePath : PathedObject
+    {
+        public FreewayOccurrencePath() { }
+
+        public FreewayOccurrencePath(PathedObject path) : base(path) { }
+
+        /// <summary>The component instances of the path, root first.</summary>
+        public List<ComponentInstance> AllInstances()
+        {
+            List<ComponentInstance> instances = new List<ComponentInstance>();
+            for (int i = 0; i < Count; i++)
+            {
+                ComponentInstance instance = this[i] as ComponentInstance;
+                if (instance != null)
+                    instances.Add(instance);
+            }
+            return instances;
+        }
+
+        public Matrix3d NetTransformation
+        {
+            get
+            {
+                Matrix3d net = Matrix3d.Identity;
+                foreach (ComponentInstance instance in AllInstances())
+                    net = net * instance.ChildToParentTransform;
+                return net;
+            }
+        }
+
+        public ComponentInstance LeafComponentInstance
+        {
+            get
+            {
+                List<ComponentInstance> instances = AllInstances();
+                return instances.Count > 0 ? instances[instances.Count - 1] : null;
+            }
+        }
+
+        public FreewayComponent LeafFreewayComponent
+        {
+            get
+            {
+                ComponentInstance leaf = LeafComponentInstance;
+                return leaf != null ? leaf.Child as FreewayComponent : null;
+            }
+        }
+
+        /// <summary>True when this path starts with every object of the other.</summary>
+        public bool BeginsWith(PathedObject other)
+        {
+            if (other == null || other.Count > Count)
+                return false;
+            for (int i = 0; i < other.Count; i++)
+            {
+                if (!Equals(this[i], other[i]))
+                    return false;
+            }
+            return true;
+        }
+
+        public bool Contains(PathedObject other) { return BeginsWith(other); }
+    }
+
+    public partial class FreewayMeshBody
+    {
+    }
+
+    public partial class FreewayWorkPlane
+    {
+        public BoundedPlane Location { get; set; }
+    }
+
+    public partial class FreewayWorkAxis
+    {
+        public Line Location { get; set; }
+    }
+
+    public partial class FreewayWorkPoint
+    {
+        public Point3d Location { get; set; }
+    }
+}
