@@ -242,7 +242,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                     if (mEditEdgeRequestData != null)
                     {
                         FIEditEdgeMovePointRequestData dragMoveData = mEditEdgeRequestData as FIEditEdgeMovePointRequestData;
-                        if (dragMoveData != null && (dragMoveData.mState == EditEdgeMovePointState.BEGIN || dragMoveData.mState == EditEdgeMovePointState.UPDATE))
+                        if (dragMoveData != null && (dragMoveData.mState == EditEdgeMovePointState.kStart || dragMoveData.mState == EditEdgeMovePointState.kUpdateState))
                         {
                             mRequest.Preview = true;
                         }
@@ -250,7 +250,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                         {
                             // Dragging stays true only while UPDATE steps arrive, so BEGIN and END
                             // leave it false.
-                            mEditingPointManipState.Dragging = (dragMoveData.mState == EditEdgeMovePointState.UPDATE);
+                            mEditingPointManipState.Dragging = (dragMoveData.mState == EditEdgeMovePointState.kUpdateState);
                         }
                         mRequest.AddBody(mEditBodyId, mEditBody);
                         mRequest.SetRequestData(mEditEdgeRequestData);

@@ -500,7 +500,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
         private void MovePointForEditChanging(CmPnt currentPtn, PointManipulatorsCommandState pntManipstate)
         {
             PointManipModifier modifier = pntManipstate.PointManipulatorModifier;
-            EditEdgeMovePointState state = EditEdgeMovePointState.Start;
+            EditEdgeMovePointState state = EditEdgeMovePointState.kStart;
 
             mEditEdgeRequestData = new FIEditEdgeMovePointRequestData(
                 state,
@@ -523,7 +523,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
 
             mbDragLastStep = true;
             //second finish the change
-            state = EditEdgeMovePointState.Finish;
+            state = EditEdgeMovePointState.kDone;
 
             mEditEdgeRequestData = new FIEditEdgeMovePointRequestData(
                 state,

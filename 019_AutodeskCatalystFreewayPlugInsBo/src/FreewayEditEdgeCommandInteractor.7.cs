@@ -508,7 +508,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
 
                     // A Cancel move request carries the active handle index and its position,
                     // mapped back to body space with the inverse of mXformMat.
-                    mEditEdgeRequestData = new FIEditEdgeMovePointRequestData(EditEdgeMovePointState.EditMovePoint_Cancel,
+                    mEditEdgeRequestData = new FIEditEdgeMovePointRequestData(EditEdgeMovePointState.kEditEdgeMovePoint0,
                                                                              lActivePointIndex, (ValueType)(mXformMat.GetInverse() * lActivePoint), lActiveCurveId);
                     mRequest.SetRequestData(mEditEdgeRequestData);
 
