@@ -21,6 +21,7 @@ namespace Tests.Interfaces
         {
             public ITraitType Type { get; set; }
             public object Owner { get; set; }
+            public object Value { get; set; }
         }
         class TestActionType : ActionType
         {

@@ -1,5 +1,4 @@
 using Autodesk.Catalyst.Components.Framework.Events;
-using Autodesk.Catalyst.Components.Interfaces.Environments;
 using Autodesk.Catalyst.Components.Framework.Objects;
 
 namespace Autodesk.Catalyst.Components.Model.Events

@@ -3,7 +3,6 @@ using System;
 using Autodesk.Catalyst.Components.Display.Attributes;
 using Autodesk.Catalyst.Components.Display.Graph;
 using Autodesk.Catalyst.Components.Display.Scene;
-using Autodesk.Catalyst.Components.Display.Utilities;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Core;
 using Autodesk.Catalyst.Components.Interfaces.Display;

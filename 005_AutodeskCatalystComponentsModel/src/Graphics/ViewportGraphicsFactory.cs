@@ -2,11 +2,9 @@ using System;
 
 using Autodesk.Catalyst.Components.Display.Graph;
 using Autodesk.Catalyst.Components.Display.Scene;
-using Autodesk.Catalyst.Components.Display.Utilities;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
-using Autodesk.Catalyst.Components.Interfaces.Display.Graph;
 
 namespace Autodesk.Catalyst.Components.Model.Graphics
 {

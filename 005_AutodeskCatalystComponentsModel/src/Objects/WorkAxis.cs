@@ -1,11 +1,9 @@
 using System;
 
-using Autodesk.Catalyst.Components.Core.Manipulation;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Types;
-using ManipulationPlane = Autodesk.Catalyst.Components.Core.Manipulation.Plane;
 
 
 namespace Autodesk.Catalyst.Components.Model.Objects

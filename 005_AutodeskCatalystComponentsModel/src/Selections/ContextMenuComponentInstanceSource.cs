@@ -1,6 +1,5 @@
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Contexts;
-using Autodesk.Catalyst.Components.Model.Sets;
 
 namespace Autodesk.Catalyst.Components.Model.Selections
 {

@@ -2,9 +2,7 @@ using System;
 
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Interfaces.Traits;
-using Autodesk.Catalyst.Components.Model.Exceptions;
 using Autodesk.Catalyst.Components.Model.Objects;
-using Autodesk.Catalyst.Components.Utils;
 
 namespace Autodesk.Catalyst.Components.Model.Traits.CameraTraits
 {

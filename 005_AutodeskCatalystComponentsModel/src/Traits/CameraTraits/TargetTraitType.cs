@@ -1,8 +1,6 @@
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Interfaces.Traits;
-using Autodesk.Catalyst.Components.Model.Exceptions;
 using Autodesk.Catalyst.Components.Model.Objects;
-using Autodesk.Catalyst.Components.Utils;
 
 namespace Autodesk.Catalyst.Components.Model.Traits.CameraTraits
 {

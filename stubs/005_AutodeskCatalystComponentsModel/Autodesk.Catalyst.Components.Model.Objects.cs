@@ -1,0 +1,48 @@
+// Stand-in for the platform's model display collections (the component instances, the dimensions and
+// the viewport of a definition), compiled into part 005 because each is drawn by that part's own graphics
+// factory, as the platform's objects are; not the real API. They keep the members added.
+using System.Collections;
+using System.Collections.Generic;
+using Autodesk.Catalyst.Components.Interfaces.Display;
+using Autodesk.Catalyst.Components.Interfaces.Storage;
+using Autodesk.Catalyst.Components.Model.Graphics;
+
+namespace Autodesk.Catalyst.Components.Model.Objects
+{
+    public partial class ComponentInstances : StorageObject, IDisplayNode, IEnumerable<ComponentInstance>
+    {
+        private readonly List<ComponentInstance> mInstances = new List<ComponentInstance>();
+
+        public ComponentInstances(IStorageProvider provider) : base(provider) { }
+
+        public IDisplayNodeGraphicsFactory GraphicsFactory { get { return ComponentInstancesGraphicsFactory.Instance; } }
+        public IStorageObject GraphicsCache { get; set; }
+
+        public void Add(ComponentInstance instance) { mInstances.Add(instance); }
+        public IEnumerator<ComponentInstance> GetEnumerator() { return mInstances.GetEnumerator(); }
+        IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
+    }
+
+    public partial class Dimensions : StorageObject, IDisplayNode, IEnumerable<Dimension>
+    {
+        private readonly List<Dimension> mDimensions = new List<Dimension>();
+
+        public Dimensions(IStorageProvider provider) : base(provider) { Visibility = true; }
+
+        public bool Visibility { get; set; }
+        public IDisplayNodeGraphicsFactory GraphicsFactory { get { return DimensionsGraphicsFactory.Instance; } }
+        public IStorageObject GraphicsCache { get; set; }
+
+        public void Add(Dimension dimension) { mDimensions.Add(dimension); }
+        public IEnumerator<Dimension> GetEnumerator() { return mDimensions.GetEnumerator(); }
+        IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
+    }
+
+    public partial class Viewport : StorageObject, IDisplayNode
+    {
+        public Viewport(IStorageProvider provider) : base(provider) { }
+
+        public IDisplayNodeGraphicsFactory GraphicsFactory { get { return ViewportGraphicsFactory.Instance; } }
+        public IStorageObject GraphicsCache { get; set; }
+    }
+}

@@ -1,0 +1,80 @@
+// Stand-in for the platform's paths to objects (a path from the scene's top node down to an object,
+// sets of paths, paths of stored objects); not the real API. Two paths are equal when they hold the
+// same objects in the same order.
+using System.Collections.Generic;
+using Autodesk.Catalyst.Components.Interfaces.Storage;
+
+namespace Autodesk.Catalyst.Components.Core.Utility
+{
+    public partial class PathedObject
+    {
+        public PathedObject(params object[] path) { Path = path; }
+
+        public object[] Path { get; private set; }
+
+        /// <summary>The object at the end of the path.</summary>
+        public object Object { get { return Path.Length == 0 ? null : Path[Path.Length - 1]; } }
+
+        public override bool Equals(object obj)
+        {
+            PathedObject other = obj as PathedObject;
+            if (other == null || other.Path.Length != Path.Length)
+                return false;
+            for (int i = 0; i < Path.Length; i++)
+                if (!Equals(Path[i], other.Path[i]))
+                    return false;
+            return true;
+        }
+
+        public override int GetHashCode() { return Path.Length; }
+    }
+
+    public partial class TypedPathedObject<TPath, TObject> : PathedObject
+    {
+        public TypedPathedObject(TObject obj) : base(obj) { }
+
+        public new TObject Object { get { return (TObject)base.Object; } }
+    }
+
+    public partial class PathedObjectSet : List<PathedObject>
+    {
+    }
+
+    /// <summary>A path of stored objects.</summary>
+    public partial class PathedStorageObject
+    {
+        public PathedStorageObject(params IStorageObjectIdentified[] path) { Path = path; }
+
+        public IStorageObjectIdentified[] Path { get; private set; }
+
+        /// <summary>The stored objects of the path that follow the given root.</summary>
+        public static PathedStorageObject FromPathedObject(IStorageObjectIdentified root, PathedObject pathedObject)
+        {
+            List<IStorageObjectIdentified> path = new List<IStorageObjectIdentified>();
+            foreach (object element in pathedObject.Path)
+            {
+                if (element == root)
+                    path.Clear();
+                else if (element is IStorageObjectIdentified)
+                    path.Add((IStorageObjectIdentified)element);
+            }
+            return new PathedStorageObject(path.ToArray());
+        }
+
+        /// <summary>Whether the given path is the start of this one.</summary>
+        public bool BeginsWith(PathedStorageObject prefix)
+        {
+            if (prefix.Path.Length > Path.Length)
+                return false;
+            for (int i = 0; i < prefix.Path.Length; i++)
+                if (prefix.Path[i] != Path[i])
+                    return false;
+            return true;
+        }
+    }
+
+    public partial class TypedPathedStorageObject<T> : PathedStorageObject where T : class, IStorageObjectIdentified
+    {
+        public TypedPathedStorageObject(params IStorageObjectIdentified[] path) : base(path) { }
+    }
+}

@@ -1,0 +1,57 @@
+// Stand-in for the platform's display resources (materials, textures, line appearances, backgrounds);
+// not the real API. Each keeps the values set on it.
+using System.Drawing;
+using Autodesk.Catalyst.Components.Interfaces.Storage;
+
+namespace Autodesk.Catalyst.Components.Display.Common
+{
+    public partial class StdMaterial : StorageObject
+    {
+        public StdMaterial(IStorageProvider provider) : base(provider) { }
+
+        public Color DiffuseColor { get; set; }
+        public Color EmissiveColor { get; set; }
+        public Texture DiffuseTexture { get; set; }
+    }
+
+    public partial class Texture
+    {
+        public Texture(Bitmap bitmap) { Bitmap = bitmap; }
+
+        public Bitmap Bitmap { get; private set; }
+    }
+
+    public partial class LineAppearance : StorageObject
+    {
+        public enum LineStyle
+        {
+            SOLID,
+            Dash,
+            Invisible,
+        }
+
+        public enum WeightSpace
+        {
+            Paper,
+            Object,
+        }
+
+        public LineAppearance(IStorageProvider provider) : base(provider) { }
+
+        public Color Color { get; set; }
+        public float Weight { get; set; }
+        public LineStyle Style { get; set; }
+        public WeightSpace Space { get; set; }
+    }
+
+    public partial class Background
+    {
+    }
+
+    public partial class SolidBackground : Background
+    {
+        public SolidBackground(Color color) { Color = color; }
+
+        public Color Color { get; private set; }
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the platform's registry of unique names (settings and action types); not the real API.
+namespace Autodesk.Catalyst.Components.Interfaces.Names
+{
+    public static partial class Settings
+    {
+        public static class RenderingSettings
+        {
+            public const string UniqueIdentifier = "Catalyst-Settings-RenderingStyle";
+            public const string UniqueIdentifierOld = "Catalyst-Settings-Rendering";
+        }
+    }
+}

@@ -1,0 +1,72 @@
+// Stand-in for the platform's storage layer as parts 004 and 005 use it (object states, identified
+// objects, the global provider, more save/load methods of the stream); not the real API. A change of
+// state is kept; the stream keeps lists and objects under their names so that a load reads them back.
+using System.Collections.Generic;
+using Autodesk.Catalyst.Components.Core.Math;
+
+namespace Autodesk.Catalyst.Components.Interfaces.Storage
+{
+    public enum StorageObjectStates
+    {
+        Default,
+        Visible,
+        Attached,
+        Unattached,
+        TransientLoading,
+        Deleted,
+    }
+
+    public partial interface IStorageObjectIdentified : IStorageObject
+    {
+    }
+
+    public partial class StorageObjectIdentified : IStorageObjectIdentified
+    {
+    }
+
+    public partial class StorageObject
+    {
+        public StorageObjectStates _StorageState { get; private set; }
+
+        public void _StorageChangeState(StorageObjectStates state)
+        {
+            StorageObjectStates old = _StorageState;
+            _StorageState = state;
+            if (state == StorageObjectStates.Deleted && old != StorageObjectStates.Deleted)
+                _StorageStateChangedToDeleted();
+            else if (old == StorageObjectStates.Deleted && state != StorageObjectStates.Deleted)
+                _StorageStateChangedFromDeleted();
+        }
+
+        protected virtual void _StorageStateChangedToDeleted() { }
+        protected virtual void _StorageStateChangedFromDeleted() { }
+    }
+
+    /// <summary>The provider of objects that belong to no document.</summary>
+    public partial class GlobalStorageProvider : IStorageProvider
+    {
+        public static readonly GlobalStorageProvider Instance = new GlobalStorageProvider();
+
+        public string UniqueIdentifier { get { return "Global"; } }
+    }
+
+    public partial class StorageStream
+    {
+        public void SaveInt32(string name, int value) { Put(name, value); }
+        public void LoadInt32(string name, out int value) { value = Get<int>(name); }
+        public void SavePoint3d(string name, Point3d value) { Put(name, value); }
+        public void LoadPoint3d(string name, out Point3d value) { value = Get<Point3d>(name); }
+        public void SaveEntity3d(string name, Entity3d value) { Put(name, value); }
+        public void LoadEntity3d(string name, out Entity3d value) { value = Get<Entity3d>(name); }
+        public void SaveStorageObject<T>(string name, T value) where T : class { Put(name, value); }
+        public void LoadStorageObject<T>(string name, out T value) where T : class { value = Get<object>(name) as T; }
+        public void SaveList<T>(string name, List<T> value) { Put(name, value == null ? null : new List<T>(value)); }
+        public void LoadList<T>(string name, out List<T> value) { value = Copy(Get<List<T>>(name)); }
+        public void SaveListBase<T>(string name, List<T> value) { SaveList(name, value); }
+        public void LoadListBase<T>(string name, out List<T> value) { LoadList(name, out value); }
+        public void SaveListHandles<T>(string name, List<StorageObjectHandle<T>> value) where T : class { SaveList(name, value); }
+        public void LoadListHandles<T>(string name, out List<StorageObjectHandle<T>> value) where T : class { LoadList(name, out value); }
+
+        private static List<T> Copy<T>(List<T> list) { return list == null ? null : new List<T>(list); }
+    }
+}

@@ -1,0 +1,151 @@
+// Stand-in for the platform's typed traits (values that objects expose, their shared types, and the
+// trait layers that snapshots keep) as parts 004 and 005 use them; not the real API. A trait keeps its
+// owner and value; a point trait interpolates linearly between two states.
+using System.Collections;
+using System.Collections.Generic;
+using System.Drawing;
+using Autodesk.Catalyst.Components.Core.Math;
+using Autodesk.Catalyst.Components.Interfaces.Types;
+
+namespace Autodesk.Catalyst.Components.Interfaces.Traits
+{
+    public partial interface ITrait
+    {
+        object Value { get; set; }
+    }
+
+    /// <summary>An object that exposes traits.</summary>
+    public partial interface ITraitOwner
+    {
+        IEnumerable<ITrait> Traits { get; }
+    }
+
+    public abstract partial class TraitType : ITraitType
+    {
+        protected TraitType(string uniqueIdentifier, string name)
+        {
+            UniqueIdentifier = uniqueIdentifier;
+            Name = name;
+        }
+
+        public string UniqueIdentifier { get; private set; }
+        public string Name { get; private set; }
+        public bool Styleable { get; set; }
+    }
+
+    public abstract partial class Trait<T> : ITrait
+    {
+        protected Trait(IRegisteredTypeActivationContext context) { }
+
+        protected Trait(ITraitOwner owner, T value)
+        {
+            Owner = owner;
+            Value = value;
+        }
+
+        public ITraitOwner Owner { get; private set; }
+        public T Value { get; set; }
+        public abstract ITraitType Type { get; }
+
+        object ITrait.Owner { get { return Owner; } }
+        object ITrait.Value { get { return Value; } set { Value = (T)value; } }
+
+        /// <summary>A copy of the trait, of the trait's own class.</summary>
+        public Trait<T> Copy() { return newInstance(); }
+
+        protected abstract Trait<T> newInstance();
+    }
+
+    public abstract partial class BoolTrait : Trait<bool>
+    {
+        protected BoolTrait(IRegisteredTypeActivationContext context) : base(context) { }
+        protected BoolTrait(ITraitOwner owner, bool value) : base(owner, value) { }
+    }
+
+    public abstract partial class BoolTraitType : TraitType
+    {
+        protected BoolTraitType(string uniqueIdentifier, string name) : base(uniqueIdentifier, name) { }
+    }
+
+    public abstract partial class DoubleTrait : Trait<double>
+    {
+        protected DoubleTrait(IRegisteredTypeActivationContext context) : base(context) { }
+        protected DoubleTrait(ITraitOwner owner, double value) : base(owner, value) { }
+    }
+
+    public abstract partial class DoubleTraitType : TraitType
+    {
+        protected DoubleTraitType(string uniqueIdentifier, string name) : base(uniqueIdentifier, name) { }
+    }
+
+    public abstract partial class UShortTrait : Trait<ushort>
+    {
+        protected UShortTrait(IRegisteredTypeActivationContext context) : base(context) { }
+        protected UShortTrait(ITraitOwner owner, ushort value) : base(owner, value) { }
+    }
+
+    public abstract partial class UShortTraitType : TraitType
+    {
+        protected UShortTraitType(string uniqueIdentifier, string name) : base(uniqueIdentifier, name) { }
+    }
+
+    public abstract partial class Point3dTrait : Trait<Point3d>
+    {
+        protected Point3dTrait(IRegisteredTypeActivationContext context) : base(context) { }
+        protected Point3dTrait(ITraitOwner owner, Point3d value) : base(owner, value) { }
+    }
+
+    public abstract partial class Point3dTraitType : TraitType
+    {
+        protected Point3dTraitType(string uniqueIdentifier, string name) : base(uniqueIdentifier, name) { }
+
+        /// <summary>A copy of the final trait holding the point the given fraction of the way from the initial one.</summary>
+        public virtual ITrait Interpolate(ITrait initialValue, ITrait finalValue, double parameter)
+        {
+            Point3d start = ((Point3dTrait)initialValue).Value;
+            Trait<Point3d> result = ((Point3dTrait)finalValue).Copy();
+            result.Value = start + (result.Value - start) * parameter;
+            return result;
+        }
+    }
+
+    public abstract partial class Vector3dTrait : Trait<Vector3d>
+    {
+        protected Vector3dTrait(IRegisteredTypeActivationContext context) : base(context) { }
+        protected Vector3dTrait(ITraitOwner owner, Vector3d value) : base(owner, value) { }
+    }
+
+    public abstract partial class Vector3dTraitType : TraitType
+    {
+        protected Vector3dTraitType(string uniqueIdentifier, string name) : base(uniqueIdentifier, name) { }
+    }
+
+    public abstract partial class Matrix3dTrait : Trait<Matrix3d>
+    {
+        protected Matrix3dTrait(IRegisteredTypeActivationContext context) : base(context) { }
+        protected Matrix3dTrait(ITraitOwner owner, Matrix3d value) : base(owner, value) { }
+    }
+
+    public abstract partial class Matrix3dTraitType : TraitType
+    {
+        protected Matrix3dTraitType(string uniqueIdentifier, string name) : base(uniqueIdentifier, name) { }
+    }
+
+    /// <summary>Traits kept together, as a snapshot keeps the state of objects.</summary>
+    public partial class TraitLayer : IEnumerable<ITrait>
+    {
+        private readonly List<ITrait> mTraits = new List<ITrait>();
+
+        public void Add(ITrait trait) { mTraits.Add(trait); }
+
+        /// <summary>The trait of the layer with the type and owner of the given one.</summary>
+        public bool TryGetValue(ITrait key, out ITrait value)
+        {
+            value = mTraits.Find(t => t.Type == key.Type && t.Owner == key.Owner);
+            return value != null;
+        }
+
+        public IEnumerator<ITrait> GetEnumerator() { return mTraits.GetEnumerator(); }
+        IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
+    }
+}
