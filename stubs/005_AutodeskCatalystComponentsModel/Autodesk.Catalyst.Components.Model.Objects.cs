@@ -1,10 +1,13 @@
 // Stand-in for the platform's model display collections (the component instances, the dimensions and
 // the viewport of a definition), compiled into part 005 because each is drawn by that part's own graphics
-// factory, as the platform's objects are; not the real API. They keep the members added.
+// factory, as the platform's objects are, and for the component instance occurrence, which offers the
+// actions of part 020; not the real API. They keep the members added.
 using System.Collections;
 using System.Collections.Generic;
+using Autodesk.Catalyst.Components.Interfaces.Actions;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
+using Autodesk.Catalyst.Components.Interfaces.Traits;
 using Autodesk.Catalyst.Components.Model.Graphics;
 
 namespace Autodesk.Catalyst.Components.Model.Objects
@@ -44,5 +47,14 @@ namespace Autodesk.Catalyst.Components.Model.Objects
 
         public IDisplayNodeGraphicsFactory GraphicsFactory { get { return ViewportGraphicsFactory.Instance; } }
         public IStorageObject GraphicsCache { get; set; }
+    }
+
+    /// <summary>A component instance where it occurs in the assembly; actions are offered on it.</summary>
+    public partial class ComponentInstanceOccurrence : IActionOwner, ITraitOwner
+    {
+        private readonly List<ITrait> mTraits = new List<ITrait>();
+
+        public List<ITrait> Traits { get { return mTraits; } }
+        IEnumerable<ITrait> ITraitOwner.Traits { get { return mTraits; } }
     }
 }

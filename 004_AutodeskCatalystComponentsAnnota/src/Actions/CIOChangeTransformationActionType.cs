@@ -1,5 +1,4 @@
 using Autodesk.Catalyst.Components.Annotations.Properties;
-using Autodesk.Catalyst.Components.Framework.Actions;
 using Autodesk.Catalyst.Components.Interfaces;
 using Autodesk.Catalyst.Components.Interfaces.Actions;
 using Autodesk.Catalyst.Components.Interfaces.Names;
@@ -16,7 +15,7 @@ namespace Autodesk.Catalyst.Components.Annotations.Actions
     public class CIOChangeTransformationActionType : ActionType
     {
         internal CIOChangeTransformationActionType()
-            : base(ActionTypes.ComponentInstanceOccurrence.ChangeTransformationActionType,
+            : base(Interfaces.Names.ActionTypes.ComponentInstanceOccurrence.ChangeTransformationActionType,
                    "ChangeTransformation")
         {
             RegisterTraitType(OccurrenceTransformationTraitType.Instance);

@@ -1,11 +1,10 @@
 using System.Collections.Generic;
-using Autodesk.Catalyst.Components.Annotations.Converter;
+using Autodesk.Catalyst.Components.Annotations.Convertor;
 using Autodesk.Catalyst.Components.Annotations.Objects;
 using Autodesk.Catalyst.Components.Core.Math;
-using Autodesk.Catalyst.Components.Framework.Objects.Application;
+using static Autodesk.Catalyst.Components.Framework.Objects.Application;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Profiles.Objects;
-using Autodesk.Catalyst.Components.Profiles.Primitives;
 
 namespace Autodesk.Catalyst.Components.Annotations.Convertor
 {

@@ -4,7 +4,7 @@ using System;
 using Autodesk.Catalyst.Components.Annotations.Objects;
 using System.Collections.Generic;
 using Autodesk.Catalyst.Components.Core.Utility;
-using Autodesk.Catalyst.Components.Framework.Objects.Application;
+using static Autodesk.Catalyst.Components.Framework.Objects.Application;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Profiles.Objects;
 using Autodesk.Catalyst.Components.Core.Math;

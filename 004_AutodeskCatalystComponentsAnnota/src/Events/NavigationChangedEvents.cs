@@ -8,7 +8,7 @@ namespace Autodesk.Catalyst.Components.Annotations.Events
     using Autodesk.Catalyst.Components.Model.Traits;
     using Autodesk.Catalyst.Components.Profiles;
 
-    public class NavigationChangedEvents : Events
+    public class NavigationChangedEvents : global::Autodesk.Catalyst.Components.Framework.Events.Events
     {
         private NavigationChangedHandler mNavigationChangedEvent;
 

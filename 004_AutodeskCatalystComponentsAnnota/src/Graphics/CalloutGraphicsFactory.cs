@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Autodesk.Catalyst.Components.Annotations.Objects;
 using Autodesk.Catalyst.Components.Display.Attributes;
 using Autodesk.Catalyst.Components.Display.Scene;
-using Autodesk.Catalyst.Components.Framework.Graphics;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Interfaces.Presentation;
 using Autodesk.Catalyst.Components.Core.Utility;

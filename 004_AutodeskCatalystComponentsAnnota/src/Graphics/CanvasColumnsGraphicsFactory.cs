@@ -1,5 +1,4 @@
 using System;
-using Autodesk.Catalyst.Components.Framework.Objects.GraphicsFactory;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Annotations.Objects;
 using System.Windows.Forms;

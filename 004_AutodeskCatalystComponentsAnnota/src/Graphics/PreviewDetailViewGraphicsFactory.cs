@@ -3,18 +3,15 @@ using System.Drawing;
 using Autodesk.Catalyst.Components.Model.Graphics;
 using Autodesk.Catalyst.Components.Display.Scene;
 using Autodesk.Catalyst.Components.Display.Attributes;
-using Autodesk.Catalyst.Components.Display.Util;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Annotations.Objects;
 using Autodesk.Catalyst.Components.Display.Geometry;
 using Autodesk.Catalyst.Components.Utility.Factories;
-using Autodesk.Catalyst.Components.Framework.Objects.Application;
+using static Autodesk.Catalyst.Components.Framework.Objects.Application;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Display.Utility;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Display.Common;
-using Autodesk.Catalyst.Components.Annotations.DocObjs;
-using Autodesk.Catalyst.Components.Model.Objects.Members;
 
 namespace Autodesk.Catalyst.Components.Annotations.Graphics
 {

@@ -7,7 +7,7 @@ using Autodesk.Catalyst.Components.Display.Attributes;
 using Autodesk.Catalyst.Components.Display.Common;
 using Autodesk.Catalyst.Components.Display.Geometry;
 using Autodesk.Catalyst.Components.Display.Scene;
-using Autodesk.Catalyst.Components.Framework.Objects.Application;
+using static Autodesk.Catalyst.Components.Framework.Objects.Application;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Model.Graphics;

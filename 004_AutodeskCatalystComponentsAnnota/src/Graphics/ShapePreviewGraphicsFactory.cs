@@ -4,12 +4,10 @@ namespace Autodesk.Catalyst.Components.Annotations.Graphics
 
     using Autodesk.Catalyst.Components.Annotations.Objects;
     using Autodesk.Catalyst.Components.Core.Math;
-    using Autodesk.Catalyst.Components.Core.Visitor;
     using Autodesk.Catalyst.Components.Display.Attributes;
     using Autodesk.Catalyst.Components.Display.Common;
     using Autodesk.Catalyst.Components.Display.Geometry;
     using Autodesk.Catalyst.Components.Display.Scene;
-    using Autodesk.Catalyst.Components.Environments;
     using Autodesk.Catalyst.Components.Interfaces.Display;
     using Autodesk.Catalyst.Components.Interfaces.Framework;
     using Autodesk.Catalyst.Components.Interfaces.Storage;
@@ -92,7 +90,7 @@ namespace Autodesk.Catalyst.Components.Annotations.Graphics
             {
                 return;
             }
-            if ((request.Flags & GraphicsUpdateFlags.Rebuild) == GraphicsUpdateFlags.Rebuild)
+            if ((request.Flags & UpdateFlags.Rebuild) == UpdateFlags.Rebuild)
             {
                 // currently we always rebuild the entire thing
                 this.ResetNode(previewGroup);
@@ -102,7 +100,7 @@ namespace Autodesk.Catalyst.Components.Annotations.Graphics
 
             // The flag checks are independent, so one request can rebuild, move and change
             // visibility at once, in that order.
-            if ((request.Flags & GraphicsUpdateFlags.Position) == GraphicsUpdateFlags.Position)
+            if ((request.Flags & UpdateFlags.Position) == UpdateFlags.Position)
             {
                 // A position change only replaces the translation part of the transform; rotation
                 // and scale stay at identity.
@@ -112,7 +110,7 @@ namespace Autodesk.Catalyst.Components.Annotations.Graphics
                 previewGroup.Attributes.SetTransform(transform, 0);
             }
 
-            if ((request.Flags & GraphicsUpdateFlags.Visibility) == GraphicsUpdateFlags.Visibility)
+            if ((request.Flags & UpdateFlags.Visibility) == UpdateFlags.Visibility)
             {
                 // ensure visibility matches that of the model
                 previewGroup.Attributes.SetVisibility(shapePreview.Visible, 0);

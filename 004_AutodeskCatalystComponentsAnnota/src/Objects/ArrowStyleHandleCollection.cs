@@ -3,7 +3,6 @@ using Autodesk.Catalyst.Components.Annotations.Properties;
 using Autodesk.Catalyst.Components.Interfaces.Core;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Types;
-using Autodesk.Catalyst.Components.Shapes.Objects;
 
 namespace Autodesk.Catalyst.Components.Annotations.Objects
 {

@@ -127,7 +127,7 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
                 }
                 // Runs for any timing of this document's draw, so the graphics pick up the new
                 // Visible value.
-                UpdateVisualization(UpdateFlags.Input);
+                UpdateVisualization(UpdateFlags.Visibility);
             }
         }
 

@@ -1,6 +1,5 @@
 using System;
 using Autodesk.Catalyst.Components.Core.Math;
-using Autodesk.Catalyst.Components.Interfaces.Event;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Traits;
 using Autodesk.Catalyst.Components.Interfaces.Types;

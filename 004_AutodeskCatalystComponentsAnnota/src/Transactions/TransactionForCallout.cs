@@ -1,17 +1,12 @@
 using System;
-using Autodesk.Catalyst.Components.Annotations.Commands;
 using Autodesk.Catalyst.Components.Annotations.Objects;
 using Autodesk.Catalyst.Components.Annotations.Utility;
 using Autodesk.Catalyst.Components.Body.Objects;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.Framework.Objects.Drawing;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Model.Objects;
-using Autodesk.Catalyst.Components.Body.Commands;
-using Autodesk.Catalyst.Components.Shapes.Objects;
-using Environment = Autodesk.Catalyst.Components.Environments.Objects.Environment;
 
 namespace Autodesk.Catalyst.Components.Annotations.Transactions
 {

@@ -48,6 +48,12 @@ namespace Autodesk.Catalyst.Components.Display.Common
     {
     }
 
+    /// <summary>The background a sheet shows.</summary>
+    public partial class BackgroundValue
+    {
+        public Background ActiveValue { get; set; }
+    }
+
     public partial class SolidBackground : Background
     {
         public SolidBackground(Color color) { Color = color; }

@@ -8,6 +8,7 @@ using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Display.Attributes;
 using Autodesk.Catalyst.Components.Display.Common;
 using Autodesk.Catalyst.Components.Display.Geometry;
+using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 
 namespace Autodesk.Catalyst.Components.Display.Scene
@@ -51,6 +52,21 @@ namespace Autodesk.Catalyst.Components.Display.Scene
 
     public partial class NodePath
     {
+    }
+
+    /// <summary>A view of a scene; it takes world points to the window through the transform set on it.</summary>
+    public partial class View : IView
+    {
+        public View() { WorldToWindowTransform = Matrix3d.Identity; }
+
+        public Matrix3d WorldToWindowTransform { get; set; }
+        public float PixelsPerPoint { get; set; }
+
+        public Point2d WorldToWindow(Point3d point)
+        {
+            Point3d window = WorldToWindowTransform * point;
+            return new Point2d(window.x, window.y);
+        }
     }
 
     public partial class AttributeCollection : IEnumerable<Attribute>

@@ -30,12 +30,19 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         public List<RenderingStyleHandle> RenderingStyleHandles { get; set; }
         public List<Sheet> Sheets { get { return mSheets; } }
         public Sheet ActiveSheet { get; set; }
+        public Window MDIChild { get; set; }
+    }
+
+    public partial class Window
+    {
+        public Rectangle ClientWindowRectangle { get; set; }
     }
 
     public partial class Sheet : StorageObjectIdentified
     {
         public Sheet(IStorageProvider provider) : base(provider) { }
 
+        public Application Application { get; set; }
         public Scene Scene { get; set; }
         public StoryboardSequenceEntry StoryboardSequenceEntry { get; set; }
     }
@@ -44,6 +51,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
     public partial class Scene
     {
         public Group TopNode { get; set; }
+        public View View { get; set; }
     }
 
     /// <summary>Settings kept with a document under their unique identifier.</summary>

@@ -9,4 +9,12 @@ namespace Autodesk.Catalyst.Components.Interfaces.Names
             public const string UniqueIdentifierOld = "Catalyst-Settings-Rendering";
         }
     }
+
+    public static partial class ActionTypes
+    {
+        public static class ComponentInstanceOccurrence
+        {
+            public const string ChangeTransformationActionType = "Catalyst-ActionType-ComponentInstanceOccurrence-ChangeTransformation";
+        }
+    }
 }

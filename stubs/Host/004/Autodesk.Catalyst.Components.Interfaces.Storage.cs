@@ -16,6 +16,11 @@ namespace Autodesk.Catalyst.Components.Interfaces.Storage
         Deleted,
     }
 
+    public partial interface IStorageObject
+    {
+        IStorageProvider _StorageProvider { get; }
+    }
+
     public partial interface IStorageObjectIdentified : IStorageObject
     {
     }

@@ -1,6 +1,7 @@
 // Stand-in for the platform's typed traits (values that objects expose, their shared types, and the
 // trait layers that snapshots keep) as parts 004 and 005 use them; not the real API. A trait keeps its
 // owner and value; a point trait interpolates linearly between two states.
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
@@ -129,6 +130,75 @@ namespace Autodesk.Catalyst.Components.Interfaces.Traits
     public abstract partial class Matrix3dTraitType : TraitType
     {
         protected Matrix3dTraitType(string uniqueIdentifier, string name) : base(uniqueIdentifier, name) { }
+    }
+
+    public abstract partial class FloatTrait : Trait<float>
+    {
+        protected FloatTrait(IRegisteredTypeActivationContext context) : base(context) { }
+        protected FloatTrait(ITraitOwner owner, float value) : base(owner, value) { }
+    }
+
+    public abstract partial class FloatTraitType : TraitType
+    {
+        protected FloatTraitType(string uniqueIdentifier, string name) : base(uniqueIdentifier, name) { }
+    }
+
+    public abstract partial class GuidTrait : Trait<Guid>
+    {
+        protected GuidTrait(IRegisteredTypeActivationContext context) : base(context) { }
+        protected GuidTrait(ITraitOwner owner, Guid value) : base(owner, value) { }
+    }
+
+    public abstract partial class GuidTraitType : TraitType
+    {
+        protected GuidTraitType(string uniqueIdentifier, string name) : base(uniqueIdentifier, name) { }
+    }
+
+    public abstract partial class ColorTrait : Trait<Color>
+    {
+        protected ColorTrait(IRegisteredTypeActivationContext context) : base(context) { }
+        protected ColorTrait(ITraitOwner owner, Color value) : base(owner, value) { }
+    }
+
+    public abstract partial class ColorTraitType : TraitType
+    {
+        protected ColorTraitType(string uniqueIdentifier, string name) : base(uniqueIdentifier, name) { }
+    }
+
+    public abstract partial class FillColorTrait : ColorTrait
+    {
+        protected FillColorTrait(IRegisteredTypeActivationContext context) : base(context) { }
+        protected FillColorTrait(ITraitOwner owner, Color value) : base(owner, value) { }
+    }
+
+    public abstract partial class LineColorTrait : ColorTrait
+    {
+        protected LineColorTrait(IRegisteredTypeActivationContext context) : base(context) { }
+        protected LineColorTrait(ITraitOwner owner, Color value) : base(owner, value) { }
+    }
+
+    /// <summary>A trait holding text written as RTF.</summary>
+    public abstract partial class RTFStringTrait : Trait<string>
+    {
+        protected RTFStringTrait(IRegisteredTypeActivationContext context) : base(context) { }
+        protected RTFStringTrait(ITraitOwner owner, string value) : base(owner, value) { }
+    }
+
+    public abstract partial class RTFStringTraitType : TraitType
+    {
+        protected RTFStringTraitType(string uniqueIdentifier, string name) : base(uniqueIdentifier, name) { }
+    }
+
+    /// <summary>A trait holding the extent of a box.</summary>
+    public abstract partial class BoundingBoxTrait : Trait<Size>
+    {
+        protected BoundingBoxTrait(IRegisteredTypeActivationContext context) : base(context) { }
+        protected BoundingBoxTrait(ITraitOwner owner, Size value) : base(owner, value) { }
+    }
+
+    public abstract partial class BoundingBoxTraitType : TraitType
+    {
+        protected BoundingBoxTraitType(string uniqueIdentifier, string name) : base(uniqueIdentifier, name) { }
     }
 
     /// <summary>Traits kept together, as a snapshot keeps the state of objects.</summary>

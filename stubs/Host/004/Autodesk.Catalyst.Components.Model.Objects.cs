@@ -4,6 +4,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using Autodesk.Catalyst.Components.Core.Math;
+using Autodesk.Catalyst.Components.Display.Common;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
@@ -31,9 +32,10 @@ namespace Autodesk.Catalyst.Components.Model.Objects
 
     public partial class ModelSheet3D : ModelSheet
     {
-        public ModelSheet3D(ModelDocument document) : base(document) { }
+        public ModelSheet3D(ModelDocument document) : base(document) { Background = new BackgroundValue(); }
 
         public Model Model { get; set; }
+        public BackgroundValue Background { get; private set; }
     }
 
     /// <summary>The model of a 3D sheet: its top component instance and that instance's definition.</summary>
@@ -51,6 +53,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
 
         public List<PropertySet> PropertySets { get { return mPropertySets; } }
         public SectionPlanes SectionPlanes { get; set; }
+        public IDisplayNode Annotations { get; set; }
     }
 
     public partial class ComponentInstance : StorageObjectIdentified, IDisplayNode
