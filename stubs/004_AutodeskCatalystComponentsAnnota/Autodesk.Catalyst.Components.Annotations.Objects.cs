@@ -315,14 +315,14 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
 
     public partial class DetailViewMask : IDisplayNode
     {
-        public DetailViewMask(Document document, DetailViewVisibleWindow window)
+        public DetailViewMask(ModelDocument document, DetailViewVisibleWindow window)
         {
             Document = document;
             DetailViewVisibleWindow = window;
             Visible = true;
         }
 
-        public Document Document { get; private set; }
+        public ModelDocument Document { get; private set; }
         public DetailViewVisibleWindow DetailViewVisibleWindow { get; private set; }
         public bool Visible { get; set; }
         public IDisplayNodeGraphicsFactory GraphicsFactory { get { return DetailViewMaskGraphicsFactory.Instance; } }

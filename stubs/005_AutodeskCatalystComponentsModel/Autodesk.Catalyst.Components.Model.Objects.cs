@@ -1,5 +1,5 @@
-// Stand-in for the platform's model display collections (the component instances, the dimensions and
-// the viewport of a definition), compiled into part 005 because each is drawn by that part's own graphics
+// Stand-in for the platform's model display collections (the component instances and the dimensions
+// of a definition), compiled into part 005 because each is drawn by that part's own graphics
 // factory, as the platform's objects are, and for the component instance occurrence, which offers the
 // actions of part 020; not the real API. They keep the members added.
 using System.Collections;
@@ -39,14 +39,6 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         public void Add(Dimension dimension) { mDimensions.Add(dimension); }
         public IEnumerator<Dimension> GetEnumerator() { return mDimensions.GetEnumerator(); }
         IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
-    }
-
-    public partial class Viewport : StorageObject, IDisplayNode
-    {
-        public Viewport(IStorageProvider provider) : base(provider) { }
-
-        public IDisplayNodeGraphicsFactory GraphicsFactory { get { return ViewportGraphicsFactory.Instance; } }
-        public IStorageObject GraphicsCache { get; set; }
     }
 
     /// <summary>A component instance where it occurs in the assembly; actions are offered on it.</summary>

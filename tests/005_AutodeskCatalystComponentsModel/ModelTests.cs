@@ -11,6 +11,7 @@ using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Traits;
 using Autodesk.Catalyst.Components.Interfaces.Types;
 using Autodesk.Catalyst.Components.Model.Events;
+using Autodesk.Catalyst.Components.Model.Graphics;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Model.Selections;
 using Autodesk.Catalyst.Components.Model.Settings;
@@ -21,7 +22,7 @@ using Autodesk.Catalyst.Components.Model.Utils;
 using Xunit;
 using Attribute = Autodesk.Catalyst.Components.Display.Attributes.Attribute;
 
-namespace Tests.Model
+namespace Tests.ComponentsModel
 {
     class Activation : IRegisteredTypeActivationContext { public IStorageProvider StorageProvider { get { return GlobalStorageProvider.Instance; } } }
 
@@ -30,13 +31,13 @@ namespace Tests.Model
     {
         public ModelDocument Document = new ModelDocument();
         public ModelSheet3D Sheet;
-        public ComponentInstance Instance = new ComponentInstance(GlobalStorageProvider.Instance);
-        public ComponentDefinition Definition = new ComponentDefinition(GlobalStorageProvider.Instance);
+        public ComponentInstance Instance = new ComponentInstance { Visible = true };
+        public ComponentDefinition Definition = new ComponentDefinition();
         public SectionPlanes Planes;
 
         public ModelScene()
         {
-            Sheet = new ModelSheet3D(Document) { Scene = new Scene { TopNode = new Group(GlobalStorageProvider.Instance) } };
+            Sheet = new ModelSheet3D { ModelDocument = Document, Scene = new Scene { TopNode = new Group(GlobalStorageProvider.Instance) } };
             Sheet.Model = new Autodesk.Catalyst.Components.Model.Objects.Model { ComponentInstance = Instance, ComponentDefinition = Definition };
             Sheet.StoryboardSequenceEntry = new StoryboardSequenceEntry { Storyboard = new Storyboard() };
             Document.ActiveModelSheet = Sheet;
@@ -56,7 +57,7 @@ namespace Tests.Model
             var snapshot = new Snapshot();
             foreach (var trait in traits)
                 snapshot.Add(trait);
-            Sheet.StoryboardSequenceEntry.Storyboard.Sequence.Add(new SnapshotSequenceEntry { Snapshot = snapshot });
+            Sheet.StoryboardSequenceEntry.Storyboard.Entries.Add(new SnapshotSequenceEntry { Snapshot = snapshot });
             return snapshot;
         }
     }
@@ -113,7 +114,7 @@ namespace Tests.Model
             Assert.Equal(new object[] { scene.Sheet.Scene.TopNode, scene.Sheet, scene.Instance, scene.Definition, scene.Planes, group, plane }, path);
             Assert.Equal(6, SectionPlaneUtility.BuildPathedObject(group).Path.Length);
 
-            scene.Document.ActiveModelSheet = new ModelSheet(scene.Document);
+            scene.Document.ActiveModelSheet = new ModelSheet { ModelDocument = scene.Document };
             Assert.Equal(new object[] { plane }, SectionPlaneUtility.BuildPathedObject(plane).Path);
         }
 
@@ -129,8 +130,8 @@ namespace Tests.Model
             var nested = new Snapshot();
             nested.Add(new VisibilityTrait(plane, true));
             var inner = new StoryboardSequenceEntry { Storyboard = new Storyboard() };
-            inner.Storyboard.Sequence.Add(new SnapshotSequenceEntry { Snapshot = nested });
-            scene.Sheet.StoryboardSequenceEntry.Storyboard.Sequence.Add(inner);
+            inner.Storyboard.Entries.Add(new SnapshotSequenceEntry { Snapshot = nested });
+            scene.Sheet.StoryboardSequenceEntry.Storyboard.Entries.Add(inner);
 
             var snapshots = SectionPlaneUtility.CollectSnapshots(plane, scene.Document);
             Assert.Equal(new[] { shown, nested }, snapshots);
@@ -220,10 +221,10 @@ namespace Tests.Model
         {
             var row = new DataRow(GlobalStorageProvider.Instance, 1);
             row.SetColumnData(new List<string> { "a", "b" });
-            var definition = new ComponentDefinition(GlobalStorageProvider.Instance);
+            var definition = new ComponentDefinition();
             var material = AddProperty(definition.PropertySets, "Material", "Steel");
             row.AddReferencedComponentDefinition(definition);
-            var instance = new ComponentInstance(GlobalStorageProvider.Instance);
+            var instance = new ComponentInstance();
             AddProperty(instance.PropertySets, "Material", "Wood");
             row.AddReferencedComponentInstance(instance);
 
@@ -246,7 +247,7 @@ namespace Tests.Model
         public void CleaningDropsLostDefinitionsAndMarksRowsLeftWithNone()
         {
             var row = new DataRow(GlobalStorageProvider.Instance, 1);
-            var definition = new ComponentDefinition(GlobalStorageProvider.Instance);
+            var definition = new ComponentDefinition();
             row.AddReferencedComponentDefinition(null);
             row.AddReferencedComponentDefinition(definition);
             row.AddReferencedComponentDefinition(null);
@@ -388,7 +389,7 @@ namespace Tests.Model
         [Fact]
         public void AxisDescribesItsLineAndLoadsBack()
         {
-            var definition = new ComponentDefinition(GlobalStorageProvider.Instance);
+            var definition = new ComponentDefinition();
             var axis = new WorkAxis(definition, new Point3d(1, 2, 3), new Vector3d(0, 0, 1)) { Text = "Axis1" };
             Assert.Equal("WorkAxis Axis1 point:(1.00, 2.00, 3.00) direction:(0.00, 0.00, 1.00)", axis.ToString(2));
 
@@ -420,13 +421,13 @@ namespace Tests.Model
         public void InstanceAndViewportGroupsHoldTheirObjects()
         {
             var instances = new ComponentInstances(GlobalStorageProvider.Instance);
-            instances.Add(new ComponentInstance(GlobalStorageProvider.Instance) { GraphicsFactory = new Recorder() });
-            instances.Add(new ComponentInstance(GlobalStorageProvider.Instance) { GraphicsFactory = new Recorder() });
+            instances.Add(new ComponentInstance() { GraphicsFactory = new Recorder() });
+            instances.Add(new ComponentInstance() { GraphicsFactory = new Recorder() });
             var group = Create(instances);
             Assert.Same(instances, group.UserData);
             Assert.Equal(instances.Select(i => i.GraphicsCache), group.GetChildrenList());
 
-            var viewport = new Viewport(GlobalStorageProvider.Instance);
+            var viewport = new Viewport(GlobalStorageProvider.Instance) { GraphicsFactory = ViewportGraphicsFactory.Instance };
             Assert.Same(viewport, Create(viewport).UserData);
         }
 
@@ -468,7 +469,7 @@ namespace Tests.Model
             events.FirePartsListAdded(new PartsListEventContext(null, "removed"));
             Assert.Equal(new object[] { "list", row }, heard);
 
-            var path = new PathedObject(new ComponentInstance(GlobalStorageProvider.Instance));
+            var path = new PathedObject(new ComponentInstance());
             Assert.Same(path, new ContextMenuComponentInstanceSource(path).ComponentInstance);
         }
     }

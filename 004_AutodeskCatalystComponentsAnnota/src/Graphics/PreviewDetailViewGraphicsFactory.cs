@@ -6,7 +6,6 @@ using Autodesk.Catalyst.Components.Display.Attributes;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Annotations.Objects;
 using Autodesk.Catalyst.Components.Display.Geometry;
-using Autodesk.Catalyst.Components.Utility.Factories;
 using static Autodesk.Catalyst.Components.Framework.Objects.Application;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Display.Utility;

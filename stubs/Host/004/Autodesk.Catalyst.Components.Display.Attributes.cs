@@ -12,7 +12,7 @@ namespace Autodesk.Catalyst.Components.Display.Attributes
         Disabled,
     }
 
-    public abstract partial class Attribute
+    public partial class Attribute
     {
         public enum AttributeTypes
         {
@@ -24,9 +24,6 @@ namespace Autodesk.Catalyst.Components.Display.Attributes
         }
 
         public byte ClientId { get; set; }
-
-        /// <summary>The kind of the attribute, by which it can be removed.</summary>
-        public virtual AttributeTypes AttributeType { get { return AttributeTypes.None; } }
     }
 
     public partial class VisibilityAttribute : Attribute
@@ -45,9 +42,7 @@ namespace Autodesk.Catalyst.Components.Display.Attributes
 
     public partial class DepthPriorityAttribute : Attribute
     {
-        public DepthPriorityAttribute(byte priority) { Priority = priority; }
-
-        public byte Priority { get; private set; }
+        public DepthPriorityAttribute(byte priority) { DepthPriority = priority; }
     }
 
     public partial class DisabledAttribute : Attribute
@@ -95,14 +90,13 @@ namespace Autodesk.Catalyst.Components.Display.Attributes
 
     public partial class OcclusionGroupAttribute : Attribute
     {
-        public OcclusionGroupAttribute(byte group, Guid occlusionId)
-        {
-            Group = group;
-            OcclusionId = occlusionId;
-        }
+        public OcclusionGroupAttribute() { }
 
-        public byte Group { get; private set; }
-        public Guid OcclusionId { get; private set; }
+        public OcclusionGroupAttribute(byte occlusionType, Guid groupId)
+        {
+            OcclusionType = occlusionType;
+            GroupId = groupId;
+        }
     }
 
     public partial class OpacityAttribute : Attribute
@@ -125,11 +119,11 @@ namespace Autodesk.Catalyst.Components.Display.Attributes
         public AppearanceAttribute(StdMaterial material) { Material = material; }
 
         public StdMaterial Material { get; private set; }
-        public override AttributeTypes AttributeType { get { return AttributeTypes.AppearanceAttribute; } }
     }
 
     public partial class LineAppearanceAttribute : Attribute
     {
+        public LineAppearanceAttribute() { }
         public LineAppearanceAttribute(LineAppearance appearance) { Appearance = appearance; }
 
         public LineAppearance Appearance { get; private set; }

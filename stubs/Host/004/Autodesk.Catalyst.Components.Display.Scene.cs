@@ -7,7 +7,6 @@ using System.Linq;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Display.Attributes;
 using Autodesk.Catalyst.Components.Display.Common;
-using Autodesk.Catalyst.Components.Display.Geometry;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 
@@ -44,10 +43,23 @@ namespace Autodesk.Catalyst.Components.Display.Scene
     /// <summary>A node drawing one piece of geometry.</summary>
     public partial class Instance : Node
     {
-        public Instance(Primitive geometry) : base(geometry._StorageProvider) { Geometry = geometry; }
-        public Instance(Primitive geometry, object userData) : this(geometry) { UserData = userData; }
+        public Instance(Display.Geometry.Geometry geometry) : base(geometry._StorageProvider) { Geometry = geometry; }
+        public Instance(Display.Geometry.Geometry geometry, object userData) : this(geometry) { UserData = userData; }
+    }
 
-        public Primitive Geometry { get; private set; }
+    public partial class Scene
+    {
+        public Group TopNode { get; set; }
+        public View View { get; set; }
+    }
+
+    /// <summary>A viewport of a scene, drawn through the graphics factory the platform gives it.</summary>
+    public partial class Viewport : StorageObject, IDisplayNode
+    {
+        public Viewport(IStorageProvider provider) : base(provider) { }
+
+        public IDisplayNodeGraphicsFactory GraphicsFactory { get; set; }
+        public IStorageObject GraphicsCache { get; set; }
     }
 
     public partial class NodePath
@@ -81,7 +93,8 @@ namespace Autodesk.Catalyst.Components.Display.Scene
 
         public void Add(Attribute attribute) { mAttributes.Add(attribute); }
         public void Remove(Attribute attribute) { mAttributes.Remove(attribute); }
-        public void Remove(Attribute.AttributeTypes type) { mAttributes.RemoveAll(a => a.AttributeType == type); }
+        /// <summary>Removes the attributes of the class the type names.</summary>
+        public void Remove(Attribute.AttributeTypes type) { mAttributes.RemoveAll(a => a.GetType().Name == type.ToString()); }
         public void Clear() { mAttributes.Clear(); }
 
         public void SetVisibility(bool visible, byte layers = 0) { Set(new VisibilityAttribute(visible) { ClientId = layers }); }

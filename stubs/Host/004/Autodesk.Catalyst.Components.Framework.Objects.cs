@@ -1,12 +1,12 @@
 // Stand-in for the platform's application, documents, sheets, settings, selection and transactions as
 // parts 004 and 005 use them; not the real API. Objects keep what is set on them; the selection keeps
 // the paths added; the transaction manager keeps the transactions committed to it.
+using System.Collections;
 using System.Collections.Generic;
-using System.Drawing;
 using Autodesk.Catalyst.Components.Core.Utility;
-using Autodesk.Catalyst.Components.Display.Scene;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Model.Objects;
+using Autodesk.Catalyst.Components.Interfaces.Traits;
 using Autodesk.Catalyst.Components.Interfaces.Types;
 
 namespace Autodesk.Catalyst.Components.Framework.Objects
@@ -30,28 +30,14 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         public List<RenderingStyleHandle> RenderingStyleHandles { get; set; }
         public List<Sheet> Sheets { get { return mSheets; } }
         public Sheet ActiveSheet { get; set; }
-        public Window MDIChild { get; set; }
-    }
-
-    public partial class Window
-    {
-        public Rectangle ClientWindowRectangle { get; set; }
     }
 
     public partial class Sheet : StorageObjectIdentified
     {
-        public Sheet(IStorageProvider provider) : base(provider) { }
+        public Sheet() : base(GlobalStorageProvider.Instance) { }
 
         public Application Application { get; set; }
-        public Scene Scene { get; set; }
         public StoryboardSequenceEntry StoryboardSequenceEntry { get; set; }
-    }
-
-    /// <summary>The scene a sheet is drawn in.</summary>
-    public partial class Scene
-    {
-        public Group TopNode { get; set; }
-        public View View { get; set; }
     }
 
     /// <summary>Settings kept with a document under their unique identifier.</summary>
@@ -94,6 +80,28 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
     /// <summary>Stored paths to objects, as a section group keeps the instances it clips.</summary>
     public partial class SavedSelection : List<TypedPathedStorageObject<IStorageObjectIdentified>>
     {
+    }
+
+    /// <summary>The state of objects kept at one step of a storyboard; it is dirty until it takes them again.</summary>
+    public partial class Snapshot : TraitLayer
+    {
+        public bool Dirty { get; set; }
+    }
+
+    public partial class Storyboard
+    {
+        public Sequence Sequence { get { return new Sequence(Entries); } }
+    }
+
+    /// <summary>The entries of a storyboard, in order.</summary>
+    public partial class Sequence : IEnumerable<SequenceEntry>
+    {
+        private readonly List<SequenceEntry> mEntries;
+
+        public Sequence(List<SequenceEntry> entries) { mEntries = entries; }
+
+        public IEnumerator<SequenceEntry> GetEnumerator() { return mEntries.GetEnumerator(); }
+        IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
     }
 
     public abstract partial class Transaction

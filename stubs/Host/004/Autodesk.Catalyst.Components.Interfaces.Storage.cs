@@ -1,8 +1,10 @@
 // Stand-in for the platform's storage layer as parts 004 and 005 use it (object states, identified
-// objects, the global provider, more save/load methods of the stream); not the real API. A change of
+// objects, the global provider, paths of stored objects, more save/load methods of the stream); not the
+// real API. A change of
 // state is kept; the stream keeps lists and objects under their names so that a load reads them back.
 using System.Collections.Generic;
 using Autodesk.Catalyst.Components.Core.Math;
+using Autodesk.Catalyst.Components.Core.Utility;
 
 namespace Autodesk.Catalyst.Components.Interfaces.Storage
 {
@@ -50,9 +52,45 @@ namespace Autodesk.Catalyst.Components.Interfaces.Storage
     /// <summary>The provider of objects that belong to no document.</summary>
     public partial class GlobalStorageProvider : IStorageProvider
     {
-        public static readonly GlobalStorageProvider Instance = new GlobalStorageProvider();
-
         public string UniqueIdentifier { get { return "Global"; } }
+    }
+
+    /// <summary>A path of stored objects.</summary>
+    public partial class PathedStorageObject
+    {
+        public PathedStorageObject(params IStorageObjectIdentified[] path) { Path = path; }
+
+        public IStorageObjectIdentified[] Path { get; private set; }
+
+        /// <summary>The stored objects of the path that follow the given root.</summary>
+        public static PathedStorageObject FromPathedObject(IStorageObjectIdentified root, PathedObject pathedObject)
+        {
+            List<IStorageObjectIdentified> path = new List<IStorageObjectIdentified>();
+            foreach (object element in pathedObject.Path)
+            {
+                if (element == root)
+                    path.Clear();
+                else if (element is IStorageObjectIdentified)
+                    path.Add((IStorageObjectIdentified)element);
+            }
+            return new PathedStorageObject(path.ToArray());
+        }
+
+        /// <summary>Whether the given path is the start of this one.</summary>
+        public bool BeginsWith(PathedStorageObject prefix)
+        {
+            if (prefix.Path.Length > Path.Length)
+                return false;
+            for (int i = 0; i < prefix.Path.Length; i++)
+                if (prefix.Path[i] != Path[i])
+                    return false;
+            return true;
+        }
+    }
+
+    public partial class TypedPathedStorageObject<T> : PathedStorageObject where T : class, IStorageObjectIdentified
+    {
+        public TypedPathedStorageObject(params IStorageObjectIdentified[] path) : base(path) { }
     }
 
     public partial class StorageStream

@@ -1,6 +1,6 @@
-// Stand-in for the platform's typed traits (values that objects expose, their shared types, and the
-// trait layers that snapshots keep) as parts 004 and 005 use them; not the real API. A trait keeps its
-// owner and value; a point trait interpolates linearly between two states.
+// Stand-in for the platform's typed traits (the value kinds of traits and their shared types, and the
+// trait layers that snapshots keep) as parts 004 and 005 use them; not the real API. A point trait
+// interpolates linearly between two states.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -32,29 +32,6 @@ namespace Autodesk.Catalyst.Components.Interfaces.Traits
         public string UniqueIdentifier { get; private set; }
         public string Name { get; private set; }
         public bool Styleable { get; set; }
-    }
-
-    public abstract partial class Trait<T> : ITrait
-    {
-        protected Trait(IRegisteredTypeActivationContext context) { }
-
-        protected Trait(ITraitOwner owner, T value)
-        {
-            Owner = owner;
-            Value = value;
-        }
-
-        public ITraitOwner Owner { get; private set; }
-        public T Value { get; set; }
-        public abstract ITraitType Type { get; }
-
-        object ITrait.Owner { get { return Owner; } }
-        object ITrait.Value { get { return Value; } set { Value = (T)value; } }
-
-        /// <summary>A copy of the trait, of the trait's own class.</summary>
-        public Trait<T> Copy() { return newInstance(); }
-
-        protected abstract Trait<T> newInstance();
     }
 
     public abstract partial class BoolTrait : Trait<bool>

@@ -20,36 +20,37 @@ namespace Autodesk.Catalyst.Components.Model.Objects
 
     public partial class ModelDocument : Document
     {
-        public ModelSheet ActiveModelSheet { get; set; }
+        public MDIChild MDIChild { get; set; }
+    }
+
+    public partial class MDIChild
+    {
+        public System.Drawing.Rectangle ClientWindowRectangle { get; set; }
     }
 
     public partial class ModelSheet : Sheet
     {
-        public ModelSheet(ModelDocument document) : base(document._StorageProvider) { ModelDocument = document; }
-
-        public ModelDocument ModelDocument { get; private set; }
+        public ModelDocument ModelDocument { get; set; }
     }
 
     public partial class ModelSheet3D : ModelSheet
     {
-        public ModelSheet3D(ModelDocument document) : base(document) { Background = new BackgroundValue(); }
+        private readonly BackgroundValue mBackground = new BackgroundValue();
 
-        public Model Model { get; set; }
-        public BackgroundValue Background { get; private set; }
+        public BackgroundValue Background { get { return mBackground; } }
     }
 
     /// <summary>The model of a 3D sheet: its top component instance and that instance's definition.</summary>
     public partial class Model
     {
         public ComponentInstance ComponentInstance { get; set; }
-        public ComponentDefinition ComponentDefinition { get; set; }
     }
 
     public partial class ComponentDefinition : StorageObjectIdentified
     {
         private readonly List<PropertySet> mPropertySets = new List<PropertySet>();
 
-        public ComponentDefinition(IStorageProvider provider) : base(provider) { }
+        public ComponentDefinition() : base(GlobalStorageProvider.Instance) { }
 
         public List<PropertySet> PropertySets { get { return mPropertySets; } }
         public SectionPlanes SectionPlanes { get; set; }
@@ -60,11 +61,9 @@ namespace Autodesk.Catalyst.Components.Model.Objects
     {
         private readonly List<PropertySet> mPropertySets = new List<PropertySet>();
 
-        public ComponentInstance(IStorageProvider provider) : base(provider) { Visible = true; }
+        public ComponentInstance() : base(GlobalStorageProvider.Instance) { }
 
-        public ComponentDefinition Child { get; set; }
         public List<PropertySet> PropertySets { get { return mPropertySets; } }
-        public bool Visible { get; set; }
         public IDisplayNodeGraphicsFactory GraphicsFactory { get; set; }
         public IStorageObject GraphicsCache { get; set; }
     }
@@ -165,36 +164,5 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         public SectionGroup Parent { get; set; }
         public List<ITrait> Traits { get { return mTraits; } }
         IEnumerable<ITrait> ITraitOwner.Traits { get { return mTraits; } }
-    }
-
-    /// <summary>The state of objects kept at one step of a storyboard.</summary>
-    public partial class Snapshot : TraitLayer
-    {
-        public bool Dirty { get; set; }
-    }
-
-    public partial class Sequence : List<SequenceEntry>
-    {
-    }
-
-    public partial class SequenceEntry
-    {
-    }
-
-    public partial class SnapshotSequenceEntry : SequenceEntry
-    {
-        public Snapshot Snapshot { get; set; }
-    }
-
-    public partial class StoryboardSequenceEntry : SequenceEntry
-    {
-        public Storyboard Storyboard { get; set; }
-    }
-
-    public partial class Storyboard
-    {
-        private readonly Sequence mSequence = new Sequence();
-
-        public Sequence Sequence { get { return mSequence; } }
     }
 }

@@ -1,12 +1,7 @@
 using Autodesk.Catalyst.Components.Core;
-using Autodesk.Catalyst.Components.Core.Geometry;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Display.Attributes;
-using Autodesk.Catalyst.Components.Display.ShaderStage;
-using Autodesk.Catalyst.Components.Display.Shading;
 using Autodesk.Catalyst.Components.Interfaces;
-using Autodesk.Catalyst.Components.Interfaces.FabInt;
-using Autodesk.Catalyst.Components.Model;
 using Autodesk.Catalyst.Components.OGSLink;
 using OGS;
 using OGS.Devices;
@@ -14,14 +9,9 @@ using OGS.Graphics;
 using OGS.Objects;
 using Autodesk.Catalyst.Components.Display.Metrics;
 using Autodesk.Catalyst.Components.Core.Metrics;
-using Autodesk.Catalyst.Components.Display.Shading.Texture;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Display.Scene.Resolve;
-using Autodesk.Catalyst.Components.ProteinMaterialUtility;
-using Color = Autodesk.Catalyst.Components.Display.Shading.Color;
-using OGSColor = OGS.ColorValue;
 using Autodesk.Catalyst.Components.Display.Scene;
-using Autodesk.Catalyst.Components.Environments;
 
 namespace Autodesk.Catalyst.Components.OGSLink
 {
@@ -147,7 +137,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         /// <summary>
         /// Answers for IRenderNode and defers every other interface to the base class.
         /// </summary>
-        internal object QueryInterface(UString interfaceID)
+        internal override object QueryInterface(UString interfaceID)
         {
             if (interfaceID == IRenderNode.InterfaceId)
             {
@@ -157,14 +147,14 @@ namespace Autodesk.Catalyst.Components.OGSLink
             return base.QueryInterface(interfaceID);
         }
 
-        internal void Draw(ADrawContext dc, TraversalState objectState, ref IWorldIterator iterator)
+        internal override void Draw(ADrawContext dc, TraversalState objectState, ref IWorldIterator iterator)
         {
         }
 
         /// <summary>
         /// Grid changes are always reported as an update, never as an add.
         /// </summary>
-        internal OGS.Graphics.IChangePacket CreateChangePacket()
+        internal override ChangePacketBase CreateChangePacket()
         {
             return new UpdateAgentChange(this);
         }
@@ -175,7 +165,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         /// attribute object still counts as a change. If the tree node has no attributes, nothing
         /// is compared and the render item is kept.
         /// </summary>
-        internal void Dirty(IRenderNode.DirtyFlags dirtyFlags)
+        internal override void Dirty(IRenderNode.DirtyFlags dirtyFlags)
         {
             LineAppearanceAttribute lineAppearance = null;
             if (null != TreeNode.Attributes)
@@ -275,7 +265,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         private bool _drawEnabled;
         private int _drawCounter;
 
-        internal void Draw(ADrawContext dc, TraversalState objectState, ref IWorldIterator iterator)
+        internal override void Draw(ADrawContext dc, TraversalState objectState, ref IWorldIterator iterator)
         {
         }
 
