@@ -1,7 +1,7 @@
 // Stand-in for the platform's storage layer as parts 004 and 005 use it (object states, identified
-// objects, the global provider, paths of stored objects, more save/load methods of the stream); not the
-// real API. A change of
-// state is kept; the stream keeps lists and objects under their names so that a load reads them back.
+// objects, handle equality, the global provider, paths of stored objects, more save/load methods of the
+// stream); not the real API. A change of state is kept; the stream keeps lists and objects under their
+// names so that a load reads them back.
 using System.Collections.Generic;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
@@ -47,6 +47,18 @@ namespace Autodesk.Catalyst.Components.Interfaces.Storage
 
         protected virtual void _StorageStateChangedToDeleted() { }
         protected virtual void _StorageStateChangedFromDeleted() { }
+    }
+
+    /// <summary>Two handles are equal when they refer to the same object.</summary>
+    public partial class StorageObjectHandle<T>
+    {
+        public override bool Equals(object obj)
+        {
+            StorageObjectHandle<T> other = obj as StorageObjectHandle<T>;
+            return other != null && ReferenceEquals(other.Target, Target);
+        }
+
+        public override int GetHashCode() { return Target == null ? 0 : Target.GetHashCode(); }
     }
 
     /// <summary>The provider of objects that belong to no document.</summary>
