@@ -253,6 +253,19 @@ namespace Tests.Annotations
         }
 
         [Fact]
+        public void PreviewWindowMaskIsUnselectableUnderInvisibleBorders()
+        {
+            var world = new World();
+            var window = new PreviewDetailViewVisibleWindow { Profile = World.Square(), Position = new Point2d(2, 3) };
+            var group = World.Create(window);
+            var mask = (Instance)group.GetChildrenList()[0];
+            var borders = (Group)group.GetChildrenList()[1];
+            Assert.Equal(Selectability.Disabled, mask.Attributes.Find<SelectabilityAttribute>().Selectability);
+            Assert.Equal(LineAppearance.LineStyle.Invisible, borders.Attributes.Find<LineAppearanceAttribute>().Appearance.Style);
+            Assert.Equal(3, group.Attributes.Find<TransformAttribute>().Matrix[1, 3]);
+        }
+
+        [Fact]
         public void DetailViewPreviewIsACentredPlaneTexturedFromTheThumbnailWhenItHasNoImage()
         {
             var world = new World();
