@@ -1,6 +1,8 @@
 // Stand-in for the platform's Autodesk.Catalyst.Components.Display.Attributes namespace: only what the OGS link calls.
 using System.Collections.Generic;
 using System;
+using Autodesk.Catalyst.Components.Core.Math;
+using Autodesk.Catalyst.Components.Display.Common;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 
 namespace Autodesk.Catalyst.Components.Display.Attributes
@@ -8,6 +10,17 @@ namespace Autodesk.Catalyst.Components.Display.Attributes
     public partial class Attribute : StorageObject
     {
         public AttributeType AttributeType { get; set; }
+
+        public enum AttributeTypes
+        {
+            None,
+            DisableNodePicking,
+            DisableNodeSelection,
+            DisableNodeSnapping,
+            AppearanceAttribute,
+        }
+
+        public byte ClientId { get; set; }
     }
 
     public partial class ShaderAttribute : Attribute
@@ -23,6 +36,10 @@ namespace Autodesk.Catalyst.Components.Display.Attributes
 
     public partial class LineAppearanceAttribute : Attribute
     {
+        public LineAppearanceAttribute() { }
+        public LineAppearanceAttribute(LineAppearance appearance) { Appearance = appearance; }
+
+        public LineAppearance Appearance { get; private set; }
     }
 
     public partial class ColorBlendAttribute : Attribute
@@ -32,6 +49,8 @@ namespace Autodesk.Catalyst.Components.Display.Attributes
     public partial class DepthPriorityAttribute : Attribute
     {
         public int DepthPriority { get; set; }
+
+        public DepthPriorityAttribute(byte priority) { DepthPriority = priority; }
     }
 
     public partial class OcclusionGroupAttribute : Attribute
@@ -39,6 +58,14 @@ namespace Autodesk.Catalyst.Components.Display.Attributes
         public int OcclusionType { get; set; }
 
         public Guid GroupId { get; set; }
+
+        public OcclusionGroupAttribute() { }
+
+        public OcclusionGroupAttribute(byte occlusionType, Guid groupId)
+        {
+            OcclusionType = occlusionType;
+            GroupId = groupId;
+        }
     }
 
     /// <summary>The attributes of a tree node: the list holds what was added.</summary>
@@ -73,5 +100,90 @@ namespace Autodesk.Catalyst.Components.Display.Attributes
         public byte DepthLayer { get; set; }
 
         public bool HasUnionClippingPlanes { get; set; }
+    }
+
+    public enum Selectability
+    {
+        SELECT_DISALLOW,
+        Disabled,
+    }
+
+    public partial class VisibilityAttribute : Attribute
+    {
+        public VisibilityAttribute(bool visible) { Visible = visible; }
+
+        public bool Visible { get; private set; }
+    }
+
+    public partial class DepthLayerAttribute : Attribute
+    {
+        public DepthLayerAttribute(byte layer) { Layer = layer; }
+
+        public byte Layer { get; private set; }
+    }
+
+    public partial class DisabledAttribute : Attribute
+    {
+        public DisabledAttribute() { }
+        public DisabledAttribute(AttributeTypes disabled) { Disabled = disabled; }
+        public DisabledAttribute(byte clientId) { ClientId = clientId; }
+
+        public AttributeTypes Disabled { get; private set; }
+    }
+
+    public partial class LongevityAttribute : Attribute
+    {
+        public enum Durations
+        {
+            REGENERATED,
+        }
+
+        public LongevityAttribute(Durations duration) { Duration = duration; }
+
+        public Durations Duration { get; private set; }
+    }
+
+    public partial class TransformAttribute : Attribute
+    {
+        public TransformAttribute(Matrix3d matrix) { Matrix = matrix; }
+
+        public Matrix3d Matrix { get; private set; }
+    }
+
+    public partial class ViewPlacementAttribute : Attribute
+    {
+    }
+
+    public partial class BillboardingAttribute : Attribute
+    {
+    }
+
+    public partial class PixelScalingAttribute : Attribute
+    {
+        public PixelScalingAttribute(float scale) { Scale = scale; }
+
+        public float Scale { get; private set; }
+    }
+
+    public partial class OpacityAttribute : Attribute
+    {
+        public OpacityAttribute(float opacity) { Opacity = opacity; }
+
+        public float Opacity { get; private set; }
+    }
+
+    public partial class SelectabilityAttribute : Attribute
+    {
+        public SelectabilityAttribute(Selectability selectability) { Selectability = selectability; }
+
+        public Selectability Selectability { get; private set; }
+        public int Priority { get; set; }
+    }
+
+    public partial class AppearanceAttribute : Attribute
+    {
+        public AppearanceAttribute(StdMaterial material) { Material = material; }
+
+        public StdMaterial Material { get; private set; }
     }
 }

@@ -1,7 +1,9 @@
 // Stands in for the platform's pick results (Autodesk.Catalyst.Components.Display.Common): a list of pick
 // items, each with its world point.
 using System.Collections.Generic;
+using System.Drawing;
 using Autodesk.Catalyst.Components.Core.Math;
+using Autodesk.Catalyst.Components.Interfaces.Storage;
 
 namespace Autodesk.Catalyst.Components.Display.Common
 {
@@ -19,5 +21,61 @@ namespace Autodesk.Catalyst.Components.Display.Common
         public FilterType ActiveFilterType { get; set; }
 
         public LightingMode ActiveLightingMode { get; set; }
+    }
+
+    public partial class StdMaterial : StorageObject
+    {
+        public StdMaterial(IStorageProvider provider) : base(provider) { }
+
+        public Color DiffuseColor { get; set; }
+        public Color EmissiveColor { get; set; }
+        public Texture DiffuseTexture { get; set; }
+    }
+
+    public partial class Texture
+    {
+        public Texture(Bitmap bitmap) { Bitmap = bitmap; }
+
+        public Bitmap Bitmap { get; private set; }
+    }
+
+    public partial class LineAppearance : StorageObject
+    {
+        public enum LineStyle
+        {
+            SOLID,
+            Dash,
+            Invisible,
+        }
+
+        public enum WeightSpace
+        {
+            Paper,
+            Object,
+        }
+
+        public LineAppearance(IStorageProvider provider) : base(provider) { }
+
+        public Color Color { get; set; }
+        public float Weight { get; set; }
+        public LineStyle Style { get; set; }
+        public WeightSpace Space { get; set; }
+    }
+
+    public partial class Background
+    {
+    }
+
+    /// <summary>The background a sheet shows.</summary>
+    public partial class BackgroundValue
+    {
+        public Background ActiveValue { get; set; }
+    }
+
+    public partial class SolidBackground : Background
+    {
+        public SolidBackground(Color color) { Color = color; }
+
+        public Color Color { get; private set; }
     }
 }

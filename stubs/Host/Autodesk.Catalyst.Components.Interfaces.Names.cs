@@ -5,4 +5,21 @@ namespace Autodesk.Catalyst.Components.Interfaces.Names
     {
         public const string CommandActiveWindow = "CommandActiveWindow";
     }
+
+    public static partial class Settings
+    {
+        public static class RenderingSettings
+        {
+            public const string UniqueIdentifier = "Catalyst-Settings-RenderingStyle";
+            public const string UniqueIdentifierOld = "Catalyst-Settings-Rendering";
+        }
+    }
+
+    public static partial class ActionTypes
+    {
+        public static class ComponentInstanceOccurrence
+        {
+            public const string ChangeTransformationActionType = "Catalyst-ActionType-ComponentInstanceOccurrence-ChangeTransformation";
+        }
+    }
 }

@@ -1,8 +1,8 @@
 // Stand-in for the platform's shape service (the outline profiles of the label shapes, by shape id);
 // not the real API. It hands out the profile added for a shape id.
-using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System;
 using Autodesk.Catalyst.Components.Framework.Services;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Profiles.Objects;

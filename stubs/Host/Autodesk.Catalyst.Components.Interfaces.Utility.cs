@@ -1,7 +1,7 @@
 // Stand-in for the platform's enumerator over storage-object handles; not the real API. It hands out
 // each handle's target.
-using System.Collections;
 using System.Collections.Generic;
+using System.Collections;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 
 namespace Autodesk.Catalyst.Components.Interfaces.Utility
