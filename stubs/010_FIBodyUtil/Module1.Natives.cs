@@ -137,15 +137,21 @@ internal unsafe partial class Module1
 
     internal static void entity_satgen_name_add(ENTITY* entity, sbyte* name, sbyte* value)
     {
-        mNameAttributes[new KeyValuePair<long, string>((long)entity, new string(name))] = new string(value);
+        lock (mNameAttributes)
+        {
+            mNameAttributes[new KeyValuePair<long, string>((long)entity, new string(name))] = new string(value);
+        }
     }
 
     internal static bool entity_satgen_name_find(ENTITY* entity, sbyte* name, sbyte* value)
     {
         string found;
-        if (!mNameAttributes.TryGetValue(new KeyValuePair<long, string>((long)entity, new string(name)), out found))
+        lock (mNameAttributes)
         {
-            return false;
+            if (!mNameAttributes.TryGetValue(new KeyValuePair<long, string>((long)entity, new string(name)), out found))
+            {
+                return false;
+            }
         }
         byte[] bytes = System.Text.Encoding.Default.GetBytes(found);
         Marshal.Copy(bytes, 0, (IntPtr)value, bytes.Length);

@@ -70,20 +70,26 @@ namespace Autodesk.Catalyst.Freeway.Components.FITag
         /// <summary>Registers an entity of a kind and returns its tag (the same tag if it already has one).</summary>
         public static TagIdType Register(TagEntityKind kind, void* entity)
         {
-            TagIdType tag;
-            if (!mTags.TryGetValue((long)entity, out tag))
+            lock (mEntities)
             {
-                tag = new TagIdType(mNextId++);
-                mTags[(long)entity] = tag;
+                TagIdType tag;
+                if (!mTags.TryGetValue((long)entity, out tag))
+                {
+                    tag = new TagIdType(mNextId++);
+                    mTags[(long)entity] = tag;
+                }
+                mEntities[tag] = new KeyValuePair<TagEntityKind, long>(kind, (long)entity);
+                return tag;
             }
-            mEntities[tag] = new KeyValuePair<TagEntityKind, long>(kind, (long)entity);
-            return tag;
         }
 
         public static TagIdType FIGetEntityTag(void* entity)
         {
-            TagIdType tag;
-            return mTags.TryGetValue((long)entity, out tag) ? tag : null;
+            lock (mEntities)
+            {
+                TagIdType tag;
+                return mTags.TryGetValue((long)entity, out tag) ? tag : null;
+            }
         }
 
         public static void* FIGetBodyFromTag(TagIdType tag) { return Find(tag, TagEntityKind.Body); }
@@ -96,12 +102,15 @@ namespace Autodesk.Catalyst.Freeway.Components.FITag
 
         private static void* Find(TagIdType tag, TagEntityKind kind)
         {
-            KeyValuePair<TagEntityKind, long> entry;
-            if (tag != null && mEntities.TryGetValue(tag, out entry) && entry.Key == kind)
+            lock (mEntities)
             {
-                return (void*)entry.Value;
+                KeyValuePair<TagEntityKind, long> entry;
+                if (tag != null && mEntities.TryGetValue(tag, out entry) && entry.Key == kind)
+                {
+                    return (void*)entry.Value;
+                }
+                return null;
             }
-            return null;
         }
     }
 }
