@@ -2,11 +2,7 @@ using System;
 using System.Linq;
 using System.Runtime.InteropServices;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
-using Autodesk.Catalyst.Freeway.Components.FIExternalDatabaseInfo;
 using Autodesk.Catalyst.Freeway.Components.FIDCM2Solver;
-using Autodesk.Catalyst.Freeway.Components.FIUtility;
-using Autodesk.Catalyst.Freeway.Components.ComponentUtility;
-using FIAssoConstraintUtility = Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.FIAssociativeConstraintUtility;
 
 namespace Autodesk.Catalyst.Freeway.Components.FIRequests
 {
