@@ -122,6 +122,12 @@ namespace aiForm
         public static bool IsModelled(EDGE* edge) { return false; }
         public static int EdgeCount(void* body) { return 0; }
         public static bool GetMirrorPlaneBoundary(void* body, awLinear.Point* center, awLinear.Point* normal, awLinear.Point* corners) { return false; }
+
+        /// <summary>The view the kernel drags and snaps in, as last set.</summary>
+        public static awLinear.Point ViewDirection;
+        public static awLinear.Point ViewUp;
+
+        public static void SetView(awLinear.Point* direction, awLinear.Point* up) { ViewDirection = *direction; ViewUp = *up; }
     }
 }
 

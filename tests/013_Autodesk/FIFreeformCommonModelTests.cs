@@ -4,6 +4,7 @@ using System.Runtime.InteropServices;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Interfaces.Framework.Events;
+using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Freeway.Components.FITag;
 using FreeformModel::Autodesk.Catalyst.Freeway.Components.FIFreeformCommonModel;
 using Xunit;
@@ -12,6 +13,7 @@ using EndPointManip = FreeformModel::aiForm.EndPointManip;
 using LineSeg = FreeformModel::aiForm.LineSeg;
 using PointList = FreeformModel::aiForm.PointList;
 using Session = FreeformModel::aiBase.Session;
+using FreeformKernel = FreeformModel::aiForm.FreeformKernel;
 using AwPoint = FreeformModel::awLinear.Point;
 
 namespace Tests.FIFreeformCommonModel
@@ -100,6 +102,14 @@ namespace Tests.FIFreeformCommonModel
             var point = new Point3d(7, 7, 7);
             Assert.False(edit.EvalCurvePoint(new TagIdType(1), 0.5, ref point));
             Assert.Equal(7.0, point.x);
+
+            // The camera is handed to the kernel in the edited body's space.
+            var sheet = new ModelSheet { ActiveCamera = new Camera { Direction = new Vector3d(0, 0, -1), Up = new Vector3d(0, 1, 0) } };
+            var turn = new Matrix3d(true);
+            turn.setRotation(Point3d.kOrigin, new Vector3d(0, 0, 1), System.Math.PI / 2);
+            FIEditEdgeController.UpdateCamera(sheet, turn);
+            Assert.Equal(-1.0, FreeformKernel.ViewUp.x, 9);
+            Assert.Equal(-1.0, FreeformKernel.ViewDirection.z, 9);
 
             var end = new EndManipulator(edit);
             Assert.True(end.Native->IsLine && end.Native->Dragging);

@@ -1,3 +1,5 @@
+using Autodesk.Catalyst.Components.Core.Math;
+using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Freeway.Components.UCFreeformInterface;
 
 namespace Autodesk.Catalyst.Freeway.Components.FIFreeformCommonModel
@@ -23,6 +25,25 @@ public partial class FIEditEdgeController : FICurveNetController
     public unsafe override UCCurveNetController* GetController()
     {
         return (UCCurveNetController*)m_ctrl;
+    }
+
+    /// <summary>
+    /// Gives the freeform kernel the sheet camera's view, taken into the edited body's space by
+    /// transform, so that dragging and snapping follow the view.
+    /// </summary>
+    public static unsafe void UpdateCamera( ModelSheet sheet, Matrix3d transform )
+    {
+        Vector3d direction = transform * sheet.ActiveCamera.Direction;
+        Vector3d up = transform * sheet.ActiveCamera.Up;
+        awLinear.Point d = new awLinear.Point();
+        awLinear.Point u = new awLinear.Point();
+        d.x = direction.x;
+        d.y = direction.y;
+        d.z = direction.z;
+        u.x = up.x;
+        u.y = up.y;
+        u.z = up.z;
+        aiForm.FreeformKernel.SetView( &d, &u );
     }
 
     /// <summary>

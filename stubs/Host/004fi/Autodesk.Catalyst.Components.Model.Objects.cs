@@ -1,0 +1,11 @@
+// Stand-in for the platform's model camera: its view direction and up vector, as set; not the real API.
+using Autodesk.Catalyst.Components.Core.Math;
+
+namespace Autodesk.Catalyst.Components.Model.Objects
+{
+    public partial class Camera
+    {
+        public Vector3d Direction { get; set; }
+        public Vector3d Up { get; set; }
+    }
+}
