@@ -1,9 +1,13 @@
 // The program's start. The parts are loaded by a CAD host that is absent, so this console program does
 // the host's part and no more: it creates the platform's stand-in application, activates the parts'
 // plug-ins that are in the build, and runs the command named on its command line.
+extern alias FIFreeformCommonModel;
 using System;
 using Autodesk.AutoCAD.ButterflyExt;
+using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
+using Autodesk.Catalyst.Components.Interfaces.Framework.Events;
+using AliasShutter = FIFreeformCommonModel::Autodesk.Catalyst.Freeway.Components.FIFreeformCommonModel.AliasShutter;
 
 namespace Example
 {
@@ -12,7 +16,16 @@ namespace Example
         public static int Main(string[] args)
         {
             Application application = new Application();
+            // Part 013: the freeform kernel's native memory is released when the application closes.
+            application.ApplicationEvents.OnApplicationClose += AliasShutter.ApplicationEvents_OnApplicationClose;
 
+            int result = Run(application, args);
+            application.ApplicationEvents.FireApplicationClose(new ApplicationEventContext(application, application, EventContextTiming.Before));
+            return result;
+        }
+
+        private static int Run(Application application, string[] args)
+        {
             string command = args.Length > 0 ? args[0] : string.Empty;
             switch (command)
             {

@@ -3,12 +3,17 @@ using System.Collections.Generic;
 using System.Collections;
 using Autodesk.Catalyst.Components.Display.Geometry;
 using Autodesk.Catalyst.Components.Interfaces.Core;
+using Autodesk.Catalyst.Components.Interfaces.Storage;
 
 namespace Autodesk.Catalyst.Components.Body.Objects
 {
-    public partial class Body
+    public partial class Body : Entity
     {
         public Meshes Meshes { get; set; }
+
+        private readonly List<Edge> mEdges = new List<Edge>();
+
+        public List<Edge> Edges { get { return mEdges; } }
     }
 
     public partial class Face
@@ -48,5 +53,19 @@ namespace Autodesk.Catalyst.Components.Body.Objects
     public partial class Mesh : Geometry, ITriangleMesh
     {
         public Material Material { get; set; }
+    }
+
+    /// <summary>What the providing modeller records about an entity (its tag, for the freeform modeller).</summary>
+    public partial class EntityProviderInformation
+    {
+    }
+
+    public partial class Entity : StorageObject
+    {
+        public EntityProviderInformation ProviderInformation { get; set; }
+    }
+
+    public partial class Edge : Entity
+    {
     }
 }

@@ -246,6 +246,13 @@ namespace Autodesk.Catalyst.Components.Framework.Events
         {
             OnApplicationEventTimer?.Invoke(context);
         }
+
+        public event ApplicationEventContextHandler OnApplicationClose;
+
+        public void FireApplicationClose(ApplicationEventContext context)
+        {
+            OnApplicationClose?.Invoke(context);
+        }
     }
 
     public partial class NativeDragAndDropArgs

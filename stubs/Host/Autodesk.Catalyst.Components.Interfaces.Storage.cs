@@ -132,6 +132,8 @@ namespace Autodesk.Catalyst.Components.Interfaces.Storage
 
         protected virtual void _StorageStateChangedToDeleted() { }
         protected virtual void _StorageStateChangedFromDeleted() { }
+
+        public StorageObject _StorageDocument { get; set; }
     }
 
     /// <summary>A storage object with an identifier acquired from its provider.</summary>

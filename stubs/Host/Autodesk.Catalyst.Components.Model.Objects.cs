@@ -41,6 +41,8 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         public Point3d Target { get; set; }
         public Vector3d Up { get; set; }
         public IEnumerable<ITrait> Traits { get { return mTraits; } }
+
+        public Vector3d Direction { get; set; }
     }
 
     public partial class ModelWindow : Autodesk.Catalyst.Components.Display.Window

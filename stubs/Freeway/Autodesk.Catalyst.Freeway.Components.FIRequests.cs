@@ -2,8 +2,8 @@
 // body creation, multi-body modification with and without solve) and the reblend tweaker; not the real
 // API. Executing does no modelling; the data a request is handed (bodies, reblend faces and radius) is
 // kept so a caller can read it back.
-using System;
 using System.Collections.Generic;
+using System;
 using Autodesk.Catalyst.Freeway.Components.FITag;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
 
