@@ -14,6 +14,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
     {
         private Point3d mOrigin = Point3d.kOrigin;
         private string mText = String.Empty;
+        private bool mFixed;
 
         protected WorkGeometry(ComponentDefinition provider, Point3d origin)
             : base(provider._StorageProvider)
@@ -35,6 +36,11 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         public Point3d Origin { get { return mOrigin; } set { mOrigin = value; } }
 
         public string Text { get { return mText; } set { mText = value; } }
+
+        /// <summary>
+        /// A fixed work feature keeps its place: the commands that move geometry leave it out.
+        /// </summary>
+        public bool Fixed { get { return mFixed; } set { mFixed = value; } }
 
         #endregion
 

@@ -84,18 +84,29 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.Objects
     {
     }
 
-    public partial class FreewayWorkPlane
+    /// <summary>A work plane of a component, at its location.</summary>
+    public partial class FreewayWorkPlane : WorkGeometry
     {
+        public FreewayWorkPlane(FreewayComponent component, BoundedPlane location) : base(component) { Location = location; }
+
         public BoundedPlane Location { get; set; }
+        public override string ToString(int precision) { return string.Empty; }
     }
 
-    public partial class FreewayWorkAxis
+    /// <summary>A work axis of a component, along its location.</summary>
+    public partial class FreewayWorkAxis : WorkGeometry
     {
+        public FreewayWorkAxis(FreewayComponent component, Line location) : base(component) { Location = location; }
+
         public Line Location { get; set; }
+        public override string ToString(int precision) { return string.Empty; }
     }
 
-    public partial class FreewayWorkPoint
+    /// <summary>A work point of a component.</summary>
+    public partial class FreewayWorkPoint : WorkGeometry
     {
-        public Point3d Location { get; set; }
+        public FreewayWorkPoint(FreewayComponent component, Point3d location) : base(component, location) { }
+
+        public override string ToString(int precision) { return string.Empty; }
     }
 }
