@@ -439,12 +439,12 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                 {
                     switch (toogleCmdStateArgs.mContextArg)
                     {
-                        case ToggleOptionCommandStateEventArgs.ContextArgs.MenuStateOn:
+                        case ToggleOptionCommandStateEventArgs.ContextArgs.Checked:
                             {
                                 mKeepOriginalPart = true;
                             }
                             break;
-                        case ToggleOptionCommandStateEventArgs.ContextArgs.MenuStateOff:
+                        case ToggleOptionCommandStateEventArgs.ContextArgs.Unchecked:
                             {
                                 mKeepOriginalPart = false;
                             }
@@ -460,12 +460,12 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                 {
                     switch (toogleCmdStateArgs.mContextArg)
                     {
-                        case ToggleOptionCommandStateEventArgs.ContextArgs.MenuStateOn:
+                        case ToggleOptionCommandStateEventArgs.ContextArgs.Checked:
                             {
                                 mKeepTools = true;
                             }
                             break;
-                        case ToggleOptionCommandStateEventArgs.ContextArgs.MenuStateOff:
+                        case ToggleOptionCommandStateEventArgs.ContextArgs.Unchecked:
                             {
                                 mKeepTools = false;
                             }

@@ -1330,7 +1330,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
 
             if (optEventArgs != null)
             {
-                if (optEventArgs.mContextArg == OptionCommandStateEventArgs.ContextArgs.PostOptionChange)
+                if (optEventArgs.mContextArg == OptionCommandStateEventArgs.ContextArgs.PreOptionChange)
                 {
                     // At the start of an option change the flag makes ValidateInputsForRequest
                     // return false, so the preview rolls back without running a request. The

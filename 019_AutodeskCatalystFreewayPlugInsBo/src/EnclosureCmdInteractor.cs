@@ -156,7 +156,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                     FreewayCommandFramework.OptionsCommandState sender1 = sender as FreewayCommandFramework.OptionsCommandState;
                     switch (optArg.mContextArg)
                     {
-                        case FreewayCommandFramework.OptionCommandStateEventArgs.ContextArgs.OPTION_CHANGED:
+                        case FreewayCommandFramework.OptionCommandStateEventArgs.ContextArgs.OptionChanged:
                             // States are told apart by UniqueIdentifier, so each identifier must
                             // match the one assigned in CreateCommandStates.
                             if (sender1.UniqueIdentifier == IDS_OPTION_CMDSTATE)
@@ -185,7 +185,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                     FreewayCommandFramework.ToggleOptionCommandStateEventArgs toggleArgs = cmdEventArgs as FreewayCommandFramework.ToggleOptionCommandStateEventArgs;
                     if (toggleArgs != null)
                     {
-                        if (toggleArgs.mContextArg == FreewayCommandFramework.ToggleOptionCommandStateEventArgs.ContextArgs.TOGGLED_FROM_OFF_TO_ON)
+                        if (toggleArgs.mContextArg == FreewayCommandFramework.ToggleOptionCommandStateEventArgs.ContextArgs.Checked)
                         {
                             // The flip state is pushed into the request, then the modifier is
                             // restarted so the handle follows the new direction.
@@ -219,8 +219,8 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                             {
                                 switch (distArgs.mModificationState)
                                 {
-                                    case FreewayCommandFramework.DistanceCommandStateEventArgs.DistanceModificationState.MODIFIER_FINISHED_WITH_ACCEPT:
-                                    case FreewayCommandFramework.DistanceCommandStateEventArgs.DistanceModificationState.MODIFIER_PREVIEW_CHANGED:
+                                    case FreewayCommandFramework.DistanceCommandStateEventArgs.DistanceModificationState.Completed:
+                                    case FreewayCommandFramework.DistanceCommandStateEventArgs.DistanceModificationState.Modifiying:
                                         // Both the live preview and the accepted value write the
                                         // offset into the request, so the request always holds the
                                         // latest dragged value. Negative values cannot arrive here

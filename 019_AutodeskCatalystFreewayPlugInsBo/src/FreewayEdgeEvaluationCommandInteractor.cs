@@ -92,8 +92,8 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                 SelectionCommandState.SelectionCmdStateBodyTypeFilter.kAll);
             edgeSelCmdState.UniqueIdentifier = IDS_EDGE_EVALUATION_EDGE_SEL_STATE;
 
-            edgeSelCmdState.ControlText = UI.BodyModificationCommandsRes.IDS_EDGE_EVALUATION_EDGE_SEL_STATE;
-            edgeSelCmdState.ControlRibbonGroupName = UI.BodyModificationCommandsRes.IDS_EDGE_EVALUATION_EDGE_SEL_GROUP_NAME;
+            edgeSelCmdState.ControlText = Properties.BodyModificationCommandsRes.IDS_EDGE_EVALUATION_EDGE_SEL_STATE;
+            edgeSelCmdState.ControlRibbonGroupName = Properties.BodyModificationCommandsRes.IDS_EDGE_EVALUATION_EDGE_SEL_GROUP_NAME;
             edgeSelCmdState.MultiSelection = true;
             edgeSelCmdState.DefaultActive = true;
             edgeSelCmdState.HasRibbonRepresentation = true;
@@ -102,37 +102,37 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             edgeSelCmdState.ValidSelectionEssentialForCmdPreview = false;
             edgeSelCmdState.ValidForAutoSelect = false;
             edgeSelCmdState.ValidForSelectionPill = true;
-            edgeSelCmdState.GlyphText = UI.BodyModificationCommandsRes.IDS_EDGE_EVALUATION_EDGE_SEL_STATE;
-            edgeSelCmdState.Prompt = UI.BodyModificationCommandsRes.IDS_EDGE_EVALUATION_EDGE_SEL_PROMPT;
+            edgeSelCmdState.GlyphText = Properties.BodyModificationCommandsRes.IDS_EDGE_EVALUATION_EDGE_SEL_STATE;
+            edgeSelCmdState.Prompt = Properties.BodyModificationCommandsRes.IDS_EDGE_EVALUATION_EDGE_SEL_PROMPT;
             AddCommandState(edgeSelCmdState);
 
             // Create and add options command to the sync of states
             GlyphableOptionCommandState optionsDisplayMode = new GlyphableOptionCommandState(Application, this, true);
 
             optionsDisplayMode.UniqueIdentifier = IDS_EDGE_EVALUATION_DISPLAY_MODE_STATE;
-            optionsDisplayMode.ControlRibbonGroupName = UI.BodyModificationCommandsRes.IDS_EDGE_EVALUATION_DISPLAY_MODE_STATE;
+            optionsDisplayMode.ControlRibbonGroupName = Properties.BodyModificationCommandsRes.IDS_EDGE_EVALUATION_DISPLAY_MODE_STATE;
             optionsDisplayMode.FirePreOptionChange = true;
             optionsDisplayMode.IsGlyphNeeded = true;
-            optionsDisplayMode.AddCommandStateOption(Statics.GlyphMenuStruct(UI.BodyModificationCommandsRes.IDS_EDGE_EVALUATION_COMB_DISPLAY_MODE,
+            optionsDisplayMode.AddCommandStateOption(Statics.GlyphMenuStruct(Properties.BodyModificationCommandsRes.IDS_EDGE_EVALUATION_COMB_DISPLAY_MODE,
                 Autodesk.Catalyst.Freeway.UI.Controls.Glyph.Controls.GlyphPositionEnum.BottomLeft), true);
-            optionsDisplayMode.AddCommandStateOption(Statics.GlyphMenuStruct(UI.BodyModificationCommandsRes.IDS_EDGE_EVALUATION_COMBOUTLINE_DISPLAY_MODE,
+            optionsDisplayMode.AddCommandStateOption(Statics.GlyphMenuStruct(Properties.BodyModificationCommandsRes.IDS_EDGE_EVALUATION_COMBOUTLINE_DISPLAY_MODE,
                 Autodesk.Catalyst.Freeway.UI.Controls.Glyph.Controls.GlyphPositionEnum.BottomLeft));
-            optionsDisplayMode.AddCommandStateOption(Statics.GlyphMenuStruct(UI.BodyModificationCommandsRes.IDS_EDGE_EVALUATION_COMBSHADEOUTLINE_DISPLAY_MODE,
+            optionsDisplayMode.AddCommandStateOption(Statics.GlyphMenuStruct(Properties.BodyModificationCommandsRes.IDS_EDGE_EVALUATION_COMBSHADEOUTLINE_DISPLAY_MODE,
                 Autodesk.Catalyst.Freeway.UI.Controls.Glyph.Controls.GlyphPositionEnum.BottomLeft));
             // Set initial offsets for this command state - to be automatically arranged horizontal by Glyph Manager
             optionsDisplayMode.SetGlyphPlacementIndex(mGlyphPlacementIndexU++, mGlyphPlacementIndexV, mGlyphInitOffsetU, mGlyphInitOffsetV);
             optionsDisplayMode.SetUIType(UIRepEnum.kRibbonList);
             // Comb-outline is selected by default, which matches the DisplayMode given to the
             // curve evaluation state below and the fallback in GetDisplayMode.
-            optionsDisplayMode.SelectedOption = UI.BodyModificationCommandsRes.IDS_EDGE_EVALUATION_COMBOUTLINE_DISPLAY_MODE;
+            optionsDisplayMode.SelectedOption = Properties.BodyModificationCommandsRes.IDS_EDGE_EVALUATION_COMBOUTLINE_DISPLAY_MODE;
             AddCommandState(optionsDisplayMode);      
 
             //Create and add a toggleoption command state
             GlyphableToggleOptionCommandState checkBoxCmdState = new GlyphableToggleOptionCommandState(Application, this, null);
             checkBoxCmdState.UniqueIdentifier = IDS_EDGE_EVALUATION_MINMAX_RADIUS_DISPLAY_MODE_STATE;
             checkBoxCmdState.ControlIcon = Autodesk.Catalyst.Freeway.Properties.FreewayResource.IconMinMaxRadius;
-            checkBoxCmdState.ControlText = UI.BodyModificationCommandsRes.IDS_EDGE_EVALUATION_MIN_MAX_RADIUS_DISPLAY_MODE_STATE;
-            checkBoxCmdState.ControlRibbonGroupName = UI.BodyModificationCommandsRes.IDS_EDGE_EVALUATION_MIN_MAX_RADIUS_DISPLAY_GROUP_NAME;
+            checkBoxCmdState.ControlText = Properties.BodyModificationCommandsRes.IDS_EDGE_EVALUATION_MIN_MAX_RADIUS_DISPLAY_MODE_STATE;
+            checkBoxCmdState.ControlRibbonGroupName = Properties.BodyModificationCommandsRes.IDS_EDGE_EVALUATION_MIN_MAX_RADIUS_DISPLAY_GROUP_NAME;
             checkBoxCmdState.FirePreToggle = true;
             checkBoxCmdState.Checked = false;
             checkBoxCmdState.ShowRibbon = true;
@@ -141,7 +141,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             // Create and add CombDensityState to the sync of states
             SimpleRealValueState combDensity = new SimpleRealValueState(Application, this, IDS_EDGE_EVALUATION_COMB_DENSITY_STATE, UnitType.kDistance);
             combDensity.ShowRibbon = true;
-            combDensity.ControlRibbonGroupName = UI.BodyModificationCommandsRes.IDS_EDGE_EVALUATION_DENSITY_GROUP_NAME;
+            combDensity.ControlRibbonGroupName = Properties.BodyModificationCommandsRes.IDS_EDGE_EVALUATION_DENSITY_GROUP_NAME;
             combDensity.UniqueIdentifier = IDS_EDGE_EVALUATION_COMB_DENSITY_STATE;
             combDensity.PositiveValuesOnly = true;
             // These starting density and scale values repeat the ones given to the curve
@@ -159,7 +159,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             // Create and add CombScaleState to the sync of states
             SimpleRealValueState combScale = new SimpleRealValueState(Application, this, IDS_EDGE_EVALUATION_COMB_SCALE_STATE, UnitType.kDistance);
             combScale.ShowRibbon = true;
-            combScale.ControlRibbonGroupName = UI.BodyModificationCommandsRes.IDS_EDGE_EVALUATION_SCALE_GROUP_NAME;
+            combScale.ControlRibbonGroupName = Properties.BodyModificationCommandsRes.IDS_EDGE_EVALUATION_SCALE_GROUP_NAME;
             combScale.UniqueIdentifier = IDS_EDGE_EVALUATION_COMB_SCALE_STATE;
             combScale.PositiveValuesOnly = true;
             combScale.Value = 10;
@@ -174,8 +174,8 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             curveEvalState.Density = 21;
             curveEvalState.Scale = 10;
             curveEvalState.DisplayMode = CurvatureDisplayMode.kCombOutline;
-            curveEvalState.MinRadiusText = UI.BodyModificationCommandsRes.IDS_EDGE_EVALUATION_MIN_RADIUS_TEXT;
-            curveEvalState.MaxRadiusText = UI.BodyModificationCommandsRes.IDS_EDGE_EVALUATION_MAX_RADIUS_TEXT;
+            curveEvalState.MinRadiusText = Properties.BodyModificationCommandsRes.IDS_EDGE_EVALUATION_MIN_RADIUS_TEXT;
+            curveEvalState.MaxRadiusText = Properties.BodyModificationCommandsRes.IDS_EDGE_EVALUATION_MAX_RADIUS_TEXT;
             AddCommandState(curveEvalState);
         }
 
@@ -491,15 +491,15 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             // min/max radius flag is then ORed into whichever mode was chosen.
             CurvatureDisplayMode displayMode = CurvatureDisplayMode.kCombOutline;
 
-            if (option == UI.BodyModificationCommandsRes.IDS_EDGE_EVALUATION_COMB_DISPLAY_MODE)
+            if (option == Properties.BodyModificationCommandsRes.IDS_EDGE_EVALUATION_COMB_DISPLAY_MODE)
             {
                 displayMode = CurvatureDisplayMode.kComb;
             }
-            else if (option == UI.BodyModificationCommandsRes.IDS_EDGE_EVALUATION_COMBOUTLINE_DISPLAY_MODE)
+            else if (option == Properties.BodyModificationCommandsRes.IDS_EDGE_EVALUATION_COMBOUTLINE_DISPLAY_MODE)
             {
                 displayMode = CurvatureDisplayMode.kCombOutline;
             }
-            else if (option == UI.BodyModificationCommandsRes.IDS_EDGE_EVALUATION_COMBSHADEOUTLINE_DISPLAY_MODE)
+            else if (option == Properties.BodyModificationCommandsRes.IDS_EDGE_EVALUATION_COMBSHADEOUTLINE_DISPLAY_MODE)
             {
                 displayMode = CurvatureDisplayMode.kCombShadeOutline;
             }
@@ -685,7 +685,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
         {
             get
             {
-                return UI.BodyModificationCommandsRes.IDS_EDGE_EVALUATION_CONTEXTPAGE_NAME;
+                return Properties.BodyModificationCommandsRes.IDS_EDGE_EVALUATION_CONTEXTPAGE_NAME;
             }
         }
 

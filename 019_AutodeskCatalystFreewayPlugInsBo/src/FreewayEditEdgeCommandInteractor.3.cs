@@ -108,8 +108,8 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                 dataModifier.m_yVect = new Vector3d(0, 1, 0);
                 dataModifier.m_zVect = new Vector3d(0, 0, 1);
             }
-            dataModifier.m_SelectableComponents = Autodesk.Catalyst.Freeway.CommandFramework.Modifiers.FreewayTriadModifier.ModifierComponentType.All ^ Autodesk.Catalyst.Freeway.CommandFramework.Modifiers.FreewayTriadModifier.ModifierComponentType.ScaleAxis; // selectable in all directions except scale TRI-47337
-            dataModifier.m_VisibleModifiers = Autodesk.Catalyst.Freeway.CommandFramework.Modifiers.FreewayTriadModifier.ModifierComponentType.All ^ Autodesk.Catalyst.Freeway.CommandFramework.Modifiers.FreewayTriadModifier.ModifierComponentType.ScaleAxis; 
+            dataModifier.m_SelectableComponents = Autodesk.Catalyst.Freeway.CommandFramework.Modifiers.FreewayTriadModifier.ModifierComponentType.All; // selectable in all directions except scale TRI-47337
+            dataModifier.m_VisibleModifiers = Autodesk.Catalyst.Freeway.CommandFramework.Modifiers.FreewayTriadModifier.ModifierComponentType.All; 
 
             // A triad that is already showing is deactivated first so that the new modifier data
             // takes effect.

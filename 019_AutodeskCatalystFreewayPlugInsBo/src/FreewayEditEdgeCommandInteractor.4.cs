@@ -258,7 +258,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                 bool bIsInputEditChanging = GetTransformationCommandState().IsInputEditChanging();
                 switch (transitionCmdEvent.mModificationState)
                 {
-                    case TransformationCommandStateEventArgs.TransformationState.Started:
+                    case TransformationCommandStateEventArgs.TransformationState.Modifiying:
                         {
                             if (!bIsInputEditChanging)
                             {
@@ -319,7 +319,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                             }
                         }
                         break;
-                    case TransformationCommandStateEventArgs.TransformationState.Done:
+                    case TransformationCommandStateEventArgs.TransformationState.Completed:
                         {
                             if (!bIsInputEditChanging)
                             {
@@ -340,7 +340,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                             }
                             break;
                         }
-                    case TransformationCommandStateEventArgs.TransformationState.RotationBuilderDone:
+                    case TransformationCommandStateEventArgs.TransformationState.ActiveModifierComponentChanged:
                         {
                             if (GetTransformationCommandState().ActiveModifierComponent() != null)
                             {
@@ -357,7 +357,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                     // A Done with no moving step in between only puts the triad back on the
                     // corrected grab handle. No end message is sent, so nothing changes on the
                     // edge.
-                    if (TransformationCommandStateEventArgs.TransformationState.Done == transitionCmdEvent.mModificationState && !mHaveModifying)
+                    if (TransformationCommandStateEventArgs.TransformationState.Completed == transitionCmdEvent.mModificationState && !mHaveModifying)
                     {
                         //We only have start and finish messages without moving in end position changing.
                         mbDragStarted = true;
@@ -378,7 +378,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                         return;
                     }
 
-                    if (TransformationCommandStateEventArgs.TransformationState.Done == transitionCmdEvent.mModificationState)
+                    if (TransformationCommandStateEventArgs.TransformationState.Completed == transitionCmdEvent.mModificationState)
                     {
                         // This is cleared before the end message is handled, so the next drag
                         // starts from a state with no move recorded.

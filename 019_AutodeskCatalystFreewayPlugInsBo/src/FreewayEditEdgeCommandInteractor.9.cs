@@ -195,7 +195,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
       // Triad
       private void OnTriadSwitchChanged(ToggleOptionCommandStateEventArgs args)
       {
-         if (args.mContextArg == ToggleOptionCommandStateEventArgs.ContextArgs.On)
+         if (args.mContextArg == ToggleOptionCommandStateEventArgs.ContextArgs.Checked)
          {
             mTriadSwitchOn = true;
 
@@ -222,7 +222,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             UpdateGlyphPositionType();
 
          }
-         else if (args.mContextArg == ToggleOptionCommandStateEventArgs.ContextArgs.Off)
+         else if (args.mContextArg == ToggleOptionCommandStateEventArgs.ContextArgs.Unchecked)
          {
             mTriadSwitchOn = false;
            

@@ -948,11 +948,11 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                         // A drag starts without stitching. Stitching is turned on at commit, while
                         // a typed value is being edited, or when Shift or Ctrl is pressed during
                         // an edge move.
-                        case TransformationCommandStateEventArgs.TransformationState.STATE_STARTED:
+                        case TransformationCommandStateEventArgs.TransformationState.Begun:
                             mbStitch = false;
                             mbDirectionChanged = false;
                             break;
-                        case TransformationCommandStateEventArgs.TransformationState.STATE_PROGRESSING:
+                        case TransformationCommandStateEventArgs.TransformationState.Modifiying:
                             {
                                 // While dragging, edges are stitched only if the value is being
                                 // typed in. A stitched edge step is committed at once, below.
@@ -962,7 +962,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                                 // ValidateInputsForRequest returns it, so a final request is made
                                 // only after real motion.
                                 this.mbTransformed = this.mbTransformed || !IsRelativeMovementTransformationIdentity();
-                                if (pCmdEventArgs.mModificationState == TransformationCommandStateEventArgs.TransformationState.STATE_COMMITTED)
+                                if (pCmdEventArgs.mModificationState == TransformationCommandStateEventArgs.TransformationState.Completed)
                                 {
                                     this.UpdateDocumentSelectionSets();
                                     this.RevalidateTriadAlignment(this.GetTransformationCommandState().OriginalTransformation);
@@ -976,13 +976,13 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                             break;
                         // Commit always stitches, and commits an edge step if anything moved at
                         // any time in the command.
-                        case TransformationCommandStateEventArgs.TransformationState.STATE_COMMITTED:
+                        case TransformationCommandStateEventArgs.TransformationState.Completed:
                             {
                                 mbStitch = true;
                                 mbDirectionChanged = false;
                                 this.mbTransformed = this.mbTransformed || !IsRelativeMovementTransformationIdentity();
 
-                                if (pCmdEventArgs.mModificationState == TransformationCommandStateEventArgs.TransformationState.STATE_COMMITTED)
+                                if (pCmdEventArgs.mModificationState == TransformationCommandStateEventArgs.TransformationState.Completed)
                                 {
                                     this.UpdateDocumentSelectionSets();
                                     this.RevalidateTriadAlignment(this.GetTransformationCommandState().OriginalTransformation);
@@ -997,7 +997,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                         // Changing the handle's mode commits any pending move and makes the
                         // handle's current place the new start, so later relative moves do not
                         // stack on the old step.
-                        case TransformationCommandStateEventArgs.TransformationState.STATE_MODIFIER_CHANGED:
+                        case TransformationCommandStateEventArgs.TransformationState.ActiveModifierComponentChanged:
                             {
                               mbStitch = false;
                               mbDirectionChanged = true;
@@ -1020,7 +1020,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                         // Before the handle is turned to a new axis, pending changes are
                         // committed. That way the new orientation does not apply to an uncommitted
                         // move.
-                        case TransformationCommandStateEventArgs.TransformationState.STATE_BEFORE_MODIFIER_CHANGED:
+                        case TransformationCommandStateEventArgs.TransformationState.ModifierReOrientationStarted:
                             {
                                 mbStitch = false;
                                 mbDirectionChanged = true;
@@ -1029,7 +1029,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                             break;
                         // The handle was reoriented onto a picked object. The allowed handle parts
                         // are worked out again from the new frame.
-                        case TransformationCommandStateEventArgs.TransformationState.STATE_MODIFIER_CHANGED_COMITTED_TO_PATHEDOBJECT:
+                        case TransformationCommandStateEventArgs.TransformationState.ModifierReOriented:
                             {
                                 mbStitch = false;
                                 mbDirectionChanged = true;
@@ -1266,7 +1266,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
 
             if (pFSSet != null && pFSSet.Count > 1)
             {
-                GetTransformationCommandState().ModifiableTransformationComponents = FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierAllModifiers;
+                GetTransformationCommandState().ModifiableTransformationComponents = FreewayTriadModifier.ModifierComponentType.All;
                 return;
             }
 
@@ -1304,22 +1304,22 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                     {
                         if (this.mIsFaceInner)
                         {
-                            GetTransformationCommandState().ModifiableTransformationComponents = FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierTranslationZModifier;
+                            GetTransformationCommandState().ModifiableTransformationComponents = FreewayTriadModifier.ModifierComponentType.AxisZ;
                         }
                         else if (bIsSingleFaceBody)
                         {
-                            GetTransformationCommandState().ModifiableTransformationComponents = FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierRotationXModifier |
-                                                                     FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierRotationYModifier |
-                                                                     FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierRotationZModifier |
-                                                                     FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierTranslationXModifier |
-                                                                     FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierTranslationYModifier |
-                                                                     FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierTranslationZModifier;
+                            GetTransformationCommandState().ModifiableTransformationComponents = FreewayTriadModifier.ModifierComponentType.RotationX |
+                                                                     FreewayTriadModifier.ModifierComponentType.RotationY |
+                                                                     FreewayTriadModifier.ModifierComponentType.RotationZ |
+                                                                     FreewayTriadModifier.ModifierComponentType.AxisX |
+                                                                     FreewayTriadModifier.ModifierComponentType.AxisY |
+                                                                     FreewayTriadModifier.ModifierComponentType.AxisZ;
                         }
                         else
                         {
-                            GetTransformationCommandState().ModifiableTransformationComponents = FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierTranslationZModifier |
-                                                                     FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierRotationXModifier |
-                                                                     FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierRotationYModifier;
+                            GetTransformationCommandState().ModifiableTransformationComponents = FreewayTriadModifier.ModifierComponentType.AxisZ |
+                                                                     FreewayTriadModifier.ModifierComponentType.RotationX |
+                                                                     FreewayTriadModifier.ModifierComponentType.RotationY;
                         }
                     }
                     else if (bFacePerpZaxis)
@@ -1329,40 +1329,40 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
 
                         if (bFacePointToXaxis)
                         {
-                            GetTransformationCommandState().ModifiableTransformationComponents = FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierAllModifiers &
-                                ~(FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierBaseModifier |
-                                FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierTranslationYModifier |
-                                FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierTranslationZModifier |
-                                FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierRotationXModifier |
-                                FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierPlaneXYModifier |
-                                FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierPlaneXZModifier |
-                                FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierPlaneYZModifier);
+                            GetTransformationCommandState().ModifiableTransformationComponents = FreewayTriadModifier.ModifierComponentType.All &
+                                ~(FreewayTriadModifier.ModifierComponentType.Origin |
+                                FreewayTriadModifier.ModifierComponentType.AxisY |
+                                FreewayTriadModifier.ModifierComponentType.AxisZ |
+                                FreewayTriadModifier.ModifierComponentType.RotationX |
+                                FreewayTriadModifier.ModifierComponentType.PlaneXY |
+                                FreewayTriadModifier.ModifierComponentType.PlaneZX |
+                                FreewayTriadModifier.ModifierComponentType.PlaneYZ);
 
                         }
                         else if (bFacePointToYaxis)
                         {
-                            GetTransformationCommandState().ModifiableTransformationComponents = FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierAllModifiers &
-                                ~(FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierBaseModifier |
-                                FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierTranslationXModifier |
-                                FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierTranslationZModifier |
-                                FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierRotationYModifier |
-                                FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierPlaneXYModifier |
-                                FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierPlaneXZModifier |
-                                FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierPlaneYZModifier);
+                            GetTransformationCommandState().ModifiableTransformationComponents = FreewayTriadModifier.ModifierComponentType.All &
+                                ~(FreewayTriadModifier.ModifierComponentType.Origin |
+                                FreewayTriadModifier.ModifierComponentType.AxisX |
+                                FreewayTriadModifier.ModifierComponentType.AxisZ |
+                                FreewayTriadModifier.ModifierComponentType.RotationY |
+                                FreewayTriadModifier.ModifierComponentType.PlaneXY |
+                                FreewayTriadModifier.ModifierComponentType.PlaneZX |
+                                FreewayTriadModifier.ModifierComponentType.PlaneYZ);
                         }
                         else
                         {
-                            GetTransformationCommandState().ModifiableTransformationComponents = FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierAllModifiers &
-                                ~(FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierBaseModifier |
-                                FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierTranslationZModifier);
+                            GetTransformationCommandState().ModifiableTransformationComponents = FreewayTriadModifier.ModifierComponentType.All &
+                                ~(FreewayTriadModifier.ModifierComponentType.Origin |
+                                FreewayTriadModifier.ModifierComponentType.AxisZ);
                         }
 
                     }
                     else
                     {
                         // A normal oblique to all axes allows every part except the base.
-                        GetTransformationCommandState().ModifiableTransformationComponents = FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierAllModifiers &
-                                ~FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierBaseModifier;
+                        GetTransformationCommandState().ModifiableTransformationComponents = FreewayTriadModifier.ModifierComponentType.All &
+                                ~FreewayTriadModifier.ModifierComponentType.Origin;
                     }
                 }
             }
@@ -2069,7 +2069,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                  triadData.m_xVect = (mTriadPlacementObject.Object as ComponentInstance).ChildToParentTransform.getAxis(0);
                  triadData.m_yVect = (mTriadPlacementObject.Object as ComponentInstance).ChildToParentTransform.getAxis(1);
                  triadData.m_zVect = (mTriadPlacementObject.Object as ComponentInstance).ChildToParentTransform.getAxis(2);
-                 triadData.m_SelectableComponents = FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierAllModifiers;
+                 triadData.m_SelectableComponents = FreewayTriadModifier.ModifierComponentType.All;
                 
             }
 
@@ -2078,7 +2078,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                  triadData.m_xVect = invPathToPlacementObject.getAxis(0);
                  triadData.m_yVect = invPathToPlacementObject.getAxis(1);
                  triadData.m_zVect = invPathToPlacementObject.getAxis(2);
-                 triadData.m_SelectableComponents = FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierAllModifiers;
+                 triadData.m_SelectableComponents = FreewayTriadModifier.ModifierComponentType.All;
                                           return;
             }
 
@@ -2108,11 +2108,11 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                       else
                           triadData.m_xVect = normal.normal();
 
-                      triadData.m_SelectableComponents = FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierTranslationXModifier |
-                                                      FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierTranslationYModifier |
-                                                      FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierRotationXModifier |
-                                                      FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierRotationYModifier |
-                                                      FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierPlaneXYModifier;
+                      triadData.m_SelectableComponents = FreewayTriadModifier.ModifierComponentType.AxisX |
+                                                      FreewayTriadModifier.ModifierComponentType.AxisY |
+                                                      FreewayTriadModifier.ModifierComponentType.RotationX |
+                                                      FreewayTriadModifier.ModifierComponentType.RotationY |
+                                                      FreewayTriadModifier.ModifierComponentType.PlaneXY;
                       // Cylinders start with the XY-plane part active, so a drag slides the face
                       // across the plane at right angles to the axis.
                       activeModifierComponent =  ModifierIdentification.FreewayTriadPlaneXYId;
@@ -2122,11 +2122,11 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                       triadData.m_Origin = FIBodyUtil.FIBodyUtility.GetConeBasePoint(idFace);
                       triadData.m_zVect = FIBodyUtil.FIBodyUtility.GetConeAxis(idFace);
                       triadData.m_xVect = triadData.m_zVect.perpVector().normal();
-                      triadData.m_SelectableComponents = FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierTranslationXModifier |
-                                                      FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierTranslationYModifier |
-                                                      FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierRotationXModifier |
-                                                      FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierRotationYModifier |
-                                                      FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierPlaneXYModifier;
+                      triadData.m_SelectableComponents = FreewayTriadModifier.ModifierComponentType.AxisX |
+                                                      FreewayTriadModifier.ModifierComponentType.AxisY |
+                                                      FreewayTriadModifier.ModifierComponentType.RotationX |
+                                                      FreewayTriadModifier.ModifierComponentType.RotationY |
+                                                      FreewayTriadModifier.ModifierComponentType.PlaneXY;
 
                   }
                   else if (FIBodyUtil.FIBodyUtility.IsFaceToroidal(idFace))
@@ -2135,7 +2135,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                       triadData.m_Origin = pTorus.Center;
                       triadData.m_zVect = pTorus.Axis.normal();
                       triadData.m_xVect = triadData.m_zVect.perpVector().normal();
-                      triadData.m_SelectableComponents = FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierAllModifiers;
+                      triadData.m_SelectableComponents = FreewayTriadModifier.ModifierComponentType.All;
 
                   }
                   else if (FIBodyUtil.FIBodyUtility.IsFacePlanar(idFace))
@@ -2154,13 +2154,13 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                       // rebuild, which joins the moved copy back through the opening.
                       if (mIsFaceInner == true)
                       {
-                          triadData.m_SelectableComponents = FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierTranslationZModifier;
+                          triadData.m_SelectableComponents = FreewayTriadModifier.ModifierComponentType.AxisZ;
                       }
                       else
                       {
-                          triadData.m_SelectableComponents = FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierTranslationZModifier |
-                                FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierRotationXModifier |
-                                FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierRotationYModifier;
+                          triadData.m_SelectableComponents = FreewayTriadModifier.ModifierComponentType.AxisZ |
+                                FreewayTriadModifier.ModifierComponentType.RotationX |
+                                FreewayTriadModifier.ModifierComponentType.RotationY;
                       }
                   }
                   else if (FIBodyUtil.FIBodyUtility.IsFaceSpherical(idFace))
@@ -2173,7 +2173,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                       if (FIBodyUtil.FIBodyUtility.GetSphereDefinition(idFace, ref spherecenter, ref sphereRadius))
                       {
                           triadData.m_Origin = spherecenter;
-                          triadData.m_SelectableComponents = FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierAllModifiers;
+                          triadData.m_SelectableComponents = FreewayTriadModifier.ModifierComponentType.All;
 
                       }
                       
@@ -2182,9 +2182,9 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                   {
                       triadData.m_zVect = normal.normal();
                       triadData.m_xVect = normal.perpVector().normal();
-                      triadData.m_SelectableComponents = FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierTranslationZModifier |
-                                               FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierRotationXModifier |
-                                               FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierRotationYModifier;
+                      triadData.m_SelectableComponents = FreewayTriadModifier.ModifierComponentType.AxisZ |
+                                               FreewayTriadModifier.ModifierComponentType.RotationX |
+                                               FreewayTriadModifier.ModifierComponentType.RotationY;
                   }
 
                     // Y is derived from Z × X, so every face branch that sets Z and X gives a
@@ -2204,9 +2204,9 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                triadData.m_xVect = workplane.point2 - workplane.point1;
                triadData.m_yVect = workplane.point4 - workplane.point1;
                triadData.m_zVect = workplane.normal;
-               triadData.m_SelectableComponents = FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierTranslationZModifier |
-                                               FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierRotationXModifier |
-                                               FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierRotationYModifier;
+               triadData.m_SelectableComponents = FreewayTriadModifier.ModifierComponentType.AxisZ |
+                                               FreewayTriadModifier.ModifierComponentType.RotationX |
+                                               FreewayTriadModifier.ModifierComponentType.RotationY;
                return;
             }
 
@@ -2218,14 +2218,14 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                 triadData.m_yVect = workaxis.direction.perpVector().normal();
                 triadData.m_zVect = triadData.m_xVect.crossProduct(triadData.m_yVect);
 
-                triadData.m_SelectableComponents = FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierTranslationXModifier |
-                                               FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierTranslationYModifier |
-                                               FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierTranslationZModifier |
-                                               FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierRotationYModifier |
-                                               FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierRotationZModifier |
-                                               FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierPlaneXYModifier |
-                                               FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierPlaneXZModifier |
-                                               FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierPlaneYZModifier;
+                triadData.m_SelectableComponents = FreewayTriadModifier.ModifierComponentType.AxisX |
+                                               FreewayTriadModifier.ModifierComponentType.AxisY |
+                                               FreewayTriadModifier.ModifierComponentType.AxisZ |
+                                               FreewayTriadModifier.ModifierComponentType.RotationY |
+                                               FreewayTriadModifier.ModifierComponentType.RotationZ |
+                                               FreewayTriadModifier.ModifierComponentType.PlaneXY |
+                                               FreewayTriadModifier.ModifierComponentType.PlaneZX |
+                                               FreewayTriadModifier.ModifierComponentType.PlaneYZ;
                 return;
             }
             else if (mTriadPlacementObject.Object is FreewayWorkPoint)
@@ -2233,12 +2233,12 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                 triadData.m_xVect = Vector3d.kAxisX;
                 triadData.m_yVect = Vector3d.kAxisY;
                 triadData.m_zVect = Vector3d.kAxisZ;
-                triadData.m_SelectableComponents = FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierTranslationXModifier |
-                                                   FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierTranslationYModifier |
-                                                   FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierTranslationZModifier |
-                                                   FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierPlaneXYModifier |
-                                                   FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierPlaneXZModifier |
-                                                   FreewayTriadModifier.ModifierComponentType.cFreewayTriadModifierPlaneYZModifier;
+                triadData.m_SelectableComponents = FreewayTriadModifier.ModifierComponentType.AxisX |
+                                                   FreewayTriadModifier.ModifierComponentType.AxisY |
+                                                   FreewayTriadModifier.ModifierComponentType.AxisZ |
+                                                   FreewayTriadModifier.ModifierComponentType.PlaneXY |
+                                                   FreewayTriadModifier.ModifierComponentType.PlaneZX |
+                                                   FreewayTriadModifier.ModifierComponentType.PlaneYZ;
             }
         }
 
@@ -2484,7 +2484,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                 {
                    if (pFSSet[0].Object is ComponentInstance ||
                        pFSSet[0].Object is Body)
-                   return FreewayInteractiveEntityInferenceEvaluator.InferenceSource.COMPONENT_INSTANCE;
+                   return FreewayInteractiveEntityInferenceEvaluator.InferenceSource.COMPONENT;
                   else if (pFSSet[0].Object is WorkPoint)
                    return FreewayInteractiveEntityInferenceEvaluator.InferenceSource.GEOMETRY;
                 }
@@ -2500,7 +2500,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                 {
                    if (pFSSet[0].Object is ComponentInstance ||
                        pFSSet[0].Object is Body)
-                   return FreewayInteractiveEntityInferenceEvaluator.InferenceSource.COMPONENT_INSTANCE;
+                   return FreewayInteractiveEntityInferenceEvaluator.InferenceSource.COMPONENT;
                 }
             }
 
@@ -2512,11 +2512,11 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                      if (pFSSet[0].Object is ComponentInstance ||
                          pFSSet[0].Object is Body || 
                          pFSSet[0].Object is Edge )
-                         return FreewayInteractiveEntityInferenceEvaluator.InferenceSource.COMPONENT_INSTANCE;
+                         return FreewayInteractiveEntityInferenceEvaluator.InferenceSource.COMPONENT;
                  }
              }
 
-            return FreewayInteractiveEntityInferenceEvaluator.InferenceSource.NONE;
+            return FreewayInteractiveEntityInferenceEvaluator.InferenceSource.Modifier;
         }
 
         /// <summary>

@@ -703,8 +703,8 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             {
                 switch (linearArgs.mModificationState)
                 {
-                    case DistanceCommandStateEventArgs.DistanceModificationState.InactivityExtended:
-                    case DistanceCommandStateEventArgs.DistanceModificationState.Modified:
+                    case DistanceCommandStateEventArgs.DistanceModificationState.Completed:
+                    case DistanceCommandStateEventArgs.DistanceModificationState.Modifiying:
                         AngularValueCommandState angularState =
                             GetCommandState<AngularValueCommandState>(IDS_PLANARIZE_ANGULAR_TRANSFORMER);
                         // An angle-handle drag or an edited value updates the draft angle. The

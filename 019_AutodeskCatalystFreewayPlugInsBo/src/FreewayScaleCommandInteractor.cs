@@ -489,8 +489,8 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                 {
                     switch (distCmdStEvents.mModificationState)
                     {
-                        case DistanceCommandStateEventArgs.DistanceModificationState.ModificationComplete:
-                        case DistanceCommandStateEventArgs.DistanceModificationState.ValueChanged:                            
+                        case DistanceCommandStateEventArgs.DistanceModificationState.Completed:
+                        case DistanceCommandStateEventArgs.DistanceModificationState.Modifiying:                            
                             ProcessDistanceStateData(distCmdStEvents);
                             break;
                     }
