@@ -802,7 +802,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             // its own row.
             edgeOptionState.SetGlyphPlacementIndex(mGlyphPlacementIndexU, ++mGlyphPlacementIndexV,
                 mGlyphInitOffsetU, mGlyphInitOffsetV);     // Change values to change position of context sensitive option glyph.
-            edgeOptionState.SetUIType(UIRepEnum.HoverGlyph);                // Option state implemented as mouse glyph.
+            edgeOptionState.SetUIType(UIRepEnum.RIBBONBUTTONS);                // Option state implemented as mouse glyph.
             edgeOptionState.SelectionDependent = false;       // non-transactional
             AddCommandState(edgeOptionState);            // Add the edge option command state to the collection.
 

@@ -1511,7 +1511,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             selOptState.AddCommandStateOption(Statics.GlyphMenuStruct(BodyModificationCommandsRes.DRAFT_TYPE_SYMMETRIC, GlyphPositionEnum.Top));
             selOptState.AddCommandStateOption(Statics.GlyphMenuStruct(BodyModificationCommandsRes.DRAFT_TYPE_TWO_WAY, GlyphPositionEnum.Top));
 
-            selOptState.SetUIType(UIRepEnum.PRIMARY_RIBBON_SECONDARY_GLYPHS);
+            selOptState.SetUIType(UIRepEnum.RIBBONBUTTONS);
 
             this.AddCommandState(selOptState);
 

@@ -396,7 +396,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                 Glyph.GlyphPositionEnum.South));
             optionState.AddCommandStateOption(Statics.GlyphMenuStruct(Properties.BodyModificationCommandsRes.IDS_ENCLOSURE_OPTION_INTERNAL,
                 Glyph.GlyphPositionEnum.South));
-            optionState.SetUIType(FreewayCommandFramework.UIRepEnum.eComboBox);
+            optionState.SetUIType(FreewayCommandFramework.UIRepEnum.RIBBONCOMBOBOX);
             optionState.SelectedOption = mActiveOption;
             optionState.SelectionDependent = false;
             AddCommandState(optionState);
@@ -409,7 +409,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             shapeOptions.AddCommandStateOption(Properties.BodyModificationCommandsRes.IDS_ENCLOSURE_SHAPE_CYLINDER);
             shapeOptions.AddCommandStateOption(Properties.BodyModificationCommandsRes.IDS_ENCLOSURE_SHAPE_HEMISPHERE);
             shapeOptions.SelectedOption = mActiveShape;
-            shapeOptions.SetUIType(FreewayCommandFramework.UIRepEnum.eComboBox);
+            shapeOptions.SetUIType(FreewayCommandFramework.UIRepEnum.RIBBONCOMBOBOX);
             // SelectedOption is assigned again after SetUIType, so the combo box shows the default
             // shape once its UI exists.
             shapeOptions.SelectedOption = mActiveShape;
@@ -441,7 +441,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                   Glyph.GlyphPositionEnum.South));
             dirOptions.AddCommandStateOption(Statics.GlyphMenuStruct(Properties.BodyModificationCommandsRes.IDS_ENCLOSURE_SHAPE_DIR_Z,
                 Glyph.GlyphPositionEnum.South));
-            dirOptions.SetUIType(FreewayCommandFramework.UIRepEnum.eComboBox);
+            dirOptions.SetUIType(FreewayCommandFramework.UIRepEnum.RIBBONCOMBOBOX);
             dirOptions.SelectedOption = mActiveDirection;
             dirOptions.SelectionDependent = false;
             dirOptions.ShowRibbon = false;

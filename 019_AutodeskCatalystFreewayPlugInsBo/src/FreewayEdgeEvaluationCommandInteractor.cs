@@ -121,7 +121,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                 Autodesk.Catalyst.Freeway.UI.Controls.Glyph.Controls.GlyphPositionEnum.BottomLeft));
             // Set initial offsets for this command state - to be automatically arranged horizontal by Glyph Manager
             optionsDisplayMode.SetGlyphPlacementIndex(mGlyphPlacementIndexU++, mGlyphPlacementIndexV, mGlyphInitOffsetU, mGlyphInitOffsetV);
-            optionsDisplayMode.SetUIType(UIRepEnum.kRibbonList);
+            optionsDisplayMode.SetUIType(UIRepEnum.RIBBONCOMBOBOX);
             // Comb-outline is selected by default, which matches the DisplayMode given to the
             // curve evaluation state below and the fallback in GetDisplayMode.
             optionsDisplayMode.SelectedOption = Properties.BodyModificationCommandsRes.IDS_EDGE_EVALUATION_COMBOUTLINE_DISPLAY_MODE;

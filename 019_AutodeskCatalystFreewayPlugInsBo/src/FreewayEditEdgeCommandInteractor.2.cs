@@ -120,7 +120,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             curvePointTypeCommandState.AddCommandStateOption(Statics.GlyphMenuStruct(BodyModificationCommandsRes.IDS_EDIT_EDGE_CURVE_POINT_TYPE_SHAPE_POINT, curvePointTypeCommandState.GlyphPositionEnum));
 
             // Each option state is switched to the blade UI type before it is added.
-            curvePointTypeCommandState.SetUIType(UIRepEnum.Blade);
+            curvePointTypeCommandState.SetUIType(UIRepEnum.RIBBONBUTTONS);
             AddCommandState(curvePointTypeCommandState);
 
             GlyphableOptionCommandState editInputModeCommandState = new GlyphableOptionCommandState(Application, this, true);
@@ -138,7 +138,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             // The input mode blade has a minimum width of 160, and the merge method blade below
             // has 145.
             editInputModeCommandState.MinWidth = 160;
-            editInputModeCommandState.SetUIType(UIRepEnum.Blade);
+            editInputModeCommandState.SetUIType(UIRepEnum.RIBBONBUTTONS);
             AddCommandState(editInputModeCommandState);
 
             GlyphableOptionCommandState g2MergeOptionState = new GlyphableOptionCommandState(Application, this, true);
@@ -153,7 +153,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             g2MergeOptionState.AddCommandStateOption(Statics.GlyphMenuStruct(BodyModificationCommandsRes.IDS_EDIT_EDGE_G2_OPTION_COMBINE, g2MergeOptionState.GlyphPositionEnum));
             g2MergeOptionState.AddCommandStateOption(Statics.GlyphMenuStruct(BodyModificationCommandsRes.IDS_EDIT_EDGE_G2_OPTION_BLEND, g2MergeOptionState.GlyphPositionEnum));
             g2MergeOptionState.MinWidth = 145;
-            g2MergeOptionState.SetUIType(UIRepEnum.Blade);
+            g2MergeOptionState.SetUIType(UIRepEnum.RIBBONBUTTONS);
             AddCommandState(g2MergeOptionState);
 
             AliasCurveNetworkCommandState aliasCurveNetworkCommandState = new AliasCurveNetworkCommandState(Application, this, false);

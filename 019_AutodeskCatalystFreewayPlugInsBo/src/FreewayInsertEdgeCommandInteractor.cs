@@ -226,8 +226,8 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
 					{
 						switch (pathBuilderCmdStateEventArgs.mCmdEventContext)
 						{
-							case PathBuilderCmdStateEventArgs.CmdEventContext.kCmdFinished:
-							case PathBuilderCmdStateEventArgs.CmdEventContext.kPositionChanged:
+							case PathBuilderCmdStateEventArgs.CmdEventContext.PathChanged:
+							case PathBuilderCmdStateEventArgs.CmdEventContext.PathChanging:
                                 HandlePositionChange(sender as PathbuilderCommandState, pathBuilderCmdStateEventArgs);
 								break;
 

@@ -447,7 +447,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                                                     mGlyphPlacementIndexV,
                                                     mGlyphInitOffsetU,
                                                     mGlyphInitOffsetV);
-            mcsPlanarizeMode.SetUIType(UIRepEnum.Both);
+            mcsPlanarizeMode.SetUIType(UIRepEnum.RIBBONBUTTONS);
             AddCommandState(mcsPlanarizeMode);
 
             AngularValueCommandState acs = new AngularValueCommandState(
