@@ -271,7 +271,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             optionState.SetGlyphPlacementIndex( mGlyphPlacementIndexU++, mGlyphPlacementIndexV,
                                                 mGlyphInitOffsetU, mGlyphInitOffsetV );
             optionState.GlyphPositionType = Glyph.GlyphPositionTypeEnum.ScreenLocked;
-            optionState.SetUIType( UIRepEnum.HUDMenu );
+            optionState.SetUIType( UIRepEnum.RIBBONBUTTONS );
             optionState.SelectedOption = Properties.BodyModificationCommandsRes.IDS_FORM_SYMMETRY_SELF_SYMMETRIC_EDGE_SEL_STATE;
             optionState.CreateGlyph();
             
