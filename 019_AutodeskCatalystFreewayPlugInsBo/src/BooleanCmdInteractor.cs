@@ -681,23 +681,23 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
 
             //selection criteria for selecting bodies or components
             SelectionCommandState.SelectionCmdStateFilter bodySelFilter =
-       SelectionCommandState.SelectionCmdStateFilter.SET_SELECT_BODY |
-       SelectionCommandState.SelectionCmdStateFilter.SELECT_BODY_BREP_SOLID |
-       SelectionCommandState.SelectionCmdStateFilter.SET_SELECT_COMPONENTS_ANY |
-       SelectionCommandState.SelectionCmdStateFilter.SELECT_COMPONENT_ANY;
+       SelectionCommandState.SelectionCmdStateFilter.Body |
+       SelectionCommandState.SelectionCmdStateFilter.Body |
+       SelectionCommandState.SelectionCmdStateFilter.ComponentInstance |
+       SelectionCommandState.SelectionCmdStateFilter.ComponentInstance;
 
             selCmdStateFilterList.Add(
                 new SelectionStateInfo(bodySelFilter,      //general filter without sub criteria
-                SelectionCommandState.SelectionCmdStateBodyTypeFilter.NO_SELECTION,
+                SelectionCommandState.SelectionCmdStateBodyTypeFilter.Any,
                 false));     //sketch related selection is off
 
 
             //selection criteria for selecting bodies or components
             SelectionCommandState.SelectionCmdStateFilter toolBodySelFilter =
-       SelectionCommandState.SelectionCmdStateFilter.SET_SELECT_BODY |
-       SelectionCommandState.SelectionCmdStateFilter.SELECT_BODY_BREP_SOLID |
-       SelectionCommandState.SelectionCmdStateFilter.SET_SELECT_COMPONENTS_ANY |
-       SelectionCommandState.SelectionCmdStateFilter.SELECT_COMPONENT_ANY;
+       SelectionCommandState.SelectionCmdStateFilter.Body |
+       SelectionCommandState.SelectionCmdStateFilter.Body |
+       SelectionCommandState.SelectionCmdStateFilter.ComponentInstance |
+       SelectionCommandState.SelectionCmdStateFilter.ComponentInstance;
 
             selCmdStateFilterList.Add(
                 new SelectionStateInfo(toolBodySelFilter,      //general filter without sub criteria
@@ -750,11 +750,11 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                 this,                         // Reference to command interactor context
                 "TargetSelSet",               // Command state name.
                 true);                                       // Enable right-mouse-click context menu for selection.
-            defSelState.SetSelectionCmdStateFilter(SelectionCommandState.SelectionCmdStateFilter.SET_SELECT_COMPONENTS_ANY |
-                    SelectionCommandState.SelectionCmdStateFilter.SELECT_COMPONENT_ANY |
-                    SelectionCommandState.SelectionCmdStateFilter.SET_SELECT_BODY |
-                    SelectionCommandState.SelectionCmdStateFilter.SELECT_BODY_ANY |
-                    SelectionCommandState.SelectionCmdStateFilter.SELECT_COMPONENT_ANY
+            defSelState.SetSelectionCmdStateFilter(SelectionCommandState.SelectionCmdStateFilter.ComponentInstance |
+                    SelectionCommandState.SelectionCmdStateFilter.ComponentInstance |
+                    SelectionCommandState.SelectionCmdStateFilter.Body |
+                    SelectionCommandState.SelectionCmdStateFilter.Body |
+                    SelectionCommandState.SelectionCmdStateFilter.ComponentInstance
                     );
             defSelState.UniqueIdentifier = BodyModificationCommandsRes.IDS_BOOLEAN_TARGET_GROUP_NAME;
             defSelState.ControlText = BodyModificationCommandsRes.IDS_BOOLEAN_TARGET_LABEL;
@@ -771,11 +771,11 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                 this,                         // Reference to command interactor context
                 "ToolsSelSet",               // Command state name.
                 true);                                       // Enable right-mouse-click context menu for selection.
-            defSelState2.SetSelectionCmdStateFilter(SelectionCommandState.SelectionCmdStateFilter.SET_SELECT_COMPONENTS_ANY |
-                    SelectionCommandState.SelectionCmdStateFilter.SELECT_COMPONENT_ANY |
-                    SelectionCommandState.SelectionCmdStateFilter.SET_SELECT_BODY |
-                    SelectionCommandState.SelectionCmdStateFilter.SELECT_BODY_ANY |
-                    SelectionCommandState.SelectionCmdStateFilter.SELECT_COMPONENT_ANY 
+            defSelState2.SetSelectionCmdStateFilter(SelectionCommandState.SelectionCmdStateFilter.ComponentInstance |
+                    SelectionCommandState.SelectionCmdStateFilter.ComponentInstance |
+                    SelectionCommandState.SelectionCmdStateFilter.Body |
+                    SelectionCommandState.SelectionCmdStateFilter.Body |
+                    SelectionCommandState.SelectionCmdStateFilter.ComponentInstance 
                     );
             defSelState2.UniqueIdentifier = BodyModificationCommandsRes.IDS_BOOLEAN_TOOLS_GROUP_NAME;
             defSelState2.ControlText = BodyModificationCommandsRes.IDS_BOOLEAN_TOOLS_LABEL;

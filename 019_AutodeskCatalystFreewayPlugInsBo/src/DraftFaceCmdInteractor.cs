@@ -200,10 +200,10 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
         {
             var aListOfSelectionStates = new List<SelectionStateInfo>();
 
-            SelectionCommandState.SelectionCmdStateFilter filter = SelectionCommandState.SelectionCmdStateFilter.CMD_STATE_FILTER_COMPONENT |
-                                                                   SelectionCommandState.SelectionCmdStateFilter.CMD_STATE_FILTER_ON_SINGLE_PART |
-                                                                   SelectionCommandState.SelectionCmdStateFilter.CMD_STATE_FILTER_BODY |
-                                                                   SelectionCommandState.SelectionCmdStateFilter.CMD_STATE_FILTER_FACE;
+            SelectionCommandState.SelectionCmdStateFilter filter = SelectionCommandState.SelectionCmdStateFilter.ComponentInstance |
+                                                                   SelectionCommandState.SelectionCmdStateFilter.None |
+                                                                   SelectionCommandState.SelectionCmdStateFilter.Body |
+                                                                   SelectionCommandState.SelectionCmdStateFilter.Face;
 
             aListOfSelectionStates.Add(new SelectionStateInfo(filter, true));
 
@@ -1401,11 +1401,11 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
 
             var selState = new GlyphableSelectionCommandStateRbC(this.Application, this, "NeutralPlaneSet", true);
             
-            selState.SetSelectionCmdStateFilter(SelectionCommandState.SelectionCmdStateFilter.CMD_STATE_FILTER_COMPONENT |
-                SelectionCommandState.SelectionCmdStateFilter.CMD_STATE_FILTER_ON_SINGLE_PART |
-                SelectionCommandState.SelectionCmdStateFilter.CMD_STATE_FILTER_BODY |
-                SelectionCommandState.SelectionCmdStateFilter.CMD_STATE_FILTER_FACE |
-                SelectionCommandState.SelectionCmdStateFilter.CMD_STATE_FILTER_PLANE);
+            selState.SetSelectionCmdStateFilter(SelectionCommandState.SelectionCmdStateFilter.ComponentInstance |
+                SelectionCommandState.SelectionCmdStateFilter.None |
+                SelectionCommandState.SelectionCmdStateFilter.Body |
+                SelectionCommandState.SelectionCmdStateFilter.Face |
+                SelectionCommandState.SelectionCmdStateFilter.Plane);
 
             selState.UniqueIdentifier = IDS_DRAFT_NEUTRAL_PLANE_SEL_STATE;
             selState.ControlText = BodyModificationCommandsRes.DRAFT_PLANE_CTRL_TEXT;
@@ -1427,8 +1427,8 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
 
             var facesSelState = new SelectionCommandStateRbC(this.Application, this, "DraftFacesSet", true);
 
-            facesSelState.SetSelectionCmdStateFilter(SelectionCommandState.SelectionCmdStateFilter.CMD_STATE_FILTER_FACE |
-                                                     SelectionCommandState.SelectionCmdStateFilter.CMD_STATE_FILTER_PLANE);
+            facesSelState.SetSelectionCmdStateFilter(SelectionCommandState.SelectionCmdStateFilter.Face |
+                                                     SelectionCommandState.SelectionCmdStateFilter.Plane);
 
             facesSelState.UniqueIdentifier = IDS_DRAFT_FACES_SEL_STATE;
             facesSelState.ControlText = BodyModificationCommandsRes.DRAFT_FACES_CTRL_TEXT;

@@ -80,8 +80,8 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
 
             return new List<FreewayCommandFramework.SelectionStateInfo>
             {{
-                   new FreewayCommandFramework.SelectionStateInfo(FreewayCommandFramework.SelectionCommandState.SelectionCmdStateFilter.BODY_OBJECT,
-                        FreewayCommandFramework.SelectionCommandState.SelectionCmdStateBodyTypeFilter.SOLID, true) }};
+                   new FreewayCommandFramework.SelectionStateInfo(FreewayCommandFramework.SelectionCommandState.SelectionCmdStateFilter.Body,
+                        FreewayCommandFramework.SelectionCommandState.SelectionCmdStateBodyTypeFilter.Solids, true) }};
         }
 
         public string PluginName
@@ -371,9 +371,9 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             toolSelCmdState.UniqueIdentifier = IDS_TOOL_SEL_CMDSTATE;
             toolSelCmdState.ControlRibbonGroupName = Properties.BodyModificationCommandsRes.IDS_BOOLEAN_TOOLS_GROUP_NAME;
             toolSelCmdState.ControlText =  Properties.BodyModificationCommandsRes.IDS_BOOLEAN_TOOLS_LABEL;
-            toolSelCmdState.SetSelectionCmdStateFilter(FreewayCommandFramework.SelectionCommandState.SelectionCmdStateFilter.ENCLOSE_OBJECT);
+            toolSelCmdState.SetSelectionCmdStateFilter(FreewayCommandFramework.SelectionCommandState.SelectionCmdStateFilter.Body | FreewayCommandFramework.SelectionCommandState.SelectionCmdStateFilter.WorkPlane);
             toolSelCmdState.SetSelectionCmdStateBodyTypeFilter(FreewayCommandFramework.SelectionCommandState.
-                                SelectionCmdStateBodyTypeFilter.ALL);
+                                SelectionCmdStateBodyTypeFilter.Any);
 
             toolSelCmdState.MultiSelection = true;
             // Tools are never picked automatically from the current selection; they must be picked

@@ -74,7 +74,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
         internal static List<SelectionStateInfo> GetSelectionCriteriaForContextInvocation()
         {
             List<SelectionStateInfo> selectionStates = new List<SelectionStateInfo>();
-            SelectionCommandState.SelectionCmdStateFilter selectionCriteria = SelectionCommandState.SelectionCmdStateFilter.kEdge;
+            SelectionCommandState.SelectionCmdStateFilter selectionCriteria = SelectionCommandState.SelectionCmdStateFilter.Edge;
             selectionStates.Add(new SelectionStateInfo(selectionCriteria, true));
             return selectionStates;
         }
@@ -87,9 +87,9 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
 
             // Only edges must be selected.
             edgeSelCmdState.SetSelectionCmdStateFilter(
-                SelectionCommandState.SelectionCmdStateFilter.kEdge);
+                SelectionCommandState.SelectionCmdStateFilter.Edge);
             edgeSelCmdState.SetSelectionCmdStateBodyTypeFilter(
-                SelectionCommandState.SelectionCmdStateBodyTypeFilter.kAll);
+                SelectionCommandState.SelectionCmdStateBodyTypeFilter.Any);
             edgeSelCmdState.UniqueIdentifier = IDS_EDGE_EVALUATION_EDGE_SEL_STATE;
 
             edgeSelCmdState.ControlText = Properties.BodyModificationCommandsRes.IDS_EDGE_EVALUATION_EDGE_SEL_STATE;

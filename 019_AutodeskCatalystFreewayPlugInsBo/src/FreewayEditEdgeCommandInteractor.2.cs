@@ -21,8 +21,8 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             // Create the selection command for edge selection
             GlyphableSelectionCommandStateRbC edgeSelectionCommandState = new GlyphableSelectionCommandStateRbC(Application, this, "Edge", true);
 
-            edgeSelectionCommandState.SetSelectionCmdStateFilter(SelectionCommandState.SelectionCmdStateFilter.EdgePick);
-            edgeSelectionCommandState.SetSelectionCmdStateBodyTypeFilter(SelectionCommandState.SelectionCmdStateBodyTypeFilter.Include_NewBodies_Only);
+            edgeSelectionCommandState.SetSelectionCmdStateFilter(SelectionCommandState.SelectionCmdStateFilter.Edge);
+            edgeSelectionCommandState.SetSelectionCmdStateBodyTypeFilter(SelectionCommandState.SelectionCmdStateBodyTypeFilter.Any);
             edgeSelectionCommandState.UniqueIdentifier = IDS_EDIT_EDGE_SEL_STATE;
             edgeSelectionCommandState.ControlText = BodyModificationCommandsRes.IDS_EDIT_EDGE_SEL_STATE;
             edgeSelectionCommandState.ControlRibbonGroupName = BodyModificationCommandsRes.IDS_SELECTIONS_GROUP_NAME;
@@ -47,8 +47,8 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             GlyphableSelectionCommandStateRbC edgeG2SelectionCommandState = new GlyphableSelectionCommandStateRbC(Application, this, "G2 Edge", false);
             // This uses the same edge pick and new-bodies-only filters as the main edge state.
             // Only the identifier, texts, multi-selection and default activation differ.
-            edgeG2SelectionCommandState.SetSelectionCmdStateFilter(SelectionCommandState.SelectionCmdStateFilter.EdgePick);
-            edgeG2SelectionCommandState.SetSelectionCmdStateBodyTypeFilter(SelectionCommandState.SelectionCmdStateBodyTypeFilter.Include_NewBodies_Only);
+            edgeG2SelectionCommandState.SetSelectionCmdStateFilter(SelectionCommandState.SelectionCmdStateFilter.Edge);
+            edgeG2SelectionCommandState.SetSelectionCmdStateBodyTypeFilter(SelectionCommandState.SelectionCmdStateBodyTypeFilter.Any);
             edgeG2SelectionCommandState.UniqueIdentifier = IDS_EDIT_EDGE_G2MERGE_STATE;
             edgeG2SelectionCommandState.ControlText = BodyModificationCommandsRes.IDS_EDIT_EDGE_G2_SEL_STATE;
             edgeG2SelectionCommandState.ControlRibbonGroupName = BodyModificationCommandsRes.IDS_SELECTIONS_GROUP_NAME;
@@ -67,8 +67,8 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             // Create the selection command for plane selection
             //
             GlyphableSelectionCommandStateRbC planeSelectionCommandState = new GlyphableSelectionCommandStateRbC(Application, this, "Plane", true);
-            planeSelectionCommandState.SetSelectionCmdStateFilter(SelectionCommandState.SelectionCmdStateFilter.PlaneDefinitionPick);
-            planeSelectionCommandState.SetSelectionCmdStateBodyTypeFilter(SelectionCommandState.SelectionCmdStateBodyTypeFilter.Include_NewBodies_Only);
+            planeSelectionCommandState.SetSelectionCmdStateFilter(SelectionCommandState.SelectionCmdStateFilter.Plane);
+            planeSelectionCommandState.SetSelectionCmdStateBodyTypeFilter(SelectionCommandState.SelectionCmdStateBodyTypeFilter.Any);
             planeSelectionCommandState.UniqueIdentifier = IDS_EDIT_EDGE_PLANE_SEL_STATE;
             planeSelectionCommandState.ControlText = BodyModificationCommandsRes.IDS_EDIT_EDGE_PLANE_SEL_STATE;
             planeSelectionCommandState.ControlRibbonGroupName = BodyModificationCommandsRes.IDS_SELECTIONS_GROUP_NAME;

@@ -159,7 +159,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
         {
             var criteria = new List<SelectionStateInfo>();
 
-            SelectionCommandState.SelectionCmdStateFilter filtersFilter = SelectionCommandState.SelectionCmdStateFilter.EdgeRbC;
+            SelectionCommandState.SelectionCmdStateFilter filtersFilter = SelectionCommandState.SelectionCmdStateFilter.Edge;
 
             criteria.Add( new SelectionStateInfo( filtersFilter, true ) );
 
@@ -175,13 +175,13 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             PlaneSelectionCommandState planeSelState = new PlaneSelectionCommandState( Application, this );
             // The plane can be derived from faces, edges, vertices, planar faces, work planes or
             // spheres; OnPlaneSelected turns whichever is picked into plane data.
-            planeSelState.SetSelectionCmdStateFilter( SelectionCommandState.SelectionCmdStateFilter.FaceRbC |
-                                                      SelectionCommandState.SelectionCmdStateFilter.EdgeRbC |
-                                                      SelectionCommandState.SelectionCmdStateFilter.VertexRbC |
-                                                      SelectionCommandState.SelectionCmdStateFilter.PlanarFaceRbC |
-                                                      SelectionCommandState.SelectionCmdStateFilter.WorkPlaneRbC |
-                                                      SelectionCommandState.SelectionCmdStateFilter.WorkPlaneIsolatedRbC |
-                                                      SelectionCommandState.SelectionCmdStateFilter.SphereRbC );
+            planeSelState.SetSelectionCmdStateFilter( SelectionCommandState.SelectionCmdStateFilter.Face |
+                                                      SelectionCommandState.SelectionCmdStateFilter.Edge |
+                                                      SelectionCommandState.SelectionCmdStateFilter.Vertex |
+                                                      SelectionCommandState.SelectionCmdStateFilter.PlanarFace |
+                                                      SelectionCommandState.SelectionCmdStateFilter.WorkPlane |
+                                                      SelectionCommandState.SelectionCmdStateFilter.WorkPlane |
+                                                      SelectionCommandState.SelectionCmdStateFilter.Face );
             planeSelState.UniqueIdentifier = IDS_FORM_SYMMETRY_PLANE_SEL_STATE;
             planeSelState.SetSelectionCmdStateBodyTypeFilter( SelectionCommandState.SelectionCmdStateBodyTypeFilter.Any );
             planeSelState.ControlText = BodyModificationCommandsRes.IDS_FORM_SYMMETRY_PLANE_SEL_STATE;
@@ -207,7 +207,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
 
             ResumeAlwaysSelectionCommandState assignSymmetrySelState = new ResumeAlwaysSelectionCommandState( Application, this, "Assign Symmetry", true );
             assignSymmetrySelState.SetSelectionCmdStateBodyTypeFilter( SelectionCommandState.SelectionCmdStateBodyTypeFilter.Any );
-            assignSymmetrySelState.SetSelectionCmdStateFilter( SelectionCommandState.SelectionCmdStateFilter.EdgeRbC );
+            assignSymmetrySelState.SetSelectionCmdStateFilter( SelectionCommandState.SelectionCmdStateFilter.Edge );
             assignSymmetrySelState.UniqueIdentifier = IDS_FORM_SYMMETRY_ASSIGN_SYMMETRY_STATE;
             assignSymmetrySelState.MultiSelection = true;
             assignSymmetrySelState.DefaultActive = false;
@@ -230,7 +230,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             AddCommandState( assignSymmetrySelState );
 
             ResumeAlwaysSelectionCommandState selectBodyState = new ResumeAlwaysSelectionCommandState( Application, this, "Select Body", true );            
-            selectBodyState.SetSelectionCmdStateFilter( SelectionCommandState.SelectionCmdStateFilter.DocComponentInstRbC | SelectionCommandState.SelectionCmdStateFilter.ComponentInstRbC | SelectionCommandState.SelectionCmdStateFilter.BodyRbC );
+            selectBodyState.SetSelectionCmdStateFilter( SelectionCommandState.SelectionCmdStateFilter.ComponentInstance | SelectionCommandState.SelectionCmdStateFilter.ComponentInstance | SelectionCommandState.SelectionCmdStateFilter.Body );
             selectBodyState.SetSelectionCmdStateBodyTypeFilter( SelectionCommandState.SelectionCmdStateBodyTypeFilter.Any );
             selectBodyState.UniqueIdentifier = IDS_FORM_SYMMETRY_SELECT_BODY_STATE;
             selectBodyState.MultiSelection = true;

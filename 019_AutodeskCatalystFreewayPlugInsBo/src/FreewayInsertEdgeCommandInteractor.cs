@@ -81,7 +81,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
 		internal static List<SelectionStateInfo> GetSelectionCriteriaForContextInvocation()
 		{
 			var selStateInfo = new List<SelectionStateInfo>();
-            var faceSelectionStateFilter = SelectionCommandState.SelectionCmdStateFilter.kFaceSelectionStateFilter;
+            var faceSelectionStateFilter = SelectionCommandState.SelectionCmdStateFilter.Face;
             selStateInfo.Add(new SelectionStateInfo(faceSelectionStateFilter, true));
 			return selStateInfo;
 		}
@@ -94,8 +94,8 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             // Edge 1 is the only state that is active by default, so picking always starts with
             // the first edge.
             var edge1SelectionState = new GlyphableSelectionCommandStateRbC(Application, this, "edge1", true);
-            edge1SelectionState.SetSelectionCmdStateFilter(SelectionCommandState.SelectionCmdStateFilter.kEdgeSelectionStateFilter);
-            edge1SelectionState.SetSelectionCmdStateBodyTypeFilter(SelectionCommandState.SelectionCmdStateBodyTypeFilter.kBodyTypeAll);
+            edge1SelectionState.SetSelectionCmdStateFilter(SelectionCommandState.SelectionCmdStateFilter.Edge);
+            edge1SelectionState.SetSelectionCmdStateBodyTypeFilter(SelectionCommandState.SelectionCmdStateBodyTypeFilter.Any);
             edge1SelectionState.UniqueIdentifier = IDS_INSERT_EDGE_SELECT_EDGE_1;
             edge1SelectionState.ControlText = BodyModificationCommandsRes.IDS_INSERT_EDGE_EDGE_SEL_1_CONTROL_TEXT;
             edge1SelectionState.ControlRibbonGroupName = BodyModificationCommandsRes.IDS_INSERT_EDGE_EDGE_SEL_GROUP_NAME;
@@ -110,8 +110,8 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             AddCommandState(edge1SelectionState);
 
             var edge2SelectionState = new GlyphableSelectionCommandStateRbC(Application, this, "edge2", true);
-            edge2SelectionState.SetSelectionCmdStateFilter(SelectionCommandState.SelectionCmdStateFilter.kEdgeSelectionStateFilter);
-            edge2SelectionState.SetSelectionCmdStateBodyTypeFilter(SelectionCommandState.SelectionCmdStateBodyTypeFilter.kBodyTypeAll);
+            edge2SelectionState.SetSelectionCmdStateFilter(SelectionCommandState.SelectionCmdStateFilter.Edge);
+            edge2SelectionState.SetSelectionCmdStateBodyTypeFilter(SelectionCommandState.SelectionCmdStateBodyTypeFilter.Any);
             edge2SelectionState.UniqueIdentifier = IDS_INSERT_EDGE_SELECT_EDGE_2;
             edge2SelectionState.ControlText = BodyModificationCommandsRes.IDS_INSERT_EDGE_EDGE_SEL_2_CONTROL_TEXT;
             edge2SelectionState.ControlRibbonGroupName = BodyModificationCommandsRes.IDS_INSERT_EDGE_EDGE_SEL_GROUP_NAME;
@@ -128,8 +128,8 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             // The face state starts disabled and hidden. It is only enabled in HandleSelection
             // when the two edges share no face the code can find.
             var faceSelectionState = new GlyphableSelectionCommandStateRbC(Application, this, "face", true);
-            faceSelectionState.SetSelectionCmdStateFilter(SelectionCommandState.SelectionCmdStateFilter.kFaceSelectionStateFilter);
-            faceSelectionState.SetSelectionCmdStateBodyTypeFilter(SelectionCommandState.SelectionCmdStateBodyTypeFilter.kBodyTypeAll);
+            faceSelectionState.SetSelectionCmdStateFilter(SelectionCommandState.SelectionCmdStateFilter.Face);
+            faceSelectionState.SetSelectionCmdStateBodyTypeFilter(SelectionCommandState.SelectionCmdStateBodyTypeFilter.Any);
             faceSelectionState.UniqueIdentifier = IDS_INSERT_EDGE_SELECT_FACE;
             faceSelectionState.MultiSelection = false;
             faceSelectionState.DefaultActive = false;

@@ -132,12 +132,12 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
         internal static List<SelectionStateInfo> GetSelectionCriteriaForContextInvocation()
         {
             List<SelectionStateInfo> selectionStates = new List<SelectionStateInfo>();
-            SelectionCommandState.SelectionCmdStateFilter mainFilter = SelectionCommandState.SelectionCmdStateFilter.SelectionCmdStateFilter_BodiesOrComponentInstances |
-                                                                       SelectionCommandState.SelectionCmdStateFilter.SelectionCmdStateFilter_WorkGeometry |
-                                                                       SelectionCommandState.SelectionCmdStateFilter.SelectionCmdStateFilter_Sketches |
-                                                                       SelectionCommandState.SelectionCmdStateFilter.SelectionCmdStateFilter_Faces |                                                                       
-                                                                       SelectionCommandState.SelectionCmdStateFilter.SelectionCmdStateFilter_Edges | 
-                                                                       SelectionCommandState.SelectionCmdStateFilter.SelectionCmdStateFilter_MeshBodies;
+            SelectionCommandState.SelectionCmdStateFilter mainFilter = SelectionCommandState.SelectionCmdStateFilter.Body | SelectionCommandState.SelectionCmdStateFilter.ComponentInstance |
+                                                                       SelectionCommandState.SelectionCmdStateFilter.WorkGeometry |
+                                                                       SelectionCommandState.SelectionCmdStateFilter.SketchCurve |
+                                                                       SelectionCommandState.SelectionCmdStateFilter.Face |                                                                       
+                                                                       SelectionCommandState.SelectionCmdStateFilter.Edge | 
+                                                                       SelectionCommandState.SelectionCmdStateFilter.MeshBody;
 
             selectionStates.Add(new SelectionStateInfo(mainFilter, true));
             return selectionStates;
@@ -154,22 +154,22 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
 
             //Select state
             SelectionCommandState selectState = new SelectionCommandState(Application, this, "MoveSelSet", true);
-            selectState.SetSelectionCmdStateFilter(SelectionCommandState.SelectionCmdStateFilter.SelectionCmdStateFilter_Edges |
-                                                    SelectionCommandState.SelectionCmdStateFilter.SelectionCmdStateFilter_Faces |
-                                                   SelectionCommandState.SelectionCmdStateFilter.SelectionCmdStateFilter_BodiesOrComponentInstances |
-                                                   SelectionCommandState.SelectionCmdStateFilter.SelectionCmdStateFilter_WorkGeometry |
-                                                   SelectionCommandState.SelectionCmdStateFilter.SelectionCmdStateFilter_Features |
-                                                   SelectionCommandState.SelectionCmdStateFilter.SelectionCmdStateFilter_Sketches |
-                                                   SelectionCommandState.SelectionCmdStateFilter.SelectionCmdStateFilter_SketchProfiles |
-                                                   SelectionCommandState.SelectionCmdStateFilter.SelectionCmdStateFilter_FaceSets |
-                                                   SelectionCommandState.SelectionCmdStateFilter.SelectionCmdStateFilter_MeshBodies
+            selectState.SetSelectionCmdStateFilter(SelectionCommandState.SelectionCmdStateFilter.Edge |
+                                                    SelectionCommandState.SelectionCmdStateFilter.Face |
+                                                   SelectionCommandState.SelectionCmdStateFilter.Body | SelectionCommandState.SelectionCmdStateFilter.ComponentInstance |
+                                                   SelectionCommandState.SelectionCmdStateFilter.WorkGeometry |
+                                                   SelectionCommandState.SelectionCmdStateFilter.Face |
+                                                   SelectionCommandState.SelectionCmdStateFilter.SketchCurve |
+                                                   SelectionCommandState.SelectionCmdStateFilter.SketchProfile |
+                                                   SelectionCommandState.SelectionCmdStateFilter.Face |
+                                                   SelectionCommandState.SelectionCmdStateFilter.MeshBody
                                                    );
-            selectState.SetCmdWindowSelectionFilter(SelectionCommandState.SelectionCmdStateFilter.SelectionCmdStateFilter_SketchPoints |
-                                                   SelectionCommandState.SelectionCmdStateFilter.SelectionCmdStateFilter_SketchLines |
-                                                   SelectionCommandState.SelectionCmdStateFilter.SelectionCmdStateFilter_SketchArcs |
-                                                   SelectionCommandState.SelectionCmdStateFilter.SelectionCmdStateFilter_SketchCircles |
-                                                   SelectionCommandState.SelectionCmdStateFilter.SelectionCmdStateFilter_SketchEllipses |
-                                                   SelectionCommandState.SelectionCmdStateFilter.SelectionCmdStateFilter_SketchSplines
+            selectState.SetCmdWindowSelectionFilter(SelectionCommandState.SelectionCmdStateFilter.SketchPoint |
+                                                   SelectionCommandState.SelectionCmdStateFilter.SketchCurve |
+                                                   SelectionCommandState.SelectionCmdStateFilter.SketchCurve |
+                                                   SelectionCommandState.SelectionCmdStateFilter.SketchCurve |
+                                                   SelectionCommandState.SelectionCmdStateFilter.SketchCurve |
+                                                   SelectionCommandState.SelectionCmdStateFilter.SketchCurve
                                                    );
             // A body type filter of 0 is passed as it stands.
             selectState.SetSelectionCmdStateBodyTypeFilter(0);

@@ -167,7 +167,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
         internal static List<SelectionStateInfo> GetSelectionCriteriaForContextInvocation()
         {
             List<SelectionStateInfo> enableConditions = new List<SelectionStateInfo>();
-            SelectionCommandState.SelectionCmdStateFilter selFilter = SelectionCommandState.SelectionCmdStateFilter.SingleEdge;
+            SelectionCommandState.SelectionCmdStateFilter selFilter = SelectionCommandState.SelectionCmdStateFilter.Edge;
             SelectionStateInfo info = new SelectionStateInfo(selFilter, true);
             enableConditions.Add(info);
 
@@ -353,7 +353,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             defaultSelectionState.SetSelectionCmdStateFilter(
                 SelectionCommandState.SelectionCmdStateFilter.None);
             defaultSelectionState.SetSelectionCmdStateBodyTypeFilter(
-                SelectionCommandState.SelectionCmdStateBodyTypeFilter.Nothing);
+                SelectionCommandState.SelectionCmdStateBodyTypeFilter.Any);
             
             defaultSelectionState.UniqueIdentifier = IDS_PLANARIZE_DEFAULT_SEL_STATE;
             defaultSelectionState.MultiSelection = false;
@@ -373,9 +373,9 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                                                       true);
 
             stateSelectEdge.SetSelectionCmdStateFilter(
-                SelectionCommandState.SelectionCmdStateFilter.SingleEdge);
+                SelectionCommandState.SelectionCmdStateFilter.Edge);
             stateSelectEdge.SetSelectionCmdStateBodyTypeFilter(
-                SelectionCommandState.SelectionCmdStateBodyTypeFilter.Nothing);
+                SelectionCommandState.SelectionCmdStateBodyTypeFilter.Any);
             stateSelectEdge.UniqueIdentifier = IDS_PLANARIZE_EDGE_SEL_STATE;
             stateSelectEdge.ControlText =
                 Properties.BodyModificationCommandsRes.IDS_EDIT_EDGE_SEL_STATE;
@@ -400,14 +400,14 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                                                       true);
 
             stateSelectPlane.SetSelectionCmdStateBodyTypeFilter(
-                SelectionCommandState.SelectionCmdStateBodyTypeFilter.Nothing);
+                SelectionCommandState.SelectionCmdStateBodyTypeFilter.Any);
             // A plane can come from a mesh element, planar path, work plane, bicubic face center
             // or face. GetPlane only turns Face and WorkPlane objects into a plane.
             stateSelectPlane.SetSelectionCmdStateFilter(
-                SelectionCommandState.SelectionCmdStateFilter.MeshElement |
-                SelectionCommandState.SelectionCmdStateFilter.PlanarPath |
+                SelectionCommandState.SelectionCmdStateFilter.MeshBody |
+                SelectionCommandState.SelectionCmdStateFilter.Edge |
                 SelectionCommandState.SelectionCmdStateFilter.WorkPlane |
-                SelectionCommandState.SelectionCmdStateFilter.BicubeFaceCenter |
+                SelectionCommandState.SelectionCmdStateFilter.Face |
                 SelectionCommandState.SelectionCmdStateFilter.Face);
             stateSelectPlane.UniqueIdentifier = IDS_PLANARIZE_PLANE_SEL_STATE;
             stateSelectPlane.ControlText =

@@ -47,8 +47,8 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             List<SelectionStateInfo> lSelStateInfLst = new List<SelectionStateInfo>();
 
             SelectionCommandState.SelectionCmdStateFilter lSelCmdStateFilter = SelectionCommandState.SelectionCmdStateFilter.Body |
-                SelectionCommandState.SelectionCmdStateFilter.Sketch |
-                SelectionCommandState.SelectionCmdStateFilter.Component |
+                SelectionCommandState.SelectionCmdStateFilter.SketchCurve |
+                SelectionCommandState.SelectionCmdStateFilter.ComponentInstance |
                 SelectionCommandState.SelectionCmdStateFilter.MeshBody;
 
             lSelStateInfLst.Add(new SelectionStateInfo(lSelCmdStateFilter, true));
@@ -62,8 +62,8 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             SelectionCommandStateRbC lSelStEntities = new SelectionCommandStateRbC(Application, this,
                 "ScaleSelSet", true);
             lSelStEntities.SetSelectionCmdStateFilter(SelectionCommandState.SelectionCmdStateFilter.Body |
-                SelectionCommandState.SelectionCmdStateFilter.Sketch |
-                SelectionCommandState.SelectionCmdStateFilter.Component|
+                SelectionCommandState.SelectionCmdStateFilter.SketchCurve |
+                SelectionCommandState.SelectionCmdStateFilter.ComponentInstance|
                 SelectionCommandState.SelectionCmdStateFilter.WorkPlane |
                 SelectionCommandState.SelectionCmdStateFilter.WorkAxis |
                 SelectionCommandState.SelectionCmdStateFilter.WorkPoint |
@@ -73,7 +73,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             lSelStEntities.SetCmdWindowSelectionFilter(SelectionCommandState.SelectionCmdStateFilter.WorkPlane |
                 SelectionCommandState.SelectionCmdStateFilter.WorkAxis |
                 SelectionCommandState.SelectionCmdStateFilter.WorkPoint);
-            lSelStEntities.SetSelectionCmdStateBodyTypeFilter(SelectionCommandState.SelectionCmdStateBodyTypeFilter.Solid);
+            lSelStEntities.SetSelectionCmdStateBodyTypeFilter(SelectionCommandState.SelectionCmdStateBodyTypeFilter.Solids);
             lSelStEntities.AllowPreviewedObjectSelection = true;
             lSelStEntities.UniqueIdentifier = BodyModificationCommandsRes.IDS_SCALE_SELECTENTITIES_STATE;
             lSelStEntities.ControlText = BodyModificationCommandsRes.IDS_SCALE_SELECTENTITY_CONTROLTEXT;
@@ -89,7 +89,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             lSelStRefPoint.SetSelectionCmdStateFilter(SelectionCommandState.SelectionCmdStateFilter.Body |
                 SelectionCommandState.SelectionCmdStateFilter.WorkAxis |
                 SelectionCommandState.SelectionCmdStateFilter.Vertex);
-            lSelStRefPoint.SetSelectionCmdStateBodyTypeFilter(SelectionCommandState.SelectionCmdStateBodyTypeFilter.Solid);
+            lSelStRefPoint.SetSelectionCmdStateBodyTypeFilter(SelectionCommandState.SelectionCmdStateBodyTypeFilter.Solids);
             lSelStRefPoint.UniqueIdentifier = BodyModificationCommandsRes.IDS_SCALE_SELECTREFPOINT_STATE;
             lSelStRefPoint.ControlText = BodyModificationCommandsRes.IDS_SCALE_SELECTREFPOINT_CONTROLTEXT;
             lSelStRefPoint.ControlRibbonGroupName = BodyModificationCommandsRes.IDS_SCALE_SELECTREFPOINT_CONTROLTEXT;
