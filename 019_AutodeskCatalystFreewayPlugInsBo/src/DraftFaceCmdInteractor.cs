@@ -35,7 +35,6 @@ using Autodesk.Catalyst.Freeway.UI.CommandFramework.Properties;
 using Autodesk.Catalyst.Freeway.UI.Controls.Common;
 using Autodesk.Catalyst.Freeway.UI.Controls.Glyph.Controls;
 using Autodesk.Catalyst.Freeway.UI.Controls.SelectOther;
-using Autodesk.Catalyst.UI.Controls;
 using Autodesk.Catalyst.Freeway.Properties;
 
 namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands

@@ -12,46 +12,27 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
     using Autodesk.Catalyst.Components.Display.Attributes;
     using Autodesk.Catalyst.Components.Display.Common;
     using Autodesk.Catalyst.Components.Display.Geometry;
-    using Autodesk.Catalyst.Components.Display.Graphics;
     using Autodesk.Catalyst.Components.Display.Scene;
     using Autodesk.Catalyst.Components.Framework.Objects;
     using Autodesk.Catalyst.Components.Inferencing;
     using Autodesk.Catalyst.Components.Interfaces.Display;
     using Autodesk.Catalyst.Components.Interfaces.Storage;
-    using Autodesk.Catalyst.Components.MaterialSelector;
     using Autodesk.Catalyst.Components.Model.Objects;
-    using Autodesk.Catalyst.Components.ProteinMaterialUtility;
-    using Autodesk.Catalyst.Components.Overlays;
     using Autodesk.Catalyst.Freeway.CommandFramework;
     using Autodesk.Catalyst.Freeway.CommandFramework.Modifiers;
     using Autodesk.Catalyst.Freeway.Components.ComponentUtility;
-    using Autodesk.Catalyst.Freeway.Components.Display;
     using Autodesk.Catalyst.Freeway.Components.FIBodyModificationRequests;
     using Autodesk.Catalyst.Freeway.Components.FIBodyUtil;
-    using Autodesk.Catalyst.Freeway.Components.FIComponentRequests;
-    using Autodesk.Catalyst.Freeway.Components.FIInferencingModel;
-    using Autodesk.Catalyst.Freeway.Components.FIFeatureRequests;
     using Autodesk.Catalyst.Freeway.Components.FIFreeformCommonModel;
     using Autodesk.Catalyst.Freeway.Components.FIRequests;
-    using Autodesk.Catalyst.Freeway.Components.FISketchRequests;
     using Autodesk.Catalyst.Freeway.Components.FITag;
-    using Autodesk.Catalyst.Freeway.Components.FIViewLayoutRequests;
-    using Autodesk.Catalyst.Freeway.Components.FIWorkGeometryRequests;
     using Autodesk.Catalyst.Freeway.FreewayResources;
     using Autodesk.Catalyst.Freeway.PlugIns.FreewayObjects;
     using Autodesk.Catalyst.Freeway.PlugIns.FreewayObjects.Utils;
     using Autodesk.Catalyst.Freeway.PlugIns.Objects;
-    using Autodesk.Catalyst.Freeway.PlugIns.Ribbons;
     using Autodesk.Catalyst.Freeway.PlugIns.Settings;
-    using Autodesk.Catalyst.Freeway.PlugIns.Materials;
-    using Autodesk.Catalyst.Freeway.PlugIns.FreewayData;
     using Autodesk.Catalyst.Freeway.UI.CommandFramework.FreeformFramework;
-    using Autodesk.Catalyst.Freeway.UI.CommandFramework.HatFramework;
-    using Autodesk.Catalyst.Freeway.UI.CommandFramework.Manipulators.CommandManipulators;
-    using Autodesk.Catalyst.Freeway.UI.Controls.Common.Insets;
-    using Autodesk.Catalyst.Freeway.UI.Controls.ContextMenu.FlyOuts;
     using Autodesk.Catalyst.Freeway.UI.Controls.SelectOther;
-    using Autodesk.Catalyst.UI.Controls;
 
     /// <summary>
     /// Interactor for the EditEdge command.

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 
-using Autodesk.Catalyst.Components.ExceptionHandling;
 using Autodesk.Catalyst.Components.Framework;
 using Autodesk.Catalyst.Components.Framework.Events;
-using Autodesk.Catalyst.Freeway.Components.FISketchRequests;
 using Autodesk.Catalyst.Freeway.Components.FreewayInterfaces;
 using Autodesk.Catalyst.Freeway.CommandFramework;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Autodesk.Catalyst.Components.Body.Adorners;
 using Autodesk.Catalyst.Components.Body.Objects;
 using Autodesk.Catalyst.Components.Display.Common;
-using Autodesk.Catalyst.Components.Display.Additional;
 using Autodesk.Catalyst.Components.Display.Attributes;
 using Autodesk.Catalyst.Components.Display.Geometry;
 using Autodesk.Catalyst.Components.Display.Scene;
@@ -20,7 +19,6 @@ using Autodesk.Catalyst.Freeway.CommandFramework;
 using Autodesk.Catalyst.Freeway.UI.Controls;
 using Autodesk.Catalyst.Freeway.FreewayResources;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
-using Autodesk.Catalyst.Freeway.PlugIns.PlugIn;
 using Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands.Properties;
 using PathbuilderCommandState = Autodesk.Catalyst.Freeway.CommandFramework.PathbuilderCommandState;
 using SelectionCommandState = Autodesk.Catalyst.Freeway.CommandFramework.SelectionCommandState;
@@ -28,7 +26,6 @@ using Autodesk.Catalyst.Freeway.Components.FITag;
 using Autodesk.Catalyst.Freeway.Components.FIRequests;
 using Autodesk.Catalyst.Freeway.CommandFramework.Modifiers;
 using Autodesk.Catalyst.Freeway.Components.FIBodyUtil;
-using Autodesk.Catalyst.Freeway.Components.FreewayAPI;
 
 namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
 {
