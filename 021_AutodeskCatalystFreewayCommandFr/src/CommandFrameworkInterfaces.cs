@@ -1,3 +1,7 @@
+using Autodesk.Catalyst.Components.Display.Scene;
+using Autodesk.Catalyst.Components.Inferencing.Inferences;
+using Autodesk.Catalyst.Freeway.PlugIns.Objects;
+
 namespace Autodesk.Catalyst.Freeway.CommandFramework
 {
     /// <summary>
@@ -22,6 +26,31 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
     /// </summary>
     public interface IDisplaysTemporaryGraphics
     {
+        /// <summary>
+        /// Adds the graphics under the node; a failure is reported in the status.
+        /// </summary>
+        void CreateGraphicalRepresentation(Group topNode, ref FreewayStatus status);
+    }
+
+    /// <summary>
+    /// A command state that drives a modifier.
+    /// </summary>
+    public interface IInvokesModifier
+    {
+        /// <summary>
+        /// Whether the selection stays once a drag of the modifier ends.
+        /// </summary>
+        bool RetainSelectionOnModifierDragEnd { get; set; }
+
+        void ActivateModifierComponent(string modCompId);
+    }
+
+    /// <summary>
+    /// A component that solves an inference of its own during the inference evaluation.
+    /// </summary>
+    public interface IImplementsInferenceUserDefinedSolver
+    {
+        Inference OnEvaluateInferenceContext(InferenceSolver solver, InferenceSolverContext context);
     }
 
     /// <summary>

@@ -64,14 +64,6 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
     }
 
     /// <summary>
-    /// A component that solves an inference of its own during the inference evaluation.
-    /// </summary>
-    public interface IImplementsInferenceUserDefinedSolver
-    {
-        Inference OnEvaluateInferenceContext(InferenceSolver solver, InferenceSolverContext context);
-    }
-
-    /// <summary>
     /// A handle of the triad: which one it is, and whether it is drawn see-through.
     /// </summary>
     public interface IFreewayTriadModifierComponent

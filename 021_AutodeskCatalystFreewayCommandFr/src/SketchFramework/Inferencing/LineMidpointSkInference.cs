@@ -14,7 +14,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.SketchFramework.Inferencing
         /// <param name="inferredPosition">The position for the inferred point.</param>
         /// <param name="target">The non-construction operand target where the mouse is hovering over.</param>
         public LineMidpointSkInference(Point3d inferredPosition, SkOperand target)
-            : base(inferredPosition, InferenceType.kLineMidpointInference, target)
+            : base(inferredPosition, 2, target)
         {
         }
     }
