@@ -83,7 +83,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
                 {
                     // The icon is looked up by the current name. Renaming through ControlText
                     // afterwards keeps the icon of the old name until Active is set again.
-                    mControlIcon = PlugIn.Statics.GetIcon(mName);
+                    mControlIcon = UI.CommandFramework.PlugIn.Statics.GetIcon(mName);
 
                 } else
                 {

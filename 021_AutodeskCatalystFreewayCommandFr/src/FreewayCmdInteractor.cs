@@ -1521,7 +1521,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
             {
                 mSelCmdStatesPill = new FreewaySelCmdStatePill(Application);
             }
-            Autodesk.Catalyst.Freeway.CommandFramework.Measure.FreewaySimpleMeasureMode.DeActivateMeasureMode();
+            Autodesk.Catalyst.Freeway.UI.CommandFramework.Measure.FreewaySimpleMeasureMode.DeActivateMeasureMode();
             // Set before states are activated, so state events raised during activation skip
             // preview and ribbon updates, and any end or spawn request is deferred.
             mbInteractorBeginInProgress = true;
@@ -1877,7 +1877,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
             {
                 mCommandSelectionSuspender.Resume();
             }
-            Autodesk.Catalyst.Freeway.CommandFramework.Measure.FreewaySimpleMeasureMode.DeActivateMeasureMode();
+            Autodesk.Catalyst.Freeway.UI.CommandFramework.Measure.FreewaySimpleMeasureMode.DeActivateMeasureMode();
             FireCommandEvent(new SupportMMCmdEventArgs(SupportMMCmdEventArgs.Context.EndCommand));
             // Neither an explicit apply nor a cancel started this end. mbCommitOnEnd decides
             // whether an implicit end keeps the changes.

@@ -150,7 +150,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
                 EndModifier();
             }
 
-            var pointOnPathData = dataForModifier as DataForPointAlignmentOnFaces;
+            var pointOnPathData = dataForModifier as DataForPointAlignmentOnEntityModifier;
             Debug.Assert(pointOnPathData != null);
 
             var document = mFwInteractor.Document as FreewayDocument;

@@ -19,7 +19,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
     /// TerminationDistanceValueState
     /// </summary>
     public class TerminationDistanceValueState : LinearDistanceValueState
-                                               , CmdUI.IPillSlot
+                                               , UI.CommandFramework.CmdUI.IPillSlot
     {
         /// <summary>
         /// The unit type is always linear, whatever the base constructor set.
@@ -214,7 +214,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
         {
             get
             {
-                return CmdUI.CmdUiUtils.Select_Termination_Selected;
+                return UI.CommandFramework.CmdUI.CmdUiUtils.Select_Termination_Selected;
             }
         }
 
@@ -222,7 +222,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
         {
             get
             {
-                return CmdUI.CmdUiUtils.Select_Termination_Unselected;
+                return UI.CommandFramework.CmdUI.CmdUiUtils.Select_Termination_Unselected;
             }
         }
 
@@ -230,7 +230,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
         {
             get
             {
-                return CmdUI.CmdUiUtils.Select_Termination_Disabled;
+                return UI.CommandFramework.CmdUI.CmdUiUtils.Select_Termination_Disabled;
             }
         }
 
@@ -270,12 +270,12 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
             }
         }
 
-        public CmdUI.PillSlotType SlotPriority
+        public UI.CommandFramework.CmdUI.PillSlotType SlotPriority
         {
             get
             {
                 // OverlayState is the priority this slot reports to the pill.
-                return CmdUI.PillSlotType.OverlayState;
+                return UI.CommandFramework.CmdUI.PillSlotType.OverlayState;
             }
         }
 

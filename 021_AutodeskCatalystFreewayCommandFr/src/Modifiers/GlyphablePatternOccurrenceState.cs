@@ -138,8 +138,8 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
         private void AddOccurance(int occuranceID, cmpm.Point3d position)
         {
             // Both icons are the same image because the suppress glyph has no on or off look.
-            Bitmap onIcon = PlugIn.Statics.SuppressPatternImage;
-            Bitmap offIcon = PlugIn.Statics.SuppressPatternImage;
+            Bitmap onIcon = UI.CommandFramework.PlugIn.Statics.SuppressPatternImage;
+            Bitmap offIcon = UI.CommandFramework.PlugIn.Statics.SuppressPatternImage;
             string strGlyphName = GlyphNames.RectangularPatternGlyph + occuranceID.ToString();
 
             FreewayGlyphStruct gIn = new FreewayGlyphStruct(onIcon, offIcon, position, strGlyphName);
@@ -186,11 +186,11 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
                     occInfo.CanBeSuppress = !supressedIds.Contains(occInfo.OccurrencID);
                     if (occInfo.CanBeSuppress)
                     {
-                        occInfo.Glyph.SetNewIcons(PlugIn.Statics.SuppressPatternImage, PlugIn.Statics.SuppressPatternImage);
+                        occInfo.Glyph.SetNewIcons(UI.CommandFramework.PlugIn.Statics.SuppressPatternImage, UI.CommandFramework.PlugIn.Statics.SuppressPatternImage);
                     }
                     else
                     {
-                        occInfo.Glyph.SetNewIcons(PlugIn.Statics.UnSuppressPatternImage, PlugIn.Statics.UnSuppressPatternImage);
+                        occInfo.Glyph.SetNewIcons(UI.CommandFramework.PlugIn.Statics.UnSuppressPatternImage, UI.CommandFramework.PlugIn.Statics.UnSuppressPatternImage);
                     }
                     // If the glyph is not added to the active list of glyphs, add it...
 

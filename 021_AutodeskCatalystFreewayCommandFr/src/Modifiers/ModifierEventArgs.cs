@@ -45,4 +45,17 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
             mArgContext = context;
         }
     }
+
+    /// <summary>
+    /// The curvature display of an edge changed.
+    /// </summary>
+    public class CurveEvaluationModifierEventArgs : ModifierEventArgs
+    {
+        public CurveEvaluationModifierEventArgs(Autodesk.Catalyst.Freeway.Components.FITag.TagIdType edgeId)
+        {
+            EdgeId = edgeId;
+        }
+
+        public Autodesk.Catalyst.Freeway.Components.FITag.TagIdType EdgeId { get; private set; }
+    }
 }

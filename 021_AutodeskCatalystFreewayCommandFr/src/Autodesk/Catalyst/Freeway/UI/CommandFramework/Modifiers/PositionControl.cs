@@ -15,7 +15,6 @@ using Autodesk.Catalyst.Components.Inferencing.Tracking;
 using Autodesk.Catalyst.Freeway.Components.FreewayInterfaces.API;
 using Autodesk.Catalyst.Freeway.CommandFramework.UndoRedo;
 using Autodesk.Catalyst.Freeway.Components.FITag.Events;
-using TranslationMap = Autodesk.Catalyst.Freeway.CommandFramework.Utility.Translations.TranslationMap;
 using Autodesk.Catalyst.Freeway.UI.CommandFramework.Properties;
 using Autodesk.Catalyst.Freeway.Components.FIBodyUtil.Graphics;
 using Autodesk.Catalyst.Components.Body;
