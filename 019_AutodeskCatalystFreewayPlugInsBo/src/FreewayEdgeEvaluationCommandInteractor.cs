@@ -170,7 +170,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             curveEvalState.SelectionDependent = false;
             curveEvalState.Density = 21;
             curveEvalState.Scale = 10;
-            curveEvalState.DisplayMode = CurvatureDisplayMode.kCombOutline;
+            curveEvalState.DisplayMode = CurvatureDisplayMode.Comb | CurvatureDisplayMode.Outline;
             curveEvalState.MinRadiusText = Properties.BodyModificationCommandsRes.IDS_EDGE_EVALUATION_MIN_RADIUS_TEXT;
             curveEvalState.MaxRadiusText = Properties.BodyModificationCommandsRes.IDS_EDGE_EVALUATION_MAX_RADIUS_TEXT;
             AddCommandState(curveEvalState);
@@ -486,24 +486,24 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             string option = displayModeOptionState.SelectedOption;
             // Comb-outline is the fallback when the selected text matches none of the options. The
             // min/max radius flag is then ORed into whichever mode was chosen.
-            CurvatureDisplayMode displayMode = CurvatureDisplayMode.kCombOutline;
+            CurvatureDisplayMode displayMode = CurvatureDisplayMode.Comb | CurvatureDisplayMode.Outline;
 
             if (option == Properties.BodyModificationCommandsRes.IDS_EDGE_EVALUATION_COMB_DISPLAY_MODE)
             {
-                displayMode = CurvatureDisplayMode.kComb;
+                displayMode = CurvatureDisplayMode.Comb;
             }
             else if (option == Properties.BodyModificationCommandsRes.IDS_EDGE_EVALUATION_COMBOUTLINE_DISPLAY_MODE)
             {
-                displayMode = CurvatureDisplayMode.kCombOutline;
+                displayMode = CurvatureDisplayMode.Comb | CurvatureDisplayMode.Outline;
             }
             else if (option == Properties.BodyModificationCommandsRes.IDS_EDGE_EVALUATION_COMBSHADEOUTLINE_DISPLAY_MODE)
             {
-                displayMode = CurvatureDisplayMode.kCombShadeOutline;
+                displayMode = CurvatureDisplayMode.Comb | CurvatureDisplayMode.Shade | CurvatureDisplayMode.Outline;
             }
             ToggleOptionCommandState toggleState = GetCommandState<ToggleOptionCommandState>(IDS_EDGE_EVALUATION_MINMAX_RADIUS_DISPLAY_MODE_STATE);
             if (toggleState.IsChecked)
             {
-                displayMode |= CurvatureDisplayMode.kMinMaxRadius;
+                displayMode |= CurvatureDisplayMode.MinMaxRadius;
             }
 
             return displayMode;

@@ -65,7 +65,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                 }
                 switch (eventArgs.mModificationState)
                 {
-                    case PointManipulatorsCommandStateEventArgs.PointManipulatorState.Add:
+                    case PointManipulatorsCommandStateEventArgs.PointManipulatorState.PointAdded:
                         {
                             mEditingPointManipState = editingPointManipState;
                             mbEdgeChanged = true;
@@ -80,19 +80,13 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                             }
                         }
                         break;
-                    case PointManipulatorsCommandStateEventArgs.PointManipulatorState.AddPointOnCurve:
-                        {
-                            mbEdgeChanged = true;
-                            OnNewPointManipulatorAdded(editingPointManipState, eventArgs, true);
-                        }
-                        break;
-                    case PointManipulatorsCommandStateEventArgs.PointManipulatorState.Delete:
+                    case PointManipulatorsCommandStateEventArgs.PointManipulatorState.PointDeleted:
                         {
                             mbEdgeChanged = true;
                             OnPointManipulatorDeleted(editingPointManipState, eventArgs);
                         }
                         break;
-                    case PointManipulatorsCommandStateEventArgs.PointManipulatorState.StartPositionChanging:
+                    case PointManipulatorsCommandStateEventArgs.PointManipulatorState.Begun:
                         {
                             mbDragStarted = true;
                             OnPointManipulatorPositionChanged(editingPointManipState, eventArgs);
@@ -104,13 +98,13 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                             }
                         }
                         break;
-                    case PointManipulatorsCommandStateEventArgs.PointManipulatorState.PositionChanging:
+                    case PointManipulatorsCommandStateEventArgs.PointManipulatorState.Modifiying:
                         {
                             mbDragStarted = true;
                             OnPointManipulatorPositionChanged(editingPointManipState, eventArgs);
                         }
                         break;
-                    case PointManipulatorsCommandStateEventArgs.PointManipulatorState.EndPositionChanging:
+                    case PointManipulatorsCommandStateEventArgs.PointManipulatorState.Completed:
                         {
                             mbDragStarted = true;
                             OnPointManipulatorPositionChanged(editingPointManipState, eventArgs);
@@ -120,12 +114,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                             }
                             break;
                         }
-                    case PointManipulatorsCommandStateEventArgs.PointManipulatorState.ClickedOnCurve:
-                        {
-                            OnGetCurveTypeStatePos(editingPointManipState);
-                        }
-                        break;
-                    case PointManipulatorsCommandStateEventArgs.PointManipulatorState.ComputePercentage:
+                    case PointManipulatorsCommandStateEventArgs.PointManipulatorState.ShowCurPntPercent:
                         {
                             this.m_bInsertingPoint = true;
                             // Percentage input is offered only while the curve-network selection
@@ -142,8 +131,8 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                                     editingPointManipState.ActivateModifier();
                                 }
 
-                                TagIdType aliasUid = eventArgs.mAttachedEdgeId;
-                                double percentage = GetApproximateCurvePercentage(aliasUid, eventArgs.mStartPntPosition, eventArgs.mCurrentPosition, mRequest.NeedCurveReverse(aliasUid));
+                                TagIdType aliasUid = eventArgs.mEdgeId;
+                                double percentage = GetApproximateCurvePercentage(aliasUid, eventArgs.mStartPosition, eventArgs.mCurrentPosition, mRequest.NeedCurveReverse(aliasUid));
                                 Point2d position = ((ModelDocument)base.Document).DefaultModelWindow.WorldToDevice(eventArgs.mCurrentPosition);
                                 // Device coordinates are truncated to whole pixels before being
                                 // turned into screen coordinates of the model window, so the box
@@ -166,7 +155,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                             }
                         }
                         break;
-                    case PointManipulatorsCommandStateEventArgs.PointManipulatorState.InsertPointCompleted:
+                    case PointManipulatorsCommandStateEventArgs.PointManipulatorState.HideCurPntPercent:
                         {
                             m_bInsertingPoint = false;
                             PercentagePosCommandState state = GetPercentageCommandState();
@@ -197,38 +186,38 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                             }
                         }
                         break;
-                    case PointManipulatorsCommandStateEventArgs.PointManipulatorState.EndPointDragBuilder:
+                    case PointManipulatorsCommandStateEventArgs.PointManipulatorState.StartTransform:
                         {
                             // A drag that starts from an end point moves the triad to that point.
                             // EndPointDragBuilderDone undoes this with handle id -1 and the
                             // origin, which elsewhere mean nothing is selected.
-                            mSelectedGrabHandleID = eventArgs.mPointId;
+                            mSelectedGrabHandleID = eventArgs.mHandleId;
                             mSelectedPoint = eventArgs.mCurrentPosition;
 
                             StartTransformModifier(eventArgs.mCurrentPosition);
                         }
                         break;
-                    case PointManipulatorsCommandStateEventArgs.PointManipulatorState.EndPointDragBuilderDone:
+                    case PointManipulatorsCommandStateEventArgs.PointManipulatorState.StopTransform:
                         {
                             StopTransformModifier();
                             mSelectedPoint = CmPnt.kOrigin;
                             mSelectedGrabHandleID = -1;
                         }
                         break;
-                    case PointManipulatorsCommandStateEventArgs.PointManipulatorState.SelectPointEvent:
+                    case PointManipulatorsCommandStateEventArgs.PointManipulatorState.SelecetPoint:
                         {
                             mEditingPointManipState = editingPointManipState;
                             mSelectedPoint = eventArgs.mCurrentPosition;
-                            mSelectedGrabHandleID = eventArgs.mPointId;
+                            mSelectedGrabHandleID = eventArgs.mHandleId;
 
                             OnSelectPoint(eventArgs.mCurrentPosition);
                             UpdateGlyphPosition(eventArgs.mCurrentPosition);
                         }
                         break;
-                    case PointManipulatorsCommandStateEventArgs.PointManipulatorState.DeselectPointEvent:
+                    case PointManipulatorsCommandStateEventArgs.PointManipulatorState.PointActivated:
                         {
                             mEditingPointManipState = editingPointManipState;
-                            mSelectedGrabHandleID = eventArgs.mPointId;
+                            mSelectedGrabHandleID = eventArgs.mHandleId;
                             mSelectedPoint = eventArgs.mCurrentPosition;
                             UpdateGlyphPosition(eventArgs.mCurrentPosition);
                         }
@@ -270,7 +259,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                                     //the first start position
 
                                     eventArgs = new PointManipulatorsCommandStateEventArgs(
-                                        PointManipulatorsCommandStateEventArgs.PointManipulatorState.StartPositionChanging,
+                                        PointManipulatorsCommandStateEventArgs.PointManipulatorState.Begun,
                                         mSelectedGrabHandleID, mSelectedPoint, mEditingPointManipState.GetAttachedEdgeId());
 
                                     mIsfirstModifying = false;
@@ -298,7 +287,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                                     else
                                     {
                                         eventArgs = new PointManipulatorsCommandStateEventArgs(
-                                            PointManipulatorsCommandStateEventArgs.PointManipulatorState.PositionChanging,
+                                            PointManipulatorsCommandStateEventArgs.PointManipulatorState.Modifiying,
                                             mSelectedGrabHandleID, pntNpc, mEditingPointManipState.GetAttachedEdgeId());
 
                                         bNeedSendMessage = true;
@@ -326,7 +315,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                                 {
                                     pntNpc = commandStateMat * pntNpc;
                                     eventArgs = new PointManipulatorsCommandStateEventArgs(
-                                        PointManipulatorsCommandStateEventArgs.PointManipulatorState.EndPositionChanging,
+                                        PointManipulatorsCommandStateEventArgs.PointManipulatorState.Completed,
                                         mSelectedGrabHandleID, pntNpc, mEditingPointManipState.GetAttachedEdgeId());
 
                                     mIsfirstModifying = true;
@@ -361,7 +350,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                     {
                         //We only have start and finish messages without moving in end position changing.
                         mbDragStarted = true;
-                        if (eventArgs.mModificationState == PointManipulatorsCommandStateEventArgs.PointManipulatorState.EndPositionChanging)//defensive code
+                        if (eventArgs.mModificationState == PointManipulatorsCommandStateEventArgs.PointManipulatorState.Completed)//defensive code
                         {
                             mSelectedGrabHandleID = CorrectEditPointIndex(mSelectedGrabHandleID, 1e-05);
 
@@ -392,7 +381,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                     TagIdType oldEdgeID = mEditingPointManipState.GetAttachedEdgeId();
                     OnPointManipulatorPositionChanged(mEditingPointManipState, eventArgs);
 
-                    if (eventArgs.mModificationState == PointManipulatorsCommandStateEventArgs.PointManipulatorState.EndPositionChanging)
+                    if (eventArgs.mModificationState == PointManipulatorsCommandStateEventArgs.PointManipulatorState.Completed)
                     {
                         if (oldEdgeID != mEditingPointManipState.GetAttachedEdgeId())
                         {

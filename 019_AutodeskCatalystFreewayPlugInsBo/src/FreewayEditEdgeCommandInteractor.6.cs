@@ -483,7 +483,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                 {
                     // G1AlignedMax is set each time the combs are shown. The scale and density are
                     // then read again from the settings, so any setting changes take effect.
-                    evalCmdState.DisplayMode = CurvatureDisplayMode.G1AlignedMax;
+                    evalCmdState.DisplayMode = CurvatureDisplayMode.Comb;
                     evalCmdState.CurveNetController = (FICurveNetController)this.mRequest.GetCurveNetController();
 
                     // Update the settings

@@ -455,12 +455,12 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                 // attached edge id. Positions go back to model space through the inverse of
                 // mXformMat, because handles are shown transformed by it.
                 mEditEdgeRequestData = new FIEditEdgeAddPointRequestData(mXformMat.GetInverse() * args.mCurrentPosition,
-                                                                         args.mPointId);
+                                                                         args.mHandleId);
             }
             else
             {
                 mEditEdgeRequestData = new FIEditEdgeAddPointRequestData(mXformMat.GetInverse() * args.mCurrentPosition,
-                                                                         args.mAttachedEdgeId);
+                                                                         args.mEdgeId);
             }
             mRequest.SetRequestData(mEditEdgeRequestData);
             CommitStep();
@@ -481,9 +481,9 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                 // an edge always keeps both ends.
                 var startPoint = edgePointsId[0];
                 var endPoint = edgePointsId[edgePointsId.Length - 1];
-                if (startPoint != args.mPointId && endPoint != args.mPointId)
+                if (startPoint != args.mHandleId && endPoint != args.mHandleId)
                 {
-                    mEditEdgeRequestData = new FIEditEdgeDeletePointRequestData(args.mPointId, args.mAttachedEdgeId);
+                    mEditEdgeRequestData = new FIEditEdgeDeletePointRequestData(args.mHandleId, args.mEdgeId);
                     mRequest.SetRequestData(mEditEdgeRequestData);
                     CommitStep();
                     mbEdgeChanged = false;
@@ -501,7 +501,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             var flag = EditEdgeMovePointState.kUpdateState;
             // The first drag event sends kStart, the committed event sends kDone, and every event
             // in between sends kUpdateState.
-            if (args.mModificationState == PointManipulatorsCommandStateEventArgs.PointManipulatorState.kStart)
+            if (args.mModificationState == PointManipulatorsCommandStateEventArgs.PointManipulatorState.Begun)
             {
                 flag = EditEdgeMovePointState.kStart;
                 // Plane input mode with no picked plane has nothing to constrain to, so a drag
@@ -519,7 +519,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                 mLastTime = DateTime.Now;
                 mLastPosition = args.mCurrentPosition;
             }
-            else if (args.mModificationState == PointManipulatorsCommandStateEventArgs.PointManipulatorState.kCommittedStart)
+            else if (args.mModificationState == PointManipulatorsCommandStateEventArgs.PointManipulatorState.Completed)
             {
                 mbDragLastStep = true;
                 flag = EditEdgeMovePointState.kDone;
@@ -555,12 +555,12 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                 mLastTime = currTime;
             }
 
-            mEditEdgeRequestData = new FIEditEdgeMovePointRequestData(flag, args.mPointId,
-                              mXformMat.GetInverse() * args.mCurrentPosition, args.mAttachedEdgeId);
+            mEditEdgeRequestData = new FIEditEdgeMovePointRequestData(flag, args.mHandleId,
+                              mXformMat.GetInverse() * args.mCurrentPosition, args.mEdgeId);
             mRequest.SetRequestData(mEditEdgeRequestData);
             // Only the committed step is committed; start and update steps only set request data,
             // which the preview uses.
-            if (args.mModificationState == PointManipulatorsCommandStateEventArgs.PointManipulatorState.kCommittedStart)
+            if (args.mModificationState == PointManipulatorsCommandStateEventArgs.PointManipulatorState.Completed)
             {
                 CommitStep();
                 mbDragStarted = false;

@@ -713,7 +713,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             {
                 switch (pm.mModificationState)
                 {
-                    case PointManipulatorsCommandStateEventArgs.PointManipulatorState.Modified:
+                    case PointManipulatorsCommandStateEventArgs.PointManipulatorState.Completed:
                         // Endpoint drags are passed on only once a plane exists.
                         if (mPlane != null)
                         {
