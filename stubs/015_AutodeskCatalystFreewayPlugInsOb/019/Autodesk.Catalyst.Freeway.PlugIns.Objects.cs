@@ -1,15 +1,21 @@
 // Stand-in for the platform's Freeway document model as part 019 reads it: occurrence paths (the instances from
 // the root down to an entity, with their net placement), mesh bodies, work geometry, components as component
-// definitions; compiled into part 015's assembly; not the real API.
+// definitions, a document's materials; compiled into part 015's assembly; not the real API.
 using System.Collections.Generic;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
+using Autodesk.Catalyst.Components.Interfaces.Core;
 using Autodesk.Catalyst.Components.Model.Objects;
 
 namespace Autodesk.Catalyst.Freeway.PlugIns.Objects
 {
     public partial class FreewayComponent : ComponentDefinition
     {
+    }
+
+    public partial class FreewayDocument
+    {
+        public ProteinMaterials ProteinMaterials { get; } = new ProteinMaterials();
     }
 
     /// <summary>

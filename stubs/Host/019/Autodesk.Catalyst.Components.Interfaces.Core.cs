@@ -1,0 +1,48 @@
+// Stand-in for the platform's appearance (protein) materials of a document, as part 019 uses them: a material
+// named by its asset definition, the document's list of them, and how an instance takes its material; not the
+// real API.
+using System.Collections.Generic;
+
+namespace Autodesk.Catalyst.Components.Interfaces.Core
+{
+    public partial class ProteinMaterial
+    {
+        public ProteinMaterial(ProteinMaterials owner, string assetDefinitionName, string assetLibraryIdentifier)
+        {
+            AssetDefinitionName = assetDefinitionName;
+            AssetLibraryIdentifier = assetLibraryIdentifier;
+        }
+
+        public string AssetDefinitionName { get; private set; }
+        public string AssetLibraryIdentifier { get; private set; }
+    }
+
+    /// <summary>The materials a document uses.</summary>
+    public partial class ProteinMaterials
+    {
+        private readonly List<ProteinMaterial> mMaterials = new List<ProteinMaterial>();
+
+        public int Count { get { return mMaterials.Count; } }
+
+        public ProteinMaterial FindByAssetDefinitionName(string name)
+        {
+            return mMaterials.Find(m => m.AssetDefinitionName == name);
+        }
+
+        /// <summary>The document's material of the same asset, or the one given, which the document then uses.</summary>
+        public ProteinMaterial UseSimilar(ProteinMaterial material)
+        {
+            ProteinMaterial existing = FindByAssetDefinitionName(material.AssetDefinitionName);
+            if (existing != null)
+                return existing;
+            mMaterials.Add(material);
+            return material;
+        }
+    }
+
+    public enum ProteinMaterialResolution
+    {
+        Inherit,
+        Override,
+    }
+}
