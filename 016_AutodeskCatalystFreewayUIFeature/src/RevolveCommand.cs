@@ -27,7 +27,7 @@ namespace	Autodesk.Catalyst.Freeway.UI.FeatureCommands
 
         public override string	UniqueIdentifier
         {
-            get	{	return	Names.Commands.RevolveCommand;	}
+            get	{	return	Components.FreewayInterfaces.Names.Commands.RevolveCommand;	}
         }
 
         /// <summary>

@@ -11,7 +11,6 @@ using Autodesk.Catalyst.Freeway.Components.TagInterfaces;
 using Autodesk.Catalyst.UI.Common.Drawing;
 using Autodesk.Catalyst.Components.Interfaces.Controls.Objects;
 
-using Control = Autodesk.Catalyst.Components.Controls.Objects.Control;
 using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
 using Autodesk.Catalyst.Freeway.Properties;
 

@@ -21,7 +21,6 @@ using Autodesk.Catalyst.Freeway.Properties;
 using FIReqs = Autodesk.Catalyst.Freeway.Components.Requests;
 using Autodesk.Catalyst.Components.Core.Attributes;
 using Autodesk.Catalyst.Freeway.Components.Requests;
-using Autodesk.Catalyst.Freeway.Components.Application;
 using ips= Autodesk.Catalyst.Freeway.Components.ComponentUtility;
 
 namespace Autodesk.Catalyst.Freeway.CommandFramework

@@ -13,12 +13,9 @@ using Autodesk.Catalyst.Components.Modifiers;
 using Autodesk.Catalyst.Freeway.WPFControls.OverlayControls.OverlayControls_UIReference;
 using Autodesk.Catalyst.Freeway.Models.Interfaces;
 using Autodesk.Catalyst.Freeway.FIBodyUtil;
-using Autodesk.Catalyst.Freeway.Application.Interfaces;
 using Autodesk.Catalyst.Freeway.Models;
 using Autodesk.Catalyst.Freeway.Displays;
 using Autodesk.Catalyst.Freeway.Requests;
-using Autodesk.Catalyst.Freeway.Application.Perspective;
-using Autodesk.Catalyst.Freeway.Application.Repositories;
 
 namespace Autodesk.Catalyst.Freeway.CommandFramework
 {

@@ -26,7 +26,6 @@ using System.Drawing;
 
 using FreewayResources = Autodesk.Catalyst.Freeway.FreewayResources;
 
-using Fan = Autodesk.Catalyst.Components.Controls.Objects.FriendlyAggregateNames;
 
 namespace Autodesk.Catalyst.Freeway.CommandFramework
 {

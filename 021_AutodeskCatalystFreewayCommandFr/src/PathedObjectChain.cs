@@ -4,6 +4,7 @@ using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
+using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Freeway.Components.FIUtility;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
 

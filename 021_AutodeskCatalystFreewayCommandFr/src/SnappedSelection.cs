@@ -1,5 +1,6 @@
 using System;
 using Autodesk.Catalyst.Components.Core.Utility;
+using Autodesk.Catalyst.Components.Display.Common;
 using Autodesk.Catalyst.Components.Framework.Objects;
 
 namespace Autodesk.Catalyst.Freeway.CommandFramework

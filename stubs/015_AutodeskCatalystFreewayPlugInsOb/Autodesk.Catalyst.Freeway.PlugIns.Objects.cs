@@ -6,11 +6,12 @@ using Autodesk.Catalyst.Components.Body.Objects;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Types;
+using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Freeway.Components.FITag;
 
 namespace Autodesk.Catalyst.Freeway.PlugIns.Objects
 {
-    public partial class FreewayDocument : StorageObject
+    public partial class FreewayDocument : ModelDocument
     {
         public FreewayDocument(IStorageProvider provider) : base(provider) { }
 

@@ -7,7 +7,6 @@ using Autodesk.Catalyst.Components.Display.Elements;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Display.Elements.Nodes;
 using Autodesk.Catalyst.Components.Display.Scene;
-using FwRes = Autodesk.Catalyst.Freeway.FreewayResources.Properties.Resources;
 
 namespace Autodesk.Catalyst.Freeway.CommandFramework.Inferencing
 {

@@ -219,7 +219,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Inferencing
             WorkPlane workPlane = entity as WorkPlane;
             if (workPlane != null)
             {
-                target = workPlane.Plane;
+                target = workPlane.Location;
                 return SnappedSelection.eEntityType.WorkPlane;
             }
             WorkPoint workPoint = entity as WorkPoint;

@@ -21,7 +21,6 @@ using Autodesk.Catalyst.Freeway.Components.FreewayResources;
 using Autodesk.Catalyst.Freeway.FITag.Metadata;
 using Autodesk.Catalyst.Freeway.UI.Controls.Common.Controls;
 using Autodesk.Catalyst.Freeway.UI.Controls.Glyph;
-using DisplayColor = Autodesk.Catalyst.Components.Framework.Objects.DisplayColor;
 
 
 namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers

@@ -15,7 +15,6 @@ using Autodesk.Catalyst.Components.Modifiers.Graphics;
 using Autodesk.Catalyst.Freeway.CommandFramework.Inferencing;
 using Autodesk.Catalyst.Freeway.FreewayResources;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
-using Encoding = Autodesk.Catalyst.Components.Core.IO.Encoding;
 using Autodesk.Catalyst.Freeway.Components.FITag;
 using Autodesk.Catalyst.Components.Inferencing.Constraints;
 

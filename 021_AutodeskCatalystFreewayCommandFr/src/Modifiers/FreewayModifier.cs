@@ -95,9 +95,17 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
             get { return FreewayModifierGraphicsFactory.Instance; }
         }
 
-        public IEnumerable<FreewayModifierComponent> ModifierComponents
+        /// <summary>
+        /// The handles of the modifier, in the order they were added.
+        /// </summary>
+        public override ModifierComponents ModifierComponents
         {
-            get { return mModifierComponents; }
+            get
+            {
+                ModifierComponents components = new ModifierComponents();
+                components.AddRange(mModifierComponents);
+                return components;
+            }
         }
 
         /// <summary>
@@ -207,7 +215,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
         /// <summary>
         /// The component that takes typed values and the keyboard; the others become inactive.
         /// </summary>
-        public virtual void ActivateModifierComponent(FreewayModifierComponent modifierComp)
+        internal virtual void ActivateModifierComponent(FreewayModifierComponent modifierComp)
         {
             if (mActiveComponent != null && mActiveComponent != modifierComp)
             {
@@ -271,7 +279,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
         {
         }
 
-        protected internal virtual void FireModifierEvent(ModifierEventArgs modifierEventArgs)
+        protected virtual void FireModifierEvent(ModifierEventArgs modifierEventArgs)
         {
             if (OnModifierEvent != null)
                 OnModifierEvent(this, modifierEventArgs);
@@ -468,6 +476,19 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
         {
             get { return mbDimensionEditInProgress; }
             set { mbDimensionEditInProgress = value; }
+        }
+
+        /// <summary>
+        /// Shows the prompt of the component on the HUD and brings the HUD up to date.
+        /// </summary>
+        public virtual void UpdateHUDControl(FreewayHUDModifierComponent component)
+        {
+            if (HUDController == null)
+                return;
+            string prompt = GetHUDPrompt(component.UniqueIdentifier);
+            if (prompt != null)
+                HUDController.PromptText = prompt;
+            HUDController.Update();
         }
 
         public void AddHUDPrompt(string componentId, string prompt)

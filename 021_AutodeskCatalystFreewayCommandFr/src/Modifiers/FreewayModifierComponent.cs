@@ -480,7 +480,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
         {
         }
 
-        public virtual bool IsChangeDisAllowed()
+        internal virtual bool IsChangeDisAllowed()
         {
             return false;
         }

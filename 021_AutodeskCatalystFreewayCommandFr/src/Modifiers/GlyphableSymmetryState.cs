@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using Autodesk.Catalyst.Freeway.UI.Controls.Common;
 using Autodesk.Catalyst.Freeway.UI.Controls.Glyph.Controls;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using fiResources = Autodesk.Catalyst.Freeway.FreewayResources.Strings;
 using Autodesk.Catalyst.Freeway.Components.FreewayInterfaces;
 using Autodesk.Catalyst.Freeway.UI.CommandFramework.HUDControls;
 using Autodesk.Catalyst.Freeway.UI.CommandFramework.HUDControls.SectionHelpers;

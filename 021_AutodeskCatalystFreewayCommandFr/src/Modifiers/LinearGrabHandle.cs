@@ -19,7 +19,6 @@ using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Modifiers;
 using Autodesk.Catalyst.Freeway.CommandFramework.Inferencing;
 using Autodesk.Catalyst.Freeway.CommandFramework.ModelCommands;
-using Autodesk.Catalyst.Freeway.Components.Application;
 using Autodesk.Catalyst.Freeway.Components.FITag;
 using Autodesk.Catalyst.Freeway.Components.FreewayInterfaces.Names;
 using Autodesk.Catalyst.Freeway.Components.FreewayInterfaces.System;

@@ -18,7 +18,6 @@ using Autodesk.Catalyst.Freeway.PlugIns.Objects;
 using Color = System.Drawing.Color;
 using Point2d = Autodesk.Catalyst.Components.Core.Math.Point2d;
 using Point3f = Autodesk.Catalyst.Components.Core.Math.Point3f;
-using DifferenceFeature = Autodesk.Catalyst.Components.Model.Objects.Sketching.DifferenceFeature;
 
 namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
 {

@@ -17,7 +17,6 @@ using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Freeway.CommandFramework.HUDControls;
 using Autodesk.Catalyst.Components.Styles;
 using Autodesk.Catalyst.Freeway.CommandFramework.Interfaces;
-using Autodesk.Catalyst.Freeway.Components.Application;
 using Autodesk.Catalyst.Freeway.Components.Browser;
 using Autodesk.Catalyst.Freeway.Components.Commands;
 using Autodesk.Catalyst.Freeway.Components.FIBodyUtil;

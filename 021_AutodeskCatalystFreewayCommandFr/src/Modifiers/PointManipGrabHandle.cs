@@ -28,7 +28,6 @@ using Autodesk.Catalyst.Components.Styles;
 using Autodesk.Catalyst.Freeway.Components.Requests;
 using Autodesk.Catalyst.Freeway.UI.Controls.ContextMenu;
 using Autodesk.Catalyst.UI.CommonResources;
-using Autodesk.Catalyst.Freeway.Components.Application;
 using Autodesk.Catalyst.Freeway.Components.FIFreeformCommonModel;
 using Autodesk.Catalyst.Freeway.Components.FITag;
 using Autodesk.Catalyst.Freeway.Components.FreewayInterfaces.Names;

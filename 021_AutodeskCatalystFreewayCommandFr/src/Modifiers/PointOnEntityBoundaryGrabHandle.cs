@@ -29,7 +29,6 @@ using Autodesk.Catalyst.Freeway.CommandFramework.SketchFramework;
 using Autodesk.Catalyst.Freeway.CommandFramework.Utility;
 using Autodesk.Catalyst.Freeway.FreewayResources;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
-using Colors = Autodesk.Catalyst.Freeway.FreewayResources.Colors;
 using Autodesk.Catalyst.Freeway.Components.FITag;
 using Autodesk.Catalyst.Freeway.Components.FIBodyUtil;
 

@@ -15,7 +15,6 @@ using Autodesk.Catalyst.UI.Common.Resources;
 // ReSharper restore RedundantUsingDirective
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
 
-using Axis = Autodesk.Catalyst.Components.Framework.Objects.Axis;
 using Curve3d = Autodesk.Catalyst.Components.Core.Math.Curve3d;
 
 namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers

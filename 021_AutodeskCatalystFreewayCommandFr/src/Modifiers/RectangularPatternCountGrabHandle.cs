@@ -19,7 +19,6 @@ using Autodesk.Catalyst.ExternalInterfaces.BrowserEngine;
 using Autodesk.Catalyst.Freeway.FreewayResources;
 using Autodesk.Catalyst.Freeway.FreewayResources.Tools;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
-using Autodesk.Catalyst.Freeway.Components.Application;
 using Autodesk.Catalyst.Freeway.Components.FIModeling;
 using Autodesk.Catalyst.Freeway.CommandFramework;
 using Autodesk.Catalyst.Freeway.Components.FreewayInterfaces.Names;

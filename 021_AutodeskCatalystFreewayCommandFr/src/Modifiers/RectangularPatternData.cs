@@ -5,7 +5,6 @@ using Autodesk.Catalyst.Freeway.UI.CommandFramework;
 using Autodesk.Catalyst.Components.Model.Objects;
 using cmpm = Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Freeway.PlugIns;
-using fiResources = Autodesk.Catalyst.Freeway.FreewayResources.Strings;
 using fpo = Autodesk.Catalyst.Freeway.PlugIns.Objects;
 
 namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers

@@ -14,7 +14,6 @@ using Autodesk.Catalyst.UI.Common.Resources;
 
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
 
-using Axis = Autodesk.Catalyst.Components.Framework.Objects.Axis;
 
 using Curve3d = Autodesk.Catalyst.Components.Core.Math.Curve3d;
 

@@ -160,7 +160,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
             }
         }
 
-        protected override void CreateGraphicalRepresentation(Components.Display.Scene.Group topNode)
+        protected override void CreateGraphicalRepresentation(Catalyst.Components.Display.Scene.Group topNode)
         {
             Components.Display.Scene.Group handleGroup = new Components.Display.Scene.Group(topNode._StorageProvider);
             handleGroup.UserData = this;
@@ -266,7 +266,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
             AddNodeForUpdate(UniqueIdentifier, handleGroup);
         }
 
-        public override void UpdateDimension(Components.Display.Scene.Group topNode)
+        public override void UpdateDimension(Catalyst.Components.Display.Scene.Group topNode)
         {
             LinearDimensionData dimensionData = new LinearDimensionData(
                 HUDModifier, 

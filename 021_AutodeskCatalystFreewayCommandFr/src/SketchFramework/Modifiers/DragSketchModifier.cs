@@ -1,7 +1,6 @@
 using Freeway_Sketch = Autodesk.Catalyst.Freeway.PlugIns.Objects;
 using Freeway = Autodesk.Catalyst.Freeway;
 using fw = Autodesk.Catalyst.Freeway.CommandFramework.Modifiers;
-using freewayapp = Autodesk.Catalyst.Freeway.Components.Application;
 
 namespace Autodesk.Catalyst.Freeway.CommandFramework.SketchFramework.Modifiers
 {

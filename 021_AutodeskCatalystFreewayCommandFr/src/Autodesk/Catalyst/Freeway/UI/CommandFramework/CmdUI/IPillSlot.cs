@@ -1,4 +1,5 @@
 using System.Drawing;
+using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Freeway.UI.CommandFramework.Properties;
 

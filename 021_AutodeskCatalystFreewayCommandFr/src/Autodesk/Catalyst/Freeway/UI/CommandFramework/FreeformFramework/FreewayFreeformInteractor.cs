@@ -20,6 +20,8 @@ using Autodesk.Catalyst.Freeway.UI.CommandFramework.FreeformFramework;
 
 namespace Autodesk.Catalyst.Freeway.UI.CommandFramework.FreeformFramework
 {
+    using Adorner = Autodesk.Catalyst.Components.Framework.Objects.Adorner;
+    using Adorners = Autodesk.Catalyst.Components.Adorners.Adorners;
     /// <summary>
     /// Some helper methods and member variables that will be used by all the Freeway Freeform Commands
     /// </summary>
@@ -33,8 +35,8 @@ namespace Autodesk.Catalyst.Freeway.UI.CommandFramework.FreeformFramework
 
         protected bool mAliasServerStarted;
 
-        public FreewayFreeformInteractor(Components.Framework.Objects.Application application,
-            FreewayDocument document, Components.Framework.Objects.Command command)
+        public FreewayFreeformInteractor(Catalyst.Components.Framework.Objects.Application application,
+            FreewayDocument document, Catalyst.Components.Framework.Objects.Command command)
                 : base(application, document, command)
         {
             // Runs inside the base constructor chain, so an override executes before the derived
@@ -651,7 +653,7 @@ namespace Autodesk.Catalyst.Freeway.UI.CommandFramework.FreeformFramework
             AdviseEvents();
         }
 
-        public override void OnEnd(Components.Framework.Objects.Interactor.ReasonsForEnding reason)
+        public override void OnEnd(Catalyst.Components.Framework.Objects.Interactor.ReasonsForEnding reason)
         {
             // Event sinks are detached before the highlights are cleared and the base class ends,
             // so no camera or selection callback runs on a half-torn-down command.

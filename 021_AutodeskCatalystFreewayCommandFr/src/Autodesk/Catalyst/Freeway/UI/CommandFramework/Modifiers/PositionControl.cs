@@ -4,6 +4,7 @@ using System.Drawing;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Freeway.CommandFramework.HUDControls;
 using Autodesk.Catalyst.Components.Model.Objects;
+using Autodesk.Catalyst.Components.Model.Events;
 using Autodesk.Catalyst.Freeway.Components.FreewayInterfaces.Attributes;
 using Autodesk.Catalyst.Freeway.CommandFramework.Modifiers;
 using Autodesk.Catalyst.Freeway.Components.FreewayInterfaces.Names;
