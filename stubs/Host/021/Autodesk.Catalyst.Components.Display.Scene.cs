@@ -50,7 +50,7 @@ namespace Autodesk.Catalyst.Components.Display.Scene
         public void SetSelectability(bool selectable, params object[] options) { Selectable = selectable; }
         public void SetClipability(bool clipable, params object[] options) { Clipable = clipable; }
         public void SetTransform(Matrix3d matrix, params object[] options) { SetTransform(matrix); }
-        public void SetDepthLayer(int layer, params object[] options) { SetDepthLayer((byte)layer); }
+        public void SetDepthLayer(byte layer, params object[] options) { SetDepthLayer(layer); }
         public void SetDepthPriority(int priority, params object[] options) { }
         public void SetVisibility(bool visible, params object[] options) { SetVisibility(visible); }
         public void SetLongevity(LongevityAttribute.Durations duration, params object[] options) { SetLongevity(duration); }
@@ -88,6 +88,8 @@ namespace Autodesk.Catalyst.Components.Display.Geometry
 
     public partial class Text
     {
+        public Text() { }
+
         public Text(IStorageProvider provider, string text)
             : base(provider)
         {
