@@ -1,5 +1,5 @@
 // Stand-in for the platform's Freeway document model as part 019 reads it: occurrence paths (the instances from
-// the root down to an entity, with their net placement), mesh bodies, work geometry, components as component
+// the root down to an entity), work geometry, components as component
 // definitions, a document's materials; compiled into part 015's assembly; not the real API.
 using System.Collections.Generic;
 using Autodesk.Catalyst.Components.Core.Math;
@@ -19,15 +19,10 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.Objects
     }
 
     /// <summary>
-    /// A pathed object seen as a chain of component instances: the net transform is the product of the
-    /// instances' placements from the root down.
+    /// An occurrence path seen as a chain of component instances, root first.
     /// </summary>
     public partial class FreewayOccurrencePath : PathedObject
     {
-        public FreewayOccurrencePath() { }
-
-        public FreewayOccurrencePath(PathedObject path) : base(path) { }
-
         /// <summary>The component instances of the path, root first.</summary>
         public List<ComponentInstance> AllInstances()
         {
@@ -39,17 +34,6 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.Objects
                     instances.Add(instance);
             }
             return instances;
-        }
-
-        public Matrix3d NetTransformation
-        {
-            get
-            {
-                Matrix3d net = Matrix3d.Identity;
-                foreach (ComponentInstance instance in AllInstances())
-                    net = net * instance.ChildToParentTransform;
-                return net;
-            }
         }
 
         public ComponentInstance LeafComponentInstance
@@ -84,10 +68,6 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.Objects
         }
 
         public bool Contains(PathedObject other) { return BeginsWith(other); }
-    }
-
-    public partial class FreewayMeshBody
-    {
     }
 
     /// <summary>A work plane of a component, at its location.</summary>
