@@ -13,7 +13,6 @@ using Autodesk.Catalyst.Components.Display.Geometry;
 using Autodesk.Catalyst.Components.Display.Scene;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.Framework.Objects.Interactor;
 using Autodesk.Catalyst.Components.Inferencing;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Interfaces.Storage;

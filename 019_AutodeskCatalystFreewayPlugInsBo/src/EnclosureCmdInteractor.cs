@@ -725,7 +725,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                    SelOtherGlyph_OnQuerySelectOtherShowGlyphForUserItems);
         }
 
-        public override void OnEnd(AdFramework.Objects.Interactor.ReasonsForEnding reason)
+        public override void OnEnd(AdFramework.Objects.ReasonsForEnding reason)
         {
 
             //Revert to the original opacity when the command ends.
@@ -791,7 +791,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             usrflout.mStripMenuPathedObjects = new Dictionary<string, AdUtils.PathedObject>();
 
             AdModel.Objects.ModelDocument mDoc = Document as AdModel.Objects.ModelDocument;
-            AdDisplay.Common.View view = mDoc.ActiveModelSheet.Scene.View;
+            AdDisplay.Scene.View view = mDoc.ActiveModelSheet.Scene.View;
             // The pick ray is built at the cursor position of the select-other glyph with a
             // tolerance of 6.0, so the menu lists what lies under that point.
             AdMath.Ray3d pickRay = view.GetPickRay(SelectOtherPlugIn.SelectOtherMgr.CurPos.X, SelectOtherPlugIn.SelectOtherMgr.CurPos.Y, 6.0);

@@ -10,8 +10,6 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
     using Autodesk.Catalyst.Components.Core.Utility;
     using Autodesk.Catalyst.Components.Display.Common;
     using Autodesk.Catalyst.Components.Framework.Objects;
-    using Autodesk.Catalyst.Components.Framework.Objects.Interactor;
-    using Autodesk.Catalyst.Components.Framework.Objects.TransactionManager;
     using Autodesk.Catalyst.Components.Interfaces.Core.Singletons;
     using Autodesk.Catalyst.Components.Model.Objects;
     using Autodesk.Catalyst.Freeway.Components.FIFreeformCommonModel;

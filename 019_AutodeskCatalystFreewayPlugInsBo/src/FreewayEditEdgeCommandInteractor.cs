@@ -21,6 +21,7 @@ using Autodesk.Catalyst.UI.Common;
 using Autodesk.Catalyst.Freeway.PlugIns.FreewayObjects;
 using Autodesk.Catalyst.Freeway.Components.ComponentUtility;
 using Autodesk.Catalyst.Freeway.Components.FIBodyUtil;
+using Autodesk.Catalyst.Freeway.Components.FIFreeformCommonModel;
 using Autodesk.Catalyst.Freeway.Components.FITag;
 using Autodesk.Catalyst.Freeway.CommandFramework.Utility;
 using Autodesk.Catalyst.Freeway.UI.Controls;

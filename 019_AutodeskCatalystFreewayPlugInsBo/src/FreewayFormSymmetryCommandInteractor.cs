@@ -9,7 +9,6 @@ using Autodesk.Catalyst.Components.Display.Scene;
 using Autodesk.Catalyst.Components.Framework;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.Framework.Objects.Interactor;
 using Autodesk.Catalyst.Components.Interfaces.Core.Singletons;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.OverlayControls.Glyph;

@@ -1068,7 +1068,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
         /// removed, before the base tears down the states. ClearGraphics needs those states to
         /// still exist.
         /// </summary>
-        public override void OnEnd(Autodesk.Catalyst.Components.Framework.Objects.Interactor.ReasonsForEnding reason)
+        public override void OnEnd(Autodesk.Catalyst.Components.Framework.Objects.ReasonsForEnding reason)
         {
             ClearGraphics();
 
@@ -1876,12 +1876,12 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             }
         }
 
-        void cameraEvents_OnCameraEventOperationBegin(Components.Model.Events.CameraEventContext context)
+        void cameraEvents_OnCameraEventOperationBegin(Autodesk.Catalyst.Components.Model.Events.CameraEventContext context)
         {
             return;
         }
 
-        void cameraEvents_OnCameraEventChange(Components.Model.Events.CameraEventContext context)
+        void cameraEvents_OnCameraEventChange(Autodesk.Catalyst.Components.Model.Events.CameraEventContext context)
         {
             return;
         }
@@ -1909,7 +1909,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
         /// After a camera move, parallel mode refreshes the controller's camera. Fit mode redraws
         /// the perpendicular marker, since being edge-on depends on the view.
         /// </summary>
-        void cameraEvents_OnCameraEventOperationEnd(Components.Model.Events.CameraEventContext context)
+        void cameraEvents_OnCameraEventOperationEnd(Autodesk.Catalyst.Components.Model.Events.CameraEventContext context)
         {
             if (!IsInFitPlaneMode())
             {

@@ -17,10 +17,10 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
         TagIdType mBody;
         Point3d mCenter;
         Vector3d mNormal;
-        Autodesk.Catalyst.Components.Display.Common.View mView;
+        Autodesk.Catalyst.Components.Display.Scene.View mView;
         Matrix3d mMat = Matrix3d.Identity;
 
-        public MirrorPlaneGraphics(Group top, Autodesk.Catalyst.Components.Display.Common.View view, TagIdType id, Point3d origin, Vector3d normal, Matrix3d mat)
+        public MirrorPlaneGraphics(Group top, Autodesk.Catalyst.Components.Display.Scene.View view, TagIdType id, Point3d origin, Vector3d normal, Matrix3d mat)
         {
             this.mTopNode = top;
             this.mView = view;
