@@ -25,7 +25,6 @@ using Autodesk.Catalyst.Freeway.UI.Controls.Glyph.Controls;
 using Autodesk.Catalyst.Freeway.UI.Controls.SelectOther;
 using Autodesk.Catalyst.Freeway.UI.Controls.SelectOther.Controls;
 using Autodesk.Catalyst.Freeway.Components.FIBodyUtil;
-using GraphicsRes = Autodesk.Catalyst.Freeway.UI.Controls.Common.GraphicsResources;
 
 namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
 {

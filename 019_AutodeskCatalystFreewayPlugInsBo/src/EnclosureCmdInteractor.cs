@@ -725,7 +725,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                    SelOtherGlyph_OnQuerySelectOtherShowGlyphForUserItems);
         }
 
-        public override void OnEnd(AdFramework.Objects.ReasonsForEnding reason)
+        public override void OnEnd(AdFramework.Objects.Interactor.ReasonsForEnding reason)
         {
 
             //Revert to the original opacity when the command ends.

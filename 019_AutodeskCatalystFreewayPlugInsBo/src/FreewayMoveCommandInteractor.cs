@@ -1150,7 +1150,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
         /// Ends the command and cleans up its graphics and requests.
         /// </summary>
         /// <param name="reason">reason for ending</param>
-        public override void OnEnd(ReasonsForEnding reason)
+        public override void OnEnd(Interactor.ReasonsForEnding reason)
         {
             this.Application.EventManager.MouseEvents.OnMouseEventMove -= new MouseEventContextHandler(MouseEvents_OnMouseEventMove);
             AddRemoveTriadGraphics(null);

@@ -1068,7 +1068,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
         /// removed, before the base tears down the states. ClearGraphics needs those states to
         /// still exist.
         /// </summary>
-        public override void OnEnd(Autodesk.Catalyst.Components.Framework.Objects.ReasonsForEnding reason)
+        public override void OnEnd(Autodesk.Catalyst.Components.Framework.Objects.Interactor.ReasonsForEnding reason)
         {
             ClearGraphics();
 
