@@ -1,21 +1,189 @@
-// Stand-in for the platform's Freeway document model as part 019 reads it: occurrence paths (the instances from
-// the root down to an entity), work geometry, components as component
-// definitions, a document's materials; compiled into part 015's assembly; not the real API.
+// Stand-in for the platform's Freeway document model as part 019 reads it: components (bodies found by tag,
+// mesh bodies, sketches, work features, surface groups, annotations), bodies (kind, tag, edges and faces by
+// tag), occurrence paths as chains of instances, work geometry, features and face sets with their faces, the
+// document's active component and materials; compiled into part 015's assembly; not the real API. Properties
+// hold what was set.
 using System.Collections.Generic;
+using Autodesk.Catalyst.Components.Body.Objects;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Interfaces.Core;
 using Autodesk.Catalyst.Components.Model.Objects;
+using Autodesk.Catalyst.Freeway.Components.FITag;
 
 namespace Autodesk.Catalyst.Freeway.PlugIns.Objects
 {
+    /// <summary>
+    /// A component: its bodies (found by their tags, and those of the components below it), mesh bodies,
+    /// sketches, work features, surface groups and annotation planes.
+    /// </summary>
     public partial class FreewayComponent : ComponentDefinition
     {
+        public List<FreewayMeshBody> MeshBodies { get; } = new List<FreewayMeshBody>();
+        public List<Sketch> Sketches { get; } = new List<Sketch>();
+        public FreewayWorkGeometries WorkFeatures { get; } = new FreewayWorkGeometries();
+        public FreewaySurfaceGroups FreewaySurfaceGroups { get; } = new FreewaySurfaceGroups();
+        public List<FreewayAnnotationPlane> AnnotationPlanes { get; } = new List<FreewayAnnotationPlane>();
+
+        public Body GetBodyFromTag(TagIdType tag)
+        {
+            if (Bodies != null)
+            {
+                foreach (Body body in Bodies)
+                {
+                    FreewayBody freewayBody = body as FreewayBody;
+                    if (freewayBody != null && freewayBody.Tag == tag)
+                        return body;
+                }
+            }
+            return null;
+        }
+
+        public Face GetFaceFromId(TagIdType tag)
+        {
+            if (Bodies != null)
+            {
+                foreach (Body body in Bodies)
+                {
+                    FreewayBody freewayBody = body as FreewayBody;
+                    Face face = freewayBody != null ? freewayBody.GetFaceFromTag(tag) : null;
+                    if (face != null)
+                        return face;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>Adds the component's bodies, and with recursive those of the components it places.</summary>
+        public void GetAllBodies(bool recursive, ref List<FreewayBody> bodies)
+        {
+            if (Bodies != null)
+            {
+                foreach (Body body in Bodies)
+                {
+                    if (body is FreewayBody)
+                        bodies.Add(body as FreewayBody);
+                }
+            }
+            if (!recursive)
+                return;
+            foreach (ComponentInstance instance in ReferencedComponentInstances)
+            {
+                FreewayComponent child = instance.Child as FreewayComponent;
+                if (child != null)
+                    child.GetAllBodies(true, ref bodies);
+            }
+        }
+    }
+
+    public partial class FreewayWorkGeometries : List<WorkGeometry>
+    {
+    }
+
+    public partial class FreewaySurfaceGroups : List<FreewaySurfaceGroup>
+    {
+        public FreewaySurfaceGroup GetDefaultGroup() { return Count > 0 ? this[0] : null; }
+    }
+
+    public partial class FreewaySurfaceGroup
+    {
+        public FreewayComponent FreewayComponent { get { return Component; } }
+    }
+
+    /// <summary>A body: its kind, tag, solidity and name, and its edges and faces found by their tags.</summary>
+    public partial class FreewayBody
+    {
+        public FreewayBodyType BodyType { get; set; }
+        public bool Solid { get; set; }
+        public string FreewayDisplayName { get; set; }
+
+        public TagIdType Tag
+        {
+            get
+            {
+                FreewayProviderInformationForBody info = ProviderInformation as FreewayProviderInformationForBody;
+                return info != null ? info.mBodyID : null;
+            }
+        }
+
+        public bool IsSolid() { return Solid; }
+
+        public Edge GetEdgeFromTag(TagIdType tag)
+        {
+            return Edges.Find(e => e.ProviderInformation is FreewayProviderInformationForEdge &&
+                ((FreewayProviderInformationForEdge)e.ProviderInformation).mEdgeID == tag);
+        }
+
+        public Face GetFaceFromTag(TagIdType tag)
+        {
+            foreach (Face face in Faces)
+            {
+                FreewayProviderInformationForFace info = face.ProviderInformation as FreewayProviderInformationForFace;
+                if (info != null && info.mFaceID == tag)
+                    return face;
+            }
+            return null;
+        }
     }
 
     public partial class FreewayDocument
     {
         public ProteinMaterials ProteinMaterials { get; } = new ProteinMaterials();
+        public ComponentDefinition ActiveComponent { get; set; }
+
+        public void VisitAnnotations(FreewayAnnotationUpdater updater) { }
+    }
+
+    public partial class FreewayAnnotationPlane
+    {
+        public List<Freeway3DADimension> Freeway3DADimensions { get; } = new List<Freeway3DADimension>();
+    }
+
+    /// <summary>Visits the document's annotations to bring them up to date.</summary>
+    public partial class FreewayAnnotationUpdater
+    {
+    }
+
+    public enum UpdateFlags
+    {
+        UPDATE_COLOR,
+    }
+
+    public partial class Freeway3DADimension
+    {
+        public bool Locked { get; set; }
+        public bool FadeColor { get; set; }
+
+        public void UpdateDimensionDisplayNode(UpdateFlags flags) { }
+    }
+
+    /// <summary>A feature of a component, with the faces it made.</summary>
+    public partial class FreewayFeature
+    {
+        public FreewayComponent Component { get; set; }
+        public List<FreewayFace> Faces { get; } = new List<FreewayFace>();
+
+        public List<FreewayFace> GetFeatureFaces() { return Faces; }
+    }
+
+    public partial class FreewayFaceSet
+    {
+        public List<FreewayFace> Faces { get; } = new List<FreewayFace>();
+
+        public List<FreewayFace> GetFeatureFaces() { return Faces; }
+    }
+
+    public partial class FreewayPatternOccurrence
+    {
+        public FreewayPattern Pattern { get; set; }
+        public List<FreewayFace> Faces { get; } = new List<FreewayFace>();
+
+        public List<FreewayFace> GetFeatureFaces() { return Faces; }
+    }
+
+    public partial class FreewayPattern
+    {
+        public FreewayComponent Component { get; set; }
     }
 
     /// <summary>
