@@ -31,7 +31,12 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         }
     }
 
-    public partial class ModelWindow
+    /// <summary>A window showing the model in 3D.</summary>
+    public partial interface View3D
+    {
+    }
+
+    public partial class ModelWindow : View3D
     {
         /// <summary>The height above the model a device point's ray starts from.</summary>
         public const double ViewHeight = 1.0e6;
