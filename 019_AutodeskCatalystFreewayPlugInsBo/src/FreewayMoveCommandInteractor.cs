@@ -2213,7 +2213,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             if (mTriadPlacementObject.Object is FreewayWorkAxis)
             {
                 FreewayWorkAxis pFreewayWorkAxis = mTriadPlacementObject.Object as FreewayWorkAxis;
-                Autodesk.Catalyst.Components.Core.Math.Line workaxis = pFreewayWorkAxis.Location;               
+                Autodesk.Catalyst.Components.Core.Math.Line3d workaxis = pFreewayWorkAxis.Location;               
                 triadData.m_xVect = workaxis.direction.normal();
                 triadData.m_yVect = workaxis.direction.perpVector().normal();
                 triadData.m_zVect = triadData.m_xVect.crossProduct(triadData.m_yVect);

@@ -1,6 +1,6 @@
 // Stand-in for the platform's Freeway document model as part 019 reads it: components (bodies found by tag,
 // mesh bodies, sketches, work features, surface groups, annotations), bodies (kind, tag, edges and faces by
-// tag), occurrence paths as chains of instances, work geometry, features and face sets with their faces, the
+// tag), occurrence paths as chains of instances, features and face sets with their faces, the
 // document's active component and materials; compiled into part 015's assembly; not the real API. Properties
 // hold what was set.
 using System.Collections.Generic;
@@ -236,31 +236,5 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.Objects
         }
 
         public bool Contains(PathedObject other) { return BeginsWith(other); }
-    }
-
-    /// <summary>A work plane of a component, at its location.</summary>
-    public partial class FreewayWorkPlane : WorkGeometry
-    {
-        public FreewayWorkPlane(FreewayComponent component, BoundedPlane location) : base(component) { Location = location; }
-
-        public BoundedPlane Location { get; set; }
-        public override string ToString(int precision) { return string.Empty; }
-    }
-
-    /// <summary>A work axis of a component, along its location.</summary>
-    public partial class FreewayWorkAxis : WorkGeometry
-    {
-        public FreewayWorkAxis(FreewayComponent component, Line location) : base(component) { Location = location; }
-
-        public Line Location { get; set; }
-        public override string ToString(int precision) { return string.Empty; }
-    }
-
-    /// <summary>A work point of a component.</summary>
-    public partial class FreewayWorkPoint : WorkGeometry
-    {
-        public FreewayWorkPoint(FreewayComponent component, Point3d location) : base(component, location) { }
-
-        public override string ToString(int precision) { return string.Empty; }
     }
 }
