@@ -26,6 +26,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
     // A command state that provides light user interaction for editing an alias curve network
     public class AliasCurveNetworkCommandState : FreewayCommandState, IInvokesModifier
     {
+        private bool mbModifierHidden;
         /// <summary>
         /// bSelectableCurveHandle is only read when SetDataForModifier creates the modifier. Until
         /// that call there is no modifier, so every method below that needs one does nothing or

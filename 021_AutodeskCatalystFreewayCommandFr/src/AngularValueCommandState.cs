@@ -4,8 +4,6 @@ using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Freeway.CommandFramework.Modifiers;
-using Autodesk.Catalyst.Freeway.FIModeling;
-using Autodesk.Catalyst.Freeway.FIModeling.Documents;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
 using Autodesk.Catalyst.Freeway.UI.CommandFramework.CmdUI;
 using Autodesk.Catalyst.Freeway.UI.CommandFramework.Properties;

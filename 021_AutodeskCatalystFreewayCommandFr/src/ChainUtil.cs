@@ -3,13 +3,11 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
     using System;
 
     using Autodesk.Catalyst.Components.Core.Math;
-    using Autodesk.Catalyst.Components.Core.MathUtility;
     using Autodesk.Catalyst.Components.Core.Utility;
     using Autodesk.Catalyst.Freeway.Components.FIBodyUtil;
     using Autodesk.Catalyst.Freeway.Components.FITag;
     using Autodesk.Catalyst.Freeway.Components.FIUtility;
     using Autodesk.Catalyst.Freeway.Components.FreewayInterfaces;
-    using Autodesk.Catalyst.Freeway.FreewayResources;
     using Autodesk.Catalyst.Freeway.PlugIns.Objects;
 
     /// <summary>

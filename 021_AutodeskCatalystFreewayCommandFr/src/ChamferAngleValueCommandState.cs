@@ -1,6 +1,5 @@
 using System;
 using Autodesk.Catalyst.Components.Core.Math;
-using Autodesk.Catalyst.Components.ExpressionParser.ParserNodes;
 using Autodesk.Catalyst.Freeway.CommandFramework.HUDControls;
 using Autodesk.Catalyst.Freeway.CommandFramework.Modifiers;
 using Autodesk.Catalyst.Freeway.UI.CommandFramework.Modifiers;

@@ -1,6 +1,5 @@
 using Autodesk.Catalyst.Components.Controls.Objects;
 
-using Autodesk.Catalyst.Components.ExpressionParser;
 
 using Autodesk.Catalyst.Components.Framework.Objects;
 

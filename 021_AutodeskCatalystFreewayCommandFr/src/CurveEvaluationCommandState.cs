@@ -45,6 +45,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
     /// </summary>
     public class CurveEvaluationCommandState : FreewayCommandState, IInvokesModifier
     {
+        private bool mIsActiveSnapShot;
         #region Constructor and Destructor
 
         public CurveEvaluationCommandState(Autodesk.Catalyst.Components.Framework.Objects.Application app,

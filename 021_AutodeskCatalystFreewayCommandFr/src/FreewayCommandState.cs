@@ -3,7 +3,6 @@ using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Controls.Objects;
 using Autodesk.Catalyst.Freeway.CommandFramework.Modifiers;
-using Autodesk.Catalyst.Freeway.FreewayResources;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
 using System;
 using System.Collections.Generic;

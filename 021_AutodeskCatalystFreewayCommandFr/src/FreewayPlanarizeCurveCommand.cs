@@ -25,6 +25,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
                                         Autodesk.Catalyst.Components.Interfaces.Controls.Handlers.IRibbonControlButtonHandler,
                                         Autodesk.Catalyst.Freeway.Components.FreewayInterfaces.IGlyphable
     {
+        private bool bWasActivePrior;
         protected string mControlGroupName;
         protected System.Drawing.Icon mControlIcon =
             Properties.FreewayResource.IconSelect;

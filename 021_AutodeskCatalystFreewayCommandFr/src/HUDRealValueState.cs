@@ -17,6 +17,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
     /// </summary>
     public class HUDRealValueState : FreewayCommandState
     {
+        private bool mActivatedBeforeSuspended;
         public HUDRealValueState(Application app, FreewayHUDCmdInteractor interactor) : base(app, interactor)
         {
         }

@@ -16,6 +16,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
     /// </summary>
     public class HUDRealValueStateRbC : FreewayCommandState, IImplementsRibbonUIRepresentation
     {
+        private bool mAllowReactivation;
         private UnitType mUnitType = UnitType.kAngle;
         private string mPrefixText = string.Empty;
         private HUDEditField mEditField = null;

@@ -1,8 +1,6 @@
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Freeway.Components.FreewayInterfaces.IE;
 
-using Autodesk.Catalyst.Freeway.CommonResources;
 // Resharper disable RedundantUsingDirective
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
 // ReSharper restore RedundantUsingDirective

@@ -2,13 +2,10 @@ using System;
 using System.Drawing;
 using System.Collections.Generic;
 
-using Autodesk.Catalyst.Components.Compatibility;
 using Autodesk.Catalyst.Components.Controls.Objects;
 using Autodesk.Catalyst.Components.Display.Scene;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Interfaces.Controls.Handlers;
-using Autodesk.Catalyst.Freeway.Components.TagInterfaces;
-using Autodesk.Catalyst.UI.Common.Drawing;
 using Autodesk.Catalyst.Components.Interfaces.Controls.Objects;
 
 using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
@@ -22,6 +19,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
    public class InterferenceResultsCommandState : FreewayCommandState, IImplementsRibbonUIRepresentation,
       IRibbonControlButtonHandler
    {
+      private bool mWasActive;
       /// <summary>
       /// Set either by finding an existing button with this command ID or by creating one.
       /// </summary>

@@ -2,14 +2,10 @@ using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Controls.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Controls.Handlers;
 using Autodesk.Catalyst.Components.Interfaces.Controls.Objects;
-using Autodesk.Catalyst.Components.Core.Tools;
-using Autodesk.Catalyst.Components.Core.IO;
 using Autodesk.Catalyst.Freeway.Components.FITag;
 using Autodesk.Catalyst.Freeway.Components.FIBodyUtil;
 using Autodesk.Catalyst.Freeway.Components.FreewayInterfaces;
 using Autodesk.Catalyst.Freeway.UI.Controls.Glyph.Controls;
-using Autodesk.Catalyst.Components.Core.Base;
-using MIO=Autodesk.Catalyst.Components.Core.IO;
 using System.Drawing;
 using Autodesk.Catalyst.Freeway.UI.Controls.Glyph;
 using Autodesk.Catalyst.Components.Core.Math;
@@ -18,9 +14,6 @@ using Autodesk.Catalyst.Freeway.UI.Controls.Glyph.Events;
 using GlyphPositionTypeEnum = Autodesk.Catalyst.Components.OverlayControls.Glyph.Glyph.GlyphPositionTypeEnum;
 using Autodesk.Catalyst.Components.OverlayControls.Glyph;
 using Autodesk.Catalyst.Freeway.Properties;
-using FIReqs = Autodesk.Catalyst.Freeway.Components.Requests;
-using Autodesk.Catalyst.Components.Core.Attributes;
-using Autodesk.Catalyst.Freeway.Components.Requests;
 using ips= Autodesk.Catalyst.Freeway.Components.ComponentUtility;
 
 namespace Autodesk.Catalyst.Freeway.CommandFramework

@@ -1,21 +1,11 @@
-using Autodesk.Catalyst.Freeway.FITag;
 using Autodesk.Catalyst.Freeway.CommandFramework;
-using Autodesk.Catalyst.Freeway.Behaviors;
 using Autodesk.Catalyst.Components.Body;
 using Autodesk.Catalyst.Components.Interfaces.Controls.Objects;
 using Autodesk.Catalyst.Components.Controls.Objects;
 using Autodesk.Catalyst.Freeway.PlugIns.FreewayObjects;
-using Autodesk.Catalyst.Freeway.Components.Utility;
 using Autodesk.Catalyst.Freeway.UI.CommandFramework.PlugIn;
-using Autodesk.Catalyst.Freeway.FreewayResources;
 using Autodesk.Catalyst.Components.Interfaces;
 using Autodesk.Catalyst.Components.Modifiers;
-using Autodesk.Catalyst.Freeway.WPFControls.OverlayControls.OverlayControls_UIReference;
-using Autodesk.Catalyst.Freeway.Models.Interfaces;
-using Autodesk.Catalyst.Freeway.FIBodyUtil;
-using Autodesk.Catalyst.Freeway.Models;
-using Autodesk.Catalyst.Freeway.Displays;
-using Autodesk.Catalyst.Freeway.Requests;
 
 namespace Autodesk.Catalyst.Freeway.CommandFramework
 {

@@ -4,7 +4,6 @@ using System.Drawing;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.OverlayControls.Glyph;
-using Autodesk.Catalyst.Freeway.Components.Display.UI.Controls;
 using Autodesk.Catalyst.Freeway.Components.FreewayInterfaces;
 using Autodesk.Catalyst.Freeway.UI.Controls.Glyph.Controls;
 using Autodesk.Catalyst.Freeway.UI.Controls.Glyph.Events;

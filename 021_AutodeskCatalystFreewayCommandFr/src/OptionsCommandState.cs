@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 
 
-using Autodesk.Catalyst.Components.ExpressionParser;
 
 using Autodesk.Catalyst.Components.Framework.Objects;
 
@@ -15,16 +14,13 @@ using Autodesk.Catalyst.Components.Controls.Objects;
 
 using Autodesk.Catalyst.Freeway.PlugIns.FreewayObjects;
 
-using Autodesk.Catalyst.Components.Interfaces.Freeway;
 
 
-using Autodesk.Catalyst.Components.Display.Container.Objects;
 
 using System.Xml.Schema;
 
 using System.Drawing;
 
-using FreewayResources = Autodesk.Catalyst.Freeway.FreewayResources;
 
 
 namespace Autodesk.Catalyst.Freeway.CommandFramework
@@ -35,6 +31,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
     /// </summary>
     public class OptionsCommandState : FreewayCommandState, IImplementsRibbonUIRepresentation, IRibbonControlComboBoxHandler
     {
+        private bool mWasTempDeactivated;
         protected CommandStateOption mSelectedOption = null;
         private IControl mUnderlyingControl;
         private string mOptionsGroupName = "";

@@ -1,13 +1,8 @@
 using Autodesk.Catalyst.Components.Display.Scene;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.Framework.Objects.Properties;
-using Autodesk.Catalyst.Components.Schedule;
 using Autodesk.Catalyst.Freeway.CommandFramework.Modifiers;
-using Autodesk.Catalyst.Freeway.GeometryEditing;
-using Autodesk.Catalyst.Freeway.Model;
 using Autodesk.Catalyst.Freeway.PlugIns;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
-using Autodesk.Catalyst.Freeway.UI.Freeform;
 using Autodesk.Catalyst.Components.Core.Math;
 using System.Collections.Generic;
 

@@ -6,7 +6,6 @@ using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
 
 using Autodesk.Catalyst.Freeway.CommandFramework.Modifiers;
-using Autodesk.Catalyst.Freeway.CommonResources;
 
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
 

@@ -8,22 +8,20 @@ using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Display.Common;
 using Autodesk.Catalyst.Components.Framework.Events;
-using Autodesk.Catalyst.Components.Framework.Interfaces;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Framework.Events;
-using Autodesk.Catalyst.Components.Model.Interfaces;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.OverlayControls.Glyph;
 using Autodesk.Catalyst.Freeway.Components.FIFreeformCommonModel;
 using Autodesk.Catalyst.Freeway.Components.FITag;
 using Autodesk.Catalyst.Freeway.CommandFramework.Modifiers;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
-using Autodesk.Catalyst.UI.Common;
 
 namespace Autodesk.Catalyst.Freeway.CommandFramework
 {
     public class PointManipulatorsCommandState : FreewayCommandState, IInvokesModifier
     {
+        private bool u;
         public PointManipulatorsCommandState(Autodesk.Catalyst.Components.Framework.Objects.Application app, FreewayCmdInteractor interactor)
             :base(app, interactor)
         {

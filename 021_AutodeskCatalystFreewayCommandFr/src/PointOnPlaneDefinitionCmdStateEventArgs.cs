@@ -1,14 +1,7 @@
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Model.Objects;
-using Autodesk.Catalyst.Freeway.UI.Components.CommandFramework;
-using Autodesk.Catalyst.Freeway.CommandFramework.StateBars;
-using Autodesk.Catalyst.Freeway.FreewayResources;
-using Autodesk.Catalyst.Freeway.FreewayResources.Tools;
-using Autodesk.Catalyst.NativeComponents.IncrementalDesignCapabilities;
-using Autodesk.Catalyst.Freeway.FIGlyph;
 using System;
-using Autodesk.Catalyst.Freeway.FIPrimitives;
 
 namespace Autodesk.Catalyst.Freeway.CommandFramework
 {

@@ -5,7 +5,6 @@ using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Display.Common;
 using Autodesk.Catalyst.Components.OverlayControls.Glyph;
-using Autodesk.Catalyst.Freeway.FIModeling;
 using Autodesk.Catalyst.Freeway.Components.FreewayInterfaces;
 using Autodesk.Catalyst.Freeway.UI.Controls.Glyph.Controls;
 using GlyphPositionTypeEnum = Autodesk.Catalyst.Components.OverlayControls.Glyph.Glyph.GlyphPositionTypeEnum;

@@ -1,12 +1,8 @@
 using System;
 using System.Linq;
-using Autodesk.Catalyst.Components.Core.Asserts;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Freeway.FreewayResources;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
-using Autodesk.Catalyst.Freeway.UI.Controls.Common.CommandFramework.MarkingMenu;
-using Autodesk.Catalyst.Freeway.UI.Controls.Common.Commands;
 
 namespace Autodesk.Catalyst.Freeway.CommandFramework
 {

@@ -9,7 +9,6 @@ using Autodesk.Catalyst.Components.Framework.Selections;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Freeway.Components.FITag;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
-using Autodesk.Catalyst.Freeway.PlugIns.Selections;
 using Autodesk.Catalyst.Freeway.UI.CommandFramework.CmdUI;
 using Autodesk.Catalyst.Freeway.UI.CommandFramework.Selectionmodes;
 
@@ -209,6 +208,9 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
         /// </summary>
         public static SelectionCmdStateFilter GetEntityKind(object obj)
         {
+            // A face of a sketch body is the sketch's profile.
+            if (obj is Face && CreationalCommandUtil.IsEntitySketchProfile(obj as Face))
+                return SelectionCmdStateFilter.SketchProfile;
             if (obj is Face)
             {
                 Face face = obj as Face;
@@ -237,8 +239,6 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
                 return SelectionCmdStateFilter.SketchCurve;
             if (obj is SketchPoint)
                 return SelectionCmdStateFilter.SketchPoint;
-            if (obj is SketchProfile)
-                return SelectionCmdStateFilter.SketchProfile;
             return SelectionCmdStateFilter.None;
         }
 

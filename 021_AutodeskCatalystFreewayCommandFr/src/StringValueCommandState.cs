@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using Autodesk.Catalyst.Components.Controls.Objects;
-using Autodesk.Catalyst.Components.Controls.Implementation;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Freeway.UI.CommandFramework.Properties;
 using Autodesk.Catalyst.Freeway.Components.FreewayInterfaces;

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 
 using Autodesk.Catalyst.Components.Controls.Objects;
-using Autodesk.Catalyst.Components.Core.Process;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Controls.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Controls.Handlers;

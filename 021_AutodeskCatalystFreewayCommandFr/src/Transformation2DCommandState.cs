@@ -9,7 +9,6 @@ using Autodesk.Catalyst.Freeway.PlugIns.Objects;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Autodesk.Catalyst.Freeway.PlugIns.Commands;
 
 namespace Autodesk.Catalyst.Freeway.CommandFramework
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Drawing;
 using Autodesk.Catalyst.Components.Adorners;
-using Autodesk.Catalyst.Components.ExpressionParser;
 using Autodesk.Catalyst.Components.Controls.Objects;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Framework.Objects;

@@ -2,13 +2,10 @@ using System;
 using System.Collections.Generic;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.OverlayControls.Glyph;
-using Autodesk.Catalyst.Components.Framework.Messaging;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Framework.Selections;
 
 using Autodesk.Catalyst.Freeway.CommandFramework;
-using Autodesk.Catalyst.Freeway.UI.CommandFramework.CommandFrameworkMessaging;
-using Autodesk.Catalyst.Freeway.Components.Requests;
 using Autodesk.Catalyst.Freeway.UI.CommandFramework.CmdUI;
 
 using Autodesk.Catalyst.Components.Core.Math;
@@ -21,16 +18,13 @@ using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Model.Selections;
 
-using Autodesk.Catalyst.Freeway.Components.FreewayInterfaces.Documents;
 
-using Autodesk.Catalyst.Freeway.UI.Controls.Common.HUD;
 
 using Autodesk.Catalyst.Freeway.UI.Controls.Glyph.Controls;
 using Autodesk.Catalyst.Freeway.UI.Controls.Glyph.Events;
 
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
 
-using Autodesk.Catalyst.Freeway.UI.Controls.MarkingMenu.MarkingMenuStyle;
 
 using Autodesk.Catalyst.Freeway.UI.CommandFramework.Selectionmodes;
 

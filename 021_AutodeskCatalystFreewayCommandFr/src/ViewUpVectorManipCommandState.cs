@@ -23,6 +23,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
 	/// </summary>
 	public class ViewUpVectorManipCommandState : FreewayCommandState, IInvokesModifier
 	{
+		private bool mDeactivatedByExternalCmd;
 		//-------------------------------------------------------------------
 		// publics
 		//-------------------------------------------------------------------

@@ -18,6 +18,9 @@ namespace Autodesk.Catalyst.Components.Display.Attributes
             DisableNodeSelection,
             DisableNodeSnapping,
             AppearanceAttribute,
+            DepthLayer,
+            Face,
+            Interactable,
         }
 
         public byte ClientId { get; set; }
@@ -136,6 +139,22 @@ namespace Autodesk.Catalyst.Components.Display.Attributes
         public enum Durations
         {
             REGENERATED,
+            ActivationLife,
+            Eternal,
+            Forever,
+            GraphicsCacheScope,
+            LongevityPersistent,
+            SingleDrawImmediate,
+            TRANSIENT,
+            Temporary,
+            TimeOut,
+            Transient,
+            TransientFrame,
+            WhileOperationIsRunning,
+            kFrame,
+            kTransient,
+            kTransitory,
+            kUnspecifiedDuration,
         }
 
         public LongevityAttribute(Durations duration) { Duration = duration; }

@@ -46,12 +46,29 @@ namespace Autodesk.Catalyst.Components.Display.Common
             SOLID,
             Dash,
             Invisible,
+            Dashed,
+            LINE_HIDDEN,
+            LineSolid,
+            LongDash,
+            Solid,
+            kDashed,
+            kLineStyle_Default,
+            kSolid,
         }
 
         public enum WeightSpace
         {
             Paper,
             Object,
+            Pixel,
+            PixelSpace,
+            Screen,
+            WEIGHT_WORLD,
+            WeightHardPixels,
+            World,
+            kDevice,
+            kScreen,
+            kSpace_Screen,
         }
 
         public LineAppearance(IStorageProvider provider) : base(provider) { }

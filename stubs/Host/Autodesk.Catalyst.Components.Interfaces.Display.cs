@@ -50,12 +50,23 @@ namespace Autodesk.Catalyst.Components.Interfaces.Display
         Pos,
         Line,
         Polylines,
+        ContinuousLines,
+        Polyline,
+        Segment,
+        Segments,
+        Strip,
+        eLineSegments,
+        kLine3Format,
     }
 
     public enum TriangleFormat
     {
         Pos,
         PosVec,
+        QuadStrips,
+        TriangleList,
+        TriangleStrip,
+        kTriangleFormatDefault,
     }
 
     /// <summary>An object drawn in the scene through its graphics factory.</summary>

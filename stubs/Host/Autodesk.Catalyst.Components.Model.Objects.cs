@@ -48,7 +48,6 @@ namespace Autodesk.Catalyst.Components.Model.Objects
     public partial class ModelWindow : Autodesk.Catalyst.Components.Display.Window
     {
         public ModelDocument ModelDocument { get; set; }
-        public MDIChild MDIChild { get; set; }
 
         public virtual void ActivateCursor()
         {

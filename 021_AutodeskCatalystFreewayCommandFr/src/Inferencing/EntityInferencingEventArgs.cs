@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using Autodesk.Catalyst.Components.Inferencing;
 using Autodesk.Catalyst.Components.Inferencing.Operands;
 using Autodesk.Catalyst.Components.Display;
-using Autodesk.Catalyst.Components.Display.Elements;
 using Autodesk.Catalyst.Components.Core.Math;
-using Autodesk.Catalyst.Components.Display.Elements.Nodes;
 using Autodesk.Catalyst.Components.Display.Scene;
 
 namespace Autodesk.Catalyst.Freeway.CommandFramework.Inferencing

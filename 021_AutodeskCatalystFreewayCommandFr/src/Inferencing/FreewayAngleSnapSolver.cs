@@ -4,7 +4,6 @@ using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Inferencing;
 using Autodesk.Catalyst.Components.Inferencing.Inferences;
 using Autodesk.Catalyst.Freeway.UI.Controls.Common.Controls;
-using Autodesk.Catalyst.Freeway.UI.Controls.Common.Controls.StatusBar;
 using Tol = Autodesk.Catalyst.Components.Core.Math.Tol;
 
 namespace Autodesk.Catalyst.Freeway.CommandFramework.Inferencing

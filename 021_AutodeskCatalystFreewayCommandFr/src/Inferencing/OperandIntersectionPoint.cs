@@ -3,7 +3,6 @@ using Autodesk.Catalyst.Components.Inferencing;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Core.Math;
-using Autodesk.Catalyst.Freeway.Components.ComponentUtility.Entities;
 
 namespace Autodesk.Catalyst.Freeway.CommandFramework.Inferencing
 {

@@ -13,9 +13,7 @@ using Autodesk.Catalyst.Components.Core.Utility;
 //
 using Autodesk.Catalyst.Freeway.Components.FITag;
 using Autodesk.Catalyst.Freeway.Components.FreewayInterfaces.Names;
-using Autodesk.Catalyst.Freeway.PlugIns.FreewayObjects.Utils;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
-using Autodesk.Catalyst.Freeway.Components.FIModeling;
 using Autodesk.Catalyst.Components.Body.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Freeway.Components.FIFreeformCommonModel;

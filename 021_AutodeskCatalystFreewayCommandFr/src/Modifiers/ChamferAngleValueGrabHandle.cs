@@ -10,7 +10,6 @@ using Autodesk.Catalyst.Freeway.Components.FreewayInterfaces.Names;
 using Autodesk.Catalyst.Freeway.CommandFramework.HUDControls;
 using Autodesk.Catalyst.Freeway.UI.Controls.Common.Controls;
 using Autodesk.Catalyst.Freeway.CommandFramework;
-using Autodesk.Catalyst.Freeway.UI.Controls.Common.Constants;
 using Autodesk.Catalyst.Freeway.UI.CommandFramework.Properties;
 
 namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers

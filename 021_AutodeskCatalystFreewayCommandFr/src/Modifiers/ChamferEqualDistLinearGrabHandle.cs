@@ -2,23 +2,20 @@ using Autodesk.Catalyst.Components.Core;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Display;
 using Autodesk.Catalyst.Components.Display.Scene;
+using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Inferencing.Events;
 using Autodesk.Catalyst.Components.Inferencing.Inferences;
-using Autodesk.Catalyst.Components.Inferencing.Tracking;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Freeway.CommandFramework;
 using Autodesk.Catalyst.Freeway.CommandFramework.Inferencing;
 using Autodesk.Catalyst.Freeway.CommandFramework.Modifiers;
 using Autodesk.Catalyst.Freeway.CommandFramework.SketchFramework;
-using Autodesk.Catalyst.Freeway.Components.FIModeling.Objects;
 using Autodesk.Catalyst.Freeway.Components.FreewayInterfaces.Names;
 using Autodesk.Catalyst.Freeway.UI.Controls.Common.Controls;
 using Autodesk.Catalyst.Freeway.UI.CommandFramework.Properties;
 using System;
 using System.Drawing;
 using System.Linq;
-using Autodesk.Catalyst.Freeway.UI.Controls.Common.Constants;
-using Autodesk.Catalyst.Components.Styles.Color;
 using Autodesk.Catalyst.Freeway.CommandFramework.HUDControls;
 
 namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers

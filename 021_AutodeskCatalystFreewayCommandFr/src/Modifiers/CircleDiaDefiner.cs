@@ -6,7 +6,6 @@ using Autodesk.Catalyst.Components.Display.Geometry;
 using Autodesk.Catalyst.Components.Display.Scene;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Inferencing.Inferences;
-using Autodesk.Catalyst.Components.Inferencing.Operands.Data;
 using Autodesk.Catalyst.Freeway.CommandFramework.Inferencing;
 using Autodesk.Catalyst.Freeway.Components.FreewayInterfaces.Names;
 using Autodesk.Catalyst.Freeway.UI.CommandFramework;

@@ -9,7 +9,6 @@ using Autodesk.Catalyst.Components.Inferencing.Inferences;
 using Autodesk.Catalyst.Components.Inferencing.Operands;
 
 using Autodesk.Catalyst.Freeway.CommandFramework.Inferencing;
-using Autodesk.Catalyst.Freeway.FITag;
 
 using Autodesk.Catalyst.Freeway.Components.FreewayInterfaces.Names;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;

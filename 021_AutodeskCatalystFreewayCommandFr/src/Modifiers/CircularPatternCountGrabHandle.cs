@@ -10,11 +10,9 @@ using Autodesk.Catalyst.Components.Display.Renderer;
 using Autodesk.Catalyst.Components.Display.Scene;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.Inferencing.Snapping;
 using Autodesk.Catalyst.Components.Model.Events;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Freeway.CommandFramework.HUDControls;
-using Autodesk.Catalyst.Freeway.CommandFramework.MyFramework;
 using Autodesk.Catalyst.Freeway.Components.FreewayInterfaces.Names;
 
 

@@ -10,13 +10,10 @@ using Autodesk.Catalyst.Components.Display.Scene;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Freeway.Components.FIBodyUtil;
-using Autodesk.Catalyst.Freeway.Components.FIBodyUtil.OpenNurbsWrappers;
 using Autodesk.Catalyst.Freeway.Components.FIFreeformCommonModel;
 using Autodesk.Catalyst.Freeway.Components.FITag;
-using Autodesk.Catalyst.Freeway.PlugIns.FreewayObjects.Utils;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
 using Autodesk.Catalyst.Freeway.Components.FreewayInterfaces.Names;
-using Autodesk.Catalyst.Components.ExpressionParser.Objects.TreeNodes;
 using Math = System.Math;
 
 namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using Autodesk.Catalyst.Freeway.Components.FIBodyUtil.OpenNurbsWrappers;
 using Autodesk.Catalyst.Freeway.Components.FITag;
-using Autodesk.Catalyst.Freeway.PlugIns.FreewayObjects.Utils;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
 using Autodesk.Catalyst.Freeway.Components.FIFreeformCommonModel;
 namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers

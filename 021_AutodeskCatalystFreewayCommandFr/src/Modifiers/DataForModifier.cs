@@ -10,7 +10,6 @@ using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Freeway.CommandFramework.HUDControls;
 using Autodesk.Catalyst.Freeway.CommandFramework.SketchFramework.Inferencing;
 using Autodesk.Catalyst.Freeway.CommandFramework.SketchFramework.Modifiers;
-using Autodesk.Catalyst.Freeway.CommandFramework.Utility;
 
 namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
 {

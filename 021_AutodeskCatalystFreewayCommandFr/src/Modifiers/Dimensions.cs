@@ -2,23 +2,16 @@ using System;
 using System.Drawing;
 using System.Collections.Generic;
 using Autodesk.Catalyst.Components.Core.Math;
-using Autodesk.Catalyst.Freeway.UI.CommonResources;
-using Autodesk.Catalyst.Components.Interfaces.UI;
-using Autodesk.Catalyst.Freeway.FreewayResources;
 using Autodesk.Catalyst.Components.Display.Common;
 using Autodesk.Catalyst.Components.Display.Scene;
 using Autodesk.Catalyst.Components.Display.Geometry;
 using Autodesk.Catalyst.Components.Display.Attributes;
 using Autodesk.Catalyst.Freeway.PlugIns.FreewayObjects;
 using System.Windows.Forms;
-using Autodesk.Catalyst.Components.Core.Document;
 using Autodesk.Catalyst.Freeway.Components.FreewayInterfaces;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Freeway.Components.FITag;
 using Autodesk.Catalyst.Freeway.Components.FIFreeformCommonModel;
-using Autodesk.Catalyst.ExpressionParser.Functions.ParseUnit;
-using Autodesk.Catalyst.ExpressionParser.BaseTypes.Operators;
-using Autodesk.Catalyst.Environments;
 
 
 

@@ -1,5 +1,4 @@
 using System.Linq;
-using Autodesk.Catalyst.Components.Core.Objects;
 using Autodesk.Catalyst.Components.Display.Scene;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;

@@ -1,4 +1,3 @@
-using Autodesk.Catalyst.Freeway.FITag;
 
 namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
 {

@@ -7,7 +7,6 @@ using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Freeway.CommandFramework.Inferencing;
 using Autodesk.Catalyst.Freeway.UI.CommandFramework.Properties;
 
-using Autodesk.Catalyst.Components.Controls.Overlay.Glyphs;
 using Autodesk.Catalyst.Components.Display.Scene;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Framework.Events;
@@ -17,8 +16,6 @@ using Autodesk.Catalyst.Components.Inferencing.Inferences;
 using Autodesk.Catalyst.Components.Inferencing.Operands;
 
 using Autodesk.Catalyst.Freeway.Components.FIBodyUtil;
-using Autodesk.Catalyst.Freeway.Components.FreewayResources;
-using Autodesk.Catalyst.Freeway.FITag.Metadata;
 using Autodesk.Catalyst.Freeway.UI.Controls.Common.Controls;
 using Autodesk.Catalyst.Freeway.UI.Controls.Glyph;
 

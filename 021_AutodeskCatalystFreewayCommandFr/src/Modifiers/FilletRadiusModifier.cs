@@ -5,18 +5,13 @@ using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Body.Objects;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Display.Scene;
-using Autodesk.Catalyst.Components.Display.Services;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Inferencing.Inferences;
-using Autodesk.Catalyst.Components.Inferencing.Selections;
-using Autodesk.Catalyst.Components.Interfaces.Browser;
 using Autodesk.Catalyst.Components.Modifiers;
 using Autodesk.Catalyst.Components.Modifiers.Graphics;
 using Autodesk.Catalyst.Freeway.CommandFramework.Inferencing;
-using Autodesk.Catalyst.Freeway.FreewayResources;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
 using Autodesk.Catalyst.Freeway.Components.FITag;
-using Autodesk.Catalyst.Components.Inferencing.Constraints;
 
 namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
 {

@@ -3,12 +3,9 @@ using System.Collections.Generic;
 using Autodesk.Catalyst.Components.Inferencing;
 using Autodesk.Catalyst.Components.Inferencing.Inferences;
 
-using Autodesk.Catalyst.Components.Environments;
 using Fwk_Selections = Autodesk.Catalyst.Components.Framework.Selections;
 using Autodesk.Catalyst.Components.Model.Selections;
-using Autodesk.Catalyst.Freeway.PlugIns.Datums;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
-using Autodesk.Catalyst.Freeway.PlugIns.Selections;
 using Math = Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Freeway.CommandFramework.Inferencing;
 using Autodesk.Catalyst.Freeway.UI.CommandFramework.Selectionmodes;

@@ -12,7 +12,6 @@ using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Freeway.UI.CommandFramework.Properties;
 using System;
 
-using Autodesk.Catalyst.Freeway.PlugIns.FreewayObjects.Intentions;
 
 namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
 {

@@ -1,4 +1,3 @@
-using Autodesk.Catalyst.Freeway.PlugIns.Keyboard;
 using Autodesk.Catalyst.Components.Model.Events;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
 using Autodesk.Catalyst.Freeway.PlugIns.FreewayObjects;
@@ -7,11 +6,9 @@ using Autodesk.Catalyst.Freeway.CommandFramework.HUDControls;
 using Autodesk.Catalyst.Freeway.Components.FITag;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Freeway.FreewayResources;
 using Autodesk.Catalyst.Components.Inferencing;
 using Autodesk.Catalyst.Freeway.Components.FIUtility;
 using Autodesk.Catalyst.Components.Display;
-using Autodesk.Catalyst.Freeway.Components.FIModeling;
 using Autodesk.Catalyst.Freeway.Components.FIBodyUtil;
 using Autodesk.Catalyst.Components.Body;
 using Autodesk.Catalyst.Components.Model.Objects;

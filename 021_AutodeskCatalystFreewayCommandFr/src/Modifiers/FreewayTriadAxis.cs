@@ -12,7 +12,6 @@ using Autodesk.Catalyst.Components.Display.Attributes;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Freeway.Components.FIBodyUtil;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
-using Autodesk.Catalyst.Freeway.Components.FIModeling;
 using Autodesk.Catalyst.Freeway.Components.FIUtility;
 using Autodesk.Catalyst.Freeway.UI.CommandFramework.Properties;
 

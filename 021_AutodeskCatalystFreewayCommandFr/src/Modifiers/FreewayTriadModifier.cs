@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Autodesk.Catalyst.Components.Framework.Selections.ModMenuExtensions;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Core.Math;
@@ -16,26 +15,17 @@ using Autodesk.Catalyst.Freeway.UI.Controls.Common;
 using Autodesk.Catalyst.Components.Body.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Color = System.Drawing.Color;
-using Autodesk.Catalyst.Components.Display.Control;
-using Autodesk.Catalyst.Components.Display.Manipulators;
 using Autodesk.Catalyst.Components.Framework.Selections;
 using Autodesk.Catalyst.Components.Model.Selections;
 using Autodesk.Catalyst.Components.Body.Selections;
-using Autodesk.Catalyst.Freeway.PlugIns.Selections;
 using Autodesk.Catalyst.Freeway.UI.Controls.Glyph;
-using Autodesk.Catalyst.Freeway.Components.FreewayInterfaces.Modifiers;
 using Autodesk.Catalyst.Freeway.UI.CommandFramework.Selectionmodes;
 using System.Windows.Forms;
 using Autodesk.Catalyst.Freeway.Components.FreewayInterfaces.Names;
-using Autodesk.Catalyst.Components.Display.Common.Queries;
-using Autodesk.Catalyst.Components.Size;
 using Autodesk.Catalyst.Freeway.UI.Controls.Glyph.Events;
 using Autodesk.Catalyst.Freeway.CommandFramework.Inferencing;
 using Autodesk.Catalyst.Freeway.UI.Controls.MarkingMenu;
-using Autodesk.Catalyst.Freeway.CommandFramework.Commands.ModelCommands;
 using Autodesk.Catalyst.Freeway.UI.CommandFramework.Properties;
-using Autodesk.Catalyst.Components.Framework.Selections.ModMenuExtensions.Modeling;
-using Autodesk.Catalyst.Components.OverlayControls.Events;
 using System.Windows;
 using Point = System.Drawing.Point;
 using Size = System.Drawing.Size;
@@ -96,7 +86,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
         {
             DataForTriadModifier triadModData = dataForModifier as DataForTriadModifier;
 
-            PathedObject pathedObject = new Components.Core.Utility.PathedObject(triadModData.mSelectionForModifier.PathedObject);
+            PathedObject pathedObject = new Catalyst.Components.Core.Utility.PathedObject(triadModData.mSelectionForModifier.PathedObject);
             // For a component instance, the path is popped to its parent so the triad frame uses
             // the parent's occurrence transform.
             if (pathedObject.Object is ComponentInstance)
@@ -539,7 +529,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
         {
             DataForTriadModifier triadData = modifierData as DataForTriadModifier;
             
-            PathedObject pathedObject = new Components.Core.Utility.PathedObject(triadData.mSelectionForModifier.PathedObject);
+            PathedObject pathedObject = new Catalyst.Components.Core.Utility.PathedObject(triadData.mSelectionForModifier.PathedObject);
             if (pathedObject.Object is ComponentInstance)
             {
                 pathedObject.Pop();
@@ -1444,7 +1434,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
                 PickList picks = (Application.ActiveDocument as ModelDocument).ActiveModelSheet.Scene.Pick(ray);
                 if (picks != null && picks.Count != 0)
                 {
-                    ModelSelection mselection = new Components.Model.Objects.ModelSelection(new DefaultSelectionContext(), picks.First.Value.PathedObjectFull, picks.First.Value);
+                    ModelSelection mselection = new Catalyst.Components.Model.Objects.ModelSelection(new DefaultSelectionContext(), picks.First.Value.PathedObjectFull, picks.First.Value);
                     if (ObjectPermittedForReorientation(mselection.PathedObject))
                     {
                         AddRemoveGhostTriadGraphics(mselection);
@@ -1626,9 +1616,9 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
         private void selectionEvents_OnSelectionEventSelectPermitted(SelectionEventQueryContext context)
         {
             object obj = context.Selection.PathedObject.Object;
-            if (obj is Components.Framework.Objects.ModifierComponent ||
-                obj is Components.Framework.Objects.HeadsUpDisplay ||
-                obj is Components.Framework.Objects.HeadsUpDisplayItem)
+            if (obj is Catalyst.Components.Framework.Objects.ModifierComponent ||
+                obj is Catalyst.Components.Framework.Objects.HeadsUpDisplay ||
+                obj is Catalyst.Components.Framework.Objects.HeadsUpDisplayItem)
             {
                 return;
             }

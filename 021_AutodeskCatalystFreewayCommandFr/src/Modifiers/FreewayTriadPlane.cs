@@ -3,21 +3,17 @@ using System.Drawing;
 using System.Collections.Generic;
 
 using Autodesk.Catalyst.Components.Body.Objects;
-using Autodesk.Catalyst.Components.Controls.Osnaps;
 using Autodesk.Catalyst.Components.Core;
-using Autodesk.Catalyst.Components.Core.Interfaces.Select;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Display.Attributes;
 using Autodesk.Catalyst.Components.Display.Common;
 using Autodesk.Catalyst.Components.Display.Geometry;
 using Autodesk.Catalyst.Components.Display.Scene;
-using Autodesk.Catalyst.Components.Environments;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Inferencing.Events;
 using Autodesk.Catalyst.Components.Model.Objects;
-using Autodesk.Catalyst.Components.Model.Sketching;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
 
 using FreewayResources = Autodesk.Catalyst.Freeway.UI.CommandFramework.Properties.CommandFrameworkRes;

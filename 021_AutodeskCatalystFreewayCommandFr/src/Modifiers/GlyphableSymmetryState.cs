@@ -1,15 +1,11 @@
 using System;
 using System.Linq;
 using cmpm = Autodesk.Catalyst.Components.Core.Math;
-using Autodesk.Catalyst.Components.Core.Math.KernelWrapper;
-using Autodesk.Catalyst.Freeway.UI.CommandFramework.Snap;
 using System.Windows.Forms;
 using Autodesk.Catalyst.Freeway.UI.Controls.Common;
 using Autodesk.Catalyst.Freeway.UI.Controls.Glyph.Controls;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Freeway.Components.FreewayInterfaces;
-using Autodesk.Catalyst.Freeway.UI.CommandFramework.HUDControls;
-using Autodesk.Catalyst.Freeway.UI.CommandFramework.HUDControls.SectionHelpers;
 using System.Drawing;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
 using Autodesk.Catalyst.Freeway.UI.Controls.Glyph.Events;

@@ -5,10 +5,8 @@ using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Display.Attributes;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Inferencing.Inferences;
-using Autodesk.Catalyst.Components.Inferencing.Selections;
 using Autodesk.Catalyst.Components.Modifiers.Graphics;
 using Autodesk.Catalyst.Freeway.CommandFramework.Inferencing;
-using Autodesk.Catalyst.Freeway.Components.FreewayInterfaces.Model;
 using Autodesk.Catalyst.Freeway.Components.FreewayInterfaces.Names;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
 

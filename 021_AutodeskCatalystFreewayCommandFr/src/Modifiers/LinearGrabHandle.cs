@@ -2,15 +2,11 @@ using System;
 using System.Collections.Generic;
 
 using Autodesk.Catalyst.Components.Body.Objects;
-using Autodesk.Catalyst.Components.Core.Environments;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Display.Attributes;
-using Autodesk.Catalyst.Components.Display.Colors;
 using Autodesk.Catalyst.Components.Display.Geometry;
 using Autodesk.Catalyst.Components.Display.Scene;
-using Autodesk.Catalyst.Components.Framework.EnvironmentManager;
 using Autodesk.Catalyst.Components.Framework.Events;
-using Autodesk.Catalyst.Components.Framework.Selection;
 using Autodesk.Catalyst.Components.Inferencing;
 using Autodesk.Catalyst.Components.Inferencing.Events;
 using Autodesk.Catalyst.Components.Inferencing.Operands;
@@ -18,13 +14,10 @@ using Autodesk.Catalyst.Components.Model;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.Modifiers;
 using Autodesk.Catalyst.Freeway.CommandFramework.Inferencing;
-using Autodesk.Catalyst.Freeway.CommandFramework.ModelCommands;
 using Autodesk.Catalyst.Freeway.Components.FITag;
 using Autodesk.Catalyst.Freeway.Components.FreewayInterfaces.Names;
-using Autodesk.Catalyst.Freeway.Components.FreewayInterfaces.System;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
 using Autodesk.Catalyst.Freeway.UI.CommandFramework.Properties;
-using Autodesk.Catalyst.UI.CommonResources.Helpers;
 
 namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
 {

@@ -1,23 +1,19 @@
 using System;
 using System.Collections.Generic;
 using Autodesk.Catalyst.Components.Core.Math;
-using Autodesk.Catalyst.Components.Core.Utilities.Csharp;
 using Autodesk.Catalyst.Components.Display.Attributes;
 using Autodesk.Catalyst.Components.Display.Common;
 using Autodesk.Catalyst.Components.Display.Geometry;
 using Autodesk.Catalyst.Components.Display.Scene;
-using Autodesk.Catalyst.Components.ExpressionParser;
 using Autodesk.Catalyst.Components.Framework.Events;
-using Autodesk.Catalyst.Components.Framework.Helpers;
-using Autodesk.Catalyst.Components.Model.Inferencing;
 using Autodesk.Catalyst.Components.Model.Objects;
-using Autodesk.Catalyst.Components.Model.Objects.Sketching;
 using Autodesk.Catalyst.Components.Modifiers;
 using Autodesk.Catalyst.Freeway.Components.FIUtility;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
 using Color = System.Drawing.Color;
 using Point2d = Autodesk.Catalyst.Components.Core.Math.Point2d;
 using Point3f = Autodesk.Catalyst.Components.Core.Math.Point3f;
+using Autodesk.Catalyst.Components.Interfaces.Display;
 
 namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
 {

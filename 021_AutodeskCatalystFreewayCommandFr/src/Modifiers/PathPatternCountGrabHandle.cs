@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using Autodesk.Catalyst.Components.Controls;
 using Autodesk.Catalyst.Components.Core.Math;
-using Autodesk.Catalyst.Components.Core.Operations;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Display.Attributes;
 using Autodesk.Catalyst.Components.Display.Geometry;
@@ -16,20 +15,8 @@ using Autodesk.Catalyst.Components.Model.Events;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Freeway.CommandFramework.HUDControls;
 using Autodesk.Catalyst.Components.Styles;
-using Autodesk.Catalyst.Freeway.CommandFramework.Interfaces;
-using Autodesk.Catalyst.Freeway.Components.Browser;
-using Autodesk.Catalyst.Freeway.Components.Commands;
 using Autodesk.Catalyst.Freeway.Components.FIBodyUtil;
-using Autodesk.Catalyst.Freeway.Components.FIFreeform;
-using Autodesk.Catalyst.Freeway.Components.FIFreeform.Command;
-using Autodesk.Catalyst.Freeway.Components.FIModeling;
-using Autodesk.Catalyst.Freeway.Components.FIModeling.Command;
-using Autodesk.Catalyst.Freeway.Components.FIModeling.Model;
-using Autodesk.Catalyst.Freeway.FreewayResources;
-using Autodesk.Catalyst.Freeway.PlugIns.Body;
-using Autodesk.Catalyst.Freeway.PlugIns.Modeling;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
-using Autodesk.Catalyst.Freeway.UI.CommonResources;
 
 namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
 {

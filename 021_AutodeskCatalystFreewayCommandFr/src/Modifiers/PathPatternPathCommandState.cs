@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Autodesk.Catalyst.Components.Environments;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Controls.Objects;
-using Autodesk.Catalyst.Components.Model.Properties;
 using Autodesk.Catalyst.Components.Model.Objects;
 
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;

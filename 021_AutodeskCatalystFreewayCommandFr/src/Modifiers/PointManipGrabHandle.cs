@@ -5,7 +5,6 @@ using System.Drawing;
 
 using Autodesk.Catalyst.Components.Adorners;
 using Autodesk.Catalyst.Components.Controls;
-using Autodesk.Catalyst.Components.Core.Events;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Display;
@@ -15,17 +14,13 @@ using Autodesk.Catalyst.Components.Display.Geometry;
 using Autodesk.Catalyst.Components.Display.Scene;
 using Autodesk.Catalyst.Components.Framework;
 using Autodesk.Catalyst.Components.Framework.Events;
-using Autodesk.Catalyst.Components.Framework.Model;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Modifiers;
 using Autodesk.Catalyst.Components.Model;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.OverlayControls;
 
-using Autodesk.Catalyst.Components.ExpressionParser;
-using Autodesk.Catalyst.Freeway.FreewayResources;
 using Autodesk.Catalyst.Components.Styles;
-using Autodesk.Catalyst.Freeway.Components.Requests;
 using Autodesk.Catalyst.Freeway.UI.Controls.ContextMenu;
 using Autodesk.Catalyst.UI.CommonResources;
 using Autodesk.Catalyst.Freeway.Components.FIFreeformCommonModel;
@@ -33,10 +28,8 @@ using Autodesk.Catalyst.Freeway.Components.FITag;
 using Autodesk.Catalyst.Freeway.Components.FreewayInterfaces.Names;
 using Autodesk.Catalyst.Components.Inferencing;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
-using Autodesk.Catalyst.Freeway.Components.Browser;
 using Autodesk.Catalyst.Freeway.UI.Controls.Common;
 using Autodesk.Catalyst.Components.Body;
-using Autodesk.Catalyst.Components.FIModeling;
 using Autodesk.Catalyst.Freeway.Components.ComponentUtility;
 
 namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers

@@ -6,7 +6,6 @@ using Autodesk.Catalyst.Components.Display.Common;
 using Autodesk.Catalyst.Components.Display.Scene;
 using Autodesk.Catalyst.Components.Display.Attributes;
 using Autodesk.Catalyst.Components.Display.Geometry;
-using Autodesk.Catalyst.Components.Environments;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Inferencing;
@@ -16,11 +15,9 @@ using Autodesk.Catalyst.Freeway.CommandFramework.HUDControls;
 using Autodesk.Catalyst.Freeway.Components.FIFreeformCommonModel;
 using Autodesk.Catalyst.Freeway.Components.FreewayInterfaces.Names;
 using Autodesk.Catalyst.Freeway.Components.FIUtility;
-using Autodesk.Catalyst.Freeway.FreewayResources.Commands;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using Autodesk.Catalyst.Components.Interfaces.Modifiers;
 
 namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
 {

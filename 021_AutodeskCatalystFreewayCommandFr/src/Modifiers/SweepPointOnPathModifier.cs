@@ -1,15 +1,10 @@
 using System.Collections.Generic;
 
 using Autodesk.Catalyst.Components.Display.Scene;
-using Autodesk.Catalyst.Components.Interfaces.Embeddable;
 
 using Autodesk.Catalyst.Components.Framework.Objects;
 // Resharper disable RedundantUsingDirective
-using Autodesk.Catalyst.Freeway.Components.Modeling;
-using Autodesk.Catalyst.Freeway.CommonResources;
-using Autodesk.Catalyst.Freeway.Resources;
 
-using Autodesk.Catalyst.UI.Common.Resources;
 // ReSharper restore RedundantUsingDirective
 
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;

@@ -8,7 +8,6 @@ using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Modifiers;
 using Autodesk.Catalyst.Components.Inferencing;
 using Autodesk.Catalyst.Components.Inferencing.Operands;
-using Autodesk.Catalyst.Components.ExpressionParser;
 using Autodesk.Catalyst.Components.OverlayControls.Glyph;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Display.Attributes;
@@ -18,15 +17,12 @@ using Autodesk.Catalyst.Freeway.Components.FIBodyUtil;
 using Autodesk.Catalyst.Freeway.UI.CommandFramework.Properties;
 
 using Autodesk.Catalyst.UI.CommonResources;
-using Autodesk.Catalyst.Freeway.UI.Controls.HeadsUpDisplay.Modifiers;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Body.Objects;
 using Autodesk.Catalyst.Components.Body;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Freeway.UI.Controls.Glyph;
 using Autodesk.Catalyst.Components.Display;
-using Autodesk.Catalyst.Components.Display.Attributes.Materials;
-using Autodesk.Catalyst.Components.Display.States;
 
 namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
 {
@@ -94,7 +90,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
             if (mbPositionChanged)
             {
                 ClearNodesForThisComponent();
-                CreateComponentGraphicalRepresentation(FwModifier.GraphicsCache as Components.Display.Scene.Group);
+                CreateComponentGraphicalRepresentation(FwModifier.GraphicsCache as Catalyst.Components.Display.Scene.Group);
                 mbPositionChanged = false;
                 return;
             }
@@ -162,7 +158,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
 
         protected override void CreateGraphicalRepresentation(Catalyst.Components.Display.Scene.Group topNode)
         {
-            Components.Display.Scene.Group handleGroup = new Components.Display.Scene.Group(topNode._StorageProvider);
+            Catalyst.Components.Display.Scene.Group handleGroup = new Catalyst.Components.Display.Scene.Group(topNode._StorageProvider);
             handleGroup.UserData = this;
 
             double lineRadius = 4.0;
@@ -260,7 +256,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
             mBounds = handleGroup.Bounds;
 
             // The handle nodes live only as long as the graphics cache.
-            handleGroup.Attributes.SetLongevity(Components.Display.Attributes.LongevityAttribute.Durations.GraphicsCacheScope, NodePath.kIndeterminate);
+            handleGroup.Attributes.SetLongevity(Catalyst.Components.Display.Attributes.LongevityAttribute.Durations.GraphicsCacheScope, NodePath.kIndeterminate);
 
             topNode.AddNode(handleGroup);
             AddNodeForUpdate(UniqueIdentifier, handleGroup);

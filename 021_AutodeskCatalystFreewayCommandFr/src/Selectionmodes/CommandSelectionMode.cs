@@ -3,7 +3,6 @@ using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Framework.Selections;
 using Autodesk.Catalyst.Components.Model.Selections;
 using Autodesk.Catalyst.Freeway.CommandFramework;
-using Autodesk.Catalyst.Freeway.PlugIns.Selections;
 
 namespace Autodesk.Catalyst.Freeway.UI.CommandFramework.Selectionmodes
 {

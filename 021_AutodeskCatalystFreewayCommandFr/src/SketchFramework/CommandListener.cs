@@ -1,9 +1,6 @@
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Framework.Events;
-using Autodesk.Catalyst.Components.Interfaces.Application;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
-using Autodesk.Catalyst.Freeway.CommandFramework.UndoRedo;
-using Autodesk.Catalyst.Freeway.Components.FITag.Objects;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
 using System;
 

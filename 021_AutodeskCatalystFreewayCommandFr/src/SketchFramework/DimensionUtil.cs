@@ -5,7 +5,6 @@ using Autodesk.Catalyst.Freeway.CommandFramework.HUDControls;
 using Autodesk.Catalyst.Freeway.CommandFramework.Modifiers;
 using Autodesk.Catalyst.Freeway.CommandFramework.SketchFramework.Inferencing;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
-using Autodesk.Catalyst.Freeway.UI.Controls.Common.CommandFramework;
 
 namespace Autodesk.Catalyst.Freeway.CommandFramework.SketchFramework
 {

@@ -11,7 +11,6 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.SketchFramework
     using Autodesk.Catalyst.Components.Framework.Events;
     using Autodesk.Catalyst.Freeway.Components.FreewayFramework;
     using Autodesk.Catalyst.Freeway.Components.SketchingRequests;
-    using Autodesk.Catalyst.Freeway.FreewayResources;
     using Autodesk.Catalyst.Freeway.PlugIns.Objects;
     using Autodesk.Catalyst.Freeway.UI.CommandFramework.Properties;
     using Autodesk.Catalyst.Freeway.UI.CommandFramework.Selectionmodes;
@@ -87,7 +86,6 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.SketchFramework
     using Autodesk.Catalyst.Components.Body;
     using Autodesk.Catalyst.Components.Body.Objects;
     using Autodesk.Catalyst.Components.Body.Selections;
-    using Autodesk.Catalyst.Components.Body.SubObjects;
     using Autodesk.Catalyst.Components.Inferencing;
     using Autodesk.Catalyst.Components.Core;
     using Autodesk.Catalyst.Components.Core.Math;
@@ -103,7 +101,6 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.SketchFramework
     using Autodesk.Catalyst.Components.Framework.Selections;
     using Autodesk.Catalyst.Freeway.Components.FreewayFramework;
     using Autodesk.Catalyst.Freeway.Components.SketchingRequests;
-    using Autodesk.Catalyst.Freeway.FreewayResources;
     using Autodesk.Catalyst.Freeway.PlugIns.Objects;
     using Autodesk.Catalyst.Freeway.UI.CommandFramework.Selectionmodes;
     using Autodesk.Catalyst.Freeway.UI.CommandFramework.Properties;
@@ -118,6 +115,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.SketchFramework
     /// </summary>
     internal class StartSketchCommandState : FreewayCommandState
     {
+        private bool mWasTemporarilyDeactivated;
         #region Members
 
         /// <summary>

@@ -97,6 +97,10 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.Objects
     {
     }
 
+    public partial class FreewayVertex : Vertex
+    {
+    }
+
     public partial class FreewayProviderInformationForFace : EntityProviderInformation
     {
         public TagIdType mFaceID;

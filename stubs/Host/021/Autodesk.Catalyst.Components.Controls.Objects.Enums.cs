@@ -8,4 +8,17 @@ namespace Autodesk.Catalyst.Components.Controls.Objects
         Small,
         Large,
     }
+
+    public enum RibbonControlSeparatorStyle
+    {
+        Default,
+        PanelTitle,
+        BorderRight,
+    }
+
+    public enum TickPlacement
+    {
+        None,
+        Both,
+    }
 }

@@ -123,8 +123,16 @@ namespace Autodesk.Catalyst.Components.Controls.Objects
         public List<RibbonControl> Controls { get; } = new List<RibbonControl>();
     }
 
+    /// <summary>The tool tips of a control, by their identifiers.</summary>
+    public partial class ToolTips : List<string>
+    {
+        public ToolTips() { }
+        public ToolTips(string toolTipIdentifier) { Add(toolTipIdentifier); }
+    }
+
     public partial class RibbonControlSeperator : RibbonControl
     {
+        public RibbonControlSeparatorStyle SeparatorStyle { get; set; }
     }
 
     public partial class RibbonControlRowBreak : RibbonControl
@@ -139,6 +147,10 @@ namespace Autodesk.Catalyst.Components.Controls.Objects
     public partial class RibbonControlButton : RibbonControl, IRibbonControlButton
     {
         public bool Pressed { get; set; }
+        public ToolTips ToolTips { get; set; } = new ToolTips();
+
+        /// <summary>Shows the tool tips set.</summary>
+        public void UpdateTooTip() { }
 
         public IRibbonControlButtonHandler Handler
         {
@@ -192,6 +204,7 @@ namespace Autodesk.Catalyst.Components.Controls.Objects
         public double Minimum { get; set; }
         public double Maximum { get; set; }
         public double[] Ticks { get; set; }
+        public TickPlacement TickPlacement { get; set; }
 
         public IRibbonControlSliderHandler Handler
         {

@@ -1,7 +1,8 @@
 // Stand-in for the platform's paths to model objects (Autodesk.Catalyst.Components.Core.Utility), the
 // members the command framework (021) adds: copying a path, growing and shrinking it, and the extent of
-// objects. Not the real API.
+// objects; the color blend of resources (not computed: the empty color). Not the real API.
 using System.Collections.Generic;
+using System.Drawing;
 using Autodesk.Catalyst.Components.Core.Math;
 
 namespace Autodesk.Catalyst.Components.Core.Utility
@@ -55,5 +56,10 @@ namespace Autodesk.Catalyst.Components.Core.Utility
     public static partial class DataContractUtility
     {
         public const string PlugInNameSpace = "http://schemas.catalyst/plugins";
+    }
+
+    public static partial class ResourceUtilities
+    {
+        public static Color BlendColor(Color first, Color second, double ratio) { return Color.Empty; }
     }
 }

@@ -18,6 +18,12 @@ namespace Autodesk.Catalyst.Components.Display.Scene
         public Bounds Bounds { get; set; } = new Bounds();
     }
 
+    public partial class NodePath
+    {
+        /// <summary>The node path an attribute setter is given when it applies wherever the node is.</summary>
+        public const byte kIndeterminate = 0;
+    }
+
     public partial class Group
     {
         public int NodeCount
@@ -117,6 +123,18 @@ namespace Autodesk.Catalyst.Components.Display.Attributes
             eVeryTop = 255
         }
 
+        /// <summary>The views an attribute applies in.</summary>
+        public static partial class ValidForView
+        {
+            public const byte All = 255;
+            public const byte AllButPick = 254;
+        }
+
+        public static partial class GeomDepthLayer
+        {
+            public const byte GeomObjectEffectsTopmost = 255;
+        }
+
         public byte Priority { get; set; }
     }
 
@@ -140,12 +158,6 @@ namespace Autodesk.Catalyst.Components.Display.Attributes
     public static partial class PersistentAttributePack
     {
         public const byte AllViewports = 0;
-    }
-
-    public static partial class ArrowType
-    {
-        public const int ARROW_SOLID = 0;
-        public const int Filled = 0;
     }
 }
 

@@ -9,6 +9,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using Autodesk.Catalyst.Components.Controls;
 using Autodesk.Catalyst.Components.Controls.Objects;
+using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
@@ -38,6 +39,34 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
     {
         public TransactionManager TransactionManager { get; } = new TransactionManager();
         public string StatusBarText { get; set; }
+        public ApplicationSettingsCollection Settings { get; } = new ApplicationSettingsCollection();
+    }
+
+    /// <summary>The application's settings by their unique identifier (null for one never set).</summary>
+    public partial class ApplicationSettingsCollection
+    {
+        private readonly Dictionary<string, FrameworkSettings> mSettings = new Dictionary<string, FrameworkSettings>();
+
+        public FrameworkSettings this[string uniqueIdentifier]
+        {
+            get { FrameworkSettings settings; mSettings.TryGetValue(uniqueIdentifier, out settings); return settings; }
+            set { mSettings[uniqueIdentifier] = value; }
+        }
+    }
+
+    /// <summary>A window of the application: the form it is shown in, the selection under the cursor, and
+    /// world points taken to the device (the view looks down the z axis, one unit a pixel).</summary>
+    public partial class Window
+    {
+        public Window() { }
+
+        public Autodesk.Catalyst.Components.Model.Objects.MDIChild MDIChild { get; set; }
+        public Selection WindowSelection { get; set; }
+
+        public Point2d WorldToDevice(Point3d point)
+        {
+            return new Point2d(point.x, point.y);
+        }
     }
 
     public partial class Document
@@ -69,36 +98,88 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
     }
 
     /// <summary>The units of a document.</summary>
+    /// <summary>The document's units: lengths kept in the internal unit (centimetres), shown in the display
+    /// unit; conversion factors from the unit sizes.</summary>
     public partial class Units
     {
+        public LengthUnit InternalLengthUnit { get; set; } = LengthUnit.Base;
+        public LengthUnit LengthDisplayUnit { get; set; } = LengthUnit.Base;
+
         public double GetLengthUnitConversionFactor(LengthUnit from, LengthUnit to)
         {
             return LengthUnits.Factor(from) / LengthUnits.Factor(to);
+        }
+
+        public double GetAngleUnitConversionFactor(AngleUnit from, AngleUnit to)
+        {
+            if (from == to)
+                return 1.0;
+            return from == AngleUnit.AU_RADIANS ? 180.0 / Math.PI : Math.PI / 180.0;
+        }
+
+        public double ConvertLengthUnit(double value, LengthUnit from, LengthUnit to)
+        {
+            return value * GetLengthUnitConversionFactor(from, to);
+        }
+
+        public double ConvertAreaUnit(double value, LengthUnit from, LengthUnit to)
+        {
+            double factor = GetLengthUnitConversionFactor(from, to);
+            return value * factor * factor;
+        }
+
+        public string GetLengthUnitSpecifier(LengthUnit unit)
+        {
+            return null;
         }
     }
 
     public enum LengthUnit
     {
+        Base,
+        Mm,
         Millimeter,
-        Centimeter,
-        Meter,
+        SI_cm,
+        SI_m,
+        INCH,
         Inch,
-        Foot
+        FT_DECIMAL
+    }
+
+    public enum AngleUnit
+    {
+        AU_RADIANS,
+        AU_DEGREES
     }
 
     internal static class LengthUnits
     {
+        /// <summary>The size of a unit in millimetres.</summary>
         internal static double Factor(LengthUnit unit)
         {
             switch (unit)
             {
-                case LengthUnit.Centimeter: return 10.0;
-                case LengthUnit.Meter: return 1000.0;
+                case LengthUnit.Base:
+                case LengthUnit.SI_cm: return 10.0;
+                case LengthUnit.SI_m: return 1000.0;
+                case LengthUnit.INCH:
                 case LengthUnit.Inch: return 25.4;
-                case LengthUnit.Foot: return 304.8;
+                case LengthUnit.FT_DECIMAL: return 304.8;
                 default: return 1.0;
             }
         }
+    }
+
+    /// <summary>How the running program was built.</summary>
+    public static partial class Configuration
+    {
+        public enum BuildTypeEnum
+        {
+            Debug,
+            Release
+        }
+
+        public static BuildTypeEnum BuildType { get; set; } = BuildTypeEnum.Release;
     }
 
     public partial class Command
@@ -455,7 +536,13 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
 
         public Application Application { get; private set; }
         public bool Shown { get; private set; }
+        public Window Window { get; set; }
+        public bool ShowCloseBtn { get; set; }
 
+        /// <summary>The document of the application the display is shown over.</summary>
+        public Document Document { get { return Application.ActiveDocument; } }
+
+        public bool IsShowing() { return Shown; }
         public virtual void Show() { Shown = true; }
         public virtual void Hide() { Shown = false; }
     }
@@ -469,6 +556,9 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         }
 
         public HeadsUpDisplay HeadsUpDisplay { get; private set; }
+        public string UniqueIdentifier { get; protected set; }
+        public bool Visible { get; set; } = true;
+        public bool Enabled { get; set; } = true;
 
         public virtual void OnHighlightBegin(PathedObject pathToObject) { }
         public virtual void OnHighlightEnd(PathedObject pathToObject) { }

@@ -236,6 +236,27 @@ namespace Autodesk.Catalyst.Components.Inferencing.Operands
 
         public Point3d LocalPoint { get; private set; }
     }
+
+    /// <summary>A line of the model the cursor can snap onto.</summary>
+    public partial class OperandLine : Operand
+    {
+        public OperandLine(InferenceEvaluator evaluator, PathedObject source, Line3d localLine)
+            : base(evaluator, source)
+        {
+            LocalLine = localLine;
+        }
+
+        public Line3d LocalLine { get; private set; }
+    }
+
+    /// <summary>The start point of an entity as a point to snap to.</summary>
+    public partial class OperandStartPoint : OperandPoint
+    {
+        public OperandStartPoint(InferenceEvaluator evaluator, PathedObject source, Point3d localPoint)
+            : base(evaluator, source, localPoint)
+        {
+        }
+    }
 }
 
 namespace Autodesk.Catalyst.Components.Inferencing.Events

@@ -41,11 +41,6 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         /// <summary>The height above the model a device point's ray starts from.</summary>
         public const double ViewHeight = 1.0e6;
 
-        public Point2d WorldToDevice(Point3d point)
-        {
-            return new Point2d(point.x, point.y);
-        }
-
         public Point3d DeviceToWorld(Point2d point)
         {
             return new Point3d(point.x, point.y, 0);

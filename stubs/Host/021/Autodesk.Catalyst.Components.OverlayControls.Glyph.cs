@@ -62,6 +62,11 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Glyph
         public void FireGlyphSelectionEvent(FreewayGlyphEventContext context) { OnGlyphSelectionEvent?.Invoke(context); }
     }
 
+    /// <summary>The scene item of a shown glyph, as it stands in the highlight set when the glyph is hit.</summary>
+    public partial class GlyphItem
+    {
+    }
+
     /// <summary>The item of a glyph that is picked: its images and identifier.</summary>
     public partial class GlyphHdlItem
     {

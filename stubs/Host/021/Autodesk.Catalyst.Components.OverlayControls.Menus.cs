@@ -16,8 +16,6 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Menus
         {
             UniqueIdentifier = uniqueIdentifier;
         }
-
-        public string UniqueIdentifier { get; private set; }
     }
 
     public partial class AirMenuItem

@@ -61,6 +61,14 @@ namespace Autodesk.Catalyst.Freeway.UI.Controls.Common.Controls
         }
     }
 
+    /// <summary>The snap of the snap bar: the world distance of a snap step and of its smallest division
+    /// (no snapping here).</summary>
+    public static partial class SnapBarManager
+    {
+        public static double GetCurrentWorldSnapValue() { return 0.0; }
+        public static double GetSmallestDivisionValue() { return 0.0; }
+    }
+
     public partial class PillItem : GraphicalMenuIdItem
     {
         protected bool mActive;
@@ -75,9 +83,13 @@ namespace Autodesk.Catalyst.Freeway.UI.Controls.Common.Controls
         public virtual bool Active { get { return mActive; } set { mActive = value; } }
         public virtual bool Satisfied { get { return mSatisfied; } set { mSatisfied = value; } }
 
-        protected virtual Bitmap IconSatisfied { get { return null; } }
-        protected virtual Bitmap IconUnSatisfied { get { return null; } }
-        protected virtual Bitmap IconDisabled { get { return null; } }
+        protected Bitmap mIconSatisfied;
+        protected Bitmap mIconUnSatisfied;
+        protected Bitmap mIconDisabled;
+
+        protected virtual Bitmap IconSatisfied { get { return mIconSatisfied; } }
+        protected virtual Bitmap IconUnSatisfied { get { return mIconUnSatisfied; } }
+        protected virtual Bitmap IconDisabled { get { return mIconDisabled; } }
 
         /// <summary>The icon the item shows in its state.</summary>
         public Bitmap Icon

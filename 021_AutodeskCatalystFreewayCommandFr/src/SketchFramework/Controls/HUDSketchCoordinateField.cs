@@ -1,7 +1,6 @@
 using System;
 using Autodesk.Catalyst.Freeway.CommandFramework.HUDControls;
 using Autodesk.Catalyst.Freeway.CommandFramework.SketchFramework.Inferencing;
-using Autodesk.Catalyst.Components.Model.Inferencing;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Freeway.CommandFramework;
 using Autodesk.Catalyst.Components.Framework.Objects;

@@ -6,7 +6,6 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.SketchFramework.Inferencing
     using Autodesk.Catalyst.Components.Inferencing;
     using Autodesk.Catalyst.Components.Core.Utility;
     using Autodesk.Catalyst.Freeway.PlugIns.Objects;
-    using Autodesk.Catalyst.Freeway.FreewayResources;
 
 #endregion 
 

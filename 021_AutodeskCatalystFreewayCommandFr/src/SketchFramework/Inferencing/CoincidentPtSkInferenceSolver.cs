@@ -4,7 +4,6 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.SketchFramework.Inferencing
 
     using System.Diagnostics.Contracts;
     using Autodesk.Catalyst.Components.Core.Math;
-    using Autodesk.Catalyst.Freeway.FreewayResources;
 
 #endregion 
 

@@ -9,9 +9,7 @@ using Autodesk.Catalyst.Freeway.CommandFramework.SketchFramework.Inferencing;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
 using Autodesk.Catalyst.Freeway.PlugIns.Settings;
 using Autodesk.Catalyst.Components.Core.Math;
-using Autodesk.Catalyst.Components.Model.Inferencing;
 using Autodesk.Catalyst.Components.Inferencing.Inferences;
-using Autodesk.Catalyst.Freeway.Components.FITag.ComponentInterfaces;
 using System.Windows.Forms;
 using Autodesk.Catalyst.Freeway.CommandFramework.Inferencing;
 

@@ -5,7 +5,6 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.SketchFramework.Inferencing
     using System;
     using System.Collections.Generic;
     using Autodesk.Catalyst.Components.Core.Math;
-    using Autodesk.Catalyst.CommandFramework.SketchFramework;
     using Autodesk.Catalyst.Freeway.CommandFramework.SketchFramework;
 
     #endregion

@@ -1,6 +1,5 @@
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Inferencing;
-using Autodesk.Catalyst.Components.Inferencing.MathExtensions;
 
 namespace Autodesk.Catalyst.Freeway.CommandFramework.SketchFramework.Inferencing
 {

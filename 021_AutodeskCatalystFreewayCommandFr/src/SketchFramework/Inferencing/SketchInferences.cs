@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Inferencing;
-using Autodesk.Catalyst.Components.Inferencing.MathExtensions;
 using System;
 
 namespace Autodesk.Catalyst.Freeway.CommandFramework.SketchFramework.Inferencing

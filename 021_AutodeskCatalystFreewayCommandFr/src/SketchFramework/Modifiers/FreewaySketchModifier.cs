@@ -4,8 +4,6 @@ using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Inferencing;
 using Autodesk.Catalyst.Components.Inferencing.Inferences;
 using Autodesk.Catalyst.Components.Model.Selections;
-using Autodesk.Catalyst.Freeway.PlugIns.Selections;
-using Autodesk.Catalyst.Freeway.PlugIns.Datums;
 using Autodesk.Catalyst.Freeway.CommandFramework.Inferencing;
 using Autodesk.Catalyst.Freeway.CommandFramework.Modifiers;
 using Autodesk.Catalyst.Freeway.CommandFramework.SketchFramework.Inferencing;

@@ -8,7 +8,6 @@ using Autodesk.Catalyst.Freeway.UI.Controls.Common.Controls;
 using Autodesk.Catalyst.Components.Controls;
 using Autodesk.Catalyst.Components.Adorners;
 using Autodesk.Catalyst.Components.OverlayControls.Menus;
-using Autodesk.Catalyst.Components.Framework.Managers;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Freeway.CommandFramework;
 using Autodesk.Catalyst.Freeway.CommandFramework.HUDControls;

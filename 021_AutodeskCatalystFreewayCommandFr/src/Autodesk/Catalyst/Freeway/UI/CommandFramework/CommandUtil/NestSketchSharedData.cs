@@ -1,19 +1,9 @@
 using System.Collections.Generic;
 using Autodesk.Catalyst.Components.Core.Math;
-using Autodesk.Catalyst.Components.Framework.DataSources;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Autodesk.Catalyst.Components.Framework.Utility;
-using Autodesk.Catalyst.Components.Modifiers.Modifiers;
-using Autodesk.Catalyst.Components.Modifiers.Primitives;
 using Autodesk.Catalyst.Components.Styles;
-using Autodesk.Catalyst.Components.Styles.Styles.Enums;
-using Autodesk.Catalyst.Freeway.FreewayResources;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
 using Autodesk.Catalyst.Components.Core.Utility;
-using Autodesk.Catalyst.Freeway.UI.Controls.Common.Controls.DataEntry;
-using Autodesk.Catalyst.Freeway.UI.Controls.Common.Controls.DataEntry.DataMap;
-using Autodesk.Catalyst.Freeway.UI.Controls.Common.Controls.DataEntry.DataMap.Internal;
-using Autodesk.Catalyst.Freeway.UI.Controls.Common.Controls.Styles;
 
 namespace Autodesk.Catalyst.Freeway.UI.CommandFramework.CommandUtil
 {

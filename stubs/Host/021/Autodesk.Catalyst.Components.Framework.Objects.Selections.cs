@@ -1,10 +1,9 @@
-// Stand-in for the Freeway selection sets (Autodesk.Catalyst.Freeway.PlugIns.Selections): a named selection
-// set; the picks its objects were made by are not kept here. Not the real API.
+// Stand-in for the platform's Freeway selection set (Autodesk.Catalyst.Components.Framework.Objects): a named
+// selection set; the picks its objects were made by are not kept here. Not the real API.
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Display.Common;
-using Autodesk.Catalyst.Components.Framework.Objects;
 
-namespace Autodesk.Catalyst.Freeway.PlugIns.Selections
+namespace Autodesk.Catalyst.Components.Framework.Objects
 {
     public partial class FreewaySelectionSet : SelectionSet
     {

@@ -1,0 +1,15 @@
+// Stand-in for the Freeway sketch settings (Autodesk.Catalyst.Freeway.PlugIns.Settings): whether sketch
+// dimensions are shown; registered in the application's settings under UniqueId. Not the real API.
+using Autodesk.Catalyst.Components.Framework.Objects;
+
+namespace Autodesk.Catalyst.Freeway.PlugIns.Settings
+{
+    public partial class SketchSettings : FrameworkSettings
+    {
+        public static readonly string UniqueId = "SketchSettings";
+
+        public override string UniqueIdentifier { get { return UniqueId; } }
+
+        public bool DimensionVisible { get; set; }
+    }
+}
