@@ -4,7 +4,7 @@ using System.Drawing;
 
 namespace Autodesk.Catalyst.Freeway.Properties
 {
-    public static partial class FreewayResource
+    public partial class FreewayResource
     {
         private static Bitmap Blank { get { return new Bitmap(16, 16); } }
         private static Icon BlankIcon { get { return SystemIcons.Application; } }
@@ -29,7 +29,6 @@ namespace Autodesk.Catalyst.Freeway.Properties
         public static Bitmap Lock_lockedHigh { get { return Blank; } }
         public static Bitmap Lock_unlocked { get { return Blank; } }
         public static Bitmap Lock_unlockedHigh { get { return Blank; } }
-        public static Bitmap SelGlyphBkgDef { get { return Blank; } }
         public static Icon Select_Body_Disabled { get { return BlankIcon; } }
         public static Icon Select_Body_Selected { get { return BlankIcon; } }
         public static Icon Select_Body_Unselected { get { return BlankIcon; } }
