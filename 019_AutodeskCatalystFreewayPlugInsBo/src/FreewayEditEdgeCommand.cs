@@ -8,20 +8,17 @@ using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.OverlayControls.Glyph;
 using Autodesk.Catalyst.Freeway.CommandFramework;
 using Autodesk.Catalyst.Freeway.UI.CommandFramework.FreeformFramework;
-using Autodesk.Catalyst.Freeway.Components.FIBodyModificationRequests;
 using Autodesk.Catalyst.Freeway.Components.FIBodyUtil;
 using Autodesk.Catalyst.Freeway.Components.FIFreeformCommonModel;
 using Autodesk.Catalyst.Freeway.Components.FIRequests;
 using Autodesk.Catalyst.Freeway.Components.FITag;
 using Autodesk.Catalyst.Freeway.Components.FreewayFramework;
 using Autodesk.Catalyst.Freeway.Components.FreewayInterfaces;
-using Autodesk.Catalyst.Freeway.FreewayResources;
 using Autodesk.Catalyst.Freeway.PlugIns.FreewayObjects;
 using Autodesk.Catalyst.Freeway.PlugIns.FreewayObjects.Utils;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
 using Autodesk.Catalyst.Freeway.Properties;
 using Autodesk.Catalyst.Freeway.UI.Controls.Common;
-using Autodesk.Catalyst.Freeway.UI.Controls.Common.SelectOther;
 using Autodesk.Catalyst.Freeway.UI.Controls.ContextMenu;
 
 namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands

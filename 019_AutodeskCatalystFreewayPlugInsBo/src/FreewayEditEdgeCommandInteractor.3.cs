@@ -33,7 +33,6 @@ using Autodesk.Catalyst.Components.Inferencing;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Components.OverlayControls;
 using Autodesk.Catalyst.Freeway.Components.ComponentUtility;
-using Autodesk.Catalyst.Freeway.Components.FIBodyModificationRequests;
 using Autodesk.Catalyst.Freeway.Components.FIBodyUtil;
 
 

@@ -12,7 +12,6 @@ using Autodesk.Catalyst.Freeway.Components.FIRequests;
 using Autodesk.Catalyst.Components.Model.Events;
 using Autodesk.Catalyst.Components.Body.Objects;
 using Autodesk.Catalyst.Components.Model.Objects;
-using Autodesk.Catalyst.Freeway.FreewayResources;
 using Autodesk.Catalyst.Freeway.PlugIns.Settings;
 using Autodesk.Catalyst.Freeway.UI.CommandFramework;
 

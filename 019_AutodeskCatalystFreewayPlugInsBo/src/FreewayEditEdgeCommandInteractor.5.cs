@@ -17,19 +17,14 @@ using Autodesk.Catalyst.Components.Interfaces;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Model.Objects;
-using Autodesk.Catalyst.Freeway.Commands;
 using Autodesk.Catalyst.Freeway.CommandFramework;
-using Autodesk.Catalyst.Freeway.Components.FIBodyModificationRequests;
 using Autodesk.Catalyst.Freeway.Components.FIBodyUtil;
 using Autodesk.Catalyst.Freeway.Components.FIFreeformCommonModel;
 using Autodesk.Catalyst.Freeway.Components.FIRequests;
 using Autodesk.Catalyst.Freeway.Components.FITag;
-using Autodesk.Catalyst.Freeway.FreewayResources;
 using Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands.Properties;
 using Autodesk.Catalyst.Freeway.PlugIns.FreewayObjects;
-using Autodesk.Catalyst.Freeway.Commands;
 using Autodesk.Catalyst.Freeway.UI.Controls.Common;
-using Autodesk.Catalyst.UI.Common;
 using Autodesk.Catalyst.Components.Body.Objects;
 using Autodesk.Catalyst.Freeway.Components;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
@@ -39,7 +34,6 @@ using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Freeway.Components;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
 using Autodesk.Catalyst.Freeway.UI.CommandFramework.FreeformFramework;
-using Autodesk.Catalyst.Components.Utility;
 #endregion
 
 namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands

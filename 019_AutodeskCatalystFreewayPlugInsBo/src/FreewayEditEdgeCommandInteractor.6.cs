@@ -21,12 +21,10 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
     using Autodesk.Catalyst.Freeway.CommandFramework;
     using Autodesk.Catalyst.Freeway.CommandFramework.Modifiers;
     using Autodesk.Catalyst.Freeway.Components.ComponentUtility;
-    using Autodesk.Catalyst.Freeway.Components.FIBodyModificationRequests;
     using Autodesk.Catalyst.Freeway.Components.FIBodyUtil;
     using Autodesk.Catalyst.Freeway.Components.FIFreeformCommonModel;
     using Autodesk.Catalyst.Freeway.Components.FIRequests;
     using Autodesk.Catalyst.Freeway.Components.FITag;
-    using Autodesk.Catalyst.Freeway.FreewayResources;
     using Autodesk.Catalyst.Freeway.PlugIns.FreewayObjects;
     using Autodesk.Catalyst.Freeway.PlugIns.FreewayObjects.Utils;
     using Autodesk.Catalyst.Freeway.PlugIns.Objects;

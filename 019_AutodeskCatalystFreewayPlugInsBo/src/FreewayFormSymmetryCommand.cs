@@ -5,7 +5,6 @@ using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Freeway.Components.FreewayInterfaces;
 using Autodesk.Catalyst.Freeway.CommandFramework;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
-using Autodesk.Catalyst.Freeway.FreewayResources;
 using Autodesk.Catalyst.Freeway.Components.ComponentUtility;
 
 using Autodesk.Catalyst.Components.Framework.Objects;

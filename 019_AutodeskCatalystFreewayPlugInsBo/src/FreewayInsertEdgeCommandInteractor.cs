@@ -16,7 +16,6 @@ using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Freeway.UI.CommandFramework.CmdUI;
 using Autodesk.Catalyst.Freeway.CommandFramework;
 using Autodesk.Catalyst.Freeway.UI.Controls;
-using Autodesk.Catalyst.Freeway.FreewayResources;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
 using Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands.Properties;
 using PathbuilderCommandState = Autodesk.Catalyst.Freeway.CommandFramework.PathbuilderCommandState;
