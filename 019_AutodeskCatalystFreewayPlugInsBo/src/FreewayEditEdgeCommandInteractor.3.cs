@@ -59,9 +59,9 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
 
             dataModifier.m_bAllowReorientation = false;
             dataModifier.m_bHideComponentsWhileDragging = true;
-            dataModifier.mModifierComponentInferenceType[Names.ModifierIdentification.FreewayTriadAxisXId] = InferenceType.CURRENT_REFERENCE_PLANES;
-            dataModifier.mModifierComponentInferenceType[Names.ModifierIdentification.FreewayTriadAxisYId] = InferenceType.CURRENT_REFERENCE_PLANES;
-            dataModifier.mModifierComponentInferenceType[Names.ModifierIdentification.FreewayTriadAxisZId] = InferenceType.CURRENT_REFERENCE_PLANES;
+            dataModifier.mModifierComponentInferenceType[Components.FreewayInterfaces.Names.ModifierIdentification.FreewayTriadAxisXId] = InferenceType.CURRENT_REFERENCE_PLANES;
+            dataModifier.mModifierComponentInferenceType[Components.FreewayInterfaces.Names.ModifierIdentification.FreewayTriadAxisYId] = InferenceType.CURRENT_REFERENCE_PLANES;
+            dataModifier.mModifierComponentInferenceType[Components.FreewayInterfaces.Names.ModifierIdentification.FreewayTriadAxisZId] = InferenceType.CURRENT_REFERENCE_PLANES;
 
             // The triad works in the space of the inverted mXformMat, the inverse of the display
             // transform applied to grab handles.
@@ -101,7 +101,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             
             // The last axis the user had active is restored, with the Z axis as the default.
             if (mLastActiveModifierComponent == null)
-                GetTransformationCommandState().ActivateModifierComponent(Names.ModifierIdentification.FreewayTriadAxisZId);
+                GetTransformationCommandState().ActivateModifierComponent(Components.FreewayInterfaces.Names.ModifierIdentification.FreewayTriadAxisZId);
             else
                 GetTransformationCommandState().ActivateModifierComponent(mLastActiveModifierComponent);
 

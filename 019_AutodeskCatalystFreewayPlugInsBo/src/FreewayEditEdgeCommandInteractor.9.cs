@@ -339,7 +339,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
          }
          
          FreewayDocument freewayDoc = Application.ActiveDocument as FreewayDocument;
-         View view = freewayDoc.ActiveModelSheet.ActiveCamera.Scene.View;
+         Autodesk.Catalyst.Components.Display.Scene.View view = freewayDoc.ActiveModelSheet.ActiveCamera.Scene.View;
          foreach (List<double> seg in outTessPts)
          {
             // Each tessellation segment is a flat list of x, y, z triples. Trailing values that do
@@ -436,7 +436,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
          }
          
          FreewayDocument freewayDoc = Application.ActiveDocument as FreewayDocument;
-         View view = freewayDoc.ActiveModelSheet.ActiveCamera.Scene.View;
+         Autodesk.Catalyst.Components.Display.Scene.View view = freewayDoc.ActiveModelSheet.ActiveCamera.Scene.View;
          Point2d bottomLeft = view.WorldToWindow(pos);
          // shift a little bit for the default position
          bottomLeft.set(bottomLeft.x+5.0, bottomLeft.y+5.0);   //5 is magic number, just to make the default Toolbar little away from the selected edge

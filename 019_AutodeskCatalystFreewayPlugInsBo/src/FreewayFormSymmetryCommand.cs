@@ -26,7 +26,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
         {
             get
             {
-                return Names.Commands.FormSymmetryCommand;
+                return Components.FreewayInterfaces.Names.Commands.FormSymmetryCommand;
             }
         }
 

@@ -615,7 +615,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
 		/// </summary>             
 		private SelectionCommandState GetEdgeSelCommandState1()
 		{
-			return this.GetCommandState<SelectionCommandState>(IDS_INSERT_EDGE_SELECT_EDGE_1);
+			return this.GetCommandState(IDS_INSERT_EDGE_SELECT_EDGE_1) as SelectionCommandState;
 		}
 
         /// <summary>
@@ -623,7 +623,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
         /// </summary>             
         private SelectionCommandState GetEdgeSelCommandState2()
         {
-            return this.GetCommandState<SelectionCommandState>(IDS_INSERT_EDGE_SELECT_EDGE_2);
+            return this.GetCommandState(IDS_INSERT_EDGE_SELECT_EDGE_2) as SelectionCommandState;
         }
 
 		/// <summary>
@@ -631,7 +631,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
 		/// </summary>             
 		private SelectionCommandState GetFaceSelCommandState()
 		{
-			return this.GetCommandState<SelectionCommandState>(IDS_INSERT_EDGE_SELECT_FACE);
+			return this.GetCommandState(IDS_INSERT_EDGE_SELECT_FACE) as SelectionCommandState;
 		}
 
         /// <summary>
@@ -639,7 +639,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
         /// </summary>             
         private PathbuilderCommandState GetPositionCommandState1()
         {
-            return this.GetCommandState<PathbuilderCommandState>(IDS_INSERT_EDGE_POSITION_STATE_1);
+            return this.GetCommandState(IDS_INSERT_EDGE_POSITION_STATE_1) as PathbuilderCommandState;
         }
 
         /// <summary>
@@ -647,7 +647,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
         /// </summary>             
         private PathbuilderCommandState GetPositionCommandState2()
         {
-            return this.GetCommandState<PathbuilderCommandState>(IDS_INSERT_EDGE_POSITION_STATE_2);
+            return this.GetCommandState(IDS_INSERT_EDGE_POSITION_STATE_2) as PathbuilderCommandState;
         }
 
 		private SelectionCommandState GetActiveEdgeSelCommandState()

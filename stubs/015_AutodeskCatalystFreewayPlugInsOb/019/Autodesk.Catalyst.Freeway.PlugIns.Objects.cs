@@ -76,6 +76,10 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.Objects
         }
     }
 
+    public partial class FreewayBodies : Bodies
+    {
+    }
+
     public partial class FreewayWorkGeometries : List<WorkGeometry>
     {
     }
@@ -144,17 +148,12 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.Objects
     {
     }
 
-    public enum UpdateFlags
-    {
-        UPDATE_COLOR,
-    }
-
     public partial class Freeway3DADimension
     {
         public bool Locked { get; set; }
         public bool FadeColor { get; set; }
 
-        public void UpdateDimensionDisplayNode(UpdateFlags flags) { }
+        public void UpdateDimensionDisplayNode(Autodesk.Catalyst.Components.Interfaces.Display.UpdateFlags flags) { }
     }
 
     /// <summary>A feature of a component, with the faces it made.</summary>
@@ -191,6 +190,13 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.Objects
     /// </summary>
     public partial class FreewayOccurrencePath : PathedObject
     {
+        /// <summary>The path, cut back to its last component instance when occurrenceOnly.</summary>
+        public FreewayOccurrencePath(PathedObject path, bool occurrenceOnly) : this(path)
+        {
+            if (occurrenceOnly)
+                PopToLast(typeof(ComponentInstance), true);
+        }
+
         /// <summary>The component instances of the path, root first.</summary>
         public List<ComponentInstance> AllInstances()
         {

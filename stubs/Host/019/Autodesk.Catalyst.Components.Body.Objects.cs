@@ -1,5 +1,5 @@
-// Stand-in for the platform's body objects, the part that part 019 reads: a body's faces, and bodies as a
-// collection; not the real API. Properties hold what was set.
+// Stand-in for the platform's body objects, the part that part 019 reads: a body's faces, straight edges, and
+// bodies as a collection; not the real API. Properties hold what was set.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -10,6 +10,11 @@ namespace Autodesk.Catalyst.Components.Body.Objects
         private Faces mFaces;
 
         public Faces Faces { get { return mFaces ?? (mFaces = new Faces(this)); } }
+    }
+
+    /// <summary>A straight edge.</summary>
+    public partial class Line : Edge
+    {
     }
 
     public partial class Bodies : IEnumerable<Body>

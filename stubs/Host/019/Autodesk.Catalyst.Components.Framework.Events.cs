@@ -1,5 +1,5 @@
-// Stand-in for the platform's application events, the part that part 019 adds: a change of application settings
-// raised to listeners; not the real API.
+// Stand-in for the platform's events, the part that part 019 adds: a change of application settings raised to
+// listeners, and the permission query of a selection as a selection event; not the real API.
 using Autodesk.Catalyst.Components.Framework.Objects;
 
 namespace Autodesk.Catalyst.Components.Framework.Events
@@ -22,5 +22,14 @@ namespace Autodesk.Catalyst.Components.Framework.Events
         {
             OnApplicationEventSettingsChanged?.Invoke(context);
         }
+    }
+
+    public partial class SelectionEventContext
+    {
+        protected SelectionEventContext() { }
+    }
+
+    public partial class SelectionEventQueryContext : SelectionEventContext
+    {
     }
 }
