@@ -86,12 +86,27 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.Objects
 
     public partial class FreewaySurfaceGroups : List<FreewaySurfaceGroup>
     {
+        public List<FreewayBody> Bodies { get; } = new List<FreewayBody>();
+        public int BodyCount { get { return Bodies.Count; } }
+
         public FreewaySurfaceGroup GetDefaultGroup() { return Count > 0 ? this[0] : null; }
     }
 
     public partial class FreewaySurfaceGroup
     {
+        public List<FreewayBody> Bodies { get; } = new List<FreewayBody>();
+        public int BodyCount { get { return Bodies.Count; } }
         public FreewayComponent FreewayComponent { get { return Component; } }
+    }
+
+    public partial class Freeway3DCreationContext
+    {
+        public FreewayOccurrencePath ActiveOccurrencePath { get; set; } = new FreewayOccurrencePath();
+    }
+
+    public partial class FreewayComponentInstance
+    {
+        public string FreewayDisplayName { get; set; }
     }
 
     /// <summary>A body: its kind, tag, solidity and name, and its edges and faces found by their tags.</summary>
@@ -134,6 +149,14 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.Objects
     {
         public ProteinMaterials ProteinMaterials { get; } = new ProteinMaterials();
         public ComponentDefinition ActiveComponent { get; set; }
+        public int ComponentCount { get; set; }
+
+        /// <summary>The body of the tag in the active component, or null.</summary>
+        public Body GetBodyFromTag(TagIdType tag)
+        {
+            FreewayComponent component = Sheet3D.Freeway3DCreationContext.ActiveComponent;
+            return component != null ? component.GetBodyFromTag(tag) : null;
+        }
 
         public void VisitAnnotations(FreewayAnnotationUpdater updater) { }
     }

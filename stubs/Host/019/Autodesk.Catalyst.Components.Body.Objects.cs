@@ -5,6 +5,12 @@ using System.Collections.Generic;
 
 namespace Autodesk.Catalyst.Components.Body.Objects
 {
+    public partial class Entity
+    {
+        /// <summary>The body the entity belongs to, from its payload.</summary>
+        public Body Body { get { return Payload != null ? Payload.Body : null; } }
+    }
+
     public partial class Body
     {
         private Faces mFaces;

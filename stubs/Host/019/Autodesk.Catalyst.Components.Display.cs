@@ -1,6 +1,6 @@
-// Stand-in for the platform's display, the part that part 019's highlight adorners use: the properties of a
-// shader attribute, the scene a node is drawn in, and the key of an attribute group within a scene; not the real
-// API. Properties hold what was set.
+// Stand-in for the platform's display, the part that part 019 uses: the properties of a shader attribute, the
+// scene a node is drawn in and its instance id, the key of an attribute group within a scene, a view's frame,
+// pick rays and window points, node paths; not the real API. Properties hold what was set.
 using System;
 using System.Collections.Generic;
 
@@ -33,5 +33,46 @@ namespace Autodesk.Catalyst.Components.Framework.Services
     {
         /// <summary>Whether highlights are drawn the old way, without shader configuration.</summary>
         public static bool OldHighlight { get; set; }
+    }
+}
+
+namespace Autodesk.Catalyst.Components.Display.Scene
+{
+    /// <summary>The view's camera frame and window, as part 019 reads them; they hold what was set.</summary>
+    public partial class View
+    {
+        public Autodesk.Catalyst.Components.Core.Math.Vector3d Direction { get; set; }
+        public Autodesk.Catalyst.Components.Core.Math.Vector3d Up { get; set; }
+        public Autodesk.Catalyst.Components.Core.Math.Matrix3d ViewToWorld { get; set; } = Autodesk.Catalyst.Components.Core.Math.Matrix3d.Identity;
+        public System.Drawing.Size Dimensions { get; set; }
+
+        /// <summary>The ray through a window point, along the view direction from the window's plane.</summary>
+        public Autodesk.Catalyst.Components.Core.Math.Ray3d GetPickRay(int x, int y, double tolerance)
+        {
+            return new Autodesk.Catalyst.Components.Core.Math.Ray3d(WindowToWorld(new Autodesk.Catalyst.Components.Core.Math.Point2d(x, y)), Direction);
+        }
+
+        public Autodesk.Catalyst.Components.Core.Math.Point3d WindowToWorld(Autodesk.Catalyst.Components.Core.Math.Point2d point)
+        {
+            return WorldToWindowTransform.GetInverse() * new Autodesk.Catalyst.Components.Core.Math.Point3d(point.x, point.y, 0);
+        }
+    }
+
+    public partial class NodePath
+    {
+        private readonly System.Collections.Generic.List<Node> mNodes = new System.Collections.Generic.List<Node>();
+
+        public NodePath() { }
+
+        public NodePath(Autodesk.Catalyst.Components.Interfaces.Storage.IStorageProvider provider) { }
+
+        public Node Last { get { return mNodes.Count > 0 ? mNodes[mNodes.Count - 1] : null; } }
+
+        public void PushLast(Node node) { mNodes.Add(node); }
+    }
+
+    public partial class Scene
+    {
+        public uint UniqueInstantiableObjectId { get; set; }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the platform's model objects as part 019 reads them: an instance's placement in its parent and
-// its material; not the real API. Properties hold what was set.
+// its material, a camera's projection, scene and width; not the real API. Properties hold what was set.
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Interfaces.Core;
 
@@ -10,5 +10,12 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         public Matrix3d ChildToParentTransform { get; set; } = Matrix3d.Identity;
         public ProteinMaterial ProteinMaterial { get; set; }
         public ProteinMaterialResolution ProteinMaterialResolution { get; set; }
+    }
+
+    public partial class Camera
+    {
+        public CameraProjection Projection { get; set; }
+        public Autodesk.Catalyst.Components.Display.Scene.Scene Scene { get; set; }
+        public double Width { get; set; }
     }
 }
