@@ -712,7 +712,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             if (qNext != null)
             {
                 //new selset transition to next state logic
-                qNext.mNextSelStateToActivate = GetCommandState(BodyModificationCommandsRes.IDS_BOOLEAN_TOOLS_GROUP_NAME)
+                qNext.mNextSelectionState = GetCommandState(BodyModificationCommandsRes.IDS_BOOLEAN_TOOLS_GROUP_NAME)
                     as SelectionCommandState;
                 return;
             }

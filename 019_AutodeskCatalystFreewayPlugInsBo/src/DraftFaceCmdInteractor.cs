@@ -381,6 +381,30 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             }
         }
 
+        /// <summary>
+        /// Places the pull direction's flipping arrow at the neutral plane's pick point, along the
+        /// plane's normal. Without a neutral plane the arrow is taken away.
+        /// </summary>
+        private void RebuildPullDirectionModifier()
+        {
+            var pullDirState = this.GetCommandState(IDS_DRAFT_PULL_DIRECTION_STATE) as GenericOptionCommandState<RibbonCircularToggleBehavior, OptionNoGlyphBehavior, FlippingArrowModifierBehavior>;
+            if (pullDirState == null)
+            {
+                return;
+            }
+
+            if (mNeutralWorldPlane == null)
+            {
+                if (pullDirState.Active)
+                {
+                    pullDirState.DeactivateCommandState(true);
+                }
+                return;
+            }
+
+            pullDirState.SetDataForModifier(new DataForModifier(mNeutralPlanePickPoint, mNeutralWorldPlane.normal));
+        }
+
         private void RebuildAngleModifiers()
         {
             if (mNeutralWorldPlane == null || mActiveFirstFacePlane == null)
@@ -1258,7 +1282,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                 var selState = sender as SelectionCommandState;
                 if (selState.UniqueIdentifier == IDS_DRAFT_NEUTRAL_PLANE_SEL_STATE)
                 {
-                    (cmdEventArgs as QueryNextSelectionStateOnCompletionArgs).mNextSelStateToActivate =
+                    (cmdEventArgs as QueryNextSelectionStateOnCompletionArgs).mNextSelectionState =
                         this.GetCommandState(IDS_DRAFT_FACES_SEL_STATE) as SelectionCommandState;
                 }
 

@@ -63,7 +63,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             IncrementPreviewWithUndo = true;
             // The document selection cannot change the command's inputs; tools are handled only
             // through the command's own selection states.
-            CommandSelectionChangeMode = FreewayCommandFramework.FreewayCmdInteractor.SelectionChangeAllowMode.NONE;
+            CommandSelectionChangeMode = FreewayCommandFramework.FreewayCmdInteractor.SelectionChangeAllowMode.ChangeNotAllowed;
         }
 
 

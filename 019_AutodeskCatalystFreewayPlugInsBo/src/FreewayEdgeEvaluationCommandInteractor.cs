@@ -59,7 +59,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             IncrementPreviewWithUndo = true;
 
             // A changed selection takes effect only when the user commits it explicitly.
-            CommandSelectionChangeMode = FreewayCmdInteractor.SelectionChangeAllowMode.RequireExplicitCommit;
+            CommandSelectionChangeMode = FreewayCmdInteractor.SelectionChangeAllowMode.ChangeAllowedByPreviewRollback;
         }
 
         #endregion // Construction/Destruction

@@ -251,7 +251,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             this.IncrementPreviewWithUndo = true;
             // Selection may change while the command runs, limited to the line selection mode, so
             // the user can switch to another edge mid-command.
-            this.CommandSelectionChangeMode = FreewayCmdInteractor.SelectionChangeAllowMode.CMD_SELECTION_LINE;
+            this.CommandSelectionChangeMode = FreewayCmdInteractor.SelectionChangeAllowMode.ChangeAllowedNormally;
         }
 
         #endregion Interactor Overrides

@@ -292,15 +292,15 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             {
                 if (mNextStateId == IDS_EDIT_EDGE_PLANE_SEL_STATE)
                 {
-                    queryNextSelStateArgs.mNextSelStateToActivate = GetPlaneSelectionState();
+                    queryNextSelStateArgs.mNextSelectionState = GetPlaneSelectionState();
                 }
                 else if (mNextStateId == IDS_EDIT_EDGE_SEL_STATE)
                 {
-                    queryNextSelStateArgs.mNextSelStateToActivate = GetEdgeSelectionState();
+                    queryNextSelStateArgs.mNextSelectionState = GetEdgeSelectionState();
                 }
                 else if (mNextStateId == IDS_EDIT_EDGE_G2MERGE_STATE)
                 {
-                    queryNextSelStateArgs.mNextSelStateToActivate = GetG2EdgeSelectionState();
+                    queryNextSelStateArgs.mNextSelectionState = GetG2EdgeSelectionState();
                 }
 
                 mbSwitchToNextState = false;

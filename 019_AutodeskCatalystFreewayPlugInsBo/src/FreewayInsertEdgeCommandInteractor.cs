@@ -63,7 +63,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
 		{
 			// The command starts with an empty selection so that earlier picks never pre-fill the
 			// edge slots. Edges are collected through the command's own states.
-			this.CommandSelectionChangeMode = SelectionChangeAllowMode.kForceSelectionToBeEmpty;
+			this.CommandSelectionChangeMode = SelectionChangeAllowMode.ChangeNotAllowed;
 		}
 
         #endregion
@@ -160,19 +160,19 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
 			{
                 if (mEdgeId1 == null)
                 {
-                    queryArgs.mNextSelStateToActivate = GetEdgeSelCommandState1();
+                    queryArgs.mNextSelectionState = GetEdgeSelCommandState1();
                 }
                 else if (mEdgeId2 == null)
                 {
-                    queryArgs.mNextSelStateToActivate = GetEdgeSelCommandState2();
+                    queryArgs.mNextSelectionState = GetEdgeSelCommandState2();
                 }
                 else if (mFaceId == null)
                 {
-                    queryArgs.mNextSelStateToActivate = GetFaceSelCommandState();
+                    queryArgs.mNextSelectionState = GetFaceSelCommandState();
                 }
                 else
                 {
-                    queryArgs.mNextSelStateToActivate = null; // No command to activate
+                    queryArgs.mNextSelectionState = null; // No command to activate
                 }
 			}
 			else
@@ -219,7 +219,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
 					PathBuilderCmdStateEventArgs pathBuilderCmdStateEventArgs = cmdEventArgs as PathBuilderCmdStateEventArgs;
 					if (pathBuilderCmdStateEventArgs != null)
 					{
-						switch (pathBuilderCmdStateEventArgs.mCmdEventContext)
+						switch (pathBuilderCmdStateEventArgs.mContextArg)
 						{
 							case PathBuilderCmdStateEventArgs.CmdEventContext.PathChanged:
 							case PathBuilderCmdStateEventArgs.CmdEventContext.PathChanging:

@@ -1302,7 +1302,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             // ±360° in radians, about ±6.283, allows a full turn either way.
             odata.mUpperRotationLimit = 360.0f * (Math.PI / 180.0);
             odata.mLowerRotationLimit = -360.0f * (Math.PI / 180.0);
-            odata.mTerminationType = TerminationType.TERMINATION_MODIFIED;
+            odata.mTerminationType = TerminationType.Distance;
             odata.mSnapEntityType = Autodesk.Catalyst.Freeway.CommandFramework.SnappedSelection.eEntityType.Curve;
 
             odata.mModifierComponentInferenceType[
