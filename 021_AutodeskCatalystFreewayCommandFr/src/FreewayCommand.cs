@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
 using Autodesk.Catalyst.Freeway.UI.Controls.ContextMenu.Manager;
+using Autodesk.Catalyst.Components.Core.Utility;
 
 namespace Autodesk.Catalyst.Freeway.CommandFramework
 {

@@ -247,8 +247,8 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
             if (obj is FreewayBody)
                 return obj as FreewayBody;
             Entity entity = obj as Entity;
-            if (entity != null)
-                return entity.Body as FreewayBody;
+            if (entity != null && entity.Payload != null)
+                return entity.Payload.Body as FreewayBody;
             return null;
         }
 

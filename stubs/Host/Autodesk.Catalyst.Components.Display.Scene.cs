@@ -51,7 +51,7 @@ namespace Autodesk.Catalyst.Components.Display.Scene
 
         public void AddNode(Node node) { mChildren.Add(node); }
         public void RemoveNode(Node node, bool delete) { mChildren.Remove(node); }
-        public IList<Node> GetChildrenList() { return mChildren; }
+        public NodeList GetChildrenList() { return new NodeList(mChildren); }
 
         /// <summary>Removes the children and the attributes.</summary>
         public void Reset()

@@ -14,6 +14,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
     {
         private Point3d mOrigin = Point3d.kOrigin;
         private string mText = String.Empty;
+        private bool mVisible;
 
         protected WorkGeometry(ComponentDefinition provider, Point3d origin)
             : base(provider._StorageProvider)
@@ -35,6 +36,8 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         public Point3d Origin { get { return mOrigin; } set { mOrigin = value; } }
 
         public string Text { get { return mText; } set { mText = value; } }
+
+        public bool Visible { get { return mVisible; } set { mVisible = value; } }
 
         #endregion
 

@@ -60,9 +60,9 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.HUDControls
             {
                 if (!mDisplay)
                     return false;
-                foreach (HUDField field in mFields)
+                foreach (HUDField hudField in mFields)
                 {
-                    if (field.Displayed)
+                    if (hudField.Displayed)
                         return true;
                 }
                 return false;
@@ -89,9 +89,9 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.HUDControls
             get
             {
                 int width = 0, height = 0;
-                foreach (HUDField field in mFields)
+                foreach (HUDField hudField in mFields)
                 {
-                    Size size = field.CalculateSize();
+                    Size size = hudField.CalculateSize();
                     width += size.Width;
                     height = System.Math.Max(height, size.Height);
                 }

@@ -105,6 +105,14 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Inferencing
             mbTakeOverDragEnd = false;
         }
 
+        /// <summary>
+        /// Drops what the last entity pick set up, so the next drag end is the handle's own.
+        /// </summary>
+        public void ResetInferencingSelectionFilter()
+        {
+            mbTakeOverDragEnd = false;
+        }
+
         private void selectionEvents_OnSelectionEventPreSelect(SelectionEventContext context)
         {
             ISupportsInteractiveEntitySnap component;

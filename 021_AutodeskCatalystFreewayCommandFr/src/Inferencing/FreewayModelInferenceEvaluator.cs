@@ -174,6 +174,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Inferencing
         /// </summary>
         public InferenceEvaluatorSolverEventContext Evaluate(Point3d worldPosition)
         {
+            Inferences.Clear();
             InferenceSolverContext context = new InferenceSolverContext(this);
             context.WorldPosition = ConstrainPosition(worldPosition);
             if (Document != null && Document.DefaultModelWindow != null)
@@ -195,6 +196,8 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Inferencing
             }
             if (!context.Satisfied)
                 return null;
+            if (context.Inference != null)
+                Inferences.Add(context.Inference);
             InferenceEvaluatorSolverEventContext eventContext = new InferenceEvaluatorSolverEventContext(context);
             // A modifier's own solver has told the listeners already.
             if (!(context.Inference != null && mUserDefinedSolvers.Contains(context.Inference.Solver)))

@@ -11,6 +11,7 @@ using Autodesk.Catalyst.Freeway.Components.FreewayInterfaces.Names;
 using Autodesk.Catalyst.Freeway.UI.CommandFramework;
 using Autodesk.Catalyst.Freeway.UI.CommandFramework.Properties;
 using Autodesk.Catalyst.Freeway.UI.Controls.Common.Controls;
+using Attributes = Autodesk.Catalyst.Components.Display.Attributes;
 
 namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
 {

@@ -531,7 +531,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
         /// </summary>
         private void InternalRemoveCurvatureComponents(TagIdType edgeId)
         {
-            var removeList = new List<ModifierComponent>();
+            var removeList = new List<FreewayModifierComponent>();
 
             foreach (ModifierComponent aModifierComponent in mModifierComponents)
             {

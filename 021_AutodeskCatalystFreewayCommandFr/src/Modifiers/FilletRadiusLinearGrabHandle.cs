@@ -157,7 +157,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
 
             // The same conversion from radius to dragged distance is repeated for dimension edits
             // and number snaps and must stay the same in all three places.
-            if (((FilletRadiusModifier)HUDModifier).FilletHandleInitType == FilletRadiusModifier.InitType.DimensionCenter)
+            if (((FilletRadiusModifier)HUDModifier).FilletHandleInitType == DataForModifier.FilletHandleInitType.Init_Using_Angle)
             {
                 if (false == Tol.defaultTol.isEqual(DraggedDistance, dist))
                 {
@@ -228,7 +228,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
 
         public override void OnDimensionEdit(FreewayHUDDimension hudDim, FreewayHUDDimEditContext ctxt)
         {
-            if (((FilletRadiusModifier)HUDModifier).FilletHandleInitType == FilletRadiusModifier.InitType.DimensionCenter)
+            if (((FilletRadiusModifier)HUDModifier).FilletHandleInitType == DataForModifier.FilletHandleInitType.Init_Using_Angle)
             {
                 if ((false == Tol.defaultTol.isEqual(DraggedDistance, ctxt.mValue)))
                 {
@@ -320,7 +320,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
             double dist = (temp - radius);
 
             double DraggedDistance1 = mDraggedDistance;
-            if (((FilletRadiusModifier)HUDModifier).FilletHandleInitType == FilletRadiusModifier.InitType.DimensionCenter)
+            if (((FilletRadiusModifier)HUDModifier).FilletHandleInitType == DataForModifier.FilletHandleInitType.Init_Using_Angle)
             {
                 // The snapped radius is turned into a handle offset with the same formula as the
                 // drag and edit paths, to find where the handle would sit on screen.
@@ -374,7 +374,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
                     double temp1 = nsn.GetNumberSnapped;
 
                     if (((FilletRadiusModifier)HUDModifier).FilletHandleInitType ==
-                             FilletRadiusModifier.InitType.DimensionCenter)
+                             DataForModifier.FilletHandleInitType.Init_Using_Angle)
                     {
                         if ((false == Tol.defaultTol.isEqual(DraggedDistance, temp1)))
                         {

@@ -33,7 +33,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
             mInitType = initType;
             mDistanceGrabHandle = new FilletRadiusLinearGrabHandle(this, initialPos, direction);
             // An in-line handle moves only one way. Other init types can drag to both sides.
-            if ((int)initType == (int)DataForModifier.FilletHandleInitType.Init_In_Line)
+            if ((int)initType == (int)DataForModifier.FilletHandleInitType.Init_Using_Angle)
             {
                 mDistanceGrabHandle.BiDirectionalChange = false;
             }
@@ -81,7 +81,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
                 mInitType = value;
                 // Setting the init type through this property also resets BiDirectionalChange.
                 // Writing the field directly does not.
-                if ((int)mInitType == (int)DataForModifier.FilletHandleInitType.Init_In_Line)
+                if ((int)mInitType == (int)DataForModifier.FilletHandleInitType.Init_Using_Angle)
                 {
                     mDistanceGrabHandle.BiDirectionalChange = false;
                 }
@@ -96,7 +96,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
         {
             get
             {
-                if ((int)mInitType == (int)DataForModifier.FilletHandleInitType.Init_In_Line)
+                if ((int)mInitType == (int)DataForModifier.FilletHandleInitType.Init_Using_Angle)
                 {
                     // In-line: radius = d·cos(a/2)/(1−cos(a/2)). Example: a = π/2 gives cos =
                     // 0.7071, so d = 1 gives a radius of about 2.414. The formula needs cos(a/2) ≠
@@ -113,7 +113,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
             }
             set
             {
-                if ((int)mInitType == (int)DataForModifier.FilletHandleInitType.Init_In_Line)
+                if ((int)mInitType == (int)DataForModifier.FilletHandleInitType.Init_Using_Angle)
                 {
                     if (!(Tol.defaultTol.isEqual(mDistanceGrabHandle.DraggedDistance, value)))
                     {
@@ -153,7 +153,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
             this.InitAngle = dataForModifier.mFilletInitAngle;
             this.InitRadius = dataForModifier.mFilletInitRadius;
             this.DisplayDim = dataForModifier.mEnableDimensions;
-            if ((int)mInitType == (int)DataForModifier.FilletHandleInitType.Init_In_Line)
+            if ((int)mInitType == (int)DataForModifier.FilletHandleInitType.Init_Using_Angle)
             {
                 // The in-line handle starts at the offset that reproduces InitRadius, using the
                 // same formula as the Distance setter.

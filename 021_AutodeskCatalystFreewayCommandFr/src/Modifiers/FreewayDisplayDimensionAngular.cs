@@ -9,7 +9,6 @@ using Autodesk.Catalyst.Components.Display.Attributes;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Attribute = Autodesk.Catalyst.Components.Display.Attributes.Attribute;
 using Autodesk.Catalyst.Components.Styles.Objects;
-using Autodesk.Catalyst.Components.Styles.Objects.CommonStyle;
 
 namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
 {

@@ -115,6 +115,22 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
             get { return Modifier as FreewayModifier; }
         }
 
+        /// <summary>
+        /// The modifier whose graphics cache the component draws into.
+        /// </summary>
+        public FreewayModifier ModelModifier
+        {
+            get { return FwModifier; }
+        }
+
+        /// <summary>
+        /// The document the modifier works in.
+        /// </summary>
+        public Document Document
+        {
+            get { return Modifier.Document; }
+        }
+
         public string UniqueIdentifier
         {
             get { return mUniqueIdentifier; }

@@ -31,6 +31,7 @@ using Point = System.Drawing.Point;
 using Size = System.Drawing.Size;
 using Rectangle = System.Drawing.Rectangle;
 using PointF = System.Drawing.PointF;
+using View = Autodesk.Catalyst.Components.Display.Scene.View;
 
 namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
 {

@@ -22,6 +22,14 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
         private const string CurveGroupNodeId = "CurveGroupNode";
         private const byte HitNone = 117;
         private const byte DepthLayerOnTop = 64;
+        /// <summary>
+        /// The client the command framework sets its node attributes as.
+        /// </summary>
+        public const byte COMMAND_CLIENT_ID = 66;
+        /// <summary>
+        /// The key under which a handle keeps its node on the curve for updates.
+        /// </summary>
+        public const string pointOnCurveKey = "PointOnCurve";
 
         /// <summary>
         /// Projects the ray onto the curve, then clamps the result to the curve's ends; ptOnCurve

@@ -130,7 +130,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
                 {
                     Point3d pos = mCurrentPosition;
                     Vector3d direction = FlipDragHandleForNegativeValues ? -mDirection : mDirection;
-                    if (mLeadingReference == AffordanceConstants.LinearDragHandleReference.cone)
+                    if (mLeadingReference == DataForModifier.LeadingReference.BaseLeading)
                     {
                         // With the cone leading, the handle is pulled back by cylinder plus cone
                         // length, 32 + 24 = 56 units at lineRadius 4, so the cone tip sits on the
@@ -180,7 +180,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
             // Geometry is built about the local origin, and the group transform moves it to
             // mCurrentPosition. When the cone leads, the shapes are shifted back so the tip lands
             // at the origin.
-            if (LeadingReference == AffordanceConstants.LinearDragHandleReference.cone)
+            if (LeadingReference == DataForModifier.LeadingReference.BaseLeading)
             {
                 firstPt -= direction * (mdCylLen + mdConeLen); ;
             }

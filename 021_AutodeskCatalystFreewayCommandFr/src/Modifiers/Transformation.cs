@@ -54,9 +54,13 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
             get { return mOriginalTransformation.getTranslation(); }
         }
 
+        /// <summary>
+        /// The origin of the current frame; setting it moves the frame without turning it.
+        /// </summary>
         public Point3d CurrentPosition
         {
             get { return mCurrentTransformation.getTranslation(); }
+            set { mCurrentTransformation.setTranslation(value); }
         }
 
         /// <summary>

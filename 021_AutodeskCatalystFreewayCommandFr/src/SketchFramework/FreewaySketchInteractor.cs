@@ -152,6 +152,31 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.SketchFramework
     }
 
     /// <summary>
+    /// Event arguments of the states of sketch commands.
+    /// </summary>
+    public class SketchCommandStateEventArgs : CommandStateEventArgs
+    {
+        /// <summary>
+        /// The sketch is to stay as it is from this event on.
+        /// </summary>
+        public bool eventFreezeSketch;
+    }
+}
+
+namespace Autodesk.Catalyst.Freeway.CommandFramework.SketchFramework.Controls
+{
+    /// <summary>
+    /// Takes the coordinates typed in the HUD coordinate fields.
+    /// </summary>
+    public interface ISketchCoordinateEditEventHandler
+    {
+        void OnCoordinateFieldEdit(double value, HUDSketchCoordinateField.CoordinateField field, HUDSketchCoordinateField.CoordsEditContext context);
+    }
+}
+
+namespace Autodesk.Catalyst.Freeway.CommandFramework
+{
+    /// <summary>
     /// The sketch a sketch command draws on, seen from the HUD and the dimensions: the plane in
     /// sketch coordinates and the way to world coordinates.
     /// </summary>
@@ -201,27 +226,5 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.SketchFramework
         {
             return sketch.Transform * new Plane();
         }
-    }
-
-    /// <summary>
-    /// Event arguments of the states of sketch commands.
-    /// </summary>
-    public class SketchCommandStateEventArgs : CommandStateEventArgs
-    {
-        /// <summary>
-        /// The sketch is to stay as it is from this event on.
-        /// </summary>
-        public bool eventFreezeSketch;
-    }
-}
-
-namespace Autodesk.Catalyst.Freeway.CommandFramework.SketchFramework.Controls
-{
-    /// <summary>
-    /// Takes the coordinates typed in the HUD coordinate fields.
-    /// </summary>
-    public interface ISketchCoordinateEditEventHandler
-    {
-        void OnCoordinateFieldEdit(double value, HUDSketchCoordinateField.CoordinateField field, HUDSketchCoordinateField.CoordsEditContext context);
     }
 }

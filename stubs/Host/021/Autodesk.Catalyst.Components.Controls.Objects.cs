@@ -48,6 +48,7 @@ namespace Autodesk.Catalyst.Components.Controls.Objects
         public RibbonPageSubGroup CreateRibbonPageSubGroup(string id) { return new RibbonPageSubGroup { UniqueIdentifier = id }; }
         public RibbonControlButton CreateRibbonControlButton(string id) { return new RibbonControlButton { UniqueIdentifier = id }; }
         public RibbonControlSeperator CreateRibbonControlSeparator() { return new RibbonControlSeperator(); }
+        public RibbonControlSeperator CreateRibbonControlSeparator(string id) { return new RibbonControlSeperator { UniqueIdentifier = id }; }
         public RibbonControlRowBreak CreateRibbonControlRowBreak() { return new RibbonControlRowBreak(); }
         public RibbonControlCheckBox CreateRibbonControlCheckBox(string id) { return new RibbonControlCheckBox { UniqueIdentifier = id }; }
         public RibbonControlSpinner CreateRibbonControlSpinner(string id) { return new RibbonControlSpinner { UniqueIdentifier = id }; }
@@ -77,7 +78,13 @@ namespace Autodesk.Catalyst.Components.Controls.Objects
         public List<RibbonPageGroup> Groups { get; } = new List<RibbonPageGroup>();
     }
 
-    public partial class RibbonPageGroup
+    /// <summary>A control of the user interface, enabled or not.</summary>
+    public partial class Control
+    {
+        public bool Enabled { get; set; } = true;
+    }
+
+    public partial class RibbonPageGroup : Control
     {
         public string UniqueIdentifier { get; set; }
         public string Text { get; set; }
@@ -86,14 +93,13 @@ namespace Autodesk.Catalyst.Components.Controls.Objects
     }
 
     /// <summary>A control of the ribbon; setting a handler advises it of the control.</summary>
-    public partial class RibbonControl : IControl
+    public partial class RibbonControl : Control, IControl
     {
         private IControlHandler mHandler;
 
         public string UniqueIdentifier { get; set; }
         public string Text { get; set; }
         public Icon Icon { get; set; }
-        public bool Enabled { get; set; } = true;
         public bool Visible { get; set; } = true;
         public bool ShowText { get; set; } = true;
         public string ToolTipContentText { get; set; }
@@ -146,7 +152,16 @@ namespace Autodesk.Catalyst.Components.Controls.Objects
 
     public partial class RibbonControlButton : RibbonControl, IRibbonControlButton
     {
+        /// <summary>How the buttons of a placement holder are laid out.</summary>
+        public enum LayOutOrientation
+        {
+            Horizontal,
+            Vertical,
+        }
+
         public bool Pressed { get; set; }
+        public bool IsChecked { get; set; }
+        public LayOutOrientation Orientation { get; set; }
         public ToolTips ToolTips { get; set; } = new ToolTips();
 
         /// <summary>Shows the tool tips set.</summary>
@@ -168,8 +183,6 @@ namespace Autodesk.Catalyst.Components.Controls.Objects
 
     public partial class RibbonControlCheckBox : RibbonControlButton, IRibbonControlCheckBox
     {
-        public bool IsChecked { get; set; }
-
         public bool CheckState
         {
             get { return IsChecked; }
@@ -180,7 +193,7 @@ namespace Autodesk.Catalyst.Components.Controls.Objects
     public partial class RibbonControlSpinner : RibbonControl, IRibbonControlSpinner
     {
         public double Value { get; set; }
-        public int Width { get; set; }
+        public double Width { get; set; }
         public bool IsEditable { get; set; }
 
         public IRibbonControlSpinnerHandler Handler
@@ -223,6 +236,7 @@ namespace Autodesk.Catalyst.Components.Controls.Objects
 
     public partial class RibbonControlTextBox : RibbonControl
     {
+        public string Prompt { get; set; }
     }
 
     public partial class RibbonControlComboBox : RibbonControl
@@ -230,6 +244,7 @@ namespace Autodesk.Catalyst.Components.Controls.Objects
         public List<RibbonControlComboBoxItem> Items { get; } = new List<RibbonControlComboBoxItem>();
         public RibbonControlComboBoxItem SelectedItem { get; set; }
         public int Width { get; set; }
+        public double MinWidth { get; set; }
 
         public IRibbonControlComboBoxHandler Handler
         {
@@ -241,6 +256,7 @@ namespace Autodesk.Catalyst.Components.Controls.Objects
     public partial class RibbonControlComboBoxItem : RibbonControl
     {
         public object Tag { get; set; }
+        public object Value { get; set; }
     }
 
     public partial class RibbonControlGallery : RibbonControl
@@ -275,8 +291,6 @@ namespace Autodesk.Catalyst.Components.Controls.Objects
         public object Tag { get; set; }
     }
 
-    public delegate void FreewayRibbonControlSpinnerEventHandler(object spinner);
-
     /// <summary>A spinner of a length or angle value, with limits, telling its listeners of each value taken.</summary>
     public partial class FreewayRibbonControlSpinner : RibbonControlSpinner
     {
@@ -290,7 +304,12 @@ namespace Autodesk.Catalyst.Components.Controls.Objects
             Maximum = double.MaxValue;
         }
 
+        public delegate void FreewayRibbonControlSpinnerEventHandler(object spinner);
+
         public event FreewayRibbonControlSpinnerEventHandler OnSpinnerValueUpdated;
+
+        /// <summary>The step of one spin.</summary>
+        public double Change { get; set; }
 
         public Autodesk.Catalyst.Components.Framework.Objects.Application Application { get; private set; }
         public Autodesk.Catalyst.Components.Framework.Objects.UnitType UnitType { get; set; }

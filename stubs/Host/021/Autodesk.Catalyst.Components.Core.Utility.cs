@@ -9,6 +9,24 @@ namespace Autodesk.Catalyst.Components.Core.Utility
 {
     public partial class PathedObject
     {
+        /// <summary>The object at the start of the path.</summary>
+        public object First { get { return Path.Length == 0 ? null : Path[0]; } }
+
+        /// <summary>Shortens the path to end at its first object of the type given; a path without one is kept.</summary>
+        public void PopToFirst(System.Type type)
+        {
+            for (int i = 0; i < Path.Length; i++)
+            {
+                if (type.IsInstanceOfType(Path[i]))
+                {
+                    object[] path = new object[i + 1];
+                    System.Array.Copy(Path, path, i + 1);
+                    Path = path;
+                    return;
+                }
+            }
+        }
+
         /// <summary>A copy of another path.</summary>
         public PathedObject(PathedObject other)
             : this(other.Path)

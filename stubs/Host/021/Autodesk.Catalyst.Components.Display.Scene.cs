@@ -18,6 +18,14 @@ namespace Autodesk.Catalyst.Components.Display.Scene
         public Bounds Bounds { get; set; } = new Bounds();
     }
 
+    /// <summary>The children of a group as they were when asked for, in order.</summary>
+    public partial class NodeList : LinkedList<Node>
+    {
+        public NodeList(IEnumerable<Node> nodes) : base(nodes) { }
+
+        public Node this[int index] { get { return System.Linq.Enumerable.ElementAt(this, index); } }
+    }
+
     public partial class NodePath
     {
         /// <summary>The node path an attribute setter is given when it applies wherever the node is.</summary>
@@ -52,6 +60,8 @@ namespace Autodesk.Catalyst.Components.Display.Scene
         public bool Selectable { get; private set; } = true;
         public bool Clipable { get; private set; } = true;
         public StdMaterial Appearance { get; private set; }
+        public LineAppearanceAttribute LineAppearanceAttribute { get { return Find<LineAppearanceAttribute>(); } }
+        public AppearanceAttribute AppearanceAttribute { get { return Find<AppearanceAttribute>(); } }
 
         public void SetSelectability(bool selectable, params object[] options) { Selectable = selectable; }
         public void SetClipability(bool clipable, params object[] options) { Clipable = clipable; }
@@ -78,7 +88,7 @@ namespace Autodesk.Catalyst.Components.Display.Geometry
     public partial class Geometry
     {
         public const byte kDefaultPriority = 64;
-        public const int kDefaultPickPriority = 0;
+        public const int kDefaultPickPriority = 128;
 
         public int PickPriority { get; set; }
 
@@ -87,9 +97,24 @@ namespace Autodesk.Catalyst.Components.Display.Geometry
         public static Geometry CreateDisc(IStorageProvider provider, Point3d center, Vector3d normal, Vector3d reference, double radius, int segments, double startAngle, double endAngle) { return new Geometry(); }
         public static Geometry CreateCircle(IStorageProvider provider, Point3d center, Vector3d normal, Vector3d reference, double radius, int segments, double startAngle, double endAngle) { return new Geometry(); }
         public static Geometry CreateRing(IStorageProvider provider, Point3d center, Vector3d normal, Vector3d reference, double innerRadius, double outerRadius, int segments, double startAngle, double endAngle) { return new Geometry(); }
-        public static Geometry CreateSphere(IStorageProvider provider, Point3d center, double radius) { return new Geometry(); }
-        public static Geometry CreateBox(IStorageProvider provider, Point3d minPoint, Point3d maxPoint) { return new Geometry(); }
+        public static Lines CreateCircle(IStorageProvider provider, Point3d center, Vector3d normal, double radius) { return new Lines(provider, Autodesk.Catalyst.Components.Interfaces.Display.LineFormat.Line); }
+        public static Triangles CreateSphere(IStorageProvider provider, Point3d center, double radius) { return new Triangles(provider); }
+        public static Triangles CreateBox(IStorageProvider provider, Point3d center, double size) { return new Triangles(provider); }
         public static Geometry CreateEllipArc(IStorageProvider provider, Point3d center, Vector3d majorAxis, Vector3d minorAxis, double startAngle, double endAngle, int segments) { return new Geometry(); }
+    }
+
+    public partial class Lines
+    {
+        /// <summary>How the points of a line set join.</summary>
+        public enum Joins
+        {
+            kSegment,
+        }
+
+        public Lines(IStorageProvider provider, Joins joins) : base(provider) { }
+
+        public Color[] Colors { get; set; }
+        public float[] Normals { get; set; }
     }
 
     public partial class Text
@@ -138,6 +163,18 @@ namespace Autodesk.Catalyst.Components.Display.Attributes
         public byte Priority { get; set; }
     }
 
+    public partial class ShaderAttribute
+    {
+        /// <summary>The shader's parameters by name, as set.</summary>
+        public Dictionary<string, object> Properties { get; } = new Dictionary<string, object>();
+        public bool DynamicComposite { get; set; }
+    }
+
+    public partial class DisabledAttribute
+    {
+        public DisabledAttribute(AttributeTypes disabled, byte clientId) { Disabled = disabled; ClientId = clientId; }
+    }
+
     public partial class VisibilityAttribute
     {
         public ushort QualifiedNodes { get; set; }
@@ -166,12 +203,24 @@ namespace Autodesk.Catalyst.Components.Display.Common
     public partial class StdMaterial
     {
         public Color AmbientColor { get; set; }
+        public Color SpecularColor { get; set; }
         public float Opacity { get; set; } = 1f;
+    }
+
+    public partial class LineAppearance
+    {
+        public LineAppearance(IStorageProvider provider, Color color) : base(provider) { Color = color; }
     }
 }
 
 namespace Autodesk.Catalyst.Components.Interfaces.Display
 {
+    public partial interface IBaseMesh
+    {
+        /// <summary>A point of the mesh's tessellation.</summary>
+        Point3d GetVertex(int index);
+    }
+
     public partial class DisplayNodeGraphicsFactoryUpdateRequest
     {
         public DisplayNodeGraphicsFactoryUpdateRequest(TypedPathedObject<IDisplayNode, IDisplayNode> displayNode)

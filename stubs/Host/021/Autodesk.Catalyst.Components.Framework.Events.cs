@@ -17,6 +17,17 @@ namespace Autodesk.Catalyst.Components.Framework.Events
         public SelectionEvents SelectionEvents { get; } = new SelectionEvents();
     }
 
+    public abstract partial class Events
+    {
+        /// <summary>The application the events belong to.</summary>
+        public new Application Application { get { return base.Application as Application; } }
+    }
+
+    public partial class EventContext
+    {
+        public bool Handled { get; set; }
+    }
+
     /// <summary>Orders the handlers of an event; a higher priority is called first.</summary>
     [AttributeUsage(AttributeTargets.Method)]
     public partial class EventHandlerPriorityAttribute : Attribute
@@ -58,21 +69,14 @@ namespace Autodesk.Catalyst.Components.Framework.Events
     }
 
     /// <summary>A question to the listeners whether a pick is permitted; permitted until one says no.</summary>
-    public partial class SelectionEventQueryContext
+    public partial class SelectionEventQueryContext : SelectionEventContext
     {
         public SelectionEventQueryContext(Application application, object sender, Selection selection)
+            : base(application, sender, selection, null)
         {
-            Application = application;
-            Sender = sender;
-            Selection = selection;
         }
 
-        public Application Application { get; private set; }
-        public object Sender { get; private set; }
-        public Selection Selection { get; private set; }
-        public MouseEventContext MouseEventContext { get; set; }
         public bool IsPermitted { get; set; } = true;
-        public bool Handled { get; set; }
     }
 
     public partial class SelectionEventQueryAdornerContext
@@ -85,6 +89,9 @@ namespace Autodesk.Catalyst.Components.Framework.Events
         public Selection Selection { get; private set; }
         public Adorner Adorner { get; set; }
         public bool Handled { get; set; }
+
+        /// <summary>The path of the object an adorner is asked for.</summary>
+        public PathedObject AdornedObject { get { return Selection == null ? null : Selection.PathedObject; } }
     }
 
     /// <summary>The selection events of the application.</summary>
@@ -155,6 +162,9 @@ namespace Autodesk.Catalyst.Components.Framework.Events
         public SelectionSet SelectionSet { get; private set; }
         public MouseEventContext MouseEventContext { get; private set; }
         public bool Handled { get; set; }
+
+        /// <summary>The document of the application the drag happens in.</summary>
+        public Document Document { get { return Application == null ? null : Application.ActiveDocument; } }
     }
 
     public partial class DragEventEndContext : DragEventContext
@@ -181,8 +191,41 @@ namespace Autodesk.Catalyst.Components.Framework.Events
     {
     }
 
+    public delegate void ApplicationEventSettingsContextHandler(ApplicationEventSettingsContext context);
+
+    /// <summary>The settings that changed.</summary>
     public partial class ApplicationEventSettingsContext
     {
+        public ApplicationEventSettingsContext(FrameworkSettings settings)
+        {
+            Settings = settings;
+        }
+
+        public FrameworkSettings Settings { get; private set; }
+    }
+
+    public partial class ApplicationEvents
+    {
+        public event ApplicationEventSettingsContextHandler OnApplicationEventSettingsChanged;
+
+        public void FireApplicationSettingsChanged(ApplicationEventSettingsContext context) { OnApplicationEventSettingsChanged?.Invoke(context); }
+    }
+
+    public partial class MouseEventContext
+    {
+        public bool Handled { get; set; }
+
+        /// <summary>Where the cursor is on the screen.</summary>
+        public System.Drawing.Point ScreenCursorPosition { get; set; }
+    }
+
+    public partial class MouseEvents
+    {
+        public event MouseEventContextHandler OnMouseEventDown;
+        public event MouseEventContextHandler OnMouseEventDoubleClick;
+
+        public void FireMouseDown(MouseEventContext context) { OnMouseEventDown?.Invoke(context); }
+        public void FireMouseDoubleClick(MouseEventContext context) { OnMouseEventDoubleClick?.Invoke(context); }
     }
 
     public partial class DocumentEvents

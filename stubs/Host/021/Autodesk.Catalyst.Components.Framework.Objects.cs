@@ -91,6 +91,11 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             DrawCount++;
         }
 
+        public void Draw(bool immediate)
+        {
+            DrawCount++;
+        }
+
         public void DrawLater()
         {
             DrawCount++;
@@ -282,7 +287,12 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
     {
         public List<string> Calls { get; } = new List<string>();
         public int MultiTransactionLevel { get; private set; }
-        public int TransactingUnitLevel { get { return MultiTransactionLevel; } }
+
+        /// <summary>The level of the undo unit a multi-transaction closes.</summary>
+        public enum TransactingUnitLevel
+        {
+            TransactingUnitLevel_Command,
+        }
 
         public bool IsMultiTransaction()
         {
@@ -300,6 +310,11 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             if (MultiTransactionLevel > 0)
                 MultiTransactionLevel--;
             Calls.Add("End");
+        }
+
+        public void EndMultiTransaction(UndoRedoEventHandler undoRedo, TransactingUnitLevel level)
+        {
+            EndMultiTransaction(undoRedo);
         }
 
         public void AbortMultiTransaction()

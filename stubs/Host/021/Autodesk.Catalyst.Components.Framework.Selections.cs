@@ -39,6 +39,11 @@ namespace Autodesk.Catalyst.Components.Framework.Selections
     {
         public static LeafComponentSelectionMode Instance { get; } = new LeafComponentSelectionMode();
     }
+
+    public partial class ModifierSelectionMode : FilterSelectionMode
+    {
+        public static ModifierSelectionMode Instance { get; } = new ModifierSelectionMode();
+    }
 }
 
 namespace Autodesk.Catalyst.Components.Model.Selections
@@ -109,10 +114,5 @@ namespace Autodesk.Catalyst.Components.Body.Selections
     public partial class SketchPointSelectionMode : FilterSelectionMode
     {
         public static SketchPointSelectionMode Instance { get; } = new SketchPointSelectionMode();
-    }
-
-    public partial class ModifierSelectionMode : FilterSelectionMode
-    {
-        public static ModifierSelectionMode Instance { get; } = new ModifierSelectionMode();
     }
 }

@@ -3,6 +3,7 @@
 // solvers read, a solver holds its evaluator and does nothing of its own, a solver context holds what
 // the solvers set, the inferences and operands hold what they are built with, and the global inference
 // events raise what they are given. Not the real API.
+using System.Collections.Generic;
 using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
@@ -20,6 +21,9 @@ namespace Autodesk.Catalyst.Components.Inferencing
         public Point3d SnappingReference { get; set; }
         public Plane ConstrainedWorldPlane { get; set; }
         public double ScreenSnapDistance { get; set; } = 10;
+
+        /// <summary>The inferences the last evaluation found.</summary>
+        public List<Inference> Inferences { get; } = new List<Inference>();
     }
 
     /// <summary>How a modifier's handle takes part in inferencing.</summary>

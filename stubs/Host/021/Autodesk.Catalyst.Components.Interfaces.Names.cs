@@ -9,6 +9,7 @@ namespace Autodesk.Catalyst.Components.Interfaces.Names
 
     public static partial class ObjectIdClass
     {
-        public const string Bodies = "Bodies";
+        /// <summary>The class of object identifiers bodies are drawn with.</summary>
+        public static readonly System.Guid Bodies = System.Guid.Empty;
     }
 }

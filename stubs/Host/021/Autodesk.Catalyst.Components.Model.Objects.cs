@@ -2,6 +2,8 @@
 // command framework (021) adds: the model window is a plain top view of unit scale (world x, y are device
 // x, y; a device point's ray looks down the z axis), a sheet is a display node, a model selection keeps
 // its pick. Not the real API.
+using System.Collections;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Core.Math;
@@ -14,6 +16,14 @@ using Autodesk.Catalyst.Components.Interfaces.Storage;
 
 namespace Autodesk.Catalyst.Components.Model.Objects
 {
+    public partial class Camera
+    {
+        public Matrix3d ViewingMatrix { get; set; } = Matrix3d.Identity;
+
+        /// <summary>The width of the view in model units.</summary>
+        public double Width { get; set; }
+    }
+
     public partial class ModelDocument
     {
         public ModelDocument()
@@ -29,6 +39,29 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         {
             get { return DefaultWindow; }
         }
+    }
+
+    /// <summary>Samples curves into points for display; the samples are not computed here (none).</summary>
+    public partial class CurveTesselator
+    {
+        public CurveTesselator(ModelDocument document) { }
+
+        public Point3d[] getSamplePoints(Curve3d curve, double lower, double upper) { return new Point3d[0]; }
+
+        public List<Point3f> Tesselate(Curve3d curve) { return new List<Point3f>(); }
+    }
+
+    /// <summary>The work geometry of a component's origin (its planes, axes and point), shown or hidden
+    /// together.</summary>
+    public partial class OriginWorkGeometry : IEnumerable
+    {
+        private readonly List<object> mItems = new List<object>();
+
+        public bool Visible { get; set; }
+
+        public void Add(object workGeometry) { mItems.Add(workGeometry); }
+
+        public IEnumerator GetEnumerator() { return mItems.GetEnumerator(); }
     }
 
     /// <summary>A window showing the model in 3D.</summary>
@@ -96,6 +129,9 @@ namespace Autodesk.Catalyst.Components.Model.Objects
     {
         public IDisplayNodeGraphicsFactory GraphicsFactory { get; set; }
         public IStorageObject GraphicsCache { get; set; }
+
+        /// <summary>The document of the sheet.</summary>
+        public ModelDocument Document { get { return ModelDocument; } }
     }
 
     /// <summary>A pick in the model, with the item picked.</summary>
@@ -119,10 +155,26 @@ namespace Autodesk.Catalyst.Components.Display.Scene
 {
     public partial class View
     {
+        /// <summary>The direction the view looks in.</summary>
+        public Vector3d Direction { get; set; } = -Vector3d.kAxisZ;
+        public Size Dimensions { get; set; }
+
         public double GetPixelSize(Point3d point)
         {
             return 1.0;
         }
+
+        /// <summary>The ray through a window point, looking down the z axis as the model window's.</summary>
+        public Ray3d GetPickRay(int x, int y, double aperture)
+        {
+            return new Ray3d(new Point3d(x, y, Autodesk.Catalyst.Components.Model.Objects.ModelWindow.ViewHeight), -Vector3d.kAxisZ);
+        }
+    }
+
+    public partial class Scene
+    {
+        /// <summary>The picks in a window rectangle (none here).</summary>
+        public PickList Pick(int left, int top, int right, int bottom) { return new PickList(); }
     }
 }
 
@@ -132,6 +184,7 @@ namespace Autodesk.Catalyst.Components.Display.Common
     {
         public Vector3d NormalWorld { get; set; }
         public PathedObject PathedObjectFull { get; set; }
+        public PathedObject PathedObjectScoped { get; set; }
 
         /// <summary>The entity picked.</summary>
         public object Evaluate(bool full)

@@ -52,7 +52,11 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Glyph
         public Point LevelShift { get; private set; }
         public Point TemporaryOffset { get; private set; }
 
+        public bool Shown { get; private set; }
+
         public bool IsShowing() { return Active; }
+        public void Show() { Shown = true; }
+        public void Hide() { Shown = false; }
         public void SetGlyphLevel(int indexU, int indexV) { LevelU = indexU; LevelV = indexV; }
         public void SetGlyphInitialOffset(int xOffset, int yOffset) { InitialOffset = new Point(xOffset, yOffset); }
         public void SetGlyphLevelShift(int xShift, int yShift) { LevelShift = new Point(xShift, yShift); }

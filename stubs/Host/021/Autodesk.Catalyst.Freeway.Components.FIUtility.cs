@@ -27,6 +27,6 @@ namespace Autodesk.Catalyst.Freeway.Components.FIUtility
 
     public static partial class FIUtil
     {
-        public static TagIdType GetUnionedBodyTag(FINameTagDatabase tagDatabase, ComponentInstance instance) { return null; }
+        public static TagIdType GetUnionedBodyTag(FINameTagDatabase tagDatabase, ComponentDefinition component) { return null; }
     }
 }

@@ -53,6 +53,9 @@ namespace Autodesk.Catalyst.Freeway.UI.Controls.Glyph.Controls
 
         public FreewayGlyphStruct GlyphStruct { get; private set; }
         public Rectangle FlyoutGlyphBounds { get; set; }
+
+        /// <summary>The image the glyph's regions are laid out on: its icon.</summary>
+        public Bitmap ImageForRegions { get { return GlyphHdlItem.Icon; } }
         public string SelectedOption { get; private set; }
 
         public void EnableFMenuItem(string uniqueID, bool enable) { mEnabledMenuItems[uniqueID] = enable; }
@@ -64,6 +67,8 @@ namespace Autodesk.Catalyst.Freeway.UI.Controls.Glyph.Controls
             GlyphHdlItem.Icon = defaultImage;
             GlyphHdlItem.ImageForHighlight = highlightImage;
         }
+
+        public void SetImages(Bitmap defaultImage, Bitmap highlightImage) { SetNewIcons(defaultImage, highlightImage); }
 
         public static void UpdateBackgroundImages(FreewayGlyph glyph, GlyphPositionEnum position) { }
     }
@@ -93,9 +98,22 @@ namespace Autodesk.Catalyst.Freeway.UI.Controls.Glyph.Controls
         }
     }
 
-    /// <summary>A glyph with a text box and a flyout menu of options.</summary>
-    public partial class FreewayEditableGlyphWithFoutMenu : FreewayGlyph
+    /// <summary>A glyph showing a text beside its image.</summary>
+    public partial class FreewayGlyphWithText : FreewayGlyph
     {
+        public FreewayGlyphWithText(Application application, FreewayGlyphStruct glyphStruct) : base(application, glyphStruct) { }
+
+        public string GraphicsText { get; private set; }
+
+        public void UpdateGlyphGraphicsText(string text) { GraphicsText = text; }
+    }
+
+    /// <summary>A glyph with a text box and a flyout menu of options.</summary>
+    public partial class FreewayEditableGlyphWithFoutMenu : FreewayGlyphWithText
+    {
+        /// <summary>The image of the flyout glyph (none loaded here).</summary>
+        public static Bitmap FlyOutGlyphBitmap { get { return null; } }
+
         private readonly List<string> mOptions = new List<string>();
 
         public FreewayEditableGlyphWithFoutMenu(Application application, FreewayGlyphStruct glyphStruct, string text, bool createFlyOutGlyph)

@@ -66,5 +66,8 @@ namespace Autodesk.Catalyst.Freeway.UI.Controls.Glyph.Events
         public List<FreewayOptionGlyphMenuStruct> MenuItems { get { return mMenuItems; } }
 
         public void AddMenuItem(FreewayOptionGlyphMenuStruct menuItem, bool enabled) { mMenuItems.Add(menuItem); }
+        public PointF TextOffsetPercent { get; private set; }
+
+        public void AddTextOffsetPercent(double xPercent, double yPercent) { TextOffsetPercent = new PointF((float)xPercent, (float)yPercent); }
     }
 }

@@ -60,7 +60,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.SketchFramework.Inferencing
                         Point3d ipos = ilineGeom.closestPointTo(intent.InferredPosition);
                         if (intent.CanSnapToPosition(ipos))
                         {
-                            SkInference inferencedIntent = new ParallelSkInference(ipos, lineDirection, source);
+                            SketchInference inferencedIntent = new ParallelSkInference(ipos, lineDirection, source);
                             intent.InferencesSatisfied.Add(inferencedIntent);
                         }
                     }
