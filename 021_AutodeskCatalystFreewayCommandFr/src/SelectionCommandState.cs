@@ -328,13 +328,20 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
 
         /// <summary>
         /// Once the selection is satisfied, asks the interactor which selection state to go on
-        /// with.
+        /// with, and hands over to it.
         /// </summary>
         protected void GoForNextSelection()
         {
             if (!IsSelectionSatisfied())
                 return;
-            FireCommandStateEvent(new QueryNextSelectionStateOnCompletionArgs(this));
+            QueryNextSelectionStateOnCompletionArgs args = new QueryNextSelectionStateOnCompletionArgs(this);
+            FireCommandStateEvent(args);
+            SelectionCommandState next = args.mNextSelStateToActivate;
+            if (next != null && next != this)
+            {
+                Deactivate(false);
+                next.Activate(false);
+            }
         }
 
         #endregion
@@ -643,7 +650,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
     {
         private SelectionCommandState mCompletedState;
 
-        public SelectionCommandState mNextSelectionState;
+        public SelectionCommandState mNextSelStateToActivate;
 
         public QueryNextSelectionStateOnCompletionArgs(SelectionCommandState completedState)
         {
