@@ -81,6 +81,9 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
             : base(app, interactor)
         {
             mSelStateName = name;
+            // The selection is what the other states depend on, so a selection state stays open
+            // when the selection is not yet satisfied.
+            SelectionDependent = false;
             if (useSelectionFromDefaultSet)
                 mSelectionSet = interactor.CommandSelectionMode.DefaultSelectionSet;
             else
