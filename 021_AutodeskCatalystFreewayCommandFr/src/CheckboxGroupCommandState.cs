@@ -158,12 +158,12 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
             {
                 foreach (CommandStateCheckbox item in kvp.Value)
                 {
-                    // A permanent deactivation re-enables every item. Base Deactivate is not
-                    // called here.
+                    // A permanent deactivation re-enables every item.
                     item.Enabled = !temporary;
                 }
             }
             UpdateRibbonControl();
+            base.Deactivate(temporary);
         }
 
         internal string OptionsRibbonGroupName

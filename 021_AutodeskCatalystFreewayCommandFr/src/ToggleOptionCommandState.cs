@@ -170,11 +170,12 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
 		/// </summary>
 		internal override void Deactivate(bool temporary)
 		{
-			// Only the button is disabled here. The base class is not called, unlike in Activate.
+			// The button is disabled and the state made inactive.
 			if (this.mCheckBox != null)
 			{
 				this.mCheckBox.Enabled = false;
 			}
+			base.Deactivate(temporary);
 		}
 
 		/// <summary>

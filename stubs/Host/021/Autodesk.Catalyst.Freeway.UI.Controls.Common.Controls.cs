@@ -61,12 +61,15 @@ namespace Autodesk.Catalyst.Freeway.UI.Controls.Common.Controls
         }
     }
 
-    /// <summary>The snap of the snap bar: the world distance of a snap step and of its smallest division
-    /// (no snapping here).</summary>
+    /// <summary>The snap of the snap bar: the world distance of a snap step and of its smallest division,
+    /// as set.</summary>
     public static partial class SnapBarManager
     {
-        public static double GetCurrentWorldSnapValue() { return 0.0; }
-        public static double GetSmallestDivisionValue() { return 0.0; }
+        public static double CurrentWorldSnapValue { get; set; }
+        public static double SmallestDivisionValue { get; set; }
+
+        public static double GetCurrentWorldSnapValue() { return CurrentWorldSnapValue; }
+        public static double GetSmallestDivisionValue() { return SmallestDivisionValue; }
     }
 
     public partial class PillItem : GraphicalMenuIdItem
