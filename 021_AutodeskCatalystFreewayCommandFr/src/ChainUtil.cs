@@ -1262,7 +1262,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
                                         // Direction pairs that compare equal to these values are
                                         // treated as collinear. The loop then stops with no edge
                                         // found.
-                                        if (Math.Abs(angle).Equals(0.0) || Math.Abs(angle).Equals(180.0))
+                                        if (Math.Abs(angle).Equals(0.0) || Math.Abs(angle).Equals(Math.PI))
                                         {
                                             break;
                                         }

@@ -233,9 +233,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
 
         public void UpdateRibbonControl()
         {
-            // The type is checked as a button but then cast to a checkbox; a button that is not a
-            // checkbox would make ribbonNode null.
-            if (mUnderlyingControl is IRibbonControlButton)
+            if (mUnderlyingControl is IRibbonControlCheckBox)
             {
                 IRibbonControlCheckBox ribbonNode = mUnderlyingControl as IRibbonControlCheckBox;
                 ribbonNode.CheckState = mSelected;

@@ -169,9 +169,8 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
                     //remember this incase we need to activate it
                     lastActiveModifier = freewayModifier;
                 }
-                // Throws a null reference if the last modifier in the collection is not a
-                // FreewayModifier.
-                lastActiveModifier.SetModifierActive();
+                if (lastActiveModifier != null)
+                    lastActiveModifier.SetModifierActive();
             }
         }
 

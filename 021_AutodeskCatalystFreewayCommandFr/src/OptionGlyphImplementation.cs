@@ -32,8 +32,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
         protected FreewayGlyph mGlyph = null;
         protected Dictionary<string, Bitmap> mOptionGlyphIcons = new Dictionary<string, Bitmap>();
         /// <summary>
-        /// These shifts are stored by SetGlyphLevelShift, but the placement calls pass mLevelShiftX
-        /// and mLevelShiftY instead.
+        /// The level shifts stored by SetGlyphLevelShift, which the placement calls pass on.
         /// </summary>
         protected int mxShift = 0;
         protected int myShift = 0;
@@ -98,7 +97,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
             // Placement is recomputed at once. mGlyph may be null here, and is passed through as
             // it is.
             GlyphableOptionCommandState.UpdateGlyphLevelAndOffset(mGlyph, mIndexU, mIndexV,
-                                                        mLevelShiftX, mLevelShiftY,
+                                                        mxShift, myShift,
                                                         mInitOffsetX, mInitOffsetY,
                                                         bAddLevelShift,
                                                         mGlyphPositionEnum);
@@ -213,7 +212,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
             bAddLevelShift = true;
 
             GlyphableOptionCommandState.UpdateGlyphLevelAndOffset(mGlyph, mIndexU, mIndexV,
-                                                        mLevelShiftX, mLevelShiftY,
+                                                        mxShift, myShift,
                                                         mInitOffsetX, mInitOffsetY,
                                                         bAddLevelShift,
                                                         mGlyphPositionEnum);
@@ -290,7 +289,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
 
 
                 GlyphableOptionCommandState.UpdateGlyphLevelAndOffset(mGlyph, mIndexU, mIndexV,
-                                                        mLevelShiftX, mLevelShiftY,
+                                                        mxShift, myShift,
                                                         mInitOffsetX, mInitOffsetY,
                                                         bAddLevelShift,
                                                         mGlyphPositionEnum);

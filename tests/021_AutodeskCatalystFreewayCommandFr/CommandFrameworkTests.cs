@@ -300,6 +300,31 @@ namespace Tests.CommandFramework
         }
 
         [Fact]
+        public void APickedSelectablePlaneTellsItsIndexAndAnAbortedDragKeepsTheDistance()
+        {
+            var planes = new PlaneSelectionModifier(mDoc, null);
+            var corners = new[] { Point3d.kOrigin, new Point3d(1, 0, 0), new Point3d(1, 1, 0), new Point3d(0, 1, 0) };
+            planes.AddSelectablePlane(0, Point3d.kOrigin, Vector3d.kAxisZ, corners);
+            planes.AddSelectablePlane(1, Point3d.kOrigin, Vector3d.kAxisX, corners);
+            var heard = new List<int>();
+            planes.OnModifierEvent += (sender, args) => heard.Add(((PlaneSelectionModifierEventArgs)args).Index);
+            var plane = (FreewayModifierComponent)planes.ModifierComponents[1];
+            plane.OnDragBegin(null);
+            plane.OnDragEnd(null);
+            Assert.Equal(new[] { 1 }, heard);
+
+            var fillet = new FilletRadiusModifier(mDoc, Point3d.kOrigin, Vector3d.kAxisX,
+                DataForModifier.LeadingReference.BaseLeading, DataForModifier.FilletHandleInitType.Init_Using_Radius);
+            var handle = (LinearGrabHandle)fillet.ModifierComponents[0];
+            handle.DraggedDistance = 2;
+            var mouse = new MouseEventContext(mApp, null, new MouseEventArgs(MouseButtons.Left, 1, 10, 10, 0));
+            handle.OnDragBegin(new DragEventContext(mApp, null, null, null, mouse));
+            handle.DraggedDistance = 5;
+            handle.OnDragAbort();
+            Assert.Equal(2, handle.DraggedDistance);
+        }
+
+        [Fact]
         public void ChainOfCurvesIsClosedWhenItEndsWhereItStarts()
         {
             var a = new Point3d(0, 0, 0);

@@ -228,7 +228,9 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Inferencing
             WorkPlane workPlane = entity as WorkPlane;
             if (workPlane != null)
             {
-                target = workPlane.Location;
+                // The handles relate to the unbounded plane of the work plane.
+                target = workPlane.Location == null ? null : new Plane(workPlane.Location.pointOnPlane,
+                    workPlane.Location.directionU, workPlane.Location.directionV).transformBy(netTransformation);
                 return SnappedSelection.eEntityType.WorkPlane;
             }
             WorkPoint workPoint = entity as WorkPoint;

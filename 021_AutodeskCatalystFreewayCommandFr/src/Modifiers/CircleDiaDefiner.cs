@@ -241,8 +241,8 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
                 }
 
                 mRadius = distanceDiff;
+                mSegPt = candidatePoint;
             }
-            mSegPt = candidatePoint;
         }
 
         public override void OnPreBeginInferenceEvaluation()

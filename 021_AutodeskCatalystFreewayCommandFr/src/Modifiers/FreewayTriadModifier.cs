@@ -255,13 +255,12 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
         }
 
         /// <summary>
-        /// The setter always stores true and ignores the assigned value. Reading it also returns
-        /// true whenever reorientation mode is on.
+        /// Reading it also returns true whenever reorientation mode is on.
         /// </summary>
         internal bool RecreateGraphics
         {
             get { return FreewayTriadReorientationGlyph.Instance.ReorientationModeOn || mbRecreateGraphics; }
-            set { mbRecreateGraphics = true; }
+            set { mbRecreateGraphics = value; }
         }
 
         /// <summary>

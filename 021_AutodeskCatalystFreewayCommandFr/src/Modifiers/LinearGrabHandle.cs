@@ -39,6 +39,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
         protected DataForModifier.LeadingReference mOldLeadingReference = DataForModifier.LeadingReference.BaseLeading;
 
         protected Point3d mdb_CurrentPosition;
+        protected double mdb_DraggedDistance;
         protected Point3d mDragBeginPosition;
         private Point3d mDragBeginCurrentPosition;
 
@@ -403,6 +404,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
 
             // Saved so that OnDragAbort can restore the position from before the drag.
             mdb_CurrentPosition = mCurrentPosition;
+            mdb_DraggedDistance = mDraggedDistance;
 
             // Record the initial ray.
             ModelDocument m = Modifier.Application.ActiveDocument as ModelDocument;
@@ -571,9 +573,8 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
         internal override void OnDragAbort()
         {           
             mCurrentPosition = mdb_CurrentPosition;
-            // The distance is zeroed rather than restored, while the position goes back to its
-            // pre-drag value.
-            mDraggedDistance = 0;
+            // The distance and the position go back to their pre-drag values.
+            mDraggedDistance = mdb_DraggedDistance;
             mDragAborted = true;
 
             // Send a message back to the modifier that we are done.

@@ -70,6 +70,15 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
             mOrigin = origin;
             mNormal = normal;
 		}
+
+        /// <summary>
+        /// Constructor for the event of the plane with the given index.
+        /// </summary>
+        public PlaneSelectionModifierEventArgs(int index, Point3d origin, Vector3d normal)
+            : this(origin, normal)
+        {
+            mIndex = index;
+        }
 	}
 
     /// <summary>
@@ -263,6 +272,11 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
         internal override void ModifierComponentEventSink(object sender, ModifierComponentEventArgs modifierEventArgs)
 		{
             SelectablePlane plane = sender as SelectablePlane;
+            // A finished pick of a plane tells the listeners which plane it was.
+            if (plane != null && modifierEventArgs.mArgContext == ModifierComponentEventArgs.ArgContext.End)
+            {
+                FireModifierEvent(new PlaneSelectionModifierEventArgs(plane.Index, plane.Origin, plane.Normal));
+            }
 		}
 
 

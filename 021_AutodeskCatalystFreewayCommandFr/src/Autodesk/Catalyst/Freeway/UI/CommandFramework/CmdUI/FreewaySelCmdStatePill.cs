@@ -550,9 +550,7 @@ namespace Autodesk.Catalyst.Freeway.UI.CommandFramework.CmdUI
         protected override void SelectPillItem(PillItem pillItem)
         {
             FreewaySelCmdStatePillItem selectSlot = pillItem as FreewaySelCmdStatePillItem;
-            // selectSlot is dereferenced before its null check, so a
-            // non-FreewaySelCmdStatePillItem argument throws NullReferenceException.
-            bool bActivationAllowed = IsSlotActivationAllowed(selectSlot.Slot);
+            bool bActivationAllowed = selectSlot != null && IsSlotActivationAllowed(selectSlot.Slot);
             if(bActivationAllowed && selectSlot != null && selectSlot.Slot != null && selectSlot.Active == false)
             {
                 if(selectSlot.Slot.IsSlotActive == false)
