@@ -15,7 +15,10 @@ namespace Example
     {
         public static int Main(string[] args)
         {
-            Application application = new Application();
+            // The host is the Freeway application (part 021 reads the name of the application hosting it).
+            Application application = new Autodesk.Catalyst.Freeway.Components.Application.Objects.Application();
+            // Parts 021 and 016: the command framework's plug-in is activated and the feature commands registered.
+            CommandFrameworkStart.Start(application);
             // Part 013: the freeform kernel's native memory is released when the application closes.
             application.ApplicationEvents.OnApplicationClose += AliasShutter.ApplicationEvents_OnApplicationClose;
 
@@ -38,6 +41,9 @@ namespace Example
                 case "dwf-import-line":
                     // Part 012: the platform imports a W3D line through the DWF translator's handler.
                     return DwfTranslatorJoin.ImportLine(args);
+                case "revolve":
+                    // Parts 021 and 016: the revolve command takes a profile and an axis and issues its request.
+                    return CommandFrameworkStart.Revolve(application, args);
                 case "connection-check":
                     // Part 001: the host reports a failed connection to the web service at the address given.
                     MainApp.Instance.ServletsUrl = args.Length > 1 ? args[1] : null;
@@ -45,7 +51,7 @@ namespace Example
                     Console.WriteLine("checked " + MainApp.Instance.ServletsUrl);
                     return 0;
                 default:
-                    Console.WriteLine("usage: Example connection-check <url> | render-frame | dwf-import-line x1 y1 z1 x2 y2 z2 | pointcloud <import|export|merge|tagbox|copy> ...");
+                    Console.WriteLine("usage: Example connection-check <url> | revolve [ax ay az] | render-frame | dwf-import-line x1 y1 z1 x2 y2 z2 | pointcloud <import|export|merge|tagbox|copy> ...");
                     return 1;
             }
         }
