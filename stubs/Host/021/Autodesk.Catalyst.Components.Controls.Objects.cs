@@ -1,27 +1,10 @@
-// Stand-in for the platform's ribbon (Autodesk.Catalyst.Components.Controls and .Controls.Objects): the
-// definitions create controls, pages and groups that keep what is put in them; a control advises its
-// handler when one is set, and Click/SetValue report a user's action to the handler. Not the real API.
+// Stand-in for the platform's ribbon (Autodesk.Catalyst.Components.Controls.Objects): the definitions create
+// controls, pages and groups that keep what is put in them; a control advises its handler when one is set,
+// and Click/SetValue report a user's action to the handler. Not the real API.
 using System.Collections.Generic;
 using System.Drawing;
 using Autodesk.Catalyst.Components.Interfaces.Controls.Handlers;
 using Autodesk.Catalyst.Components.Interfaces.Controls.Objects;
-
-namespace Autodesk.Catalyst.Components.Controls
-{
-    using Autodesk.Catalyst.Components.Controls.Objects;
-
-    /// <summary>The controls a plug-in defines.</summary>
-    public partial class ControlContext
-    {
-        public ControlContext(string uniqueIdentifier)
-        {
-            UniqueIdentifier = uniqueIdentifier;
-        }
-
-        public string UniqueIdentifier { get; private set; }
-        public ControlDefinitions ControlDefinitions { get; } = new ControlDefinitions();
-    }
-}
 
 namespace Autodesk.Catalyst.Components.Controls.Objects
 {

@@ -1,7 +1,7 @@
-// Stand-in for the platform's scene graph (Autodesk.Catalyst.Components.Display.Scene, .Attributes,
-// .Geometry, .Common, .Interfaces.Display), the members the command framework (021) adds to the nodes,
-// attributes and geometry: the geometry factories return empty geometry of the asked kind, the attribute
-// collection keeps the last selectability and clipability set. Not the real API.
+// Stand-in for the platform's scene graph (Autodesk.Catalyst.Components.Display.Scene), the members the
+// command framework (021) adds to the nodes: group children, the attribute collection keeping the last
+// selectability and clipability set, node paths, the view's direction and pick rays (a top view, as the model
+// window), window picks (none). Not the real API.
 using System.Collections.Generic;
 using System.Drawing;
 using Autodesk.Catalyst.Components.Core.Math;
@@ -10,6 +10,10 @@ using Autodesk.Catalyst.Components.Display.Attributes;
 using Autodesk.Catalyst.Components.Display.Common;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
+using System.Collections;
+using System.Windows.Forms;
+using Autodesk.Catalyst.Components.Framework.Events;
+using Autodesk.Catalyst.Components.Framework.Objects;
 
 namespace Autodesk.Catalyst.Components.Display.Scene
 {
@@ -81,159 +85,28 @@ namespace Autodesk.Catalyst.Components.Display.Scene
         {
         }
     }
-}
 
-namespace Autodesk.Catalyst.Components.Display.Geometry
-{
-    public partial class Geometry
+    public partial class View
     {
-        public const byte kDefaultPriority = 64;
-        public const int kDefaultPickPriority = 128;
+        /// <summary>The direction the view looks in.</summary>
+        public Vector3d Direction { get; set; } = -Vector3d.kAxisZ;
+        public Size Dimensions { get; set; }
 
-        public int PickPriority { get; set; }
-
-        public static Geometry CreateCylinder(IStorageProvider provider, Point3d basePoint, Vector3d direction, double radius1, double radius2, double length) { return new Geometry(); }
-        public static Geometry CreateDisc(IStorageProvider provider, Point3d center, Vector3d normal, double radius) { return new Geometry(); }
-        public static Geometry CreateDisc(IStorageProvider provider, Point3d center, Vector3d normal, Vector3d reference, double radius, int segments, double startAngle, double endAngle) { return new Geometry(); }
-        public static Geometry CreateCircle(IStorageProvider provider, Point3d center, Vector3d normal, Vector3d reference, double radius, int segments, double startAngle, double endAngle) { return new Geometry(); }
-        public static Geometry CreateRing(IStorageProvider provider, Point3d center, Vector3d normal, Vector3d reference, double innerRadius, double outerRadius, int segments, double startAngle, double endAngle) { return new Geometry(); }
-        public static Lines CreateCircle(IStorageProvider provider, Point3d center, Vector3d normal, double radius) { return new Lines(provider, Autodesk.Catalyst.Components.Interfaces.Display.LineFormat.Line); }
-        public static Triangles CreateSphere(IStorageProvider provider, Point3d center, double radius) { return new Triangles(provider); }
-        public static Triangles CreateBox(IStorageProvider provider, Point3d center, double size) { return new Triangles(provider); }
-        public static Geometry CreateEllipArc(IStorageProvider provider, Point3d center, Vector3d majorAxis, Vector3d minorAxis, double startAngle, double endAngle, int segments) { return new Geometry(); }
-    }
-
-    public partial class Lines
-    {
-        /// <summary>How the points of a line set join.</summary>
-        public enum Joins
+        public double GetPixelSize(Point3d point)
         {
-            kSegment,
+            return 1.0;
         }
 
-        public Lines(IStorageProvider provider, Joins joins) : base(provider) { }
-
-        public Color[] Colors { get; set; }
-        public float[] Normals { get; set; }
-    }
-
-    public partial class Text
-    {
-        public Text() { }
-
-        public Text(IStorageProvider provider, string text)
-            : base(provider)
+        /// <summary>The ray through a window point, looking down the z axis as the model window's.</summary>
+        public Ray3d GetPickRay(int x, int y, double aperture)
         {
-            String = text;
-        }
-
-        public string String { get; set; }
-        public Point3d Position { get; set; }
-        public Color Color { get; set; }
-        public int FontSize { get; set; }
-        public bool Bold { get; set; }
-
-        public void ComputeSize()
-        {
+            return new Ray3d(new Point3d(x, y, Autodesk.Catalyst.Components.Model.Objects.ModelWindow.ViewHeight), -Vector3d.kAxisZ);
         }
     }
-}
 
-namespace Autodesk.Catalyst.Components.Display.Attributes
-{
-    public partial class Attribute
+    public partial class Scene
     {
-        public enum LayerPriority
-        {
-            eVeryTop = 255
-        }
-
-        /// <summary>The views an attribute applies in.</summary>
-        public static partial class ValidForView
-        {
-            public const byte All = 255;
-            public const byte AllButPick = 254;
-        }
-
-        public static partial class GeomDepthLayer
-        {
-            public const byte GeomObjectEffectsTopmost = 255;
-        }
-
-        public byte Priority { get; set; }
-    }
-
-    public partial class ShaderAttribute
-    {
-        /// <summary>The shader's parameters by name, as set.</summary>
-        public Dictionary<string, object> Properties { get; } = new Dictionary<string, object>();
-        public bool DynamicComposite { get; set; }
-    }
-
-    public partial class DisabledAttribute
-    {
-        public DisabledAttribute(AttributeTypes disabled, byte clientId) { Disabled = disabled; ClientId = clientId; }
-    }
-
-    public partial class VisibilityAttribute
-    {
-        public ushort QualifiedNodes { get; set; }
-    }
-
-    public enum NodeAttributes
-    {
-        kDraw,
-        kSelecting,
-        kSnapping
-    }
-
-    public static partial class AttributeContext
-    {
-        public const byte Internal = 0;
-    }
-
-    public static partial class PersistentAttributePack
-    {
-        public const byte AllViewports = 0;
-    }
-}
-
-namespace Autodesk.Catalyst.Components.Display.Common
-{
-    public partial class StdMaterial
-    {
-        public Color AmbientColor { get; set; }
-        public Color SpecularColor { get; set; }
-        public float Opacity { get; set; } = 1f;
-    }
-
-    public partial class LineAppearance
-    {
-        public LineAppearance(IStorageProvider provider, Color color) : base(provider) { Color = color; }
-    }
-}
-
-namespace Autodesk.Catalyst.Components.Interfaces.Display
-{
-    public partial interface IBaseMesh
-    {
-        /// <summary>A point of the mesh's tessellation.</summary>
-        Point3d GetVertex(int index);
-    }
-
-    public partial class DisplayNodeGraphicsFactoryUpdateRequest
-    {
-        public DisplayNodeGraphicsFactoryUpdateRequest(TypedPathedObject<IDisplayNode, IDisplayNode> displayNode)
-            : this(displayNode, UpdateFlags.All)
-        {
-        }
-    }
-}
-
-namespace Autodesk.Catalyst.Components.Modifiers.Graphics
-{
-    /// <summary>Base of the graphics factories of modifiers.</summary>
-    public abstract partial class BaseGraphicsFactory : Autodesk.Catalyst.Components.Interfaces.Display.DisplayNodeGraphicsFactory
-    {
+        /// <summary>The picks in a window rectangle (none here).</summary>
+        public PickList Pick(int left, int top, int right, int bottom) { return new PickList(); }
     }
 }

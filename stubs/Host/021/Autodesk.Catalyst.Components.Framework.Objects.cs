@@ -16,6 +16,10 @@ using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Types;
 using Autodesk.Catalyst.Components.Model.Objects;
+using System.Windows.Forms;
+using Autodesk.Catalyst.Components.Display.Common;
+using Autodesk.Catalyst.Components.Framework.Objects;
+using Autodesk.Catalyst.Components.Interfaces.Display;
 
 namespace Autodesk.Catalyst.Components.Framework.Objects
 {
@@ -654,20 +658,20 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         void OnCreatePropertiesUI(IPropertyUI propUI);
         IFrameworkSettings Settings { get; }
     }
-}
 
-namespace Autodesk.Catalyst.Components.Interfaces.Types
-{
-    /// <summary>The factories of the types a plug-in registers.</summary>
-    public partial class RegisteredTypeFactories
+    /// <summary>The edit context of a sheet: which ribbon page categories show.</summary>
+    public partial class EditContext
     {
+        public int CategoryUpdates { get; private set; }
+
+        public void UpdateActiveCommandPageCategories()
+        {
+            CategoryUpdates++;
+        }
     }
-}
 
-namespace Autodesk.Catalyst.Components.Interfaces.Framework
-{
-    /// <summary>The settings a plug-in offers.</summary>
-    public partial interface IFrameworkSettings
+    public partial class Sheet
     {
+        public EditContext EditContext { get; } = new EditContext();
     }
 }

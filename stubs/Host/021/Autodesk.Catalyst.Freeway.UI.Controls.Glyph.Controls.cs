@@ -143,13 +143,3 @@ namespace Autodesk.Catalyst.Freeway.UI.Controls.Glyph.Controls
         public void FireTextBoxValueChangeValidQuery(FreewayGlyphEventContext context) { OnTextBoxValueChangeValidQuery?.Invoke(context); }
     }
 }
-
-namespace Autodesk.Catalyst.Freeway.UI.Controls.Glyph.Plugin
-{
-    /// <summary>The images of the glyph controls.</summary>
-    public static partial class Statics
-    {
-        /// <summary>The left handle of a glyph, 15 by 15 pixels.</summary>
-        public static Bitmap GlyphLeftHdlDefault { get { return new Bitmap(15, 15); } }
-    }
-}

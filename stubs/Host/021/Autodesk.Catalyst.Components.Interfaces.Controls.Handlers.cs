@@ -1,39 +1,6 @@
-// Stand-in for the platform's control contracts (Autodesk.Catalyst.Components.Interfaces.Controls.Objects
-// and .Handlers): a ribbon control advises its handler and calls it back when the user acts on it. Not the
-// real API.
-namespace Autodesk.Catalyst.Components.Interfaces.Controls.Objects
-{
-    public partial interface IControl
-    {
-        string UniqueIdentifier { get; }
-        bool Enabled { get; set; }
-    }
-
-    public partial interface IRibbonControlButton : IControl
-    {
-        bool Pressed { get; set; }
-    }
-
-    public partial interface IRibbonControlCheckBox : IControl
-    {
-        bool CheckState { get; set; }
-    }
-
-    public partial interface IRibbonControlSlider : IControl
-    {
-        double Value { get; set; }
-    }
-
-    public partial interface IRibbonControlSpinner : IControl
-    {
-        double Value { get; set; }
-    }
-
-    public partial interface IRibbonControlGalleryItem
-    {
-        object Tag { get; set; }
-    }
-}
+// Stand-in for the platform's control handler interfaces
+// (Autodesk.Catalyst.Components.Interfaces.Controls.Handlers) the command states implement for their ribbon
+// controls. Not the real API.
 
 namespace Autodesk.Catalyst.Components.Interfaces.Controls.Handlers
 {
