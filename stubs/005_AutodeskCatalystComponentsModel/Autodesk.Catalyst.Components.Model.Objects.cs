@@ -2,8 +2,9 @@
 // of a definition), compiled into part 005 because each is drawn by that part's own graphics
 // factory, as the platform's objects are, and for the component instance occurrence, which offers the
 // actions of part 020; not the real API. They keep the members added.
-using System.Collections;
 using System.Collections.Generic;
+using System.Collections;
+using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Interfaces.Actions;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
@@ -48,5 +49,23 @@ namespace Autodesk.Catalyst.Components.Model.Objects
 
         public List<ITrait> Traits { get { return mTraits; } }
         IEnumerable<ITrait> ITraitOwner.Traits { get { return mTraits; } }
+    }
+
+    public partial class WorkPlane : WorkGeometry
+    {
+        public WorkPlane(ComponentDefinition provider, BoundedPlane location) : base(provider) { Location = location; }
+
+        public BoundedPlane Location { get; set; }
+
+        public override string ToString(int precision) { return Text; }
+    }
+
+    public partial class WorkPoint : WorkGeometry
+    {
+        public WorkPoint(ComponentDefinition provider, Point3d location) : base(provider, location) { Location = location; }
+
+        public Point3d Location { get; set; }
+
+        public override string ToString(int precision) { return Text; }
     }
 }

@@ -4,6 +4,8 @@
 // kept so a caller can read it back.
 using System.Collections.Generic;
 using System;
+using Autodesk.Catalyst.Components.Core.Math;
+using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Freeway.Components.FITag;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
 
@@ -102,5 +104,18 @@ namespace Autodesk.Catalyst.Freeway.Components.FIRequests
 
         public void AddPrimaryReblendFace(TagIdType faceId) { PrimaryReblendFaces.Add(faceId); }
         public void SetPrimaryReblendRadius(double radius) { PrimaryReblendRadius = radius; }
+    }
+
+    public partial class FIRevolveRequest : FIBodyCreationRequest
+    {
+        public FIRevolveRequest(FreewayDocument gcDocument, FreewayComponent gcComponent, bool bForPreview)
+            : base(gcDocument, gcComponent, bForPreview)
+        {
+        }
+
+        public PathedObject Profile { get; set; }
+        public Line3d Axis { get; set; }
+        public double Angle { get; set; }
+        public bool Solid { get; set; }
     }
 }

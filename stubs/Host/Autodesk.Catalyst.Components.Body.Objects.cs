@@ -1,6 +1,7 @@
 // Stand-in for the platform's body objects (bodies and their face collections); not the real API.
 using System.Collections.Generic;
 using System.Collections;
+using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Display.Geometry;
 using Autodesk.Catalyst.Components.Interfaces.Core;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
@@ -14,10 +15,24 @@ namespace Autodesk.Catalyst.Components.Body.Objects
         private readonly List<Edge> mEdges = new List<Edge>();
 
         public List<Edge> Edges { get { return mEdges; } }
+
+        /// <summary>What the body belongs to (a component, or a sketch for a sketch's profile bodies).</summary>
+        public object Owner { get; set; }
+        public bool Visible { get; set; } = true;
+        public bool Solid { get; set; }
+
+        private Faces mFaces;
+
+        public Faces Faces { get { return mFaces ?? (mFaces = new Faces(this)); } }
+
+        public bool IsSolid() { return Solid; }
     }
 
-    public partial class Face
+    public partial class Face : Entity
     {
+        public Surface Surface { get; set; }
+
+        public bool HasProviderInformation() { return ProviderInformation != null; }
     }
 
     /// <summary>The faces of a body.</summary>
@@ -40,10 +55,24 @@ namespace Autodesk.Catalyst.Components.Body.Objects
         IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
     }
 
-    public partial class Bodies
+    public partial class Bodies : StorageObject, IEnumerable<Body>
     {
         public List<Body> Items { get; } = new List<Body>();
         public Body ActiveBody() { return Items.Count > 0 ? Items[0] : null; }
+
+        public Bodies() { }
+        public Bodies(IStorageProvider provider) : base(provider) { }
+
+        public int Count { get { return Items.Count; } }
+
+        public void Remove(Body body) { Items.Remove(body); }
+
+        /// <summary>Removes every body.</summary>
+        public void DeleteBodies() { Items.Clear(); }
+
+        public IEnumerator<Body> GetEnumerator() { return Items.GetEnumerator(); }
+
+        IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
     }
 
     public partial class Meshes : List<Mesh>
@@ -53,6 +82,8 @@ namespace Autodesk.Catalyst.Components.Body.Objects
     public partial class Mesh : Geometry, ITriangleMesh
     {
         public Material Material { get; set; }
+
+        public Point3d GetVertex(int index) { return Point3d.kOrigin; }
     }
 
     /// <summary>What the providing modeller records about an entity (its tag, for the freeform modeller).</summary>
@@ -63,9 +94,31 @@ namespace Autodesk.Catalyst.Components.Body.Objects
     public partial class Entity : StorageObject
     {
         public EntityProviderInformation ProviderInformation { get; set; }
+
+        /// <summary>Where the entity lies: the body it belongs to.</summary>
+        public Payload Payload { get; set; }
+
+        /// <summary>The indices of the entity's points in its payload's tessellation.</summary>
+        public List<int> PayloadIndices { get; } = new List<int>();
     }
 
     public partial class Edge : Entity
     {
+        public Curve3d Curve { get; set; }
+    }
+
+    public partial class Payload
+    {
+        public Body Body { get; set; }
+    }
+
+    /// <summary>A straight edge.</summary>
+    public partial class Line : Edge
+    {
+    }
+
+    public partial class Vertex : Entity
+    {
+        public Point3d Point { get; set; }
     }
 }

@@ -1,8 +1,9 @@
 // Working replacement of the platform's math namespace (points, vectors, matrices, tolerance): the
 // members the project calls compute for real with the plain formulas; not the real API.
 // Matrices are 4x4 and act on column points (p' = M * p); angles are in radians.
-using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System;
 
 namespace Autodesk.Catalyst.Components.Core.Math
 {
@@ -66,6 +67,13 @@ namespace Autodesk.Catalyst.Components.Core.Math
         public static Point3d operator -(Point3d p, Vector3d v) { return new Point3d(p.x - v.x, p.y - v.y, p.z - v.z); }
         public static Vector3d operator -(Point3d a, Point3d b) { return new Vector3d(a.x - b.x, a.y - b.y, a.z - b.z); }
         public override string ToString() { return "(" + x + ", " + y + ", " + z + ")"; }
+
+        /// <summary>The coordinates written with the given number of decimals.</summary>
+        public string ToString(int precision)
+        {
+            string format = "F" + precision;
+            return "(" + x.ToString(format, CultureInfo.InvariantCulture) + ", " + y.ToString(format, CultureInfo.InvariantCulture) + ", " + z.ToString(format, CultureInfo.InvariantCulture) + ")";
+        }
     }
 
     public partial struct Vector3d
@@ -203,6 +211,13 @@ namespace Autodesk.Catalyst.Components.Core.Math
         public static Vector3d operator *(double s, Vector3d v) { return v * s; }
         public static Vector3d operator /(Vector3d v, double s) { return new Vector3d(v.x / s, v.y / s, v.z / s); }
         public override string ToString() { return "(" + x + ", " + y + ", " + z + ")"; }
+
+        /// <summary>The components written with the given number of decimals.</summary>
+        public string ToString(int precision)
+        {
+            string format = "F" + precision;
+            return "(" + x.ToString(format, CultureInfo.InvariantCulture) + ", " + y.ToString(format, CultureInfo.InvariantCulture) + ", " + z.ToString(format, CultureInfo.InvariantCulture) + ")";
+        }
     }
 
     public static partial class CoordinateSystem3dAxis
@@ -938,6 +953,12 @@ namespace Autodesk.Catalyst.Components.Core.Math
             mNormal = refVec.crossProduct(other).normal();
             return this;
         }
+
+        /// <summary>The arc length between two angle parameters: radius times the angle swept.</summary>
+        public double length(double fromParam, double toParam, double tolerance)
+        {
+            return mRadius * System.Math.Abs(toParam - fromParam);
+        }
     }
 
     /// <summary>An ellipse arc: center + cos(t) majorAxis + sin(t) minorAxis for t from startAngParam to endAngParam.</summary>
@@ -1318,6 +1339,11 @@ namespace Autodesk.Catalyst.Components.Core.Math
 
     /// <summary>Named by a using alias of the project; no member is called.</summary>
     public static partial class Util
+    {
+    }
+
+    /// <summary>An unbounded 2D line.</summary>
+    public partial class Line2d : Entity2d
     {
     }
 }

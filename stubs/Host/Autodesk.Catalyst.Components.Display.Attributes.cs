@@ -1,8 +1,12 @@
 // Stand-in for the platform's Autodesk.Catalyst.Components.Display.Attributes namespace: only what the OGS link calls.
 using System.Collections.Generic;
+using System.Drawing;
 using System;
 using Autodesk.Catalyst.Components.Core.Math;
+using Autodesk.Catalyst.Components.Core.Utility;
+using Autodesk.Catalyst.Components.Display.Attributes;
 using Autodesk.Catalyst.Components.Display.Common;
+using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 
 namespace Autodesk.Catalyst.Components.Display.Attributes
@@ -24,6 +28,25 @@ namespace Autodesk.Catalyst.Components.Display.Attributes
         }
 
         public byte ClientId { get; set; }
+
+        public enum LayerPriority
+        {
+            eVeryTop = 255
+        }
+
+        /// <summary>The views an attribute applies in.</summary>
+        public static partial class ValidForView
+        {
+            public const byte All = 255;
+            public const byte AllButPick = 254;
+        }
+
+        public static partial class GeomDepthLayer
+        {
+            public const byte GeomObjectEffectsTopmost = 255;
+        }
+
+        public byte Priority { get; set; }
     }
 
     public partial class ShaderAttribute : Attribute
@@ -35,6 +58,10 @@ namespace Autodesk.Catalyst.Components.Display.Attributes
         }
 
         public Guid ShaderId { get; set; }
+
+        /// <summary>The shader's parameters by name, as set.</summary>
+        public Dictionary<string, object> Properties { get; } = new Dictionary<string, object>();
+        public bool DynamicComposite { get; set; }
     }
 
     public partial class LineAppearanceAttribute : Attribute
@@ -116,6 +143,8 @@ namespace Autodesk.Catalyst.Components.Display.Attributes
         public VisibilityAttribute(bool visible) { Visible = visible; }
 
         public bool Visible { get; private set; }
+
+        public ushort QualifiedNodes { get; set; }
     }
 
     public partial class DepthLayerAttribute : Attribute
@@ -132,6 +161,8 @@ namespace Autodesk.Catalyst.Components.Display.Attributes
         public DisabledAttribute(byte clientId) { ClientId = clientId; }
 
         public AttributeTypes Disabled { get; private set; }
+
+        public DisabledAttribute(AttributeTypes disabled, byte clientId) { Disabled = disabled; ClientId = clientId; }
     }
 
     public partial class LongevityAttribute : Attribute
@@ -204,5 +235,22 @@ namespace Autodesk.Catalyst.Components.Display.Attributes
         public AppearanceAttribute(StdMaterial material) { Material = material; }
 
         public StdMaterial Material { get; private set; }
+    }
+
+    public enum NodeAttributes
+    {
+        kDraw,
+        kSelecting,
+        kSnapping
+    }
+
+    public static partial class AttributeContext
+    {
+        public const byte Internal = 0;
+    }
+
+    public static partial class PersistentAttributePack
+    {
+        public const byte AllViewports = 0;
     }
 }

@@ -1,10 +1,15 @@
 // Stand-in for the platform's Autodesk.Catalyst.Components.Display.Scene namespace: only what the OGS link calls.
 using System.Collections.Generic;
 using System.Collections;
+using System.Drawing;
 using System.Linq;
+using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Core.Math;
+using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Display.Attributes;
 using Autodesk.Catalyst.Components.Display.Common;
+using Autodesk.Catalyst.Components.Framework.Events;
+using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Core;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
@@ -15,6 +20,9 @@ namespace Autodesk.Catalyst.Components.Display.Scene
     {
         public Group TopNode { get; set; }
         public View View { get; set; }
+
+        /// <summary>The picks in a window rectangle (none here).</summary>
+        public PickList Pick(int left, int top, int right, int bottom) { return new PickList(); }
     }
 
     public partial class Instance : Node
@@ -41,6 +49,8 @@ namespace Autodesk.Catalyst.Components.Display.Scene
 
         public object UserData { get; set; }
         public AttributeCollection Attributes { get { return mAttributes; } }
+
+        public Bounds Bounds { get; set; } = new Bounds();
     }
 
     public partial class Group : Node
@@ -59,10 +69,32 @@ namespace Autodesk.Catalyst.Components.Display.Scene
             mChildren.Clear();
             Attributes.Clear();
         }
+
+        public int NodeCount
+        {
+            get { return mChildren.Count; }
+        }
+
+        public void RemoveNode(Node node)
+        {
+            mChildren.Remove(node);
+        }
+
+        public void ClearNodes()
+        {
+            mChildren.Clear();
+        }
+
+        public bool ContainsNode(Node node)
+        {
+            return mChildren.Contains(node);
+        }
     }
 
     public partial class NodePath
     {
+        /// <summary>The node path an attribute setter is given when it applies wherever the node is.</summary>
+        public const byte kIndeterminate = 0;
     }
 
     /// <summary>A view of a scene; it takes world points to the window through the transform set on it.</summary>
@@ -77,6 +109,21 @@ namespace Autodesk.Catalyst.Components.Display.Scene
         {
             Point3d window = WorldToWindowTransform * point;
             return new Point2d(window.x, window.y);
+        }
+
+        /// <summary>The direction the view looks in.</summary>
+        public Vector3d Direction { get; set; } = -Vector3d.kAxisZ;
+        public Size Dimensions { get; set; }
+
+        public double GetPixelSize(Point3d point)
+        {
+            return 1.0;
+        }
+
+        /// <summary>The ray through a window point, looking down the z axis as the model window's.</summary>
+        public Ray3d GetPickRay(int x, int y, double aperture)
+        {
+            return new Ray3d(new Point3d(x, y, Autodesk.Catalyst.Components.Model.Objects.ModelWindow.ViewHeight), -Vector3d.kAxisZ);
         }
     }
 
@@ -112,5 +159,37 @@ namespace Autodesk.Catalyst.Components.Display.Scene
 
         public IEnumerator<Attribute> GetEnumerator() { return mAttributes.GetEnumerator(); }
         IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
+
+        public bool Selectable { get; private set; } = true;
+        public bool Clipable { get; private set; } = true;
+        public StdMaterial Appearance { get; private set; }
+        public LineAppearanceAttribute LineAppearanceAttribute { get { return Find<LineAppearanceAttribute>(); } }
+        public AppearanceAttribute AppearanceAttribute { get { return Find<AppearanceAttribute>(); } }
+
+        public void SetSelectability(bool selectable, params object[] options) { Selectable = selectable; }
+        public void SetClipability(bool clipable, params object[] options) { Clipable = clipable; }
+        public void SetTransform(Matrix3d matrix, params object[] options) { SetTransform(matrix); }
+        public void SetDepthLayer(byte layer, params object[] options) { SetDepthLayer(layer); }
+        public void SetDepthPriority(int priority, params object[] options) { }
+        public void SetVisibility(bool visible, params object[] options) { SetVisibility(visible); }
+        public void SetLongevity(LongevityAttribute.Durations duration, params object[] options) { SetLongevity(duration); }
+        public void SetAppearance(StdMaterial material, params object[] options) { Appearance = material; }
+        public void SetLineAppearance(LineAppearance appearance, params object[] options) { SetLineAppearance(appearance); }
+    }
+
+    /// <summary>The children of a group as they were when asked for, in order.</summary>
+    public partial class NodeList : LinkedList<Node>
+    {
+        public NodeList(IEnumerable<Node> nodes) : base(nodes) { }
+
+        public Node this[int index] { get { return System.Linq.Enumerable.ElementAt(this, index); } }
+    }
+
+    public partial class AttributeGroup : Group
+    {
+        public AttributeGroup(IStorageProvider provider)
+            : base(provider)
+        {
+        }
     }
 }

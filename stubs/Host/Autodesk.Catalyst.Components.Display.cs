@@ -5,7 +5,7 @@ using Autodesk.Catalyst.Components.Display.Common;
 
 namespace Autodesk.Catalyst.Components.Display
 {
-    public partial class Window
+    public partial class Window : Autodesk.Catalyst.Components.Framework.Objects.Window
     {
         public Autodesk.Catalyst.Components.Display.Renderer.Renderer Renderer { get; set; }
 

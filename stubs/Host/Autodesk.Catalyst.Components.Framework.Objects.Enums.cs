@@ -6,4 +6,11 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         Light,
         Dark
     }
+
+    [System.Flags]
+    public enum AdornerFlags
+    {
+        None = 0,
+        ExcludeFromComposeFlag = 1,
+    }
 }

@@ -1,8 +1,13 @@
 // Stand-in for the platform's Autodesk.Catalyst.Components.Interfaces.Display namespace: only what the OGS link calls.
+using System.Collections.Generic;
+using System.Drawing;
 using System;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
+using Autodesk.Catalyst.Components.Display.Attributes;
+using Autodesk.Catalyst.Components.Display.Common;
 using Autodesk.Catalyst.Components.Display.Scene;
+using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 
 namespace Autodesk.Catalyst.Components.Interfaces.Display
@@ -10,6 +15,9 @@ namespace Autodesk.Catalyst.Components.Interfaces.Display
     public partial interface IBaseMesh
     {
         int DecalTextureCoordinatesSetCount { get; }
+
+        /// <summary>A point of the mesh's tessellation.</summary>
+        Point3d GetVertex(int index);
     }
 
     public partial interface ITriangleMesh : IBaseMesh
@@ -110,6 +118,11 @@ namespace Autodesk.Catalyst.Components.Interfaces.Display
         public DisplayNodeGraphicsFactoryUpdateRequest(TypedPathedObject<IDisplayNode, IDisplayNode> displayNode, UpdateFlags flags) : base(displayNode) { Flags = flags; }
 
         public UpdateFlags Flags { get; private set; }
+
+        public DisplayNodeGraphicsFactoryUpdateRequest(TypedPathedObject<IDisplayNode, IDisplayNode> displayNode)
+            : this(displayNode, UpdateFlags.All)
+        {
+        }
     }
 
     public partial class DisplayNodeGraphicsFactoryAttachRequest : DisplayNodeGraphicsFactoryRequest

@@ -4,6 +4,8 @@ namespace Autodesk.Catalyst.Components.Interfaces.Names
     public static partial class Commands
     {
         public const string CommandActiveWindow = "CommandActiveWindow";
+
+        public const string CommandSelect = "CommandSelect";
     }
 
     public static partial class Settings
@@ -21,5 +23,11 @@ namespace Autodesk.Catalyst.Components.Interfaces.Names
         {
             public const string ChangeTransformationActionType = "Catalyst-ActionType-ComponentInstanceOccurrence-ChangeTransformation";
         }
+    }
+
+    public static partial class ObjectIdClass
+    {
+        /// <summary>The class of object identifiers bodies are drawn with.</summary>
+        public static readonly System.Guid Bodies = System.Guid.Empty;
     }
 }

@@ -7,9 +7,11 @@ using System.Drawing;
 using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Body.Objects;
 using Autodesk.Catalyst.Components.Core.Math;
+using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Display.Common;
 using Autodesk.Catalyst.Components.Display.Scene;
 using Autodesk.Catalyst.Components.Display;
+using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
@@ -22,14 +24,34 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         public ModelSheet ActiveModelSheet { get; set; }
 
         public MDIChild MDIChild { get; set; }
+
+        public ModelDocument()
+        {
+        }
+
+        public ModelDocument(IStorageProvider provider)
+            : base(provider)
+        {
+        }
+
+        public ModelWindow DefaultModelWindow
+        {
+            get { return DefaultWindow; }
+        }
     }
 
-    public partial class ModelSheet : Sheet
+    public partial class ModelSheet : Sheet, IDisplayNode
     {
         public Camera ActiveCamera { get; set; }
         public Scene Scene { get; set; }
 
         public ModelDocument ModelDocument { get; set; }
+
+        public IDisplayNodeGraphicsFactory GraphicsFactory { get; set; }
+        public IStorageObject GraphicsCache { get; set; }
+
+        /// <summary>The document of the sheet.</summary>
+        public ModelDocument Document { get { return ModelDocument; } }
     }
 
     public partial class Camera : ITraitOwner
@@ -43,14 +65,57 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         public IEnumerable<ITrait> Traits { get { return mTraits; } }
 
         public Vector3d Direction { get; set; }
+
+        public Matrix3d ViewingMatrix { get; set; } = Matrix3d.Identity;
+
+        /// <summary>The width of the view in model units.</summary>
+        public double Width { get; set; }
     }
 
-    public partial class ModelWindow : Autodesk.Catalyst.Components.Display.Window
+    public partial class ModelWindow : Autodesk.Catalyst.Components.Display.Window, View3D
     {
         public ModelDocument ModelDocument { get; set; }
 
         public virtual void ActivateCursor()
         {
+        }
+
+        /// <summary>The height above the model a device point's ray starts from.</summary>
+        public const double ViewHeight = 1.0e6;
+
+        public Point3d DeviceToWorld(Point2d point)
+        {
+            return new Point3d(point.x, point.y, 0);
+        }
+
+        public Ray3d GetRayFromDevice(Point2d point)
+        {
+            return new Ray3d(new Point3d(point.x, point.y, ViewHeight), -Vector3d.kAxisZ);
+        }
+
+        public Ray3d GetRayFromDevice(Point2d point, double depth)
+        {
+            return GetRayFromDevice(point);
+        }
+
+        public Ray3d GetRayFromWorld(Point3d point, double pixels)
+        {
+            return new Ray3d(new Point3d(point.x, point.y, ViewHeight), -Vector3d.kAxisZ);
+        }
+
+        public Ray3d GetPickRay(int x, int y, double aperture)
+        {
+            return GetRayFromDevice(new Point2d(x, y));
+        }
+
+        public double GetWorldSizeForDeviceSize(Ray3d ray, double deviceSize)
+        {
+            return deviceSize;
+        }
+
+        public double GetDeviceSizeForWorldSize(double worldSize, double depth)
+        {
+            return worldSize;
         }
     }
 
@@ -65,6 +130,17 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         }
 
         public System.Drawing.Rectangle ClientWindowRectangle { get; set; }
+
+        public FormWindowState WindowState { get; set; }
+
+        public void Focus()
+        {
+        }
+
+        public Point PointToClientWindow(Point screenPoint)
+        {
+            return screenPoint;
+        }
     }
 
     public partial class ModelSheet3D : ModelSheet
@@ -206,5 +282,49 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         public SectionGroup Parent { get; set; }
         public List<ITrait> Traits { get { return mTraits; } }
         IEnumerable<ITrait> ITraitOwner.Traits { get { return mTraits; } }
+    }
+
+    /// <summary>Samples curves into points for display; the samples are not computed here (none).</summary>
+    public partial class CurveTesselator
+    {
+        public CurveTesselator(ModelDocument document) { }
+
+        public Point3d[] getSamplePoints(Curve3d curve, double lower, double upper) { return new Point3d[0]; }
+
+        public List<Point3f> Tesselate(Curve3d curve) { return new List<Point3f>(); }
+    }
+
+    /// <summary>The work geometry of a component's origin (its planes, axes and point), shown or hidden
+    /// together.</summary>
+    public partial class OriginWorkGeometry : IEnumerable
+    {
+        private readonly List<object> mItems = new List<object>();
+
+        public bool Visible { get; set; }
+
+        public void Add(object workGeometry) { mItems.Add(workGeometry); }
+
+        public IEnumerator GetEnumerator() { return mItems.GetEnumerator(); }
+    }
+
+    /// <summary>A window showing the model in 3D.</summary>
+    public partial interface View3D
+    {
+    }
+
+    /// <summary>A pick in the model, with the item picked.</summary>
+    public partial class ModelSelection : Selection
+    {
+        public ModelSelection(DefaultSelectionContext context, PathedObject pathedObject, PickItem pickItem)
+            : base(pathedObject)
+        {
+            PickItem = pickItem;
+        }
+
+        public PickItem PickItem { get; private set; }
+    }
+
+    public partial class DefaultSelectionContext
+    {
     }
 }

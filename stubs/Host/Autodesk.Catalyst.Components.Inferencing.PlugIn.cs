@@ -9,10 +9,7 @@ using Autodesk.Catalyst.Components.Inferencing.Inferences;
 using Autodesk.Catalyst.Components.Model.Objects;
 
 namespace Autodesk.Catalyst.Components.Inferencing.PlugIn
-{
-    using Autodesk.Catalyst.Components.Inferencing.Inferences;
-
-    /// <summary>The inference plug-in's global event set.</summary>
+{    /// <summary>The inference plug-in's global event set.</summary>
     public static partial class PlugIn
     {
         public static InferenceEvaluatorEvents gInferenceEvaluatorEvents { get; } = new InferenceEvaluatorEvents();

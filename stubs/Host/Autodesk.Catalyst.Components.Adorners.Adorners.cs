@@ -2,10 +2,10 @@
 // of an object in a style, and the base of adorners that draw their object through a shader, with the
 // attribute group they fill. The group is built by the host when it draws; not the real API.
 using System;
+using Attribute = Autodesk.Catalyst.Components.Display.Attributes.Attribute;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Display.Scene;
 using Autodesk.Catalyst.Components.Framework.Objects;
-using Attribute = Autodesk.Catalyst.Components.Display.Attributes.Attribute;
 
 namespace Autodesk.Catalyst.Components.Adorners.Adorners
 {

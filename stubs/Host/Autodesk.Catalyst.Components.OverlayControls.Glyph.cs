@@ -2,8 +2,8 @@
 // placed on the screen or at a 3D position, with its level, offsets and handle item, raising its selection
 // event when the host fires it; the glyph's structure of images and text. Properties hold what was set; not
 // the real API.
-using System;
 using System.Drawing;
+using System;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Display.Geometry;
 using Autodesk.Catalyst.Components.Framework.Objects;

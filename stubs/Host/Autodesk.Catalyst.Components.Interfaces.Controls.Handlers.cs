@@ -1,12 +1,10 @@
 // Stand-in for the platform's control handler interfaces
 // (Autodesk.Catalyst.Components.Interfaces.Controls.Handlers) the command states implement for their ribbon
 // controls. Not the real API.
+using Autodesk.Catalyst.Components.Interfaces.Controls.Objects;
 
 namespace Autodesk.Catalyst.Components.Interfaces.Controls.Handlers
-{
-    using Autodesk.Catalyst.Components.Interfaces.Controls.Objects;
-
-    public partial interface IControlHandler
+{    public partial interface IControlHandler
     {
         void Advise(IControl control);
         void OnPreCreate(IControl control);

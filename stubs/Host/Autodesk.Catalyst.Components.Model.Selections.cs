@@ -1,14 +1,12 @@
 // Stand-in for the platform's model selection modes (Autodesk.Catalyst.Components.Model.Selections): element
 // modes allow nothing of their own. Not the real API.
-using System;
 using System.Collections.Generic;
+using System;
 using Autodesk.Catalyst.Components.Core.Utility;
+using Autodesk.Catalyst.Components.Framework.Selections;
 
 namespace Autodesk.Catalyst.Components.Model.Selections
-{
-    using Autodesk.Catalyst.Components.Framework.Selections;
-
-    /// <summary>A mode made of other modes.</summary>
+{    /// <summary>A mode made of other modes.</summary>
     public partial class ModelSiblingFilterSelectionMode : FilterSelectionMode
     {
         public List<FilterSelectionMode> Modes { get; } = new List<FilterSelectionMode>();

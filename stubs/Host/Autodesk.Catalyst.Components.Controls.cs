@@ -2,14 +2,12 @@
 // framework (021) reaches it. Not the real API.
 using System.Collections.Generic;
 using System.Drawing;
+using Autodesk.Catalyst.Components.Controls.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Controls.Handlers;
 using Autodesk.Catalyst.Components.Interfaces.Controls.Objects;
 
 namespace Autodesk.Catalyst.Components.Controls
-{
-    using Autodesk.Catalyst.Components.Controls.Objects;
-
-    /// <summary>The controls a plug-in defines.</summary>
+{    /// <summary>The controls a plug-in defines.</summary>
     public partial class ControlContext
     {
         public ControlContext(string uniqueIdentifier)

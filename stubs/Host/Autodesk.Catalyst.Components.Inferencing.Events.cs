@@ -9,10 +9,7 @@ using Autodesk.Catalyst.Components.Inferencing.Inferences;
 using Autodesk.Catalyst.Components.Model.Objects;
 
 namespace Autodesk.Catalyst.Components.Inferencing.Events
-{
-    using Autodesk.Catalyst.Components.Inferencing.Inferences;
-
-    public partial class InferenceEvaluatorEventContext
+{    public partial class InferenceEvaluatorEventContext
     {
         public bool Handled { get; set; }
     }

@@ -1,14 +1,12 @@
 // Stand-in for the platform's body selection modes (Autodesk.Catalyst.Components.Body.Selections): element
 // modes allow nothing of their own. Not the real API.
-using System;
 using System.Collections.Generic;
+using System;
 using Autodesk.Catalyst.Components.Core.Utility;
+using Autodesk.Catalyst.Components.Framework.Selections;
 
 namespace Autodesk.Catalyst.Components.Body.Selections
-{
-    using Autodesk.Catalyst.Components.Framework.Selections;
-
-    public partial class FaceSelectionMode : FilterSelectionMode
+{    public partial class FaceSelectionMode : FilterSelectionMode
     {
         public static FaceSelectionMode Instance { get; } = new FaceSelectionMode();
     }

@@ -1,8 +1,8 @@
 // Stand-in for the platform's selection modes (Autodesk.Catalyst.Components.Framework.Selections): a filter
 // mode allows what its IsAllowed says, and a sibling mode allows what one of its modes allows. Not the real
 // API.
-using System;
 using System.Collections.Generic;
+using System;
 using Autodesk.Catalyst.Components.Core.Utility;
 
 namespace Autodesk.Catalyst.Components.Framework.Selections

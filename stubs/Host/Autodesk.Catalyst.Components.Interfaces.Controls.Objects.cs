@@ -1,6 +1,5 @@
 // Stand-in for the platform's control interfaces (Autodesk.Catalyst.Components.Interfaces.Controls.Objects)
 // the ribbon controls implement. Not the real API.
-
 namespace Autodesk.Catalyst.Components.Interfaces.Controls.Objects
 {
     public partial interface IControl
