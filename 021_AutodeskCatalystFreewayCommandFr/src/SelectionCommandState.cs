@@ -81,6 +81,9 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
             : base(app, interactor)
         {
             mSelStateName = name;
+            // The selection is what the other states depend on, so a selection state stays open
+            // when the selection is not yet satisfied.
+            SelectionDependent = false;
             if (useSelectionFromDefaultSet)
                 mSelectionSet = interactor.CommandSelectionMode.DefaultSelectionSet;
             else
@@ -247,8 +250,8 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
             if (obj is FreewayBody)
                 return obj as FreewayBody;
             Entity entity = obj as Entity;
-            if (entity != null)
-                return entity.Body as FreewayBody;
+            if (entity != null && entity.Payload != null)
+                return entity.Payload.Body as FreewayBody;
             return null;
         }
 
@@ -328,13 +331,20 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
 
         /// <summary>
         /// Once the selection is satisfied, asks the interactor which selection state to go on
-        /// with.
+        /// with, and hands over to it.
         /// </summary>
         protected void GoForNextSelection()
         {
             if (!IsSelectionSatisfied())
                 return;
-            FireCommandStateEvent(new QueryNextSelectionStateOnCompletionArgs(this));
+            QueryNextSelectionStateOnCompletionArgs args = new QueryNextSelectionStateOnCompletionArgs(this);
+            FireCommandStateEvent(args);
+            SelectionCommandState next = args.mNextSelStateToActivate;
+            if (next != null && next != this)
+            {
+                Deactivate(false);
+                next.Activate(false);
+            }
         }
 
         #endregion
@@ -643,7 +653,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
     {
         private SelectionCommandState mCompletedState;
 
-        public SelectionCommandState mNextSelectionState;
+        public SelectionCommandState mNextSelStateToActivate;
 
         public QueryNextSelectionStateOnCompletionArgs(SelectionCommandState completedState)
         {

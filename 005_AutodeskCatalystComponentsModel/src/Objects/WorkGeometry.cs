@@ -15,6 +15,7 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         private Point3d mOrigin = Point3d.kOrigin;
         private string mText = String.Empty;
         private bool mFixed;
+        private bool mVisible;
 
         protected WorkGeometry(ComponentDefinition provider, Point3d origin)
             : base(provider._StorageProvider)
@@ -41,6 +42,8 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         /// A fixed work feature keeps its place: the commands that move geometry leave it out.
         /// </summary>
         public bool Fixed { get { return mFixed; } set { mFixed = value; } }
+
+        public bool Visible { get { return mVisible; } set { mVisible = value; } }
 
         #endregion
 

@@ -1,49 +1,12 @@
-// Stand-in for the platform's inference engine (Autodesk.Catalyst.Components.Inferencing and its
-// .Inferences, .Operands, .Events and .PlugIn namespaces): the evaluator holds the constraints the
-// solvers read, a solver holds its evaluator and does nothing of its own, a solver context holds what
-// the solvers set, the inferences and operands hold what they are built with, and the global inference
-// events raise what they are given. Not the real API.
+// Stand-in for the platform's inferences (Autodesk.Catalyst.Components.Inferencing.Inferences): solver
+// contexts, inferences and the snap solvers' results, holding what was set. Not the real API.
+using System.Collections.Generic;
 using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Inferencing.Events;
 using Autodesk.Catalyst.Components.Inferencing.Inferences;
 using Autodesk.Catalyst.Components.Model.Objects;
-
-namespace Autodesk.Catalyst.Components.Inferencing
-{
-    /// <summary>The constraints and snapping settings an evaluation runs with.</summary>
-    public partial class InferenceEvaluator
-    {
-        public ModelDocument Document { get; set; }
-        public bool SnappingEnabled { get; set; }
-        public Point3d SnappingReference { get; set; }
-        public Plane ConstrainedWorldPlane { get; set; }
-        public double ScreenSnapDistance { get; set; } = 10;
-    }
-
-    /// <summary>How a modifier's handle takes part in inferencing.</summary>
-    public enum InferenceType
-    {
-        None,
-        cPoint,
-        cPointAndVect,
-        cPlane,
-        cPlaneAngChange,
-        CURRENT_REFERENCE_PLANES,
-        ALIGNED,
-        VALUE,
-        Inference_Spatial,
-        Inferencing_PointOnCurve,
-        Inferencing_PointOnLine
-    }
-
-    public enum SketchInferencingMode
-    {
-        Default,
-        None
-    }
-}
 
 namespace Autodesk.Catalyst.Components.Inferencing.Inferences
 {
@@ -207,85 +170,5 @@ namespace Autodesk.Catalyst.Components.Inferencing.Inferences
         {
             OnInferenceEvaluatorWorldPositionUpdated?.Invoke(context);
         }
-    }
-}
-
-namespace Autodesk.Catalyst.Components.Inferencing.Operands
-{
-    /// <summary>A piece of model geometry the solvers relate the cursor to.</summary>
-    public partial class Operand
-    {
-        public Operand(InferenceEvaluator evaluator, PathedObject source)
-        {
-            Evaluator = evaluator;
-            Source = source;
-        }
-
-        public InferenceEvaluator Evaluator { get; private set; }
-        public PathedObject Source { get; private set; }
-        public Matrix3d LocalToWorldTransformation { get; set; } = Matrix3d.Identity;
-    }
-
-    public partial class OperandPoint : Operand
-    {
-        public OperandPoint(InferenceEvaluator evaluator, PathedObject source, Point3d localPoint)
-            : base(evaluator, source)
-        {
-            LocalPoint = localPoint;
-        }
-
-        public Point3d LocalPoint { get; private set; }
-    }
-
-    /// <summary>A line of the model the cursor can snap onto.</summary>
-    public partial class OperandLine : Operand
-    {
-        public OperandLine(InferenceEvaluator evaluator, PathedObject source, Line3d localLine)
-            : base(evaluator, source)
-        {
-            LocalLine = localLine;
-        }
-
-        public Line3d LocalLine { get; private set; }
-    }
-
-    /// <summary>The start point of an entity as a point to snap to.</summary>
-    public partial class OperandStartPoint : OperandPoint
-    {
-        public OperandStartPoint(InferenceEvaluator evaluator, PathedObject source, Point3d localPoint)
-            : base(evaluator, source, localPoint)
-        {
-        }
-    }
-}
-
-namespace Autodesk.Catalyst.Components.Inferencing.Events
-{
-    using Autodesk.Catalyst.Components.Inferencing.Inferences;
-
-    public partial class InferenceEvaluatorEventContext
-    {
-        public bool Handled { get; set; }
-    }
-
-    public partial class InferenceEvaluatorSolverEventContext : InferenceEvaluatorEventContext
-    {
-        public InferenceEvaluatorSolverEventContext(InferenceSolverContext context)
-        {
-            InferenceSolverContext = context;
-        }
-
-        public InferenceSolverContext InferenceSolverContext { get; private set; }
-    }
-}
-
-namespace Autodesk.Catalyst.Components.Inferencing.PlugIn
-{
-    using Autodesk.Catalyst.Components.Inferencing.Inferences;
-
-    /// <summary>The inference plug-in's global event set.</summary>
-    public static partial class PlugIn
-    {
-        public static InferenceEvaluatorEvents gInferenceEvaluatorEvents { get; } = new InferenceEvaluatorEvents();
     }
 }

@@ -2,8 +2,8 @@
 // placed on the screen or at a 3D position, with its level, offsets and handle item, raising its selection
 // event when the host fires it; the glyph's structure of images and text. Properties hold what was set; not
 // the real API.
-using System;
 using System.Drawing;
+using System;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Display.Geometry;
 using Autodesk.Catalyst.Components.Framework.Objects;
@@ -52,7 +52,11 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Glyph
         public Point LevelShift { get; private set; }
         public Point TemporaryOffset { get; private set; }
 
+        public bool Shown { get; private set; }
+
         public bool IsShowing() { return Active; }
+        public void Show() { Shown = true; }
+        public void Hide() { Shown = false; }
         public void SetGlyphLevel(int indexU, int indexV) { LevelU = indexU; LevelV = indexV; }
         public void SetGlyphInitialOffset(int xOffset, int yOffset) { InitialOffset = new Point(xOffset, yOffset); }
         public void SetGlyphLevelShift(int xShift, int yShift) { LevelShift = new Point(xShift, yShift); }
