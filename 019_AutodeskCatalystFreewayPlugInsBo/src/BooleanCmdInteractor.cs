@@ -515,7 +515,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
 
             switch (selStateEventArgs.mSelectionStateContext)
             {
-                case SelectionCommandStateEventArgs.SelectionStateContext.Query:
+                case SelectionCommandStateEventArgs.SelectionStateContext.SelectionGraphicsQuery:
                     {
                         HandleSelectionQueryEvent(selSet, freewayCmdState, selStateEventArgs);
                         break;
@@ -525,7 +525,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                         HandleEntitySelectedEvent(selSet, freewayCmdState);
                         break;
                     }
-                case SelectionCommandStateEventArgs.SelectionStateContext.BoxSelected:
+                case SelectionCommandStateEventArgs.SelectionStateContext.Activated:
                     {
                         HandleEntitySelectedEvent(selSet, freewayCmdState);//need same handling as pick select
                         break;
@@ -533,7 +533,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                 
                 #region SelectionStateEvents
 
-                case SelectionCommandStateEventArgs.SelectionStateContext.BoxDeselected:
+                case SelectionCommandStateEventArgs.SelectionStateContext.UnSelected:
                     // After a box deselect, any cached state whose set is now empty is cleared.
                     // Otherwise the remaining selection is re-extracted, which adds to the tool
                     // lists rather than replacing them.
@@ -566,7 +566,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                     break;
 
                 // Deselect-all clears only the cache that belongs to the state raising the event.
-                case SelectionCommandStateEventArgs.SelectionStateContext.BoxDeselectAll:
+                case SelectionCommandStateEventArgs.SelectionStateContext.PreselectChanged:
                     if (freewayCmdState.UniqueIdentifier == BodyModificationCommandsRes.IDS_BOOLEAN_TOOLS_GROUP_NAME)
                     {
                         mToolBodies.Clear();
@@ -712,7 +712,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             if (qNext != null)
             {
                 //new selset transition to next state logic
-                qNext.mNextSelectionState = GetCommandState(BodyModificationCommandsRes.IDS_BOOLEAN_TOOLS_GROUP_NAME)
+                qNext.mNextSelStateToActivate = GetCommandState(BodyModificationCommandsRes.IDS_BOOLEAN_TOOLS_GROUP_NAME)
                     as SelectionCommandState;
                 return;
             }

@@ -1282,7 +1282,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                 var selState = sender as SelectionCommandState;
                 if (selState.UniqueIdentifier == IDS_DRAFT_NEUTRAL_PLANE_SEL_STATE)
                 {
-                    (cmdEventArgs as QueryNextSelectionStateOnCompletionArgs).mNextSelectionState =
+                    (cmdEventArgs as QueryNextSelectionStateOnCompletionArgs).mNextSelStateToActivate =
                         this.GetCommandState(IDS_DRAFT_FACES_SEL_STATE) as SelectionCommandState;
                 }
 
@@ -1301,10 +1301,10 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
 
                     switch (selEventArgs.mSelectionStateContext)
                     {
-                        case SelectionCommandStateEventArgs.SelectionStateContext.SetSelectionAllowed:
+                        case SelectionCommandStateEventArgs.SelectionStateContext.PreselectChanged:
                             this.FilterInputSelection(selState, selEventArgs);
                             break;
-                        case SelectionCommandStateEventArgs.SelectionStateContext.OnSelect:
+                        case SelectionCommandStateEventArgs.SelectionStateContext.Selected:
                             {
                                 if (selState.UniqueIdentifier == IDS_DRAFT_NEUTRAL_PLANE_SEL_STATE)
                                 {
@@ -1316,22 +1316,10 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                                 }
                             }
                             break;
-                        case SelectionCommandStateEventArgs.SelectionStateContext.GetSelectionGraphics:
+                        case SelectionCommandStateEventArgs.SelectionStateContext.SelectionGraphicsQuery:
                             selEventArgs.mSelectionGraphicsNode = this.GetNeutralPlaneGraphicsSceneNode(selEventArgs.mLastSelection);
                             break;
-                        case SelectionCommandStateEventArgs.SelectionStateContext.OnDeselect:
-                            {
-                                if (selState.UniqueIdentifier == IDS_DRAFT_NEUTRAL_PLANE_SEL_STATE)
-                                {
-                                    this.OnNeutralPlaneSelectionChanged(selState, selEventArgs);
-                                }
-                                else if (selState.UniqueIdentifier == IDS_DRAFT_FACES_SEL_STATE)
-                                {
-                                    this.OnDraftFaceUnSelected(selState, selEventArgs);
-                                }
-                            }
-                            break;
-                        case SelectionCommandStateEventArgs.SelectionStateContext.OnDeselectAll:
+                        case SelectionCommandStateEventArgs.SelectionStateContext.UnSelected:
                             {
                                 if (selState.UniqueIdentifier == IDS_DRAFT_NEUTRAL_PLANE_SEL_STATE)
                                 {

@@ -104,7 +104,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                 switch (sceArg.mSelectionStateContext)
                 {
                    
-                    case FreewayCommandFramework.SelectionCommandStateEventArgs.SelectionStateContext.QUERY_OBJECT:
+                    case FreewayCommandFramework.SelectionCommandStateEventArgs.SelectionStateContext.SelectionGraphicsQuery:
                         //a command state is ask to process a filtered selection (filtered based on the criteria defined in CreatecommandState) 
                         //capability of the EnclousreCmd are not defined by sceArg.SelectionStateFilter such as body type
                         //here we filter the unSupported CommandState
@@ -116,7 +116,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                             IsSelectionToolPermitted(sceArg.mLastSelection.PathedObject);
                         break;
 
-                    case FreewayCommandFramework.SelectionCommandStateEventArgs.SelectionStateContext.PRESELECT_ACCEPTED:
+                    case FreewayCommandFramework.SelectionCommandStateEventArgs.SelectionStateContext.Activated:
                         // Every object in a preselection becomes a tool. The modifier is restarted
                         // once, after the whole set has been added.
                         foreach (AdUtils.PathedObject pObj in sceArg.mSelectionSet)
@@ -129,7 +129,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                         StartModifier();
                         break;
 
-                    case FreewayCommandFramework.SelectionCommandStateEventArgs.SelectionStateContext.SINGLESELECT_ACCEPTED:
+                    case FreewayCommandFramework.SelectionCommandStateEventArgs.SelectionStateContext.Selected:
                         Request.AddTool(sceArg.mLastSelection.PathedObject);
                         // Change the opacity of the tool.
                         UpdateToolOpacity(sceArg.mLastSelection.PathedObject, true);
@@ -138,7 +138,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
 
                     // A context selection of an already chosen object removes it from the tools
                     // and restores its opacity.
-                    case FreewayCommandFramework.SelectionCommandStateEventArgs.SelectionStateContext.CONTEXTSELECT_ACCEPTED:
+                    case FreewayCommandFramework.SelectionCommandStateEventArgs.SelectionStateContext.UnSelected:
                         // Revert to the original opacity of the tool
                         Request.RemoveTool(sceArg.mLastSelection.PathedObject);
                         UpdateToolOpacity(sceArg.mLastSelection.PathedObject, false);
@@ -203,7 +203,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                                 FreewayCommandFramework.GenericOptionCommandStateEventArgs;
                         if (genArgs != null)
                         {
-                            if (genArgs.mContextArg == FreewayCommandFramework.GenericOptionCommandStateEventArgs.ContextArgs.OPTION_CHANGED)
+                            if (genArgs.mContextArg == FreewayCommandFramework.GenericOptionCommandStateEventArgs.ContextArgs.OptionChanged)
                             {
                                 // The active option string is compared with IDS_SPLIT_RESULT. Any
                                 // other option, including IDS_NOSPLIT_RESULT, turns splitting off.

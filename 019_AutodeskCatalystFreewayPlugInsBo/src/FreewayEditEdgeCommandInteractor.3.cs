@@ -20,6 +20,7 @@ using Autodesk.Catalyst.Freeway.UI.Controls.Glyph;
 using Autodesk.Catalyst.Freeway.UI.Controls.SelectOther;
 using Autodesk.Catalyst.Freeway.UI.Controls.ContextMenu;
 using Autodesk.Catalyst.Components.Adorners;
+using Adorners = Autodesk.Catalyst.Components.Adorners.Adorners;
 using Autodesk.Catalyst.Components.Body;
 using Autodesk.Catalyst.Components.Body.Objects;
 using Autodesk.Catalyst.Components.Controls;

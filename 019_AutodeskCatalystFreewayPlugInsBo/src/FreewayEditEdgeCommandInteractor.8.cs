@@ -253,7 +253,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
 
                 mRequest.SetShapePointMode(GetCurvePointTypeCommandState().SelectedOption
                     == BodyModificationCommandsRes.IDS_EDIT_EDGE_CURVE_POINT_TYPE_SHAPE_POINT);
-                curveNetCmdState.SetCurveHandleStatus(mEditEdgeId, AliasCurveHandleStatus.SelectMod, true);
+                curveNetCmdState.SetCurveHandleStatus(mEditEdgeId, AliasCurveHandleStatus.Selected, true);
 
                 ValueType[] edgePoints = null;
                 int[] edgePointsId = null;

@@ -332,7 +332,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
          {
             updatedEdgeId = editEdgeId;
          }
-         mRequest.GetCurveNetController().GetCurveTessellation(updatedEdgeId, ref outTessPts);
+         mRequest.GetCurveNetController().GetCurveTessellation(updatedEdgeId, out outTessPts);
          if (outTessPts == null)
          {
             return false;
@@ -580,7 +580,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             // The controller is assigned again before the status is set, so the handle update
             // works against the current request's curve network.
             aliasCNStateBase.SetCurveNetController(mRequest.GetCurveNetController());
-            aliasCNStateBase.SetCurveHandleStatus(edgeId, AliasCurveHandleStatus.LockStatus, flag);
+            aliasCNStateBase.SetCurveHandleStatus(edgeId, AliasCurveHandleStatus.Locked, flag);
             aliasCNStateBase.UpdateAllCurveHandles();
          }
 

@@ -7,6 +7,7 @@ using Autodesk.Catalyst.Components.Inferencing;
 using Autodesk.Catalyst.Components.Interfaces.Framework.Events;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Freeway.CommandFramework;
+using Autodesk.Catalyst.Freeway.Components.FIFreeformCommonModel;
 using Autodesk.Catalyst.Freeway.Components.FIRequests;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
 using Autodesk.Catalyst.Freeway.PlugIns.Settings;
@@ -101,7 +102,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             {
                 var mouseActivation = false;
                 if (selStateEventArgs.mSelectionStateContext ==
-                    SelectionCommandStateEventArgs.SelectionStateContext.eMouseLeftUp)
+                    SelectionCommandStateEventArgs.SelectionStateContext.Selected)
                 {
                     mouseActivation = true;
                 }
@@ -292,15 +293,15 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             {
                 if (mNextStateId == IDS_EDIT_EDGE_PLANE_SEL_STATE)
                 {
-                    queryNextSelStateArgs.mNextSelectionState = GetPlaneSelectionState();
+                    queryNextSelStateArgs.mNextSelStateToActivate = GetPlaneSelectionState();
                 }
                 else if (mNextStateId == IDS_EDIT_EDGE_SEL_STATE)
                 {
-                    queryNextSelStateArgs.mNextSelectionState = GetEdgeSelectionState();
+                    queryNextSelStateArgs.mNextSelStateToActivate = GetEdgeSelectionState();
                 }
                 else if (mNextStateId == IDS_EDIT_EDGE_G2MERGE_STATE)
                 {
-                    queryNextSelStateArgs.mNextSelectionState = GetG2EdgeSelectionState();
+                    queryNextSelStateArgs.mNextSelStateToActivate = GetG2EdgeSelectionState();
                 }
 
                 mbSwitchToNextState = false;

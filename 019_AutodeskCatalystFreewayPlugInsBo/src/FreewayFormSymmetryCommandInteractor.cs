@@ -1,4 +1,5 @@
 using Autodesk.Catalyst.Components.Adorners;
+using Adorners = Autodesk.Catalyst.Components.Adorners.Adorners;
 using Autodesk.Catalyst.Components.Body.Objects;
 using Autodesk.Catalyst.Components.Core;
 using Autodesk.Catalyst.Components.Core.Math;

@@ -160,19 +160,19 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
 			{
                 if (mEdgeId1 == null)
                 {
-                    queryArgs.mNextSelectionState = GetEdgeSelCommandState1();
+                    queryArgs.mNextSelStateToActivate = GetEdgeSelCommandState1();
                 }
                 else if (mEdgeId2 == null)
                 {
-                    queryArgs.mNextSelectionState = GetEdgeSelCommandState2();
+                    queryArgs.mNextSelStateToActivate = GetEdgeSelCommandState2();
                 }
                 else if (mFaceId == null)
                 {
-                    queryArgs.mNextSelectionState = GetFaceSelCommandState();
+                    queryArgs.mNextSelStateToActivate = GetFaceSelCommandState();
                 }
                 else
                 {
-                    queryArgs.mNextSelectionState = null; // No command to activate
+                    queryArgs.mNextSelStateToActivate = null; // No command to activate
                 }
 			}
 			else
@@ -182,15 +182,15 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
 				{
 					switch (selectionCmdStateEventArgs.mSelectionStateContext)
 					{
-						case SelectionCommandStateEventArgs.SelectionStateContext.kCmdFinished:
+						case SelectionCommandStateEventArgs.SelectionStateContext.Selected:
 							HandleSelection(sender as SelectionCommandState, selectionCmdStateEventArgs);
 							break;
 
-						case SelectionCommandStateEventArgs.SelectionStateContext.kSelectionChanged:
+						case SelectionCommandStateEventArgs.SelectionStateContext.PreselectChanged:
 							HandleSelection(sender as SelectionCommandState, selectionCmdStateEventArgs);
 							break;
 
-						case SelectionCommandStateEventArgs.SelectionStateContext.kSelectionCleared:
+						case SelectionCommandStateEventArgs.SelectionStateContext.UnSelected:
 							// Only clearing the face slot resets state here. The preview is
 							// removed with it, because the preview edges depend on that face.
 							if ((sender as SelectionCommandState).UniqueIdentifier == IDS_INSERT_EDGE_SELECT_FACE)
@@ -203,13 +203,10 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
 
 							break;
 
-						case SelectionCommandStateEventArgs.SelectionStateContext.kPreSelectionCmdFinished:
+						case SelectionCommandStateEventArgs.SelectionStateContext.Preselected:
 							OnSelectionCommandStateEvent_PreSelected(sender as SelectionCommandState, selectionCmdStateEventArgs);
 							break;
 
-						case SelectionCommandStateEventArgs.SelectionStateContext.kMouseEnter:
-						case SelectionCommandStateEventArgs.SelectionStateContext.kMouseExit:
-							break;
 						default:
 							break;
 					}

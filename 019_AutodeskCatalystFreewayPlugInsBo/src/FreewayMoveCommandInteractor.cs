@@ -650,7 +650,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                 {
                     // The query sets IsPermitted to false for each rule that fails. No rule sets
                     // it back to true, so any one failing rule rejects the pick.
-                    case SelectionCommandStateEventArgs.SelectionStateContext.cSelectionQueryValidity:
+                    case SelectionCommandStateEventArgs.SelectionStateContext.SelectionGraphicsQuery:
                         {
                             SelectionEventQueryContext selectionEventQueryContext = selectionCmdStateEventArgs.mSelectionEventContext as SelectionEventQueryContext;
                             Edge edge = ((PathedObject)selectionCmdStateEventArgs.mLastSelection.PathedObject).Object as Edge;
@@ -865,8 +865,8 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                             }
                         }
                         break;
-                    case SelectionCommandStateEventArgs.SelectionStateContext.cSelectionStateChange:
-                    case SelectionCommandStateEventArgs.SelectionStateContext.cSelectionStateReset: //when command is re-activated after deactivation we need to redisply triad
+                    case SelectionCommandStateEventArgs.SelectionStateContext.Selected:
+                    case SelectionCommandStateEventArgs.SelectionStateContext.Resumed: //when command is re-activated after deactivation we need to redisply triad
                         // An edge change rebuilds the edge list of the request from the new
                         // selection. This keeps the request from holding edges that are no longer
                         // selected.
@@ -886,7 +886,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                         RevalidateTriadAlignment(GetTransformationCommandState().OriginalTransformation);
                         break;
                     // A reset clears the handle. The next selection places it again.
-                    case SelectionCommandStateEventArgs.SelectionStateContext.cPreSelectionReset:
+                    case SelectionCommandStateEventArgs.SelectionStateContext.PreselectChanged:
                         if (selectionCmdStateEventArgs.mLastSelection.PathedObject.Object is Edge && mMoveEdgeRequest != null)
                         {
                             mMoveEdgeRequest.RemoveAllEdges();
@@ -897,7 +897,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                         mModifierReoriented = false;
                         mTriadPlacementObject = null;
                         break;
-                    case SelectionCommandStateEventArgs.SelectionStateContext.cSelectionStateRemove:
+                    case SelectionCommandStateEventArgs.SelectionStateContext.UnSelected:
                         if (selectionCmdStateEventArgs.mLastSelection.PathedObject.Object is Edge && mMoveEdgeRequest != null)
                         {
                             SelectionCommandState selectState = GetSelectionCommandState();
@@ -924,17 +924,6 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                         }
 
                         RevalidateTriadAlignment(GetTransformationCommandState().OriginalTransformation);
-                        break;
-                    // After undo the edge request is rebuilt from the selection as it is after
-                    // undo, and its step transform is cleared.
-                    case SelectionCommandStateEventArgs.SelectionStateContext.cUndoOccurred:
-                        if (mMoveEdgeRequest != null)
-                        {
-                            mMoveEdgeRequest.OnUndoRedo();
-                            mMoveEdgeRequest.RemoveAllEdges();
-                            ProcessSelectionChange();
-                            mMoveEdgeRequest.ResetIncrementalTransform();
-                        }
                         break;
                 }
             }

@@ -25,6 +25,7 @@ using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Display.Geometry;
 using Autodesk.Catalyst.Components.Display.Common;
 using Autodesk.Catalyst.Components.Display.Attributes;
+using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.OverlayControls.Menus;
 using Autodesk.Catalyst.Freeway.Components.FIBodyUtil;
 using Autodesk.Catalyst.Freeway.Components.FreewayFramework;
@@ -1690,7 +1691,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
         private void OnPlaneSelected(SelectionCommandState selCmdState,
                                      SelectionCommandStateEventArgs args)
         {
-            if (args.mSelectionStateContext == SelectionCommandStateEventArgs.SelectionStateContext.Preselect)
+            if (args.mSelectionStateContext == SelectionCommandStateEventArgs.SelectionStateContext.Preselected)
             {
                 FreewaySelectionSet selSet = selCmdState.GetSelectionSet() as FreewaySelectionSet;
 

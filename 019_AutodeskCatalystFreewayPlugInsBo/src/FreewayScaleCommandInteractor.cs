@@ -446,14 +446,13 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             {
                 switch (lSelStateEventArgs.mSelectionStateContext)
                 {
-                    case SelectionCommandStateEventArgs.SelectionStateContext.Query:
+                    case SelectionCommandStateEventArgs.SelectionStateContext.SelectionGraphicsQuery:
                         SelectionEventQueryContext eventContext = lSelStateEventArgs.mSelectionEventContext as SelectionEventQueryContext;
                         bool lbPermitted = ProcessSelectionQuery(lSelStateSender, lSelStateEventArgs);
                         if(!lbPermitted)
                             eventContext.IsPermitted = false;
                         break;
                     case SelectionCommandStateEventArgs.SelectionStateContext.Selected:
-                    case SelectionCommandStateEventArgs.SelectionStateContext.SelectionChanged:
                         ProcessSelectionChange(lSelStateSender, lSelStateEventArgs);
                         // The modifier starts only once both the entities and the reference point
                         // are prepared.
@@ -465,8 +464,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                             }                            
                         }
                         break;
-                    case SelectionCommandStateEventArgs.SelectionStateContext.Inferenced:
-                    case SelectionCommandStateEventArgs.SelectionStateContext.IgnoreInferenced:
+                    case SelectionCommandStateEventArgs.SelectionStateContext.PreselectChanged:
                         ProcessSelectionChange(lSelStateSender, lSelStateEventArgs);
                         // If either input is missing after inferencing, the scale factor state is
                         // deactivated.
@@ -475,8 +473,6 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                             GetCommandState(BodyModificationCommandsRes.IDS_SCALE_FACTOR_STATE).DeactivateCommandState(true);
                         }
                         break;
-                    case SelectionCommandStateEventArgs.SelectionStateContext.Shown:
-                    case SelectionCommandStateEventArgs.SelectionStateContext.Hidden:
                     case SelectionCommandStateEventArgs.SelectionStateContext.Activated:
                         break;
                 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using Autodesk.Catalyst.Components.Body.Objects;
 using Autodesk.Catalyst.Components.Core.Utility;
+using Autodesk.Catalyst.Components.Display.Scene;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Framework.Selections;
@@ -61,6 +62,15 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
             Surfaces
         }
 
+        /// <summary>
+        /// Filters of the searches for commands that take a pick, as the selection filters they
+        /// stand for.
+        /// </summary>
+        public enum SearchFilterType
+        {
+            FaceOrEdge = SelectionCmdStateFilter.Face | SelectionCmdStateFilter.Edge
+        }
+
         protected string mSelStateName;
         protected SelectionSet mSelectionSet;
         protected Selection mLastSelection;
@@ -76,6 +86,12 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
         private bool mbPerformingSelection;
         private string mPrompt = string.Empty;
         private Dictionary<PathedObject, object> mSelectedEntityInfo = new Dictionary<PathedObject, object>();
+        private SelectionCmdStateFilter mCmdWindowFilter = SelectionCmdStateFilter.Any;
+        private bool mbCreatesSelectionGraphics;
+        private Dictionary<PathedObject, Node> mSelectionGraphics = new Dictionary<PathedObject, Node>();
+        private Bitmap mIconSatisfied;
+        private Bitmap mIconUnSatisfied;
+        private Bitmap mIconDisabled;
 
         public SelectionCommandState(Autodesk.Catalyst.Components.Framework.Objects.Application app, FreewayCmdInteractor interactor, string name, bool useSelectionFromDefaultSet)
             : base(app, interactor)
@@ -146,6 +162,20 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
             get { return mBodyTypeFilter; }
         }
 
+        /// <summary>
+        /// When true, objects of a preview may be picked too.
+        /// </summary>
+        public bool AllowPreviewedObjectSelection { get; set; }
+
+        /// <summary>
+        /// When true, each pick gets graphics of its own, which the interactor is asked for.
+        /// </summary>
+        public bool CreatesSelectionGraphics
+        {
+            get { return mbCreatesSelectionGraphics; }
+            set { mbCreatesSelectionGraphics = value; }
+        }
+
         #endregion
 
         #region Filters
@@ -158,6 +188,19 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
         public void SetSelectionCmdStateBodyTypeFilter(SelectionCmdStateBodyTypeFilter filter)
         {
             mBodyTypeFilter = filter;
+        }
+
+        /// <summary>
+        /// The kinds of entity an area (window) selection may add.
+        /// </summary>
+        public void SetCmdWindowSelectionFilter(SelectionCmdStateFilter filter)
+        {
+            mCmdWindowFilter = filter;
+        }
+
+        public SelectionCmdStateFilter CmdWindowSelectionFilter
+        {
+            get { return mCmdWindowFilter; }
         }
 
         public bool HasFilter(SelectionCmdStateFilter filter)
@@ -283,7 +326,8 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
         }
 
         /// <summary>
-        /// Records the identifiers of a selected edge or face, read from its provider.
+        /// Records the identifiers of a selected edge or face, read from its provider, with its
+        /// body and the component holding the body.
         /// </summary>
         public void UpdateSelectedEntityInformation(PathedObject pathedObject, FreewaySelectionSet selectionSet)
         {
@@ -291,17 +335,33 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
                 return;
             Edge edge = pathedObject.Object as Edge;
             Face face = pathedObject.Object as Face;
+            FreewayBody body = GetBody(pathedObject.Object);
+            FreewayComponent component = new FreewayOccurrencePath(pathedObject, true).LeafFreewayComponent;
+            if (component == null && body != null)
+                component = body.Owner as FreewayComponent;
             if (edge != null)
             {
                 FreewayProviderInformationForEdge provider = edge.ProviderInformation as FreewayProviderInformationForEdge;
                 if (provider != null)
-                    mSelectedEntityInfo[pathedObject] = new SelectedEdgeInformation(edge, provider.mEdgeID);
+                {
+                    SelectedEdgeInformation info = new SelectedEdgeInformation(edge, provider.mEdgeID);
+                    info.mBody = body;
+                    info.mBodyId = body != null ? body.Tag : null;
+                    info.mComponent = component;
+                    mSelectedEntityInfo[pathedObject] = info;
+                }
             }
             else if (face != null)
             {
                 FreewayProviderInformationForFace provider = face.ProviderInformation as FreewayProviderInformationForFace;
                 if (provider != null)
-                    mSelectedEntityInfo[pathedObject] = new SelectedFaceInformation(face, provider.mFaceID);
+                {
+                    SelectedFaceInformation info = new SelectedFaceInformation(face, provider.mFaceID);
+                    info.mBody = body;
+                    info.mBodyId = body != null ? body.Tag : null;
+                    info.mComponent = component;
+                    mSelectedEntityInfo[pathedObject] = info;
+                }
             }
         }
 
@@ -337,6 +397,14 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
         {
             if (!IsSelectionSatisfied())
                 return;
+            ActivateNextSelectionState();
+        }
+
+        /// <summary>
+        /// Asks the interactor which selection state to go on with, and hands over to it.
+        /// </summary>
+        public void ActivateNextSelectionState()
+        {
             QueryNextSelectionStateOnCompletionArgs args = new QueryNextSelectionStateOnCompletionArgs(this);
             FireCommandStateEvent(args);
             SelectionCommandState next = args.mNextSelStateToActivate;
@@ -434,6 +502,8 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
                 mSelectionSet.Add(pathedObject);
             mLastSelection = context.Selection;
             UpdateSelectedEntityInformation(pathedObject, mSelectionSet as FreewaySelectionSet);
+            if (mbCreatesSelectionGraphics)
+                CreateSelectionGraphics(context);
             mbPerformingSelection = false;
             if (mFwInteractor.SelectionPill != null)
                 mFwInteractor.SelectionPill.SelectionChanged(this);
@@ -449,6 +519,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
                 return;
             mSelectionSet.Remove(pathedObject);
             mSelectedEntityInfo.Remove(pathedObject);
+            RemoveSelectionGraphics(pathedObject);
             mLastSelection = context.Selection;
             if (mFwInteractor.SelectionPill != null)
                 mFwInteractor.SelectionPill.SelectionChanged(this);
@@ -518,6 +589,27 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
                 GoForNextSelection();
         }
 
+        /// <summary>
+        /// Asks the interactor for the graphics of the pick and keeps them with it.
+        /// </summary>
+        private void CreateSelectionGraphics(SelectionEventContext context)
+        {
+            SelectionCommandStateEventArgs args = new SelectionCommandStateEventArgs(SelectionCommandStateEventArgs.SelectionStateContext.SelectionGraphicsQuery,
+                context.Selection, mSelectionSet, context);
+            args.eventTriggersPreview = false;
+            FireCommandStateEvent(args);
+            if (args.mSelectionGraphicsNode != null)
+                mSelectionGraphics[context.Selection.PathedObject] = args.mSelectionGraphicsNode;
+        }
+
+        /// <summary>
+        /// Drops the graphics kept with a pick.
+        /// </summary>
+        public void RemoveSelectionGraphics(PathedObject pathedObject)
+        {
+            mSelectionGraphics.Remove(pathedObject);
+        }
+
         protected virtual void FireSelCmdStateActivatedEvent(CommandStateEventArgs cmdStateEventArgs)
         {
             FireCommandStateEvent(cmdStateEventArgs);
@@ -535,17 +627,20 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
 
         public virtual Bitmap IconSatisfied
         {
-            get { return CmdUiUtils.Select_Component_Selected; }
+            get { return mIconSatisfied ?? CmdUiUtils.Select_Component_Selected; }
+            set { mIconSatisfied = value; }
         }
 
         public virtual Bitmap IconUnSatisfied
         {
-            get { return CmdUiUtils.Select_Component_Unselected; }
+            get { return mIconUnSatisfied ?? CmdUiUtils.Select_Component_Unselected; }
+            set { mIconUnSatisfied = value; }
         }
 
         public virtual Bitmap IconDisabled
         {
-            get { return CmdUiUtils.Select_Component_Disabled; }
+            get { return mIconDisabled ?? CmdUiUtils.Select_Component_Disabled; }
+            set { mIconDisabled = value; }
         }
 
         public bool Satisfied
@@ -636,6 +731,11 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
         public SelectionSet mSelectionSet;
         public SelectionEventContext mSelectionEventContext;
 
+        /// <summary>
+        /// The graphics of the pick, given by the interactor to a SelectionGraphicsQuery.
+        /// </summary>
+        public Node mSelectionGraphicsNode;
+
         public SelectionCommandStateEventArgs(SelectionStateContext context, Selection lastSelection, SelectionSet selectionSet, SelectionEventContext selectionEventContext)
         {
             mSelectionStateContext = context;
@@ -674,6 +774,9 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
     {
         public Edge mEdge;
         public TagIdType mEdgeId;
+        public Body mBody;
+        public TagIdType mBodyId;
+        public FreewayComponent mComponent;
 
         public SelectedEdgeInformation(Edge edge, TagIdType edgeId)
         {
@@ -689,6 +792,9 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
     {
         public Face mFace;
         public TagIdType mFaceId;
+        public Body mBody;
+        public TagIdType mBodyId;
+        public FreewayComponent mComponent;
 
         public SelectedFaceInformation(Face face, TagIdType faceId)
         {

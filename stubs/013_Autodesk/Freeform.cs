@@ -157,6 +157,8 @@ namespace Autodesk.Catalyst.Freeway.Components.UCFreeformInterface
         public static UCEditEdgeController* Create() { return New<UCEditEdgeController>(); }
         public static void Delete(UCEditEdgeController* controller) { Marshal.FreeHGlobal((IntPtr)controller); }
 
+        public bool ValidForG2Merge(EDGE* edge, EDGE* mergeEdge, int mergeType) { return false; }
+
         internal static T* New<T>() where T : unmanaged
         {
             T* controller = (T*)Marshal.AllocHGlobal(sizeof(T));

@@ -1,20 +1,26 @@
-// Stand-in for the platform's Freeway transactions (undoable steps recorded on a document), compiled into
-// part 015's assembly because it needs the document; not the real API.
+// Stand-in for the platform's Freeway transactions (undoable steps recorded on a document, platform
+// transactions), compiled into part 015's assembly because it needs the document; not the real API.
+using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
 
 namespace Autodesk.Catalyst.Freeway.Components.FreewayFramework
 {
-    public abstract partial class FreewayTransaction
+    public abstract partial class FreewayTransaction : Transaction
     {
-        protected FreewayTransaction(FreewayDocument document, bool preview) { Document = document; Preview = preview; }
+        protected FreewayTransaction(FreewayDocument document, bool preview)
+            : base(document != null && document.Application != null ? document.Application.TransactionManager : null, document)
+        {
+            Preview = preview;
+        }
 
-        public FreewayDocument Document { get; private set; }
+        public new FreewayDocument Document { get { return base.Document as FreewayDocument; } }
         public bool Preview { get; private set; }
 
-        public virtual uint Size { get { return 0; } }
-        public virtual void Undo() { }
-        public virtual void Redo() { }
-        public virtual void UndoForDiscard() { }
-        public virtual void Abort() { }
+        public override uint Size { get { return 0; } }
+        public override void Undo() { }
+        public override void Redo() { }
+        public override void UndoForDiscard() { }
+        public override void Commit() { }
+        public override void Abort() { }
     }
 }

@@ -77,7 +77,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.Objects
         public string StatusString() { return mText; }
     }
 
-    public partial class FreewayPreviewBody : Body
+    public partial class FreewayPreviewBody : FreewayBody
     {
     }
 
@@ -209,7 +209,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.Objects
     }
 
     /// <summary>The 3D sheet of a Freeway document, with the context new geometry is created in.</summary>
-    public partial class FreewaySheet3D : ModelSheet
+    public partial class FreewaySheet3D : ModelSheet3D
     {
         public FreewaySheet3D() { Freeway3DCreationContext = new Freeway3DCreationContext(); }
 
@@ -275,6 +275,12 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.Objects
     {
         Alias,
         Sketch,
+        eBodyTypeSolid,
+        eFreewayBodyTypeExternalBody,
+        Empty,
+        Extruded,
+        kSheetBody,
+        SurfaceBody,
     }
 
     public partial class FreewayComponentInstance : ComponentInstance

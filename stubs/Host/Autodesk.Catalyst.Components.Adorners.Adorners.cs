@@ -15,6 +15,12 @@ namespace Autodesk.Catalyst.Components.Adorners.Adorners
         Preselection,
         Selection,
         PartSelectHighlight,
+        EditedEdge,
+        eSilhouette,
+        Fill,
+        Highlight,
+        PreSelectHighlight,
+        SelectHighlight,
     }
 
     public partial class HighlightAdorner : Adorner
@@ -25,7 +31,6 @@ namespace Autodesk.Catalyst.Components.Adorners.Adorners
             Style = style;
         }
 
-        public PathedObject AdornedObject { get; private set; }
         public HighlightAdornerStyles Style { get; private set; }
     }
 
@@ -39,7 +44,6 @@ namespace Autodesk.Catalyst.Components.Adorners.Adorners
             ShaderIdentifier = shaderIdentifier;
         }
 
-        public PathedObject AdornedObject { get; private set; }
         public Guid ShaderIdentifier { get; private set; }
 
         protected abstract Guid AttributeGroupId { get; }

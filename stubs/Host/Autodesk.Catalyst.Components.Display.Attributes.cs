@@ -219,7 +219,7 @@ namespace Autodesk.Catalyst.Components.Display.Attributes
     {
         public OpacityAttribute(float opacity) { Opacity = opacity; }
 
-        public float Opacity { get; private set; }
+        public float Opacity { get; set; }
     }
 
     public partial class SelectabilityAttribute : Attribute

@@ -76,6 +76,7 @@ namespace Autodesk.Catalyst.Components.Display.Common
             kDashed,
             kLineStyle_Default,
             kSolid,
+            kContinuous,
         }
 
         public enum WeightSpace
@@ -91,6 +92,7 @@ namespace Autodesk.Catalyst.Components.Display.Common
             kDevice,
             kScreen,
             kSpace_Screen,
+            ModelSpace,
         }
 
         public LineAppearance(IStorageProvider provider) : base(provider) { }

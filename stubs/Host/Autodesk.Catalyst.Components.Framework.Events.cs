@@ -139,10 +139,12 @@ namespace Autodesk.Catalyst.Components.Framework.Events
 
         public void FireMouseHoverBegin(MouseEventContext context)
         {
+            OnMouseEventHoverBegin?.Invoke(context);
         }
 
         public void FireMouseHoverEnd(MouseEventContext context)
         {
+            OnMouseEventHoverEnd?.Invoke(context);
         }
 
         public void FireMouseEnter(MouseEventContext context)
@@ -277,7 +279,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
             OnApplicationClose?.Invoke(context);
         }
 
-        public event ApplicationEventSettingsContextHandler OnApplicationEventSettingsChanged;
+        public event ApplicationEventSettingChangedHandler OnApplicationEventSettingsChanged;
 
         public void FireApplicationSettingsChanged(ApplicationEventSettingsContext context) { OnApplicationEventSettingsChanged?.Invoke(context); }
     }
@@ -528,7 +530,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
     {
     }
 
-    public delegate void ApplicationEventSettingsContextHandler(ApplicationEventSettingsContext context);
+    public delegate void ApplicationEventSettingChangedHandler(ApplicationEventSettingsContext context);
 
     /// <summary>The settings that changed.</summary>
     public partial class ApplicationEventSettingsContext

@@ -789,6 +789,9 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
 
     public partial class Adorner
     {
+        /// <summary>The object the adorner is drawn for.</summary>
+        public PathedObject AdornedObject { get; protected set; }
+
         public virtual AdornerFlags Flags
         {
             get { return AdornerFlags.None; }

@@ -65,6 +65,10 @@ namespace Autodesk.Catalyst.Components.Interfaces.Display
         Strip,
         eLineSegments,
         kLine3Format,
+        ePosition,
+        kPositions,
+        LineStrip,
+        LineList,
     }
 
     public enum TriangleFormat
@@ -75,6 +79,9 @@ namespace Autodesk.Catalyst.Components.Interfaces.Display
         TriangleList,
         TriangleStrip,
         kTriangleFormatDefault,
+        ePositionNormal,
+        Quad,
+        Triangles,
     }
 
     /// <summary>An object drawn in the scene through its graphics factory.</summary>

@@ -24,6 +24,13 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Glyph
             SnapTypePointOnCurve,
             Void,
             WORLD,
+            FCenter,
+            FLeft,
+            GLYPH_POSITION_TYPE_2D,
+            GLYPH_POSITION_TYPE_3D,
+            IdealPosition,
+            Positioned3D,
+            ScreenLocked,
         }
 
         public Glyph(Application application)

@@ -12,13 +12,13 @@ namespace Autodesk.Catalyst.Freeway.UI.Controls.Common.Controls
 {
     public partial class Pill : HeadsUpDisplay
     {
-        private readonly List<GraphicalMenuItem> mItems = new List<GraphicalMenuItem>();
+        private readonly GraphicalMenuItems mItems = new GraphicalMenuItems();
         protected int mShiftX;
         protected int mShiftY;
 
         public Pill(Application application) : base(application) { }
 
-        public List<GraphicalMenuItem> Items { get { return mItems; } }
+        public GraphicalMenuItems Items { get { return mItems; } }
 
         public virtual bool AllowDisplay() { return true; }
         public virtual bool AllowHide() { return true; }

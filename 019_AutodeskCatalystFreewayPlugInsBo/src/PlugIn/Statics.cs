@@ -29,7 +29,10 @@ namespace Autodesk.Catalyst.Freeway.UI.BodyModificationCommands.PlugIn
       /// </summary>
       internal static FreewayOptionGlyphMenuStruct GlyphMenuStruct(string optionName, GlyphPositionEnum position)
       {
-         return new FreewayOptionGlyphMenuStruct(optionName, position);
+         FreewayOptionGlyphMenuStruct menuStruct = new FreewayOptionGlyphMenuStruct();
+         menuStruct.mUniqueID = optionName;
+         menuStruct.mPosition = position;
+         return menuStruct;
       }
    }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Freeway.Components.FreewayInterfaces;
 
@@ -60,6 +61,14 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.HUDControls
         public void RemoveGlyph(IGlyphable glyph)
         {
             mGlyphs.Remove(glyph);
+        }
+
+        /// <summary>
+        /// Places the glyph at a point of the model.
+        /// </summary>
+        public void SetGlyphPosition(IGlyphable glyph, Point3d position)
+        {
+            glyph.SetGlyph3DPosition = position;
         }
 
         /// <summary>

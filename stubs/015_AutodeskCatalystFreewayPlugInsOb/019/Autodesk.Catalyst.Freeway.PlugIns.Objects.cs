@@ -1,8 +1,8 @@
 // Stand-in for the platform's Freeway document model as part 019 reads it: components (bodies found by tag,
-// mesh bodies, sketches, work features, surface groups, annotations), bodies (kind, tag, edges and faces by
-// tag), occurrence paths as chains of instances, features and face sets with their faces, the
-// document's active component and materials; compiled into part 015's assembly; not the real API. Properties
-// hold what was set.
+// mesh bodies, sketches, work features, surface groups, annotations, graphics), bodies (name, material, edges
+// and faces by tag), preview bodies over a component's bodies, occurrence paths as chains of instances (the
+// document's, an edge's), features and face sets with their faces, the document's active component and
+// materials, error codes; compiled into part 015's assembly; not the real API. Properties hold what was set.
 using System.Collections.Generic;
 using Autodesk.Catalyst.Components.Body.Objects;
 using Autodesk.Catalyst.Components.Core.Math;
@@ -20,7 +20,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.Objects
     public partial class FreewayComponent : ComponentDefinition
     {
         public List<FreewayMeshBody> MeshBodies { get; } = new List<FreewayMeshBody>();
-        public List<Sketch> Sketches { get; } = new List<Sketch>();
+        public Sketches Sketches { get; } = new Sketches();
         public FreewayWorkGeometries WorkFeatures { get; } = new FreewayWorkGeometries();
         public FreewaySurfaceGroups FreewaySurfaceGroups { get; } = new FreewaySurfaceGroups();
         public List<FreewayAnnotationPlane> AnnotationPlanes { get; } = new List<FreewayAnnotationPlane>();
@@ -80,6 +80,10 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.Objects
     {
     }
 
+    public partial class Sketches : List<Sketch>
+    {
+    }
+
     public partial class FreewayWorkGeometries : List<WorkGeometry>
     {
     }
@@ -109,23 +113,10 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.Objects
         public string FreewayDisplayName { get; set; }
     }
 
-    /// <summary>A body: its kind, tag, solidity and name, and its edges and faces found by their tags.</summary>
+    /// <summary>A body: its name, and its edges and faces found by their tags.</summary>
     public partial class FreewayBody
     {
-        public FreewayBodyType BodyType { get; set; }
-        public bool Solid { get; set; }
         public string FreewayDisplayName { get; set; }
-
-        public TagIdType Tag
-        {
-            get
-            {
-                FreewayProviderInformationForBody info = ProviderInformation as FreewayProviderInformationForBody;
-                return info != null ? info.mBodyID : null;
-            }
-        }
-
-        public bool IsSolid() { return Solid; }
 
         public Edge GetEdgeFromTag(TagIdType tag)
         {
@@ -265,5 +256,80 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.Objects
         }
 
         public bool Contains(PathedObject other) { return BeginsWith(other); }
+    }
+
+    public partial class FreewayComponent
+    {
+        public Autodesk.Catalyst.Components.Interfaces.Storage.IStorageObject GraphicsCache { get; set; }
+    }
+
+    /// <summary>Bodies shown as a preview over the bodies they are made from; drawn by the factory set.</summary>
+    public partial class FreewayPreviewBodies : Autodesk.Catalyst.Components.Interfaces.Display.IDisplayNode
+    {
+        public FreewayPreviewBodies(Bodies bodies) : this((Autodesk.Catalyst.Components.Interfaces.Storage.IStorageProvider)null) { }
+
+        public Autodesk.Catalyst.Components.Interfaces.Display.IDisplayNodeGraphicsFactory GraphicsFactory { get; set; }
+        public Autodesk.Catalyst.Components.Interfaces.Storage.IStorageObject GraphicsCache { get; set; }
+    }
+
+    public partial class FreewayPreviewBody
+    {
+        public FreewayPreviewBody() { }
+
+        public FreewayPreviewBody(FreewayPreviewBodies owner) { Owner = owner; }
+    }
+
+    public partial class FreewayBody
+    {
+        public Material Material { get; set; }
+    }
+
+    public partial class FreewayDocument
+    {
+        public Materials Materials { get; } = new Materials();
+
+        /// <summary>The occurrence paths of the document: the root's, then one per component instance below it.</summary>
+        public PathedObjectSet GetOccurrencePaths()
+        {
+            PathedObjectSet paths = new PathedObjectSet();
+            paths.Add(new FreewayOccurrencePath());
+            if (RootComponent != null)
+                AddOccurrencePaths(RootComponent, new List<object>(), paths);
+            return paths;
+        }
+
+        private static void AddOccurrencePaths(ComponentDefinition definition, List<object> parents, PathedObjectSet paths)
+        {
+            foreach (ComponentInstance instance in definition.ReferencedComponentInstances)
+            {
+                List<object> path = new List<object>(parents);
+                path.Add(instance);
+                paths.Add(new FreewayOccurrencePath(new PathedObject(path.ToArray())));
+                AddOccurrencePaths(instance.Child, path, paths);
+            }
+        }
+    }
+
+    public partial class FreewayOccurrencePath
+    {
+        /// <summary>The path of an edge seen through the occurrence.</summary>
+        public static PathedObject ConvertEdgeToScenePath(FreewayOccurrencePath occurrencePath, Edge edge)
+        {
+            List<object> path = new List<object>(occurrencePath.ToArray());
+            path.Add(edge);
+            return new PathedObject(path.ToArray());
+        }
+    }
+
+    /// <summary>An error status code.</summary>
+    public partial class FreewayErrorCode : FreewayStatusCode
+    {
+        public FreewayErrorCode(int code) : base(code, code.ToString()) { }
+    }
+
+    /// <summary>The status codes the commands report (errors are negative).</summary>
+    public static partial class FreewayStatusCodes
+    {
+        public const int FWY_ERROR_EDIT_EDGE_FACES_INTERSECTED = -1;
     }
 }

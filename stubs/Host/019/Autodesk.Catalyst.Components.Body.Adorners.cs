@@ -15,7 +15,6 @@ namespace Autodesk.Catalyst.Components.Body.Adorners
     {
         public FreewayMeshAdorner(PathedObject adornedObject, MeshAdornerStyles style) { AdornedObject = adornedObject; Style = style; }
 
-        public PathedObject AdornedObject { get; private set; }
         public MeshAdornerStyles Style { get; private set; }
     }
 
@@ -23,7 +22,6 @@ namespace Autodesk.Catalyst.Components.Body.Adorners
     {
         public FreewayBodyAdorner(PathedObject adornedObject, MeshAdornerStyles style) { AdornedObject = adornedObject; Style = style; }
 
-        public PathedObject AdornedObject { get; private set; }
         public MeshAdornerStyles Style { get; private set; }
     }
 }

@@ -1,7 +1,5 @@
-// Stand-in for the platform's body objects, the part that part 019 reads: a body's faces, straight edges, and
-// bodies as a collection; not the real API. Properties hold what was set.
-using System.Collections;
-using System.Collections.Generic;
+// Stand-in for the platform's body objects, the part that part 019 reads: an entity's body, adding a body to a
+// collection of bodies, a mesh's payload; not the real API.
 
 namespace Autodesk.Catalyst.Components.Body.Objects
 {
@@ -11,26 +9,14 @@ namespace Autodesk.Catalyst.Components.Body.Objects
         public Body Body { get { return Payload != null ? Payload.Body : null; } }
     }
 
-    public partial class Body
+    public partial class Bodies
     {
-        private Faces mFaces;
-
-        public Faces Faces { get { return mFaces ?? (mFaces = new Faces(this)); } }
-    }
-
-    /// <summary>A straight edge.</summary>
-    public partial class Line : Edge
-    {
-    }
-
-    public partial class Bodies : IEnumerable<Body>
-    {
-        public int Count { get { return Items.Count; } }
-
         public void Add(Body body) { Items.Add(body); }
+    }
 
-        public IEnumerator<Body> GetEnumerator() { return Items.GetEnumerator(); }
-
-        IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
+    public partial class Mesh
+    {
+        /// <summary>What the mesh belongs to (its body).</summary>
+        public Payload Payload { get; set; }
     }
 }

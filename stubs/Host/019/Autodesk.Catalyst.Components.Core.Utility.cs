@@ -1,12 +1,11 @@
-// Stand-in for the platform's pathed object, the part that part 019 adds: its first object, count and
-// objects, cutting it back to the first or last object of a type; equal paths compare equal with ==.
+// Stand-in for the platform's pathed object, the part that part 019 adds: its count and objects, cutting it
+// back to the first or last object of a type; equal paths compare equal with ==.
 using System;
 
 namespace Autodesk.Catalyst.Components.Core.Utility
 {
     public partial class PathedObject
     {
-        public object First { get { return Path.Length == 0 ? null : Path[0]; } }
         public int Count { get { return Path.Length; } }
         public object this[int index] { get { return Path[index]; } }
 

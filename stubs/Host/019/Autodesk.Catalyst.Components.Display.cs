@@ -1,17 +1,9 @@
-// Stand-in for the platform's display, the part that part 019 uses: the properties of a shader attribute, the
-// scene a node is drawn in and its instance id, the key of an attribute group within a scene, a view's frame,
-// pick rays and window points, node paths; not the real API. Properties hold what was set.
+// Stand-in for the platform's display, the part that part 019 uses: the scene a node is drawn in and its
+// instance id, the key of an attribute group within a scene, a view's frame and window points, node paths, a
+// node's opacity attribute;
+// not the real API. Properties hold what was set.
 using System;
 using System.Collections.Generic;
-
-namespace Autodesk.Catalyst.Components.Display.Attributes
-{
-    public partial class ShaderAttribute
-    {
-        public Dictionary<string, object> Properties { get; } = new Dictionary<string, object>();
-        public bool DynamicComposite { get; set; }
-    }
-}
 
 namespace Autodesk.Catalyst.Components.Display.Scene
 {
@@ -41,16 +33,8 @@ namespace Autodesk.Catalyst.Components.Display.Scene
     /// <summary>The view's camera frame and window, as part 019 reads them; they hold what was set.</summary>
     public partial class View
     {
-        public Autodesk.Catalyst.Components.Core.Math.Vector3d Direction { get; set; }
         public Autodesk.Catalyst.Components.Core.Math.Vector3d Up { get; set; }
         public Autodesk.Catalyst.Components.Core.Math.Matrix3d ViewToWorld { get; set; } = Autodesk.Catalyst.Components.Core.Math.Matrix3d.Identity;
-        public System.Drawing.Size Dimensions { get; set; }
-
-        /// <summary>The ray through a window point, along the view direction from the window's plane.</summary>
-        public Autodesk.Catalyst.Components.Core.Math.Ray3d GetPickRay(int x, int y, double tolerance)
-        {
-            return new Autodesk.Catalyst.Components.Core.Math.Ray3d(WindowToWorld(new Autodesk.Catalyst.Components.Core.Math.Point2d(x, y)), Direction);
-        }
 
         public Autodesk.Catalyst.Components.Core.Math.Point3d WindowToWorld(Autodesk.Catalyst.Components.Core.Math.Point2d point)
         {
@@ -74,5 +58,10 @@ namespace Autodesk.Catalyst.Components.Display.Scene
     public partial class Scene
     {
         public uint UniqueInstantiableObjectId { get; set; }
+    }
+
+    public partial class AttributeCollection
+    {
+        public Autodesk.Catalyst.Components.Display.Attributes.OpacityAttribute OpacityAttribute { get { return Find<Autodesk.Catalyst.Components.Display.Attributes.OpacityAttribute>(); } }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the platform's command registry and transactions, the part that part 019 adds: removing a
-// command, the transactions of an undo or redo by index, a sheet's document; not the real API.
+// command, the transactions of an undo or redo by index, a sheet's document, a document's window frame; not
+// the real API.
 using System.Collections.Generic;
 
 namespace Autodesk.Catalyst.Components.Framework.Objects
@@ -23,5 +24,11 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
     public partial class Sheet
     {
         public Document Document { get; set; }
+    }
+
+    public partial class Document
+    {
+        /// <summary>The frame of the document's window.</summary>
+        public Autodesk.Catalyst.Components.Model.Objects.MDIChild MDIChild { get { return DefaultWindow != null ? DefaultWindow.MDIChild : null; } }
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for the platform's appearance (protein) materials of a document, as part 019 uses them: a material
-// named by its asset definition, the document's list of them, and how an instance takes its material; not the
-// real API.
+// named by its asset definition, the document's list of them, and how an instance takes its material; and the
+// display materials with their colours as set; not the real API.
 using System.Collections.Generic;
 
 namespace Autodesk.Catalyst.Components.Interfaces.Core
@@ -38,6 +38,26 @@ namespace Autodesk.Catalyst.Components.Interfaces.Core
             mMaterials.Add(material);
             return material;
         }
+    }
+
+    /// <summary>A display material: its colours, opacity and glossiness, as set.</summary>
+    public partial class Material
+    {
+        public Material() { }
+
+        public Material(Materials owner) { }
+
+        public System.Drawing.Color DiffuseColor { get; set; }
+        public System.Drawing.Color AmbientColor { get; set; }
+        public System.Drawing.Color EmissiveColor { get; set; }
+        public System.Drawing.Color SpecularColor { get; set; }
+        public double Opacity { get; set; }
+        public double Glossiness { get; set; }
+    }
+
+    /// <summary>The display materials of a document.</summary>
+    public partial class Materials
+    {
     }
 
     public enum ProteinMaterialResolution

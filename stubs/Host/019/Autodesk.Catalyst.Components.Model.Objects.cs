@@ -1,5 +1,5 @@
 // Stand-in for the platform's model objects as part 019 reads them: an instance's placement in its parent and
-// its material, a camera's projection, scene and width; not the real API. Properties hold what was set.
+// its material, a camera's projection and scene; not the real API. Properties hold what was set.
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Interfaces.Core;
 
@@ -16,6 +16,5 @@ namespace Autodesk.Catalyst.Components.Model.Objects
     {
         public CameraProjection Projection { get; set; }
         public Autodesk.Catalyst.Components.Display.Scene.Scene Scene { get; set; }
-        public double Width { get; set; }
     }
 }

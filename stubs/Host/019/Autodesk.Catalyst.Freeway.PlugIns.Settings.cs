@@ -11,7 +11,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.Settings
         public bool SymmetryEnabled { get; set; }
         public bool LockModeEnabled { get; set; }
         public bool CurvatureDisplayingEnabled { get; set; }
-        public double Density { get; set; }
+        public int Density { get; set; }
         public double Scale { get; set; }
     }
 }

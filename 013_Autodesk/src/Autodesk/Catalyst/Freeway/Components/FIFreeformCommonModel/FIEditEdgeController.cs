@@ -1,5 +1,6 @@
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Model.Objects;
+using Autodesk.Catalyst.Freeway.Components.FITag;
 using Autodesk.Catalyst.Freeway.Components.UCFreeformInterface;
 
 namespace Autodesk.Catalyst.Freeway.Components.FIFreeformCommonModel
@@ -44,6 +45,15 @@ public partial class FIEditEdgeController : FICurveNetController
         u.y = up.y;
         u.z = up.z;
         aiForm.FreeformKernel.SetView( &d, &u );
+    }
+
+    /// <summary>
+    /// Whether the kernel can merge the second edge into the first, keeping curvature continuity,
+    /// in the way given.
+    /// </summary>
+    public unsafe bool ValidForG2Merge( TagIdType edgeId, TagIdType mergeEdgeId, G2MergeType mergeType )
+    {
+        return m_ctrl->ValidForG2Merge( Edge( edgeId ), Edge( mergeEdgeId ), (int)mergeType );
     }
 
     /// <summary>
