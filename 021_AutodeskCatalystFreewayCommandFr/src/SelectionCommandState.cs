@@ -100,10 +100,11 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
             // The selection is what the other states depend on, so a selection state stays open
             // when the selection is not yet satisfied.
             SelectionDependent = false;
+            // Each state keeps its own picks; the objects already in the command's default set are
+            // taken over when the state uses that selection.
+            mSelectionSet = new FreewaySelectionSet(name);
             if (useSelectionFromDefaultSet)
-                mSelectionSet = interactor.CommandSelectionMode.DefaultSelectionSet;
-            else
-                mSelectionSet = new FreewaySelectionSet(name);
+                mSelectionSet.AddRange(interactor.CommandSelectionMode.DefaultSelectionSet);
         }
 
         #region Properties
@@ -485,11 +486,17 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
         #region Selection events
 
         /// <summary>
-        /// A pick the filters accept is taken into the set and reported.
+        /// A pick the filters accept is taken into the set of the state in focus and reported.
         /// </summary>
         protected virtual void selectionEvents_OnSelectionEventSelect(SelectionEventContext context)
         {
             if (!mActive || context.Selection == null || !IsValidSelection(context.Selection))
+                return;
+            // Of the command's selection states, only the one in focus (whose selection mode is
+            // the command's active one) takes the pick, and not when another state has it.
+            if (mSiblingFilterMode != null &&
+                (mFwInteractor.CommandSelectionMode.ActiveCommandStateSelectionMode != mSiblingFilterMode ||
+                 mSiblingFilterMode.CommandSelectionMode.IsSelectionAddedToOtherSelectionSet(context.Selection)))
                 return;
             PathedObject pathedObject = context.Selection.PathedObject;
             mbPerformingSelection = true;
@@ -499,7 +506,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
                 mSelectedEntityInfo.Clear();
             }
             if (!mSelectionSet.Contains(pathedObject))
-                mSelectionSet.Add(pathedObject);
+                mSelectionSet.Add(context.Selection);
             mLastSelection = context.Selection;
             UpdateSelectedEntityInformation(pathedObject, mSelectionSet as FreewaySelectionSet);
             if (mbCreatesSelectionGraphics)

@@ -33,7 +33,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.Objects
 
         private readonly List<FreewayStatus> mShownErrors = new List<FreewayStatus>();
 
-        public FreewayDocument() { Sheet3D = new FreewaySheet3D { ModelDocument = this }; ActiveModelSheet = Sheet3D; }
+        public FreewayDocument() { Sheet3D = new FreewaySheet3D { ModelDocument = this }; ActiveModelSheet = Sheet3D; ActiveSheet = Sheet3D; }
 
         public FreewaySheet3D Sheet3D { get; set; }
 
@@ -55,7 +55,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.Objects
 
     public partial class FreewayComponent : ComponentDefinition
     {
-        public FreewayComponent() { AssyConstraints = new AssyConstraints(); }
+        public FreewayComponent() { AssyConstraints = new AssyConstraints(); Bodies = new Bodies(); }
 
         public AssyConstraints AssyConstraints { get; private set; }
 

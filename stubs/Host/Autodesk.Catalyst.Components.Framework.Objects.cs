@@ -431,6 +431,8 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
     /// <summary>The objects selected in a document, by path.</summary>
     public partial class SelectionSet : PathedObjectSet
     {
+        /// <summary>Adds the picked object.</summary>
+        public virtual void Add(Selection selection) { Add(selection.PathedObject); }
     }
 
     /// <summary>Stored paths to objects, as a section group keeps the instances it clips.</summary>

@@ -1,3 +1,4 @@
+using Autodesk.Catalyst.Freeway.Properties;
 using Autodesk.Catalyst.Freeway.UI.Controls.Glyph.Controls;
 
 namespace Autodesk.Catalyst.Freeway.UI.BodyModificationCommands.PlugIn
@@ -25,13 +26,15 @@ namespace Autodesk.Catalyst.Freeway.UI.BodyModificationCommands.PlugIn
 
       /// <summary>
       /// The glyph menu entry of an option: the option's name, shown at the given place of the
-      /// glyph.
+      /// glyph on the selection glyph's backgrounds.
       /// </summary>
       internal static FreewayOptionGlyphMenuStruct GlyphMenuStruct(string optionName, GlyphPositionEnum position)
       {
          FreewayOptionGlyphMenuStruct menuStruct = new FreewayOptionGlyphMenuStruct();
          menuStruct.mUniqueID = optionName;
          menuStruct.mPosition = position;
+         menuStruct.mHdlDefault = FreewayResource.SelGlyphBkgDef;
+         menuStruct.mHdlHighlight = FreewayResource.SelGlyphBkgHilite;
          return menuStruct;
       }
    }

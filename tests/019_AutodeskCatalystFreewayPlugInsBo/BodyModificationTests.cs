@@ -1,0 +1,93 @@
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Autodesk.Catalyst.Components.Body.Objects;
+using Autodesk.Catalyst.Components.Core.Math;
+using Autodesk.Catalyst.Components.Core.Utility;
+using Autodesk.Catalyst.Components.Display.Common;
+using Autodesk.Catalyst.Components.Framework.Events;
+using Autodesk.Catalyst.Components.Framework.Objects;
+using Autodesk.Catalyst.Components.Interfaces.Framework;
+using Autodesk.Catalyst.Components.Model.Objects;
+using Autodesk.Catalyst.Freeway.CommandFramework;
+using Autodesk.Catalyst.Freeway.Components.FIRequests;
+using Autodesk.Catalyst.Freeway.Components.FITag;
+using Autodesk.Catalyst.Freeway.PlugIns.Objects;
+using Autodesk.Catalyst.Freeway.UI.BodyModificationCommands.PlugIn;
+using Xunit;
+using Commands = Autodesk.Catalyst.Freeway.Components.FreewayInterfaces.Names.Commands;
+using FreewayApplication = Autodesk.Catalyst.Freeway.Components.Application.Objects.Application;
+
+namespace Tests.BodyModificationCommands
+{
+    [Collection("CommandFramework")]
+    public class BodyModificationTests
+    {
+        private readonly FreewayApplication mApp = new FreewayApplication();
+        private readonly FreewayDocument mDoc = new FreewayDocument();
+        private readonly FreewayComponent mComponent = new FreewayComponent();
+
+        public BodyModificationTests()
+        {
+            mDoc.Application = mApp;
+            mDoc.DefaultWindow = new ModelWindow();
+            mDoc.RootComponent = mComponent;
+            mDoc.Sheet3D.Freeway3DCreationContext.ActiveComponent = mComponent;
+            mApp.ActiveDocument = mDoc;
+            IPlugIn plugIn = new FreewayBodyModificationCommandsPlugIn();
+            plugIn.OnActivate(mApp);
+            plugIn.OnCreateCommands();
+        }
+
+        private FreewayBody AddBody(uint tag, FreewayBodyType type)
+        {
+            var body = new FreewayBody { BodyType = type, Tag = new TagIdType(tag), Owner = mComponent };
+            body.ProviderInformation = new FreewayProviderInformationForBody { mBodyID = body.Tag };
+            mComponent.Bodies.Add(body);
+            return body;
+        }
+
+        private FreewayCmdInteractor Run(string commandId)
+        {
+            var command = (FreewayCommand)mApp.CommandManager.Commands[commandId];
+            command.Execute(mDoc);
+            return command.Interactor;
+        }
+
+        /// <summary>The interactor's command state of the identifier, as the ribbon reaches it.</summary>
+        private static T State<T>(FreewayCmdInteractor interactor, string identifier) where T : FreewayCommandState
+        {
+            var find = typeof(FreewayCmdInteractor).GetMethod("GetCommandState", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(string) }, null);
+            return (T)find.Invoke(interactor, new object[] { identifier });
+        }
+
+        private void Pick(object entity, Point3d at)
+        {
+            var path = new PathedObject(entity);
+            var selection = new ModelSelection(new DefaultSelectionContext(), path, new PickItem { PointWorld = at, PathedObjectFull = path });
+            mApp.EventManager.SelectionEvents.FireSelect(new SelectionEventContext(mApp, null, selection, mDoc.SelectionSet));
+        }
+
+        private void Press(Keys key)
+        {
+            mApp.EventManager.KeyboardEvents.FireKeyDown(new KeyboardEventContext(mApp, null, new KeyEventArgs(key)));
+        }
+
+        [Fact]
+        public void BooleanCutsTheTargetWithTheToolsAndDeletesTheTools()
+        {
+            FreewayBody target = AddBody(1, FreewayBodyType.Extruded);
+            FreewayBody tool = AddBody(2, FreewayBodyType.Extruded);
+            FreewayCmdInteractor interactor = Run(Commands.BooleanCommand);
+            Pick(target, new Point3d(1, 0, 0));
+            Pick(tool, new Point3d(2, 0, 0));
+            State<OptionsCommandState>(interactor, "Options").SelectedOption = "Cut";
+            Press(Keys.Enter);
+
+            var request = mDoc.ProcessedRequests.OfType<FIBooleanModificationRequest>().Single();
+            Assert.Same(target, request.TargetBody);
+            Assert.Same(tool, request.ToolBodies.Single().Body);
+            Assert.Equal(1, request.BooleanOption);
+        }
+    }
+}
