@@ -55,7 +55,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.Objects
 
     public partial class FreewayComponent : ComponentDefinition
     {
-        public FreewayComponent() { AssyConstraints = new AssyConstraints(); Bodies = new Bodies(); }
+        public FreewayComponent() { AssyConstraints = new AssyConstraints(); Bodies = new FreewayBodies(); }
 
         public AssyConstraints AssyConstraints { get; private set; }
 

@@ -177,7 +177,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
             IsDrawSuspended = false;
         }
 
-        private readonly SelectionSet mSelectionSet = new SelectionSet();
+        private readonly SelectionSet mSelectionSet = new FreewaySelectionSet("Document");
         private readonly DocumentSettingsCollection mSettings = new DocumentSettingsCollection();
         private readonly List<Sheet> mSheets = new List<Sheet>();
 

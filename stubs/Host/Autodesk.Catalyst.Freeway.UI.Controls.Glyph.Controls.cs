@@ -55,7 +55,8 @@ namespace Autodesk.Catalyst.Freeway.UI.Controls.Glyph.Controls
         public Rectangle FlyoutGlyphBounds { get; set; }
 
         /// <summary>The image the glyph's regions are laid out on: its icon.</summary>
-        public Bitmap ImageForRegions { get { return GlyphHdlItem.Icon; } }
+        /// <summary>The image of the glyph's regions: its handle's, or a blank one when it has none.</summary>
+        public Bitmap ImageForRegions { get { return GlyphHdlItem.Icon ?? new Bitmap(15, 15); } }
         public string SelectedOption { get; private set; }
 
         public void EnableFMenuItem(string uniqueID, bool enable) { mEnabledMenuItems[uniqueID] = enable; }
