@@ -3,11 +3,15 @@ using System.Reflection;
 using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Body.Objects;
 using Autodesk.Catalyst.Components.Core.Math;
+using Autodesk.Catalyst.Components.Controls.Objects;
 using Autodesk.Catalyst.Components.Core.Utility;
+using Autodesk.Catalyst.Components.Display.Scene;
 using Autodesk.Catalyst.Components.Display.Common;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
+using Autodesk.Catalyst.Components.Interfaces.Storage;
+using Autodesk.Catalyst.Components.Model.Events;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Freeway.CommandFramework;
 using Autodesk.Catalyst.Freeway.Components.FIRequests;
@@ -15,6 +19,8 @@ using Autodesk.Catalyst.Freeway.Components.FITag;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
 using Autodesk.Catalyst.Freeway.UI.BodyModificationCommands.PlugIn;
 using Xunit;
+using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
+using View = Autodesk.Catalyst.Components.Display.Scene.View;
 using Commands = Autodesk.Catalyst.Freeway.Components.FreewayInterfaces.Names.Commands;
 using FreewayApplication = Autodesk.Catalyst.Freeway.Components.Application.Objects.Application;
 
@@ -33,7 +39,11 @@ namespace Tests.BodyModificationCommands
             mDoc.DefaultWindow = new ModelWindow();
             mDoc.RootComponent = mComponent;
             mDoc.Sheet3D.Freeway3DCreationContext.ActiveComponent = mComponent;
+            mDoc.ActiveComponent = mComponent;
+            mDoc.Sheet3D.Scene = new Scene { TopNode = new Group(GlobalStorageProvider.Instance), View = new View() };
             mApp.ActiveDocument = mDoc;
+            mApp.EventManager.Add(new CameraEvents(mApp));
+            Application.ApplicationInstance = mApp;
             IPlugIn plugIn = new FreewayBodyModificationCommandsPlugIn();
             plugIn.OnActivate(mApp);
             plugIn.OnCreateCommands();
@@ -68,6 +78,12 @@ namespace Tests.BodyModificationCommands
             mApp.EventManager.SelectionEvents.FireSelect(new SelectionEventContext(mApp, null, selection, mDoc.SelectionSet));
         }
 
+        /// <summary>A value typed in the state's ribbon spinner.</summary>
+        private void Type(RealValueState state, double value)
+        {
+            state.FreewayRibbonControlSpinner_OnSpinnerValueUpdated(new FreewayRibbonControlSpinner("value", mApp, UnitType.Default) { Value = value });
+        }
+
         private void Press(Keys key)
         {
             mApp.EventManager.KeyboardEvents.FireKeyDown(new KeyboardEventContext(mApp, null, new KeyEventArgs(key)));
@@ -88,6 +104,26 @@ namespace Tests.BodyModificationCommands
             Assert.Same(target, request.TargetBody);
             Assert.Same(tool, request.ToolBodies.Single().Body);
             Assert.Equal(1, request.BooleanOption);
+        }
+    
+        [Fact]
+        public void ScaleScalesTheSelectedBodyAboutTheReferencePoint()
+        {
+            FreewayBody body = AddBody(1, FreewayBodyType.Extruded);
+            body.Solid = true;
+            var axis = new FreewayWorkAxis(mComponent, new Line3d(new Point3d(1, 0, 0), Vector3d.kAxisZ));
+            FreewayCmdInteractor interactor = Run(Commands.ScaleCommand);
+            Pick(body, new Point3d(2, 0, 0));
+            State<SelectionCommandState>(interactor, "Scale Reference Point State").ActivateSlot();
+            Pick(axis, new Point3d(1, 0, 0));
+            Type(State<RealValueState>(interactor, "Scale Factor State"), 2.0);
+            Press(Keys.Enter);
+
+            var request = mDoc.ProcessedRequests.OfType<FIMoveBodyRequest>().Last();
+            Assert.False(request.Preview);
+            Assert.Same(body, request.MovedBodies.Single());
+            Assert.Equal(new Point3d(3, 0, 0), request.Transformation * new Point3d(2, 0, 0));
+            Assert.Equal(new Point3d(1, 0, 0), request.Transformation * new Point3d(1, 0, 0));
         }
     }
 }
