@@ -13,15 +13,13 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
 {
     /// <summary>
     /// Interactor of the material command: takes the bodies, component instances and mesh bodies
-    /// to be given a material and the asset name of the material, and on OK applies that material
-    /// to each of them.
+    /// to be given a material and the asset name of the material typed in the ribbon, and on OK
+    /// applies that material to each of them as one undoable step.
     /// </summary>
     internal class MaterialCommandInteractor : FreewayCmdInteractor
     {
         private const string IDS_MATERIAL_SEL_STATE = "MaterialSelState";
         private const string IDS_MATERIAL_NAME_STATE = "MaterialNameState";
-
-        private string mMaterialName = string.Empty;
 
         public MaterialCommandInteractor(Application app, FreewayDocument doc, Command cmd)
             : base(app, doc, cmd)
@@ -59,23 +57,26 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
         }
 
         /// <summary>
+        /// The asset name of the material, as typed in the ribbon.
+        /// </summary>
+        private string MaterialName
+        {
+            get { return (GetCommandState(IDS_MATERIAL_NAME_STATE) as StringValueCommandState).TextBoxText; }
+        }
+
+        /// <summary>
         /// OK is enabled once a material is named and something is selected.
         /// </summary>
         protected override bool ValidateInputsForRequest(bool preview)
         {
             SelectionCommandState selState = GetCommandState(IDS_MATERIAL_SEL_STATE) as SelectionCommandState;
-            bool readyToApply = mMaterialName.Length > 0 && selState.GetSelectionSet().Count > 0;
+            bool readyToApply = MaterialName.Length > 0 && selState.GetSelectionSet().Count > 0;
             ReadyForApply(readyToApply);
             return readyToApply;
         }
 
         public override void CommandStateEventSink(object sender, CommandStateEventArgs cmdEvent)
         {
-            StringValueCommandEventArgs nameEventArgs = cmdEvent as StringValueCommandEventArgs;
-            if (nameEventArgs != null && nameEventArgs.mContextArg == StringValueCommandEventArgs.ContextArgs.ValueChanged)
-            {
-                mMaterialName = nameEventArgs.mValue;
-            }
             ValidateInputsForRequest(true);
         }
 
@@ -101,17 +102,19 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                 materials.Add(instance != null ? instance.ProteinMaterial : null);
             }
 
-            AdMaterial.ProteinMaterial proteinMaterial = doc.ProteinMaterials.FindByAssetDefinitionName(mMaterialName);
+            string materialName = MaterialName;
+            AdMaterial.ProteinMaterial proteinMaterial = doc.ProteinMaterials.FindByAssetDefinitionName(materialName);
             if (proteinMaterial == null)
             {
                 string assetLibraryIdentifier = AdProteinMatUtility.MaterialLibraryUtil.GetSystemAssetLibraryIdentifier();
                 proteinMaterial = doc.ProteinMaterials.UseSimilar(
-                    new AdMaterial.ProteinMaterial(doc.ProteinMaterials, mMaterialName, assetLibraryIdentifier));
+                    new AdMaterial.ProteinMaterial(doc.ProteinMaterials, materialName, assetLibraryIdentifier));
             }
 
             FreewayApplyProteinMaterialTransaction applyTransaction =
                 new FreewayApplyProteinMaterialTransaction(doc, pathObjs, materials, proteinMaterial);
             applyTransaction.Redo();
+            Application.TransactionManager.CommitTransaction(applyTransaction);
             doc.Draw();
         }
     }

@@ -23,8 +23,6 @@ namespace Autodesk.Catalyst.Components.Model.Objects
     {
         public ModelSheet ActiveModelSheet { get; set; }
 
-        public MDIChild MDIChild { get; set; }
-
         public ModelDocument()
         {
         }

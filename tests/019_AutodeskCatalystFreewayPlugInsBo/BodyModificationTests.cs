@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -16,7 +17,9 @@ using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Freeway.CommandFramework;
 using Autodesk.Catalyst.Freeway.Components.FIRequests;
 using Autodesk.Catalyst.Freeway.Components.FITag;
+using Autodesk.Catalyst.Freeway.PlugIns;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
+using Autodesk.Catalyst.Freeway.UI.Controls.ContextMenu.Manager;
 using Autodesk.Catalyst.Freeway.UI.BodyModificationCommands.PlugIn;
 using Xunit;
 using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
@@ -37,6 +40,7 @@ namespace Tests.BodyModificationCommands
         {
             mDoc.Application = mApp;
             mDoc.DefaultWindow = new ModelWindow();
+            mDoc.MDIChild = new MDIChild();
             mDoc.RootComponent = mComponent;
             mDoc.Sheet3D.Freeway3DCreationContext.ActiveComponent = mComponent;
             mDoc.ActiveComponent = mComponent;
@@ -124,6 +128,28 @@ namespace Tests.BodyModificationCommands
             Assert.Same(body, request.MovedBodies.Single());
             Assert.Equal(new Point3d(3, 0, 0), request.Transformation * new Point3d(2, 0, 0));
             Assert.Equal(new Point3d(1, 0, 0), request.Transformation * new Point3d(1, 0, 0));
+        }
+    
+        [Fact]
+        public void MaterialIsOfferedForBodiesAndGivesTheSelectedInstancesTheTypedMaterial()
+        {
+            var instance = new ComponentInstance { Child = new FreewayComponent() };
+            var query = new CtxMenuCmdQuery(new List<PathedObject> { new PathedObject(instance) });
+            CtxMenuManager.FireCtxMenuCmdQuery(query);
+            Assert.Contains(query.Interests, i => i.CommandIdentifier == Commands.MaterialCommand);
+            query = new CtxMenuCmdQuery(new List<PathedObject> { new PathedObject(new Face()) });
+            CtxMenuManager.FireCtxMenuCmdQuery(query);
+            Assert.DoesNotContain(query.Interests, i => i.CommandIdentifier == Commands.MaterialCommand);
+
+            FreewayCmdInteractor interactor = Run(Commands.MaterialCommand);
+            Pick(instance, Point3d.kOrigin);
+            var name = State<StringValueCommandState>(interactor, "MaterialNameState");
+            name.CreateRibbonUIRepresentation(new ControlDefinitions(), new RibbonPage());
+            name.RibbonTextBox.Text = "Glass";
+            Press(Keys.Enter);
+
+            Assert.Equal("Glass", instance.ProteinMaterial.AssetDefinitionName);
+            Assert.IsType<FreewayApplyProteinMaterialTransaction>(mApp.TransactionManager.Committed.Last());
         }
     }
 }

@@ -29,6 +29,6 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
     public partial class Document
     {
         /// <summary>The frame of the document's window.</summary>
-        public Autodesk.Catalyst.Components.Model.Objects.MDIChild MDIChild { get { return DefaultWindow != null ? DefaultWindow.MDIChild : null; } }
+        public Autodesk.Catalyst.Components.Model.Objects.MDIChild MDIChild { get; set; }
     }
 }
