@@ -19,6 +19,7 @@ using Autodesk.Catalyst.Freeway.Components.FIRequests;
 using Autodesk.Catalyst.Freeway.Components.FITag;
 using Autodesk.Catalyst.Freeway.PlugIns;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
+using Autodesk.Catalyst.Freeway.PlugIns.Settings;
 using Autodesk.Catalyst.Freeway.UI.Controls.ContextMenu.Manager;
 using Autodesk.Catalyst.Freeway.UI.BodyModificationCommands.PlugIn;
 using Xunit;
@@ -150,6 +151,24 @@ namespace Tests.BodyModificationCommands
 
             Assert.Equal("Glass", instance.ProteinMaterial.AssetDefinitionName);
             Assert.IsType<FreewayApplyProteinMaterialTransaction>(mApp.TransactionManager.Committed.Last());
+        }
+    
+        [Fact]
+        public void EdgeEvaluationStartsFromTheSavedCombAndKeepsTheRoundedDensityAndTheScaleSet()
+        {
+            var settings = new BodyModificationSettings { Density = 9, Scale = 4.0 };
+            mApp.Settings[BodyModificationSettings.UniqueId] = settings;
+            FreewayCmdInteractor interactor = Run(Commands.EdgeEvaluationCommand);
+            var density = State<SimpleRealValueState>(interactor, "CombDensity");
+            Assert.Equal(9.0, density.Value);
+
+            Type(density, 7.6);
+            Type(State<SimpleRealValueState>(interactor, "CombScale"), 2.5);
+            Assert.Equal(8.0, density.Value);
+            Press(Keys.Enter);
+
+            Assert.Equal(8, settings.Density);
+            Assert.Equal(2.5, settings.Scale);
         }
     }
 }
