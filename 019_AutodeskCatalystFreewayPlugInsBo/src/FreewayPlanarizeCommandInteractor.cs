@@ -1691,7 +1691,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
         private void OnPlaneSelected(SelectionCommandState selCmdState,
                                      SelectionCommandStateEventArgs args)
         {
-            if (args.mSelectionStateContext == SelectionCommandStateEventArgs.SelectionStateContext.Preselected)
+            if (args.mSelectionStateContext == SelectionCommandStateEventArgs.SelectionStateContext.Selected)
             {
                 FreewaySelectionSet selSet = selCmdState.GetSelectionSet() as FreewaySelectionSet;
 

@@ -13,6 +13,7 @@ using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Model.Events;
+using Autodesk.Catalyst.Components.Model.Graphics;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Freeway.CommandFramework;
 using Autodesk.Catalyst.Freeway.Components.FIRequests;
@@ -46,6 +47,8 @@ namespace Tests.BodyModificationCommands
             mDoc.Sheet3D.Freeway3DCreationContext.ActiveComponent = mComponent;
             mDoc.ActiveComponent = mComponent;
             mDoc.Sheet3D.Scene = new Scene { TopNode = new Group(GlobalStorageProvider.Instance), View = new View() };
+            mDoc.Sheet3D.ActiveCamera = new Camera { Direction = -Vector3d.kAxisZ, Up = Vector3d.kAxisY };
+            mDoc.Sheet3D.GraphicsFactory = new ModelSheetGraphicsFactory();
             mApp.ActiveDocument = mDoc;
             mApp.EventManager.Add(new CameraEvents(mApp));
             Application.ApplicationInstance = mApp;
@@ -60,6 +63,13 @@ namespace Tests.BodyModificationCommands
             body.ProviderInformation = new FreewayProviderInformationForBody { mBodyID = body.Tag };
             mComponent.Bodies.Add(body);
             return body;
+        }
+
+        private Edge AddEdge(FreewayBody body, uint tag)
+        {
+            var edge = new Edge { Payload = new Payload { Body = body }, ProviderInformation = new FreewayProviderInformationForEdge { mEdgeID = new TagIdType(tag) } };
+            body.Edges.Add(edge);
+            return edge;
         }
 
         private FreewayCmdInteractor Run(string commandId)
@@ -169,6 +179,24 @@ namespace Tests.BodyModificationCommands
 
             Assert.Equal(8, settings.Density);
             Assert.Equal(2.5, settings.Scale);
+        }
+    
+        [Fact]
+        public void PlanarizeFlattensThePickedEdgeParallelToThePickedPlane()
+        {
+            FreewayBody body = AddBody(1, FreewayBodyType.Alias);
+            Edge edge = AddEdge(body, 11);
+            var plane = new FreewayWorkPlane(mComponent, new BoundedPlane(new Point3d(0, 0, 5), Vector3d.kAxisZ));
+            Run(Commands.PlanarizeCommand);
+            Pick(edge, Point3d.kOrigin);
+            Pick(plane, new Point3d(0, 0, 5));
+            Press(Keys.Enter);
+
+            var request = mDoc.ProcessedRequests.OfType<FIPlanarizeRequest>().Last();
+            Assert.Equal(new TagIdType(11), request.EditEdge);
+            Assert.False(request.FitPlane);
+            Assert.True(request.PlaneNormal.isParallelTo(Vector3d.kAxisZ, Tol.defaultTol));
+            Assert.Equal(EPlanarizeActionType.PLANARIZE_ACTIONTYPE_FINISH_GESTURE, request.ActionType);
         }
     }
 }
