@@ -49,6 +49,7 @@ namespace Tests.BodyModificationCommands
             mDoc.Sheet3D.Scene = new Scene { TopNode = new Group(GlobalStorageProvider.Instance), View = new View() };
             mDoc.Sheet3D.ActiveCamera = new Camera { Direction = -Vector3d.kAxisZ, Up = Vector3d.kAxisY };
             mDoc.Sheet3D.GraphicsFactory = new ModelSheetGraphicsFactory();
+            mDoc.Sheet3D.Model = new Model { ComponentDefinition = mComponent, ComponentInstance = new ComponentInstance { Child = mComponent } };
             mApp.ActiveDocument = mDoc;
             mApp.EventManager.Add(new CameraEvents(mApp));
             Application.ApplicationInstance = mApp;
@@ -197,6 +198,21 @@ namespace Tests.BodyModificationCommands
             Assert.False(request.FitPlane);
             Assert.True(request.PlaneNormal.isParallelTo(Vector3d.kAxisZ, Tol.defaultTol));
             Assert.Equal(EPlanarizeActionType.PLANARIZE_ACTIONTYPE_FINISH_GESTURE, request.ActionType);
+        }
+    
+        [Fact]
+        public void FormSymmetryTakesThePickedPlaneAsTheMirrorPlaneOfTheBody()
+        {
+            FreewayBody body = AddBody(1, FreewayBodyType.Alias);
+            var plane = new FreewayWorkPlane(mComponent, new BoundedPlane(new Point3d(2, 0, 0), Vector3d.kAxisX));
+            Run(Commands.FormSymmetryCommand);
+            Pick(plane, new Point3d(2, 0, 0));
+
+            var request = mDoc.ProcessedRequests.OfType<FIFormSymmetryRequest>().Last();
+            var data = Assert.IsType<FISetPlaneData>(request.ProcessedData.Single());
+            Assert.Equal(2.0, data.mOrigin.x, 9);
+            Assert.True(data.mNormal.isParallelTo(Vector3d.kAxisX, Tol.defaultTol));
+            Assert.True(request.HasMirrorPlane());
         }
     }
 }
