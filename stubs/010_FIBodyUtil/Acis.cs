@@ -1,5 +1,6 @@
 // Stand-in for the solid modelling kernel's native types that FIBodyUtil uses (entities, entity lists,
-// positions and vectors, exceptions), compiled into FIBodyUtil; not the real API.
+// positions and vectors, exceptions), compiled into FIBodyUtil; not the real API. A face keeps whether it is
+// planar, its plane and its edges; an edge its ends, length, tangency and faces; a list its entities.
 
 internal struct ENTITY
 {
@@ -9,15 +10,23 @@ internal struct BODY
 {
 }
 
-internal struct FACE
+internal unsafe struct FACE
 {
+    public bool plane;
+    public ASM.position root;
+    public ASM.vector normal;
+    public int edgeCount;
+    public fixed long edges[8];
 }
 
-internal struct EDGE
+internal unsafe struct EDGE
 {
     public ASM.position start;
     public ASM.position end;
     public double length;
+    public bool tangent;
+    public int faceCount;
+    public fixed long faces[2];
 }
 
 internal struct VERTEX
@@ -25,8 +34,10 @@ internal struct VERTEX
     public ASM.position position;
 }
 
-internal struct ENTITY_LIST
+internal unsafe struct ENTITY_LIST
 {
+    public int count;
+    public fixed long items[16];
 }
 
 internal struct acis_exception

@@ -2,9 +2,11 @@
 // modelling kernel's queries, the C runtime's allocator and memmove, and the C++ runtime's container and
 // exception helpers. The native half keeps pointers in 32-bit ints, so on a 64-bit Linux process the
 // allocator hands out memory mapped below 2 GB (asked of mmap); elsewhere it falls back to the process
-// heap, which is right for a 32-bit process only; free leaves memory in place. Kernel queries return defaults, except that an edge's and a vertex's positions and an
-// edge's length are read from the entity as set, and a name attribute added to an entity is kept so a later
-// find returns it; the allocator really allocates. Not the real API.
+// heap, which is right for a 32-bit process only; free leaves memory in place. Kernel queries return defaults,
+// except that an edge's and a vertex's positions, an edge's length, tangency, faces, midpoint and nearest
+// point, and a face's planarity, plane, normal and edges are read from the entity as set, and a name
+// attribute added to an entity is kept so a later find returns it; the allocator really allocates. Not the
+// real API.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
@@ -67,7 +69,7 @@ internal unsafe partial class Module1
     internal static bool edge_is_linear_(EDGE* edge) { return false; }
     internal static bool edge_is_circle_(EDGE* edge) { return false; }
     internal static bool edge_is_ellipse_(EDGE* edge) { return false; }
-    internal static bool edge_is_tangent_(EDGE* edge) { return false; }
+    internal static bool edge_is_tangent_(EDGE* edge) { return edge->tangent; }
     internal static bool edge_is_convex_(EDGE* edge) { return false; }
     internal static bool edge_is_concave_(EDGE* edge) { return false; }
     internal static bool edge_is_closed_(EDGE* edge) { return false; }
@@ -78,28 +80,50 @@ internal unsafe partial class Module1
     internal static double edge_length(EDGE* edge) { return edge->length; }
     internal static void edge_start_pos_(EDGE* edge, position* pos) { *pos = edge->start; }
     internal static void edge_end_pos_(EDGE* edge, position* pos) { *pos = edge->end; }
-    internal static void edge_mid_pos_(EDGE* edge, position* pos) { }
+    internal static void edge_mid_pos_(EDGE* edge, position* pos)
+    {
+        pos->x = (edge->start.x + edge->end.x) / 2;
+        pos->y = (edge->start.y + edge->end.y) / 2;
+        pos->z = (edge->start.z + edge->end.z) / 2;
+    }
     internal static bool edge_tangent_at_(EDGE* edge, FACE* face, position* pos, vector* tangent) { return false; }
     internal static void edge_plane_normal_(EDGE* edge, vector* normal) { }
     internal static bool edge_eval_curvature_(EDGE* edge, double param, position* pos, vector* tangent, vector* curvature) { return false; }
     internal static bool edge_is_planar_(EDGE* edge, vector* normal) { return false; }
     internal static bool edge_circle_definition_(EDGE* edge, position* center, vector* normal, double* radius) { return false; }
-    internal static void edge_closest_point_(EDGE* edge, position* pos, position* closest) { }
-    internal static void edge_get_faces_(EDGE* edge, ENTITY_LIST* faces) { }
+    /// <summary>The point of the segment between the edge's ends nearest to the position.</summary>
+    internal static void edge_closest_point_(EDGE* edge, position* pos, position* closest)
+    {
+        Point3d start = new Point3d(edge->start.x, edge->start.y, edge->start.z);
+        Point3d end = new Point3d(edge->end.x, edge->end.y, edge->end.z);
+        Point3d point = new LineSeg3d(start, end).closestPointTo(new Point3d(pos->x, pos->y, pos->z));
+        closest->x = point.x;
+        closest->y = point.y;
+        closest->z = point.z;
+    }
+    internal static void edge_get_faces_(EDGE* edge, ENTITY_LIST* faces) { for (int i = 0; i < edge->faceCount; i++) AddToList(faces, edge->faces[i]); }
     internal static void edge_connected_free_edges_(EDGE* edge, ENTITY_LIST* edges) { }
     internal static void edge_smooth_connected_edges_(EDGE* edge, ENTITY_LIST* edges) { }
     internal static void edge_inner_loop_edges_(EDGE* edge, ENTITY_LIST* edges) { }
     internal static void vertex_pos_(VERTEX* vertex, position* pos) { *pos = vertex->position; }
     internal static void vertex_get_edges_(VERTEX* vertex, ENTITY_LIST* edges) { }
-    internal static bool face_plane_info_(FACE* face, position* root, vector* normal) { return false; }
-    internal static void face_normal_at_(FACE* face, position* pos, vector* normal) { }
+    internal static bool face_plane_info_(FACE* face, position* root, vector* normal)
+    {
+        if (face->plane)
+        {
+            *root = face->root;
+            *normal = face->normal;
+        }
+        return face->plane;
+    }
+    internal static void face_normal_at_(FACE* face, position* pos, vector* normal) { *normal = face->normal; }
     internal static void face_normal_axis_(FACE* face, position* pos, position* foot, vector* normal) { }
     internal static void face_cone_axis_(FACE* face, position* root, vector* axis) { }
     internal static bool face_cylinder_definition_(FACE* face, position* root, vector* axis, double* radius, bool* reversed) { return false; }
     internal static bool face_sphere_definition_(FACE* face, position* center, double* radius) { return false; }
     internal static EDGE* face_nearest_edge_(FACE* face, position* pos, position* nearest) { return null; }
     internal static bool face_nearest_external_loop_point_(FACE* face, position* pos, position* nearest) { return false; }
-    internal static void face_get_edges_(FACE* face, bool externalLoopOnly, ENTITY_LIST* edges) { }
+    internal static void face_get_edges_(FACE* face, bool externalLoopOnly, ENTITY_LIST* edges) { for (int i = 0; i < face->edgeCount; i++) AddToList(edges, face->edges[i]); }
     internal static void face_coplanar_faces_(FACE* face, ENTITY_LIST* faces) { }
     internal static BODY* face_get_body_(FACE* face) { return null; }
     internal static double face_area(FACE* face) { return 0.0; }
@@ -112,8 +136,10 @@ internal unsafe partial class Module1
     internal static ENTITY* body_first_vertex_(BODY* body) { return null; }
     internal static BODY* make_planar_sheet_body_(position* root, vector* normal, double width, double height) { return (BODY*)AllocateAsmBuffer((uint)sizeof(BODY)); }
     internal static BODY* make_acorn_body_(position* pos) { return (BODY*)AllocateAsmBuffer((uint)sizeof(BODY)); }
-    internal static int entity_list_count_(ENTITY_LIST* list) { return 0; }
-    internal static ENTITY* entity_list_at_(ENTITY_LIST* list, int index) { return null; }
+    internal static int entity_list_count_(ENTITY_LIST* list) { return list->count; }
+    internal static ENTITY* entity_list_at_(ENTITY_LIST* list, int index) { return (ENTITY*)list->items[index]; }
+
+    private static void AddToList(ENTITY_LIST* list, long entity) { list->items[list->count++] = entity; }
     internal static Curve3d _FIGetEdgeCurve(EDGE* edge) { return null; }
     internal static Surface _FIGetFaceSurface(FACE* face) { return null; }
     internal static bool _FIGetFaceFaceDistance(FACE* face1, Matrix3d transform1, FACE* face2, Matrix3d transform2, double* distance) { return false; }
@@ -121,7 +147,7 @@ internal unsafe partial class Module1
     internal static BODY* _FIMakeWireBody(Curve3d curve) { return (BODY*)AllocateAsmBuffer((uint)sizeof(BODY)); }
     internal static bool face_is_cyl_(FACE* face) { return false; }
     internal static bool face_is_cone_(FACE* face) { return false; }
-    internal static bool face_is_plane_(FACE* face) { return false; }
+    internal static bool face_is_plane_(FACE* face) { return face->plane; }
     internal static bool face_is_plane_bs3_(FACE* face) { return false; }
     internal static bool face_is_spline_(FACE* face) { return false; }
     internal static bool face_is_fillet_(FACE* face) { return false; }

@@ -1,6 +1,8 @@
+extern alias BodyUtil;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Body.Objects;
 using Autodesk.Catalyst.Components.Core.Math;
@@ -24,6 +26,8 @@ using Autodesk.Catalyst.Freeway.PlugIns.Settings;
 using Autodesk.Catalyst.Freeway.UI.Controls.ContextMenu.Manager;
 using Autodesk.Catalyst.Freeway.UI.BodyModificationCommands.PlugIn;
 using Xunit;
+using EDGE = BodyUtil::EDGE;
+using FACE = BodyUtil::FACE;
 using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
 using View = Autodesk.Catalyst.Components.Display.Scene.View;
 using Commands = Autodesk.Catalyst.Freeway.Components.FreewayInterfaces.Names.Commands;
@@ -64,6 +68,40 @@ namespace Tests.BodyModificationCommands
             body.ProviderInformation = new FreewayProviderInformationForBody { mBodyID = body.Tag };
             mComponent.Bodies.Add(body);
             return body;
+        }
+
+        /// <summary>A planar face of the body, known to the solid kernel by its tag.</summary>
+        private unsafe Face AddPlanarFace(FreewayBody body, Point3d root, Vector3d normal)
+        {
+            FACE* native = (FACE*)Marshal.AllocHGlobal(sizeof(FACE));
+            *native = default(FACE);
+            native->plane = true;
+            native->root.x = root.x; native->root.y = root.y; native->root.z = root.z;
+            native->normal.x = normal.x; native->normal.y = normal.y; native->normal.z = normal.z;
+            var face = new FreewayFace { Payload = new Payload { Body = body } };
+            face.ProviderInformation = new FreewayProviderInformationForFace { mFaceID = FITagUtil.Register(TagEntityKind.Face, native) };
+            body.Faces.Add(face);
+            return face;
+        }
+
+        /// <summary>A straight edge of the body between the faces, known to the solid kernel by its tag.</summary>
+        private unsafe Edge AddLine(FreewayBody body, Point3d start, Point3d end, bool tangent, params Face[] faces)
+        {
+            EDGE* native = (EDGE*)Marshal.AllocHGlobal(sizeof(EDGE));
+            *native = default(EDGE);
+            native->start.x = start.x; native->start.y = start.y; native->start.z = start.z;
+            native->end.x = end.x; native->end.y = end.y; native->end.z = end.z;
+            native->tangent = tangent;
+            foreach (Face face in faces)
+            {
+                FACE* nativeFace = (FACE*)FITagUtil.FIGetFaceFromTag(((FreewayProviderInformationForFace)face.ProviderInformation).mFaceID);
+                native->faces[native->faceCount++] = (long)nativeFace;
+                nativeFace->edges[nativeFace->edgeCount++] = (long)native;
+            }
+            var edge = new Line { Curve = new LineSeg3d(start, end), Payload = new Payload { Body = body } };
+            edge.ProviderInformation = new FreewayProviderInformationForEdge { mEdgeID = FITagUtil.Register(TagEntityKind.Edge, native) };
+            body.Edges.Add(edge);
+            return edge;
         }
 
         private Edge AddEdge(FreewayBody body, uint tag)
@@ -213,6 +251,25 @@ namespace Tests.BodyModificationCommands
             Assert.Equal(2.0, data.mOrigin.x, 9);
             Assert.True(data.mNormal.isParallelTo(Vector3d.kAxisX, Tol.defaultTol));
             Assert.True(request.HasMirrorPlane());
+        }
+    
+        [Fact]
+        public void InsertEdgeJoinsTheTwoPickedEdgesAcrossTheirSharedFace()
+        {
+            FreewayBody body = AddBody(1, FreewayBodyType.Alias);
+            Face top = AddPlanarFace(body, new Point3d(0, 0, 1), Vector3d.kAxisZ);
+            Face side = AddPlanarFace(body, new Point3d(0, 0, 0), Vector3d.kAxisX);
+            Edge first = AddLine(body, new Point3d(0, 0, 1), new Point3d(4, 0, 1), false, top, side);
+            Edge second = AddLine(body, new Point3d(0, 3, 1), new Point3d(4, 3, 1), false, top);
+            Run(Commands.InsertEdgeCommand);
+            Pick(first, new Point3d(1, -0.2, 1));
+            Pick(second, new Point3d(3, 3.1, 1));
+            Press(Keys.Enter);
+
+            var request = mDoc.ProcessedRequests.OfType<FIInsertEdgeRequest>().Single();
+            Assert.Equal(((FreewayProviderInformationForFace)top.ProviderInformation).mFaceID, request.TargetFaceId);
+            Assert.Equal(new Point3d(1, 0, 1), request.ToolWire.start);
+            Assert.Equal(new Point3d(3, 3, 1), request.ToolWire.end);
         }
     }
 }
