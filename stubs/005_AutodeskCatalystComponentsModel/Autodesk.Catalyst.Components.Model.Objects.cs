@@ -53,9 +53,16 @@ namespace Autodesk.Catalyst.Components.Model.Objects
 
     public partial class WorkPlane : WorkGeometry
     {
+        private BoundedPlane mLocation;
+
         public WorkPlane(ComponentDefinition provider, BoundedPlane location) : base(provider) { Location = location; }
 
-        public BoundedPlane Location { get; set; }
+        /// <summary>Where the plane lies; each read gives a copy, which the caller may change.</summary>
+        public BoundedPlane Location
+        {
+            get { return mLocation == null ? null : new BoundedPlane(mLocation.pointOnPlane, mLocation.directionU, mLocation.directionV); }
+            set { mLocation = value; }
+        }
 
         public override string ToString(int precision) { return Text; }
     }

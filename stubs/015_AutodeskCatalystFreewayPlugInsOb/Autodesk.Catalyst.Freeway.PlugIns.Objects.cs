@@ -23,7 +23,22 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.Objects
 
         public List<FreewayChangeRequest> ProcessedRequests { get { return mProcessedRequests; } }
 
-        public Entity GetEntityFromTag(TagIdType tag) { return null; }
+        /// <summary>The body, face or edge of the tag among the bodies of the document's components, or null.</summary>
+        public Entity GetEntityFromTag(TagIdType tag)
+        {
+            List<FreewayBody> bodies = new List<FreewayBody>();
+            if (RootComponent != null)
+                RootComponent.GetAllBodies(true, ref bodies);
+            foreach (FreewayBody body in bodies)
+            {
+                if (body.Tag == tag)
+                    return body;
+                Entity entity = (Entity)body.GetFaceFromTag(tag) ?? body.GetEdgeFromTag(tag);
+                if (entity != null)
+                    return entity;
+            }
+            return null;
+        }
 
         public void ProcessChangeRequest(FreewayChangeRequest request, ref FreewayStatus status)
         {

@@ -104,6 +104,11 @@ namespace Tests.BodyModificationCommands
             return edge;
         }
 
+        private static TagIdType TagOf(Face face)
+        {
+            return ((FreewayProviderInformationForFace)face.ProviderInformation).mFaceID;
+        }
+
         private Edge AddEdge(FreewayBody body, uint tag)
         {
             var edge = new Edge { Payload = new Payload { Body = body }, ProviderInformation = new FreewayProviderInformationForEdge { mEdgeID = new TagIdType(tag) } };
@@ -270,6 +275,27 @@ namespace Tests.BodyModificationCommands
             Assert.Equal(((FreewayProviderInformationForFace)top.ProviderInformation).mFaceID, request.TargetFaceId);
             Assert.Equal(new Point3d(1, 0, 1), request.ToolWire.start);
             Assert.Equal(new Point3d(3, 3, 1), request.ToolWire.end);
+        }
+    
+        [Fact]
+        public void DraftTurnsThePickedFaceAndItsTangentChainAboutTheNeutralPlane()
+        {
+            FreewayBody body = AddBody(1, FreewayBodyType.Extruded);
+            Face side = AddPlanarFace(body, new Point3d(2, 0, 0), Vector3d.kAxisX);
+            Face next = AddPlanarFace(body, new Point3d(2, 2, 0), new Vector3d(1, 1, 0).normal());
+            AddLine(body, new Point3d(2, 1, -1), new Point3d(2, 1, 1), true, side, next);
+            var neutral = new FreewayWorkPlane(mComponent, new BoundedPlane(Point3d.kOrigin, Vector3d.kAxisZ));
+            FreewayCmdInteractor interactor = Run(Commands.DraftFaceCommand);
+            Pick(neutral, Point3d.kOrigin);
+            Pick(side, new Point3d(2, 0, 0.5));
+            Type(State<AngularValueCommandState>(interactor, "DraftAngleCmdState"), 0.1);
+            Press(Keys.Enter);
+
+            var request = mDoc.ProcessedRequests.OfType<FIDraftFaceRequest>().Last();
+            Assert.False(request.Preview);
+            Assert.Equal(new[] { TagOf(side), TagOf(next) }, request.FacesToBeDrafted.Keys);
+            Assert.True(request.NeutralPlane.normal.isParallelTo(Vector3d.kAxisZ, Tol.defaultTol));
+            Assert.Equal(0.1, request.DraftAngle1, 9);
         }
     }
 }
