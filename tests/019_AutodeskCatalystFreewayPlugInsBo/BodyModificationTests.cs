@@ -18,6 +18,7 @@ using Autodesk.Catalyst.Components.Model.Events;
 using Autodesk.Catalyst.Components.Model.Graphics;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Freeway.CommandFramework;
+using Autodesk.Catalyst.Freeway.Components.ComponentRequests;
 using Autodesk.Catalyst.Freeway.Components.FIRequests;
 using Autodesk.Catalyst.Freeway.Components.FITag;
 using Autodesk.Catalyst.Freeway.PlugIns;
@@ -296,6 +297,27 @@ namespace Tests.BodyModificationCommands
             Assert.Equal(new[] { TagOf(side), TagOf(next) }, request.FacesToBeDrafted.Keys);
             Assert.True(request.NeutralPlane.normal.isParallelTo(Vector3d.kAxisZ, Tol.defaultTol));
             Assert.Equal(0.1, request.DraftAngle1, 9);
+        }
+    
+        [Fact]
+        public void EnclosureBoxesThePickedToolInANewGlassComponent()
+        {
+            FreewayBody tool = AddBody(1, FreewayBodyType.eBodyTypeSolid);
+            FreewayCmdInteractor interactor = Run(Commands.EnclosureCommand);
+            Pick(tool, Point3d.kOrigin);
+            Type(State<RealValueState>(interactor, "IDS_OFFSET_CMDSTATE"), 0.5);
+            Press(Keys.Enter);
+
+            var created = mDoc.ProcessedRequests.OfType<NewComponentRequest>().Single().CreatedComponentInstance;
+            var emptyBody = mDoc.ProcessedRequests.OfType<FIEmptyBodyRequest>().Single().GetEmptyBody();
+            var request = mDoc.ProcessedRequests.OfType<FIEnclosureRequest>().Single();
+            Assert.Same(tool, request.Tools.Single().Object);
+            Assert.True(request.ComputeOuter);
+            Assert.Equal(EnclosureType.eBox, request.EnclosureType);
+            Assert.Equal(0.5, request.OuterOffset);
+            Assert.Same(created, request.TargetComponentPath.Object);
+            Assert.Equal(emptyBody, request.EmptyBody);
+            Assert.Equal("Glass-010", created.ProteinMaterial.AssetDefinitionName);
         }
     }
 }
