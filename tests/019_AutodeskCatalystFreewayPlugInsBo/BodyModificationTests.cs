@@ -131,6 +131,13 @@ namespace Tests.BodyModificationCommands
             return (T)find.Invoke(interactor, new object[] { identifier });
         }
 
+        /// <summary>The interactor's one command state of the type.</summary>
+        private static T State<T>(FreewayCmdInteractor interactor) where T : FreewayCommandState
+        {
+            var states = (List<FreewayCommandState>)typeof(FreewayCmdInteractor).GetField("mCommandStates", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(interactor);
+            return states.OfType<T>().Single();
+        }
+
         private void Pick(object entity, Point3d at)
         {
             var path = new PathedObject(entity);
@@ -142,6 +149,16 @@ namespace Tests.BodyModificationCommands
         private void Type(RealValueState state, double value)
         {
             state.FreewayRibbonControlSpinner_OnSpinnerValueUpdated(new FreewayRibbonControlSpinner("value", mApp, UnitType.Default) { Value = value });
+        }
+
+        /// <summary>The state's ribbon spinner of the identifier, as the ribbon shows it.</summary>
+        private FreewayRibbonControlSpinner Spinner(IImplementsRibbonUIRepresentation state, string identifier)
+        {
+            var page = new RibbonPage();
+            state.CreateRibbonUIRepresentation(new ControlDefinitions(), page);
+            var controls = page.Groups.SelectMany(g => g.Controls).ToList();
+            controls.AddRange(controls.OfType<RibbonPageSubGroup>().SelectMany(g => g.Controls).ToList());
+            return controls.OfType<FreewayRibbonControlSpinner>().Single(c => c.UniqueIdentifier == identifier);
         }
 
         private void Press(Keys key)
@@ -318,6 +335,21 @@ namespace Tests.BodyModificationCommands
             Assert.Same(created, request.TargetComponentPath.Object);
             Assert.Equal(emptyBody, request.EmptyBody);
             Assert.Equal("Glass-010", created.ProteinMaterial.AssetDefinitionName);
+        }
+    
+        [Fact]
+        public void MoveTranslatesThePickedBodyByTheTypedDistance()
+        {
+            FreewayBody body = AddBody(1, FreewayBodyType.Extruded);
+            body.Solid = true;
+            FreewayCmdInteractor interactor = Run(Commands.MoveCommand);
+            Pick(body, Point3d.kOrigin);
+            Spinner(State<TransformationCommandState>(interactor), "MoveCommand.XDistance").FireSpinnerValueUpdated(3.0);
+            Press(Keys.Enter);
+
+            var request = mDoc.ProcessedRequests.OfType<FIMoveBodyRequest>().Last();
+            Assert.Same(body, request.MovedBodies.Single());
+            Assert.Equal(new Point3d(3, 0, 0), request.Transformation * Point3d.kOrigin);
         }
     }
 }
