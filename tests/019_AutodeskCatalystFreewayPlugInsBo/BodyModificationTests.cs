@@ -63,9 +63,9 @@ namespace Tests.BodyModificationCommands
             plugIn.OnCreateCommands();
         }
 
-        private FreewayBody AddBody(uint tag, FreewayBodyType type)
+        private unsafe FreewayBody AddBody(FreewayBodyType type)
         {
-            var body = new FreewayBody { BodyType = type, Tag = new TagIdType(tag), Owner = mComponent };
+            var body = new FreewayBody { BodyType = type, Tag = FITagUtil.Register(TagEntityKind.Body, (void*)Marshal.AllocHGlobal(8)), Owner = mComponent };
             body.ProviderInformation = new FreewayProviderInformationForBody { mBodyID = body.Tag };
             mComponent.Bodies.Add(body);
             return body;
@@ -169,8 +169,8 @@ namespace Tests.BodyModificationCommands
         [Fact]
         public void BooleanCutsTheTargetWithTheToolsAndDeletesTheTools()
         {
-            FreewayBody target = AddBody(1, FreewayBodyType.Extruded);
-            FreewayBody tool = AddBody(2, FreewayBodyType.Extruded);
+            FreewayBody target = AddBody(FreewayBodyType.Extruded);
+            FreewayBody tool = AddBody(FreewayBodyType.Extruded);
             FreewayCmdInteractor interactor = Run(Commands.BooleanCommand);
             Pick(target, new Point3d(1, 0, 0));
             Pick(tool, new Point3d(2, 0, 0));
@@ -186,7 +186,7 @@ namespace Tests.BodyModificationCommands
         [Fact]
         public void ScaleScalesTheSelectedBodyAboutTheReferencePoint()
         {
-            FreewayBody body = AddBody(1, FreewayBodyType.Extruded);
+            FreewayBody body = AddBody(FreewayBodyType.Extruded);
             body.Solid = true;
             var axis = new FreewayWorkAxis(mComponent, new Line3d(new Point3d(1, 0, 0), Vector3d.kAxisZ));
             FreewayCmdInteractor interactor = Run(Commands.ScaleCommand);
@@ -246,7 +246,7 @@ namespace Tests.BodyModificationCommands
         [Fact]
         public void PlanarizeFlattensThePickedEdgeParallelToThePickedPlane()
         {
-            FreewayBody body = AddBody(1, FreewayBodyType.Alias);
+            FreewayBody body = AddBody(FreewayBodyType.Alias);
             Edge edge = AddEdge(body, 11);
             var plane = new FreewayWorkPlane(mComponent, new BoundedPlane(new Point3d(0, 0, 5), Vector3d.kAxisZ));
             Run(Commands.PlanarizeCommand);
@@ -264,7 +264,7 @@ namespace Tests.BodyModificationCommands
         [Fact]
         public void FormSymmetryTakesThePickedPlaneAsTheMirrorPlaneOfTheBody()
         {
-            FreewayBody body = AddBody(1, FreewayBodyType.Alias);
+            FreewayBody body = AddBody(FreewayBodyType.Alias);
             var plane = new FreewayWorkPlane(mComponent, new BoundedPlane(new Point3d(2, 0, 0), Vector3d.kAxisX));
             Run(Commands.FormSymmetryCommand);
             Pick(plane, new Point3d(2, 0, 0));
@@ -279,7 +279,7 @@ namespace Tests.BodyModificationCommands
         [Fact]
         public void InsertEdgeJoinsTheTwoPickedEdgesAcrossTheirSharedFace()
         {
-            FreewayBody body = AddBody(1, FreewayBodyType.Alias);
+            FreewayBody body = AddBody(FreewayBodyType.Alias);
             Face top = AddPlanarFace(body, new Point3d(0, 0, 1), Vector3d.kAxisZ);
             Face side = AddPlanarFace(body, new Point3d(0, 0, 0), Vector3d.kAxisX);
             Edge first = AddLine(body, new Point3d(0, 0, 1), new Point3d(4, 0, 1), false, top, side);
@@ -298,7 +298,7 @@ namespace Tests.BodyModificationCommands
         [Fact]
         public void DraftTurnsThePickedFaceAndItsTangentChainAboutTheNeutralPlane()
         {
-            FreewayBody body = AddBody(1, FreewayBodyType.Extruded);
+            FreewayBody body = AddBody(FreewayBodyType.Extruded);
             Face side = AddPlanarFace(body, new Point3d(2, 0, 0), Vector3d.kAxisX);
             Face next = AddPlanarFace(body, new Point3d(2, 2, 0), new Vector3d(1, 1, 0).normal());
             AddLine(body, new Point3d(2, 1, -1), new Point3d(2, 1, 1), true, side, next);
@@ -319,7 +319,7 @@ namespace Tests.BodyModificationCommands
         [Fact]
         public void EnclosureBoxesThePickedToolInANewGlassComponent()
         {
-            FreewayBody tool = AddBody(1, FreewayBodyType.eBodyTypeSolid);
+            FreewayBody tool = AddBody(FreewayBodyType.eBodyTypeSolid);
             FreewayCmdInteractor interactor = Run(Commands.EnclosureCommand);
             Pick(tool, Point3d.kOrigin);
             Type(State<RealValueState>(interactor, "IDS_OFFSET_CMDSTATE"), 0.5);
@@ -340,7 +340,7 @@ namespace Tests.BodyModificationCommands
         [Fact]
         public void MoveTranslatesThePickedBodyByTheTypedDistance()
         {
-            FreewayBody body = AddBody(1, FreewayBodyType.Extruded);
+            FreewayBody body = AddBody(FreewayBodyType.Extruded);
             body.Solid = true;
             FreewayCmdInteractor interactor = Run(Commands.MoveCommand);
             Pick(body, Point3d.kOrigin);
@@ -350,6 +350,22 @@ namespace Tests.BodyModificationCommands
             var request = mDoc.ProcessedRequests.OfType<FIMoveBodyRequest>().Last();
             Assert.Same(body, request.MovedBodies.Single());
             Assert.Equal(new Point3d(3, 0, 0), request.Transformation * Point3d.kOrigin);
+        }
+    
+        [Fact]
+        public void EditEdgeMovesAPointOfThePickedEdge()
+        {
+            FreewayBody body = AddBody(FreewayBodyType.Alias);
+            Edge edge = AddLine(body, Point3d.kOrigin, new Point3d(4, 0, 0), false);
+            FreewayCmdInteractor interactor = Run(Commands.EditEdgeCommand);
+            Pick(edge, new Point3d(1, 0, 0));
+            State<PointManipulatorsCommandState>(interactor, "PointManipCmdState").MovePoint(1, new Point3d(4, 2, 0));
+            Press(Keys.Enter);
+
+            var request = mDoc.ProcessedRequests.OfType<FIEditEdgeRequest>().Last();
+            var move = request.ProcessedData.OfType<FIEditEdgeMovePointRequestData>().Last();
+            Assert.Equal(1, move.mEditPointId);
+            Assert.Equal(new Point3d(4, 2, 0), (Point3d)move.mNewPosition);
         }
     }
 }

@@ -440,7 +440,7 @@ namespace Autodesk.Catalyst.Freeway.Components.FIRequests
     /// <summary>
     /// Base of the freeform kernel's requests: the edited body and edges, the symmetry setting, the mirror
     /// plane a request was given, and the curve-net controller the request works through. The kernel is
-    /// absent, so edges have no points.
+    /// absent, so an edge's points are the ends of the curve the document's edge holds.
     /// </summary>
     public abstract partial class FIFreeformRequest : FIModificationRequest
     {
@@ -483,7 +483,17 @@ namespace Autodesk.Catalyst.Freeway.Components.FIRequests
             inPlane2 = mMirrorNormal.crossProduct(inPlane1);
         }
 
-        public bool GetEdgePoints(TagIdType edgeId, ref ValueType[] points, ref int[] pointIds) { return false; }
+        public bool GetEdgePoints(TagIdType edgeId, ref ValueType[] points, ref int[] pointIds)
+        {
+            Edge edge = Document.GetEntityFromTag(edgeId) as Edge;
+            Point3d start = Point3d.kOrigin, end = Point3d.kOrigin;
+            if (edge == null || edge.Curve == null || !edge.Curve.hasStartPoint(ref start) || !edge.Curve.hasEndPoint(ref end))
+                return false;
+            points = new ValueType[] { start, end };
+            pointIds = new int[] { 0, 1 };
+            return true;
+        }
+
         public void GetMirrorEdges(FreewayBody body, TagIdType edgeId, ref HashSet<TagIdType> mirrorEdgeIds) { }
     }
 
