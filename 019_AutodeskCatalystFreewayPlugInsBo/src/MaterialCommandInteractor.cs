@@ -114,7 +114,6 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             FreewayApplyProteinMaterialTransaction applyTransaction =
                 new FreewayApplyProteinMaterialTransaction(doc, pathObjs, materials, proteinMaterial);
             applyTransaction.Redo();
-            Application.TransactionManager.CommitTransaction(applyTransaction);
             doc.Draw();
         }
     }

@@ -1,5 +1,6 @@
-// Stand-in for the platform's Freeway transactions (undoable steps recorded on a document, platform
-// transactions), compiled into part 015's assembly because it needs the document; not the real API.
+// Stand-in for the platform's Freeway transactions (undoable steps recorded on a document's transaction
+// manager when made, platform transactions), compiled into part 015's assembly because it needs the
+// document; not the real API.
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
 
@@ -11,6 +12,9 @@ namespace Autodesk.Catalyst.Freeway.Components.FreewayFramework
             : base(document != null && document.Application != null ? document.Application.TransactionManager : null, document)
         {
             Preview = preview;
+            // A step made on a document is recorded with the document's transaction manager.
+            if (TransactionManager != null)
+                TransactionManager.CommitTransaction(this);
         }
 
         public new FreewayDocument Document { get { return base.Document as FreewayDocument; } }
