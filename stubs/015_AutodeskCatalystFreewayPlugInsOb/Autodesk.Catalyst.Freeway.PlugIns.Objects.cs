@@ -267,14 +267,33 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.Objects
     /// <summary>A path from the top of the assembly to an occurrence, with the transformation it nets.</summary>
     public partial class FreewayOccurrencePath : PathedObject
     {
-        public FreewayOccurrencePath() { NetTransformation = Matrix3d.Identity; }
+        private Matrix3d? mNetTransformation;
 
-        public FreewayOccurrencePath(PathedObject pathedObject) : base(pathedObject) { NetTransformation = Matrix3d.Identity; }
+        public FreewayOccurrencePath() { }
+
+        public FreewayOccurrencePath(PathedObject pathedObject) : base(pathedObject) { }
 
         /// <summary>The path of one entry.</summary>
-        public FreewayOccurrencePath(object pathEntry) : base(new object[] { pathEntry }) { NetTransformation = Matrix3d.Identity; }
+        public FreewayOccurrencePath(object pathEntry) : base(new object[] { pathEntry }) { }
 
-        public Matrix3d NetTransformation { get; set; }
+        /// <summary>The transformation set, or else the placements of the path's instances, root first.</summary>
+        public Matrix3d NetTransformation
+        {
+            get
+            {
+                if (mNetTransformation != null)
+                    return mNetTransformation.Value;
+                Matrix3d net = Matrix3d.Identity;
+                foreach (object entry in Path)
+                {
+                    ComponentInstance instance = entry as ComponentInstance;
+                    if (instance != null)
+                        net = net * instance.ChildToParentTransform;
+                }
+                return net;
+            }
+            set { mNetTransformation = value; }
+        }
         public string ObjectPath { get; set; }
 
         public bool IsLeafVisible() { return true; }

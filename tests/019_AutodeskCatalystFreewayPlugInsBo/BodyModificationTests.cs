@@ -140,7 +140,11 @@ namespace Tests.BodyModificationCommands
 
         private void Pick(object entity, Point3d at)
         {
-            var path = new PathedObject(entity);
+            Pick(new PathedObject(entity), at);
+        }
+
+        private void Pick(PathedObject path, Point3d at)
+        {
             var selection = new ModelSelection(new DefaultSelectionContext(), path, new PickItem { PointWorld = at, PathedObjectFull = path });
             mApp.EventManager.SelectionEvents.FireSelect(new SelectionEventContext(mApp, null, selection, mDoc.SelectionSet));
         }
@@ -171,18 +175,21 @@ namespace Tests.BodyModificationCommands
         {
             FreewayBody target = AddBody(FreewayBodyType.Extruded);
             FreewayBody tool = AddBody(FreewayBodyType.Extruded);
+            var placed = new ComponentInstance { Child = new FreewayComponent(), ChildToParentTransform = new Matrix3d(new Vector3d(0, 0, 5)) };
             FreewayCmdInteractor interactor = Run(Commands.BooleanCommand);
             Pick(target, new Point3d(1, 0, 0));
-            Pick(tool, new Point3d(2, 0, 0));
+            Pick(new PathedObject(placed, tool), new Point3d(2, 0, 5));
             State<OptionsCommandState>(interactor, "Options").SelectedOption = "Cut";
             Press(Keys.Enter);
 
             var request = mDoc.ProcessedRequests.OfType<FIBooleanModificationRequest>().Single();
             Assert.Same(target, request.TargetBody);
             Assert.Same(tool, request.ToolBodies.Single().Body);
+            Assert.Equal(new Point3d(0, 0, 5), request.ToolBodies.Single().Transform * Point3d.kOrigin);
             Assert.Equal(1, request.BooleanOption);
+            Assert.Contains(mDoc.ProcessedRequests.OfType<FIDeleteBodyRequest>(), r => r.Bodies.Any(b => b.Value == tool));
         }
-    
+
         [Fact]
         public void ScaleScalesTheSelectedBodyAboutTheReferencePoint()
         {
