@@ -1,6 +1,7 @@
 // Stand-in for the solid modelling kernel's native types that FIBodyUtil uses (entities, entity lists,
 // positions and vectors, exceptions), compiled into FIBodyUtil; not the real API. A face keeps whether it is
-// planar, its plane and its edges; an edge its ends, length, tangency and faces; a list its entities.
+// planar or a reblend fillet, its plane, radius and edges; an edge its ends, length, tangency and faces; a
+// list its entities.
 
 internal struct ENTITY
 {
@@ -13,6 +14,8 @@ internal struct BODY
 internal unsafe struct FACE
 {
     public bool plane;
+    public bool reblend;
+    public double radius;
     public ASM.position root;
     public ASM.vector normal;
     public int edgeCount;

@@ -4,7 +4,7 @@
 // allocator hands out memory mapped below 2 GB (asked of mmap); elsewhere it falls back to the process
 // heap, which is right for a 32-bit process only; free leaves memory in place. Kernel queries return defaults,
 // except that an edge's and a vertex's positions, an edge's length, tangency, faces, midpoint and nearest
-// point, and a face's planarity, plane, normal and edges are read from the entity as set, and a name
+// point, and a face's planarity, plane, normal, edges and reblend fillet radius are read from the entity as set, and a name
 // attribute added to an entity is kept so a later find returns it; the allocator really allocates. Not the
 // real API.
 using System;
@@ -153,8 +153,8 @@ internal unsafe partial class Module1
     internal static bool face_is_fillet_(FACE* face) { return false; }
     internal static bool face_is_sphere_(FACE* face) { return false; }
     internal static bool face_is_torus_(FACE* face) { return false; }
-    internal static bool face_is_fillet_reblend_(FACE* face) { return false; }
-    internal static double face_get_fillet_reblend_radius_(FACE* face) { return 0.0; }
+    internal static bool face_is_fillet_reblend_(FACE* face) { return face->reblend; }
+    internal static double face_get_fillet_reblend_radius_(FACE* face) { return face->radius; }
     internal static int face_get_fillet_reblend_convexity_(FACE* face) { return 0; }
     internal static bool faces_are_connected(FACE* first, FACE* second, bool internalOnly) { return false; }
     internal static int get_circular_pattern_id(ENTITY* face) { return 0; }

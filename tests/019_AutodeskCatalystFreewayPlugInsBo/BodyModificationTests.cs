@@ -85,6 +85,16 @@ namespace Tests.BodyModificationCommands
             return face;
         }
 
+        private unsafe Face AddReblendFace(FreewayBody body, double radius)
+        {
+            Face face = AddPlanarFace(body, Point3d.kOrigin, Vector3d.kAxisZ);
+            FACE* native = (FACE*)FITagUtil.FIGetFaceFromTag(TagOf(face));
+            native->plane = false;
+            native->reblend = true;
+            native->radius = radius;
+            return face;
+        }
+
         /// <summary>A straight edge of the body between the faces, known to the solid kernel by its tag.</summary>
         private unsafe Edge AddLine(FreewayBody body, Point3d start, Point3d end, bool tangent, params Face[] faces)
         {
@@ -373,6 +383,97 @@ namespace Tests.BodyModificationCommands
             var move = request.ProcessedData.OfType<FIEditEdgeMovePointRequestData>().Last();
             Assert.Equal(1, move.mEditPointId);
             Assert.Equal(new Point3d(4, 2, 0), (Point3d)move.mNewPosition);
+        }
+    
+        [Fact]
+        public void SelectionFiltersRefuseTheWrongEntityAndAnEmptySelectionKeepsOKOff()
+        {
+            FreewayBody sheet = AddBody(FreewayBodyType.SurfaceBody);
+            Face face = AddPlanarFace(AddBody(FreewayBodyType.Extruded), Point3d.kOrigin, Vector3d.kAxisZ);
+            FreewayCmdInteractor boolean = Run(Commands.BooleanCommand);
+            Pick(face, Point3d.kOrigin);
+            Assert.Empty(State<SelectionCommandState>(boolean, "Target").GetSelectionSet());
+            Press(Keys.Enter);
+            Assert.True(boolean.IsInteracting);
+            Assert.Empty(mDoc.ProcessedRequests);
+            Press(Keys.Escape);
+
+            FreewayCmdInteractor scale = Run(Commands.ScaleCommand);
+            Pick(sheet, Point3d.kOrigin);
+            Assert.Empty(State<SelectionCommandState>(scale, "Select Products To Be Scaled State").GetSelectionSet());
+        }
+
+        [Fact]
+        public void DraftChainsOnlyPlanarFacesAcrossTangentEdges()
+        {
+            FreewayBody body = AddBody(FreewayBodyType.Extruded);
+            Face side = AddPlanarFace(body, new Point3d(2, 0, 0), Vector3d.kAxisX);
+            Face next = AddPlanarFace(body, new Point3d(2, 2, 0), new Vector3d(1, 1, 0).normal());
+            Face sharp = AddPlanarFace(body, new Point3d(0, -2, 0), -Vector3d.kAxisY);
+            Face curved = AddReblendFace(body, 1.0);
+            Face beyond = AddPlanarFace(body, new Point3d(0, 4, 0), Vector3d.kAxisY);
+            AddLine(body, new Point3d(2, 1, -1), new Point3d(2, 1, 1), true, side, next);
+            AddLine(body, new Point3d(2, -1, -1), new Point3d(2, -1, 1), false, side, sharp);
+            AddLine(body, new Point3d(2, 0, -1), new Point3d(2, 0, 1), true, side, curved);
+            AddLine(body, new Point3d(1, 3, -1), new Point3d(1, 3, 1), false, next, beyond);
+            FreewayCmdInteractor interactor = Run(Commands.DraftFaceCommand);
+            Pick(new FreewayWorkPlane(mComponent, new BoundedPlane(Point3d.kOrigin, Vector3d.kAxisZ)), Point3d.kOrigin);
+            Pick(side, new Point3d(2, 0, 0.5));
+            Type(State<AngularValueCommandState>(interactor, "DraftAngleCmdState"), 0.1);
+            Press(Keys.Enter);
+
+            var request = mDoc.ProcessedRequests.OfType<FIDraftFaceRequest>().Last();
+            Assert.Equal(new[] { TagOf(side), TagOf(next) }, request.FacesToBeDrafted.Keys);
+        }
+
+        [Fact]
+        public void InsertEdgeWithoutASharedFaceAsksForTheFaceAndMakesNoRequest()
+        {
+            FreewayBody body = AddBody(FreewayBodyType.Alias);
+            Edge first = AddLine(body, Point3d.kOrigin, new Point3d(4, 0, 0), false, AddPlanarFace(body, Point3d.kOrigin, Vector3d.kAxisZ));
+            Edge second = AddLine(body, new Point3d(0, 3, 0), new Point3d(4, 3, 0), false, AddPlanarFace(body, Point3d.kOrigin, Vector3d.kAxisY));
+            FreewayCmdInteractor interactor = Run(Commands.InsertEdgeCommand);
+            Pick(first, new Point3d(1, 0, 0));
+            Pick(second, new Point3d(1, 3, 0));
+            Press(Keys.Enter);
+
+            Assert.True(State<GlyphableSelectionCommandStateRbC>(interactor, "FaceSelCmdState").Enable);
+            Assert.Empty(mDoc.ProcessedRequests.OfType<FIInsertEdgeRequest>());
+        }
+
+        [Fact]
+        public void MoveTweaksPlainFacesFirstAndReblendFacesByAscendingRadius()
+        {
+            FreewayBody body = AddBody(FreewayBodyType.Extruded);
+            body.Solid = true;
+            Face wide = AddReblendFace(body, 3.0);
+            Face plain = AddPlanarFace(body, Point3d.kOrigin, Vector3d.kAxisX);
+            Face narrow = AddReblendFace(body, 1.0);
+            FreewayCmdInteractor interactor = Run(Commands.MoveCommand);
+            foreach (Face face in new[] { wide, plain, narrow })
+                Pick(face, Point3d.kOrigin);
+            Spinner(State<TransformationCommandState>(interactor), "MoveCommand.XDistance").FireSpinnerValueUpdated(1.0);
+
+            var request = mDoc.ProcessedRequests.OfType<FITweakFaceRequest>().Last();
+            Assert.Equal(new[] { TagOf(plain), TagOf(narrow), TagOf(wide) }, request.Faces.Select(f => f.FaceId));
+        }
+
+        [Fact]
+        public void EditEdgeStepsAreUndoneAndRedoneOnTheEditedBody()
+        {
+            FreewayBody body = AddBody(FreewayBodyType.Alias);
+            Edge edge = AddLine(body, Point3d.kOrigin, new Point3d(4, 0, 0), false);
+            FreewayCmdInteractor interactor = Run(Commands.EditEdgeCommand);
+            Pick(edge, new Point3d(1, 0, 0));
+            State<PointManipulatorsCommandState>(interactor, "PointManipCmdState").MovePoint(1, new Point3d(4, 2, 0));
+            var request = mDoc.ProcessedRequests.OfType<FIEditEdgeRequest>().Last();
+            Transaction step = mApp.TransactionManager.Committed.Last(t => t.GetType().Name == "EditEdgeStepTransaction");
+
+            step.Undo();
+            Assert.Equal(body.Tag, request.LastUndoRedoBody);
+            Assert.Contains(edge, State<SelectionCommandState>(interactor, "EdgeSelCmdState").GetSelectionSet().Select(p => p.Object));
+            step.Redo();
+            Assert.Equal(body.Tag, request.LastUndoRedoBody);
         }
     }
 }
