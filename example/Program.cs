@@ -19,6 +19,8 @@ namespace Example
             Application application = new Autodesk.Catalyst.Freeway.Components.Application.Objects.Application();
             // Parts 021 and 016: the command framework's plug-in is activated and the feature commands registered.
             CommandFrameworkStart.Start(application);
+            // Part 019: the body modification commands' plug-in is activated and its commands registered.
+            BodyModificationStart.Start(application);
             // Part 013: the freeform kernel's native memory is released when the application closes.
             application.ApplicationEvents.OnApplicationClose += AliasShutter.ApplicationEvents_OnApplicationClose;
 
@@ -44,6 +46,9 @@ namespace Example
                 case "revolve":
                     // Parts 021 and 016: the revolve command takes a profile and an axis and issues its request.
                     return CommandFrameworkStart.Revolve(application, args);
+                case "body-modification":
+                    // Part 019: a body modification command runs by its identifier on picks and typed values.
+                    return BodyModificationStart.Run(application, args);
                 case "connection-check":
                     // Part 001: the host reports a failed connection to the web service at the address given.
                     MainApp.Instance.ServletsUrl = args.Length > 1 ? args[1] : null;
@@ -51,7 +56,7 @@ namespace Example
                     Console.WriteLine("checked " + MainApp.Instance.ServletsUrl);
                     return 0;
                 default:
-                    Console.WriteLine("usage: Example connection-check <url> | revolve [ax ay az] | render-frame | dwf-import-line x1 y1 z1 x2 y2 z2 | pointcloud <import|export|merge|tagbox|copy> ...");
+                    Console.WriteLine("usage: Example connection-check <url> | revolve [ax ay az] | body-modification <command id> <pick|field=value>... | render-frame | dwf-import-line x1 y1 z1 x2 y2 z2 | pointcloud <import|export|merge|tagbox|copy> ...");
                     return 1;
             }
         }

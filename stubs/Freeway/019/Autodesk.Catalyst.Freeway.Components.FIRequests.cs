@@ -37,6 +37,7 @@ namespace Autodesk.Catalyst.Freeway.Components.FIRequests
             : base(document, component, preview)
         {
             OccurrencePaths = new List<FreewayOccurrencePath>();
+            Transformation = Matrix3d.Identity;
         }
 
         public List<FreewayOccurrencePath> OccurrencePaths { get; private set; }

@@ -1,0 +1,147 @@
+// Joins folder 019 (body modification commands) to the start: the host activates the plug-in, which registers
+// its commands; `body-modification <command id> <pick|field=value>...` runs the command on a small model (an
+// extruded solid "box", a second solid "tool", a work plane "plane" and a work axis "axis"), picks the named
+// objects, types each value in the command's ribbon field whose name ends as given, applies, and prints the
+// requests handed to the document.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Windows.Forms;
+using Autodesk.Catalyst.Components.Controls;
+using Autodesk.Catalyst.Components.Controls.Objects;
+using Autodesk.Catalyst.Components.Core.Math;
+using Autodesk.Catalyst.Components.Core.Utility;
+using Autodesk.Catalyst.Components.Display.Common;
+using Autodesk.Catalyst.Components.Display.Scene;
+using Autodesk.Catalyst.Components.Framework.Events;
+using Autodesk.Catalyst.Components.Framework.Objects;
+using Autodesk.Catalyst.Components.Interfaces.Storage;
+using Autodesk.Catalyst.Components.Model.Events;
+using Autodesk.Catalyst.Components.Model.Graphics;
+using Autodesk.Catalyst.Components.Model.Objects;
+using Autodesk.Catalyst.Freeway.Components.FITag;
+using Autodesk.Catalyst.Freeway.PlugIns.Objects;
+using Autodesk.Catalyst.Freeway.UI.BodyModificationCommands.PlugIn;
+using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
+using View = Autodesk.Catalyst.Components.Display.Scene.View;
+
+namespace Example
+{
+    public static class BodyModificationStart
+    {
+        private const string PlugInName = "FreewayBodyModificationCommandsPlugIn";
+
+        /// <summary>The host activates the plug-in, gives it its ribbon controls and lets it create its commands.</summary>
+        public static void Start(Application application)
+        {
+            IPlugIn plugIn = new FreewayBodyModificationCommandsPlugIn();
+            plugIn.OnActivate(application);
+            application.ControlManager.ControlContexts.Add(new ControlContext(PlugInName));
+            plugIn.OnCreateCommands();
+        }
+
+        public static int Run(Application application, string[] args)
+        {
+            var component = new FreewayComponent();
+            var document = new FreewayDocument { Application = application, RootComponent = component, ActiveComponent = component, MDIChild = new MDIChild() };
+            document.Sheet3D.Freeway3DCreationContext.ActiveComponent = component;
+            document.Sheet3D.Scene = new Scene { TopNode = new Group(GlobalStorageProvider.Instance), View = new View() };
+            document.Sheet3D.ActiveCamera = new Camera { Direction = -Vector3d.kAxisZ, Up = Vector3d.kAxisY };
+            document.Sheet3D.GraphicsFactory = new ModelSheetGraphicsFactory();
+            document.Sheet3D.Model = new Model { ComponentDefinition = component, ComponentInstance = new ComponentInstance { Child = component } };
+            document.DefaultWindow = new ModelWindow();
+            application.ActiveDocument = document;
+            Application.ApplicationInstance = application;
+            application.EventManager.Add(new CameraEvents(application));
+            var model = new Dictionary<string, object>
+            {
+                { "box", Solid(component) },
+                { "tool", Solid(component) },
+                { "plane", new FreewayWorkPlane(component, new BoundedPlane(Point3d.kOrigin, Vector3d.kAxisZ)) },
+                { "axis", new FreewayWorkAxis(component, new Line3d(new Point3d(1, 0, 0), Vector3d.kAxisZ)) },
+            };
+
+            Command command = args.Length > 1 ? application.CommandManager.Commands[args[1]] : null;
+            if (command == null)
+            {
+                Console.WriteLine("usage: Example body-modification <command id> <box|tool|plane|axis|field=value>...");
+                return 1;
+            }
+            command.Execute(document);
+            foreach (string arg in args.Skip(2))
+            {
+                string[] field = arg.Split('=');
+                if (field.Length == 2)
+                    Spinner(application, field[0]).FireSpinnerValueUpdated(double.Parse(field[1], CultureInfo.InvariantCulture));
+                else
+                    Pick(application, document, model[arg]);
+            }
+            application.EventManager.KeyboardEvents.FireKeyDown(new KeyboardEventContext(application, null, new KeyEventArgs(Keys.Enter)));
+
+            foreach (FreewayChangeRequest request in document.ProcessedRequests.Distinct())
+                Console.WriteLine(Describe(request, model));
+            return document.ProcessedRequests.Count > 0 ? 0 : 1;
+        }
+
+        private static unsafe FreewayBody Solid(FreewayComponent component)
+        {
+            var body = new FreewayBody { BodyType = FreewayBodyType.Extruded, Solid = true, Owner = component };
+            body.Tag = FITagUtil.Register(TagEntityKind.Body, (void*)System.Runtime.InteropServices.Marshal.AllocHGlobal(8));
+            body.ProviderInformation = new FreewayProviderInformationForBody { mBodyID = body.Tag };
+            component.Bodies.Add(body);
+            return body;
+        }
+
+        private static void Pick(Application application, Document document, object entity)
+        {
+            var path = new PathedObject(entity);
+            var selection = new ModelSelection(new DefaultSelectionContext(), path, new PickItem { PointWorld = Point3d.kOrigin, PathedObjectFull = path });
+            application.EventManager.SelectionEvents.FireSelect(new SelectionEventContext(application, null, selection, document.SelectionSet));
+        }
+
+        /// <summary>The ribbon field of the running command whose name ends as given, as the ribbon shows it.</summary>
+        private static FreewayRibbonControlSpinner Spinner(Application application, string name)
+        {
+            var context = new CommandEventQueryRibbonCategoriesContext();
+            application.CommandManager.FireQueryRibbonCategories(context);
+            var controls = context.PageCategories.SelectMany(c => c.Pages).SelectMany(p => p.Groups).SelectMany(g => g.Controls).ToList();
+            controls.AddRange(controls.OfType<RibbonPageSubGroup>().SelectMany(g => g.Controls).ToList());
+            return controls.OfType<FreewayRibbonControlSpinner>().First(s => s.UniqueIdentifier.EndsWith(name));
+        }
+
+        /// <summary>The name of a model object, or of the body a request holds it by.</summary>
+        private static string NameOf(object value, Dictionary<string, object> model)
+        {
+            var held = value is FreewayBody || value == null ? null : value.GetType().GetProperty("Body");
+            object entity = held != null ? held.GetValue(value, null) : value;
+            return model.Where(m => m.Value == entity).Select(m => m.Key).FirstOrDefault();
+        }
+
+        /// <summary>The request's kind and what it was handed: values, model objects by name, points moved to.</summary>
+        private static string Describe(FreewayChangeRequest request, Dictionary<string, object> model)
+        {
+            var parts = new List<string> { request.GetType().Name };
+            string[] skipped = { "Document", "Preview", "ForPreview", "Disposed" };
+            foreach (var property in request.GetType().GetProperties().Where(p => !skipped.Contains(p.Name) && p.GetIndexParameters().Length == 0))
+            {
+                object value = property.GetValue(request, null);
+                string name = NameOf(value, model);
+                if (value is IEnumerable && !(value is string))
+                    name = string.Join(",", ((IEnumerable)value).Cast<object>().Select(v => NameOf(v, model)).Where(n => n != null));
+                else if (value is Matrix3d)
+                {
+                    Point3d moved = (Matrix3d)value * new Point3d(1, 1, 1);
+                    if (!moved.isEqualTo(new Point3d(1, 1, 1)))
+                        name = string.Format(CultureInfo.InvariantCulture, "(1 1 1) to ({0:0.###} {1:0.###} {2:0.###})", moved.x, moved.y, moved.z);
+                }
+                else if (name == null && value != null && (value.GetType().IsPrimitive || value.GetType().IsEnum))
+                    name = Convert.ToString(value, CultureInfo.InvariantCulture);
+                if (!string.IsNullOrEmpty(name))
+                    parts.Add(property.Name + ": " + name);
+            }
+            return string.Join("; ", parts);
+        }
+    }
+}
