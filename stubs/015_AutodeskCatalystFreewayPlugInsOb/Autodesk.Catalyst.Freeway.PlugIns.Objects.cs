@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using Autodesk.Catalyst.Components.Body.Objects;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
+using Autodesk.Catalyst.Components.Interfaces.Core;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Types;
 using Autodesk.Catalyst.Components.Model.Objects;
@@ -66,6 +67,42 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.Objects
 
         /// <summary>The path to the occurrence being edited (the top of the assembly here).</summary>
         public FreewayOccurrencePath FreewayActiveOccurrencePath() { return new FreewayOccurrencePath(); }
+
+        public ProteinMaterials ProteinMaterials { get; } = new ProteinMaterials();
+        public ComponentDefinition ActiveComponent { get; set; }
+        public int ComponentCount { get; set; }
+
+        /// <summary>The body of the tag in the active component, or null.</summary>
+        public Body GetBodyFromTag(TagIdType tag)
+        {
+            FreewayComponent component = Sheet3D.Freeway3DCreationContext.ActiveComponent;
+            return component != null ? component.GetBodyFromTag(tag) : null;
+        }
+
+        public void VisitAnnotations(FreewayAnnotationUpdater updater) { }
+
+        public Materials Materials { get; } = new Materials();
+
+        /// <summary>The occurrence paths of the document: the root's, then one per component instance below it.</summary>
+        public PathedObjectSet GetOccurrencePaths()
+        {
+            PathedObjectSet paths = new PathedObjectSet();
+            paths.Add(new FreewayOccurrencePath());
+            if (RootComponent != null)
+                AddOccurrencePaths(RootComponent, new List<object>(), paths);
+            return paths;
+        }
+
+        private static void AddOccurrencePaths(ComponentDefinition definition, List<object> parents, PathedObjectSet paths)
+        {
+            foreach (ComponentInstance instance in definition.ReferencedComponentInstances)
+            {
+                List<object> path = new List<object>(parents);
+                path.Add(instance);
+                paths.Add(new FreewayOccurrencePath(new PathedObject(path.ToArray())));
+                AddOccurrencePaths(instance.Child, path, paths);
+            }
+        }
     }
 
     public partial class FreewayComponent : ComponentDefinition
@@ -76,6 +113,64 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.Objects
 
         public PhysicalProperty PhysicalProperty { get; set; }
         public OriginWorkGeometry Origin { get; } = new OriginWorkGeometry();
+
+        public List<FreewayMeshBody> MeshBodies { get; } = new List<FreewayMeshBody>();
+        public Sketches Sketches { get; } = new Sketches();
+        public FreewayWorkGeometries WorkFeatures { get; } = new FreewayWorkGeometries();
+        public FreewaySurfaceGroups FreewaySurfaceGroups { get; } = new FreewaySurfaceGroups();
+        public List<FreewayAnnotationPlane> AnnotationPlanes { get; } = new List<FreewayAnnotationPlane>();
+
+        public Body GetBodyFromTag(TagIdType tag)
+        {
+            if (Bodies != null)
+            {
+                foreach (Body body in Bodies)
+                {
+                    FreewayBody freewayBody = body as FreewayBody;
+                    if (freewayBody != null && freewayBody.Tag == tag)
+                        return body;
+                }
+            }
+            return null;
+        }
+
+        public Face GetFaceFromId(TagIdType tag)
+        {
+            if (Bodies != null)
+            {
+                foreach (Body body in Bodies)
+                {
+                    FreewayBody freewayBody = body as FreewayBody;
+                    Face face = freewayBody != null ? freewayBody.GetFaceFromTag(tag) : null;
+                    if (face != null)
+                        return face;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>Adds the component's bodies, and with recursive those of the components it places.</summary>
+        public void GetAllBodies(bool recursive, ref List<FreewayBody> bodies)
+        {
+            if (Bodies != null)
+            {
+                foreach (Body body in Bodies)
+                {
+                    if (body is FreewayBody)
+                        bodies.Add(body as FreewayBody);
+                }
+            }
+            if (!recursive)
+                return;
+            foreach (ComponentInstance instance in ReferencedComponentInstances)
+            {
+                FreewayComponent child = instance.Child as FreewayComponent;
+                if (child != null)
+                    child.GetAllBodies(true, ref bodies);
+            }
+        }
+
+        public Autodesk.Catalyst.Components.Interfaces.Storage.IStorageObject GraphicsCache { get; set; }
     }
 
     /// <summary>One status: zero is OK, a positive code a warning, a negative code an error.</summary>
@@ -94,6 +189,9 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.Objects
 
     public partial class FreewayPreviewBody : FreewayBody
     {
+        public FreewayPreviewBody() { }
+
+        public FreewayPreviewBody(FreewayPreviewBodies owner) { Owner = owner; }
     }
 
     public partial class FreewayPreviewFace : Face
@@ -115,6 +213,10 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.Objects
         public FreewayComponent Component { get; private set; }
         public virtual SurfaceGroupType SurfaceGroupType { get { return SurfaceGroupType.Defective; } }
         public virtual bool IsNameEditable() { return true; }
+
+        public List<FreewayBody> Bodies { get; } = new List<FreewayBody>();
+        public int BodyCount { get { return Bodies.Count; } }
+        public FreewayComponent FreewayComponent { get { return Component; } }
     }
 
     public partial class FreewayAssyConstraint
@@ -142,6 +244,27 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.Objects
         public PhysicalProperty PhysicalProperty { get; set; }
 
         public double CalculateBodyVolume() { return 0.0; }
+
+        public string FreewayDisplayName { get; set; }
+
+        public Edge GetEdgeFromTag(TagIdType tag)
+        {
+            return Edges.Find(e => e.ProviderInformation is FreewayProviderInformationForEdge &&
+                ((FreewayProviderInformationForEdge)e.ProviderInformation).mEdgeID == tag);
+        }
+
+        public Face GetFaceFromTag(TagIdType tag)
+        {
+            foreach (Face face in Faces)
+            {
+                FreewayProviderInformationForFace info = face.ProviderInformation as FreewayProviderInformationForFace;
+                if (info != null && info.mFaceID == tag)
+                    return face;
+            }
+            return null;
+        }
+
+        public Material Material { get; set; }
     }
 
     public partial class FreewayProviderInformationForEdge : EntityProviderInformation
@@ -151,6 +274,10 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.Objects
 
     public partial class Freeway3DADimension : StorageObject
     {
+        public bool Locked { get; set; }
+        public bool FadeColor { get; set; }
+
+        public void UpdateDimensionDisplayNode(Autodesk.Catalyst.Components.Interfaces.Display.UpdateFlags flags) { }
     }
 
     /// <summary>A change to the document, carried out when the document processes it.</summary>
@@ -235,6 +362,8 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.Objects
     {
         public Sketch ActiveSketch { get; set; }
         public FreewayComponent ActiveComponent { get; set; }
+
+        public FreewayOccurrencePath ActiveOccurrencePath { get; set; } = new FreewayOccurrencePath();
     }
 
     public partial class Sketch
@@ -303,6 +432,67 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.Objects
 
         /// <summary>The scene path of an occurrence's component (none here).</summary>
         public static PathedObject ConvertFreewayOccurrenceToComponentScenePath(FreewayOccurrencePath occurrencePath) { return null; }
+
+        /// <summary>The path, cut back to its last component instance when occurrenceOnly.</summary>
+        public FreewayOccurrencePath(PathedObject path, bool occurrenceOnly) : this(path)
+        {
+            if (occurrenceOnly)
+                PopToLast(typeof(ComponentInstance), true);
+        }
+
+        /// <summary>The component instances of the path, root first.</summary>
+        public List<ComponentInstance> AllInstances()
+        {
+            List<ComponentInstance> instances = new List<ComponentInstance>();
+            for (int i = 0; i < Count; i++)
+            {
+                ComponentInstance instance = this[i] as ComponentInstance;
+                if (instance != null)
+                    instances.Add(instance);
+            }
+            return instances;
+        }
+
+        public ComponentInstance LeafComponentInstance
+        {
+            get
+            {
+                List<ComponentInstance> instances = AllInstances();
+                return instances.Count > 0 ? instances[instances.Count - 1] : null;
+            }
+        }
+
+        public FreewayComponent LeafFreewayComponent
+        {
+            get
+            {
+                ComponentInstance leaf = LeafComponentInstance;
+                return leaf != null ? leaf.Child as FreewayComponent : null;
+            }
+        }
+
+        /// <summary>True when this path starts with every object of the other.</summary>
+        public bool BeginsWith(PathedObject other)
+        {
+            if (other == null || other.Count > Count)
+                return false;
+            for (int i = 0; i < other.Count; i++)
+            {
+                if (!Equals(this[i], other[i]))
+                    return false;
+            }
+            return true;
+        }
+
+        public bool Contains(PathedObject other) { return BeginsWith(other); }
+
+        /// <summary>The path of an edge seen through the occurrence.</summary>
+        public static PathedObject ConvertEdgeToScenePath(FreewayOccurrencePath occurrencePath, Edge edge)
+        {
+            List<object> path = new List<object>(occurrencePath.ToArray());
+            path.Add(edge);
+            return new PathedObject(path.ToArray());
+        }
     }
 
     public enum FreewayBodyType
@@ -320,6 +510,8 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.Objects
     public partial class FreewayComponentInstance : ComponentInstance
     {
         public Autodesk.Catalyst.Components.Framework.Objects.Application Application { get; set; }
+
+        public string FreewayDisplayName { get; set; }
     }
 
     /// <summary>The material properties of a body or component.</summary>
@@ -328,9 +520,14 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.Objects
         public double Density { get; set; }
     }
 
-    public partial class FreewayPreviewBodies : Bodies
+    public partial class FreewayPreviewBodies : Bodies, Autodesk.Catalyst.Components.Interfaces.Display.IDisplayNode
     {
         public FreewayPreviewBodies(IStorageProvider provider) : base(provider) { }
+
+        public FreewayPreviewBodies(Bodies bodies) : this((Autodesk.Catalyst.Components.Interfaces.Storage.IStorageProvider)null) { }
+
+        public Autodesk.Catalyst.Components.Interfaces.Display.IDisplayNodeGraphicsFactory GraphicsFactory { get; set; }
+        public Autodesk.Catalyst.Components.Interfaces.Storage.IStorageObject GraphicsCache { get; set; }
     }
 
     public partial class FreewayMeshBody : Body
@@ -358,5 +555,76 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.Objects
     public partial class FreewayProviderInformationForVertex : EntityProviderInformation
     {
         public TagIdType mVertexID;
+    }
+
+    public partial class FreewayBodies : Bodies
+    {
+    }
+
+    public partial class Sketches : List<Sketch>
+    {
+    }
+
+    public partial class FreewayWorkGeometries : List<WorkGeometry>
+    {
+    }
+
+    public partial class FreewaySurfaceGroups : List<FreewaySurfaceGroup>
+    {
+        public List<FreewayBody> Bodies { get; } = new List<FreewayBody>();
+        public int BodyCount { get { return Bodies.Count; } }
+
+        public FreewaySurfaceGroup GetDefaultGroup() { return Count > 0 ? this[0] : null; }
+    }
+
+    public partial class FreewayAnnotationPlane
+    {
+        public List<Freeway3DADimension> Freeway3DADimensions { get; } = new List<Freeway3DADimension>();
+    }
+
+    /// <summary>Visits the document's annotations to bring them up to date.</summary>
+    public partial class FreewayAnnotationUpdater
+    {
+    }
+
+    /// <summary>A feature of a component, with the faces it made.</summary>
+    public partial class FreewayFeature
+    {
+        public FreewayComponent Component { get; set; }
+        public List<FreewayFace> Faces { get; } = new List<FreewayFace>();
+
+        public List<FreewayFace> GetFeatureFaces() { return Faces; }
+    }
+
+    public partial class FreewayFaceSet
+    {
+        public List<FreewayFace> Faces { get; } = new List<FreewayFace>();
+
+        public List<FreewayFace> GetFeatureFaces() { return Faces; }
+    }
+
+    public partial class FreewayPatternOccurrence
+    {
+        public FreewayPattern Pattern { get; set; }
+        public List<FreewayFace> Faces { get; } = new List<FreewayFace>();
+
+        public List<FreewayFace> GetFeatureFaces() { return Faces; }
+    }
+
+    public partial class FreewayPattern
+    {
+        public FreewayComponent Component { get; set; }
+    }
+
+    /// <summary>An error status code.</summary>
+    public partial class FreewayErrorCode : FreewayStatusCode
+    {
+        public FreewayErrorCode(int code) : base(code, code.ToString()) { }
+    }
+
+    /// <summary>The status codes the commands report (errors are negative).</summary>
+    public static partial class FreewayStatusCodes
+    {
+        public const int FWY_ERROR_EDIT_EDGE_FACES_INTERSECTED = -1;
     }
 }

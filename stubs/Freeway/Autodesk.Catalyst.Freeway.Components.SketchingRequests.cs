@@ -40,4 +40,34 @@ namespace Autodesk.Catalyst.Freeway.Components.SketchingRequests
 
         public override void Execute(ref FreewayStatus status) { }
     }
+
+    /// <summary>The sketch a sketch request works on, with its plane and document.</summary>
+    public partial class SketchRequestData
+    {
+        public SketchRequestData(Sketch sketch, Plane plane, FreewayDocument document) { Sketch = sketch; Plane = plane; }
+
+        public Sketch Sketch { get; private set; }
+        public Plane Plane { get; private set; }
+    }
+
+    public partial class ScaleSketchRequest : FreewayChangeRequest
+    {
+        public ScaleSketchRequest(SketchRequestData data) { Data = data; }
+
+        public SketchRequestData Data { get; private set; }
+        public Point3d ScaleCenterPt { get; set; }
+        public double ScaleFactor { get; set; }
+        public bool Preview { get; set; }
+
+        public override void Execute(ref FreewayStatus status) { }
+    }
+
+    public partial class BuildProfilesSketchRequest : FreewayChangeRequest
+    {
+        public BuildProfilesSketchRequest(SketchRequestData data) { Data = data; }
+
+        public SketchRequestData Data { get; private set; }
+
+        public override void Execute(ref FreewayStatus status) { }
+    }
 }

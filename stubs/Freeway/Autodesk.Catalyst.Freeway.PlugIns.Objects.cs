@@ -9,6 +9,8 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.Objects
     public partial class FreewayWorkPlane : WorkPlane
     {
         public FreewayWorkPlane(ComponentDefinition provider, BoundedPlane location) : base(provider, location) { }
+
+        public string FreewayDisplayName { get; set; }
     }
 
     public partial class FreewayWorkAxis : WorkAxis

@@ -73,6 +73,8 @@ namespace Autodesk.Catalyst.Components.Body.Objects
         public IEnumerator<Body> GetEnumerator() { return Items.GetEnumerator(); }
 
         IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
+
+        public void Add(Body body) { Items.Add(body); }
     }
 
     public partial class Meshes : List<Mesh>
@@ -84,6 +86,9 @@ namespace Autodesk.Catalyst.Components.Body.Objects
         public Material Material { get; set; }
 
         public Point3d GetVertex(int index) { return Point3d.kOrigin; }
+
+        /// <summary>What the mesh belongs to (its body).</summary>
+        public Payload Payload { get; set; }
     }
 
     /// <summary>What the providing modeller records about an entity (its tag, for the freeform modeller).</summary>
@@ -100,6 +105,9 @@ namespace Autodesk.Catalyst.Components.Body.Objects
 
         /// <summary>The indices of the entity's points in its payload's tessellation.</summary>
         public List<int> PayloadIndices { get; } = new List<int>();
+
+        /// <summary>The body the entity belongs to, from its payload.</summary>
+        public Body Body { get { return Payload != null ? Payload.Body : null; } }
     }
 
     public partial class Edge : Entity

@@ -253,4 +253,19 @@ namespace Autodesk.Catalyst.Components.Display.Attributes
     {
         public const byte AllViewports = 0;
     }
+
+    public static partial class DepthLayerManager
+    {
+        public static class Layers
+        {
+            public const byte Foreground = 250;
+        }
+    }
+
+    [Flags]
+    public enum SelectabilityType
+    {
+        Selectable_All = 1,
+        Selectable_Context_Pick = 2,
+    }
 }

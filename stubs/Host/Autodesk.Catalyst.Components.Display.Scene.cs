@@ -4,6 +4,7 @@ using System.Collections;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using System;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Display.Attributes;
@@ -13,6 +14,7 @@ using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Interfaces.Core;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
+using Attribute = Autodesk.Catalyst.Components.Display.Attributes.Attribute;
 
 namespace Autodesk.Catalyst.Components.Display.Scene
 {
@@ -191,5 +193,12 @@ namespace Autodesk.Catalyst.Components.Display.Scene
             : base(provider)
         {
         }
+    }
+
+    [Flags]
+    public enum SelectionResult : byte
+    {
+        Transient = 1,
+        NotCometSelectable = 2,
     }
 }

@@ -160,6 +160,9 @@ namespace Autodesk.Catalyst.Components.Framework.Events
 
         public void FireMouseDown(MouseEventContext context) { OnMouseEventDown?.Invoke(context); }
         public void FireMouseDoubleClick(MouseEventContext context) { OnMouseEventDoubleClick?.Invoke(context); }
+
+        public event MouseEventContextHandler OnMouseEventHoverBegin;
+        public event MouseEventContextHandler OnMouseEventHoverEnd;
     }
 
     public partial class WindowEventContext
@@ -405,6 +408,8 @@ namespace Autodesk.Catalyst.Components.Framework.Events
         public SelectionSet SelectionSet { get; private set; }
         public MouseEventContext MouseEventContext { get; set; }
         public bool Handled { get; set; }
+
+        protected SelectionEventContext() { }
     }
 
     /// <summary>A question to the listeners whether a pick is permitted; permitted until one says no.</summary>

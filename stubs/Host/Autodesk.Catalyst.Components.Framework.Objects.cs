@@ -218,6 +218,9 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         {
             DrawCount++;
         }
+
+        /// <summary>The frame of the document's window.</summary>
+        public Autodesk.Catalyst.Components.Model.Objects.MDIChild MDIChild { get; set; }
     }
 
     public partial class Command
@@ -290,6 +293,8 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         {
             return GetEnumerator();
         }
+
+        public void Remove(string name) { mCommands.Remove(name); }
     }
 
     public partial class CommandManager
@@ -394,6 +399,8 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         public StoryboardSequenceEntry StoryboardSequenceEntry { get; set; }
 
         public EditContext EditContext { get; } = new EditContext();
+
+        public Document Document { get; set; }
     }
 
     /// <summary>Settings kept with a document under their unique identifier.</summary>
@@ -596,6 +603,13 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
     /// <summary>The transactions of a multi-transaction, handed to its undo/redo callback.</summary>
     public partial class Transactions
     {
+        private readonly List<Transaction> mTransactions = new List<Transaction>();
+
+        public int Count { get { return mTransactions.Count; } }
+
+        public void Add(Transaction transaction) { mTransactions.Add(transaction); }
+
+        public Transaction GetAt(int index) { return mTransactions[index]; }
     }
 
     /// <summary>

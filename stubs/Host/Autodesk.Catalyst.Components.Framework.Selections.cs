@@ -4,6 +4,7 @@
 using System.Collections.Generic;
 using System;
 using Autodesk.Catalyst.Components.Core.Utility;
+using Autodesk.Catalyst.Components.Model.Objects;
 
 namespace Autodesk.Catalyst.Components.Framework.Selections
 {
@@ -21,6 +22,11 @@ namespace Autodesk.Catalyst.Components.Framework.Selections
         public virtual List<Type> GetSupportedTypes(SelectionFilter contextSelFilter)
         {
             return new List<Type>();
+        }
+
+        public bool IsSelectionAllowedByFilters(ModelWindow window, ModelSelection selection)
+        {
+            return selection != null && selection.PathedObject != null && IsAllowed(selection.PathedObject.Object);
         }
     }
 

@@ -13,6 +13,7 @@ using Autodesk.Catalyst.Components.Display.Scene;
 using Autodesk.Catalyst.Components.Display;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
+using Autodesk.Catalyst.Components.Interfaces.Core;
 using Autodesk.Catalyst.Components.Interfaces.Display;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Interfaces.Traits;
@@ -68,6 +69,9 @@ namespace Autodesk.Catalyst.Components.Model.Objects
 
         /// <summary>The width of the view in model units.</summary>
         public double Width { get; set; }
+
+        public CameraProjection Projection { get; set; }
+        public Autodesk.Catalyst.Components.Display.Scene.Scene Scene { get; set; }
     }
 
     public partial class ModelWindow : Autodesk.Catalyst.Components.Display.Window, View3D
@@ -185,6 +189,10 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         public List<PropertySet> PropertySets { get { return mPropertySets; } }
         public IDisplayNodeGraphicsFactory GraphicsFactory { get; set; }
         public IStorageObject GraphicsCache { get; set; }
+
+        public Matrix3d ChildToParentTransform { get; set; } = Matrix3d.Identity;
+        public ProteinMaterial ProteinMaterial { get; set; }
+        public ProteinMaterialResolution ProteinMaterialResolution { get; set; }
     }
 
     public enum CameraProjection : ushort

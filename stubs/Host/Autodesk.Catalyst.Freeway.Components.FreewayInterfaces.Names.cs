@@ -6,12 +6,27 @@ namespace Autodesk.Catalyst.Freeway.Components.FreewayInterfaces.Names
     public static partial class Commands
     {
         public const string RevolveCommand = "RevolveCommand";
+
+        public const string BooleanCommand = "BooleanCommand";
+        public const string DraftFaceCommand = "DraftFaceCommand";
+        public const string EdgeEvaluationCommand = "EdgeEvaluationCommand";
+        public const string EditEdgeCommand = "EditEdgeCommand";
+        public const string EnclosureCommand = "EnclosureCommand";
+        public const string FormSymmetryCommand = "FormSymmetryCommand";
+        public const string InsertEdgeCommand = "InsertEdgeCommand";
+        public const string MaterialCommand = "MaterialCommand";
+        public const string MoveCommand = "MoveCommand";
+        public const string PlanarizeCommand = "PlanarizeCommand";
+        public const string ScaleCommand = "ScaleCommand";
     }
 
     public static partial class GlyphNames
     {
         public const string OptionCmdStateGlyph = "OptionCmdStateGlyph";
         public const string RectangularPatternGlyph = "RectangularPatternGlyph";
+
+        public const string EditEdgeStraightenGlyphToolTip = "EditEdgeStraightenGlyphToolTip";
+        public const string EditEdgeTriadGlyphToolTip = "EditEdgeTriadGlyphToolTip";
     }
 
     public static partial class MarkingMenuNames

@@ -12,4 +12,15 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.Settings
 
         public bool DimensionVisible { get; set; }
     }
+
+    public partial class BodyModificationSettings : FrameworkSettings
+    {
+        public const string UniqueId = "BodyModificationSettings";
+
+        public bool SymmetryEnabled { get; set; }
+        public bool LockModeEnabled { get; set; }
+        public bool CurvatureDisplayingEnabled { get; set; }
+        public int Density { get; set; }
+        public double Scale { get; set; }
+    }
 }

@@ -59,6 +59,8 @@ namespace Autodesk.Catalyst.Freeway.UI.Controls.Common.Controls
                 context.IsPermitted = false;
             }
         }
+
+        public void Update() { }
     }
 
     /// <summary>The snap of the snap bar: the world distance of a snap step and of its smallest division,

@@ -32,6 +32,8 @@ namespace Autodesk.Catalyst.Freeway.UI.Controls.Glyph.Controls
         public Bitmap mHdlDefault;
         public Bitmap mHdlHighlight;
         public string mUniqueID;
+
+        public GlyphPositionEnum mPosition;
     }
 
     public partial class FreewayGlyph : Autodesk.Catalyst.Components.OverlayControls.Glyph.Glyph
