@@ -1,5 +1,6 @@
 // Stand-in for the native allocator behind FIBodyUtil's native half (see Module1.Natives.cs): memory below
-// 2 GB on a 64-bit Linux process, so that the 32-bit pointer fields hold it; not the real API.
+// 2 GB on a 64-bit Linux process, so that the 32-bit pointer fields hold it; not the real API. Compiled into
+// FIDCM2Solver too, whose operator new stands on it.
 using System;
 using System.Runtime.InteropServices;
 
