@@ -67,11 +67,6 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
             return null;
         }
 
-        public CommandType FreewayCommandType
-        {
-            get { return mCommandType; }
-        }
-
         /// <summary>
         /// The interactor created by the last execution.
         /// </summary>

@@ -158,11 +158,6 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
             get { return mFilter; }
         }
 
-        public SelectionCmdStateBodyTypeFilter BodyTypeFilter
-        {
-            get { return mBodyTypeFilter; }
-        }
-
         /// <summary>
         /// When true, objects of a preview may be picked too.
         /// </summary>
@@ -197,11 +192,6 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
         public void SetCmdWindowSelectionFilter(SelectionCmdStateFilter filter)
         {
             mCmdWindowFilter = filter;
-        }
-
-        public SelectionCmdStateFilter CmdWindowSelectionFilter
-        {
-            get { return mCmdWindowFilter; }
         }
 
         public bool HasFilter(SelectionCmdStateFilter filter)
@@ -768,10 +758,6 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
             eventTriggersPreview = false;
         }
 
-        public SelectionCommandState CompletedState
-        {
-            get { return mCompletedState; }
-        }
     }
 
     /// <summary>

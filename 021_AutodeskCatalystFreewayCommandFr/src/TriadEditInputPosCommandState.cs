@@ -46,15 +46,6 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
             mPositionControl = new PositionControl(hudController, false, this, UnitType.Distance, "");
         }
 
-        /// <summary>
-        /// The axis the typed distance moves along.
-        /// </summary>
-        public int WhichAxisOffset
-        {
-            get { return mWhichAxisOffset; }
-            set { mWhichAxisOffset = value; }
-        }
-
         public void Show(Point screenPoint)
         {
             mPositionControl.Show(screenPoint, 0.0);

@@ -53,9 +53,6 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.Objects
 
         public FreewaySheet3D Sheet3D { get; set; }
 
-        /// <summary>The statuses shown in the error glyph, in order.</summary>
-        public List<FreewayStatus> ShownErrors { get { return mShownErrors; } }
-
         public void ShowErrorGlyph(FreewayStatus status) { mShownErrors.Add(status); }
 
         /// <summary>Clears the statuses shown in the error glyph.</summary>

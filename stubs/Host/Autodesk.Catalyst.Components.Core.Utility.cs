@@ -122,8 +122,6 @@ namespace Autodesk.Catalyst.Components.Core.Utility
     /// <summary>An extent in the model.</summary>
     public partial class Bounds
     {
-        public Point3d MinPoint { get; set; }
-        public Point3d MaxPoint { get; set; }
     }
 
     /// <summary>A set of objects, read by position.</summary>

@@ -72,11 +72,6 @@ namespace Autodesk.Catalyst.Components.Display.Scene
             Attributes.Clear();
         }
 
-        public int NodeCount
-        {
-            get { return mChildren.Count; }
-        }
-
         public void RemoveNode(Node node)
         {
             mChildren.Remove(node);

@@ -234,8 +234,6 @@ namespace Autodesk.Catalyst.Components.Framework.Events
         public event DocumentTranslationContextHandler OnDocumentEventFileTranslation;
         public event DocumentOpenEventContextHandler OnDocumentEventOpened;
 
-        public void FireDocumentActivated(DocumentEventContext context) { OnDocumentEventActivated?.Invoke(context); }
-        public void FireDocumentSave(DocumentEventContext context) { OnDocumentEventSave?.Invoke(context); }
     }
 
     public partial class ApplicationEventContext
@@ -284,7 +282,6 @@ namespace Autodesk.Catalyst.Components.Framework.Events
 
         public event ApplicationEventSettingChangedHandler OnApplicationEventSettingsChanged;
 
-        public void FireApplicationSettingsChanged(ApplicationEventSettingsContext context) { OnApplicationEventSettingsChanged?.Invoke(context); }
     }
 
     public partial class NativeDragAndDropArgs
@@ -385,7 +382,6 @@ namespace Autodesk.Catalyst.Components.Framework.Events
     public delegate void SelectionEventContextHandler(SelectionEventContext context);
     public delegate void SelectionEventQueryContextHandler(SelectionEventQueryContext context);
     public delegate void SelectionEventQueryAdornerHandler(SelectionEventQueryAdornerContext context);
-    public delegate void DragEventContextHandler(DragEventContext context);
     public delegate void DocumentTranslationContextHandler(DocumentTranslationContext context);
     public delegate void DocumentOpenEventContextHandler(DocumentOpenEventContext context);
     public delegate void MarkingMenuEventHandler(object sender);
@@ -474,18 +470,7 @@ namespace Autodesk.Catalyst.Components.Framework.Events
         }
 
         public void FireSelect(SelectionEventContext context) { OnSelectionEventSelect?.Invoke(context); }
-        public void FireUnSelect(SelectionEventContext context) { OnSelectionEventUnSelect?.Invoke(context); }
-        public void FirePreSelect(SelectionEventContext context) { OnSelectionEventPreSelect?.Invoke(context); }
-        public void FireUnPreSelect(SelectionEventContext context) { OnSelectionEventUnPreSelect?.Invoke(context); }
-        public void FireEmpty(SelectionEventContext context) { OnSelectionEventEmpty?.Invoke(context); }
-        public void FireSelectPermitted(SelectionEventQueryContext context) { OnSelectionEventSelectPermitted?.Invoke(context); }
-        public void FirePreSelectPermitted(SelectionEventQueryContext context) { OnSelectionEventPreSelectPermitted?.Invoke(context); }
-        public void FirePreSelectFilteringQuery(SelectionEventQueryContext context) { OnSelectionEventPreSelectFilteringQuery?.Invoke(context); }
-        public void FireUnPreSelectionPermitted(SelectionEventQueryContext context) { OnSelectionEventUnPreSelectionPermitted?.Invoke(context); }
-        public void FireUnPreSelectPermitted(SelectionEventQueryContext context) { OnSelectionEventUnPreSelectPermitted?.Invoke(context); }
         public void FireSelectAreaSelectionPermitted(SelectionEventQueryContext context) { OnSelectionEventSelectAreaSelectionPermitted?.Invoke(context); }
-        public void FireQueryHighlightAdorner(SelectionEventQueryAdornerContext context) { OnSelectionEventQueryHighlightAdorner?.Invoke(context); }
-        public void FireQuerySelectionAdorner(SelectionEventQueryAdornerContext context) { OnSelectionEventQuerySelectionAdorner?.Invoke(context); }
     }
 
     /// <summary>The context of a drag of a handle: the mouse, and whether a listener handled it.</summary>
@@ -565,9 +550,6 @@ namespace Autodesk.Catalyst.Components.Framework.Events
         public event MarkingMenuEventHandler OnHideMarkingMenu;
         public event MarkingMenuEventHandler OnItemSelected;
 
-        public void FireShowMarkingMenu(object sender) { OnShowMarkingMenu?.Invoke(sender); }
-        public void FireHideMarkingMenu(object sender) { OnHideMarkingMenu?.Invoke(sender); }
-        public void FireItemSelected(object sender) { OnItemSelected?.Invoke(sender); }
     }
 
     /// <summary>What a command tells its marking menu.</summary>

@@ -28,8 +28,5 @@ namespace Autodesk.Catalyst.Components.Model.Events
         public event CameraEventContextHandler OnCameraEventOperationEnd;
         public event CameraEventContextHandler OnCameraEventChange;
 
-        public void FireOperationBegin(CameraEventContext context) { OnCameraEventOperationBegin?.Invoke(context); }
-        public void FireOperationEnd(CameraEventContext context) { OnCameraEventOperationEnd?.Invoke(context); }
-        public void FireChange(CameraEventContext context) { OnCameraEventChange?.Invoke(context); }
     }
 }

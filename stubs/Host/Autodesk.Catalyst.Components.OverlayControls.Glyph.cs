@@ -70,7 +70,6 @@ namespace Autodesk.Catalyst.Components.OverlayControls.Glyph
         public void SetGlyphTemporaryOffset(int xShift, int yShift) { TemporaryOffset = new Point(xShift, yShift); }
         public void GetGlyphTemporaryOffset(out int xShift, out int yShift) { xShift = TemporaryOffset.X; yShift = TemporaryOffset.Y; }
 
-        public void FireGlyphSelectionEvent(FreewayGlyphEventContext context) { OnGlyphSelectionEvent?.Invoke(context); }
     }
 
     /// <summary>The scene item of a shown glyph, as it stands in the highlight set when the glyph is hit.</summary>

@@ -23,7 +23,6 @@ namespace Autodesk.Catalyst.Freeway.UI.Controls.Common.Controls
         public virtual bool AllowDisplay() { return true; }
         public virtual bool AllowHide() { return true; }
         public virtual void AddItem(PillItem item) { mItems.Add(item); }
-        public virtual void RemoveItem(PillItem item) { mItems.Remove(item); }
 
         public override void Show()
         {

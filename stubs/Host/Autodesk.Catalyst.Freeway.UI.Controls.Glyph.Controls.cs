@@ -62,7 +62,6 @@ namespace Autodesk.Catalyst.Freeway.UI.Controls.Glyph.Controls
         public string SelectedOption { get; private set; }
 
         public void EnableFMenuItem(string uniqueID, bool enable) { mEnabledMenuItems[uniqueID] = enable; }
-        public bool IsFMenuItemEnabled(string uniqueID) { bool enabled; return !mEnabledMenuItems.TryGetValue(uniqueID, out enabled) || enabled; }
         public void RefreshGlyphIconImages(string selectedOption) { SelectedOption = selectedOption; }
 
         public void SetNewIcons(Bitmap defaultImage, Bitmap highlightImage)
@@ -140,9 +139,5 @@ namespace Autodesk.Catalyst.Freeway.UI.Controls.Glyph.Controls
         public void DisableGlyph() { Disabled = true; }
         public void GlyphTemporaryShift(int xShift, int yShift) { SetGlyphTemporaryOffset(xShift, yShift); }
 
-        public void FireEditableGlyphActivated(FreewayGlyphEventContext context) { OnEditableGlyphActivated?.Invoke(context); }
-        public void FireFlyOutItemSelected(FreewayGlyphEventContext context) { OnFlyOutItemSelected?.Invoke(context); }
-        public void FireTextBoxValueChanged(FreewayGlyphEventContext context) { OnTextBoxValueChanged?.Invoke(context); }
-        public void FireTextBoxValueChangeValidQuery(FreewayGlyphEventContext context) { OnTextBoxValueChangeValidQuery?.Invoke(context); }
     }
 }

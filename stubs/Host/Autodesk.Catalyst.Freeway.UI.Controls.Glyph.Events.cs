@@ -63,7 +63,6 @@ namespace Autodesk.Catalyst.Freeway.UI.Controls.Glyph.Events
         public Point3d Position { get; private set; }
         public GlyphPositionEnum GlyphPositionEnum { get; private set; }
         public Text GlyphText { get; set; }
-        public List<FreewayOptionGlyphMenuStruct> MenuItems { get { return mMenuItems; } }
 
         public void AddMenuItem(FreewayOptionGlyphMenuStruct menuItem, bool enabled) { mMenuItems.Add(menuItem); }
         public PointF TextOffsetPercent { get; private set; }

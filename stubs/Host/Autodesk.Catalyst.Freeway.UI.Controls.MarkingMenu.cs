@@ -9,8 +9,6 @@ namespace Autodesk.Catalyst.Freeway.UI.Controls.MarkingMenu
     {
         private readonly List<SupportMMCmdEventArgs> mCommandEvents = new List<SupportMMCmdEventArgs>();
 
-        public List<SupportMMCmdEventArgs> CommandEvents { get { return mCommandEvents; } }
-
         public void CommandEventSink(object sender, SupportMMCmdEventArgs eventArgs) { mCommandEvents.Add(eventArgs); }
     }
 }

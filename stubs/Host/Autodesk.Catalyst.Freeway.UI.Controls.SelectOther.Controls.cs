@@ -31,26 +31,5 @@ namespace Autodesk.Catalyst.Freeway.UI.Controls.SelectOther.Controls
         public event SelectOtherSelectionPermittedEventHandler OnQuerySelectOtherSelectionPermitted;
         public event SelectOtherShowGlyphForUserItemsEventHandler OnQuerySelectOtherShowGlyphForUserItems;
 
-        /// <summary>Asks the listeners for their items, as the glyph does when it opens its menu.</summary>
-        public List<UserFlyoutStruct> FireAddSelectOtherMenuItems(ModelSelection seed)
-        {
-            List<UserFlyoutStruct> items = new List<UserFlyoutStruct>();
-            OnAddSelectOtherMenuItems?.Invoke(seed, items);
-            return items;
-        }
-
-        public bool FireQuerySelectOtherSelectionPermitted(ModelSelection seed)
-        {
-            bool permitted = false;
-            OnQuerySelectOtherSelectionPermitted?.Invoke(seed, ref permitted);
-            return permitted;
-        }
-
-        public bool FireQuerySelectOtherShowGlyphForUserItems()
-        {
-            bool show = false;
-            OnQuerySelectOtherShowGlyphForUserItems?.Invoke(ref show);
-            return show;
-        }
     }
 }

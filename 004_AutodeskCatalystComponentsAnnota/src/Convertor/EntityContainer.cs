@@ -45,8 +45,6 @@ namespace Autodesk.Catalyst.Components.Annotations.Convertor
     {
         private List<TextFrame> mTexts = new List<TextFrame>();
 
-        internal IList<TextFrame> Texts { get { return mTexts; } }
-
         internal Point2d Position { get; set; }
 
         internal int LineHeight { get; set; }

@@ -47,11 +47,6 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.HUDControls
             get { return mGlyphs.AsReadOnly(); }
         }
 
-        public IList<string> FlyoutMenuItems
-        {
-            get { return mFlyoutMenu.ConvertAll(item => item.Key).AsReadOnly(); }
-        }
-
         public void AddGlyph(IGlyphable glyph)
         {
             if (!mGlyphs.Contains(glyph))
@@ -105,17 +100,5 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.HUDControls
             mFlyoutMenu.RemoveAll(item => item.Key == name && item.Value == owner);
         }
 
-        /// <summary>
-        /// A click on a flyout entry selects it on the state that owns it.
-        /// </summary>
-        public bool OnFlyoutMenuItemSelected(string name)
-        {
-            foreach (KeyValuePair<string, IHUDGlyphable> item in mFlyoutMenu.ToArray())
-            {
-                if (item.Key == name && item.Value.GlyphMenuSelected(name))
-                    return true;
-            }
-            return false;
-        }
     }
 }

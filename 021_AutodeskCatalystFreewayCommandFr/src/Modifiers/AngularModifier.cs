@@ -99,12 +99,6 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
             }
         }
 
-        internal void FireDrawToolTip(AngularModifierToolTipEventsArgs args)
-        {
-            if (OnDrawToolTip != null)
-                OnDrawToolTip(this, args);
-        }
-
         /// <summary>
         /// Takes the axis, grab point, limits and termination of angular data; other data keeps
         /// the axis and gives the angle and display only.

@@ -382,11 +382,6 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
             Document.Modifiers.Remove(this);
         }
 
-        public bool Visualized
-        {
-            get { return mbVisualized; }
-        }
-
         /// <summary>
         /// Builds the graphics of every component under the group, and the temporary graphics of
         /// a modifier that has them.
@@ -514,13 +509,6 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
             mContextMenus[componentId] = menu;
         }
 
-        public FreewayHUDContextMenu GetHUDContextMenu(string componentId)
-        {
-            FreewayHUDContextMenu menu;
-            mContextMenus.TryGetValue(componentId, out menu);
-            return menu;
-        }
-
         /// <summary>
         /// Takes the prompts and the context menus of the modifier data.
         /// </summary>
@@ -607,13 +595,6 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
                 return;
             foreach (KeyValuePair<string, InferenceType> pair in inferenceTypes)
                 mComponentInferenceTypes[pair.Key] = pair.Value;
-        }
-
-        public InferenceType GetModifierComponentInferenceType(string componentId)
-        {
-            InferenceType type;
-            mComponentInferenceTypes.TryGetValue(componentId, out type);
-            return type;
         }
 
         /// <summary>

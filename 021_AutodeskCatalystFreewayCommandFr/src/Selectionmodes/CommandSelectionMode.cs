@@ -85,22 +85,6 @@ namespace Autodesk.Catalyst.Freeway.UI.CommandFramework.Selectionmodes
             get { return mDefaultSelectionSet; }
         }
 
-        /// <summary>
-        /// The mode that decides what may be picked now: the overlay if there is one, else the
-        /// mode of the active selection state; null while selection is held off.
-        /// </summary>
-        public FilterSelectionMode CurrentSelectionMode
-        {
-            get
-            {
-                if (mOverlayMode != null && mOverlaySuspensions == 0)
-                    return mOverlayMode;
-                if (mStateModeSuspensions == 0)
-                    return mActiveStateMode;
-                return null;
-            }
-        }
-
         public CommandStateSelectionMode ActiveCommandStateSelectionMode
         {
             get { return mActiveStateMode; }
