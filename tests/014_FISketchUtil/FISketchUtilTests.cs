@@ -1,5 +1,4 @@
 extern alias SketchUtil;
-using System.Reflection;
 using SketchUtil::Autodesk.Catalyst.Freeway.Components.FISketchUtil;
 using Xunit;
 using AcGeEllipArc3d = SketchUtil::AcGeEllipArc3d;
@@ -50,13 +49,7 @@ namespace Tests.FISketchUtil
     {
         sealed class Circle : PathCircle
         {
-            public Circle(ProfileBuilder builder, uint index)
-            {
-                m_builder = builder;
-                m_index = index;
-                m_startVertex = uint.MaxValue;
-                m_endVertex = uint.MaxValue;
-            }
+            public Circle(ProfileBuilder builder, uint index) : base(builder, index, null) { }
 
             public uint SampleCount { get { return m_sampleCount; } }
         }
@@ -85,20 +78,34 @@ namespace Tests.FISketchUtil
         }
 
         [Fact]
-        public void CopiesAreReversedOnlyWhenAskedAndDegenerateSplinesGiveNull()
+        public void EllipsesAndSplinesStartUnattachedReadTheirEndsAndCopyReversedOnlyWhenAsked()
         {
-            var ellipse = new PathEllipse();
+            var builder = new ProfileBuilder(0.001);
+            uint a = builder.AddVertex(new AcGePoint3d { x = 1 });
+            uint b = builder.AddVertex(new AcGePoint3d { x = 2 });
             var source = new AcGeEllipArc3d();
-            typeof(PathEllipse).GetField("m_ellipse", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(ellipse, source);
+            var ellipse = new PathEllipse(builder, 0, source);
+            var spline = new PathSpline(builder, 1, new AcGeNurbCurve3d());
+            Assert.Same(source, ellipse.Curve);
+            Assert.False(ellipse.IsOpen());
+
+            ellipse.SetStartVertex(a);
+            ellipse.SetEndVertex(b);
+            spline.SetStartVertex(b);
+            spline.SetEndVertex(b);
+            Assert.True(ellipse.IsOpen());
+            Assert.False(spline.IsOpen());
+            Assert.Equal(1.0, ellipse.StartPoint.x);
+            Assert.Equal(2.0, ellipse.EndPoint.x);
+            Assert.Equal(2.0, spline.StartPoint.x);
+
             var reversed = ellipse.CopyCurve(true);
             Assert.NotSame(source, reversed);
             Assert.True(reversed.Reversed);
             Assert.False(source.Reversed);
             Assert.False(ellipse.CopyCurve(false).Reversed);
-
-            var spline = new PathSpline();
-            typeof(PathSpline).GetField("m_spline", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(spline, new AcGeNurbCurve3d { Degenerate = true });
-            Assert.Null(spline.CopyCurve(true));
+            Assert.True(spline.CopyCurve(true).Reversed);
+            Assert.Null(new PathSpline(builder, 2, new AcGeNurbCurve3d { Degenerate = true }).CopyCurve(true));
         }
 
         [Fact]

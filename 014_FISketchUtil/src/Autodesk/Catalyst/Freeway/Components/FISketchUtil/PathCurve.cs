@@ -29,6 +29,17 @@ namespace Autodesk.Catalyst.Freeway.Components.FISketchUtil
         /// </summary>
         protected uint m_sampleCount;
 
+        /// <summary>
+        /// A curve of the builder at the given index, with both ends attached to no vertex until set.
+        /// </summary>
+        protected PathCurve(ProfileBuilder builder, uint index)
+        {
+            m_builder = builder;
+            m_index = index;
+            m_startVertex = uint.MaxValue;
+            m_endVertex = uint.MaxValue;
+        }
+
         public abstract CurveType Type { get; }
 
         public abstract AcGeCurve3d Curve { get; }
@@ -126,6 +137,12 @@ namespace Autodesk.Catalyst.Freeway.Components.FISketchUtil
     {
         AcGeLineSeg3d m_line;
 
+        public PathLine(ProfileBuilder builder, uint index, AcGeLineSeg3d line)
+            : base(builder, index)
+        {
+            m_line = line;
+        }
+
         public override CurveType Type
         {
             get { return CurveType.Line; }
@@ -140,6 +157,12 @@ namespace Autodesk.Catalyst.Freeway.Components.FISketchUtil
     public class PathCircle : PathCurve
     {
         AcGeCircArc3d m_circle;
+
+        public PathCircle(ProfileBuilder builder, uint index, AcGeCircArc3d circle)
+            : base(builder, index)
+        {
+            m_circle = circle;
+        }
 
         public override CurveType Type
         {
@@ -164,6 +187,12 @@ namespace Autodesk.Catalyst.Freeway.Components.FISketchUtil
     public class PathEllipse : PathCurve
     {
         AcGeEllipArc3d m_ellipse;
+
+        public PathEllipse(ProfileBuilder builder, uint index, AcGeEllipArc3d ellipse)
+            : base(builder, index)
+        {
+            m_ellipse = ellipse;
+        }
 
         public override CurveType Type
         {
@@ -196,6 +225,12 @@ namespace Autodesk.Catalyst.Freeway.Components.FISketchUtil
     public class PathSpline : PathCurve
     {
         AcGeNurbCurve3d m_spline;
+
+        public PathSpline(ProfileBuilder builder, uint index, AcGeNurbCurve3d spline)
+            : base(builder, index)
+        {
+            m_spline = spline;
+        }
 
         public override CurveType Type
         {
