@@ -12,21 +12,19 @@ namespace Example
     internal static unsafe class OGSLinkStart
     {
         /// <summary>
-        /// Builds the link's renderer and scene stage (the stage holds the renderer and the frame's
-        /// display list in its handle slots at bytes 184 and 188), hands the stage the display list
-        /// and runs it, then reports a lost device to the renderer, as the platform's pipeline does.
+        /// Builds the link's renderer and has the link create its scene stage for it, hands the
+        /// stage the display list and runs it, then reports a lost device to the renderer through
+        /// the stage's renderer handle, as the platform's pipeline does.
         /// </summary>
         internal static int RenderFrame(TextWriter output)
         {
             var renderer = new Renderer();
             var displayList = new DisplayList();
-            byte* stage = (byte*)Module1.syk(192u);
-            Module1.mvx((OGSLink::msclr.gm*)(stage + 184), renderer);
-            Module1.myi((OGSLink::msclr.sk*)(stage + 188));
-            LinkModule1.nxr((CatalystSceneStage*)stage, displayList);
-            bool rendered = LinkModule1.sbi((CatalystSceneStage*)stage, 0.0, null, true);
+            CatalystSceneStage* stage = Module1.CatalystSceneStage_Create(renderer);
+            LinkModule1.nxr(stage, displayList);
+            bool rendered = LinkModule1.sbi(stage, 0.0, null, true);
             output.WriteLine("scene stage ran: rendered " + rendered + ", display list reached the renderer " + ReferenceEquals(displayList, renderer.DisplayList));
-            LinkModule1.nxu(stage + 184, null);
+            LinkModule1.nxu(&stage->m_renderer, null);
             output.WriteLine("device lost: generation " + renderer.kDeviceGeneration);
             return rendered ? 0 : 1;
         }

@@ -113,6 +113,80 @@ internal unsafe partial class Module1
         return muv(key);
     }
 
+    /// <summary>
+    /// Constructs the bucket key in place: handles to the attributes, occlusion group and depth
+    /// priority it groups by, then its geometry type. The OGS base key ahead of them is left as
+    /// allocated.
+    /// </summary>
+    internal static CatalystBucketKey* CatalystBucketKey_Construct(CatalystBucketKey* self, Attributes attributes, OcclusionGroupAttribute occlusion, DepthPriorityAttribute depthPriority, EGeometryType geoType)
+    {
+        mvb(&self->m_attributes, attributes);
+        mvf(&self->m_occlusion, occlusion);
+        mvj(&self->m_depthPriority, depthPriority);
+        muy(self, geoType);
+        return self;
+    }
+
+    /// <summary>
+    /// Allocates a 76-byte bucket key and constructs it. If construction throws, the raw block is
+    /// released by the unwind helper; a failed allocation yields null.
+    /// </summary>
+    internal static CatalystBucketKey* CatalystBucketKey_Create(Attributes attributes, OcclusionGroupAttribute occlusion, DepthPriorityAttribute depthPriority, EGeometryType geoType)
+    {
+        CatalystBucketKey* memory = (CatalystBucketKey*)syk(76u);
+        CatalystBucketKey* key;
+        bool constructed = false;
+        try
+        {
+            key = (memory != null) ? CatalystBucketKey_Construct(memory, attributes, occlusion, depthPriority, geoType) : null;
+            constructed = true;
+        }
+        finally
+        {
+            if (!constructed)
+            {
+                ___CxxCallUnwindDelDtor((delegate*<void*, void>)&suj, (void*)memory);
+            }
+        }
+        return key;
+    }
+
+    /// <summary>
+    /// Constructs the scene stage in place: the renderer's handle at 184 holds the renderer the
+    /// stage draws through, and the display list's handle at 188 starts empty until nxr hands it
+    /// the frame's list.
+    /// </summary>
+    internal static CatalystSceneStage* CatalystSceneStage_Construct(CatalystSceneStage* self, Autodesk.Catalyst.Components.OGSLink.Renderer.Renderer renderer)
+    {
+        mvx(&self->m_renderer, renderer);
+        myi(&self->m_pCatalystList);
+        return self;
+    }
+
+    /// <summary>
+    /// Allocates a 192-byte scene stage and constructs it for the renderer. If construction
+    /// throws, the raw block is released by the unwind helper; a failed allocation yields null.
+    /// </summary>
+    internal static CatalystSceneStage* CatalystSceneStage_Create(Autodesk.Catalyst.Components.OGSLink.Renderer.Renderer renderer)
+    {
+        CatalystSceneStage* memory = (CatalystSceneStage*)syk(192u);
+        CatalystSceneStage* stage;
+        bool constructed = false;
+        try
+        {
+            stage = (memory != null) ? CatalystSceneStage_Construct(memory, renderer) : null;
+            constructed = true;
+        }
+        finally
+        {
+            if (!constructed)
+            {
+                ___CxxCallUnwindDelDtor((delegate*<void*, void>)&suj, (void*)memory);
+            }
+        }
+        return stage;
+    }
+
     internal static bool IsPointLess(ref Point3d left, ref Point3d right)
     {
         return Autodesk.Catalyst.Components.OGSLink.Module1.less(ref left, ref right);

@@ -256,25 +256,22 @@ namespace Tests.OGSLinkTests
         [Fact]
         public void BucketKeyHashMixesAttributesOcclusionThenGeometryType()
         {
-            byte* key = (byte*)Module1.syk(76u);
             var attributes = new Attributes();
             var occlusion = new OcclusionGroupAttribute();
-            Module1.mvb((OGSLink::msclr.fz*)(key + 56), attributes);
-            Module1.mvf((OGSLink::msclr.ga*)(key + 60), occlusion);
-            Module1.muy((Link.CatalystBucketKey*)key, (Link.EGeometryType)9);
+            Link.CatalystBucketKey* key = Module1.CatalystBucketKey_Create(attributes, occlusion, null, (Link.EGeometryType)9);
 
             Module1.HashedValues.Clear();
-            Module1.muu((Link.CatalystBucketKey*)key);
+            Module1.muu(key);
             Assert.Equal(new[] { (uint)attributes.GetHashCode(), (uint)occlusion.GetHashCode(), 9u }, Module1.HashedValues);
 
-            Module1.mvh((OGSLink::msclr.ga*)(key + 60), (OcclusionGroupAttribute)null);
+            Module1.mvh(&key->m_occlusion, (OcclusionGroupAttribute)null);
             Module1.HashedValues.Clear();
-            Module1.muu((Link.CatalystBucketKey*)key);
+            Module1.muu(key);
             Assert.Equal(new[] { (uint)attributes.GetHashCode(), 9u }, Module1.HashedValues);
 
-            Module1.mvd((OGSLink::msclr.fz*)(key + 56), (Attributes)null);
+            Module1.mvd(&key->m_attributes, (Attributes)null);
             Module1.HashedValues.Clear();
-            Module1.muu((Link.CatalystBucketKey*)key);
+            Module1.muu(key);
             Assert.Empty(Module1.HashedValues);
         }
 
@@ -296,20 +293,18 @@ namespace Tests.OGSLinkTests
         [Fact]
         public void SceneStageRunReachesTheRendererWithItsDisplayList()
         {
-            byte* stage = (byte*)Module1.syk(192u);
             var renderer = new Renderer();
             var list = new DisplayList();
-            Module1.mvx((OGSLink::msclr.gm*)(stage + 184), renderer);
-            Module1.myi((OGSLink::msclr.sk*)(stage + 188));
+            Link.CatalystSceneStage* stage = Module1.CatalystSceneStage_Create(renderer);
 
-            Assert.False(LinkModule1.sbi((Link.CatalystSceneStage*)stage, 0, null, true));
-            LinkModule1.nxr((Link.CatalystSceneStage*)stage, list);
-            Assert.False(LinkModule1.sbi((Link.CatalystSceneStage*)stage, 0, null, false));
+            Assert.False(LinkModule1.sbi(stage, 0, null, true));
+            LinkModule1.nxr(stage, list);
+            Assert.False(LinkModule1.sbi(stage, 0, null, false));
             Assert.Null(renderer.DisplayList);
-            Assert.True(LinkModule1.sbi((Link.CatalystSceneStage*)stage, 0, null, true));
+            Assert.True(LinkModule1.sbi(stage, 0, null, true));
             Assert.Same(list, renderer.DisplayList);
 
-            LinkModule1.nxu(stage + 184, null);
+            LinkModule1.nxu(&stage->m_renderer, null);
             Assert.Equal(1, renderer.kDeviceGeneration);
         }
     }

@@ -81,9 +81,33 @@ namespace Autodesk.Catalyst.Components.OGSLink
         internal struct NodeCapPair { }
         internal struct lessPlane { }
     }
-    internal struct CatalystBucketKey { }
+    /// <summary>
+    /// The key render items are bucketed by: the OGS base key, then the handles of the attributes
+    /// at 56, the occlusion group at 60 and the depth priority at 64, and the geometry type at 72.
+    /// </summary>
+    [StructLayout(LayoutKind.Explicit, Size = 76)]
+    internal struct CatalystBucketKey
+    {
+        [FieldOffset(56)]
+        internal msclr.fz m_attributes;
+        [FieldOffset(60)]
+        internal msclr.ga m_occlusion;
+        [FieldOffset(64)]
+        internal msclr.gb m_depthPriority;
+    }
     internal struct CatalystLODConsolidatedWorld { }
-    internal struct CatalystSceneStage { }
+    /// <summary>
+    /// The scene stage that hands the frame's display list to the link's renderer: the OGS stage
+    /// it derives from, then the renderer's handle at 184 and the display list's handle at 188.
+    /// </summary>
+    [StructLayout(LayoutKind.Explicit, Size = 192)]
+    internal struct CatalystSceneStage
+    {
+        [FieldOffset(184)]
+        internal msclr.gm m_renderer;
+        [FieldOffset(188)]
+        internal msclr.sk m_pCatalystList;
+    }
     internal struct CatalystScriptInterpreter { }
     internal struct CatalystScriptPipeRenderer { }
     internal struct ClearDepthEffect { }
