@@ -107,12 +107,14 @@ internal unsafe partial class Module1
     /// <summary>Values handed to the hash combiner, in order, so that a test can read them.</summary>
     internal static readonly System.Collections.Generic.List<uint> HashedValues = new System.Collections.Generic.List<uint>();
 
-    internal static uint svf(BaseBucketKey* key) { return default; }
+    /// <summary>The base key's hash: the stand-in base key holds no values, so it hashes as an empty key, 0.</summary>
+    internal static uint svf(BaseBucketKey* key) { return 0u; }
 
+    /// <summary>Combines the value into the hash (hash_combine's formula).</summary>
     internal static uint sve(uint hash, uint value)
     {
         HashedValues.Add(value);
-        return default;
+        return hash ^ (value + 0x9e3779b9u + (hash << 6) + (hash >> 2));
     }
 
     // The C++ runtime's static initializers: each gives the value a module static starts with.
