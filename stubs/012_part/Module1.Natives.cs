@@ -42,7 +42,8 @@ internal unsafe partial class Module1
     internal static char* SysAllocString(char* src) { return null; }
     internal static char* SysAllocStringByteLen(sbyte* src, int length) { return null; }
     internal static int SysStringByteLen(char* bstr) { return 0; }
-    internal static int SysStringLen(char* bstr) { return 0; }
+    /// <summary>The string's length in characters, up to its terminator (0 for null).</summary>
+    internal static int SysStringLen(char* bstr) { int length = 0; if (bstr != null) while (bstr[length] != '\0') length++; return length; }
     internal static void SysFreeString(int bstr) { }
     internal static int VariantCopy(tagVARIANT* dest, tagVARIANT* src) { return 0; }
     internal static void ThrowHResult(int hr) { throw new COMException(null, hr); }
