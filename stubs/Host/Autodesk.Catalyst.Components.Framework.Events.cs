@@ -149,10 +149,12 @@ namespace Autodesk.Catalyst.Components.Framework.Events
 
         public void FireMouseEnter(MouseEventContext context)
         {
+            OnMouseEventEnter?.Invoke(context);
         }
 
         public void FireMouseLeave(MouseEventContext context)
         {
+            OnMouseEventLeave?.Invoke(context);
         }
 
         public event MouseEventContextHandler OnMouseEventDown;

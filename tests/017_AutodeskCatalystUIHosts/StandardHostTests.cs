@@ -37,7 +37,7 @@ namespace Tests.StandardHost
     /// Plays the native standard host: each test runs a native application whose interop block
     /// holds the application proxy, and creates the frames and bars it calls with their interop blocks.
     /// </summary>
-    public unsafe class StandardHostTests : IDisposable
+    public unsafe partial class StandardHostTests : IDisposable
     {
         private const int VK_LSHIFT = 0xA0;
         private const int VK_RCONTROL = 0xA3;
