@@ -36,12 +36,16 @@ namespace Autodesk.Windows
 
     public partial class InfoCenter
     {
+        private readonly System.Windows.Forms.Control mControl = new System.Windows.Forms.Control();
+
         public InfoCenter(IntPtr parentHandle)
         {
             ParentHandle = parentHandle;
         }
 
         public IntPtr ParentHandle { get; }
-        public IntPtr Handle { get; }
+
+        /// <summary>The control's window, created when first asked for.</summary>
+        public IntPtr Handle { get { return mControl.Handle; } }
     }
 }

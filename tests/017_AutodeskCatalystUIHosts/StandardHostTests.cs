@@ -372,7 +372,8 @@ namespace Tests.StandardHost
             CStandardHostInfoCenterInterop* infoCenter = Alloc<CStandardHostInfoCenterInterop>();
             infoCenter->Create(null);
             infoCenter->InitializeInfoCenter((HWND__*)0x42);
-            Assert.True(infoCenter->GetInfoCenterHwnd() == null);
+            HWND__* infoCenterWindow = infoCenter->GetInfoCenterHwnd();
+            Assert.True(infoCenterWindow != null && infoCenterWindow == infoCenter->GetInfoCenterHwnd());
             infoCenter->Destroy();
 
             HwndProgressBarInterop* progressBar = Alloc<HwndProgressBarInterop>();
