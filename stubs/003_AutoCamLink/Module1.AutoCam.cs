@@ -1,8 +1,8 @@
 // Stands in for the native AutoCam toolkit functions the recovered code calls without a body: vector, box,
 // camera and icon members, the story, sequence, rewind history and shot editor members, and the 3D
 // controller and toolbar members. Constructors and copies set the memory they are given; stories and
-// sequences keep the lists they are handed and the rewind history keeps copies of the cameras it is handed;
-// everything else returns defaults.
+// sequences keep the lists they are handed and the rewind history keeps copies of the cameras it is handed
+// and the observers added to it, which it tells of what it keeps; everything else returns defaults.
 using System;
 using System.Collections.Generic;
 using Autodesk.Catalyst.Components.AutoCamLink;
@@ -12,6 +12,7 @@ internal unsafe partial class Module1
     private static readonly Dictionary<IntPtr, List<IntPtr>> sStorySequences = new Dictionary<IntPtr, List<IntPtr>>();
     private static readonly Dictionary<IntPtr, List<IntPtr>> sSequenceShots = new Dictionary<IntPtr, List<IntPtr>>();
     private static readonly Dictionary<IntPtr, List<IntPtr>> sHistoryCameras = new Dictionary<IntPtr, List<IntPtr>>();
+    private static readonly Dictionary<IntPtr, List<IntPtr>> sHistoryObservers = new Dictionary<IntPtr, List<IntPtr>>();
 
     internal static AutoCam.Vector3* ConstructVector3(AutoCam.Vector3* self, double value)
     {
@@ -304,18 +305,30 @@ internal unsafe partial class Module1
     {
     }
 
-    // Rewind history: keeps a copy of each camera added.
+    // Rewind history: keeps a copy of each camera added, and the observers added, which it tells of
+    // each element added and of the history cleared.
 
     internal static AutoCam.RewindHistory* RewindHistory_Construct(AutoCam.RewindHistory* self)
     {
         sHistoryCameras[(IntPtr)self] = new List<IntPtr>();
+        sHistoryObservers[(IntPtr)self] = new List<IntPtr>();
         return self;
     }
 
     internal static void ReleaseRewindHistory(AutoCam.RewindHistory* self)
     {
-        RewindHistory_ClearHistory(self);
+        FreeCameras(sHistoryCameras[(IntPtr)self]);
         sHistoryCameras.Remove((IntPtr)self);
+        sHistoryObservers.Remove((IntPtr)self);
+    }
+
+    private static void FreeCameras(List<IntPtr> cameras)
+    {
+        foreach (IntPtr camera in cameras)
+        {
+            delete((void*)camera);
+        }
+        cameras.Clear();
     }
 
     internal static void RewindHistory_Dispose(AutoCam.RewindHistory* self)
@@ -329,17 +342,20 @@ internal unsafe partial class Module1
         AutoCam.CameraParameters* copy = (AutoCam.CameraParameters*)@new((uint)sizeof(AutoCam.CameraParameters));
         cpv(copy, camera.op_Implicit());
         cameras.Add((IntPtr)copy);
+        foreach (IntPtr observer in sHistoryObservers[(IntPtr)self].ToArray())
+        {
+            NotifyElementAdded((NativeRewindHistoryObserver*)observer, cameras.Count - 1, copy);
+        }
         return cameras.Count - 1;
     }
 
     internal static void RewindHistory_ClearHistory(AutoCam.RewindHistory* self)
     {
-        List<IntPtr> cameras = sHistoryCameras[(IntPtr)self];
-        foreach (IntPtr camera in cameras)
+        FreeCameras(sHistoryCameras[(IntPtr)self]);
+        foreach (IntPtr observer in sHistoryObservers[(IntPtr)self].ToArray())
         {
-            delete((void*)camera);
+            NotifyHistoryCleared((NativeRewindHistoryObserver*)observer);
         }
-        cameras.Clear();
     }
 
     internal static int RewindHistory_GetElementCount(AutoCam.RewindHistory* self)
@@ -378,8 +394,23 @@ internal unsafe partial class Module1
     internal static void RewindHistory_SetThumbnailSize(AutoCam.RewindHistory* self, float size) { }
     internal static void RewindHistory_SetThumbnailGapSize(AutoCam.RewindHistory* self, float size) { }
     internal static void RewindHistory_SetViewportSize(AutoCam.RewindHistory* self, int width, int height) { }
-    internal static bool RewindHistory_AddObserver(AutoCam.RewindHistory* self, AutoCam.RewindHistoryObserver* observer) { return false; }
-    internal static void RewindHistory_RemoveObserver(AutoCam.RewindHistory* self, AutoCam.RewindHistoryObserver* observer) { }
+
+    /// <summary>Keeps the observer; false when it is already kept.</summary>
+    internal static bool RewindHistory_AddObserver(AutoCam.RewindHistory* self, AutoCam.RewindHistoryObserver* observer)
+    {
+        List<IntPtr> observers = sHistoryObservers[(IntPtr)self];
+        if (observers.Contains((IntPtr)observer))
+        {
+            return false;
+        }
+        observers.Add((IntPtr)observer);
+        return true;
+    }
+
+    internal static void RewindHistory_RemoveObserver(AutoCam.RewindHistory* self, AutoCam.RewindHistoryObserver* observer)
+    {
+        sHistoryObservers[(IntPtr)self].Remove((IntPtr)observer);
+    }
 
     // Shot editor.
 

@@ -1,7 +1,7 @@
 // Stands in for the C++ runtime, ATL and Win32 functions the recovered native half calls without a body
 // (operator new/delete, memmove, std string/vector internals, ATL string internals, exit handlers,
-// GetEnvironmentVariableW, FreeLibrary, SetCursorPos). The allocator really allocates; the rest return
-// defaults.
+// GetEnvironmentVariableW, FreeLibrary, SetCursorPos). The allocator really allocates, SetCursorPos keeps
+// where it put the cursor; the rest return defaults.
 using System;
 using System.Runtime.InteropServices;
 
@@ -168,7 +168,11 @@ internal unsafe partial class Module1
     {
     }
 
+    /// <summary>Where SetCursorPos last put the cursor, in screen coordinates.</summary>
+    internal static System.Drawing.Point CursorPosition { get; private set; }
+
     internal static void SetCursorPos(int x, int y)
     {
+        CursorPosition = new System.Drawing.Point(x, y);
     }
 }

@@ -126,9 +126,10 @@ namespace Autodesk.Catalyst.Components.Model.Objects
         public Size ClientWindowSize { get; set; }
         public Cursor Cursor { get; set; }
 
+        /// <summary>The client point on the screen: offset by where the client area sits.</summary>
         public virtual Point PointToScreen(Point clientPoint)
         {
-            return default(Point);
+            return new Point(clientPoint.X + ClientWindowRectangle.X, clientPoint.Y + ClientWindowRectangle.Y);
         }
 
         public System.Drawing.Rectangle ClientWindowRectangle { get; set; }
