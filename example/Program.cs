@@ -37,6 +37,9 @@ namespace Example
                 case "pointcloud":
                     // Part 018: the host reaches the point-cloud engine, then imports, exports, merges or tags the files given.
                     return PointCloud.Run(args);
+                case "camera":
+                    // Part 003: the platform opens a model window with the camera link's renderer and camera operations, and the toolkit runs on them.
+                    return CameraLinkStart.Run(args, Console.Out);
                 case "render-frame":
                     // Part 006: the display platform builds the renderer link and its scene stage, and renders one frame.
                     return OGSLinkStart.RenderFrame(Console.Out);
@@ -56,7 +59,7 @@ namespace Example
                     Console.WriteLine("checked " + MainApp.Instance.ServletsUrl);
                     return 0;
                 default:
-                    Console.WriteLine("usage: Example connection-check <url> | revolve [ax ay az] | body-modification <command id> <pick|field=value>... | render-frame | dwf-import-line x1 y1 z1 x2 y2 z2 | pointcloud <import|export|merge|tagbox|copy> ...");
+                    Console.WriteLine("usage: Example connection-check <url> | revolve [ax ay az] | body-modification <command id> <pick|field=value>... | camera <x> <y> [<shot duration>...] | render-frame | dwf-import-line x1 y1 z1 x2 y2 z2 | pointcloud <import|export|merge|tagbox|copy> ...");
                     return 1;
             }
         }

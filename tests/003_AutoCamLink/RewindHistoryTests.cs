@@ -12,7 +12,7 @@ namespace Tests.AutoCamLink
     [Collection("AutoCamLink")]
     public unsafe class RewindHistoryTests
     {
-        private class Observer : RewindHistoryObserver
+        internal class Observer : RewindHistoryObserver
         {
             public string Calls = "";
             public CameraParameters Camera;
