@@ -37,7 +37,7 @@ namespace Tests.StandardHost
     /// Plays the native standard host: each test runs a native application whose interop block
     /// holds the application proxy, and creates the frames and bars it calls with their interop blocks.
     /// </summary>
-    public unsafe class StandardHostTests : IDisposable
+    public unsafe partial class StandardHostTests : IDisposable
     {
         private const int VK_LSHIFT = 0xA0;
         private const int VK_RCONTROL = 0xA3;
@@ -372,7 +372,8 @@ namespace Tests.StandardHost
             CStandardHostInfoCenterInterop* infoCenter = Alloc<CStandardHostInfoCenterInterop>();
             infoCenter->Create(null);
             infoCenter->InitializeInfoCenter((HWND__*)0x42);
-            Assert.True(infoCenter->GetInfoCenterHwnd() == null);
+            HWND__* infoCenterWindow = infoCenter->GetInfoCenterHwnd();
+            Assert.True(infoCenterWindow != null && infoCenterWindow == infoCenter->GetInfoCenterHwnd());
             infoCenter->Destroy();
 
             HwndProgressBarInterop* progressBar = Alloc<HwndProgressBarInterop>();
