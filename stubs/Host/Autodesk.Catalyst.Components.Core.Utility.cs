@@ -1,4 +1,6 @@
-// Stand-in for the platform's application information (whether performance monitoring runs).
+// Stand-in for the platform's core utilities (Autodesk.Catalyst.Components.Core.Utility): application information,
+// temporary files, pathed objects and their sets, the bounds box a scene node spans (which the scene picks
+// against), sets, data contracts and resources.
 using System.Collections.Generic;
 using System.Drawing;
 using System;
@@ -122,6 +124,8 @@ namespace Autodesk.Catalyst.Components.Core.Utility
     /// <summary>An extent in the model.</summary>
     public partial class Bounds
     {
+        /// <summary>The box the node spans; none until set.</summary>
+        public BoundBlock3d Box { get; set; }
     }
 
     /// <summary>A set of objects, read by position.</summary>

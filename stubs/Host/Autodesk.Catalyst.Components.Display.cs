@@ -12,6 +12,9 @@ namespace Autodesk.Catalyst.Components.Display
     {
         public Autodesk.Catalyst.Components.Display.Renderer.Renderer Renderer { get; set; }
 
+        /// <summary>The draws requested of the window.</summary>
+        public int DrawCount { get; private set; }
+
         /// <summary>A draw is pended; the window counts the requests it is given.</summary>
         public virtual void DrawLater()
         {

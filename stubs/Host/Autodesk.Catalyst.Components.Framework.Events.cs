@@ -116,6 +116,8 @@ namespace Autodesk.Catalyst.Components.Framework.Events
         public event MouseEventContextHandler OnMouseEventWheel;
         public event MouseEventContextHandler OnMouseEventUp;
         public event MouseEventContextHandler OnMouseEventClick;
+        public event MouseEventContextHandler OnMouseEventEnter;
+        public event MouseEventContextHandler OnMouseEventLeave;
 
         public void FireMouseMove(MouseEventContext context)
         {
