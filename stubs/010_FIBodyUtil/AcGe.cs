@@ -1,7 +1,10 @@
 // Stand-in for the geometry library's native points, vectors, curves and arrays that FIBodyUtil uses, and
-// its curve fit, compiled into FIBodyUtil; not the real API. The fit keeps the points and tangents it is
-// handed; the fitted curve's definition is what was set in FitDefinition (none unless a caller sets one).
+// its curve fit, compiled into FIBodyUtil; not the real API. The fit is a cubic B-spline through the points,
+// parameterised by chord length, with the end tangents given (scaled by the chord length; a zero tangent
+// takes the end chord's direction), kept as a NURBS curve of the math library under the native curve it
+// hands back until that curve is destroyed; points that do not span a length give a curve with no definition.
 using System.Collections.Generic;
+using Autodesk.Catalyst.Components.Core.Math;
 
 internal struct AcGePoint3d
 {
@@ -25,54 +28,173 @@ internal struct AcGeNurbCurve3d
 {
 }
 
-/// <summary>The definition the stand-in fit reports for the curves it makes.</summary>
-internal static class FitDefinition
-{
-    public static int Degree;
-    public static bool Rational;
-    public static bool Periodic;
-    public static double[] Knots = new double[0];
-    public static AcGePoint3d[] ControlPoints = new AcGePoint3d[0];
-    public static double[] Weights = new double[0];
-
-    public static List<AcGePoint3d> LastFitPoints = new List<AcGePoint3d>();
-    public static AcGeVector3d LastStartTangent;
-    public static AcGeVector3d LastEndTangent;
-}
-
 internal unsafe partial class Module1
 {
+    private static readonly Dictionary<long, NurbCurve3d> mFitCurves = new Dictionary<long, NurbCurve3d>();
+
     /// <summary>AcGeNurbCurve3d(fitPoints, startTangent, endTangent).</summary>
     internal static AcGeNurbCurve3d* acge_fit_nurb_curve_(Point3dVector* fitPoints, AcGeVector3d* startTangent, AcGeVector3d* endTangent)
     {
-        FitDefinition.LastFitPoints.Clear();
+        AcGeNurbCurve3d* curve = (AcGeNurbCurve3d*)AllocateAsmBuffer(8u);
         AcGePoint3d* data = (AcGePoint3d*)(*(int*)fitPoints);
+        List<Point3d> points = new List<Point3d>();
         for (int i = 0; i < *(int*)((byte*)fitPoints + 8); i++)
         {
-            FitDefinition.LastFitPoints.Add(data[i]);
+            points.Add(new Point3d(data[i].x, data[i].y, data[i].z));
         }
-        FitDefinition.LastStartTangent = *startTangent;
-        FitDefinition.LastEndTangent = *endTangent;
-        return (AcGeNurbCurve3d*)AllocateAsmBuffer(8u);
+        int n = points.Count - 1;
+        double[] parameters = new double[n + 1];
+        for (int i = 1; i <= n; i++)
+        {
+            parameters[i] = parameters[i - 1] + points[i].distanceTo(points[i - 1]);
+        }
+        double chord = parameters[n];
+        if (n < 1 || chord == 0.0)
+        {
+            return curve;
+        }
+        for (int i = 1; i <= n; i++)
+        {
+            parameters[i] /= chord;
+        }
+
+        // Knots 0,0,0,0, the inner parameters, 1,1,1,1; control points P0..Pn+2: the ends are the end points,
+        // P1 and Pn+1 follow from the end tangents, the rest interpolate the inner points.
+        List<double> knots = new List<double> { 0, 0, 0, 0 };
+        for (int i = 1; i < n; i++)
+        {
+            knots.Add(parameters[i]);
+        }
+        knots.AddRange(new double[] { 1, 1, 1, 1 });
+        Vector3d start = new Vector3d(startTangent->x, startTangent->y, startTangent->z);
+        Vector3d end = new Vector3d(endTangent->x, endTangent->y, endTangent->z);
+        start = (start.isZeroLength(Tol.defaultTol) ? points[1] - points[0] : start).normal() * chord;
+        end = (end.isZeroLength(Tol.defaultTol) ? points[n] - points[n - 1] : end).normal() * chord;
+        Point3d[] control = new Point3d[n + 3];
+        control[0] = points[0];
+        control[1] = points[0] + start * (knots[4] / 3);
+        control[n + 1] = points[n] - end * ((1 - knots[n + 2]) / 3);
+        control[n + 2] = points[n];
+
+        // Row k (inner point k) of N(j, u_k) P_j = Q_k, with the known P0, P1, Pn+1, Pn+2 moved to the right.
+        int unknowns = n - 1;
+        double[,] matrix = new double[unknowns, unknowns];
+        Vector3d[] right = new Vector3d[unknowns];
+        for (int k = 1; k < n; k++)
+        {
+            right[k - 1] = points[k] - Point3d.kOrigin;
+            for (int j = 0; j < n + 3; j++)
+            {
+                double basis = Basis(knots, j, 3, parameters[k]);
+                if (j >= 2 && j <= n)
+                {
+                    matrix[k - 1, j - 2] = basis;
+                }
+                else
+                {
+                    right[k - 1] = right[k - 1] - (control[j] - Point3d.kOrigin) * basis;
+                }
+            }
+        }
+        // Gaussian elimination with partial pivoting.
+        for (int c = 0; c < unknowns; c++)
+        {
+            int pivot = c;
+            for (int r = c + 1; r < unknowns; r++)
+            {
+                if (System.Math.Abs(matrix[r, c]) > System.Math.Abs(matrix[pivot, c]))
+                {
+                    pivot = r;
+                }
+            }
+            for (int j = 0; j < unknowns; j++)
+            {
+                double swap = matrix[c, j];
+                matrix[c, j] = matrix[pivot, j];
+                matrix[pivot, j] = swap;
+            }
+            Vector3d swapRight = right[c];
+            right[c] = right[pivot];
+            right[pivot] = swapRight;
+            for (int r = c + 1; r < unknowns; r++)
+            {
+                double factor = matrix[r, c] / matrix[c, c];
+                for (int j = c; j < unknowns; j++)
+                {
+                    matrix[r, j] -= factor * matrix[c, j];
+                }
+                right[r] = right[r] - right[c] * factor;
+            }
+        }
+        for (int r = unknowns - 1; r >= 0; r--)
+        {
+            Vector3d value = right[r];
+            for (int j = r + 1; j < unknowns; j++)
+            {
+                value = value - (control[j + 2] - Point3d.kOrigin) * matrix[r, j];
+            }
+            control[r + 2] = Point3d.kOrigin + value / matrix[r, r];
+        }
+
+        List<double> weights = new List<double>();
+        foreach (Point3d point in control)
+        {
+            weights.Add(1.0);
+        }
+        lock (mFitCurves)
+        {
+            mFitCurves[(long)curve] = new NurbCurve3d(3, new KnotVector(knots), new List<Point3d>(control), weights, false);
+        }
+        return curve;
     }
 
-    /// <summary>getDefinitionData(degree, rational, periodic, knots, controlPoints, weights).</summary>
+    /// <summary>The B-spline basis function N(index, degree) at the parameter (Cox-de Boor), the last span closed.</summary>
+    private static double Basis(List<double> knots, int index, int degree, double parameter)
+    {
+        if (degree == 0)
+        {
+            bool last = parameter == knots[knots.Count - 1] && knots[index] < parameter && knots[index + 1] == parameter;
+            return (knots[index] <= parameter && parameter < knots[index + 1]) || last ? 1.0 : 0.0;
+        }
+        double value = 0.0;
+        double span = knots[index + degree] - knots[index];
+        if (span > 0)
+        {
+            value += (parameter - knots[index]) / span * Basis(knots, index, degree - 1, parameter);
+        }
+        span = knots[index + degree + 1] - knots[index + 1];
+        if (span > 0)
+        {
+            value += (knots[index + degree + 1] - parameter) / span * Basis(knots, index + 1, degree - 1, parameter);
+        }
+        return value;
+    }
+
+    /// <summary>getDefinitionData(degree, rational, periodic, knots, controlPoints, weights) of a fitted curve.</summary>
     internal static void acge_nurb_definition_(AcGeNurbCurve3d* curve, int* degree, bool* rational, bool* periodic, DoubleVector* knots, Point3dVector* controlPoints, DoubleVector* weights)
     {
-        *degree = FitDefinition.Degree;
-        *rational = FitDefinition.Rational;
-        *periodic = FitDefinition.Periodic;
-        foreach (double knot in FitDefinition.Knots)
+        NurbCurve3d fitted;
+        lock (mFitCurves)
+        {
+            if (!mFitCurves.TryGetValue((long)curve, out fitted))
+            {
+                return;
+            }
+        }
+        *degree = fitted.knots.knots.Count - fitted.controlPoints.Count - 1;
+        *rational = false;
+        *periodic = false;
+        foreach (double knot in fitted.knots.knots)
         {
             double value = knot;
             ajl(knots, *(int*)((byte*)knots + 8), &value);
         }
-        foreach (AcGePoint3d controlPoint in FitDefinition.ControlPoints)
+        foreach (Point3d controlPoint in fitted.controlPoints)
         {
-            AcGePoint3d value = controlPoint;
+            AcGePoint3d value = new AcGePoint3d { x = controlPoint.x, y = controlPoint.y, z = controlPoint.z };
             ajm(controlPoints, *(int*)((byte*)controlPoints + 8), &value);
         }
-        foreach (double weight in FitDefinition.Weights)
+        foreach (double weight in fitted.weights)
         {
             double value = weight;
             ajl(weights, *(int*)((byte*)weights + 8), &value);

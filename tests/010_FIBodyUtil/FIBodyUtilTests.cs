@@ -6,8 +6,6 @@ using Autodesk.Catalyst.Freeway.Components.FITag;
 using BodyUtil::Autodesk.Catalyst.Freeway.Components.FIBodyUtil;
 using Xunit;
 using EDGE = BodyUtil::EDGE;
-using FitDefinition = BodyUtil::FitDefinition;
-using AcGePoint3d = BodyUtil::AcGePoint3d;
 
 namespace Tests.FIBodyUtil
 {
@@ -75,26 +73,18 @@ namespace Tests.FIBodyUtil
     public class FINurbCurve3dTests
     {
         [Fact]
-        public void FitHandsThePointsAndTangentsOnAndBuildsTheCurveFromTheFitDefinition()
+        public void FitGoesThroughThePointsWithTheEndTangents()
         {
-            var points = new List<Point3d> { new Point3d(0, 0, 0), new Point3d(2, 0, 0), new Point3d(4, 1, 0) };
-            FitDefinition.Degree = 1;
-            FitDefinition.Knots = new double[] { 0, 0, 1, 1 };
-            FitDefinition.ControlPoints = new[] { new AcGePoint3d { x = 0 }, new AcGePoint3d { x = 4, y = 1 } };
-            FitDefinition.Weights = new double[] { 1, 1 };
-            try
-            {
-                NurbCurve3d curve = FINurbCurve3d.CreateFitCurve(points, new Vector3d(1, 0, 0), new Vector3d(0, 1, 0));
+            var points = new List<Point3d> { new Point3d(0, 0, 0), new Point3d(2, 0, 0), new Point3d(4, 1, 0), new Point3d(6, 3, 1) };
+            NurbCurve3d curve = FINurbCurve3d.CreateFitCurve(points, new Vector3d(0, 1, 0), new Vector3d(1, 0, 0));
 
-                Assert.Equal(new[] { 0.0, 2.0, 4.0 }, FitDefinition.LastFitPoints.ConvertAll(p => p.x));
-                Assert.Equal(1.0, FitDefinition.LastEndTangent.y);
-                Assert.NotNull(curve);
-                Assert.True(curve.evalPoint(1.0).isEqualTo(new Point3d(4, 1, 0)));
-            }
-            finally
-            {
-                FitDefinition.ControlPoints = new AcGePoint3d[0];
-            }
+            Assert.NotNull(curve);
+            foreach (Point3d point in points)
+                Assert.True(curve.distanceTo(point) < 1e-6);
+            Assert.True(curve.evalPoint(curve.interval.lower).isEqualTo(points[0]));
+            Assert.True(curve.evalPoint(curve.interval.upper).isEqualTo(points[3]));
+            Assert.True((curve.controlPoints[1] - points[0]).normal().isEqualTo(new Vector3d(0, 1, 0)));
+            Assert.True((points[3] - curve.controlPoints[4]).normal().isEqualTo(new Vector3d(1, 0, 0)));
         }
 
         [Fact]
@@ -102,7 +92,7 @@ namespace Tests.FIBodyUtil
         {
             Assert.Null(FINurbCurve3d.CreateFitCurve(null, new Vector3d(), new Vector3d()));
             Assert.Null(FINurbCurve3d.CreateFitCurve(new List<Point3d> { new Point3d() }, new Vector3d(), new Vector3d()));
-            Assert.Null(FINurbCurve3d.CreateFitCurve(new List<Point3d> { new Point3d(), new Point3d(1, 0, 0) }, new Vector3d(), new Vector3d()));
+            Assert.Null(FINurbCurve3d.CreateFitCurve(new List<Point3d> { new Point3d(1, 0, 0), new Point3d(1, 0, 0) }, new Vector3d(), new Vector3d()));
         }
     }
 }
