@@ -1,8 +1,10 @@
 // Joins folder 019 (body modification commands) to the start: the host activates the plug-in, which registers
 // its commands; `body-modification <command id> <pick|field=value>...` runs the command on a small model (an
-// extruded solid "box", a second solid "tool", a work plane "plane" and a work axis "axis"), picks the named
-// objects, types each value in the command's ribbon field whose name ends as given, applies, and prints the
-// requests handed to the document.
+// extruded solid "box", a second solid "tool", a work plane "plane" and a work axis "axis"; the solid kernel
+// makes each solid's body as its top face, a 2 by 2 square at height 1 with four edges, and the box's is "top"),
+// picks the named objects, types each value in the command's ribbon field whose name ends as given, applies,
+// and prints the requests handed to the document.
+extern alias FIBodyUtil;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -24,6 +26,7 @@ using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Freeway.Components.FITag;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
 using Autodesk.Catalyst.Freeway.UI.BodyModificationCommands.PlugIn;
+using FIBodyUtil::Autodesk.Catalyst.Freeway.Components.FIBodyUtil;
 using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
 using View = Autodesk.Catalyst.Components.Display.Scene.View;
 
@@ -55,9 +58,11 @@ namespace Example
             application.ActiveDocument = document;
             Application.ApplicationInstance = application;
             application.EventManager.Add(new CameraEvents(application));
+            FreewayBody box = Solid(component);
             var model = new Dictionary<string, object>
             {
-                { "box", Solid(component) },
+                { "box", box },
+                { "top", box.Faces.First() },
                 { "tool", Solid(component) },
                 { "plane", new FreewayWorkPlane(component, new BoundedPlane(Point3d.kOrigin, Vector3d.kAxisZ)) },
                 { "axis", new FreewayWorkAxis(component, new Line3d(new Point3d(1, 0, 0), Vector3d.kAxisZ)) },
@@ -66,7 +71,7 @@ namespace Example
             Command command = args.Length > 1 ? application.CommandManager.Commands[args[1]] : null;
             if (command == null)
             {
-                Console.WriteLine("usage: Example body-modification <command id> <box|tool|plane|axis|field=value>...");
+                Console.WriteLine("usage: Example body-modification <command id> <box|top|tool|plane|axis|field=value>...");
                 return 1;
             }
             command.Execute(document);
@@ -88,8 +93,15 @@ namespace Example
         private static unsafe FreewayBody Solid(FreewayComponent component)
         {
             var body = new FreewayBody { BodyType = FreewayBodyType.Extruded, Solid = true, Owner = component };
-            body.Tag = FITagUtil.Register(TagEntityKind.Body, (void*)System.Runtime.InteropServices.Marshal.AllocHGlobal(8));
+            TagIdType faceId = FIBodyUtility.MakePlaneTag(new FINameTagDatabase(), new BoundedPlane(new Point3d(1, 1, 1), Vector3d.kAxisZ), 2, 2);
+            body.Tag = FIBodyUtility.GetBodyFromFace(faceId);
             body.ProviderInformation = new FreewayProviderInformationForBody { mBodyID = body.Tag };
+            var payload = new Autodesk.Catalyst.Components.Body.Objects.Payload { Body = body };
+            body.Faces.Add(new FreewayFace { Surface = new Plane(new Point3d(1, 1, 1), Vector3d.kAxisZ), Payload = payload, ProviderInformation = new FreewayProviderInformationForFace { mFaceID = faceId } });
+            var edges = new List<TagIdType>();
+            FIBodyUtility.GetAllEdges(faceId, ref edges, false);
+            foreach (TagIdType edgeId in edges)
+                body.Edges.Add(new Autodesk.Catalyst.Components.Body.Objects.Line { Curve = FIBodyUtility.GetEdgeSegment(edgeId), Payload = payload, ProviderInformation = new FreewayProviderInformationForEdge { mEdgeID = edgeId } });
             component.Bodies.Add(body);
             return body;
         }

@@ -7,8 +7,8 @@
 // segment between the ends unless the edge was made from a curve, which is kept), a face's kind, plane,
 // cylinder or cone, normal, area, edges, loop curves, surface and nearest edge, a vertex's edges, a body's
 // faces, volume, first entities and the box of its edges' points; the rest return defaults. The bodies the
-// kernel makes (planar sheet, acorn, wire) are built of such entities, and their face, vertex or edge is
-// registered with the tag stand-in as the tag manager would tag it. A name attribute added to an entity is
+// kernel makes (planar sheet, acorn, wire) are built of such entities, each registered with the tag stand-in
+// as the tag manager would tag it. A name attribute added to an entity is
 // kept so a later find returns it; the allocator really allocates. Not the real API.
 using System;
 using System.Collections.Generic;
@@ -288,6 +288,8 @@ internal unsafe partial class Module1
             EDGE* edge = MakeEdge(start, end, new LineSeg3d(corners[i], corners[(i + 1) % 4]));
             edge->faces[edge->faceCount++] = (long)face;
             face->edges[face->edgeCount++] = (long)edge;
+            FITagUtil.Register(TagEntityKind.Vertex, start);
+            FITagUtil.Register(TagEntityKind.Edge, edge);
             start = end;
         }
         body->faces[body->faceCount++] = (long)face;
@@ -331,6 +333,8 @@ internal unsafe partial class Module1
         VERTEX* end = curve.isClosed() ? start : MakeVertex(curve.evalPoint(curve.interval.upper));
         EDGE* edge = MakeEdge(start, end, curve);
         body->edge = (long)edge;
+        FITagUtil.Register(TagEntityKind.Vertex, start);
+        FITagUtil.Register(TagEntityKind.Vertex, end);
         FITagUtil.Register(TagEntityKind.Edge, edge);
         return body;
     }

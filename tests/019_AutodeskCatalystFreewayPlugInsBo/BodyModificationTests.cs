@@ -27,6 +27,7 @@ using Autodesk.Catalyst.Freeway.PlugIns.Settings;
 using Autodesk.Catalyst.Freeway.UI.Controls.ContextMenu.Manager;
 using Autodesk.Catalyst.Freeway.UI.BodyModificationCommands.PlugIn;
 using Xunit;
+using BODY = BodyUtil::BODY;
 using EDGE = BodyUtil::EDGE;
 using FACE = BodyUtil::FACE;
 using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
@@ -37,7 +38,7 @@ using FreewayApplication = Autodesk.Catalyst.Freeway.Components.Application.Obje
 namespace Tests.BodyModificationCommands
 {
     [Collection("CommandFramework")]
-    public class BodyModificationTests
+    public partial class BodyModificationTests
     {
         private readonly FreewayApplication mApp = new FreewayApplication();
         private readonly FreewayDocument mDoc = new FreewayDocument();
@@ -65,7 +66,9 @@ namespace Tests.BodyModificationCommands
 
         private unsafe FreewayBody AddBody(FreewayBodyType type)
         {
-            var body = new FreewayBody { BodyType = type, Tag = FITagUtil.Register(TagEntityKind.Body, (void*)Marshal.AllocHGlobal(8)), Owner = mComponent };
+            BODY* native = (BODY*)Marshal.AllocHGlobal(sizeof(BODY));
+            *native = default(BODY);
+            var body = new FreewayBody { BodyType = type, Tag = FITagUtil.Register(TagEntityKind.Body, native), Owner = mComponent };
             body.ProviderInformation = new FreewayProviderInformationForBody { mBodyID = body.Tag };
             mComponent.Bodies.Add(body);
             return body;
