@@ -1,13 +1,14 @@
 // Stand-in for the platform's modelling requests that the request parts derive from (dimension update,
 // body creation, multi-body modification with and without solve) and the reblend tweaker; not the real
 // API. Executing does no modelling; the data a request is handed (bodies, reblend faces and radius) is
-// kept so a caller can read it back.
+// kept so a caller can read it back, and the enclosure's modifier data is read from its tools' boxes.
 using System.Collections.Generic;
 using System;
 using Autodesk.Catalyst.Components.Body.Objects;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Model.Objects;
+using Autodesk.Catalyst.Freeway.Components.FIBodyUtil;
 using Autodesk.Catalyst.Freeway.Components.FIFreeformCommonModel;
 using Autodesk.Catalyst.Freeway.Components.FITag;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
@@ -332,7 +333,34 @@ namespace Autodesk.Catalyst.Freeway.Components.FIRequests
         /// <summary>The input is taken as valid once a tool is held.</summary>
         public bool IsValidInput(bool preview, ref FreewayStatus status) { return Tools.Count > 0; }
 
-        public bool GetModifierData(ref Point3d referencePoint, ref Vector3d forwardDirection) { return false; }
+        /// <summary>
+        /// The centre of the face of the tools' box (the solid kernel's boxes of the tool bodies, in their own
+        /// space) that lies along the shape direction, and that direction; false while no tool is a body.
+        /// </summary>
+        public bool GetModifierData(ref Point3d referencePoint, ref Vector3d forwardDirection)
+        {
+            BoundBlock3d box = null;
+            Point3d min = new Point3d(), max = new Point3d();
+            foreach (PathedObject tool in Tools)
+            {
+                FreewayBody body = tool.Object as FreewayBody;
+                if (body != null)
+                {
+                    FIBodyUtility.GetBoundingBox(body.Tag).getMinMaxPoints(ref min, ref max);
+                    box = box == null ? new BoundBlock3d(min, max) : box.extend(min).extend(max);
+                }
+            }
+            if (box == null)
+            {
+                return false;
+            }
+            box.getMinMaxPoints(ref min, ref max);
+            forwardDirection = ShapeDirection == EnclosureDirType.FE_ENCLOSURE_DIR_TYPE_XAXIS ? Vector3d.kAxisX
+                : ShapeDirection == EnclosureDirType.FE_ENCLOSURE_DIR_TYPE_YAXIS ? Vector3d.kAxisY : Vector3d.kAxisZ;
+            Point3d centre = min + (max - min) / 2;
+            referencePoint = centre + forwardDirection * ((max - min).dotProduct(forwardDirection) / 2);
+            return true;
+        }
         public void CreatePreview(Bodies previewBodies) { }
     }
 

@@ -342,7 +342,7 @@ namespace Tests.BodyModificationCommands
             FreewayBody tool = AddBody(FreewayBodyType.eBodyTypeSolid);
             FreewayCmdInteractor interactor = Run(Commands.EnclosureCommand);
             Pick(tool, Point3d.kOrigin);
-            Type(State<RealValueState>(interactor, "IDS_OFFSET_CMDSTATE"), 0.5);
+            Spinner(State<RealValueState>(interactor, "IDS_OFFSET_CMDSTATE"), Commands.EnclosureCommand + ".Real.IDS_OFFSET_CMDSTATE").FireSpinnerValueUpdated(0.5);
             Press(Keys.Enter);
 
             var created = mDoc.ProcessedRequests.OfType<NewComponentRequest>().Single().CreatedComponentInstance;
