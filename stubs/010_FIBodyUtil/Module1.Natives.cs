@@ -8,8 +8,8 @@
 // cylinder or cone, normal, area, edges, loop curves, surface and nearest edge, a vertex's edges, a body's
 // faces, volume, first entities and the box of its edges' points; the rest return defaults. The bodies the
 // kernel makes (planar sheet, acorn, wire) are built of such entities, each registered with the tag stand-in
-// as the tag manager would tag it. A name attribute added to an entity is
-// kept so a later find returns it; the allocator really allocates. Not the real API.
+// as the tag manager would tag it. A name attribute added to an entity is kept so a later find returns it;
+// the allocator really allocates. Not the real API.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
