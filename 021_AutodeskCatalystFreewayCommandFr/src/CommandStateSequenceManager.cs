@@ -148,14 +148,17 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
         }
 
         /// <summary>
-        /// Leaves the current state and starts the next; false when nothing is being sequenced.
+        /// Leaves the current state and starts the next; false when nothing is being sequenced, or
+        /// when the interactor started the state that was left again, so that there was no step to
+        /// cancel (Esc then cancels the command).
         /// </summary>
         internal bool CancelCurrentSeqStateAndStartNext()
         {
             if (!mbSequencing || mCurrentState == null)
                 return false;
+            FreewayCommandState cancelled = mCurrentState;
             MoveToNext();
-            return true;
+            return mCurrentState != cancelled;
         }
 
         /// <summary>
