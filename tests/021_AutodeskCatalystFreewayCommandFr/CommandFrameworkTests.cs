@@ -79,7 +79,7 @@ namespace Tests.CommandFramework
     }
 
     [Collection("CommandFramework")]
-    public class CommandFrameworkTests
+    public partial class CommandFrameworkTests
     {
         private readonly FreewayApplication mApp = new FreewayApplication();
         private readonly FreewayDocument mDoc = new FreewayDocument();

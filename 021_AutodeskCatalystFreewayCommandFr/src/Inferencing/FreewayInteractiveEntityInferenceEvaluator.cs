@@ -159,6 +159,15 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Inferencing
         public SnappedSelection GetSnappedSelection(Selection selection, out ISupportsInteractiveEntitySnap component)
         {
             component = GetActiveSnapComponent();
+            return GetSnappedSelection(selection, component);
+        }
+
+        /// <summary>
+        /// Relates the picked entity to the handle: null when there is no handle, the handle's
+        /// filter does not take the entity, or the handle refuses it.
+        /// </summary>
+        public SnappedSelection GetSnappedSelection(Selection selection, ISupportsInteractiveEntitySnap component)
+        {
             if (component == null || selection == null || selection.PathedObject == null)
                 return null;
             object entity = selection.PathedObject.Object;

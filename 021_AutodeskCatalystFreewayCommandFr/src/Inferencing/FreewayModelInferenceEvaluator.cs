@@ -1,9 +1,11 @@
 using System.Collections.Generic;
 using System.Drawing;
 using Autodesk.Catalyst.Components.Core.Math;
+using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Inferencing;
 using Autodesk.Catalyst.Components.Inferencing.Events;
 using Autodesk.Catalyst.Components.Inferencing.Inferences;
+using Autodesk.Catalyst.Components.Inferencing.Operands;
 using Autodesk.Catalyst.Components.Inferencing.PlugIn;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Freeway.CommandFramework.Modifiers;
@@ -34,8 +36,9 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Inferencing
     /// The inference evaluator of the model modifiers. The dragged handle sets up the constraints
     /// (a line or plane the result must lie on, the snapping reference); the cursor position is
     /// projected onto them and the solvers run stage after stage: the modifier's own solvers, the
-    /// coincident entity snap, then the angle and distance snaps. The first satisfied solver
-    /// decides, and listeners hear of the inferred world position.
+    /// coincident entity snap, then the angle and distance snaps, each against the operands the
+    /// handle makes of the entity under the cursor. The first satisfied solver decides, and
+    /// listeners hear of the inferred world position.
     /// </summary>
     public class FreewayModelInferenceEvaluator : InferenceEvaluator, IFreewayInferenceEvaluator
     {
@@ -47,6 +50,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Inferencing
         private FreewayModelInferenceModifierComponent mActiveComponent;
         private bool mbMagneticSnapEnabled;
         private Ray3d mConstrainedWorldRay;
+        private Selection mSelectionUnderCursor;
 
         public static FreewayModelInferenceEvaluator Instance
         {
@@ -97,6 +101,15 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Inferencing
             set { mConstrainedWorldRay = value; }
         }
 
+        /// <summary>
+        /// What the host picks under the cursor at the current drag position, or null.
+        /// </summary>
+        public Selection SelectionUnderCursor
+        {
+            get { return mSelectionUnderCursor; }
+            set { mSelectionUnderCursor = value; }
+        }
+
         public FreewayInferenceModifier ContextInferenceModifier
         {
             get { return mContextModifier; }
@@ -130,6 +143,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Inferencing
         {
             mUserDefinedSolvers.Clear();
             mConstrainedWorldRay = null;
+            mSelectionUnderCursor = null;
             ConstrainedWorldPlane = null;
             SnappingEnabled = false;
             if (mContextModifier == null)
@@ -152,6 +166,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Inferencing
         {
             mActiveComponent = null;
             mContextModifier = null;
+            mSelectionUnderCursor = null;
             mUserDefinedSolvers.Clear();
         }
 
@@ -179,6 +194,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Inferencing
             context.WorldPosition = ConstrainPosition(worldPosition);
             if (Document != null && Document.DefaultModelWindow != null)
                 context.ScreenPosition = Document.DefaultModelWindow.WorldToDevice(context.WorldPosition);
+            List<Operand> targets = GetTargets();
             InferenceSolverStage[] stages = { InferenceSolverStage.Logic, InferenceSolverStage.Stage2, InferenceSolverStage.ConstrainedContextSolvingPhase };
             foreach (InferenceSolverStage stage in stages)
             {
@@ -187,7 +203,13 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Inferencing
                 {
                     if (!solver.IsEnabled)
                         continue;
-                    solver.Evaluate(context);
+                    foreach (Operand target in targets)
+                    {
+                        context.Target = target;
+                        solver.Evaluate(context);
+                        if (context.Satisfied)
+                            break;
+                    }
                     if (context.Satisfied)
                         break;
                 }
@@ -203,6 +225,26 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Inferencing
             if (!(context.Inference != null && mUserDefinedSolvers.Contains(context.Inference.Solver)))
                 PlugIn.gInferenceEvaluatorEvents.FireOnInferenceEvaluatorWorldPositionUpdated(eventContext);
             return eventContext;
+        }
+
+        /// <summary>
+        /// The targets of the solvers: the operands the dragged handle makes of the entity under
+        /// the cursor, when the handle takes inferences while dragged. With none, the solvers run
+        /// once without a target.
+        /// </summary>
+        private List<Operand> GetTargets()
+        {
+            List<Operand> targets = new List<Operand>();
+            ISupportsInteractiveEntitySnap component = mActiveComponent as ISupportsInteractiveEntitySnap;
+            if (component != null && component.InteractiveEntitySnap_SupportInferenceDuringDragging())
+            {
+                SnappedSelection sel = FreewayInteractiveEntityInferenceEvaluator.Instance.GetSnappedSelection(mSelectionUnderCursor, component);
+                if (sel != null)
+                    component.InteractiveEntitySnap_GetContextSpecificOperands(sel, ref targets);
+            }
+            if (targets.Count == 0)
+                targets.Add(null);
+            return targets;
         }
     }
 }

@@ -534,14 +534,18 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
         }
 
         /// <summary>
-        /// After the handle took the cursor, the inference runs for the position it reached; an
-        /// inferred position moves the handle there before the modifier hears of the change.
+        /// After the handle took the cursor, the inference runs for the position it reached, against
+        /// what the host picks under the cursor; an inferred position moves the handle there before
+        /// the modifier hears of the change.
         /// </summary>
         public override void OnDragMove(DragEventContext context)
         {
             if (!DragBegun)
                 return;
             IFreewayInferenceEvaluator evaluator = InferenceEvaluator;
+            FreewayModelInferenceEvaluator modelEvaluator = evaluator as FreewayModelInferenceEvaluator;
+            if (modelEvaluator != null)
+                modelEvaluator.SelectionUnderCursor = Modifier.Application.EventManager.SelectionEvents.Select(Modifier.Application.ActiveDocument.DefaultWindow, context.MouseEventContext);
             if (evaluator != null)
                 evaluator.EvaluateInferences();
             base.OnDragMove(context);

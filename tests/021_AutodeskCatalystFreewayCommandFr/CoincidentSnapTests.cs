@@ -1,0 +1,88 @@
+using System.Linq;
+using System.Windows.Forms;
+using Autodesk.Catalyst.Components.Body.Objects;
+using Autodesk.Catalyst.Components.Core.Math;
+using Autodesk.Catalyst.Components.Core.Utility;
+using Autodesk.Catalyst.Components.Display.Common;
+using Autodesk.Catalyst.Components.Framework.Events;
+using Autodesk.Catalyst.Components.Framework.Objects;
+using Autodesk.Catalyst.Components.Model.Objects;
+using Autodesk.Catalyst.Freeway.CommandFramework;
+using Autodesk.Catalyst.Freeway.CommandFramework.Modifiers;
+using Autodesk.Catalyst.Freeway.PlugIns.Objects;
+using Xunit;
+using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
+
+namespace Tests.CommandFramework
+{
+    /// <summary>A command whose interactor takes a distance along X from the origin through a drag handle.</summary>
+    internal class DistanceCommand : FreewayCommand
+    {
+        public DistanceCommand(Application application) : base(application) { }
+
+        public override string UniqueIdentifier { get { return "DistanceCommand"; } }
+
+        protected override FreewayCmdInteractor CreateCommandInteractor()
+        {
+            return new DistanceInteractor(Application, Application.ActiveDocument as FreewayDocument, this);
+        }
+
+        protected override void SetCommandType() { }
+    }
+
+    internal class DistanceInteractor : FreewayCmdInteractor
+    {
+        public LinearDistanceValueState Distance;
+
+        public DistanceInteractor(Application app, FreewayDocument doc, Command cmd) : base(app, doc, cmd) { }
+
+        protected override void CreateCommandStates()
+        {
+            Distance = new LinearDistanceValueState(Application, this);
+            AddCommandState(Distance);
+        }
+
+        protected override void OnPostCommandStatesActivation()
+        {
+            Distance.SetDataForModifier(new DataForModifier(Point3d.kOrigin, Vector3d.kAxisX) { mEnableInferencing = true });
+        }
+
+        protected override bool ValidateInputsForRequest(bool preview)
+        {
+            return true;
+        }
+
+        protected override void ExecuteRequest(bool preview, ref FreewayStatus stat)
+        {
+        }
+
+        public override void CommandStateEventSink(object sender, CommandStateEventArgs cmdEvent)
+        {
+        }
+    }
+
+    public partial class CommandFrameworkTests
+    {
+        private DragEventContext DragTo(int x)
+        {
+            var mouse = new MouseEventContext(mApp, null, new MouseEventArgs(MouseButtons.Left, 1, x, 0, 0));
+            return new DragEventContext(mApp, null, null, null, mouse);
+        }
+
+        [Fact]
+        public void ADraggedDistanceHandleSnapsToTheTangentOfTheCylinderUnderTheCursor()
+        {
+            var command = new DistanceCommand(mApp);
+            command.Execute(mDoc);
+            var interactor = (DistanceInteractor)command.Interactor;
+            var handle = (LinearGrabHandle)mDoc.Modifiers.OfType<LinearDistanceModifier>().Single().ModifierComponents[0];
+            var face = new PathedObject(new Face { Surface = new Cylinder(20, new Point3d(50, 0, 0), Vector3d.kAxisZ) });
+            mApp.EventManager.SelectionEvents.NextPick = new ModelSelection(new DefaultSelectionContext(), face, new PickItem { PointWorld = new Point3d(30, 0, 0), PathedObjectFull = face });
+
+            handle.OnDragBegin(DragTo(0));
+            handle.OnDragMove(DragTo(33));
+
+            Assert.Equal(30.0, interactor.Distance.Value, 9);
+        }
+    }
+}
