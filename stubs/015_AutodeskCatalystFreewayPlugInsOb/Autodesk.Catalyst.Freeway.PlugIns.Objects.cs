@@ -67,7 +67,24 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.Objects
 
         public ProteinMaterials ProteinMaterials { get; } = new ProteinMaterials();
         public ComponentDefinition ActiveComponent { get; set; }
-        public int ComponentCount { get; set; }
+        /// <summary>The components of the document: the root and each one placed below it, once each.</summary>
+        public int ComponentCount
+        {
+            get
+            {
+                HashSet<ComponentDefinition> components = new HashSet<ComponentDefinition>();
+                if (RootComponent != null)
+                    AddComponents(RootComponent, components);
+                return components.Count;
+            }
+        }
+
+        private static void AddComponents(ComponentDefinition definition, HashSet<ComponentDefinition> components)
+        {
+            if (components.Add(definition))
+                foreach (ComponentInstance instance in definition.ReferencedComponentInstances)
+                    AddComponents(instance.Child, components);
+        }
 
         /// <summary>The body of the tag in the active component, or null.</summary>
         public Body GetBodyFromTag(TagIdType tag)
