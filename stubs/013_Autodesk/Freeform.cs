@@ -1,9 +1,16 @@
 // Stand-in for the freeform modelling kernel behind FIFreeformCommonModel: its curve-net controllers, its
 // point manipulators, its point and edge lists and its session, compiled into FIFreeformCommonModel; not
 // the real API. Objects are made and deleted in native memory; queries return defaults or what was set on
-// the object, and the calls that hand data over keep it so a caller can read it back.
+// the object, and the calls that hand data over keep it so a caller can read it back. The kernel keeps the
+// curve the platform hands it for an edge (and whether a periodic face uses the edge): curve evaluation,
+// closest points and G2 merge checks are computed on that curve with the Core.Math replacement, over the
+// parameter domain 0..1. The view is the one last set (direction and up), one model unit to a pixel, with
+// the world origin at the view's origin; a point is dragged to the view ray through the cursor, on the
+// constraint plane when one is set, else at the depth where the drag started.
 using System;
+using System.Collections.Generic;
 using System.Runtime.InteropServices;
+using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Freeway.Components.UCFreeformInterface;
 
 namespace awLinear
@@ -67,6 +74,8 @@ namespace aiForm
         public double DragX;
         public double DragY;
         public EDGE* DragEdge;
+        /// <summary>Where the dragged point was when the drag started.</summary>
+        public awLinear.Point DragStart;
 
         public static EdgePointManip* Create(UCEditEdgeController* controller)
         {
@@ -78,7 +87,24 @@ namespace aiForm
 
         public static void Delete(EdgePointManip* manip) { Marshal.FreeHGlobal((IntPtr)manip); }
 
-        public static bool GetClosestPointToCurve(UCCurveNetController* controller, EDGE* edge, double x, double y, double pixelTol, awLinear.Point* result) { return false; }
+        /// <summary>The point of the edge's curve whose view position is nearest (x, y), if within pixelTol of it.</summary>
+        public static bool GetClosestPointToCurve(UCCurveNetController* controller, EDGE* edge, double x, double y, double pixelTol, awLinear.Point* result)
+        {
+            Curve3d curve = FreeformKernel.Curve(edge);
+            Line3d ray;
+            if (curve == null || !FreeformKernel.ViewRay(x, y, out ray))
+            {
+                return false;
+            }
+            Point3d onCurve = new Point3d();
+            new Ray3d(ray.evalPoint(-1e6), ray.direction).closestPointTo(curve, ref onCurve);
+            if (ray.distanceTo(onCurve) > pixelTol)
+            {
+                return false;
+            }
+            *result = FreeformKernel.ToPoint(onCurve);
+            return true;
+        }
 
         public bool IsSlideOnCurve(int ptIndex) { return false; }
         public bool IsSnapped() { return false; }
@@ -87,8 +113,60 @@ namespace aiForm
         public void SetDragAlongCurve(EDGE* edge) { DragAlongCurve = edge; }
         public void SetConstraintPlane(awLinear.Point* origin, awLinear.Point* normal) { HasConstraintPlane = true; ConstraintOrigin = *origin; ConstraintNormal = *normal; }
         public void ResetConstraintPlane() { HasConstraintPlane = false; }
-        public void StartDrag(int ptIndex, double x, double y, EDGE* edge) { Dragging = true; DragIndex = ptIndex; DragX = x; DragY = y; DragEdge = edge; }
-        public bool OnDrag(double x, double y, awLinear.Point* result) { DragX = x; DragY = y; return false; }
+
+        /// <summary>Starts at the edge's curve point under (x, y), or at (x, y) on the view plane through the origin.</summary>
+        public void StartDrag(int ptIndex, double x, double y, EDGE* edge)
+        {
+            Dragging = true; DragIndex = ptIndex; DragX = x; DragY = y; DragEdge = edge;
+            Line3d ray;
+            if (!FreeformKernel.ViewRay(x, y, out ray))
+            {
+                return;
+            }
+            Point3d start = ray.pointOnLine;
+            Curve3d curve = FreeformKernel.Curve(edge);
+            if (curve != null)
+            {
+                new Ray3d(ray.evalPoint(-1e6), ray.direction).closestPointTo(curve, ref start);
+            }
+            DragStart = FreeformKernel.ToPoint(start);
+            OldCurvePreview = FreeformKernel.Tessellate(curve);
+            AlongCurvePreview = FreeformKernel.Tessellate(FreeformKernel.Curve(DragAlongCurve));
+        }
+
+        /// <summary>
+        /// Moves the point to where the view ray through (x, y) meets the constraint plane, or, without one,
+        /// the view plane through the drag's start; the extension line runs from the start to it.
+        /// </summary>
+        public bool OnDrag(double x, double y, awLinear.Point* result)
+        {
+            DragX = x; DragY = y;
+            Line3d ray;
+            if (!FreeformKernel.ViewRay(x, y, out ray))
+            {
+                return false;
+            }
+            Point3d start = new Point3d(DragStart.x, DragStart.y, DragStart.z);
+            Plane plane = HasConstraintPlane
+                ? new Plane(new Point3d(ConstraintOrigin.x, ConstraintOrigin.y, ConstraintOrigin.z), new Vector3d(ConstraintNormal.x, ConstraintNormal.y, ConstraintNormal.z))
+                : new Plane(start, ray.direction);
+            Point3d moved = new Point3d();
+            if (!ray.intersectWith(plane, ref moved))
+            {
+                return false;
+            }
+            *result = FreeformKernel.ToPoint(moved);
+            if (ExtensionLine == null)
+            {
+                ExtensionLine = (LineSeg*)Marshal.AllocHGlobal(sizeof(LineSeg));
+                PreviewPts.m_pData = (awLinear.Point*)Marshal.AllocHGlobal(sizeof(awLinear.Point));
+            }
+            ExtensionLine->start = DragStart;
+            ExtensionLine->end = *result;
+            PreviewPts.m_pData[0] = *result;
+            PreviewPts.m_nLength = 1;
+            return true;
+        }
         public void EndDrag(double x, double y) { Dragging = false; DragX = x; DragY = y; }
         public bool GetTJunctionFrame(int ptIndex, awLinear.Point* frame) { return false; }
     }
@@ -117,8 +195,93 @@ namespace aiForm
     /// <summary>The kernel's queries about its edges and bodies.</summary>
     public static unsafe class FreeformKernel
     {
+        private static readonly Dictionary<long, Curve3d> mCurves = new Dictionary<long, Curve3d>();
+        private static readonly HashSet<long> mPeriodicFaceEdges = new HashSet<long>();
+
+        /// <summary>The platform hands the kernel an edge's curve, and whether a face with a periodic surface uses it.</summary>
+        public static void SetEdge(EDGE* edge, Curve3d curve, bool periodicFaces)
+        {
+            lock (mCurves)
+            {
+                mCurves[(long)edge] = curve;
+                if (periodicFaces)
+                    mPeriodicFaceEdges.Add((long)edge);
+                else
+                    mPeriodicFaceEdges.Remove((long)edge);
+            }
+        }
+
+        /// <summary>The curve kept for the edge, or null.</summary>
+        internal static Curve3d Curve(EDGE* edge)
+        {
+            Curve3d curve;
+            lock (mCurves)
+            {
+                return mCurves.TryGetValue((long)edge, out curve) ? curve : null;
+            }
+        }
+
+        /// <summary>The curve's parameter for a kernel parameter of the domain 0..1.</summary>
+        internal static double CurveParam(Curve3d curve, double param)
+        {
+            return curve.interval.lower + param * (curve.interval.upper - curve.interval.lower);
+        }
+
+        internal static awLinear.Point ToPoint(Point3d point)
+        {
+            awLinear.Point p = new awLinear.Point();
+            p.x = point.x;
+            p.y = point.y;
+            p.z = point.z;
+            return p;
+        }
+
+        internal static awLinear.Point ToPoint(Vector3d vector)
+        {
+            return ToPoint(Point3d.kOrigin + vector);
+        }
+
+        /// <summary>The line along the view direction through the view point (x, y); false while no view is set.</summary>
+        internal static bool ViewRay(double x, double y, out Line3d ray)
+        {
+            ray = null;
+            Vector3d direction = new Vector3d(ViewDirection.x, ViewDirection.y, ViewDirection.z);
+            Vector3d up = new Vector3d(ViewUp.x, ViewUp.y, ViewUp.z);
+            Vector3d right = direction.crossProduct(up);
+            if (right.isZeroLength())
+            {
+                return false;
+            }
+            up = right.crossProduct(direction).normal();
+            ray = new Line3d(Point3d.kOrigin + right.normal() * x + up * y, direction);
+            return true;
+        }
+
+        /// <summary>The curve as a polyline of 33 points evenly spaced in parameter, in new native memory; null for no curve.</summary>
+        internal static PointList* Tessellate(Curve3d curve)
+        {
+            if (curve == null)
+            {
+                return null;
+            }
+            PointList* points = (PointList*)Marshal.AllocHGlobal(sizeof(PointList));
+            Tessellate(curve, points);
+            return points;
+        }
+
+        internal static void Tessellate(Curve3d curve, PointList* points)
+        {
+            const int count = 33;
+            points->m_nLength = count;
+            points->m_pData = (awLinear.Point*)Marshal.AllocHGlobal(count * sizeof(awLinear.Point));
+            for (int i = 0; i < count; i++)
+            {
+                points->m_pData[i] = ToPoint(curve.evalPoint(CurveParam(curve, (double)i / (count - 1))));
+            }
+        }
+
         public static void GetG2ContinuousEdges(EDGE* edge, EdgeList* found) { }
-        public static bool HasPeriodicFaces(EDGE* edge) { return false; }
+        public static bool HasPeriodicFaces(EDGE* edge) { lock (mCurves) { return mPeriodicFaceEdges.Contains((long)edge); } }
         public static bool IsModelled(EDGE* edge) { return false; }
         public static int EdgeCount(void* body) { return 0; }
         public static bool GetMirrorPlaneBoundary(void* body, awLinear.Point* center, awLinear.Point* normal, awLinear.Point* corners) { return false; }
@@ -139,11 +302,88 @@ namespace Autodesk.Catalyst.Freeway.Components.UCFreeformInterface
         public int BodyCheckLevel;
         public int HoldCurveCount;
 
-        public bool EvalCurvePoint(EDGE* edge, double param, awLinear.Point* result) { return false; }
-        public bool GetCurveParamDomain(EDGE* edge, double* min, double* max) { return false; }
-        public bool EvalCurvature(EDGE* edge, double param, awLinear.Point* position, awLinear.Point* tangent, awLinear.Point* curvature) { return false; }
-        public bool GetCurveTessellation(EDGE* edge, aiForm.PointList* points) { return false; }
-        public int GetCurveForm(EDGE* edge) { return 0; }
+        public bool EvalCurvePoint(EDGE* edge, double param, awLinear.Point* result)
+        {
+            Curve3d curve = aiForm.FreeformKernel.Curve(edge);
+            if (curve == null)
+            {
+                return false;
+            }
+            *result = aiForm.FreeformKernel.ToPoint(curve.evalPoint(aiForm.FreeformKernel.CurveParam(curve, param)));
+            return true;
+        }
+
+        public bool GetCurveParamDomain(EDGE* edge, double* min, double* max)
+        {
+            if (aiForm.FreeformKernel.Curve(edge) == null)
+            {
+                return false;
+            }
+            *min = 0.0;
+            *max = 1.0;
+            return true;
+        }
+
+        /// <summary>The point, unit tangent and curvature vector (towards the centre, of length 1 / radius) at param.</summary>
+        public bool EvalCurvature(EDGE* edge, double param, awLinear.Point* position, awLinear.Point* tangent, awLinear.Point* curvature)
+        {
+            Curve3d curve = aiForm.FreeformKernel.Curve(edge);
+            if (curve == null)
+            {
+                return false;
+            }
+            List<Vector3d> derivatives;
+            Point3d point = curve.evalPoint(aiForm.FreeformKernel.CurveParam(curve, param), 2, out derivatives);
+            Vector3d first = derivatives[0], second = derivatives[1];
+            double speed = first.length();
+            if (speed == 0.0)
+            {
+                return false;
+            }
+            *position = aiForm.FreeformKernel.ToPoint(point);
+            *tangent = aiForm.FreeformKernel.ToPoint(first / speed);
+            *curvature = aiForm.FreeformKernel.ToPoint(first.crossProduct(second).crossProduct(first) / (speed * speed * speed * speed));
+            return true;
+        }
+
+        public bool GetCurveTessellation(EDGE* edge, aiForm.PointList* points)
+        {
+            Curve3d curve = aiForm.FreeformKernel.Curve(edge);
+            if (curve == null)
+            {
+                return false;
+            }
+            aiForm.FreeformKernel.Tessellate(curve, points);
+            return true;
+        }
+
+        /// <summary>
+        /// The continuity the curve keeps across its knots: 2 (G2) for a curve without breaks, else the NURBS
+        /// degree less the largest interior knot multiplicity, at most 2; 0 for an edge without a curve.
+        /// </summary>
+        public int GetCurveForm(EDGE* edge)
+        {
+            Curve3d curve = aiForm.FreeformKernel.Curve(edge);
+            NurbCurve3d nurbs = curve as NurbCurve3d;
+            if (nurbs == null)
+            {
+                return curve == null ? 0 : 2;
+            }
+            List<double> knots = nurbs.knots.knots;
+            int degree = knots.Count - nurbs.controlPoints.Count - 1;
+            int form = 2;
+            for (int i = degree + 1; i < nurbs.controlPoints.Count; )
+            {
+                int multiplicity = 1;
+                while (i + multiplicity < nurbs.controlPoints.Count && knots[i + multiplicity] == knots[i])
+                {
+                    multiplicity++;
+                }
+                form = System.Math.Min(form, degree - multiplicity);
+                i += multiplicity;
+            }
+            return System.Math.Max(form, 0);
+        }
         public void SetBodyCheckLevel(int level) { BodyCheckLevel = level; }
         public void AddHoldCurve(EDGE* edge) { HoldCurveCount++; }
         public void ClearHoldCurves() { HoldCurveCount = 0; }
@@ -157,7 +397,21 @@ namespace Autodesk.Catalyst.Freeway.Components.UCFreeformInterface
         public static UCEditEdgeController* Create() { return New<UCEditEdgeController>(); }
         public static void Delete(UCEditEdgeController* controller) { Marshal.FreeHGlobal((IntPtr)controller); }
 
-        public bool ValidForG2Merge(EDGE* edge, EDGE* mergeEdge, int mergeType) { return false; }
+        /// <summary>Whether the two edges' curves are different and meet at an end, where they can be merged.</summary>
+        public bool ValidForG2Merge(EDGE* edge, EDGE* mergeEdge, int mergeType)
+        {
+            Curve3d curve = aiForm.FreeformKernel.Curve(edge), mergeCurve = aiForm.FreeformKernel.Curve(mergeEdge);
+            if (curve == null || mergeCurve == null || edge == mergeEdge)
+            {
+                return false;
+            }
+            Point3d start = new Point3d(), end = new Point3d(), mergeStart = new Point3d(), mergeEnd = new Point3d();
+            curve.hasStartPoint(ref start);
+            curve.hasEndPoint(ref end);
+            mergeCurve.hasStartPoint(ref mergeStart);
+            mergeCurve.hasEndPoint(ref mergeEnd);
+            return start.isEqualTo(mergeStart) || start.isEqualTo(mergeEnd) || end.isEqualTo(mergeStart) || end.isEqualTo(mergeEnd);
+        }
 
         internal static T* New<T>() where T : unmanaged
         {

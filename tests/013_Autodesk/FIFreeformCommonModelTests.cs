@@ -1,5 +1,6 @@
 extern alias FreeformModel;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.InteropServices;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Framework.Events;
@@ -10,11 +11,8 @@ using FreeformModel::Autodesk.Catalyst.Freeway.Components.FIFreeformCommonModel;
 using Xunit;
 using EdgePointManip = FreeformModel::aiForm.EdgePointManip;
 using EndPointManip = FreeformModel::aiForm.EndPointManip;
-using LineSeg = FreeformModel::aiForm.LineSeg;
-using PointList = FreeformModel::aiForm.PointList;
 using Session = FreeformModel::aiBase.Session;
 using FreeformKernel = FreeformModel::aiForm.FreeformKernel;
-using AwPoint = FreeformModel::awLinear.Point;
 
 namespace Tests.FIFreeformCommonModel
 {
@@ -27,45 +25,42 @@ namespace Tests.FIFreeformCommonModel
         }
 
         [Fact]
-        public void ADragHandsTheControllerPlaneAndPointsToTheNativeManipulatorAndReadsItsPreviews()
+        public void ADragMovesThePointOntoTheConstraintPlaneOrAtItsDepthAndFillsTheExtensionLineAndPreviews()
         {
             var controller = new FIEditEdgeController();
             var manipulator = new Manipulator(controller);
-            void* edge = (void*)Marshal.AllocHGlobal(8);
-            TagIdType edgeId = FITagUtil.Register(TagEntityKind.Edge, edge);
+            TagIdType edgeId = FreeformCurveTests.KeptEdge(new LineSeg3d(Point3d.kOrigin, new Point3d(4, 0, 2)));
+            TagIdType alongId = FreeformCurveTests.KeptEdge(new LineSeg3d(new Point3d(4, 0, 2), new Point3d(4, 4, 2)));
+            FreeformCurveTests.LookDownZ();
             Assert.True(manipulator.Native->Controller == controller.GetEditEdgeController());
 
+            manipulator.SetDragAlongCurve(alongId);
             manipulator.SetConstraintPlane(new Plane(new Point3d(1, 2, 3), new Vector3d(0, 0, 1)));
-            manipulator.StartDrag(2, new Point2d(10, 20), edgeId);
-            Assert.True(manipulator.Native->HasConstraintPlane);
-            Assert.Equal(3.0, manipulator.Native->ConstraintOrigin.z);
-            Assert.Equal(2, manipulator.Native->DragIndex);
-            Assert.True(manipulator.Native->DragEdge == edge);
-
+            manipulator.StartDrag(1, new Point2d(4, 0), edgeId);
             var landed = new Point3d(5, 5, 5);
-            Assert.False(manipulator.OnDrag(new Point2d(11, 21), ref landed));
-            Assert.Equal(new Point3d(5, 5, 5), landed);
-            Assert.Equal(21.0, manipulator.Native->DragY);
+            Assert.True(manipulator.OnDrag(new Point2d(6, 1), ref landed));
+            FreeformCurveTests.AssertNear(new Point3d(6, 1, 3), landed);
 
-            var line = (LineSeg*)Marshal.AllocHGlobal(sizeof(LineSeg));
-            line->start = new AwPoint { x = 1 };
-            line->end = new AwPoint { y = 4 };
-            manipulator.Native->ExtensionLine = line;
             var extension = new LineSegData();
             Assert.True(manipulator.GetExtensionLine(ref extension));
-            Assert.Equal(new Point3d(0, 4, 0), extension.mEndPt);
+            FreeformCurveTests.AssertNear(new Point3d(4, 0, 2), extension.mStartPt);
+            FreeformCurveTests.AssertNear(landed, extension.mEndPt);
+            var points = new List<Point3d>();
+            Assert.True(manipulator.GetPreviewPoints(points));
+            FreeformCurveTests.AssertNear(landed, points.Single());
+            var along = new List<List<double>>();
+            Assert.True(manipulator.GetAlongCurvePreviewData(along));
+            Assert.Equal(new[] { 4.0, 4, 2 }, along[0].Skip(along[0].Count - 3));
+            var old = new List<List<double>>();
+            Assert.True(manipulator.GetOldCurvePreviewData(old));
+            Assert.Equal(new[] { 0.0, 0, 0 }, old[0].Take(3));
 
-            var points = stackalloc AwPoint[2];
-            points[0] = new AwPoint { x = 1, y = 2, z = 3 };
-            points[1] = new AwPoint { x = 4, y = 5, z = 6 };
-            var preview = new PointList { m_nLength = 2, m_pData = points };
-            var data = new List<List<double>>();
-            Assert.False(manipulator.GetAlongCurvePreviewData(data));
-            manipulator.Native->AlongCurvePreview = &preview;
-            Assert.True(manipulator.GetAlongCurvePreviewData(data));
-            Assert.Equal(new[] { 1.0, 2, 3, 4, 5, 6 }, data[0]);
+            // Without a plane the point stays at the depth the drag started from.
+            manipulator.ResetConstraintPlane();
+            Assert.True(manipulator.OnDrag(new Point2d(7, -1), ref landed));
+            FreeformCurveTests.AssertNear(new Point3d(7, -1, 2), landed);
 
-            manipulator.EndDrag(new Point2d(12, 22));
+            manipulator.EndDrag(new Point2d(7, -1));
             Assert.False(manipulator.Native->Dragging);
             manipulator.Dispose();
             Assert.True(manipulator.Native == null);
@@ -100,7 +95,7 @@ namespace Tests.FIFreeformCommonModel
             edit.ClearHoldCurves();
             Assert.Equal(0, edit.GetController()->HoldCurveCount);
             var point = new Point3d(7, 7, 7);
-            Assert.False(edit.EvalCurvePoint(new TagIdType(1), 0.5, ref point));
+            Assert.False(edit.EvalCurvePoint(new TagIdType(987654), 0.5, ref point));
             Assert.Equal(7.0, point.x);
 
             // The camera is handed to the kernel in the edited body's space.
