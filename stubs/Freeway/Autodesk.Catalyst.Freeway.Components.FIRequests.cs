@@ -587,14 +587,29 @@ namespace Autodesk.Catalyst.Freeway.Components.FIRequests
             inPlane2 = mMirrorNormal.crossProduct(inPlane1);
         }
 
+        /// <summary>The edit points of the document's edge curve: its ends, and a NURBS curve's points at its interior knots.</summary>
         public bool GetEdgePoints(TagIdType edgeId, ref ValueType[] points, ref int[] pointIds)
         {
             Edge edge = Document.GetEntityFromTag(edgeId) as Edge;
             Point3d start = Point3d.kOrigin, end = Point3d.kOrigin;
             if (edge == null || edge.Curve == null || !edge.Curve.hasStartPoint(ref start) || !edge.Curve.hasEndPoint(ref end))
                 return false;
-            points = new ValueType[] { start, end };
-            pointIds = new int[] { 0, 1 };
+            List<ValueType> editPoints = new List<ValueType> { start };
+            NurbCurve3d nurbs = edge.Curve as NurbCurve3d;
+            if (nurbs != null)
+            {
+                foreach (double knot in nurbs.knots.knots)
+                {
+                    Point3d point = nurbs.evalPoint(knot);
+                    if (knot > nurbs.interval.lower && knot < nurbs.interval.upper && !point.isEqualTo((Point3d)editPoints[editPoints.Count - 1]))
+                        editPoints.Add(point);
+                }
+            }
+            editPoints.Add(end);
+            points = editPoints.ToArray();
+            pointIds = new int[points.Length];
+            for (int i = 0; i < pointIds.Length; i++)
+                pointIds[i] = i;
             return true;
         }
 
@@ -711,7 +726,18 @@ namespace Autodesk.Catalyst.Freeway.Components.FIRequests
         public void UpdateUI(FreewayStatus status) { }
         public void UpdateEdge(TagIdType edgeId) { }
         public bool CheckBody(int level) { return true; }
-        public bool CanEdgeBeStraightened() { return false; }
+        /// <summary>Whether a selected edge's curve in the document is not yet straight.</summary>
+        public bool CanEdgeBeStraightened()
+        {
+            foreach (TagIdType edgeId in SelectedEdges)
+            {
+                Edge edge = Document.GetEntityFromTag(edgeId) as Edge;
+                Line3d line;
+                if (edge != null && edge.Curve != null && !edge.Curve.isLinear(out line))
+                    return true;
+            }
+            return false;
+        }
         public bool IsPointNumChanged() { return false; }
         public bool NeedCurveReverse(TagIdType edgeId) { return false; }
         public void EvalByLength(TagIdType edgeId, double percentage, ref Point3d point) { }

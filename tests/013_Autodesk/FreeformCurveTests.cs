@@ -49,6 +49,19 @@ namespace Tests.FIFreeformCommonModel
         }
 
         [Fact]
+        public void EdgesMayBeMergedWhereTheyMeetAtAnEndOnly()
+        {
+            TagIdType edge = KeptEdge(new LineSeg3d(Point3d.kOrigin, new Point3d(10, 0, 0)));
+            TagIdType next = KeptEdge(new LineSeg3d(new Point3d(20, 0, 0), new Point3d(10, 0, 0)));
+            TagIdType apart = KeptEdge(new LineSeg3d(new Point3d(0, 5, 0), new Point3d(10, 5, 0)));
+            var controller = new FIEditEdgeController();
+
+            Assert.True(controller.ValidForG2Merge(edge, next, G2MergeType.G2Merge_Blend));
+            Assert.False(controller.ValidForG2Merge(edge, apart, G2MergeType.G2Merge_Blend));
+            Assert.False(controller.ValidForG2Merge(edge, edge, G2MergeType.G2Merge_Combine));
+        }
+
+        [Fact]
         public void TheCurveEvaluationControllerEvaluatesTheEdgesCurveOverTheUnitDomain()
         {
             // A half circle of radius 2 about (1, 1, 0) from (3, 1, 0) to (-1, 1, 0).

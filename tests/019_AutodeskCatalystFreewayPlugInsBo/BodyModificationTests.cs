@@ -37,7 +37,7 @@ using FreewayApplication = Autodesk.Catalyst.Freeway.Components.Application.Obje
 namespace Tests.BodyModificationCommands
 {
     [Collection("CommandFramework")]
-    public class BodyModificationTests
+    public partial class BodyModificationTests
     {
         private readonly FreewayApplication mApp = new FreewayApplication();
         private readonly FreewayDocument mDoc = new FreewayDocument();
