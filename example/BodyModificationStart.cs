@@ -1,8 +1,8 @@
 // Joins folder 019 (body modification commands) to the start: the host activates the plug-in, which registers
 // its commands; `body-modification <command id> <pick|field=value>...` runs the command on a small model (an
-// extruded solid "box", a second solid "tool", a work plane "plane" and a work axis "axis"), picks the named
-// objects, types each value in the command's ribbon field whose name ends as given, applies, and prints the
-// requests handed to the document.
+// extruded solid "box", a second solid "tool", a surface body "sheet", a work plane "plane" and a work axis
+// "axis"), picks the named objects (through the model's top instance, as the scene gives them), types each value
+// in the command's ribbon field whose name ends as given, applies, and prints the requests handed to the document.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -59,6 +59,7 @@ namespace Example
             {
                 { "box", Solid(component) },
                 { "tool", Solid(component) },
+                { "sheet", Sheet(component) },
                 { "plane", new FreewayWorkPlane(component, new BoundedPlane(Point3d.kOrigin, Vector3d.kAxisZ)) },
                 { "axis", new FreewayWorkAxis(component, new Line3d(new Point3d(1, 0, 0), Vector3d.kAxisZ)) },
             };
@@ -66,7 +67,7 @@ namespace Example
             Command command = args.Length > 1 ? application.CommandManager.Commands[args[1]] : null;
             if (command == null)
             {
-                Console.WriteLine("usage: Example body-modification <command id> <box|tool|plane|axis|field=value>...");
+                Console.WriteLine("usage: Example body-modification <command id> <box|tool|sheet|plane|axis|field=value>...");
                 return 1;
             }
             command.Execute(document);
@@ -76,7 +77,7 @@ namespace Example
                 if (field.Length == 2)
                     Spinner(application, field[0]).FireSpinnerValueUpdated(double.Parse(field[1], CultureInfo.InvariantCulture));
                 else
-                    Pick(application, document, model[arg]);
+                    Pick(application, document, document.Sheet3D.Model.ComponentInstance, model[arg]);
             }
             application.EventManager.KeyboardEvents.FireKeyDown(new KeyboardEventContext(application, null, new KeyEventArgs(Keys.Enter)));
 
@@ -94,9 +95,18 @@ namespace Example
             return body;
         }
 
-        private static void Pick(Application application, Document document, object entity)
+        /// <summary>A body that is a surface, not a solid.</summary>
+        private static FreewayBody Sheet(FreewayComponent component)
         {
-            var path = new PathedObject(entity);
+            FreewayBody body = Solid(component);
+            body.BodyType = FreewayBodyType.SurfaceBody;
+            body.Solid = false;
+            return body;
+        }
+
+        private static void Pick(Application application, Document document, ComponentInstance top, object entity)
+        {
+            var path = new PathedObject(top, entity);
             var selection = new ModelSelection(new DefaultSelectionContext(), path, new PickItem { PointWorld = Point3d.kOrigin, PathedObjectFull = path });
             application.EventManager.SelectionEvents.FireSelect(new SelectionEventContext(application, null, selection, document.SelectionSet));
         }
@@ -111,11 +121,11 @@ namespace Example
             return controls.OfType<FreewayRibbonControlSpinner>().First(s => s.UniqueIdentifier.EndsWith(name));
         }
 
-        /// <summary>The name of a model object, or of the body a request holds it by.</summary>
+        /// <summary>The name of a model object, or of the body a request holds it by, or of the object a path leads to.</summary>
         private static string NameOf(object value, Dictionary<string, object> model)
         {
             var held = value is FreewayBody || value == null ? null : value.GetType().GetProperty("Body");
-            object entity = held != null ? held.GetValue(value, null) : value;
+            object entity = held != null ? held.GetValue(value, null) : value is PathedObject ? ((PathedObject)value).Object : value;
             return model.Where(m => m.Value == entity).Select(m => m.Key).FirstOrDefault();
         }
 

@@ -515,7 +515,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
 
             switch (selStateEventArgs.mSelectionStateContext)
             {
-                case SelectionCommandStateEventArgs.SelectionStateContext.SelectionGraphicsQuery:
+                case SelectionCommandStateEventArgs.SelectionStateContext.Query:
                     {
                         HandleSelectionQueryEvent(selSet, freewayCmdState, selStateEventArgs);
                         break;
@@ -566,7 +566,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                     break;
 
                 // Deselect-all clears only the cache that belongs to the state raising the event.
-                case SelectionCommandStateEventArgs.SelectionStateContext.PreselectChanged:
+                case SelectionCommandStateEventArgs.SelectionStateContext.OnDeselectAll:
                     if (freewayCmdState.UniqueIdentifier == BodyModificationCommandsRes.IDS_BOOLEAN_TOOLS_GROUP_NAME)
                     {
                         mToolBodies.Clear();

@@ -199,7 +199,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             var aListOfSelectionStates = new List<SelectionStateInfo>();
 
             SelectionCommandState.SelectionCmdStateFilter filter = SelectionCommandState.SelectionCmdStateFilter.ComponentInstance |
-                                                                   SelectionCommandState.SelectionCmdStateFilter.None |
+                                                                   SelectionCommandState.SelectionCmdStateFilter.OnSinglePart |
                                                                    SelectionCommandState.SelectionCmdStateFilter.Body |
                                                                    SelectionCommandState.SelectionCmdStateFilter.Face;
 
@@ -1301,7 +1301,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
 
                     switch (selEventArgs.mSelectionStateContext)
                     {
-                        case SelectionCommandStateEventArgs.SelectionStateContext.PreselectChanged:
+                        case SelectionCommandStateEventArgs.SelectionStateContext.Query:
                             this.FilterInputSelection(selState, selEventArgs);
                             break;
                         case SelectionCommandStateEventArgs.SelectionStateContext.Selected:
@@ -1320,6 +1320,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                             selEventArgs.mSelectionGraphicsNode = this.GetNeutralPlaneGraphicsSceneNode(selEventArgs.mLastSelection);
                             break;
                         case SelectionCommandStateEventArgs.SelectionStateContext.UnSelected:
+                        case SelectionCommandStateEventArgs.SelectionStateContext.OnDeselectAll:
                             {
                                 if (selState.UniqueIdentifier == IDS_DRAFT_NEUTRAL_PLANE_SEL_STATE)
                                 {
@@ -1412,7 +1413,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             var selState = new GlyphableSelectionCommandStateRbC(this.Application, this, "NeutralPlaneSet", true);
             
             selState.SetSelectionCmdStateFilter(SelectionCommandState.SelectionCmdStateFilter.ComponentInstance |
-                SelectionCommandState.SelectionCmdStateFilter.None |
+                SelectionCommandState.SelectionCmdStateFilter.OnSinglePart |
                 SelectionCommandState.SelectionCmdStateFilter.Body |
                 SelectionCommandState.SelectionCmdStateFilter.Face |
                 SelectionCommandState.SelectionCmdStateFilter.Plane);

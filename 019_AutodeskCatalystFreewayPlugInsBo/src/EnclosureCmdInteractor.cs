@@ -104,7 +104,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                 switch (sceArg.mSelectionStateContext)
                 {
                    
-                    case FreewayCommandFramework.SelectionCommandStateEventArgs.SelectionStateContext.SelectionGraphicsQuery:
+                    case FreewayCommandFramework.SelectionCommandStateEventArgs.SelectionStateContext.Query:
                         //a command state is ask to process a filtered selection (filtered based on the criteria defined in CreatecommandState) 
                         //capability of the EnclousreCmd are not defined by sceArg.SelectionStateFilter such as body type
                         //here we filter the unSupported CommandState

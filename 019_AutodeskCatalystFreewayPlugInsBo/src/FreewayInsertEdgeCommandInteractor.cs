@@ -186,7 +186,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
 							HandleSelection(sender as SelectionCommandState, selectionCmdStateEventArgs);
 							break;
 
-						case SelectionCommandStateEventArgs.SelectionStateContext.PreselectChanged:
+						case SelectionCommandStateEventArgs.SelectionStateContext.SelectionChanged:
 							HandleSelection(sender as SelectionCommandState, selectionCmdStateEventArgs);
 							break;
 

@@ -650,7 +650,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                 {
                     // The query sets IsPermitted to false for each rule that fails. No rule sets
                     // it back to true, so any one failing rule rejects the pick.
-                    case SelectionCommandStateEventArgs.SelectionStateContext.SelectionGraphicsQuery:
+                    case SelectionCommandStateEventArgs.SelectionStateContext.Query:
                         {
                             SelectionEventQueryContext selectionEventQueryContext = selectionCmdStateEventArgs.mSelectionEventContext as SelectionEventQueryContext;
                             Edge edge = ((PathedObject)selectionCmdStateEventArgs.mLastSelection.PathedObject).Object as Edge;
@@ -886,7 +886,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                         RevalidateTriadAlignment(GetTransformationCommandState().OriginalTransformation);
                         break;
                     // A reset clears the handle. The next selection places it again.
-                    case SelectionCommandStateEventArgs.SelectionStateContext.PreselectChanged:
+                    case SelectionCommandStateEventArgs.SelectionStateContext.OnDeselectAll:
                         if (selectionCmdStateEventArgs.mLastSelection.PathedObject.Object is Edge && mMoveEdgeRequest != null)
                         {
                             mMoveEdgeRequest.RemoveAllEdges();
@@ -924,6 +924,17 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                         }
 
                         RevalidateTriadAlignment(GetTransformationCommandState().OriginalTransformation);
+                        break;
+                    // After undo the edge request is rebuilt from the selection as it is after
+                    // undo, and its step transform is cleared.
+                    case SelectionCommandStateEventArgs.SelectionStateContext.cUndoOccurred:
+                        if (mMoveEdgeRequest != null)
+                        {
+                            mMoveEdgeRequest.OnUndoRedo();
+                            mMoveEdgeRequest.RemoveAllEdges();
+                            ProcessSelectionChange();
+                            mMoveEdgeRequest.ResetIncrementalTransform();
+                        }
                         break;
                 }
             }
@@ -2505,7 +2516,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                  }
              }
 
-            return FreewayInteractiveEntityInferenceEvaluator.InferenceSource.Modifier;
+            return FreewayInteractiveEntityInferenceEvaluator.InferenceSource.NONE;
         }
 
         /// <summary>

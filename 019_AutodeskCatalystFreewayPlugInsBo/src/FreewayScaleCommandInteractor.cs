@@ -446,13 +446,14 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             {
                 switch (lSelStateEventArgs.mSelectionStateContext)
                 {
-                    case SelectionCommandStateEventArgs.SelectionStateContext.SelectionGraphicsQuery:
+                    case SelectionCommandStateEventArgs.SelectionStateContext.Query:
                         SelectionEventQueryContext eventContext = lSelStateEventArgs.mSelectionEventContext as SelectionEventQueryContext;
                         bool lbPermitted = ProcessSelectionQuery(lSelStateSender, lSelStateEventArgs);
                         if(!lbPermitted)
                             eventContext.IsPermitted = false;
                         break;
                     case SelectionCommandStateEventArgs.SelectionStateContext.Selected:
+                    case SelectionCommandStateEventArgs.SelectionStateContext.SelectionChanged:
                         ProcessSelectionChange(lSelStateSender, lSelStateEventArgs);
                         // The modifier starts only once both the entities and the reference point
                         // are prepared.
@@ -464,7 +465,8 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                             }                            
                         }
                         break;
-                    case SelectionCommandStateEventArgs.SelectionStateContext.PreselectChanged:
+                    case SelectionCommandStateEventArgs.SelectionStateContext.UnSelected:
+                    case SelectionCommandStateEventArgs.SelectionStateContext.OnDeselectAll:
                         ProcessSelectionChange(lSelStateSender, lSelStateEventArgs);
                         // If either input is missing after inferencing, the scale factor state is
                         // deactivated.

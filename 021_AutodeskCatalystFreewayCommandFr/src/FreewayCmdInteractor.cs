@@ -1723,6 +1723,12 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
 
         protected virtual void OnTransactionManagerUndoRedo(Autodesk.Catalyst.Components.Framework.Objects.Transactions markTransactions)
         {
+            // The selection states tell the interactor that a step was undone or redone.
+            foreach (FreewayCommandState state in mCommandStates)
+            {
+                if (state is SelectionCommandState)
+                    (state as SelectionCommandState).FireUndoOccurredEvent();
+            }
         }
         private void AbortMultiTransactionForCommand()
         {

@@ -122,7 +122,8 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
 
         /// <summary>
         /// Offers this command when every object the menu targets passes one of the selection
-        /// criteria, and a single-selection criterion holds one object only.
+        /// criteria, a single-selection criterion holds one object only, and a single-part one
+        /// objects of one part.
         /// </summary>
         protected virtual void OnCtxMenuQuery(CtxMenuCmdQuery queryCtx)
         {
@@ -134,6 +135,9 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
             foreach (SelectionStateInfo info in criteria)
             {
                 if (!info.mAllowMultiSelection && queryCtx.TargetObjectsSet.Count > 1)
+                    continue;
+                if ((info.mFilter & SelectionCommandState.SelectionCmdStateFilter.OnSinglePart) != 0 &&
+                    !SelectionCommandState.IsOnSinglePart(queryCtx.TargetObjectsSet))
                     continue;
                 bool allValid = true;
                 foreach (PathedObject po in queryCtx.TargetObjectsSet)

@@ -17,9 +17,9 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
 {
     /// <summary>
     /// A state that takes the user's picks of one kind of entity into its own selection set. While
-    /// it is active it hears the host's selection events: a pick that its filters accept is added
-    /// (or replaces the set when only one object is taken) and reported to the interactor, and a
-    /// pick it refuses is left alone.
+    /// it is active it hears the host's selection events: a pick that its filters accept and the
+    /// interactor permits (asked by a query event) is added (or replaces the set when only one
+    /// object is taken) and reported to the interactor, and a pick it refuses is left alone.
     /// </summary>
     public class SelectionCommandState : FreewayCommandState, IPillSlot
     {
@@ -49,7 +49,11 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
             /// <summary>
             /// The interactor adds its own test to the state's.
             /// </summary>
-            UserDefined = 0x10000
+            UserDefined = 0x10000,
+            /// <summary>
+            /// The picks taken together (of a state that takes several) are all of one part.
+            /// </summary>
+            OnSinglePart = 0x20000
         }
 
         /// <summary>
@@ -206,7 +210,28 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
         {
             if (selection == null)
                 return false;
+            if (HasFilter(SelectionCmdStateFilter.OnSinglePart) && mbMultiSelection && mSelectionSet.Count > 0 &&
+                !IsOnSinglePart(new PathedObject[] { mSelectionSet[0], selection.PathedObject }))
+                return false;
             return IsValidObjectForSelection(mFilter, mBodyTypeFilter, selection.PathedObject);
+        }
+
+        /// <summary>
+        /// True when the objects that belong to a body all belong to the same one.
+        /// </summary>
+        public static bool IsOnSinglePart(IEnumerable<PathedObject> pathedObjects)
+        {
+            FreewayBody part = null;
+            foreach (PathedObject pathedObject in pathedObjects)
+            {
+                FreewayBody body = pathedObject == null ? null : GetBody(pathedObject.Object);
+                if (body == null)
+                    continue;
+                if (part != null && part != body)
+                    return false;
+                part = body;
+            }
+            return true;
         }
 
         public static bool IsValidObjectForSelection(SelectionCmdStateFilter filter, PathedObject pathedObject)
@@ -306,6 +331,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
         {
             if (mSelectionSet == null)
                 return;
+            int count = mSelectionSet.Count;
             for (int i = mSelectionSet.Count - 1; i >= 0; i--)
             {
                 if (!IsValidObjectForSelection(mFilter, mBodyTypeFilter, mSelectionSet[i]))
@@ -314,6 +340,10 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
                     mSelectionSet.Remove(mSelectionSet[i]);
                 }
             }
+            // The interactor hears of a selection that changed under it.
+            if (mSelectionSet.Count != count)
+                FireCommandStateEvent(new SelectionCommandStateEventArgs(SelectionCommandStateEventArgs.SelectionStateContext.SelectionChanged,
+                    mLastSelection, mSelectionSet, null));
         }
 
         /// <summary>
@@ -488,6 +518,8 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
                 (mFwInteractor.CommandSelectionMode.ActiveCommandStateSelectionMode != mSiblingFilterMode ||
                  mSiblingFilterMode.CommandSelectionMode.IsSelectionAddedToOtherSelectionSet(context.Selection)))
                 return;
+            if (!IsPermittedByInteractor(context))
+                return;
             PathedObject pathedObject = context.Selection.PathedObject;
             mbPerformingSelection = true;
             if (!mbMultiSelection)
@@ -544,8 +576,21 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
             FireCommandStateEvent(args);
         }
 
+        /// <summary>
+        /// The host's selection was emptied: the state in focus lets go of its picks and tells
+        /// the interactor that all were deselected.
+        /// </summary>
         protected virtual void selectionEvents_OnSelectionEventEmpty(SelectionEventContext context)
         {
+            if (!mActive || mSelectionSet.Count == 0)
+                return;
+            mSelectionSet.Clear();
+            mSelectedEntityInfo.Clear();
+            mSelectionGraphics.Clear();
+            if (mFwInteractor.SelectionPill != null)
+                mFwInteractor.SelectionPill.SelectionChanged(this);
+            FireCommandStateEvent(new SelectionCommandStateEventArgs(SelectionCommandStateEventArgs.SelectionStateContext.OnDeselectAll,
+                mLastSelection, mSelectionSet, context));
         }
 
         /// <summary>
@@ -560,7 +605,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
                 context.IsPermitted = false;
                 return;
             }
-            context.IsPermitted = IsValidSelection(context.Selection);
+            context.IsPermitted = IsValidSelection(context.Selection) && IsPermittedByInteractor(context);
         }
 
         protected virtual void selectionEvents_OnSelectionEventPreSelectFilteringQuery(SelectionEventQueryContext context)
@@ -572,6 +617,32 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
 
         protected virtual void selectionEvents_OnSelectionEventUnPreSelectionPermitted(SelectionEventQueryContext context)
         {
+        }
+
+        /// <summary>
+        /// Asks the interactor whether the pick may be taken: its rules may refuse it through the
+        /// query context of the event.
+        /// </summary>
+        private bool IsPermittedByInteractor(SelectionEventContext context)
+        {
+            SelectionEventQueryContext queryContext = context as SelectionEventQueryContext ??
+                new SelectionEventQueryContext(context.Application, context.Sender, context.Selection);
+            SelectionCommandStateEventArgs args = new SelectionCommandStateEventArgs(SelectionCommandStateEventArgs.SelectionStateContext.Query,
+                context.Selection, mSelectionSet, queryContext);
+            args.eventTriggersPreview = false;
+            FireCommandStateEvent(args);
+            return queryContext.IsPermitted;
+        }
+
+        /// <summary>
+        /// Tells the interactor that a step of its command was undone or redone.
+        /// </summary>
+        internal void FireUndoOccurredEvent()
+        {
+            SelectionCommandStateEventArgs args = new SelectionCommandStateEventArgs(SelectionCommandStateEventArgs.SelectionStateContext.cUndoOccurred,
+                mLastSelection, mSelectionSet, null);
+            args.eventTriggersPreview = false;
+            FireCommandStateEvent(args);
         }
 
         /// <summary>
@@ -720,7 +791,25 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
             UnPreselected,
             PreselectChanged,
             SelectionGraphicsQuery,
-            Resumed
+            Resumed,
+            /// <summary>
+            /// Before a pick is taken, and when the host asks whether it may be: the interactor
+            /// refuses it by setting IsPermitted of the SelectionEventQueryContext to false.
+            /// </summary>
+            Query,
+            /// <summary>
+            /// The state's selection changed under it (objects that no longer pass its filters
+            /// were dropped).
+            /// </summary>
+            SelectionChanged,
+            /// <summary>
+            /// The host's selection was emptied and the state let go of all its picks.
+            /// </summary>
+            OnDeselectAll,
+            /// <summary>
+            /// A step of the command was undone or redone.
+            /// </summary>
+            cUndoOccurred
         }
 
         public SelectionStateContext mSelectionStateContext;

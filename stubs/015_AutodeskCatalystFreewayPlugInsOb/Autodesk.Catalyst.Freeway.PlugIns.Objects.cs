@@ -496,12 +496,13 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.Objects
     {
         Alias,
         Sketch,
-        eBodyTypeSolid,
         eFreewayBodyTypeExternalBody,
         Empty,
         Extruded,
         kSheetBody,
         SurfaceBody,
+        /// <summary>The solid body type, which the project also calls Extruded.</summary>
+        eBodyTypeSolid = Extruded,
     }
 
     public partial class FreewayComponentInstance : ComponentInstance

@@ -37,7 +37,7 @@ using FreewayApplication = Autodesk.Catalyst.Freeway.Components.Application.Obje
 namespace Tests.BodyModificationCommands
 {
     [Collection("CommandFramework")]
-    public class BodyModificationTests
+    public partial class BodyModificationTests
     {
         private readonly FreewayApplication mApp = new FreewayApplication();
         private readonly FreewayDocument mDoc = new FreewayDocument();
@@ -187,7 +187,7 @@ namespace Tests.BodyModificationCommands
             FreewayBody tool = AddBody(FreewayBodyType.Extruded);
             var placed = new ComponentInstance { Child = new FreewayComponent(), ChildToParentTransform = new Matrix3d(new Vector3d(0, 0, 5)) };
             FreewayCmdInteractor interactor = Run(Commands.BooleanCommand);
-            Pick(target, new Point3d(1, 0, 0));
+            Pick(new PathedObject(mDoc.Sheet3D.Model.ComponentInstance, target), new Point3d(1, 0, 0));
             Pick(new PathedObject(placed, tool), new Point3d(2, 0, 5));
             State<OptionsCommandState>(interactor, "Options").SelectedOption = "Cut";
             Press(Keys.Enter);

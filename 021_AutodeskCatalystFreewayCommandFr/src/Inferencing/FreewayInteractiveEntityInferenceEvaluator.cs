@@ -52,7 +52,11 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Inferencing
         {
             Modifier,
             COMPONENT,
-            GEOMETRY
+            GEOMETRY,
+            /// <summary>
+            /// No one: the snaps gathered for the component are dropped.
+            /// </summary>
+            NONE
         }
 
         private static FreewayInteractiveEntityInferenceEvaluator mInstance;

@@ -1,0 +1,80 @@
+using System.Linq;
+using System.Windows.Forms;
+using Autodesk.Catalyst.Components.Body.Objects;
+using Autodesk.Catalyst.Components.Core.Math;
+using Autodesk.Catalyst.Components.Core.Utility;
+using Autodesk.Catalyst.Components.Display.Common;
+using Autodesk.Catalyst.Components.Framework.Events;
+using Autodesk.Catalyst.Components.Model.Objects;
+using Autodesk.Catalyst.Freeway.CommandFramework;
+using Autodesk.Catalyst.Freeway.Components.FIRequests;
+using Autodesk.Catalyst.Freeway.PlugIns.Objects;
+using Xunit;
+using Commands = Autodesk.Catalyst.Freeway.Components.FreewayInterfaces.Names.Commands;
+
+namespace Tests.BodyModificationCommands
+{
+    /// <summary>The commands' own selection rules, asked by their selection states before a pick is taken.</summary>
+    public partial class BodyModificationTests
+    {
+        private void Deselect(object entity)
+        {
+            var path = new PathedObject(entity);
+            var selection = new ModelSelection(new DefaultSelectionContext(), path, new PickItem { PointWorld = Point3d.kOrigin, PathedObjectFull = path });
+            mApp.EventManager.SelectionEvents.FireUnSelect(new SelectionEventContext(mApp, null, selection, mDoc.SelectionSet));
+        }
+
+        [Fact]
+        public void BooleanRefusesTheTargetBodyAsATool()
+        {
+            FreewayBody target = AddBody(FreewayBodyType.Extruded);
+            FreewayBody tool = AddBody(FreewayBodyType.Extruded);
+            ComponentInstance top = mDoc.Sheet3D.Model.ComponentInstance;
+            var placed = new ComponentInstance { Child = new FreewayComponent() };
+            FreewayCmdInteractor interactor = Run(Commands.BooleanCommand);
+            Pick(new PathedObject(top, target), Point3d.kOrigin);
+            Pick(new PathedObject(placed, target), Point3d.kOrigin);
+            Pick(new PathedObject(top, tool), Point3d.kOrigin);
+            Press(Keys.Enter);
+
+            Assert.DoesNotContain(State<SelectionCommandState>(interactor, "Tool").GetSelectionSet(), p => p.Object == target);
+            var request = mDoc.ProcessedRequests.OfType<FIBooleanModificationRequest>().Single();
+            Assert.Same(target, request.TargetBody);
+            Assert.Equal(new[] { tool }, request.ToolBodies.Select(t => t.Body));
+        }
+
+        [Fact]
+        public void EnclosureRefusesASurfaceBodyAsATool()
+        {
+            FreewayBody sheet = AddBody(FreewayBodyType.SurfaceBody);
+            FreewayBody tool = AddBody(FreewayBodyType.eBodyTypeSolid);
+            FreewayCmdInteractor interactor = Run(Commands.EnclosureCommand);
+            Pick(sheet, Point3d.kOrigin);
+            Pick(tool, Point3d.kOrigin);
+            Press(Keys.Enter);
+
+            Assert.DoesNotContain(State<SelectionCommandState>(interactor, "IDS_TOOL_SEL_CMDSTATE").GetSelectionSet(), p => p.Object == sheet);
+            Assert.Equal(new object[] { tool }, mDoc.ProcessedRequests.OfType<FIEnclosureRequest>().Single().Tools.Select(t => t.Object));
+        }
+
+        [Fact]
+        public void DraftRefusesAFaceParallelToTheNeutralPlaneAndLetsGoOfADeselectedFace()
+        {
+            FreewayBody body = AddBody(FreewayBodyType.Extruded);
+            Face top = AddPlanarFace(body, new Point3d(0, 0, 1), Vector3d.kAxisZ);
+            Face side = AddPlanarFace(body, new Point3d(2, 0, 0), Vector3d.kAxisX);
+            Face front = AddPlanarFace(body, new Point3d(0, -2, 0), -Vector3d.kAxisY);
+            FreewayCmdInteractor interactor = Run(Commands.DraftFaceCommand);
+            Pick(new FreewayWorkPlane(mComponent, new BoundedPlane(Point3d.kOrigin, Vector3d.kAxisZ)), Point3d.kOrigin);
+            Pick(top, new Point3d(0, 0, 1));
+            Pick(side, new Point3d(2, 0, 0.5));
+            Pick(front, new Point3d(0, -2, 0.5));
+            Deselect(front);
+            Type(State<AngularValueCommandState>(interactor, "DraftAngleCmdState"), 0.1);
+            Press(Keys.Enter);
+
+            Assert.Equal(new object[] { side }, State<SelectionCommandState>(interactor, "DraftFacesSelCmdState").GetSelectionSet().Select(p => p.Object));
+            Assert.Equal(new[] { TagOf(side) }, mDoc.ProcessedRequests.OfType<FIDraftFaceRequest>().Last().FacesToBeDrafted.Keys);
+        }
+    }
+}
