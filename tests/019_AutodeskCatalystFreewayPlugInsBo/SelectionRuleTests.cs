@@ -76,5 +76,23 @@ namespace Tests.BodyModificationCommands
             Assert.Equal(new object[] { side }, State<SelectionCommandState>(interactor, "DraftFacesSelCmdState").GetSelectionSet().Select(p => p.Object));
             Assert.Equal(new[] { TagOf(side) }, mDoc.ProcessedRequests.OfType<FIDraftFaceRequest>().Last().FacesToBeDrafted.Keys);
         }
+
+        [Fact]
+        public void MoveOfAnEdgeUndoneByTheTransactionManagerRebuildsTheEdgeRequest()
+        {
+            FreewayBody body = AddBody(FreewayBodyType.Alias);
+            Edge edge = AddLine(body, Point3d.kOrigin, new Point3d(4, 0, 0), false);
+            FreewayCmdInteractor interactor = Run(Commands.MoveCommand);
+            Pick(edge, new Point3d(1, 0, 0));
+            Spinner(State<TransformationCommandState>(interactor), "MoveCommand.XDistance").FireSpinnerValueUpdated(3.0);
+            var request = mDoc.ProcessedRequests.OfType<FITweakEdgeRequest>().Last();
+            FIRequestEdge moved = request.Edges.Single();
+            Assert.False(request.Transformation.isIdentity());
+
+            mApp.TransactionManager.Undo();
+            Assert.True(request.Transformation.isIdentity());
+            Assert.NotSame(moved, request.Edges.Single());
+            Assert.Equal(moved.EdgeId, request.Edges.Single().EdgeId);
+        }
     }
 }
