@@ -2,6 +2,7 @@
 // surface groups, assembly constraints, status codes), compiled into this part's assembly because it
 // needs the part's own types; not the real API.
 using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Catalyst.Components.Body.Objects;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
@@ -416,6 +417,17 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.Objects
 
         public FreewayOccurrencePath(PathedObject pathedObject) : base(pathedObject) { }
 
+        /// <summary>Two occurrence paths are equal when they lead through the same component instances, whatever entity they end at.</summary>
+        public override bool Equals(object obj)
+        {
+            FreewayOccurrencePath other = obj as FreewayOccurrencePath;
+            if (other == null)
+                return base.Equals(obj);
+            return AllInstances().SequenceEqual(other.AllInstances());
+        }
+
+        public override int GetHashCode() { return AllInstances().Count; }
+
         /// <summary>The path of one entry.</summary>
         public FreewayOccurrencePath(object pathEntry) : base(new object[] { pathEntry }) { }
 
@@ -513,12 +525,13 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.Objects
     {
         Alias,
         Sketch,
-        eBodyTypeSolid,
         eFreewayBodyTypeExternalBody,
         Empty,
         Extruded,
         kSheetBody,
         SurfaceBody,
+        /// <summary>The solid body type, which the project also calls Extruded.</summary>
+        eBodyTypeSolid = Extruded,
     }
 
     public partial class FreewayComponentInstance : ComponentInstance

@@ -468,6 +468,8 @@ namespace Autodesk.Catalyst.Components.Framework.Events
             return NextPick;
         }
 
+        public void FireUnSelect(SelectionEventContext context) { OnSelectionEventUnSelect?.Invoke(context); }
+
         public void DisableDrag()
         {
             IsDragEnabled = false;

@@ -61,6 +61,30 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         public void CommitTransaction(Transaction transaction) { mCommitted.Add(transaction); }
         public void AbortTransaction(Transaction transaction) { }
 
+        private readonly List<Transaction> mUndone = new List<Transaction>();
+
+        /// <summary>Undoes the last transaction held, by its own Undo.</summary>
+        public void Undo()
+        {
+            if (mCommitted.Count == 0)
+                return;
+            Transaction transaction = mCommitted[mCommitted.Count - 1];
+            mCommitted.RemoveAt(mCommitted.Count - 1);
+            mUndone.Add(transaction);
+            transaction.Undo();
+        }
+
+        /// <summary>Redoes the last transaction undone, by its own Redo.</summary>
+        public void Redo()
+        {
+            if (mUndone.Count == 0)
+                return;
+            Transaction transaction = mUndone[mUndone.Count - 1];
+            mUndone.RemoveAt(mUndone.Count - 1);
+            mCommitted.Add(transaction);
+            transaction.Redo();
+        }
+
         public List<string> Calls { get; } = new List<string>();
         public int MultiTransactionLevel { get; private set; }
 
