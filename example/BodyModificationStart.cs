@@ -1,11 +1,13 @@
 // Joins folder 019 (body modification commands) to the start: the host activates the plug-in, which registers
-// its commands; `body-modification <command id> <pick|field=value>...` runs the command on a small model (an
-// extruded solid "box", a second solid "tool", a surface body "sheet", a work plane "plane" and a work axis
-// "axis"; the solid kernel makes each body as its top face, a 2 by 2 square at height 1 with four edges, and the
-// box's is "top"), picks the named objects (through the model's top instance, as the scene gives them), types
-// each value in the command's ribbon field whose name ends as given, applies, and prints the requests handed to
-// the document.
+// its commands; `body-modification <command id> <pick|field=value|x,y>...` runs the command on a small model (an
+// extruded solid "box", a second solid "tool", a surface body "sheet", a work plane "plane", a work axis "axis"
+// and a freeform body; the solid kernel makes each body as its top face, a 2 by 2 square at height 1 with four
+// edges (the freeform body's is 20 by 20), the box's is "top" and the freeform body's first edge, (0 0 1) to
+// (20 0 1), is "edge"), picks the named objects (through the model's top instance, as the scene gives them), types
+// each value in the command's ribbon field whose name ends as given, clicks at each window point x,y (the camera
+// looks down the z axis, a pixel a unit), applies, and prints the requests handed to the document.
 extern alias FIBodyUtil;
+extern alias FIFreeformCommonModel;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -24,11 +26,14 @@ using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Model.Events;
 using Autodesk.Catalyst.Components.Model.Graphics;
 using Autodesk.Catalyst.Components.Model.Objects;
+using Autodesk.Catalyst.Freeway.Components.FIRequests;
 using Autodesk.Catalyst.Freeway.Components.FITag;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
 using Autodesk.Catalyst.Freeway.UI.BodyModificationCommands.PlugIn;
 using FIBodyUtil::Autodesk.Catalyst.Freeway.Components.FIBodyUtil;
 using Application = Autodesk.Catalyst.Components.Framework.Objects.Application;
+using FreeformEdge = FIFreeformCommonModel::EDGE;
+using FreeformKernel = FIFreeformCommonModel::aiForm.FreeformKernel;
 using View = Autodesk.Catalyst.Components.Display.Scene.View;
 
 namespace Example
@@ -52,7 +57,7 @@ namespace Example
             var document = new FreewayDocument { Application = application, RootComponent = component, ActiveComponent = component, MDIChild = new MDIChild() };
             document.Sheet3D.Freeway3DCreationContext.ActiveComponent = component;
             document.Sheet3D.Scene = new Scene { TopNode = new Group(GlobalStorageProvider.Instance), View = new View() };
-            document.Sheet3D.ActiveCamera = new Camera { Direction = -Vector3d.kAxisZ, Up = Vector3d.kAxisY };
+            document.Sheet3D.ActiveCamera = new Camera { Direction = -Vector3d.kAxisZ, Up = Vector3d.kAxisY, Scene = document.Sheet3D.Scene };
             document.Sheet3D.GraphicsFactory = new ModelSheetGraphicsFactory();
             document.Sheet3D.Model = new Model { ComponentDefinition = component, ComponentInstance = new ComponentInstance { Child = component } };
             document.DefaultWindow = new ModelWindow();
@@ -68,20 +73,24 @@ namespace Example
                 { "sheet", Sheet(component) },
                 { "plane", new FreewayWorkPlane(component, new BoundedPlane(Point3d.kOrigin, Vector3d.kAxisZ)) },
                 { "axis", new FreewayWorkAxis(component, new Line3d(new Point3d(1, 0, 0), Vector3d.kAxisZ)) },
+                { "edge", Freeform(component).Edges.First() },
             };
 
             Command command = args.Length > 1 ? application.CommandManager.Commands[args[1]] : null;
             if (command == null)
             {
-                Console.WriteLine("usage: Example body-modification <command id> <box|top|tool|sheet|plane|axis|field=value>...");
+                Console.WriteLine("usage: Example body-modification <command id> <box|top|edge|tool|sheet|plane|axis|field=value|x,y>...");
                 return 1;
             }
             command.Execute(document);
             foreach (string arg in args.Skip(2))
             {
                 string[] field = arg.Split('=');
+                string[] click = arg.Split(',');
                 if (field.Length == 2)
                     Spinner(application, field[0]).FireSpinnerValueUpdated(double.Parse(field[1], CultureInfo.InvariantCulture));
+                else if (click.Length == 2)
+                    application.EventManager.MouseEvents.FireMouseClick(new MouseEventContext(application, null, new MouseEventArgs(MouseButtons.Left, 1, int.Parse(click[0]), int.Parse(click[1]), 0)));
                 else
                     Pick(application, document, document.Sheet3D.Model.ComponentInstance, model[arg]);
             }
@@ -92,18 +101,22 @@ namespace Example
             return document.ProcessedRequests.Count > 0 ? 0 : 1;
         }
 
-        private static unsafe FreewayBody Solid(FreewayComponent component)
+        private static unsafe FreewayBody Solid(FreewayComponent component, double size = 2)
         {
             var body = new FreewayBody { BodyType = FreewayBodyType.Extruded, Solid = true, Owner = component };
-            TagIdType faceId = FIBodyUtility.MakePlaneTag(new FINameTagDatabase(), new BoundedPlane(new Point3d(1, 1, 1), Vector3d.kAxisZ), 2, 2);
+            TagIdType faceId = FIBodyUtility.MakePlaneTag(new FINameTagDatabase(), new BoundedPlane(new Point3d(size / 2, size / 2, 1), Vector3d.kAxisZ), size, size);
             body.Tag = FIBodyUtility.GetBodyFromFace(faceId);
             body.ProviderInformation = new FreewayProviderInformationForBody { mBodyID = body.Tag };
             var payload = new Autodesk.Catalyst.Components.Body.Objects.Payload { Body = body };
-            body.Faces.Add(new FreewayFace { Surface = new Plane(new Point3d(1, 1, 1), Vector3d.kAxisZ), Payload = payload, ProviderInformation = new FreewayProviderInformationForFace { mFaceID = faceId } });
+            body.Faces.Add(new FreewayFace { Surface = new Plane(new Point3d(size / 2, size / 2, 1), Vector3d.kAxisZ), Payload = payload, ProviderInformation = new FreewayProviderInformationForFace { mFaceID = faceId } });
             var edges = new List<TagIdType>();
             FIBodyUtility.GetAllEdges(faceId, ref edges, false);
             foreach (TagIdType edgeId in edges)
+            {
                 body.Edges.Add(new Autodesk.Catalyst.Components.Body.Objects.Line { Curve = FIBodyUtility.GetEdgeSegment(edgeId), Payload = payload, ProviderInformation = new FreewayProviderInformationForEdge { mEdgeID = edgeId } });
+                // The freeform kernel knows each edge of the model by its curve.
+                FreeformKernel.SetEdge((FreeformEdge*)FITagUtil.FIGetEdgeFromTag(edgeId), FIBodyUtility.GetEdgeSegment(edgeId), false);
+            }
             component.Bodies.Add(body);
             return body;
         }
@@ -114,6 +127,14 @@ namespace Example
             FreewayBody body = Solid(component);
             body.BodyType = FreewayBodyType.SurfaceBody;
             body.Solid = false;
+            return body;
+        }
+
+        /// <summary>A freeform body, whose edges the edit-edge command edits.</summary>
+        private static FreewayBody Freeform(FreewayComponent component)
+        {
+            FreewayBody body = Solid(component, 20);
+            body.BodyType = FreewayBodyType.Alias;
             return body;
         }
 
@@ -142,6 +163,22 @@ namespace Example
             return model.Where(m => m.Value == entity).Select(m => m.Key).FirstOrDefault();
         }
 
+        /// <summary>An edit-edge step's kind and its fields: points, model objects by tag, values.</summary>
+        private static string Step(object data, Dictionary<string, object> model)
+        {
+            var fields = data.GetType().GetFields().Select(f => new { f.Name, Value = f.GetValue(data) }).Where(f => f.Value != null).Select(f => f.Name + " " + (f.Value is Point3d
+                ? string.Format(CultureInfo.InvariantCulture, "({0:0.###} {1:0.###} {2:0.###})", ((Point3d)f.Value).x, ((Point3d)f.Value).y, ((Point3d)f.Value).z)
+                : f.Value is TagIdType ? model.Where(m => f.Value.Equals(TagOf(m.Value))).Select(m => m.Key).FirstOrDefault() : Convert.ToString(f.Value, CultureInfo.InvariantCulture)));
+            return data.GetType().Name + " (" + string.Join(", ", fields) + ")";
+        }
+
+        /// <summary>The solid kernel's tag of a model body or edge, or null.</summary>
+        private static TagIdType TagOf(object entity)
+        {
+            var edge = entity is Autodesk.Catalyst.Components.Body.Objects.Edge ? ((Autodesk.Catalyst.Components.Body.Objects.Edge)entity).ProviderInformation as FreewayProviderInformationForEdge : null;
+            return entity is FreewayBody ? ((FreewayBody)entity).Tag : edge != null ? edge.mEdgeID : null;
+        }
+
         /// <summary>The request's kind and what it was handed: values, model objects by name, points moved to.</summary>
         private static string Describe(FreewayChangeRequest request, Dictionary<string, object> model)
         {
@@ -152,7 +189,7 @@ namespace Example
                 object value = property.GetValue(request, null);
                 string name = NameOf(value, model);
                 if (value is IEnumerable && !(value is string))
-                    name = string.Join(",", ((IEnumerable)value).Cast<object>().Select(v => NameOf(v, model)).Where(n => n != null));
+                    name = string.Join(",", ((IEnumerable)value).Cast<object>().Select(v => v is FIEditEdgeRequestData ? Step(v, model) : NameOf(v, model)).Where(n => n != null));
                 else if (value is Matrix3d)
                 {
                     Point3d moved = (Matrix3d)value * new Point3d(1, 1, 1);
