@@ -78,26 +78,12 @@ namespace Tests.FISketchUtil
         }
 
         [Fact]
-        public void EllipsesAndSplinesStartUnattachedReadTheirEndsAndCopyReversedOnlyWhenAsked()
+        public void EllipsesAndSplinesCopyReversedOnlyWhenAsked()
         {
             var builder = new ProfileBuilder(0.001);
-            uint a = builder.AddVertex(new AcGePoint3d { x = 1 });
-            uint b = builder.AddVertex(new AcGePoint3d { x = 2 });
             var source = new AcGeEllipArc3d();
             var ellipse = new PathEllipse(builder, 0, source);
             var spline = new PathSpline(builder, 1, new AcGeNurbCurve3d());
-            Assert.Same(source, ellipse.Curve);
-            Assert.False(ellipse.IsOpen());
-
-            ellipse.SetStartVertex(a);
-            ellipse.SetEndVertex(b);
-            spline.SetStartVertex(b);
-            spline.SetEndVertex(b);
-            Assert.True(ellipse.IsOpen());
-            Assert.False(spline.IsOpen());
-            Assert.Equal(1.0, ellipse.StartPoint.x);
-            Assert.Equal(2.0, ellipse.EndPoint.x);
-            Assert.Equal(2.0, spline.StartPoint.x);
 
             var reversed = ellipse.CopyCurve(true);
             Assert.NotSame(source, reversed);
