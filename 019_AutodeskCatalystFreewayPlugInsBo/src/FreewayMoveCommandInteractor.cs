@@ -2275,17 +2275,6 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             base.OnTransactionManagerUndoRedo(markTransactions);
         }
 
-        /// <summary>
-        /// A step of this move was undone or redone by the transaction manager: it is handled as
-        /// the undo or redo of the command's steps.
-        /// </summary>
-        internal void OnTriadStepUndoRedo(MoveTriadTransaction triadStep)
-        {
-            Transactions markTransactions = new Transactions();
-            markTransactions.Add(triadStep);
-            OnTransactionManagerUndoRedo(markTransactions);
-        }
-
         protected void UpdateMoveEdgeRequest(Transaction markTransaction)
         {
             if (this.mMoveEdgeRequest == null)

@@ -8,9 +8,8 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
     /// <summary>
     /// Records where the move triad stood in a committed move step: its original frame, the
     /// relative move, the parts that could be dragged and the active one, and for an edge move the
-    /// pick point. Undo and redo change no data here; both tell the interactor of an edge move
-    /// while it runs, which finds this step among the undone ones and puts the triad back as
-    /// recorded.
+    /// pick point. Undo and redo change no data here; after either, the move interactor finds this
+    /// step among the undone ones and puts the triad back as recorded.
     /// </summary>
     class MoveTriadTransaction : FreewayTransaction
     {
@@ -66,22 +65,6 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
         public void SetInteractor(FreewayMoveCommandInteractor interactor)
         {
             mInteractor = interactor;
-        }
-
-        public override void Undo()
-        {
-            if (mInteractor != null && mInteractor.IsInteracting)
-            {
-                mInteractor.OnTriadStepUndoRedo(this);
-            }
-        }
-
-        public override void Redo()
-        {
-            if (mInteractor != null && mInteractor.IsInteracting)
-            {
-                mInteractor.OnTriadStepUndoRedo(this);
-            }
         }
 
         /// <summary>

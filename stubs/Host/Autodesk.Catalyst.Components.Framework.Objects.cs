@@ -52,41 +52,97 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         public ApplicationSettingsCollection Settings { get; } = new ApplicationSettingsCollection();
     }
 
+    /// <summary>
+    /// Holds the committed transactions in undo steps. A multi-transaction is a step: the transactions
+    /// committed while it is open; one started inside another is a step of its own while the outer stays
+    /// open, and joins the outer's step when that ends. Undo and redo run the step's transactions' own
+    /// Undo/Redo and then call back, with those transactions, the handler handed to StartMultiTransaction
+    /// of the nearest multi-transaction around them that is still open (a running command's).
+    /// </summary>
     public partial class TransactionManager
     {
+        /// <summary>An undo step, and the multi-transaction it was made in.</summary>
+        private class UndoStep
+        {
+            public UndoStep Outer;
+            public UndoRedoEventHandler UndoRedo;
+            public bool Open;
+            public readonly List<Transaction> Transactions = new List<Transaction>();
+        }
+
         private readonly List<Transaction> mCommitted = new List<Transaction>();
+        private readonly List<UndoStep> mOpen = new List<UndoStep>();
+        private readonly List<UndoStep> mDone = new List<UndoStep>();
+        private readonly List<UndoStep> mUndone = new List<UndoStep>();
 
         public IList<Transaction> Committed { get { return mCommitted; } }
 
-        public void CommitTransaction(Transaction transaction) { mCommitted.Add(transaction); }
-        public void AbortTransaction(Transaction transaction) { }
-
-        private readonly List<Transaction> mUndone = new List<Transaction>();
-
-        /// <summary>Undoes the last transaction held, by its own Undo.</summary>
-        public void Undo()
+        public void CommitTransaction(Transaction transaction)
         {
-            if (mCommitted.Count == 0)
+            mCommitted.Add(transaction);
+            mUndone.Clear();
+            if (mOpen.Count > 0)
+            {
+                mOpen[mOpen.Count - 1].Transactions.Add(transaction);
                 return;
-            Transaction transaction = mCommitted[mCommitted.Count - 1];
-            mCommitted.RemoveAt(mCommitted.Count - 1);
-            mUndone.Add(transaction);
-            transaction.Undo();
+            }
+            UndoStep step = new UndoStep();
+            step.Transactions.Add(transaction);
+            mDone.Add(step);
         }
 
-        /// <summary>Redoes the last transaction undone, by its own Redo.</summary>
+        public void AbortTransaction(Transaction transaction) { }
+
+        /// <summary>Undoes the last step held, each of its transactions by its own Undo, last first.</summary>
+        public void Undo()
+        {
+            if (mDone.Count == 0)
+                return;
+            UndoStep step = mDone[mDone.Count - 1];
+            mDone.RemoveAt(mDone.Count - 1);
+            mUndone.Add(step);
+            Transactions transactions = new Transactions();
+            for (int i = step.Transactions.Count - 1; i >= 0; i--)
+            {
+                mCommitted.Remove(step.Transactions[i]);
+                step.Transactions[i].Undo();
+                transactions.Add(step.Transactions[i]);
+            }
+            CallUndoRedo(step, transactions);
+        }
+
+        /// <summary>Redoes the last step undone, each of its transactions by its own Redo.</summary>
         public void Redo()
         {
             if (mUndone.Count == 0)
                 return;
-            Transaction transaction = mUndone[mUndone.Count - 1];
+            UndoStep step = mUndone[mUndone.Count - 1];
             mUndone.RemoveAt(mUndone.Count - 1);
-            mCommitted.Add(transaction);
-            transaction.Redo();
+            mDone.Add(step);
+            Transactions transactions = new Transactions();
+            foreach (Transaction transaction in step.Transactions)
+            {
+                mCommitted.Add(transaction);
+                transaction.Redo();
+                transactions.Add(transaction);
+            }
+            CallUndoRedo(step, transactions);
+        }
+
+        private static void CallUndoRedo(UndoStep step, Transactions transactions)
+        {
+            for (UndoStep outer = step.Outer; outer != null; outer = outer.Outer)
+            {
+                if (outer.Open && outer.UndoRedo != null)
+                {
+                    outer.UndoRedo(transactions);
+                    return;
+                }
+            }
         }
 
         public List<string> Calls { get; } = new List<string>();
-        public int MultiTransactionLevel { get; private set; }
+        public int MultiTransactionLevel { get { return mOpen.Count; } }
 
         /// <summary>The level of the undo unit a multi-transaction closes.</summary>
         public enum TransactingUnitLevel
@@ -101,14 +157,28 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
 
         public void StartMultiTransaction(Document document, string name, UndoRedoEventHandler undoRedo, bool flag)
         {
-            MultiTransactionLevel++;
+            UndoStep step = new UndoStep();
+            step.Outer = mOpen.Count > 0 ? mOpen[mOpen.Count - 1] : null;
+            step.UndoRedo = undoRedo;
+            step.Open = true;
+            mOpen.Add(step);
             Calls.Add("Start:" + name);
         }
 
+        /// <summary>Closes the open multi-transaction into a step, with the steps made inside it.</summary>
         public void EndMultiTransaction(UndoRedoEventHandler undoRedo)
         {
-            if (MultiTransactionLevel > 0)
-                MultiTransactionLevel--;
+            UndoStep step = CloseMultiTransaction();
+            if (step != null)
+            {
+                foreach (UndoStep inner in mDone.FindAll(done => done.Outer == step))
+                {
+                    mDone.Remove(inner);
+                    step.Transactions.AddRange(inner.Transactions);
+                }
+                step.Transactions.Sort((a, b) => mCommitted.IndexOf(a).CompareTo(mCommitted.IndexOf(b)));
+                mDone.Add(step);
+            }
             Calls.Add("End");
         }
 
@@ -119,16 +189,38 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
 
         public void AbortMultiTransaction()
         {
-            if (MultiTransactionLevel > 0)
-                MultiTransactionLevel--;
+            Discard(CloseMultiTransaction());
             Calls.Add("Abort");
         }
 
         public void UndoAndDiscard(UndoRedoEventHandler undoRedo)
         {
-            if (MultiTransactionLevel > 0)
-                MultiTransactionLevel--;
+            Discard(CloseMultiTransaction());
             Calls.Add("UndoAndDiscard");
+        }
+
+        private UndoStep CloseMultiTransaction()
+        {
+            if (mOpen.Count == 0)
+                return null;
+            UndoStep step = mOpen[mOpen.Count - 1];
+            mOpen.RemoveAt(mOpen.Count - 1);
+            step.Open = false;
+            return step;
+        }
+
+        /// <summary>Drops a closed multi-transaction's transactions and the steps made inside it.</summary>
+        private void Discard(UndoStep step)
+        {
+            if (step == null)
+                return;
+            foreach (UndoStep inner in mDone.FindAll(done => done.Outer == step))
+            {
+                mDone.Remove(inner);
+                Discard(inner);
+            }
+            foreach (Transaction transaction in step.Transactions)
+                mCommitted.Remove(transaction);
         }
 
         public void UndoPreviewTransactions()

@@ -470,12 +470,11 @@ namespace Tests.BodyModificationCommands
             Pick(edge, new Point3d(1, 0, 0));
             State<PointManipulatorsCommandState>(interactor, "PointManipCmdState").MovePoint(1, new Point3d(4, 2, 0));
             var request = mDoc.ProcessedRequests.OfType<FIEditEdgeRequest>().Last();
-            Transaction step = mApp.TransactionManager.Committed.Last(t => t.GetType().Name == "EditEdgeStepTransaction");
 
-            step.Undo();
+            mApp.TransactionManager.Undo();
             Assert.Equal(body.Tag, request.LastUndoRedoBody);
             Assert.Contains(edge, State<SelectionCommandState>(interactor, "EdgeSelCmdState").GetSelectionSet().Select(p => p.Object));
-            step.Redo();
+            mApp.TransactionManager.Redo();
             Assert.Equal(body.Tag, request.LastUndoRedoBody);
         }
     }

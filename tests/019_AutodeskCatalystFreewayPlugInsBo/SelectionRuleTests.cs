@@ -78,7 +78,7 @@ namespace Tests.BodyModificationCommands
         }
 
         [Fact]
-        public void MoveOfAnEdgeUndoneByTheTransactionManagerRebuildsTheEdgeRequest()
+        public void MoveOfAnEdgeUndoneAndRedoneByTheTransactionManagerRebuildsTheEdgeRequest()
         {
             FreewayBody body = AddBody(FreewayBodyType.Alias);
             Edge edge = AddLine(body, Point3d.kOrigin, new Point3d(4, 0, 0), false);
@@ -93,6 +93,9 @@ namespace Tests.BodyModificationCommands
             Assert.True(request.Transformation.isIdentity());
             Assert.NotSame(moved, request.Edges.Single());
             Assert.Equal(moved.EdgeId, request.Edges.Single().EdgeId);
+            FIRequestEdge undone = request.Edges.Single();
+            mApp.TransactionManager.Redo();
+            Assert.NotSame(undone, request.Edges.Single());
         }
     }
 }
