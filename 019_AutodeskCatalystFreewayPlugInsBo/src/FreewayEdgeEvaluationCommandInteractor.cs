@@ -413,14 +413,6 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                 // gives 7 and 7.6 + 0.5 = 8.1 gives 8. The value is written back below, so the
                 // ribbon shows the integer that the combs actually use.
                 int density = (int)(simpleRealValueState.Value + 0.5);
-                // The int cast truncates toward zero, so for these positive values rounding up can
-                // only give a result larger than the input. This test then steps that result back
-                // down by one, e.g. 7.6 becomes 8 and then 7, so the net effect is truncation, not
-                // rounding. Keep this behaviour in mind before changing either step.
-                if (density < simpleRealValueState.Value)
-                {
-                    density--;
-                }
 
                 // The result is clamped to 3 to match the lower limit set on the density state in
                 // CreateCommandStates. Values below 3, including zero, therefore always end up as

@@ -254,6 +254,8 @@ namespace Tests.BodyModificationCommands
             var density = State<SimpleRealValueState>(interactor, "CombDensity");
             Assert.Equal(9.0, density.Value);
 
+            Type(density, 7.4);
+            Assert.Equal(7.0, density.Value);
             Type(density, 7.6);
             Type(State<SimpleRealValueState>(interactor, "CombScale"), 2.5);
             Assert.Equal(8.0, density.Value);
