@@ -4,8 +4,9 @@
 // and a freeform body; the solid kernel makes each body as its top face, a 2 by 2 square at height 1 with four
 // edges (the freeform body's is 20 by 20), the box's is "top" and the freeform body's first edge, (0 0 1) to
 // (20 0 1), is "edge"), picks the named objects (through the model's top instance, as the scene gives them), types
-// each value in the command's ribbon field whose name ends as given, clicks at each window point x,y (the camera
-// looks down the z axis, a pixel a unit), applies, and prints the requests handed to the document.
+// each value in the command's ribbon field whose name ends as given (a number in a spinner, a text in a text box),
+// clicks at each window point x,y (the camera looks down the z axis, a pixel a unit), applies, and prints the
+// requests handed to the document and the material each body of the model was given.
 extern alias FIBodyUtil;
 extern alias FIFreeformCommonModel;
 using System;
@@ -87,8 +88,11 @@ namespace Example
             {
                 string[] field = arg.Split('=');
                 string[] click = arg.Split(',');
-                if (field.Length == 2)
-                    Spinner(application, field[0]).FireSpinnerValueUpdated(double.Parse(field[1], CultureInfo.InvariantCulture));
+                double number = 0;
+                if (field.Length == 2 && !double.TryParse(field[1], NumberStyles.Float, CultureInfo.InvariantCulture, out number))
+                    Field<RibbonControlTextBox>(application, field[0]).Text = field[1];
+                else if (field.Length == 2)
+                    Field<FreewayRibbonControlSpinner>(application, field[0]).FireSpinnerValueUpdated(number);
                 else if (click.Length == 2)
                     application.EventManager.MouseEvents.FireMouseClick(new MouseEventContext(application, null, new MouseEventArgs(MouseButtons.Left, 1, int.Parse(click[0]), int.Parse(click[1]), 0)));
                 else
@@ -98,7 +102,10 @@ namespace Example
 
             foreach (FreewayChangeRequest request in document.ProcessedRequests.Distinct())
                 Console.WriteLine(Describe(request, model));
-            return document.ProcessedRequests.Count > 0 ? 0 : 1;
+            var given = model.Where(m => m.Value is FreewayBody && ((FreewayBody)m.Value).ProteinMaterial != null).ToList();
+            foreach (var body in given)
+                Console.WriteLine(body.Key + ": ProteinMaterial " + ((FreewayBody)body.Value).ProteinMaterial.AssetDefinitionName);
+            return document.ProcessedRequests.Count > 0 || given.Count > 0 ? 0 : 1;
         }
 
         private static unsafe FreewayBody Solid(FreewayComponent component, double size = 2)
@@ -146,13 +153,13 @@ namespace Example
         }
 
         /// <summary>The ribbon field of the running command whose name ends as given, as the ribbon shows it.</summary>
-        private static FreewayRibbonControlSpinner Spinner(Application application, string name)
+        private static T Field<T>(Application application, string name) where T : RibbonControl
         {
             var context = new CommandEventQueryRibbonCategoriesContext();
             application.CommandManager.FireQueryRibbonCategories(context);
             var controls = context.PageCategories.SelectMany(c => c.Pages).SelectMany(p => p.Groups).SelectMany(g => g.Controls).ToList();
             controls.AddRange(controls.OfType<RibbonPageSubGroup>().SelectMany(g => g.Controls).ToList());
-            return controls.OfType<FreewayRibbonControlSpinner>().First(s => s.UniqueIdentifier.EndsWith(name));
+            return controls.OfType<T>().First(s => s.UniqueIdentifier.EndsWith(name));
         }
 
         /// <summary>The name of a model object, or of the body a request holds it by, or of the object a path leads to.</summary>

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Autodesk.Catalyst.Components.Body.Objects;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Model.Objects;
@@ -13,10 +14,10 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
 {
     /// <summary>
     /// Interactor of the material command: takes the bodies, component instances and mesh bodies
-    /// to be given a material and the asset name of the material typed in the ribbon, and on OK
-    /// applies that material to each of them as one undoable step.
+    /// to be given a material and the asset name of the material typed in its ribbon page, and on
+    /// OK applies that material to each of them as one undoable step.
     /// </summary>
-    internal class MaterialCommandInteractor : FreewayCmdInteractor
+    internal class MaterialCommandInteractor : FreewayCmdInteractor, IContextPageDisplayer
     {
         private const string IDS_MATERIAL_SEL_STATE = "MaterialSelState";
         private const string IDS_MATERIAL_NAME_STATE = "MaterialNameState";
@@ -52,7 +53,6 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
 
             StringValueCommandState nameState = new StringValueCommandState(Application, this);
             nameState.UniqueIdentifier = IDS_MATERIAL_NAME_STATE;
-            nameState.ControlText = BodyModificationCommandsRes.IDS_APPLY_APPEARANCE;
             AddCommandState(nameState);
         }
 
@@ -81,6 +81,16 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
         }
 
         /// <summary>
+        /// Typing in the ribbon's text box raises no command state event, so Enter reads the typed
+        /// name before it applies; with no name typed it applies nothing and the command goes on.
+        /// </summary>
+        protected override void OnEnterKeyDown()
+        {
+            ValidateInputsForRequest(false);
+            base.OnEnterKeyDown();
+        }
+
+        /// <summary>
         /// Applies the named material to the selection. The material is taken from the document
         /// when it has it, and made from the system asset library otherwise.
         /// </summary>
@@ -97,9 +107,10 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             foreach (PathedObject pathObj in selState.GetSelectionSet())
             {
                 pathObjs.Add(pathObj);
-                // A body has no material of its own here; the transaction gives it the new one.
+                // The material each had, given back on undo.
                 ComponentInstance instance = pathObj.Object as ComponentInstance;
-                materials.Add(instance != null ? instance.ProteinMaterial : null);
+                Body body = pathObj.Object as Body;
+                materials.Add(instance != null ? instance.ProteinMaterial : body != null ? body.ProteinMaterial : null);
             }
 
             string materialName = MaterialName;
@@ -116,5 +127,25 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             applyTransaction.Redo();
             doc.Draw();
         }
+
+        #region IContextPageDisplayer Members
+
+        /// <summary>
+        /// name of the plug-in owning the interactor
+        /// </summary>
+        public string PluginName
+        {
+            get { return "FreewayBodyModificationCommandsPlugIn"; }
+        }
+
+        /// <summary>
+        /// the page that holds the material name field
+        /// </summary>
+        public string ContextPageName
+        {
+            get { return BodyModificationCommandsRes.IDS_APPLY_APPEARANCE; }
+        }
+
+        #endregion IContextPageDisplayer Members
     }
 }

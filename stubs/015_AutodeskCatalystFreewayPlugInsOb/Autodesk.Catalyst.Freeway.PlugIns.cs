@@ -1,7 +1,8 @@
 // Stand-in for the platform's Freeway material transaction: giving objects a material as an undoable step;
-// compiled into part 015's assembly; not the real API. Redo gives the component instances of the paths the
-// material and keeps what it was handed; Undo gives them back the materials they had.
+// compiled into part 015's assembly; not the real API. Redo gives the component instances and bodies of the
+// paths the material and keeps what it was handed; Undo gives them back the materials they had.
 using System.Collections.Generic;
+using Autodesk.Catalyst.Components.Body.Objects;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Interfaces.Core;
 using Autodesk.Catalyst.Components.Model.Objects;
@@ -31,6 +32,9 @@ namespace Autodesk.Catalyst.Freeway.PlugIns
                 ComponentInstance instance = path.Object as ComponentInstance;
                 if (instance != null)
                     instance.ProteinMaterial = Material;
+                Body body = path.Object as Body;
+                if (body != null)
+                    body.ProteinMaterial = Material;
             }
         }
 
@@ -41,6 +45,9 @@ namespace Autodesk.Catalyst.Freeway.PlugIns
                 ComponentInstance instance = Paths[i].Object as ComponentInstance;
                 if (instance != null)
                     instance.ProteinMaterial = OldMaterials[i];
+                Body body = Paths[i].Object as Body;
+                if (body != null)
+                    body.ProteinMaterial = OldMaterials[i];
             }
         }
     }

@@ -1,4 +1,5 @@
-// Stand-in for the platform's body objects (bodies and their face collections); not the real API.
+// Stand-in for the platform's body objects (bodies with their material, and their face collections); not the
+// real API.
 using System.Collections.Generic;
 using System.Collections;
 using Autodesk.Catalyst.Components.Core.Math;
@@ -26,6 +27,9 @@ namespace Autodesk.Catalyst.Components.Body.Objects
         public Faces Faces { get { return mFaces ?? (mFaces = new Faces(this)); } }
 
         public bool IsSolid() { return Solid; }
+
+        /// <summary>The material the body was given.</summary>
+        public ProteinMaterial ProteinMaterial { get; set; }
     }
 
     public partial class Face : Entity

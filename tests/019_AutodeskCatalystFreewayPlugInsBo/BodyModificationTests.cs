@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Body.Objects;
+using Autodesk.Catalyst.Components.Controls;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Controls.Objects;
 using Autodesk.Catalyst.Components.Core.Utility;
@@ -12,6 +13,7 @@ using Autodesk.Catalyst.Components.Display.Scene;
 using Autodesk.Catalyst.Components.Display.Common;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
+using Autodesk.Catalyst.Components.Interfaces.Core;
 using Autodesk.Catalyst.Components.Interfaces.Framework;
 using Autodesk.Catalyst.Components.Interfaces.Storage;
 using Autodesk.Catalyst.Components.Model.Events;
@@ -224,7 +226,7 @@ namespace Tests.BodyModificationCommands
         }
     
         [Fact]
-        public void MaterialIsOfferedForBodiesAndGivesTheSelectedInstancesTheTypedMaterial()
+        public void MaterialIsOfferedForBodiesAndGivesThePickedBodiesAndInstancesTheMaterialTypedInItsRibbon()
         {
             var instance = new ComponentInstance { Child = new FreewayComponent() };
             var query = new CtxMenuCmdQuery(new List<PathedObject> { new PathedObject(instance) });
@@ -234,15 +236,25 @@ namespace Tests.BodyModificationCommands
             CtxMenuManager.FireCtxMenuCmdQuery(query);
             Assert.DoesNotContain(query.Interests, i => i.CommandIdentifier == Commands.MaterialCommand);
 
+            FreewayBody body = AddBody(FreewayBodyType.Extruded);
+            var steel = new ProteinMaterial(mDoc.ProteinMaterials, "Steel", null);
+            body.ProteinMaterial = steel;
+            mApp.ControlManager.ControlContexts.Add(new ControlContext("FreewayBodyModificationCommandsPlugIn"));
             FreewayCmdInteractor interactor = Run(Commands.MaterialCommand);
+            Pick(body, Point3d.kOrigin);
             Pick(instance, Point3d.kOrigin);
-            var name = State<StringValueCommandState>(interactor, "MaterialNameState");
-            name.CreateRibbonUIRepresentation(new ControlDefinitions(), new RibbonPage());
-            name.RibbonTextBox.Text = "Glass";
             Press(Keys.Enter);
+            Assert.Same(steel, body.ProteinMaterial);
+            Assert.True(interactor.IsInteracting);
 
-            Assert.Equal("Glass", instance.ProteinMaterial.AssetDefinitionName);
-            Assert.IsType<FreewayApplyProteinMaterialTransaction>(mApp.TransactionManager.Committed.Last());
+            RibbonControl<RibbonControlTextBox>(Commands.MaterialCommand + ".Name").Text = "Glass";
+            Press(Keys.Enter);
+            Assert.Equal("Glass", body.ProteinMaterial.AssetDefinitionName);
+            Assert.Same(body.ProteinMaterial, instance.ProteinMaterial);
+
+            mApp.TransactionManager.Undo();
+            Assert.Same(steel, body.ProteinMaterial);
+            Assert.Null(instance.ProteinMaterial);
         }
     
         [Fact]

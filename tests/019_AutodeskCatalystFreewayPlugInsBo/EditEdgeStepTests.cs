@@ -56,14 +56,14 @@ namespace Tests.BodyModificationCommands
             mApp.EventManager.MouseEvents.FireMouseClick(new MouseEventContext(mApp, null, new MouseEventArgs(MouseButtons.Left, 1, (int)x, (int)y, 0)));
         }
 
-        /// <summary>The running command's ribbon button whose identifier ends as given, as the host's ribbon shows it.</summary>
-        private RibbonControlButton RibbonButton(string name)
+        /// <summary>The running command's ribbon control whose identifier ends as given, as the host's ribbon shows it.</summary>
+        private T RibbonControl<T>(string name) where T : RibbonControl
         {
             var context = new CommandEventQueryRibbonCategoriesContext();
             mApp.CommandManager.FireQueryRibbonCategories(context);
             var controls = context.PageCategories.SelectMany(c => c.Pages).SelectMany(p => p.Groups).SelectMany(g => g.Controls).ToList();
             controls.AddRange(controls.OfType<RibbonPageSubGroup>().SelectMany(g => g.Controls).ToList());
-            return controls.OfType<RibbonControlButton>().First(b => b.UniqueIdentifier.EndsWith(name));
+            return controls.OfType<T>().First(b => b.UniqueIdentifier.EndsWith(name));
         }
 
         /// <summary>Runs the edit-edge command as the host does: its camera looks at the sheet's scene and the plug-in has its ribbon controls.</summary>
@@ -87,7 +87,7 @@ namespace Tests.BodyModificationCommands
             Edge arch = AddFreeformEdge(body, Arch());
             RunEditEdge();
             Pick(straight, new Point3d(10, 5, 0));
-            RibbonControlButton straighten = RibbonButton("EditEdgeStraightenCmdStateCheckBox");
+            RibbonControlButton straighten = RibbonControl<RibbonControlButton>("EditEdgeStraightenCmdStateCheckBox");
             Assert.False(straighten.Enabled);
             straighten.Click();
             Assert.Empty(mDoc.ProcessedRequests.OfType<FIEditEdgeRequest>().SelectMany(r => r.ProcessedData).OfType<FIEditEdgeStraightenRequestData>());
