@@ -70,7 +70,7 @@ namespace Tests.CommandFramework
         }
 
         [Fact]
-        public void ADraggedDistanceHandleSnapsToTheTangentOfTheCylinderUnderTheCursor()
+        public void ADraggedDistanceHandleSnapsToTheTangentOfTheCylinderUnderTheCursorAndIsReleasedThere()
         {
             var command = new DistanceCommand(mApp);
             command.Execute(mDoc);
@@ -81,7 +81,9 @@ namespace Tests.CommandFramework
 
             handle.OnDragBegin(DragTo(0));
             handle.OnDragMove(DragTo(33));
+            Assert.Equal(30.0, interactor.Distance.Value, 9);
 
+            handle.OnDragEnd(new DragEventEndContext(mApp, null, null, null, DragTo(33).MouseEventContext));
             Assert.Equal(30.0, interactor.Distance.Value, 9);
         }
     }

@@ -542,17 +542,31 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
         {
             if (!DragBegun)
                 return;
+            EvaluateInferences(context);
+            base.OnDragMove(context);
+        }
+
+        /// <summary>
+        /// Runs the inference against what the host picks under the drag's mouse.
+        /// </summary>
+        private void EvaluateInferences(DragEventContext context)
+        {
             IFreewayInferenceEvaluator evaluator = InferenceEvaluator;
             FreewayModelInferenceEvaluator modelEvaluator = evaluator as FreewayModelInferenceEvaluator;
             if (modelEvaluator != null)
                 modelEvaluator.SelectionUnderCursor = Modifier.Application.EventManager.SelectionEvents.Select(Modifier.Application.ActiveDocument.DefaultWindow, context.MouseEventContext);
             if (evaluator != null)
                 evaluator.EvaluateInferences();
-            base.OnDragMove(context);
         }
 
+        /// <summary>
+        /// After the handle took the release position, the inference runs for it as on a move, so
+        /// the drag ends at the inferred position; an aborted drag keeps the position it went back to.
+        /// </summary>
         public override void OnDragEnd(DragEventEndContext context)
         {
+            if (DragBegun && !mDragAborted)
+                EvaluateInferences(context);
             PlugIn.gInferenceEvaluatorEvents.OnInferenceEvaluatorWorldPositionUpdated -= InferenceEvaluatorEventSink;
             IFreewayInferenceEvaluator evaluator = InferenceEvaluator;
             if (evaluator != null)
