@@ -5,7 +5,8 @@
 // edges (the freeform body's is 20 by 20), the box's is "top" and the freeform body's first edge, (0 0 1) to
 // (20 0 1), is "edge"), picks the named objects (through the model's top instance, as the scene gives them), types
 // each value in the command's ribbon field whose name ends as given, clicks at each window point x,y (the camera
-// looks down the z axis, a pixel a unit), applies, and prints the requests handed to the document.
+// looks down the z axis, a pixel a unit), empties the host's selection at "empty" (as a click on empty space does),
+// applies, and prints the requests handed to the document.
 extern alias FIBodyUtil;
 extern alias FIFreeformCommonModel;
 using System;
@@ -79,7 +80,7 @@ namespace Example
             Command command = args.Length > 1 ? application.CommandManager.Commands[args[1]] : null;
             if (command == null)
             {
-                Console.WriteLine("usage: Example body-modification <command id> <box|top|edge|tool|sheet|plane|axis|field=value|x,y>...");
+                Console.WriteLine("usage: Example body-modification <command id> <box|top|edge|tool|sheet|plane|axis|empty|field=value|x,y>...");
                 return 1;
             }
             command.Execute(document);
@@ -91,6 +92,8 @@ namespace Example
                     Spinner(application, field[0]).FireSpinnerValueUpdated(double.Parse(field[1], CultureInfo.InvariantCulture));
                 else if (click.Length == 2)
                     application.EventManager.MouseEvents.FireMouseClick(new MouseEventContext(application, null, new MouseEventArgs(MouseButtons.Left, 1, int.Parse(click[0]), int.Parse(click[1]), 0)));
+                else if (arg == "empty")
+                    application.EventManager.SelectionEvents.FireEmpty(new SelectionEventContext(application, null, null, document.SelectionSet));
                 else
                     Pick(application, document, document.Sheet3D.Model.ComponentInstance, model[arg]);
             }

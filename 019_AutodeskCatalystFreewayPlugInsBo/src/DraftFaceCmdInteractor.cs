@@ -1312,7 +1312,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                                 }
                                 else if (selState.UniqueIdentifier == IDS_DRAFT_FACES_SEL_STATE)
                                 {
-                                    this.OnDraftFaceSelected(selState, selEventArgs, false);
+                                    this.OnDraftFaceSelected(selState, selEventArgs, true);
                                 }
                             }
                             break;

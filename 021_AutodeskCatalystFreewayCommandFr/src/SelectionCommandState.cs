@@ -547,13 +547,14 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
             if (!mSelectionSet.Contains(pathedObject))
                 return;
             mSelectionSet.Remove(pathedObject);
-            mSelectedEntityInfo.Remove(pathedObject);
             RemoveSelectionGraphics(pathedObject);
             mLastSelection = context.Selection;
             if (mFwInteractor.SelectionPill != null)
                 mFwInteractor.SelectionPill.SelectionChanged(this);
+            // What was recorded of the pick is dropped once the interactor has read it.
             FireCommandStateEvent(new SelectionCommandStateEventArgs(SelectionCommandStateEventArgs.SelectionStateContext.UnSelected,
                 context.Selection, mSelectionSet, context));
+            mSelectedEntityInfo.Remove(pathedObject);
         }
 
         protected virtual void selectionEvents_OnSelectionEventPreSelect(SelectionEventContext context)
@@ -577,20 +578,19 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
         }
 
         /// <summary>
-        /// The host's selection was emptied: the state in focus lets go of its picks and tells
-        /// the interactor that all were deselected.
+        /// The host's selection was emptied: the state lets go of its picks one by one, each as a
+        /// deselected pick, so the interactor drops what it kept of each. A pick the interactor
+        /// let go of together with another one is no longer in the set and is skipped.
         /// </summary>
         protected virtual void selectionEvents_OnSelectionEventEmpty(SelectionEventContext context)
         {
-            if (!mActive || mSelectionSet.Count == 0)
+            if (!mActive)
                 return;
-            mSelectionSet.Clear();
-            mSelectedEntityInfo.Clear();
-            mSelectionGraphics.Clear();
-            if (mFwInteractor.SelectionPill != null)
-                mFwInteractor.SelectionPill.SelectionChanged(this);
-            FireCommandStateEvent(new SelectionCommandStateEventArgs(SelectionCommandStateEventArgs.SelectionStateContext.OnDeselectAll,
-                mLastSelection, mSelectionSet, context));
+            foreach (PathedObject pathedObject in new List<PathedObject>(mSelectionSet))
+            {
+                if (mSelectionSet.Contains(pathedObject))
+                    selectionEvents_OnSelectionEventUnSelect(new SelectionEventContext(context.Application, context.Sender, new Selection(pathedObject), mSelectionSet));
+            }
         }
 
         /// <summary>
@@ -803,7 +803,8 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
             /// </summary>
             SelectionChanged,
             /// <summary>
-            /// The host's selection was emptied and the state let go of all its picks.
+            /// Named by the commands' handlers; a state raises none: an emptied host selection
+            /// reaches the interactor as an UnSelected of each pick it held.
             /// </summary>
             OnDeselectAll,
             /// <summary>

@@ -1,4 +1,4 @@
-// Stand-in for the platform's event manager: keyboard, mouse, window, document, application and
+// Stand-in for the platform's event manager: keyboard, mouse, window, document, application, selection and
 // drag-and-drop events, each Fire/Process call raising its event to the listeners with its context.
 using System.Collections.Generic;
 using System.Windows.Forms;
@@ -476,6 +476,8 @@ namespace Autodesk.Catalyst.Components.Framework.Events
         }
 
         public void FireSelect(SelectionEventContext context) { OnSelectionEventSelect?.Invoke(context); }
+        // A click on empty space empties the selection.
+        public void FireEmpty(SelectionEventContext context) { OnSelectionEventEmpty?.Invoke(context); }
         public void FireSelectAreaSelectionPermitted(SelectionEventQueryContext context) { OnSelectionEventSelectAreaSelectionPermitted?.Invoke(context); }
     }
 

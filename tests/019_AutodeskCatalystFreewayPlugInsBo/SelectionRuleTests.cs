@@ -78,6 +78,25 @@ namespace Tests.BodyModificationCommands
         }
 
         [Fact]
+        public void DraftKeepsNoFaceOfAnEmptiedSelection()
+        {
+            FreewayBody body = AddBody(FreewayBodyType.Extruded);
+            Face side = AddPlanarFace(body, new Point3d(2, 0, 0), Vector3d.kAxisX);
+            Face front = AddPlanarFace(body, new Point3d(0, -2, 0), -Vector3d.kAxisY);
+            FreewayCmdInteractor interactor = Run(Commands.DraftFaceCommand);
+            Pick(new FreewayWorkPlane(mComponent, new BoundedPlane(Point3d.kOrigin, Vector3d.kAxisZ)), Point3d.kOrigin);
+            Pick(side, new Point3d(2, 0, 0.5));
+            Pick(front, new Point3d(0, -2, 0.5));
+            Deselect(front);
+            mApp.EventManager.SelectionEvents.FireEmpty(new SelectionEventContext(mApp, null, null, mDoc.SelectionSet));
+            Pick(front, new Point3d(0, -2, 0.5));
+            Type(State<AngularValueCommandState>(interactor, "DraftAngleCmdState"), 0.1);
+            Press(Keys.Enter);
+
+            Assert.Equal(new[] { TagOf(front) }, mDoc.ProcessedRequests.OfType<FIDraftFaceRequest>().Last().FacesToBeDrafted.Keys);
+        }
+
+        [Fact]
         public void MoveOfAnEdgeUndoneByTheTransactionManagerRebuildsTheEdgeRequest()
         {
             FreewayBody body = AddBody(FreewayBodyType.Alias);
