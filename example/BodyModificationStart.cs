@@ -141,11 +141,24 @@ namespace Example
             return body;
         }
 
+        /// <summary>
+        /// A pick as the host makes it: it asks whether the object under the cursor may be pre-selected, pre-selects
+        /// it, asks on the click whether it may be selected and selects it; an object refused is neither.
+        /// </summary>
         private static void Pick(Application application, Document document, ComponentInstance top, object entity)
         {
             var path = new PathedObject(top, entity);
             var selection = new ModelSelection(new DefaultSelectionContext(), path, new PickItem { PointWorld = Point3d.kOrigin, PathedObjectFull = path });
-            application.EventManager.SelectionEvents.FireSelect(new SelectionEventContext(application, null, selection, document.SelectionSet));
+            SelectionEvents events = application.EventManager.SelectionEvents;
+            var preSelect = new SelectionEventQueryContext(application, null, selection);
+            events.FirePreSelectFilteringQuery(preSelect);
+            if (!preSelect.IsPermitted)
+                return;
+            events.FirePreSelect(new SelectionEventContext(application, null, selection, document.SelectionSet));
+            var select = new SelectionEventQueryContext(application, null, selection);
+            events.FireSelectPermitted(select);
+            if (select.IsPermitted)
+                events.FireSelect(new SelectionEventContext(application, null, selection, document.SelectionSet));
         }
 
         /// <summary>The ribbon field of the running command whose name ends as given, as the ribbon shows it.</summary>

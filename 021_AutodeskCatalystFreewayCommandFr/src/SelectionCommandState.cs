@@ -512,11 +512,10 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
         {
             if (!mActive || context.Selection == null || !IsValidSelection(context.Selection))
                 return;
-            // Of the command's selection states, only the one in focus (whose selection mode is
-            // the command's active one) takes the pick, and not when another state has it.
-            if (mSiblingFilterMode != null &&
-                (mFwInteractor.CommandSelectionMode.ActiveCommandStateSelectionMode != mSiblingFilterMode ||
-                 mSiblingFilterMode.CommandSelectionMode.IsSelectionAddedToOtherSelectionSet(context.Selection)))
+            // Of the command's selection states, only the one in focus takes the pick, and not
+            // when another state has it.
+            if (!IsInFocus() ||
+                (mSiblingFilterMode != null && mSiblingFilterMode.CommandSelectionMode.IsSelectionAddedToOtherSelectionSet(context.Selection)))
                 return;
             if (!IsPermittedByInteractor(context))
                 return;
@@ -557,11 +556,15 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
             mSelectedEntityInfo.Remove(pathedObject);
         }
 
+        /// <summary>
+        /// The host pre-selected the object under the cursor, which the state in focus permitted:
+        /// the interactor hears that the pre-selection changed.
+        /// </summary>
         protected virtual void selectionEvents_OnSelectionEventPreSelect(SelectionEventContext context)
         {
-            if (!mActive || context.Selection == null || !IsValidSelection(context.Selection))
+            if (!mActive || context.Selection == null || !IsInFocus() || !IsValidSelection(context.Selection))
                 return;
-            SelectionCommandStateEventArgs args = new SelectionCommandStateEventArgs(SelectionCommandStateEventArgs.SelectionStateContext.Preselected,
+            SelectionCommandStateEventArgs args = new SelectionCommandStateEventArgs(SelectionCommandStateEventArgs.SelectionStateContext.PreselectChanged,
                 context.Selection, mSelectionSet, context);
             args.eventTriggersPreview = false;
             FireCommandStateEvent(args);
@@ -598,7 +601,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
         /// </summary>
         protected virtual void selectionEvents_OnSelectionEventSelectPermitted(SelectionEventQueryContext context)
         {
-            if (!mActive || context.Selection == null)
+            if (!mActive || context.Selection == null || !IsInFocus())
                 return;
             if (mSiblingFilterMode != null && mSiblingFilterMode.CommandSelectionMode.IsSelectionAddedToOtherSelectionSet(context.Selection))
             {
@@ -608,15 +611,35 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
             context.IsPermitted = IsValidSelection(context.Selection) && IsPermittedByInteractor(context);
         }
 
+        /// <summary>
+        /// Answers the host's question whether the object under the cursor may be pre-selected:
+        /// the state in focus asks its filters, then the interactor's pre-select rules, which may
+        /// refuse it through the query context of the event.
+        /// </summary>
         protected virtual void selectionEvents_OnSelectionEventPreSelectFilteringQuery(SelectionEventQueryContext context)
         {
-            if (!mActive || context.Selection == null)
+            if (!mActive || context.Selection == null || !IsInFocus())
                 return;
             context.IsPermitted = IsValidSelection(context.Selection);
+            if (!context.IsPermitted)
+                return;
+            SelectionCommandStateEventArgs args = new SelectionCommandStateEventArgs(SelectionCommandStateEventArgs.SelectionStateContext.Preselected,
+                context.Selection, mSelectionSet, context);
+            args.eventTriggersPreview = false;
+            FireCommandStateEvent(args);
         }
 
         protected virtual void selectionEvents_OnSelectionEventUnPreSelectionPermitted(SelectionEventQueryContext context)
         {
+        }
+
+        /// <summary>
+        /// True when the state's selection mode is the command's active one: of the command's
+        /// selection states, only this one takes a pick and answers the host's questions on it.
+        /// </summary>
+        private bool IsInFocus()
+        {
+            return mSiblingFilterMode == null || mFwInteractor.CommandSelectionMode.ActiveCommandStateSelectionMode == mSiblingFilterMode;
         }
 
         /// <summary>
@@ -787,8 +810,16 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
             Activated,
             Selected,
             UnSelected,
+            /// <summary>
+            /// The host asks whether the object under the cursor may be pre-selected: the
+            /// interactor refuses it by setting IsPermitted of the SelectionEventQueryContext to
+            /// false.
+            /// </summary>
             Preselected,
             UnPreselected,
+            /// <summary>
+            /// The host pre-selected the object under the cursor.
+            /// </summary>
             PreselectChanged,
             SelectionGraphicsQuery,
             Resumed,

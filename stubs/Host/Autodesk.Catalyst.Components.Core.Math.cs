@@ -551,7 +551,11 @@ namespace Autodesk.Catalyst.Components.Core.Math
         }
     }
 
-    /// <summary>The kinds of curve; several spellings that the project's calls use name one kind.</summary>
+    /// <summary>
+    /// The kinds of curve; several spellings that the project's calls use name one kind. kNurbs,
+    /// which edge evaluation lists among the analytic kinds it refuses, is not the kind of a NURBS
+    /// curve (kNurbCurve3d): no curve here is of it.
+    /// </summary>
     public enum Entity3dType
     {
         kLineSeg3d,
@@ -561,6 +565,7 @@ namespace Autodesk.Catalyst.Components.Core.Math
         kOffset,
         kProjectedPolException,
         kProjectedPolygon,
+        kNurbs,
         kLinSeg3d = kLineSeg3d,
         LINESEG3D = kLineSeg3d,
         kLine = kLineSeg3d,
@@ -571,7 +576,6 @@ namespace Autodesk.Catalyst.Components.Core.Math
         kEllipse = kEllipArc3d,
         kNC3d = kNurbCurve3d,
         NURB3D = kNurbCurve3d,
-        kNurbs = kNurbCurve3d,
     }
 
     /// <summary>The kinds of surface; kPlanar and PLANE name one kind.</summary>

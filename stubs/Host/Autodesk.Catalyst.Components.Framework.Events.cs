@@ -475,8 +475,13 @@ namespace Autodesk.Catalyst.Components.Framework.Events
             IsDragEnabled = false;
         }
 
+        // Around a pick the host asks whether the object under the cursor may be pre-selected,
+        // pre-selects it, asks on the click whether it may be selected and selects it; a click on
+        // empty space empties the selection.
+        public void FirePreSelectFilteringQuery(SelectionEventQueryContext context) { OnSelectionEventPreSelectFilteringQuery?.Invoke(context); }
+        public void FirePreSelect(SelectionEventContext context) { OnSelectionEventPreSelect?.Invoke(context); }
+        public void FireSelectPermitted(SelectionEventQueryContext context) { OnSelectionEventSelectPermitted?.Invoke(context); }
         public void FireSelect(SelectionEventContext context) { OnSelectionEventSelect?.Invoke(context); }
-        // A click on empty space empties the selection.
         public void FireEmpty(SelectionEventContext context) { OnSelectionEventEmpty?.Invoke(context); }
         public void FireSelectAreaSelectionPermitted(SelectionEventQueryContext context) { OnSelectionEventSelectAreaSelectionPermitted?.Invoke(context); }
     }

@@ -123,13 +123,6 @@ namespace Tests.BodyModificationCommands
             return ((FreewayProviderInformationForFace)face.ProviderInformation).mFaceID;
         }
 
-        private Edge AddEdge(FreewayBody body, uint tag)
-        {
-            var edge = new Edge { Payload = new Payload { Body = body }, ProviderInformation = new FreewayProviderInformationForEdge { mEdgeID = new TagIdType(tag) } };
-            body.Edges.Add(edge);
-            return edge;
-        }
-
         private FreewayCmdInteractor Run(string commandId)
         {
             var command = (FreewayCommand)mApp.CommandManager.Commands[commandId];
@@ -156,10 +149,20 @@ namespace Tests.BodyModificationCommands
             Pick(new PathedObject(entity), at);
         }
 
+        /// <summary>A pick as the host makes it: pre-selected and selected, each when permitted.</summary>
         private void Pick(PathedObject path, Point3d at)
         {
             var selection = new ModelSelection(new DefaultSelectionContext(), path, new PickItem { PointWorld = at, PathedObjectFull = path });
-            mApp.EventManager.SelectionEvents.FireSelect(new SelectionEventContext(mApp, null, selection, mDoc.SelectionSet));
+            SelectionEvents events = mApp.EventManager.SelectionEvents;
+            var preSelect = new SelectionEventQueryContext(mApp, null, selection);
+            events.FirePreSelectFilteringQuery(preSelect);
+            if (!preSelect.IsPermitted)
+                return;
+            events.FirePreSelect(new SelectionEventContext(mApp, null, selection, mDoc.SelectionSet));
+            var select = new SelectionEventQueryContext(mApp, null, selection);
+            events.FireSelectPermitted(select);
+            if (select.IsPermitted)
+                events.FireSelect(new SelectionEventContext(mApp, null, selection, mDoc.SelectionSet));
         }
 
         /// <summary>A value typed in the state's ribbon spinner.</summary>
@@ -264,18 +267,21 @@ namespace Tests.BodyModificationCommands
         }
     
         [Fact]
-        public void PlanarizeFlattensThePickedEdgeParallelToThePickedPlane()
+        public void PlanarizeFlattensThePickedCurvedEdgeParallelToThePickedPlaneButRefusesAStraightEdge()
         {
             FreewayBody body = AddBody(FreewayBodyType.Alias);
-            Edge edge = AddEdge(body, 11);
+            Edge straight = AddFreeformEdge(body, new LineSeg3d(new Point3d(0, 5, 0), new Point3d(20, 5, 0)));
+            Edge edge = AddFreeformEdge(body, Arch());
             var plane = new FreewayWorkPlane(mComponent, new BoundedPlane(new Point3d(0, 0, 5), Vector3d.kAxisZ));
-            Run(Commands.PlanarizeCommand);
-            Pick(edge, Point3d.kOrigin);
+            FreewayCmdInteractor interactor = Run(Commands.PlanarizeCommand);
+            Pick(straight, new Point3d(10, 5, 0));
+            Assert.Empty(State<SelectionCommandState>(interactor, "PlanarizeEdgeSelState").GetSelectionSet());
+            Pick(edge, new Point3d(10, 0, 5));
             Pick(plane, new Point3d(0, 0, 5));
             Press(Keys.Enter);
 
             var request = mDoc.ProcessedRequests.OfType<FIPlanarizeRequest>().Last();
-            Assert.Equal(new TagIdType(11), request.EditEdge);
+            Assert.Equal(EdgeTag(edge), request.EditEdge);
             Assert.False(request.FitPlane);
             Assert.True(request.PlaneNormal.isParallelTo(Vector3d.kAxisZ, Tol.defaultTol));
             Assert.Equal(EPlanarizeActionType.PLANARIZE_ACTIONTYPE_FINISH_GESTURE, request.ActionType);
@@ -430,7 +436,7 @@ namespace Tests.BodyModificationCommands
         }
 
         [Fact]
-        public void InsertEdgeWithoutASharedFaceAsksForTheFaceAndMakesNoRequest()
+        public void InsertEdgeRefusesASecondEdgeThatSharesNoFaceWithTheFirstAndMakesNoRequest()
         {
             FreewayBody body = AddBody(FreewayBodyType.Alias);
             Edge first = AddLine(body, Point3d.kOrigin, new Point3d(4, 0, 0), false, AddPlanarFace(body, Point3d.kOrigin, Vector3d.kAxisZ));
@@ -440,7 +446,7 @@ namespace Tests.BodyModificationCommands
             Pick(second, new Point3d(1, 3, 0));
             Press(Keys.Enter);
 
-            Assert.True(State<GlyphableSelectionCommandStateRbC>(interactor, "FaceSelCmdState").Enable);
+            Assert.Empty(State<SelectionCommandState>(interactor, "EdgeSelCmdState2").GetSelectionSet());
             Assert.Empty(mDoc.ProcessedRequests.OfType<FIInsertEdgeRequest>());
         }
 

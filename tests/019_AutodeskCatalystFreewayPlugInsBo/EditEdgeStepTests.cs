@@ -1,3 +1,4 @@
+extern alias BodyUtil;
 extern alias FreeformModel;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,6 +14,7 @@ using Autodesk.Catalyst.Freeway.Components.FIRequests;
 using Autodesk.Catalyst.Freeway.Components.FITag;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
 using Xunit;
+using BodyUtil::Autodesk.Catalyst.Freeway.Components.FIBodyUtil;
 using Commands = Autodesk.Catalyst.Freeway.Components.FreewayInterfaces.Names.Commands;
 using FreeformEdge = FreeformModel::EDGE;
 using FreeformKernel = FreeformModel::aiForm.FreeformKernel;
@@ -23,14 +25,12 @@ namespace Tests.BodyModificationCommands
     /// <summary>The edit-edge steps, each from the host's events to the request handed to the document.</summary>
     public partial class BodyModificationTests
     {
-        /// <summary>An edge of the body along the curve, known to the solid kernel and handed to the freeform kernel.</summary>
+        /// <summary>An edge of the body along the curve, made by the solid kernel and handed to the freeform kernel.</summary>
         private unsafe Edge AddFreeformEdge(FreewayBody body, Curve3d curve, bool periodicFaces = false)
         {
-            Point3d start = new Point3d(), end = new Point3d();
-            curve.hasStartPoint(ref start);
-            curve.hasEndPoint(ref end);
-            Edge edge = AddLine(body, start, end, false);
-            edge.Curve = curve;
+            var edge = new Edge { Curve = curve, Payload = new Payload { Body = body } };
+            edge.ProviderInformation = new FreewayProviderInformationForEdge { mEdgeID = FIBodyUtility.GetCurveTag(new FINameTagDatabase(), curve) };
+            body.Edges.Add(edge);
             FreeformKernel.SetEdge((FreeformEdge*)FITagUtil.FIGetEdgeFromTag(EdgeTag(edge)), curve, periodicFaces);
             return edge;
         }
@@ -131,14 +131,18 @@ namespace Tests.BodyModificationCommands
         }
 
         [Fact]
-        public void EditEdgeMergesTheEdgeWithThePickedEdgeAtThePickedPoint()
+        public void EditEdgeMergesTheEdgeWithThePickedEdgeAtThePickedPointButNotWithAnEdgeItMeetsNowhere()
         {
             FreewayBody body = AddBody(FreewayBodyType.Alias);
             Edge edge = AddFreeformEdge(body, new LineSeg3d(Point3d.kOrigin, new Point3d(10, 0, 0)));
             Edge next = AddFreeformEdge(body, new LineSeg3d(new Point3d(10, 0, 0), new Point3d(20, 0, 0)));
+            Edge far = AddFreeformEdge(body, new LineSeg3d(new Point3d(0, 5, 0), new Point3d(10, 5, 0)));
             FreewayCmdInteractor interactor = RunEditEdge();
             Pick(edge, new Point3d(5, 0, 0));
-            State<SelectionCommandState>(interactor, "G2MergeEdgeSelCmdState").ActivateSlot();
+            var g2 = State<SelectionCommandState>(interactor, "G2MergeEdgeSelCmdState");
+            g2.ActivateSlot();
+            Pick(far, new Point3d(5, 5, 0));
+            Assert.Empty(g2.GetSelectionSet());
             Pick(next, new Point3d(12, 0, 0));
 
             var merge = Assert.IsType<FIEditEdgeG2MergeRequestData>(EditEdgeRequest().ProcessedData.Last());

@@ -97,6 +97,19 @@ namespace Tests.BodyModificationCommands
         }
 
         [Fact]
+        public void EdgeEvaluationTakesACurvedFreeformEdgeButRefusesAStraightOne()
+        {
+            FreewayBody body = AddBody(FreewayBodyType.Alias);
+            Edge straight = AddFreeformEdge(body, new LineSeg3d(new Point3d(0, 5, 0), new Point3d(20, 5, 0)));
+            Edge arch = AddFreeformEdge(body, Arch());
+            FreewayCmdInteractor interactor = Run(Commands.EdgeEvaluationCommand);
+            Pick(straight, new Point3d(10, 5, 0));
+            Pick(arch, new Point3d(10, 0, 5));
+
+            Assert.Equal(new object[] { arch }, State<SelectionCommandState>(interactor, "EdgeSelCmdState").GetSelectionSet().Select(p => p.Object));
+        }
+
+        [Fact]
         public void MoveOfAnEdgeUndoneByTheTransactionManagerRebuildsTheEdgeRequest()
         {
             FreewayBody body = AddBody(FreewayBodyType.Alias);

@@ -607,6 +607,8 @@ namespace Autodesk.Catalyst.Freeway.UI.CommandFramework.FreeformFramework
                             }
                         }
                         break;
+                    // Before the state takes a pick it asks the same rules as at pre-selection.
+                    case SelectionCommandStateEventArgs.SelectionStateContext.Query:
                     case SelectionCommandStateEventArgs.SelectionStateContext.Preselected:
                         {
                             OnSelectionCommandStateEvent_PreSelected(selCmdState, selCmdStateArgs);
