@@ -5,8 +5,9 @@
 // edges (the freeform body's is 20 by 20), the box's is "top" and the freeform body's first edge, (0 0 1) to
 // (20 0 1), is "edge"), picks the named objects (through the model's top instance, as the scene gives them), types
 // each value in the command's ribbon field whose name ends as given (a number in a spinner, a text in a text box),
-// clicks at each window point x,y (the camera looks down the z axis, a pixel a unit), applies, and prints the
-// requests handed to the document and the material each body of the model was given.
+// clicks at each window point x,y (the camera looks down the z axis, a pixel a unit), empties the host's selection
+// at "empty" (as a click on empty space does), applies, and prints the requests handed to the document and the
+// material each body of the model was given.
 extern alias FIBodyUtil;
 extern alias FIFreeformCommonModel;
 using System;
@@ -80,7 +81,7 @@ namespace Example
             Command command = args.Length > 1 ? application.CommandManager.Commands[args[1]] : null;
             if (command == null)
             {
-                Console.WriteLine("usage: Example body-modification <command id> <box|top|edge|tool|sheet|plane|axis|field=value|x,y>...");
+                Console.WriteLine("usage: Example body-modification <command id> <box|top|edge|tool|sheet|plane|axis|empty|field=value|x,y>...");
                 return 1;
             }
             command.Execute(document);
@@ -95,6 +96,8 @@ namespace Example
                     Field<FreewayRibbonControlSpinner>(application, field[0]).FireSpinnerValueUpdated(number);
                 else if (click.Length == 2)
                     application.EventManager.MouseEvents.FireMouseClick(new MouseEventContext(application, null, new MouseEventArgs(MouseButtons.Left, 1, int.Parse(click[0]), int.Parse(click[1]), 0)));
+                else if (arg == "empty")
+                    application.EventManager.SelectionEvents.FireEmpty(new SelectionEventContext(application, null, null, document.SelectionSet));
                 else
                     Pick(application, document, document.Sheet3D.Model.ComponentInstance, model[arg]);
             }
@@ -145,11 +148,24 @@ namespace Example
             return body;
         }
 
+        /// <summary>
+        /// A pick as the host makes it: it asks whether the object under the cursor may be pre-selected, pre-selects
+        /// it, asks on the click whether it may be selected and selects it; an object refused is neither.
+        /// </summary>
         private static void Pick(Application application, Document document, ComponentInstance top, object entity)
         {
             var path = new PathedObject(top, entity);
             var selection = new ModelSelection(new DefaultSelectionContext(), path, new PickItem { PointWorld = Point3d.kOrigin, PathedObjectFull = path });
-            application.EventManager.SelectionEvents.FireSelect(new SelectionEventContext(application, null, selection, document.SelectionSet));
+            SelectionEvents events = application.EventManager.SelectionEvents;
+            var preSelect = new SelectionEventQueryContext(application, null, selection);
+            events.FirePreSelectFilteringQuery(preSelect);
+            if (!preSelect.IsPermitted)
+                return;
+            events.FirePreSelect(new SelectionEventContext(application, null, selection, document.SelectionSet));
+            var select = new SelectionEventQueryContext(application, null, selection);
+            events.FireSelectPermitted(select);
+            if (select.IsPermitted)
+                events.FireSelect(new SelectionEventContext(application, null, selection, document.SelectionSet));
         }
 
         /// <summary>The ribbon field of the running command whose name ends as given, as the ribbon shows it.</summary>

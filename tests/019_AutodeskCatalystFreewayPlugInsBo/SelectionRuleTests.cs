@@ -78,6 +78,38 @@ namespace Tests.BodyModificationCommands
         }
 
         [Fact]
+        public void DraftKeepsNoFaceOfAnEmptiedSelection()
+        {
+            FreewayBody body = AddBody(FreewayBodyType.Extruded);
+            Face side = AddPlanarFace(body, new Point3d(2, 0, 0), Vector3d.kAxisX);
+            Face front = AddPlanarFace(body, new Point3d(0, -2, 0), -Vector3d.kAxisY);
+            FreewayCmdInteractor interactor = Run(Commands.DraftFaceCommand);
+            Pick(new FreewayWorkPlane(mComponent, new BoundedPlane(Point3d.kOrigin, Vector3d.kAxisZ)), Point3d.kOrigin);
+            Pick(side, new Point3d(2, 0, 0.5));
+            Pick(front, new Point3d(0, -2, 0.5));
+            Deselect(front);
+            mApp.EventManager.SelectionEvents.FireEmpty(new SelectionEventContext(mApp, null, null, mDoc.SelectionSet));
+            Pick(front, new Point3d(0, -2, 0.5));
+            Type(State<AngularValueCommandState>(interactor, "DraftAngleCmdState"), 0.1);
+            Press(Keys.Enter);
+
+            Assert.Equal(new[] { TagOf(front) }, mDoc.ProcessedRequests.OfType<FIDraftFaceRequest>().Last().FacesToBeDrafted.Keys);
+        }
+
+        [Fact]
+        public void EdgeEvaluationTakesACurvedFreeformEdgeButRefusesAStraightOne()
+        {
+            FreewayBody body = AddBody(FreewayBodyType.Alias);
+            Edge straight = AddFreeformEdge(body, new LineSeg3d(new Point3d(0, 5, 0), new Point3d(20, 5, 0)));
+            Edge arch = AddFreeformEdge(body, Arch());
+            FreewayCmdInteractor interactor = Run(Commands.EdgeEvaluationCommand);
+            Pick(straight, new Point3d(10, 5, 0));
+            Pick(arch, new Point3d(10, 0, 5));
+
+            Assert.Equal(new object[] { arch }, State<SelectionCommandState>(interactor, "EdgeSelCmdState").GetSelectionSet().Select(p => p.Object));
+        }
+
+        [Fact]
         public void MoveOfAnEdgeUndoneAndRedoneByTheTransactionManagerRebuildsTheEdgeRequest()
         {
             FreewayBody body = AddBody(FreewayBodyType.Alias);
