@@ -198,9 +198,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
         {
             var aListOfSelectionStates = new List<SelectionStateInfo>();
 
-            SelectionCommandState.SelectionCmdStateFilter filter = SelectionCommandState.SelectionCmdStateFilter.ComponentInstance |
-                                                                   SelectionCommandState.SelectionCmdStateFilter.OnSinglePart |
-                                                                   SelectionCommandState.SelectionCmdStateFilter.Body |
+            SelectionCommandState.SelectionCmdStateFilter filter = SelectionCommandState.SelectionCmdStateFilter.OnSinglePart |
                                                                    SelectionCommandState.SelectionCmdStateFilter.Face;
 
             aListOfSelectionStates.Add(new SelectionStateInfo(filter, true));
@@ -1412,9 +1410,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
 
             var selState = new GlyphableSelectionCommandStateRbC(this.Application, this, "NeutralPlaneSet", true);
             
-            selState.SetSelectionCmdStateFilter(SelectionCommandState.SelectionCmdStateFilter.ComponentInstance |
-                SelectionCommandState.SelectionCmdStateFilter.OnSinglePart |
-                SelectionCommandState.SelectionCmdStateFilter.Body |
+            selState.SetSelectionCmdStateFilter(SelectionCommandState.SelectionCmdStateFilter.OnSinglePart |
                 SelectionCommandState.SelectionCmdStateFilter.Face |
                 SelectionCommandState.SelectionCmdStateFilter.Plane);
 
@@ -1439,7 +1435,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             var facesSelState = new SelectionCommandStateRbC(this.Application, this, "DraftFacesSet", true);
 
             facesSelState.SetSelectionCmdStateFilter(SelectionCommandState.SelectionCmdStateFilter.Face |
-                                                     SelectionCommandState.SelectionCmdStateFilter.Plane);
+                                                     SelectionCommandState.SelectionCmdStateFilter.PlanarFace);
 
             facesSelState.UniqueIdentifier = IDS_DRAFT_FACES_SEL_STATE;
             facesSelState.ControlText = BodyModificationCommandsRes.DRAFT_FACES_CTRL_TEXT;

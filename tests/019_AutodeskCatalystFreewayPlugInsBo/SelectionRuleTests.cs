@@ -78,6 +78,24 @@ namespace Tests.BodyModificationCommands
         }
 
         [Fact]
+        public void DraftRefusesABodyOrAnInstanceAsTheNeutralPlaneAndAWorkPlaneAmongTheFaces()
+        {
+            FreewayBody body = AddBody(FreewayBodyType.Extruded);
+            Face side = AddPlanarFace(body, new Point3d(2, 0, 0), Vector3d.kAxisX);
+            var neutral = new FreewayWorkPlane(mComponent, new BoundedPlane(Point3d.kOrigin, Vector3d.kAxisZ));
+            ComponentInstance top = mDoc.Sheet3D.Model.ComponentInstance;
+            FreewayCmdInteractor interactor = Run(Commands.DraftFaceCommand);
+            Pick(new PathedObject(top, body), Point3d.kOrigin);
+            Pick(new PathedObject(top), Point3d.kOrigin);
+            Pick(neutral, Point3d.kOrigin);
+            Pick(side, new Point3d(2, 0, 0.5));
+            Pick(new FreewayWorkPlane(mComponent, new BoundedPlane(new Point3d(2, 0, 0), Vector3d.kAxisY)), new Point3d(2, 0, 0));
+
+            Assert.Equal(new object[] { neutral }, State<SelectionCommandState>(interactor, "NeutralPlaneSelCmdState").GetSelectionSet().Select(p => p.Object));
+            Assert.Equal(new object[] { side }, State<SelectionCommandState>(interactor, "DraftFacesSelCmdState").GetSelectionSet().Select(p => p.Object));
+        }
+
+        [Fact]
         public void MoveOfAnEdgeUndoneByTheTransactionManagerRebuildsTheEdgeRequest()
         {
             FreewayBody body = AddBody(FreewayBodyType.Alias);
