@@ -4,12 +4,14 @@
 // allocator hands out memory mapped below 2 GB (asked of mmap); elsewhere it falls back to the process
 // heap, which is right for a 32-bit process only; free leaves memory in place. Kernel queries answer from the
 // entities as set (see Acis.cs): positions, end vertices, lengths, tangency and curves of edges (a straight
-// segment between the ends unless the edge was made from a curve, which is kept), a face's kind, plane,
-// cylinder or cone, normal, area, edges, loop curves, surface and nearest edge, a vertex's edges, a body's
-// faces, volume, first entities and the box of its edges' points; the rest return defaults. The bodies the
-// kernel makes (planar sheet, acorn, wire) are built of such entities, each registered with the tag stand-in
-// as the tag manager would tag it. A name attribute added to an entity is kept so a later find returns it;
-// the allocator really allocates. Not the real API.
+// segment between the ends unless the edge was made from a curve, which is kept), whether an edge is circular
+// (and its circle), planar, closed (its ends one vertex) or free (one face uses it), a face's kind, plane,
+// cylinder or cone, normal at a point (its plane's, or its cylinder's across the axis), area, edges, loop
+// curves, surface and nearest edge, a vertex's edges, a body's faces, volume, first entities and the box of
+// its edges' points; the rest return defaults. The bodies the kernel makes (planar sheet, acorn, wire) are
+// built of such entities, each registered with the tag stand-in as the tag manager would tag it. A name
+// attribute added to an entity is kept so a later find returns it; the allocator really allocates. Not the
+// real API.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
@@ -71,14 +73,16 @@ internal unsafe partial class Module1
     internal static bool is_non_manifold(ENTITY* entity) { return false; }
     internal static bool entity_belongs_to_same_body_(ENTITY* first, ENTITY* second) { return false; }
     internal static bool edge_is_linear_(EDGE* edge) { return edge != null && EdgeCurve(edge) is LinearEnt3d; }
-    internal static bool edge_is_circle_(EDGE* edge) { return false; }
+    internal static bool edge_is_circle_(EDGE* edge) { return edge != null && EdgeCurve(edge) is CircArc3d; }
     internal static bool edge_is_ellipse_(EDGE* edge) { return false; }
     internal static bool edge_is_tangent_(EDGE* edge) { return edge->tangent; }
     internal static bool edge_is_convex_(EDGE* edge) { return false; }
     internal static bool edge_is_concave_(EDGE* edge) { return false; }
-    internal static bool edge_is_closed_(EDGE* edge) { return false; }
+    /// <summary>Closed when its two ends are one vertex.</summary>
+    internal static bool edge_is_closed_(EDGE* edge) { return edge != null && edge->startVertex != 0 && edge->startVertex == edge->endVertex; }
     internal static bool edge_is_intcurve_(EDGE* edge) { return false; }
-    internal static bool edge_is_free_edge_(EDGE* edge) { return false; }
+    /// <summary>Free when one face alone uses it.</summary>
+    internal static bool edge_is_free_edge_(EDGE* edge) { return edge != null && edge->faceCount == 1; }
     internal static VERTEX* edge_get_start_vertex_(EDGE* edge) { return edge == null ? null : (VERTEX*)edge->startVertex; }
     internal static VERTEX* edge_get_end_vertex_(EDGE* edge) { return edge == null ? null : (VERTEX*)edge->endVertex; }
     internal static double edge_length(EDGE* edge) { return edge->length; }
@@ -117,8 +121,47 @@ internal unsafe partial class Module1
     }
     internal static void edge_plane_normal_(EDGE* edge, vector* normal) { }
     internal static bool edge_eval_curvature_(EDGE* edge, double param, position* pos, vector* tangent, vector* curvature) { return false; }
-    internal static bool edge_is_planar_(EDGE* edge, vector* normal) { return false; }
-    internal static bool edge_circle_definition_(EDGE* edge, position* center, vector* normal, double* radius) { return false; }
+    /// <summary>
+    /// Planar when the edge's curve is not straight and its points (17 along it) lie in the plane through its
+    /// start and the points a third and two thirds along; the normal is that plane's.
+    /// </summary>
+    internal static bool edge_is_planar_(EDGE* edge, vector* normal)
+    {
+        Curve3d curve = EdgeCurve(edge);
+        if (curve is LinearEnt3d)
+        {
+            return false;
+        }
+        double lower = curve.interval.lower, length = curve.interval.upper - lower;
+        Point3d start = curve.evalPoint(lower);
+        Vector3d direction = (curve.evalPoint(lower + length / 3) - start).crossProduct(curve.evalPoint(lower + 2 * length / 3) - start);
+        if (direction.isZeroLength(Tol.defaultTol))
+        {
+            return false;
+        }
+        direction = direction.normal();
+        for (int i = 0; i <= 16; i++)
+        {
+            if (System.Math.Abs((curve.evalPoint(lower + i * length / 16) - start).dotProduct(direction)) > SPAresabs())
+            {
+                return false;
+            }
+        }
+        *normal = ToVector(direction);
+        return true;
+    }
+    /// <summary>The centre, normal and radius of the edge's curve when it is a circle or an arc of one.</summary>
+    internal static bool edge_circle_definition_(EDGE* edge, position* center, vector* normal, double* radius)
+    {
+        CircArc3d circle = EdgeCurve(edge) as CircArc3d;
+        if (circle != null)
+        {
+            *center = ToPosition(circle.center);
+            *normal = ToVector(circle.normal);
+            *radius = circle.radius;
+        }
+        return circle != null;
+    }
     /// <summary>The point of the edge's curve nearest to the position.</summary>
     internal static void edge_closest_point_(EDGE* edge, position* pos, position* closest)
     {
@@ -139,7 +182,12 @@ internal unsafe partial class Module1
         }
         return face->plane;
     }
-    internal static void face_normal_at_(FACE* face, position* pos, vector* normal) { *normal = face->normal; }
+    /// <summary>The face's normal at the point of its plane or cylinder nearest to the position (see face_normal_axis_).</summary>
+    internal static void face_normal_at_(FACE* face, position* pos, vector* normal)
+    {
+        position foot;
+        face_normal_axis_(face, pos, &foot, normal);
+    }
     /// <summary>
     /// The foot of the position on the face's plane or cylinder and the face's normal there (outwards from the
     /// axis unless the cylinder is reversed); on other faces the position itself and the face's normal.

@@ -18,6 +18,7 @@ using Autodesk.Catalyst.Components.Model.Events;
 using Autodesk.Catalyst.Components.Model.Graphics;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Freeway.CommandFramework;
+using Autodesk.Catalyst.Freeway.CommandFramework.Modifiers;
 using Autodesk.Catalyst.Freeway.Components.ComponentRequests;
 using Autodesk.Catalyst.Freeway.Components.FIRequests;
 using Autodesk.Catalyst.Freeway.Components.FITag;
@@ -88,12 +89,15 @@ namespace Tests.BodyModificationCommands
             return face;
         }
 
+        /// <summary>A reblend fillet face of the body, a cylinder of the radius about the Z axis, known to the solid kernel by its tag.</summary>
         private unsafe Face AddReblendFace(FreewayBody body, double radius)
         {
             Face face = AddPlanarFace(body, Point3d.kOrigin, Vector3d.kAxisZ);
             FACE* native = (FACE*)FITagUtil.FIGetFaceFromTag(TagOf(face));
             native->plane = false;
             native->reblend = true;
+            native->cylinder = true;
+            native->axis.z = 1;
             native->radius = radius;
             return face;
         }
@@ -336,6 +340,20 @@ namespace Tests.BodyModificationCommands
             Assert.Equal(0.1, request.DraftAngle1, 9);
         }
     
+        [Fact]
+        public void DraftOfAFilletFaceHingesOnItsTangentPlaneAtThePick()
+        {
+            FreewayBody body = AddBody(FreewayBodyType.Extruded);
+            Face fillet = AddReblendFace(body, 1.0);
+            Run(Commands.DraftFaceCommand);
+            Pick(new FreewayWorkPlane(mComponent, new BoundedPlane(Point3d.kOrigin, Vector3d.kAxisZ)), Point3d.kOrigin);
+            Pick(fillet, new Point3d(0.6, 0.8, 0.5));
+
+            var hinge = mDoc.Modifiers.OfType<AngularModifier>().Single().ModifierComponents.OfType<RotationalGrabHandle>().Single();
+            Assert.True(hinge.axisOrigin.isEqualTo(new Point3d(0.6, 0.8, 0)));
+            Assert.True(hinge.axisOrientation.isPerpendicularTo(new Vector3d(0.6, 0.8, 0), Tol.defaultTol));
+        }
+
         [Fact]
         public void EnclosureBoxesThePickedToolInANewGlassComponent()
         {

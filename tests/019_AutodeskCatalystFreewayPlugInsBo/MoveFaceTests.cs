@@ -7,6 +7,7 @@ using Autodesk.Catalyst.Freeway.CommandFramework;
 using Autodesk.Catalyst.Freeway.Components.FIRequests;
 using Autodesk.Catalyst.Freeway.Components.FITag;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
+using BodyUtil::Autodesk.Catalyst.Freeway.Components.FIBodyUtil;
 using Xunit;
 using BODY = BodyUtil::BODY;
 using EDGE = BodyUtil::EDGE;
@@ -49,6 +50,29 @@ namespace Tests.BodyModificationCommands
                 end->edges[end->edgeCount++] = (long)native;
             }
             return face;
+        }
+
+        /// <summary>A circle the solid kernel makes (a wire body's edge), joined to the face as one of its edges.</summary>
+        private unsafe void AddCircularEdge(Face face, Point3d center, double radius)
+        {
+            TagIdType edgeId = FIBodyUtility.GetCurveTag(mDoc.FINameTagDatabase, new CircArc3d(center, Vector3d.kAxisZ, radius));
+            FACE* nativeFace = (FACE*)FITagUtil.FIGetFaceFromTag(TagOf(face));
+            EDGE* edge = (EDGE*)FITagUtil.FIGetEdgeFromTag(edgeId);
+            nativeFace->edges[nativeFace->edgeCount++] = (long)edge;
+            edge->faces[edge->faceCount++] = (long)nativeFace;
+        }
+
+        [Fact]
+        public void MoveOfACylindricalFacePutsTheHandleAtTheCentreOfItsCircularEdge()
+        {
+            FreewayBody body = AddBody(FreewayBodyType.Extruded);
+            body.Solid = true;
+            Face fillet = AddReblendFace(body, 1.0);
+            AddCircularEdge(fillet, new Point3d(0, 0, 2), 1.0);
+            FreewayCmdInteractor interactor = Run(Commands.MoveCommand);
+            Pick(fillet, new Point3d(1, 0, 1));
+
+            Assert.True(State<TransformationCommandState>(interactor).OriginalTransformation.getTranslation().isEqualTo(new Point3d(0, 0, 2)));
         }
 
         [Fact]
