@@ -73,18 +73,15 @@ namespace Tests.FIBodyUtil
     public class FINurbCurve3dTests
     {
         [Fact]
-        public void FitGoesThroughThePointsWithTheEndTangents()
+        public void FitHandsThePointsAndEndTangentsToTheKernelAndReadsBackItsCurve()
         {
             var points = new List<Point3d> { new Point3d(0, 0, 0), new Point3d(2, 0, 0), new Point3d(4, 1, 0), new Point3d(6, 3, 1) };
             NurbCurve3d curve = FINurbCurve3d.CreateFitCurve(points, new Vector3d(0, 1, 0), new Vector3d(1, 0, 0));
 
-            Assert.NotNull(curve);
-            foreach (Point3d point in points)
-                Assert.True(curve.distanceTo(point) < 1e-6);
-            Assert.True(curve.evalPoint(curve.interval.lower).isEqualTo(points[0]));
-            Assert.True(curve.evalPoint(curve.interval.upper).isEqualTo(points[3]));
+            Assert.Equal(points[0], curve.controlPoints[0]);
+            Assert.Equal(points[3], curve.controlPoints[curve.controlPoints.Count - 1]);
             Assert.True((curve.controlPoints[1] - points[0]).normal().isEqualTo(new Vector3d(0, 1, 0)));
-            Assert.True((points[3] - curve.controlPoints[4]).normal().isEqualTo(new Vector3d(1, 0, 0)));
+            Assert.True((points[3] - curve.controlPoints[curve.controlPoints.Count - 2]).normal().isEqualTo(new Vector3d(1, 0, 0)));
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 extern alias BodyUtil;
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Body.Objects;
@@ -9,10 +10,8 @@ using Autodesk.Catalyst.Freeway.Components.FITag;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
 using BodyUtil::Autodesk.Catalyst.Freeway.Components.FIBodyUtil;
 using Xunit;
-using BODY = BodyUtil::BODY;
 using EDGE = BodyUtil::EDGE;
 using FACE = BodyUtil::FACE;
-using VERTEX = BodyUtil::VERTEX;
 using Commands = Autodesk.Catalyst.Freeway.Components.FreewayInterfaces.Names.Commands;
 
 namespace Tests.BodyModificationCommands
@@ -20,35 +19,23 @@ namespace Tests.BodyModificationCommands
     public partial class BodyModificationTests
     {
         /// <summary>
-        /// A planar face of the body with its plane, bounded by straight edges through the corners that meet at
-        /// shared vertices, all known to the solid kernel by their tags as parts of the body.
+        /// The face of a body the solid kernel makes, as the example makes its solids: one planar face, a width by
+        /// height rectangle about the centre, bounded by four straight edges; the body and its face and edges are
+        /// model objects of the component.
         /// </summary>
-        private unsafe Face AddPolygonFace(FreewayBody body, Vector3d normal, params Point3d[] corners)
+        private Face AddSheet(FreewayBodyType type, Point3d centre, Vector3d normal, double width, double height)
         {
-            Face face = AddPlanarFace(body, corners[0], normal);
-            face.Surface = new Plane(corners[0], normal);
-            FACE* nativeFace = (FACE*)FITagUtil.FIGetFaceFromTag(TagOf(face));
-            BODY* nativeBody = (BODY*)FITagUtil.FIGetBodyFromTag(body.Tag);
-            nativeFace->body = (long)nativeBody;
-            nativeBody->faces[nativeBody->faceCount++] = (long)nativeFace;
-            VERTEX*[] vertices = new VERTEX*[corners.Length];
-            for (int i = 0; i < corners.Length; i++)
-            {
-                vertices[i] = (VERTEX*)System.Runtime.InteropServices.Marshal.AllocHGlobal(sizeof(VERTEX));
-                *vertices[i] = default(VERTEX);
-                vertices[i]->position.x = corners[i].x; vertices[i]->position.y = corners[i].y; vertices[i]->position.z = corners[i].z;
-                FITagUtil.Register(TagEntityKind.Vertex, vertices[i]);
-            }
-            for (int i = 0; i < corners.Length; i++)
-            {
-                Edge edge = AddLine(body, corners[i], corners[(i + 1) % corners.Length], false, face);
-                EDGE* native = (EDGE*)FITagUtil.FIGetEdgeFromTag(((FreewayProviderInformationForEdge)edge.ProviderInformation).mEdgeID);
-                VERTEX* start = vertices[i], end = vertices[(i + 1) % corners.Length];
-                native->startVertex = (long)start;
-                native->endVertex = (long)end;
-                start->edges[start->edgeCount++] = (long)native;
-                end->edges[end->edgeCount++] = (long)native;
-            }
+            TagIdType faceId = FIBodyUtility.MakePlaneTag(mDoc.FINameTagDatabase, new BoundedPlane(centre, normal), width, height);
+            var body = new FreewayBody { BodyType = type, Solid = type != FreewayBodyType.SurfaceBody, Owner = mComponent, Tag = FIBodyUtility.GetBodyFromFace(faceId) };
+            body.ProviderInformation = new FreewayProviderInformationForBody { mBodyID = body.Tag };
+            var payload = new Payload { Body = body };
+            var face = new FreewayFace { Surface = new Plane(centre, normal), Payload = payload, ProviderInformation = new FreewayProviderInformationForFace { mFaceID = faceId } };
+            body.Faces.Add(face);
+            var edges = new List<TagIdType>();
+            FIBodyUtility.GetAllEdges(faceId, ref edges, false);
+            foreach (TagIdType edgeId in edges)
+                body.Edges.Add(new Line { Curve = FIBodyUtility.GetEdgeSegment(edgeId), Payload = payload, ProviderInformation = new FreewayProviderInformationForEdge { mEdgeID = edgeId } });
+            mComponent.Bodies.Add(body);
             return face;
         }
 
@@ -76,14 +63,13 @@ namespace Tests.BodyModificationCommands
         }
 
         [Fact]
-        public void MoveHandsThePickedFacesTheTypedTranslation()
+        public void MoveSnapsToTheCornerOfASinglePlanarFaceAndHandsThePickedFacesTheTypedTranslation()
         {
-            FreewayBody body = AddBody(FreewayBodyType.Extruded);
-            body.Solid = true;
-            Face top = AddPolygonFace(body, Vector3d.kAxisZ, new Point3d(0, 0, 1), new Point3d(4, 0, 1), new Point3d(4, 4, 1), new Point3d(0, 4, 1));
-            Face side = AddPolygonFace(body, Vector3d.kAxisX, new Point3d(4, 0, 0), new Point3d(4, 4, 0), new Point3d(4, 4, 1), new Point3d(4, 0, 1));
+            Face top = AddSheet(FreewayBodyType.Extruded, new Point3d(2, 2, 1), Vector3d.kAxisZ, 4, 4);
+            Face side = AddSheet(FreewayBodyType.Extruded, new Point3d(4, 2, 0.5), Vector3d.kAxisX, 4, 1);
             FreewayCmdInteractor interactor = Run(Commands.MoveCommand);
-            Pick(top, new Point3d(2, 0.5, 1));
+            Pick(top, new Point3d(3.9, 0.2, 1));
+            Assert.True(State<TransformationCommandState>(interactor).OriginalTransformation.getTranslation().isEqualTo(new Point3d(4, 0, 1)));
             Pick(side, new Point3d(4, 2, 0.5));
             Spinner(State<TransformationCommandState>(interactor), "MoveCommand.ZDistance").FireSpinnerValueUpdated(2.0);
             Press(Keys.Enter);
@@ -92,22 +78,6 @@ namespace Tests.BodyModificationCommands
             Assert.False(request.Preview);
             Assert.Equal(new[] { TagOf(top), TagOf(side) }, request.Faces.Select(f => f.FaceId));
             Assert.True((request.Transformation * new Point3d(1, 1, 1)).isEqualTo(new Point3d(1, 1, 3)));
-        }
-
-        [Fact]
-        public void MoveOfASinglePlanarFaceSnapsToItsCornerAndHandsTheTypedTranslation()
-        {
-            FreewayBody sheet = AddBody(FreewayBodyType.SurfaceBody);
-            Face face = AddPolygonFace(sheet, Vector3d.kAxisZ, Point3d.kOrigin, new Point3d(2, 0, 0), new Point3d(2, 2, 0), new Point3d(0, 2, 0));
-            FreewayCmdInteractor interactor = Run(Commands.MoveCommand);
-            Pick(face, new Point3d(1.9, 0.2, 0));
-            Assert.True(State<TransformationCommandState>(interactor).OriginalTransformation.getTranslation().isEqualTo(new Point3d(2, 0, 0)));
-            Spinner(State<TransformationCommandState>(interactor), "MoveCommand.ZDistance").FireSpinnerValueUpdated(1.5);
-            Press(Keys.Enter);
-
-            var request = mDoc.ProcessedRequests.OfType<FITweakFaceRequest>().Last();
-            Assert.Equal(new[] { TagOf(face) }, request.Faces.Select(f => f.FaceId));
-            Assert.True((request.Transformation * Point3d.kOrigin).isEqualTo(new Point3d(0, 0, 1.5)));
         }
     }
 }
