@@ -8,10 +8,10 @@
 // (and its circle), planar, closed (its ends one vertex) or free (one face uses it), a face's kind, plane,
 // cylinder or cone, normal at a point (its plane's, or its cylinder's across the axis), area, edges, loop
 // curves, surface and nearest edge, a vertex's edges, a body's faces, volume, first entities and the box of
-// its edges' points; the rest return defaults. The bodies the kernel makes (planar sheet, acorn, wire) are
-// built of such entities, each registered with the tag stand-in as the tag manager would tag it. A name
-// attribute added to an entity is kept so a later find returns it; the allocator really allocates. Not the
-// real API.
+// its edges' points; the rest return defaults. The bodies the kernel makes (planar sheet, acorn, wire, and
+// the copy of a body that the platform's copy-body request asks for through ASM.Api) are built of such
+// entities, each registered with the tag stand-in as the tag manager would tag it. A name attribute added to
+// an entity is kept so a later find returns it; the allocator really allocates. Not the real API.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
@@ -353,6 +353,88 @@ internal unsafe partial class Module1
         FITagUtil.Register(TagEntityKind.Vertex, vertex);
         return body;
     }
+    /// <summary>
+    /// A copy of the body: new faces, edges and vertices with the geometry of the body's own (an edge keeps its
+    /// curve), linked as those are, each registered with the tag stand-in; null for no body.
+    /// </summary>
+    internal static BODY* copy_body_(BODY* body)
+    {
+        if (body == null)
+        {
+            return null;
+        }
+        Dictionary<long, long> copies = new Dictionary<long, long>();
+        BODY* copy = (BODY*)Copy(copies, (long)body, sizeof(BODY));
+        for (int i = 0; i < copy->faceCount; i++)
+        {
+            FACE* face = (FACE*)Copy(copies, copy->faces[i], sizeof(FACE));
+            copy->faces[i] = (long)face;
+            face->body = (long)copy;
+            for (int j = 0; j < face->edgeCount; j++)
+            {
+                face->edges[j] = (long)CopyEdge(copies, (EDGE*)face->edges[j]);
+            }
+            FITagUtil.Register(TagEntityKind.Face, face);
+        }
+        copy->edge = body->edge == 0 ? 0 : (long)CopyEdge(copies, (EDGE*)body->edge);
+        copy->vertex = body->vertex == 0 ? 0 : (long)CopyVertex(copies, (VERTEX*)body->vertex);
+        return copy;
+    }
+
+    /// <summary>The copy of the entity made so far, or a new one with its fields (size bytes) copied.</summary>
+    private static void* Copy(Dictionary<long, long> copies, long entity, int size)
+    {
+        long copy;
+        if (!copies.TryGetValue(entity, out copy))
+        {
+            copy = (long)AllocateAsmBuffer((uint)size);
+            Buffer.MemoryCopy((void*)entity, (void*)copy, size, size);
+            copies[entity] = copy;
+        }
+        return (void*)copy;
+    }
+
+    /// <summary>The copy of the edge, with its curve, the copies of its vertices and of its faces.</summary>
+    private static EDGE* CopyEdge(Dictionary<long, long> copies, EDGE* edge)
+    {
+        if (copies.ContainsKey((long)edge))
+        {
+            return (EDGE*)copies[(long)edge];
+        }
+        EDGE* copy = (EDGE*)Copy(copies, (long)edge, sizeof(EDGE));
+        lock (mEdgeCurves)
+        {
+            Curve3d curve;
+            if (mEdgeCurves.TryGetValue((long)edge, out curve))
+            {
+                mEdgeCurves[(long)copy] = curve;
+            }
+        }
+        for (int i = 0; i < copy->faceCount; i++)
+        {
+            copy->faces[i] = (long)Copy(copies, copy->faces[i], sizeof(FACE));
+        }
+        copy->startVertex = copy->startVertex == 0 ? 0 : (long)CopyVertex(copies, (VERTEX*)copy->startVertex);
+        copy->endVertex = copy->endVertex == 0 ? 0 : (long)CopyVertex(copies, (VERTEX*)copy->endVertex);
+        FITagUtil.Register(TagEntityKind.Edge, copy);
+        return copy;
+    }
+
+    /// <summary>The copy of the vertex, with the copies of its edges.</summary>
+    private static VERTEX* CopyVertex(Dictionary<long, long> copies, VERTEX* vertex)
+    {
+        if (copies.ContainsKey((long)vertex))
+        {
+            return (VERTEX*)copies[(long)vertex];
+        }
+        VERTEX* copy = (VERTEX*)Copy(copies, (long)vertex, sizeof(VERTEX));
+        for (int i = 0; i < copy->edgeCount; i++)
+        {
+            copy->edges[i] = (long)CopyEdge(copies, (EDGE*)copy->edges[i]);
+        }
+        FITagUtil.Register(TagEntityKind.Vertex, copy);
+        return copy;
+    }
     internal static int entity_list_count_(ENTITY_LIST* list) { return list->count; }
     internal static ENTITY* entity_list_at_(ENTITY_LIST* list, int index) { return (ENTITY*)list->items[index]; }
 
@@ -519,5 +601,15 @@ internal unsafe partial class Module1
         Marshal.Copy(bytes, 0, (IntPtr)value, bytes.Length);
         value[bytes.Length] = 0;
         return true;
+    }
+}
+
+namespace ASM
+{
+    /// <summary>The kernel's calls that the platform's requests make, not FIBodyUtil.</summary>
+    public static unsafe class Api
+    {
+        /// <summary>A copy of the body, made as the kernel's other bodies are (see Module1.copy_body_).</summary>
+        public static void* CopyBody(void* body) { return Module1.copy_body_((BODY*)body); }
     }
 }

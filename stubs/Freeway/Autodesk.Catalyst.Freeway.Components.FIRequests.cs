@@ -1,7 +1,9 @@
 // Stand-in for the platform's modelling requests that the request parts derive from (dimension update,
 // body creation, multi-body modification with and without solve) and the reblend tweaker; not the real
-// API. Executing does no modelling; the data a request is handed (bodies, reblend faces and radius) is
-// kept so a caller can read it back, and the enclosure's modifier data is read from its tools' boxes.
+// API. Executing does no modelling, but for the copy-body request, which has the solid kernel copy its
+// body and adds the copy, tagged, to its component; the data a request is handed (bodies, reblend faces
+// and radius) is kept so a caller can read it back, and the enclosure's modifier data is read from its
+// tools' boxes.
 using System.Collections.Generic;
 using System;
 using Autodesk.Catalyst.Components.Body.Objects;
@@ -192,6 +194,22 @@ namespace Autodesk.Catalyst.Freeway.Components.FIRequests
         public TagIdType CopiedBodyId { get; set; }
 
         public TagIdType GetCopiedBodyId() { return CopiedBodyId; }
+
+        /// <summary>
+        /// The solid kernel copies the body, the copy is tagged and becomes a body of the request's component;
+        /// its tag is the copied body id. A body the kernel does not know is not copied.
+        /// </summary>
+        public override unsafe void Execute(ref FreewayStatus status)
+        {
+            void* copy = ASM.Api.CopyBody(FITagUtil.FIGetBodyFromTag(Bodies[0].Key));
+            if (copy == null)
+                return;
+            FINameTagManager.TagSatInBody(Document.FINameTagDatabase, new FIBody(copy));
+            CopiedBodyId = FITagUtil.FIGetEntityTag(copy);
+            FreewayBody body = new FreewayBody { BodyType = Bodies[0].Value.BodyType, Solid = Bodies[0].Value.Solid, Owner = Component, Tag = CopiedBodyId };
+            body.ProviderInformation = new FreewayProviderInformationForBody { mBodyID = CopiedBodyId };
+            Component.Bodies.Add(body);
+        }
     }
 
     public partial class FICopyFaceRequest : FIModificationRequest

@@ -208,6 +208,29 @@ namespace Tests.BodyModificationCommands
         }
 
         [Fact]
+        public void BooleanWithTheTargetKeptIntersectsACopyAndLeavesTheTarget()
+        {
+            FreewayBody target = (FreewayBody)AddSheet(FreewayBodyType.Extruded, new Point3d(1, 1, 1), Vector3d.kAxisZ, 2, 2).Payload.Body;
+            FreewayBody tool = AddBody(FreewayBodyType.Extruded);
+            ComponentInstance top = mDoc.Sheet3D.Model.ComponentInstance;
+            FreewayCmdInteractor interactor = Run(Commands.BooleanCommand);
+            Pick(new PathedObject(top, target), new Point3d(1, 1, 1));
+            Pick(new PathedObject(top, tool), Point3d.kOrigin);
+            State<OptionsCommandState>(interactor, "Options").SelectedOption = "Intersect";
+            var page = new RibbonPage();
+            State<ToggleOptionCommandState>(interactor, "New Component").CreateRibbonUIRepresentation(new ControlDefinitions(), page);
+            page.Groups.SelectMany(g => g.Controls).OfType<RibbonControlButton>().Single().Click();
+            Press(Keys.Enter);
+
+            var request = mDoc.ProcessedRequests.OfType<FIBooleanModificationRequest>().Single();
+            var copy = mDoc.ProcessedRequests.OfType<FICopyBodyRequest>().First();
+            Assert.Equal(2, request.BooleanOption);
+            Assert.NotSame(target, request.TargetBody);
+            Assert.Same(mComponent.GetBodyFromTag(copy.CopiedBodyId), request.TargetBody);
+            Assert.DoesNotContain(mDoc.ProcessedRequests.OfType<FIDeleteBodyRequest>(), r => r.Bodies.Any(b => b.Value == target));
+        }
+
+        [Fact]
         public void ScaleScalesTheSelectedBodyAboutTheReferencePoint()
         {
             FreewayBody body = AddBody(FreewayBodyType.Extruded);
