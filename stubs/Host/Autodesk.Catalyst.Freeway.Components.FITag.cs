@@ -1,6 +1,7 @@
 // Stand-in for the freeform kernel's topology tags (tag ids, the tag database, the lookups from a tag to the
 // solid kernel's body, face, edge or vertex); not the real API. The lookups return what was registered: the
-// tag manager registers a body it is handed, and the platform (or a test) registers the rest.
+// tag manager registers a body it is handed, the solid-kernel stand-in the faces, edges and vertices of each
+// body it makes, and a test the entities it lays out itself.
 using System.Collections.Generic;
 
 namespace Autodesk.Catalyst.Freeway.Components.FITag
