@@ -4,12 +4,14 @@
 // allocator hands out memory mapped below 2 GB (asked of mmap); elsewhere it falls back to the process
 // heap, which is right for a 32-bit process only; free leaves memory in place. Kernel queries answer from the
 // entities as set (see Acis.cs): positions, end vertices, lengths, tangency and curves of edges (a straight
-// segment between the ends unless the edge was made from a curve, which is kept), a face's kind, plane,
-// cylinder or cone, normal, area, edges, loop curves, surface and nearest edge, a vertex's edges, a body's
-// faces, volume, first entities and the box of its edges' points; the rest return defaults. The bodies the
-// kernel makes (planar sheet, acorn, wire) are built of such entities, each registered with the tag stand-in
-// as the tag manager would tag it. A name attribute added to an entity is kept so a later find returns it;
-// the allocator really allocates. Not the real API.
+// segment between the ends unless the edge was made from a curve, which is kept), whether an edge is circular
+// (and its circle), planar, closed (its ends one vertex) or free (one face uses it), a face's kind, plane,
+// cylinder or cone, normal at a point (its plane's, or its cylinder's across the axis), area, edges, loop
+// curves, surface and nearest edge, a vertex's edges, a body's faces, volume, first entities and the box of
+// its edges' points; the rest return defaults. The bodies the kernel makes (planar sheet, acorn, wire, and
+// the copy of a body that the platform's copy-body request asks for through ASM.Api) are built of such
+// entities, each registered with the tag stand-in as the tag manager would tag it. A name attribute added to
+// an entity is kept so a later find returns it; the allocator really allocates. Not the real API.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
@@ -71,14 +73,16 @@ internal unsafe partial class Module1
     internal static bool is_non_manifold(ENTITY* entity) { return false; }
     internal static bool entity_belongs_to_same_body_(ENTITY* first, ENTITY* second) { return false; }
     internal static bool edge_is_linear_(EDGE* edge) { return edge != null && EdgeCurve(edge) is LinearEnt3d; }
-    internal static bool edge_is_circle_(EDGE* edge) { return false; }
+    internal static bool edge_is_circle_(EDGE* edge) { return edge != null && EdgeCurve(edge) is CircArc3d; }
     internal static bool edge_is_ellipse_(EDGE* edge) { return false; }
     internal static bool edge_is_tangent_(EDGE* edge) { return edge->tangent; }
     internal static bool edge_is_convex_(EDGE* edge) { return false; }
     internal static bool edge_is_concave_(EDGE* edge) { return false; }
-    internal static bool edge_is_closed_(EDGE* edge) { return false; }
+    /// <summary>Closed when its two ends are one vertex.</summary>
+    internal static bool edge_is_closed_(EDGE* edge) { return edge != null && edge->startVertex != 0 && edge->startVertex == edge->endVertex; }
     internal static bool edge_is_intcurve_(EDGE* edge) { return false; }
-    internal static bool edge_is_free_edge_(EDGE* edge) { return false; }
+    /// <summary>Free when one face alone uses it.</summary>
+    internal static bool edge_is_free_edge_(EDGE* edge) { return edge != null && edge->faceCount == 1; }
     internal static VERTEX* edge_get_start_vertex_(EDGE* edge) { return edge == null ? null : (VERTEX*)edge->startVertex; }
     internal static VERTEX* edge_get_end_vertex_(EDGE* edge) { return edge == null ? null : (VERTEX*)edge->endVertex; }
     internal static double edge_length(EDGE* edge) { return edge->length; }
@@ -117,8 +121,47 @@ internal unsafe partial class Module1
     }
     internal static void edge_plane_normal_(EDGE* edge, vector* normal) { }
     internal static bool edge_eval_curvature_(EDGE* edge, double param, position* pos, vector* tangent, vector* curvature) { return false; }
-    internal static bool edge_is_planar_(EDGE* edge, vector* normal) { return false; }
-    internal static bool edge_circle_definition_(EDGE* edge, position* center, vector* normal, double* radius) { return false; }
+    /// <summary>
+    /// Planar when the edge's curve is not straight and its points (17 along it) lie in the plane through its
+    /// start and the points a third and two thirds along; the normal is that plane's.
+    /// </summary>
+    internal static bool edge_is_planar_(EDGE* edge, vector* normal)
+    {
+        Curve3d curve = EdgeCurve(edge);
+        if (curve is LinearEnt3d)
+        {
+            return false;
+        }
+        double lower = curve.interval.lower, length = curve.interval.upper - lower;
+        Point3d start = curve.evalPoint(lower);
+        Vector3d direction = (curve.evalPoint(lower + length / 3) - start).crossProduct(curve.evalPoint(lower + 2 * length / 3) - start);
+        if (direction.isZeroLength(Tol.defaultTol))
+        {
+            return false;
+        }
+        direction = direction.normal();
+        for (int i = 0; i <= 16; i++)
+        {
+            if (System.Math.Abs((curve.evalPoint(lower + i * length / 16) - start).dotProduct(direction)) > SPAresabs())
+            {
+                return false;
+            }
+        }
+        *normal = ToVector(direction);
+        return true;
+    }
+    /// <summary>The centre, normal and radius of the edge's curve when it is a circle or an arc of one.</summary>
+    internal static bool edge_circle_definition_(EDGE* edge, position* center, vector* normal, double* radius)
+    {
+        CircArc3d circle = EdgeCurve(edge) as CircArc3d;
+        if (circle != null)
+        {
+            *center = ToPosition(circle.center);
+            *normal = ToVector(circle.normal);
+            *radius = circle.radius;
+        }
+        return circle != null;
+    }
     /// <summary>The point of the edge's curve nearest to the position.</summary>
     internal static void edge_closest_point_(EDGE* edge, position* pos, position* closest)
     {
@@ -139,7 +182,12 @@ internal unsafe partial class Module1
         }
         return face->plane;
     }
-    internal static void face_normal_at_(FACE* face, position* pos, vector* normal) { *normal = face->normal; }
+    /// <summary>The face's normal at the point of its plane or cylinder nearest to the position (see face_normal_axis_).</summary>
+    internal static void face_normal_at_(FACE* face, position* pos, vector* normal)
+    {
+        position foot;
+        face_normal_axis_(face, pos, &foot, normal);
+    }
     /// <summary>
     /// The foot of the position on the face's plane or cylinder and the face's normal there (outwards from the
     /// axis unless the cylinder is reversed); on other faces the position itself and the face's normal.
@@ -304,6 +352,88 @@ internal unsafe partial class Module1
         body->vertex = (long)vertex;
         FITagUtil.Register(TagEntityKind.Vertex, vertex);
         return body;
+    }
+    /// <summary>
+    /// A copy of the body: new faces, edges and vertices with the geometry of the body's own (an edge keeps its
+    /// curve), linked as those are, each registered with the tag stand-in; null for no body.
+    /// </summary>
+    internal static BODY* copy_body_(BODY* body)
+    {
+        if (body == null)
+        {
+            return null;
+        }
+        Dictionary<long, long> copies = new Dictionary<long, long>();
+        BODY* copy = (BODY*)Copy(copies, (long)body, sizeof(BODY));
+        for (int i = 0; i < copy->faceCount; i++)
+        {
+            FACE* face = (FACE*)Copy(copies, copy->faces[i], sizeof(FACE));
+            copy->faces[i] = (long)face;
+            face->body = (long)copy;
+            for (int j = 0; j < face->edgeCount; j++)
+            {
+                face->edges[j] = (long)CopyEdge(copies, (EDGE*)face->edges[j]);
+            }
+            FITagUtil.Register(TagEntityKind.Face, face);
+        }
+        copy->edge = body->edge == 0 ? 0 : (long)CopyEdge(copies, (EDGE*)body->edge);
+        copy->vertex = body->vertex == 0 ? 0 : (long)CopyVertex(copies, (VERTEX*)body->vertex);
+        return copy;
+    }
+
+    /// <summary>The copy of the entity made so far, or a new one with its fields (size bytes) copied.</summary>
+    private static void* Copy(Dictionary<long, long> copies, long entity, int size)
+    {
+        long copy;
+        if (!copies.TryGetValue(entity, out copy))
+        {
+            copy = (long)AllocateAsmBuffer((uint)size);
+            Buffer.MemoryCopy((void*)entity, (void*)copy, size, size);
+            copies[entity] = copy;
+        }
+        return (void*)copy;
+    }
+
+    /// <summary>The copy of the edge, with its curve, the copies of its vertices and of its faces.</summary>
+    private static EDGE* CopyEdge(Dictionary<long, long> copies, EDGE* edge)
+    {
+        if (copies.ContainsKey((long)edge))
+        {
+            return (EDGE*)copies[(long)edge];
+        }
+        EDGE* copy = (EDGE*)Copy(copies, (long)edge, sizeof(EDGE));
+        lock (mEdgeCurves)
+        {
+            Curve3d curve;
+            if (mEdgeCurves.TryGetValue((long)edge, out curve))
+            {
+                mEdgeCurves[(long)copy] = curve;
+            }
+        }
+        for (int i = 0; i < copy->faceCount; i++)
+        {
+            copy->faces[i] = (long)Copy(copies, copy->faces[i], sizeof(FACE));
+        }
+        copy->startVertex = copy->startVertex == 0 ? 0 : (long)CopyVertex(copies, (VERTEX*)copy->startVertex);
+        copy->endVertex = copy->endVertex == 0 ? 0 : (long)CopyVertex(copies, (VERTEX*)copy->endVertex);
+        FITagUtil.Register(TagEntityKind.Edge, copy);
+        return copy;
+    }
+
+    /// <summary>The copy of the vertex, with the copies of its edges.</summary>
+    private static VERTEX* CopyVertex(Dictionary<long, long> copies, VERTEX* vertex)
+    {
+        if (copies.ContainsKey((long)vertex))
+        {
+            return (VERTEX*)copies[(long)vertex];
+        }
+        VERTEX* copy = (VERTEX*)Copy(copies, (long)vertex, sizeof(VERTEX));
+        for (int i = 0; i < copy->edgeCount; i++)
+        {
+            copy->edges[i] = (long)CopyEdge(copies, (EDGE*)copy->edges[i]);
+        }
+        FITagUtil.Register(TagEntityKind.Vertex, copy);
+        return copy;
     }
     internal static int entity_list_count_(ENTITY_LIST* list) { return list->count; }
     internal static ENTITY* entity_list_at_(ENTITY_LIST* list, int index) { return (ENTITY*)list->items[index]; }
@@ -471,5 +601,15 @@ internal unsafe partial class Module1
         Marshal.Copy(bytes, 0, (IntPtr)value, bytes.Length);
         value[bytes.Length] = 0;
         return true;
+    }
+}
+
+namespace ASM
+{
+    /// <summary>The kernel's calls that the platform's requests make, not FIBodyUtil.</summary>
+    public static unsafe class Api
+    {
+        /// <summary>A copy of the body, made as the kernel's other bodies are (see Module1.copy_body_).</summary>
+        public static void* CopyBody(void* body) { return Module1.copy_body_((BODY*)body); }
     }
 }

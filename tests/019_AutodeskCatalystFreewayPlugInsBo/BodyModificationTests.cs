@@ -20,6 +20,7 @@ using Autodesk.Catalyst.Components.Model.Events;
 using Autodesk.Catalyst.Components.Model.Graphics;
 using Autodesk.Catalyst.Components.Model.Objects;
 using Autodesk.Catalyst.Freeway.CommandFramework;
+using Autodesk.Catalyst.Freeway.CommandFramework.Modifiers;
 using Autodesk.Catalyst.Freeway.Components.ComponentRequests;
 using Autodesk.Catalyst.Freeway.Components.FIRequests;
 using Autodesk.Catalyst.Freeway.Components.FITag;
@@ -90,12 +91,15 @@ namespace Tests.BodyModificationCommands
             return face;
         }
 
+        /// <summary>A reblend fillet face of the body, a cylinder of the radius about the Z axis, known to the solid kernel by its tag.</summary>
         private unsafe Face AddReblendFace(FreewayBody body, double radius)
         {
             Face face = AddPlanarFace(body, Point3d.kOrigin, Vector3d.kAxisZ);
             FACE* native = (FACE*)FITagUtil.FIGetFaceFromTag(TagOf(face));
             native->plane = false;
             native->reblend = true;
+            native->cylinder = true;
+            native->axis.z = 1;
             native->radius = radius;
             return face;
         }
@@ -206,6 +210,29 @@ namespace Tests.BodyModificationCommands
             Assert.Equal(new Point3d(0, 0, 5), request.ToolBodies.Single().Transform * Point3d.kOrigin);
             Assert.Equal(1, request.BooleanOption);
             Assert.Contains(mDoc.ProcessedRequests.OfType<FIDeleteBodyRequest>(), r => r.Bodies.Any(b => b.Value == tool));
+        }
+
+        [Fact]
+        public void BooleanWithTheTargetKeptIntersectsACopyAndLeavesTheTarget()
+        {
+            FreewayBody target = (FreewayBody)AddSheet(FreewayBodyType.Extruded, new Point3d(1, 1, 1), Vector3d.kAxisZ, 2, 2).Payload.Body;
+            FreewayBody tool = AddBody(FreewayBodyType.Extruded);
+            ComponentInstance top = mDoc.Sheet3D.Model.ComponentInstance;
+            FreewayCmdInteractor interactor = Run(Commands.BooleanCommand);
+            Pick(new PathedObject(top, target), new Point3d(1, 1, 1));
+            Pick(new PathedObject(top, tool), Point3d.kOrigin);
+            State<OptionsCommandState>(interactor, "Options").SelectedOption = "Intersect";
+            var page = new RibbonPage();
+            State<ToggleOptionCommandState>(interactor, "New Component").CreateRibbonUIRepresentation(new ControlDefinitions(), page);
+            page.Groups.SelectMany(g => g.Controls).OfType<RibbonControlButton>().Single().Click();
+            Press(Keys.Enter);
+
+            var request = mDoc.ProcessedRequests.OfType<FIBooleanModificationRequest>().Single();
+            var copy = mDoc.ProcessedRequests.OfType<FICopyBodyRequest>().First();
+            Assert.Equal(2, request.BooleanOption);
+            Assert.NotSame(target, request.TargetBody);
+            Assert.Same(mComponent.GetBodyFromTag(copy.CopiedBodyId), request.TargetBody);
+            Assert.DoesNotContain(mDoc.ProcessedRequests.OfType<FIDeleteBodyRequest>(), r => r.Bodies.Any(b => b.Value == target));
         }
 
         [Fact]
@@ -356,6 +383,20 @@ namespace Tests.BodyModificationCommands
             Assert.Equal(0.1, request.DraftAngle1, 9);
         }
     
+        [Fact]
+        public void DraftOfAFilletFaceHingesOnItsTangentPlaneAtThePick()
+        {
+            FreewayBody body = AddBody(FreewayBodyType.Extruded);
+            Face fillet = AddReblendFace(body, 1.0);
+            Run(Commands.DraftFaceCommand);
+            Pick(new FreewayWorkPlane(mComponent, new BoundedPlane(Point3d.kOrigin, Vector3d.kAxisZ)), Point3d.kOrigin);
+            Pick(fillet, new Point3d(0.6, 0.8, 0.5));
+
+            var hinge = mDoc.Modifiers.OfType<AngularModifier>().Single().ModifierComponents.OfType<RotationalGrabHandle>().Single();
+            Assert.True(hinge.axisOrigin.isEqualTo(new Point3d(0.6, 0.8, 0)));
+            Assert.True(hinge.axisOrientation.isPerpendicularTo(new Vector3d(0.6, 0.8, 0), Tol.defaultTol));
+        }
+
         [Fact]
         public void EnclosureBoxesThePickedToolInANewGlassComponent()
         {
