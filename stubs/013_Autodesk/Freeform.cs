@@ -118,20 +118,20 @@ namespace aiForm
         public void StartDrag(int ptIndex, double x, double y, EDGE* edge)
         {
             Dragging = true; DragIndex = ptIndex; DragX = x; DragY = y; DragEdge = edge;
+            Curve3d curve = FreeformKernel.Curve(edge);
+            OldCurvePreview = FreeformKernel.Tessellate(curve);
+            AlongCurvePreview = FreeformKernel.Tessellate(FreeformKernel.Curve(DragAlongCurve));
             Line3d ray;
             if (!FreeformKernel.ViewRay(x, y, out ray))
             {
                 return;
             }
             Point3d start = ray.pointOnLine;
-            Curve3d curve = FreeformKernel.Curve(edge);
             if (curve != null)
             {
                 new Ray3d(ray.evalPoint(-1e6), ray.direction).closestPointTo(curve, ref start);
             }
             DragStart = FreeformKernel.ToPoint(start);
-            OldCurvePreview = FreeformKernel.Tessellate(curve);
-            AlongCurvePreview = FreeformKernel.Tessellate(FreeformKernel.Curve(DragAlongCurve));
         }
 
         /// <summary>

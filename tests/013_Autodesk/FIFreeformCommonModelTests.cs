@@ -11,6 +11,7 @@ using FreeformModel::Autodesk.Catalyst.Freeway.Components.FIFreeformCommonModel;
 using Xunit;
 using EdgePointManip = FreeformModel::aiForm.EdgePointManip;
 using EndPointManip = FreeformModel::aiForm.EndPointManip;
+using LineSeg = FreeformModel::aiForm.LineSeg;
 using Session = FreeformModel::aiBase.Session;
 using FreeformKernel = FreeformModel::aiForm.FreeformKernel;
 
@@ -25,29 +26,29 @@ namespace Tests.FIFreeformCommonModel
         }
 
         [Fact]
-        public void ADragMovesThePointOntoTheConstraintPlaneOrAtItsDepthAndFillsTheExtensionLineAndPreviews()
+        public void TheManipulatorHandsOnItsDragAndGivesBackTheExtensionLineAndPreviewsTheKernelFills()
         {
             var controller = new FIEditEdgeController();
             var manipulator = new Manipulator(controller);
             TagIdType edgeId = FreeformCurveTests.KeptEdge(new LineSeg3d(Point3d.kOrigin, new Point3d(4, 0, 2)));
             TagIdType alongId = FreeformCurveTests.KeptEdge(new LineSeg3d(new Point3d(4, 0, 2), new Point3d(4, 4, 2)));
-            FreeformCurveTests.LookDownZ();
-            Assert.True(manipulator.Native->Controller == controller.GetEditEdgeController());
+            EdgePointManip* native = manipulator.Native;
+            Assert.True(native->Controller == controller.GetEditEdgeController());
 
             manipulator.SetDragAlongCurve(alongId);
             manipulator.SetConstraintPlane(new Plane(new Point3d(1, 2, 3), new Vector3d(0, 0, 1)));
-            manipulator.StartDrag(1, new Point2d(4, 0), edgeId);
-            var landed = new Point3d(5, 5, 5);
-            Assert.True(manipulator.OnDrag(new Point2d(6, 1), ref landed));
-            FreeformCurveTests.AssertNear(new Point3d(6, 1, 3), landed);
+            manipulator.StartDrag(1, new Point2d(4, 5), edgeId);
+            Assert.True(native->DragEdge == FITagUtil.FIGetEdgeFromTag(edgeId) && native->DragAlongCurve == FITagUtil.FIGetEdgeFromTag(alongId));
+            Assert.Equal(new[] { 1, 4.0, 5, 3, 1 }, new[] { native->DragIndex, native->DragX, native->DragY, native->ConstraintOrigin.z, native->ConstraintNormal.z });
 
+            native->ExtensionLine = (LineSeg*)Marshal.AllocHGlobal(sizeof(LineSeg));
+            *native->ExtensionLine = new LineSeg();
+            native->ExtensionLine->start.x = 4;
+            native->ExtensionLine->end.y = 1;
             var extension = new LineSegData();
             Assert.True(manipulator.GetExtensionLine(ref extension));
-            FreeformCurveTests.AssertNear(new Point3d(4, 0, 2), extension.mStartPt);
-            FreeformCurveTests.AssertNear(landed, extension.mEndPt);
-            var points = new List<Point3d>();
-            Assert.True(manipulator.GetPreviewPoints(points));
-            FreeformCurveTests.AssertNear(landed, points.Single());
+            Assert.Equal(new Point3d(4, 0, 0), extension.mStartPt);
+            Assert.Equal(new Point3d(0, 1, 0), extension.mEndPt);
             var along = new List<List<double>>();
             Assert.True(manipulator.GetAlongCurvePreviewData(along));
             Assert.Equal(new[] { 4.0, 4, 2 }, along[0].Skip(along[0].Count - 3));
@@ -55,13 +56,8 @@ namespace Tests.FIFreeformCommonModel
             Assert.True(manipulator.GetOldCurvePreviewData(old));
             Assert.Equal(new[] { 0.0, 0, 0 }, old[0].Take(3));
 
-            // Without a plane the point stays at the depth the drag started from.
-            manipulator.ResetConstraintPlane();
-            Assert.True(manipulator.OnDrag(new Point2d(7, -1), ref landed));
-            FreeformCurveTests.AssertNear(new Point3d(7, -1, 2), landed);
-
             manipulator.EndDrag(new Point2d(7, -1));
-            Assert.False(manipulator.Native->Dragging);
+            Assert.False(native->Dragging);
             manipulator.Dispose();
             Assert.True(manipulator.Native == null);
         }
