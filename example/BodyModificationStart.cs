@@ -56,11 +56,13 @@ namespace Example
             var component = new FreewayComponent();
             var document = new FreewayDocument { Application = application, RootComponent = component, ActiveComponent = component, MDIChild = new MDIChild() };
             document.Sheet3D.Freeway3DCreationContext.ActiveComponent = component;
-            document.Sheet3D.Scene = new Scene { TopNode = new Group(GlobalStorageProvider.Instance), View = new View() };
-            document.Sheet3D.ActiveCamera = new Camera { Direction = -Vector3d.kAxisZ, Up = Vector3d.kAxisY, Scene = document.Sheet3D.Scene };
+            // The document's model window sits in its MDI child, and the camera looks through it; the view has the window's size.
+            document.DefaultWindow = new ModelWindow { MDIChild = document.MDIChild };
+            document.DefaultWindow.Resize(new System.Drawing.Size(800, 600));
+            document.Sheet3D.Scene = new Scene { TopNode = new Group(GlobalStorageProvider.Instance), View = new View { Dimensions = document.DefaultWindow.Size } };
+            document.Sheet3D.ActiveCamera = new Camera { Direction = -Vector3d.kAxisZ, Up = Vector3d.kAxisY, Scene = document.Sheet3D.Scene, Window = document.DefaultWindow };
             document.Sheet3D.GraphicsFactory = new ModelSheetGraphicsFactory();
             document.Sheet3D.Model = new Model { ComponentDefinition = component, ComponentInstance = new ComponentInstance { Child = component } };
-            document.DefaultWindow = new ModelWindow();
             application.ActiveDocument = document;
             Application.ApplicationInstance = application;
             application.EventManager.Add(new CameraEvents(application));
@@ -88,7 +90,15 @@ namespace Example
                 string[] field = arg.Split('=');
                 string[] click = arg.Split(',');
                 if (field.Length == 2)
-                    Spinner(application, field[0]).FireSpinnerValueUpdated(double.Parse(field[1], CultureInfo.InvariantCulture));
+                {
+                    FreewayRibbonControlSpinner spinner = Spinner(application, field[0]);
+                    if (spinner == null)
+                    {
+                        Console.WriteLine("no field " + field[0] + " in the running command");
+                        return 1;
+                    }
+                    spinner.FireSpinnerValueUpdated(double.Parse(field[1], CultureInfo.InvariantCulture));
+                }
                 else if (click.Length == 2)
                     application.EventManager.MouseEvents.FireMouseClick(new MouseEventContext(application, null, new MouseEventArgs(MouseButtons.Left, 1, int.Parse(click[0]), int.Parse(click[1]), 0)));
                 else
@@ -145,14 +155,14 @@ namespace Example
             application.EventManager.SelectionEvents.FireSelect(new SelectionEventContext(application, null, selection, document.SelectionSet));
         }
 
-        /// <summary>The ribbon field of the running command whose name ends as given, as the ribbon shows it.</summary>
+        /// <summary>The ribbon field of the running command whose name ends as given, as the ribbon shows it; null if it has none.</summary>
         private static FreewayRibbonControlSpinner Spinner(Application application, string name)
         {
             var context = new CommandEventQueryRibbonCategoriesContext();
             application.CommandManager.FireQueryRibbonCategories(context);
             var controls = context.PageCategories.SelectMany(c => c.Pages).SelectMany(p => p.Groups).SelectMany(g => g.Controls).ToList();
             controls.AddRange(controls.OfType<RibbonPageSubGroup>().SelectMany(g => g.Controls).ToList());
-            return controls.OfType<FreewayRibbonControlSpinner>().First(s => s.UniqueIdentifier.EndsWith(name));
+            return controls.OfType<FreewayRibbonControlSpinner>().FirstOrDefault(s => s.UniqueIdentifier.EndsWith(name));
         }
 
         /// <summary>The name of a model object, or of the body a request holds it by, or of the object a path leads to.</summary>

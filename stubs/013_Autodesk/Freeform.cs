@@ -4,9 +4,11 @@
 // the object, and the calls that hand data over keep it so a caller can read it back. The kernel keeps the
 // curve the platform hands it for an edge (and whether a periodic face uses the edge): curve evaluation,
 // closest points and G2 merge checks are computed on that curve with the Core.Math replacement, over the
-// parameter domain 0..1. The view is the one last set (direction and up), one model unit to a pixel, with
-// the world origin at the view's origin; a point is dragged to the view ray through the cursor, on the
-// constraint plane when one is set, else at the depth where the drag started.
+// parameter domain 0..1. The view is the one last set (direction, up and height); a view point's y is
+// measured from the view's bottom, as the code hands it, and the window point (x, height - y) is taken to
+// the world as the host's model window takes it, one model unit to a pixel from the world origin, x along
+// the view's right and the window's y along its up; a point is dragged to the view ray through the
+// cursor, on the constraint plane when one is set, else at the depth where the drag started.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
@@ -253,7 +255,7 @@ namespace aiForm
                 return false;
             }
             up = right.crossProduct(direction).normal();
-            ray = new Line3d(Point3d.kOrigin + right.normal() * x + up * y, direction);
+            ray = new Line3d(Point3d.kOrigin + right.normal() * x + up * (ViewHeight - y), direction);
             return true;
         }
 
@@ -289,8 +291,9 @@ namespace aiForm
         /// <summary>The view the kernel drags and snaps in, as last set.</summary>
         public static awLinear.Point ViewDirection;
         public static awLinear.Point ViewUp;
+        public static double ViewHeight;
 
-        public static void SetView(awLinear.Point* direction, awLinear.Point* up) { ViewDirection = *direction; ViewUp = *up; }
+        public static void SetView(awLinear.Point* direction, awLinear.Point* up, double height) { ViewDirection = *direction; ViewUp = *up; ViewHeight = height; }
     }
 }
 

@@ -1,8 +1,10 @@
 extern alias FreeformModel;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
 using System.Runtime.InteropServices;
 using Autodesk.Catalyst.Components.Core.Math;
+using Autodesk.Catalyst.Components.Display.Scene;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Interfaces.Framework.Events;
 using Autodesk.Catalyst.Components.Model.Objects;
@@ -95,12 +97,13 @@ namespace Tests.FIFreeformCommonModel
             Assert.Equal(7.0, point.x);
 
             // The camera is handed to the kernel in the edited body's space.
-            var sheet = new ModelSheet { ActiveCamera = new Camera { Direction = new Vector3d(0, 0, -1), Up = new Vector3d(0, 1, 0) } };
+            var sheet = new ModelSheet { ActiveCamera = new Camera { Direction = new Vector3d(0, 0, -1), Up = new Vector3d(0, 1, 0) }, Scene = new Scene { View = new View { Dimensions = new Size(800, 600) } } };
             var turn = new Matrix3d(true);
             turn.setRotation(Point3d.kOrigin, new Vector3d(0, 0, 1), System.Math.PI / 2);
             FIEditEdgeController.UpdateCamera(sheet, turn);
             Assert.Equal(-1.0, FreeformKernel.ViewUp.x, 9);
             Assert.Equal(-1.0, FreeformKernel.ViewDirection.z, 9);
+            Assert.Equal(600.0, FreeformKernel.ViewHeight);
 
             var end = new EndManipulator(edit);
             Assert.True(end.Native->IsLine && end.Native->Dragging);

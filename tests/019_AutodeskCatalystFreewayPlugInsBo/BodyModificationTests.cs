@@ -47,13 +47,14 @@ namespace Tests.BodyModificationCommands
         public BodyModificationTests()
         {
             mDoc.Application = mApp;
-            mDoc.DefaultWindow = new ModelWindow();
             mDoc.MDIChild = new MDIChild();
+            mDoc.DefaultWindow = new ModelWindow { MDIChild = mDoc.MDIChild };
+            mDoc.DefaultWindow.Resize(new System.Drawing.Size(800, 600));
             mDoc.RootComponent = mComponent;
             mDoc.Sheet3D.Freeway3DCreationContext.ActiveComponent = mComponent;
             mDoc.ActiveComponent = mComponent;
-            mDoc.Sheet3D.Scene = new Scene { TopNode = new Group(GlobalStorageProvider.Instance), View = new View() };
-            mDoc.Sheet3D.ActiveCamera = new Camera { Direction = -Vector3d.kAxisZ, Up = Vector3d.kAxisY };
+            mDoc.Sheet3D.Scene = new Scene { TopNode = new Group(GlobalStorageProvider.Instance), View = new View { Dimensions = mDoc.DefaultWindow.Size } };
+            mDoc.Sheet3D.ActiveCamera = new Camera { Direction = -Vector3d.kAxisZ, Up = Vector3d.kAxisY, Window = mDoc.DefaultWindow };
             mDoc.Sheet3D.GraphicsFactory = new ModelSheetGraphicsFactory();
             mDoc.Sheet3D.Model = new Model { ComponentDefinition = mComponent, ComponentInstance = new ComponentInstance { Child = mComponent } };
             mApp.ActiveDocument = mDoc;

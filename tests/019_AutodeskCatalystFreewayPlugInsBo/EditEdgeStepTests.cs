@@ -9,6 +9,7 @@ using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Freeway.CommandFramework;
+using Autodesk.Catalyst.Freeway.CommandFramework.HUDControls;
 using Autodesk.Catalyst.Freeway.Components.FIRequests;
 using Autodesk.Catalyst.Freeway.Components.FITag;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
@@ -102,13 +103,13 @@ namespace Tests.BodyModificationCommands
         public void EditEdgeAddsAPointWhereTheCurveIsClicked()
         {
             FreewayBody body = AddBody(FreewayBodyType.Alias);
-            Edge edge = AddFreeformEdge(body, new LineSeg3d(Point3d.kOrigin, new Point3d(20, 0, 0)));
+            Edge edge = AddFreeformEdge(body, new LineSeg3d(new Point3d(0, 20, 0), new Point3d(20, 20, 0)));
             RunEditEdge();
-            Pick(edge, new Point3d(1, 0, 0));
-            Click(10, 0);
+            Pick(edge, new Point3d(1, 20, 0));
+            Click(10, 20);
 
             var add = Assert.IsType<FIEditEdgeAddPointRequestData>(EditEdgeRequest().ProcessedData.Last());
-            Assert.True(add.mNewPointPosition.isEqualTo(new Point3d(10, 0, 0), new Tol(1e-6)));
+            Assert.True(add.mNewPointPosition.isEqualTo(new Point3d(10, 20, 0), new Tol(1e-6)));
             Assert.Equal(EdgeTag(edge), add.mEdgeId);
         }
 
@@ -158,6 +159,18 @@ namespace Tests.BodyModificationCommands
             var split = Assert.IsType<FIEditEdgeSplitBodyRequestData>(EditEdgeRequest().ProcessedData.Last());
             Assert.Equal(EdgeTag(edge), split.mEdgeId);
             Assert.Equal(body.Tag, split.mBodyId);
+        }
+
+        [Fact]
+        public void EditEdgeShowsThePercentageBoxWhileTheCursorHoversOverTheSelectedEdge()
+        {
+            FreewayBody body = AddBody(FreewayBodyType.Alias);
+            Edge edge = AddFreeformEdge(body, new LineSeg3d(Point3d.kOrigin, new Point3d(20, 0, 0)));
+            var interactor = (FreewayHUDCmdInteractor)RunEditEdge();
+            Pick(edge, new Point3d(1, 0, 0));
+            mApp.EventManager.MouseEvents.FireMouseMove(new MouseEventContext(mApp, null, new MouseEventArgs(MouseButtons.None, 0, 8, 0, 0)));
+
+            Assert.True(interactor.HUDController.DescriptorFields.Fields.OfType<HUDEditField>().Single(f => f.PreText == "%").Owner.Display);
         }
     }
 }

@@ -30,7 +30,8 @@ public partial class FIEditEdgeController : FICurveNetController
 
     /// <summary>
     /// Gives the freeform kernel the sheet camera's view, taken into the edited body's space by
-    /// transform, so that dragging and snapping follow the view.
+    /// transform, and the height of the sheet's view, from whose bottom the view points handed to
+    /// the kernel are measured, so that dragging and snapping follow the view.
     /// </summary>
     public static unsafe void UpdateCamera( ModelSheet sheet, Matrix3d transform )
     {
@@ -44,7 +45,7 @@ public partial class FIEditEdgeController : FICurveNetController
         u.x = up.x;
         u.y = up.y;
         u.z = up.z;
-        aiForm.FreeformKernel.SetView( &d, &u );
+        aiForm.FreeformKernel.SetView( &d, &u, sheet.Scene.View.Dimensions.Height );
     }
 
     /// <summary>
