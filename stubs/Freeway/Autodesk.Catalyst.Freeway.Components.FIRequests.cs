@@ -1,7 +1,8 @@
 // Stand-in for the platform's modelling requests that the request parts derive from (dimension update,
 // body creation, multi-body modification with and without solve) and the reblend tweaker; not the real
 // API. Executing does no modelling; the data a request is handed (bodies, reblend faces and radius) is
-// kept so a caller can read it back, and the enclosure's modifier data is read from its tools' boxes.
+// kept so a caller can read it back, the enclosure's modifier data is read from its tools' boxes, and the
+// edit-edge request's edge points are where its own move-point steps set them.
 using System.Collections.Generic;
 using System;
 using Autodesk.Catalyst.Components.Body.Objects;
@@ -572,13 +573,16 @@ namespace Autodesk.Catalyst.Freeway.Components.FIRequests
     /// <summary>
     /// Base of the freeform kernel's requests: the edited body and edges, the symmetry setting, the mirror
     /// plane a request was given, and the curve-net controller the request works through. The kernel is
-    /// absent, so an edge's points are the ends of the curve the document's edge holds.
+    /// absent, so an edge's points are the edit points of the curve the document's edge holds, each where
+    /// the request's own move-point steps last set it.
     /// </summary>
     public abstract partial class FIFreeformRequest : FIModificationRequest
     {
         protected bool mbHasMirrorPlane;
         protected Point3d mMirrorOrigin;
         protected Vector3d mMirrorNormal;
+        /// <summary>Per edge, the points the request's move-point steps moved, by point id.</summary>
+        protected readonly Dictionary<TagIdType, Dictionary<int, Point3d>> mMovedPoints = new Dictionary<TagIdType, Dictionary<int, Point3d>>();
 
         protected FIFreeformRequest(FreewayDocument document, FreewayComponent component, bool preview)
             : base(document, component, preview)
@@ -615,7 +619,10 @@ namespace Autodesk.Catalyst.Freeway.Components.FIRequests
             inPlane2 = mMirrorNormal.crossProduct(inPlane1);
         }
 
-        /// <summary>The edit points of the document's edge curve: its ends, and a NURBS curve's points at its interior knots.</summary>
+        /// <summary>
+        /// The edit points of the document's edge curve (its ends, and a NURBS curve's points at its interior
+        /// knots), each where a move-point step last moved it.
+        /// </summary>
         public bool GetEdgePoints(TagIdType edgeId, ref ValueType[] points, ref int[] pointIds)
         {
             Edge edge = Document.GetEntityFromTag(edgeId) as Edge;
@@ -636,8 +643,14 @@ namespace Autodesk.Catalyst.Freeway.Components.FIRequests
             editPoints.Add(end);
             points = editPoints.ToArray();
             pointIds = new int[points.Length];
+            Dictionary<int, Point3d> moved;
+            mMovedPoints.TryGetValue(edgeId, out moved);
             for (int i = 0; i < pointIds.Length; i++)
+            {
                 pointIds[i] = i;
+                if (moved != null && moved.ContainsKey(i))
+                    points[i] = moved[i];
+            }
             return true;
         }
 
@@ -739,11 +752,19 @@ namespace Autodesk.Catalyst.Freeway.Components.FIRequests
         public bool ShapePointMode { get; private set; }
         public int PreviewResolution { get; private set; }
 
+        /// <summary>Keeps the step's data, and where a move-point step moves its point to.</summary>
         public override void Execute(ref FreewayStatus status)
         {
             if (RequestData != null)
             {
                 ProcessedData.Add(RequestData);
+            }
+            FIEditEdgeMovePointRequestData move = RequestData as FIEditEdgeMovePointRequestData;
+            if (move != null)
+            {
+                if (!mMovedPoints.ContainsKey(move.mAttachedEdgeId))
+                    mMovedPoints[move.mAttachedEdgeId] = new Dictionary<int, Point3d>();
+                mMovedPoints[move.mAttachedEdgeId][move.mEditPointId] = (Point3d)move.mNewPosition;
             }
         }
 

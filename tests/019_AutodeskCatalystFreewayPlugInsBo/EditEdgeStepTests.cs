@@ -10,6 +10,7 @@ using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Freeway.CommandFramework;
 using Autodesk.Catalyst.Freeway.CommandFramework.HUDControls;
+using Autodesk.Catalyst.Freeway.CommandFramework.Modifiers;
 using Autodesk.Catalyst.Freeway.Components.FIRequests;
 using Autodesk.Catalyst.Freeway.Components.FITag;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
@@ -159,6 +160,27 @@ namespace Tests.BodyModificationCommands
             var split = Assert.IsType<FIEditEdgeSplitBodyRequestData>(EditEdgeRequest().ProcessedData.Last());
             Assert.Equal(EdgeTag(edge), split.mEdgeId);
             Assert.Equal(body.Tag, split.mBodyId);
+        }
+
+        private DragEventEndContext DragAt(int x, int y)
+        {
+            return new DragEventEndContext(mApp, null, null, null, new MouseEventContext(mApp, null, new MouseEventArgs(MouseButtons.Left, 1, x, y, 0)));
+        }
+
+        [Fact]
+        public void EditEdgeCommitsAnEndPointDraggedFromItsPlaceToWhereItIsDropped()
+        {
+            FreewayBody body = AddBody(FreewayBodyType.Alias);
+            Edge edge = AddFreeformEdge(body, new LineSeg3d(Point3d.kOrigin, new Point3d(20, 0, 0)));
+            RunEditEdge();
+            Pick(edge, new Point3d(1, 0, 0));
+            PointManipGrabHandle end = mDoc.Modifiers.OfType<PointManipModifier>().Single().GetManipulatorFromId(1);
+            end.OnDragBegin(DragAt(20, 0));
+            end.OnDragMove(DragAt(26, 0));
+            end.OnDragEnd(DragAt(26, 0));
+
+            var steps = EditEdgeRequest().ProcessedData.OfType<FIEditEdgeMovePointRequestData>().Select(m => m.mState + " " + m.mEditPointId + " " + m.mNewPosition);
+            Assert.Equal(new[] { "kStart 1 (20, 0, 0)", "kUpdateState 1 (26, 0, 0)", "kDone 1 (26, 0, 0)" }, steps);
         }
 
         [Fact]

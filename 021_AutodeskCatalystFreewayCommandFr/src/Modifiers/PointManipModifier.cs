@@ -249,8 +249,22 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
         }
 
         /// <summary>
-        /// A handle's activation and drag, reported by the handle's id: the first move of a drag
-        /// begins it.
+        /// A handle activated as its drag begins reports the begin once, by the handle's id, while
+        /// the handle is still where the drag starts.
+        /// </summary>
+        internal override void ActivateModifierComponent(FreewayModifierComponent modifierComp)
+        {
+            base.ActivateModifierComponent(modifierComp);
+            PointManipGrabHandle handle = modifierComp as PointManipGrabHandle;
+            if (handle != null && handle != mPreviewManipulator && handle.DragBegun && !mDragBegunReported)
+            {
+                mDragBegunReported = true;
+                FireModifierEvent(new PointManipModifierEventsArgs(PointManipModifierEventsArgs.ArgContext.Begin, handle.Id));
+            }
+        }
+
+        /// <summary>
+        /// A handle's activation and drag, reported by the handle's id.
         /// </summary>
         internal override void ModifierComponentEventSink(object sender, ModifierComponentEventArgs modifierEventArgs)
         {
@@ -267,11 +281,6 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
             switch (modifierEventArgs.mArgContext)
             {
                 case ModifierComponentEventArgs.ArgContext.Changing:
-                    if (!mDragBegunReported)
-                    {
-                        mDragBegunReported = true;
-                        FireModifierEvent(new PointManipModifierEventsArgs(PointManipModifierEventsArgs.ArgContext.Begin, handle.Id));
-                    }
                     FireModifierEvent(new PointManipModifierEventsArgs(PointManipModifierEventsArgs.ArgContext.Dragging, handle.Id));
                     break;
                 case ModifierComponentEventArgs.ArgContext.End:
