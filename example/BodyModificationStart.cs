@@ -125,7 +125,7 @@ namespace Example
             {
                 body.Edges.Add(new Autodesk.Catalyst.Components.Body.Objects.Line { Curve = FIBodyUtility.GetEdgeSegment(edgeId), Payload = payload, ProviderInformation = new FreewayProviderInformationForEdge { mEdgeID = edgeId } });
                 // The freeform kernel knows each edge of the model by its curve.
-                FreeformKernel.SetEdge((FreeformEdge*)FITagUtil.FIGetEdgeFromTag(edgeId), FIBodyUtility.GetEdgeSegment(edgeId), false);
+                FreeformKernel.SetEdge((FreeformEdge*)FITagUtil.FIGetEdgeFromTag(edgeId), FITagUtil.FIGetBodyFromTag(body.Tag), FIBodyUtility.GetEdgeSegment(edgeId), false);
             }
             component.Bodies.Add(body);
             return body;

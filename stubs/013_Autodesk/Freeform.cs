@@ -2,13 +2,15 @@
 // point manipulators, its point and edge lists and its session, compiled into FIFreeformCommonModel; not
 // the real API. Objects are made and deleted in native memory; queries return defaults or what was set on
 // the object, and the calls that hand data over keep it so a caller can read it back. The kernel keeps the
-// curve the platform hands it for an edge (and whether a periodic face uses the edge): curve evaluation,
-// closest points and G2 merge checks are computed on that curve with the Core.Math replacement, over the
-// parameter domain 0..1. The view is the one last set (direction, up and height); a view point's y is
-// measured from the view's bottom, as the code hands it, and the window point (x, height - y) is taken to
-// the world as the host's model window takes it, one model unit to a pixel from the world origin, x along
-// the view's right and the window's y along its up; a point is dragged to the view ray through the
-// cursor, on the constraint plane when one is set, else at the depth where the drag started.
+// edges the platform hands it, each with its body and its curve (and whether a periodic face uses it):
+// whether it models an edge or a body's edges, curve evaluation, closest points, G2 merge checks and the
+// chains of edges joined with curvature continuity are computed on those curves with the Core.Math
+// replacement, over the parameter domain 0..1. The view is the one last set (direction, up and height);
+// a view point's y is measured from the view's bottom, as the code hands it, and the window point
+// (x, height - y) is taken to the world as the host's model window takes it, one model unit to a pixel
+// from the world origin, x along the view's right and the window's y along its up; a point is dragged to
+// the view ray through the cursor, on the constraint plane when one is set, else at the depth where the
+// drag started.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
@@ -198,14 +200,16 @@ namespace aiForm
     public static unsafe class FreeformKernel
     {
         private static readonly Dictionary<long, Curve3d> mCurves = new Dictionary<long, Curve3d>();
+        private static readonly Dictionary<long, long> mBodies = new Dictionary<long, long>();
         private static readonly HashSet<long> mPeriodicFaceEdges = new HashSet<long>();
 
-        /// <summary>The platform hands the kernel an edge's curve, and whether a face with a periodic surface uses it.</summary>
-        public static void SetEdge(EDGE* edge, Curve3d curve, bool periodicFaces)
+        /// <summary>The platform hands the kernel an edge of a body with its curve, and whether a face with a periodic surface uses it.</summary>
+        public static void SetEdge(EDGE* edge, void* body, Curve3d curve, bool periodicFaces)
         {
             lock (mCurves)
             {
                 mCurves[(long)edge] = curve;
+                mBodies[(long)edge] = (long)body;
                 if (periodicFaces)
                     mPeriodicFaceEdges.Add((long)edge);
                 else
@@ -282,10 +286,98 @@ namespace aiForm
             }
         }
 
-        public static void GetG2ContinuousEdges(EDGE* edge, EdgeList* found) { }
+        /// <summary>
+        /// The edge, then the edges of its body joined to it one after another where their curves meet at an end
+        /// and run on with the same tangent and curvature, in new native memory; none for an edge without a curve.
+        /// </summary>
+        public static void GetG2ContinuousEdges(EDGE* edge, EdgeList* found)
+        {
+            List<long> chain = new List<long>();
+            lock (mCurves)
+            {
+                if (mCurves.ContainsKey((long)edge))
+                {
+                    chain.Add((long)edge);
+                }
+                for (int i = 0; i < chain.Count; i++)
+                {
+                    foreach (KeyValuePair<long, Curve3d> other in mCurves)
+                    {
+                        if (!chain.Contains(other.Key) && mBodies[other.Key] == mBodies[chain[i]] && G2Joined(mCurves[chain[i]], other.Value))
+                        {
+                            chain.Add(other.Key);
+                        }
+                    }
+                }
+            }
+            found->m_nLength = chain.Count;
+            found->m_pData = (EDGE**)Marshal.AllocHGlobal(System.Math.Max(chain.Count, 1) * sizeof(EDGE*));
+            for (int i = 0; i < chain.Count; i++)
+            {
+                found->m_pData[i] = (EDGE*)chain[i];
+            }
+        }
+
+        /// <summary>Whether the curves meet at an end where one runs on into the other with the same tangent and curvature.</summary>
+        private static bool G2Joined(Curve3d curve, Curve3d other)
+        {
+            Tol tol = new Tol(1e-6, 1e-4, 1e-6);
+            foreach (bool atEnd in new[] { false, true })
+            {
+                foreach (bool otherAtEnd in new[] { false, true })
+                {
+                    Point3d point, otherPoint;
+                    Vector3d tangent, otherTangent, curvature, otherCurvature;
+                    EndFrame(curve, atEnd, out point, out tangent, out curvature);
+                    EndFrame(other, otherAtEnd, out otherPoint, out otherTangent, out otherCurvature);
+                    // Leaving the curve through the joint and entering the other from it go the same way.
+                    Vector3d leaving = atEnd ? tangent : -tangent, entering = otherAtEnd ? -otherTangent : otherTangent;
+                    if (point.isEqualTo(otherPoint, tol) && leaving.isEqualTo(entering, tol) && curvature.isEqualTo(otherCurvature, tol))
+                    {
+                        return true;
+                    }
+                }
+            }
+            return false;
+        }
+
+        /// <summary>The point, unit tangent and curvature vector at an end of the curve, from differences taken inside it.</summary>
+        private static void EndFrame(Curve3d curve, bool atEnd, out Point3d point, out Vector3d tangent, out Vector3d curvature)
+        {
+            double step = (atEnd ? -1e-4 : 1e-4) * (curve.interval.upper - curve.interval.lower);
+            point = curve.evalPoint(atEnd ? curve.interval.upper : curve.interval.lower);
+            Vector3d[] d = new Vector3d[4];
+            for (int i = 1; i < 4; i++)
+            {
+                d[i] = curve.evalPoint((atEnd ? curve.interval.upper : curve.interval.lower) + i * step) - point;
+            }
+            Vector3d first = (d[1] * 4 - d[2]) / (2 * step), second = (d[2] * 4 - d[1] * 5 - d[3]) / (step * step);
+            double speed = first.length();
+            tangent = first / speed;
+            curvature = first.crossProduct(second).crossProduct(first) / (speed * speed * speed * speed);
+        }
+
         public static bool HasPeriodicFaces(EDGE* edge) { lock (mCurves) { return mPeriodicFaceEdges.Contains((long)edge); } }
-        public static bool IsModelled(EDGE* edge) { return false; }
-        public static int EdgeCount(void* body) { return 0; }
+
+        /// <summary>Whether the kernel was handed the edge.</summary>
+        public static bool IsModelled(EDGE* edge) { return Curve(edge) != null; }
+
+        /// <summary>How many of the edges handed to the kernel belong to the body.</summary>
+        public static int EdgeCount(void* body)
+        {
+            int count = 0;
+            lock (mCurves)
+            {
+                foreach (long edgeBody in mBodies.Values)
+                {
+                    if (edgeBody == (long)body)
+                    {
+                        count++;
+                    }
+                }
+            }
+            return count;
+        }
         public static bool GetMirrorPlaneBoundary(void* body, awLinear.Point* center, awLinear.Point* normal, awLinear.Point* corners) { return false; }
 
         /// <summary>The view the kernel drags and snaps in, as last set.</summary>

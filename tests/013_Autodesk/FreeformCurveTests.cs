@@ -18,7 +18,7 @@ namespace Tests.FIFreeformCommonModel
         internal static TagIdType KeptEdge(Curve3d curve)
         {
             void* edge = (void*)Marshal.AllocHGlobal(8);
-            FreeformKernel.SetEdge((EDGE*)edge, curve, false);
+            FreeformKernel.SetEdge((EDGE*)edge, null, curve, false);
             return FITagUtil.Register(TagEntityKind.Edge, edge);
         }
 

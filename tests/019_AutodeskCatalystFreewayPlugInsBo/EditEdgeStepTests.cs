@@ -13,6 +13,7 @@ using Autodesk.Catalyst.Freeway.CommandFramework.HUDControls;
 using Autodesk.Catalyst.Freeway.CommandFramework.Modifiers;
 using Autodesk.Catalyst.Freeway.Components.FIRequests;
 using Autodesk.Catalyst.Freeway.Components.FITag;
+using Autodesk.Catalyst.Freeway.PlugIns.FreewayObjects.Adorners;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
 using Xunit;
 using Commands = Autodesk.Catalyst.Freeway.Components.FreewayInterfaces.Names.Commands;
@@ -33,7 +34,7 @@ namespace Tests.BodyModificationCommands
             curve.hasEndPoint(ref end);
             Edge edge = AddLine(body, start, end, false);
             edge.Curve = curve;
-            FreeformKernel.SetEdge((FreeformEdge*)FITagUtil.FIGetEdgeFromTag(EdgeTag(edge)), curve, periodicFaces);
+            FreeformKernel.SetEdge((FreeformEdge*)FITagUtil.FIGetEdgeFromTag(EdgeTag(edge)), FITagUtil.FIGetBodyFromTag(body.Tag), curve, periodicFaces);
             return edge;
         }
 
@@ -193,6 +194,19 @@ namespace Tests.BodyModificationCommands
             mApp.EventManager.MouseEvents.FireMouseMove(new MouseEventContext(mApp, null, new MouseEventArgs(MouseButtons.None, 0, 8, 0, 0)));
 
             Assert.True(interactor.HUDController.DescriptorFields.Fields.OfType<HUDEditField>().Single(f => f.PreText == "%").Owner.Display);
+        }
+
+        [Fact]
+        public void EditEdgeAdornsTheEdgesThatRunOnFromThePickedEdgeWithCurvatureContinuity()
+        {
+            FreewayBody body = AddBody(FreewayBodyType.Alias);
+            Edge edge = AddFreeformEdge(body, new LineSeg3d(Point3d.kOrigin, new Point3d(10, 0, 0)));
+            Edge onward = AddFreeformEdge(body, new LineSeg3d(new Point3d(20, 0, 0), new Point3d(10, 0, 0)));
+            AddFreeformEdge(body, new LineSeg3d(new Point3d(20, 0, 0), new Point3d(20, 10, 0)));
+            RunEditEdge();
+            Pick(edge, new Point3d(5, 0, 0));
+
+            Assert.Equal(new[] { edge, onward }, mDoc.Adorners.OfType<FreewayLineHighlightAdorner>().Select(a => a.AdornedObject.Object));
         }
     }
 }
