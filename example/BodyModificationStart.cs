@@ -58,11 +58,13 @@ namespace Example
             var component = new FreewayComponent();
             var document = new FreewayDocument { Application = application, RootComponent = component, ActiveComponent = component, MDIChild = new MDIChild() };
             document.Sheet3D.Freeway3DCreationContext.ActiveComponent = component;
-            document.Sheet3D.Scene = new Scene { TopNode = new Group(GlobalStorageProvider.Instance), View = new View() };
-            document.Sheet3D.ActiveCamera = new Camera { Direction = -Vector3d.kAxisZ, Up = Vector3d.kAxisY, Scene = document.Sheet3D.Scene };
+            // The document's model window sits in its MDI child, and the camera looks through it; the view has the window's size.
+            document.DefaultWindow = new ModelWindow { MDIChild = document.MDIChild };
+            document.DefaultWindow.Resize(new System.Drawing.Size(800, 600));
+            document.Sheet3D.Scene = new Scene { TopNode = new Group(GlobalStorageProvider.Instance), View = new View { Dimensions = document.DefaultWindow.Size } };
+            document.Sheet3D.ActiveCamera = new Camera { Direction = -Vector3d.kAxisZ, Up = Vector3d.kAxisY, Scene = document.Sheet3D.Scene, Window = document.DefaultWindow };
             document.Sheet3D.GraphicsFactory = new ModelSheetGraphicsFactory();
             document.Sheet3D.Model = new Model { ComponentDefinition = component, ComponentInstance = new ComponentInstance { Child = component } };
-            document.DefaultWindow = new ModelWindow();
             application.ActiveDocument = document;
             Application.ApplicationInstance = application;
             application.EventManager.Add(new CameraEvents(application));
@@ -90,10 +92,20 @@ namespace Example
                 string[] field = arg.Split('=');
                 string[] click = arg.Split(',');
                 double number = 0;
-                if (field.Length == 2 && !double.TryParse(field[1], NumberStyles.Float, CultureInfo.InvariantCulture, out number))
-                    Field<RibbonControlTextBox>(application, field[0]).Text = field[1];
-                else if (field.Length == 2)
-                    Field<FreewayRibbonControlSpinner>(application, field[0]).FireSpinnerValueUpdated(number);
+                if (field.Length == 2)
+                {
+                    bool isNumber = double.TryParse(field[1], NumberStyles.Float, CultureInfo.InvariantCulture, out number);
+                    RibbonControl control = isNumber ? (RibbonControl)Field<FreewayRibbonControlSpinner>(application, field[0]) : Field<RibbonControlTextBox>(application, field[0]);
+                    if (control == null)
+                    {
+                        Console.WriteLine("no field " + field[0] + " in the running command");
+                        return 1;
+                    }
+                    if (isNumber)
+                        ((FreewayRibbonControlSpinner)control).FireSpinnerValueUpdated(number);
+                    else
+                        ((RibbonControlTextBox)control).Text = field[1];
+                }
                 else if (click.Length == 2)
                     application.EventManager.MouseEvents.FireMouseClick(new MouseEventContext(application, null, new MouseEventArgs(MouseButtons.Left, 1, int.Parse(click[0]), int.Parse(click[1]), 0)));
                 else if (arg == "empty")
@@ -125,7 +137,7 @@ namespace Example
             {
                 body.Edges.Add(new Autodesk.Catalyst.Components.Body.Objects.Line { Curve = FIBodyUtility.GetEdgeSegment(edgeId), Payload = payload, ProviderInformation = new FreewayProviderInformationForEdge { mEdgeID = edgeId } });
                 // The freeform kernel knows each edge of the model by its curve.
-                FreeformKernel.SetEdge((FreeformEdge*)FITagUtil.FIGetEdgeFromTag(edgeId), FIBodyUtility.GetEdgeSegment(edgeId), false);
+                FreeformKernel.SetEdge((FreeformEdge*)FITagUtil.FIGetEdgeFromTag(edgeId), FITagUtil.FIGetBodyFromTag(body.Tag), FIBodyUtility.GetEdgeSegment(edgeId), false);
             }
             component.Bodies.Add(body);
             return body;
@@ -168,14 +180,14 @@ namespace Example
                 events.FireSelect(new SelectionEventContext(application, null, selection, document.SelectionSet));
         }
 
-        /// <summary>The ribbon field of the running command whose name ends as given, as the ribbon shows it.</summary>
+        /// <summary>The ribbon field of the running command whose name ends as given, as the ribbon shows it; null if it has none.</summary>
         private static T Field<T>(Application application, string name) where T : RibbonControl
         {
             var context = new CommandEventQueryRibbonCategoriesContext();
             application.CommandManager.FireQueryRibbonCategories(context);
             var controls = context.PageCategories.SelectMany(c => c.Pages).SelectMany(p => p.Groups).SelectMany(g => g.Controls).ToList();
             controls.AddRange(controls.OfType<RibbonPageSubGroup>().SelectMany(g => g.Controls).ToList());
-            return controls.OfType<T>().First(s => s.UniqueIdentifier.EndsWith(name));
+            return controls.OfType<T>().FirstOrDefault(s => s.UniqueIdentifier.EndsWith(name));
         }
 
         /// <summary>The name of a model object, or of the body a request holds it by, or of the object a path leads to.</summary>

@@ -10,8 +10,11 @@ using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Freeway.CommandFramework;
+using Autodesk.Catalyst.Freeway.CommandFramework.HUDControls;
+using Autodesk.Catalyst.Freeway.CommandFramework.Modifiers;
 using Autodesk.Catalyst.Freeway.Components.FIRequests;
 using Autodesk.Catalyst.Freeway.Components.FITag;
+using Autodesk.Catalyst.Freeway.PlugIns.FreewayObjects.Adorners;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
 using Xunit;
 using BodyUtil::Autodesk.Catalyst.Freeway.Components.FIBodyUtil;
@@ -31,7 +34,7 @@ namespace Tests.BodyModificationCommands
             var edge = new Edge { Curve = curve, Payload = new Payload { Body = body } };
             edge.ProviderInformation = new FreewayProviderInformationForEdge { mEdgeID = FIBodyUtility.GetCurveTag(new FINameTagDatabase(), curve) };
             body.Edges.Add(edge);
-            FreeformKernel.SetEdge((FreeformEdge*)FITagUtil.FIGetEdgeFromTag(EdgeTag(edge)), curve, periodicFaces);
+            FreeformKernel.SetEdge((FreeformEdge*)FITagUtil.FIGetEdgeFromTag(EdgeTag(edge)), FITagUtil.FIGetBodyFromTag(body.Tag), curve, periodicFaces);
             return edge;
         }
 
@@ -102,13 +105,13 @@ namespace Tests.BodyModificationCommands
         public void EditEdgeAddsAPointWhereTheCurveIsClicked()
         {
             FreewayBody body = AddBody(FreewayBodyType.Alias);
-            Edge edge = AddFreeformEdge(body, new LineSeg3d(Point3d.kOrigin, new Point3d(20, 0, 0)));
+            Edge edge = AddFreeformEdge(body, new LineSeg3d(new Point3d(0, 20, 0), new Point3d(20, 20, 0)));
             RunEditEdge();
-            Pick(edge, new Point3d(1, 0, 0));
-            Click(10, 0);
+            Pick(edge, new Point3d(1, 20, 0));
+            Click(10, 20);
 
             var add = Assert.IsType<FIEditEdgeAddPointRequestData>(EditEdgeRequest().ProcessedData.Last());
-            Assert.True(add.mNewPointPosition.isEqualTo(new Point3d(10, 0, 0), new Tol(1e-6)));
+            Assert.True(add.mNewPointPosition.isEqualTo(new Point3d(10, 20, 0), new Tol(1e-6)));
             Assert.Equal(EdgeTag(edge), add.mEdgeId);
         }
 
@@ -162,6 +165,52 @@ namespace Tests.BodyModificationCommands
             var split = Assert.IsType<FIEditEdgeSplitBodyRequestData>(EditEdgeRequest().ProcessedData.Last());
             Assert.Equal(EdgeTag(edge), split.mEdgeId);
             Assert.Equal(body.Tag, split.mBodyId);
+        }
+
+        private DragEventEndContext DragAt(int x, int y)
+        {
+            return new DragEventEndContext(mApp, null, null, null, new MouseEventContext(mApp, null, new MouseEventArgs(MouseButtons.Left, 1, x, y, 0)));
+        }
+
+        [Fact]
+        public void EditEdgeCommitsAnEndPointDraggedFromItsPlaceToWhereItIsDropped()
+        {
+            FreewayBody body = AddBody(FreewayBodyType.Alias);
+            Edge edge = AddFreeformEdge(body, new LineSeg3d(Point3d.kOrigin, new Point3d(20, 0, 0)));
+            RunEditEdge();
+            Pick(edge, new Point3d(1, 0, 0));
+            PointManipGrabHandle end = mDoc.Modifiers.OfType<PointManipModifier>().Single().GetManipulatorFromId(1);
+            end.OnDragBegin(DragAt(20, 0));
+            end.OnDragMove(DragAt(26, 0));
+            end.OnDragEnd(DragAt(26, 0));
+
+            var steps = EditEdgeRequest().ProcessedData.OfType<FIEditEdgeMovePointRequestData>().Select(m => m.mState + " " + m.mEditPointId + " " + m.mNewPosition);
+            Assert.Equal(new[] { "kStart 1 (20, 0, 0)", "kUpdateState 1 (26, 0, 0)", "kDone 1 (26, 0, 0)" }, steps);
+        }
+
+        [Fact]
+        public void EditEdgeShowsThePercentageBoxWhileTheCursorHoversOverTheSelectedEdge()
+        {
+            FreewayBody body = AddBody(FreewayBodyType.Alias);
+            Edge edge = AddFreeformEdge(body, new LineSeg3d(Point3d.kOrigin, new Point3d(20, 0, 0)));
+            var interactor = (FreewayHUDCmdInteractor)RunEditEdge();
+            Pick(edge, new Point3d(1, 0, 0));
+            mApp.EventManager.MouseEvents.FireMouseMove(new MouseEventContext(mApp, null, new MouseEventArgs(MouseButtons.None, 0, 8, 0, 0)));
+
+            Assert.True(interactor.HUDController.DescriptorFields.Fields.OfType<HUDEditField>().Single(f => f.PreText == "%").Owner.Display);
+        }
+
+        [Fact]
+        public void EditEdgeAdornsTheEdgesThatRunOnFromThePickedEdgeWithCurvatureContinuity()
+        {
+            FreewayBody body = AddBody(FreewayBodyType.Alias);
+            Edge edge = AddFreeformEdge(body, new LineSeg3d(Point3d.kOrigin, new Point3d(10, 0, 0)));
+            Edge onward = AddFreeformEdge(body, new LineSeg3d(new Point3d(20, 0, 0), new Point3d(10, 0, 0)));
+            AddFreeformEdge(body, new LineSeg3d(new Point3d(20, 0, 0), new Point3d(20, 10, 0)));
+            RunEditEdge();
+            Pick(edge, new Point3d(5, 0, 0));
+
+            Assert.Equal(new[] { edge, onward }, mDoc.Adorners.OfType<FreewayLineHighlightAdorner>().Select(a => a.AdornedObject.Object));
         }
     }
 }
