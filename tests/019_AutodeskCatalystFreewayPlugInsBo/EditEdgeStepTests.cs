@@ -210,7 +210,8 @@ namespace Tests.BodyModificationCommands
             RunEditEdge();
             Pick(edge, new Point3d(5, 0, 0));
 
-            Assert.Equal(new[] { edge, onward }, mDoc.Adorners.OfType<FreewayLineHighlightAdorner>().Select(a => a.AdornedObject.Object));
+            Assert.Equal(new[] { edge, onward }, mDoc.Adorners.OfType<FreewayLineHighlightAdorner>()
+                .Where(a => a.HighlightStyle == Autodesk.Catalyst.Components.Adorners.Adorners.HighlightAdornerStyles.Selection).Select(a => a.AdornedObject.Object));
         }
     }
 }
