@@ -53,20 +53,17 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
     }
 
     /// <summary>
-    /// Holds the committed transactions in undo steps. A multi-transaction is a step: the transactions
-    /// committed while it is open; one started inside another is a step of its own while the outer stays
-    /// open, and joins the outer's step when that ends. Undo and redo run the step's transactions' own
-    /// Undo/Redo and then call back, with those transactions, the handler handed to StartMultiTransaction
-    /// of the nearest multi-transaction around them that is still open (a running command's).
+    /// Holds the committed transactions in undo steps: a multi-transaction's step is the transactions
+    /// committed while it is innermost. Undo and redo run the step's transactions' own Undo/Redo and then
+    /// call back, with those transactions, the handler handed to StartMultiTransaction of the innermost
+    /// multi-transaction still open (a running command's).
     /// </summary>
     public partial class TransactionManager
     {
         /// <summary>An undo step, and the multi-transaction it was made in.</summary>
         private class UndoStep
         {
-            public UndoStep Outer;
             public UndoRedoEventHandler UndoRedo;
-            public bool Open;
             public readonly List<Transaction> Transactions = new List<Transaction>();
         }
 
@@ -108,7 +105,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
                 step.Transactions[i].Undo();
                 transactions.Add(step.Transactions[i]);
             }
-            CallUndoRedo(step, transactions);
+            CallUndoRedo(transactions);
         }
 
         /// <summary>Redoes the last step undone, each of its transactions by its own Redo.</summary>
@@ -126,19 +123,14 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
                 transaction.Redo();
                 transactions.Add(transaction);
             }
-            CallUndoRedo(step, transactions);
+            CallUndoRedo(transactions);
         }
 
-        private static void CallUndoRedo(UndoStep step, Transactions transactions)
+        private void CallUndoRedo(Transactions transactions)
         {
-            for (UndoStep outer = step.Outer; outer != null; outer = outer.Outer)
-            {
-                if (outer.Open && outer.UndoRedo != null)
-                {
-                    outer.UndoRedo(transactions);
-                    return;
-                }
-            }
+            UndoStep open = mOpen.FindLast(step => step.UndoRedo != null);
+            if (open != null)
+                open.UndoRedo(transactions);
         }
 
         public List<string> Calls { get; } = new List<string>();
@@ -158,27 +150,17 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
         public void StartMultiTransaction(Document document, string name, UndoRedoEventHandler undoRedo, bool flag)
         {
             UndoStep step = new UndoStep();
-            step.Outer = mOpen.Count > 0 ? mOpen[mOpen.Count - 1] : null;
             step.UndoRedo = undoRedo;
-            step.Open = true;
             mOpen.Add(step);
             Calls.Add("Start:" + name);
         }
 
-        /// <summary>Closes the open multi-transaction into a step, with the steps made inside it.</summary>
+        /// <summary>Closes the innermost multi-transaction into a step, when it holds transactions.</summary>
         public void EndMultiTransaction(UndoRedoEventHandler undoRedo)
         {
             UndoStep step = CloseMultiTransaction();
-            if (step != null)
-            {
-                foreach (UndoStep inner in mDone.FindAll(done => done.Outer == step))
-                {
-                    mDone.Remove(inner);
-                    step.Transactions.AddRange(inner.Transactions);
-                }
-                step.Transactions.Sort((a, b) => mCommitted.IndexOf(a).CompareTo(mCommitted.IndexOf(b)));
+            if (step != null && step.Transactions.Count > 0)
                 mDone.Add(step);
-            }
             Calls.Add("End");
         }
 
@@ -189,13 +171,13 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
 
         public void AbortMultiTransaction()
         {
-            Discard(CloseMultiTransaction());
+            CloseMultiTransaction();
             Calls.Add("Abort");
         }
 
         public void UndoAndDiscard(UndoRedoEventHandler undoRedo)
         {
-            Discard(CloseMultiTransaction());
+            CloseMultiTransaction();
             Calls.Add("UndoAndDiscard");
         }
 
@@ -205,22 +187,7 @@ namespace Autodesk.Catalyst.Components.Framework.Objects
                 return null;
             UndoStep step = mOpen[mOpen.Count - 1];
             mOpen.RemoveAt(mOpen.Count - 1);
-            step.Open = false;
             return step;
-        }
-
-        /// <summary>Drops a closed multi-transaction's transactions and the steps made inside it.</summary>
-        private void Discard(UndoStep step)
-        {
-            if (step == null)
-                return;
-            foreach (UndoStep inner in mDone.FindAll(done => done.Outer == step))
-            {
-                mDone.Remove(inner);
-                Discard(inner);
-            }
-            foreach (Transaction transaction in step.Transactions)
-                mCommitted.Remove(transaction);
         }
 
         public void UndoPreviewTransactions()
