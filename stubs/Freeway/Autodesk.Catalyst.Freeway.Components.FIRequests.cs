@@ -3,7 +3,8 @@
 // API. Executing does no modelling, but for the copy-body request, which has the solid kernel copy its
 // body and adds the copy, tagged, to its component; the data a request is handed (bodies, reblend faces
 // and radius) is kept so a caller can read it back, the enclosure's modifier data is read from its tools'
-// boxes, and the edit-edge request's edge points are where its own move-point steps set them.
+// boxes, and the edit-edge request's edge points are where its own move-point steps set them, and it evaluates a
+// percentage of an edge's length on the edge's curve.
 using System.Collections.Generic;
 using System;
 using Autodesk.Catalyst.Components.Body.Objects;
@@ -806,7 +807,28 @@ namespace Autodesk.Catalyst.Freeway.Components.FIRequests
         }
         public bool IsPointNumChanged() { return false; }
         public bool NeedCurveReverse(TagIdType edgeId) { return false; }
-        public void EvalByLength(TagIdType edgeId, double percentage, ref Point3d point) { }
+        /// <summary>
+        /// The point of the document's edge curve at the percentage (0 to 100) of the edge's length from its start,
+        /// the length measured through the edge's display points; the point is left as it is for an edge the
+        /// document does not hold.
+        /// </summary>
+        public void EvalByLength(TagIdType edgeId, double percentage, ref Point3d point)
+        {
+            Edge edge = Document.GetEntityFromTag(edgeId) as Edge;
+            if (edge == null || edge.Curve == null)
+                return;
+            int count = edge.PayloadIndices.Count;
+            double[] lengths = new double[count];
+            for (int i = 1; i < count; i++)
+                lengths[i] = lengths[i - 1] + edge.GetVertex(i - 1).distanceTo(edge.GetVertex(i));
+            double length = lengths[count - 1] * percentage / 100.0;
+            int segment = 1;
+            while (segment < count - 1 && lengths[segment] < length)
+                segment++;
+            double part = lengths[segment] > lengths[segment - 1] ? (length - lengths[segment - 1]) / (lengths[segment] - lengths[segment - 1]) : 0;
+            double start = edge.DisplayParameter(segment - 1);
+            point = edge.Curve.evalPoint(start + part * (edge.DisplayParameter(segment) - start));
+        }
         public void GetChangedEdges(ref List<TagIdType> edgeIds) { }
         public void GetMirroredEdge(TagIdType edgeId, ref TagIdType mirrorEdgeId, ref int mirrorType) { }
         public bool GetMirroredPoint(TagIdType edgeId, int pointId, ref TagIdType mirrorEdgeId, ref ValueType mirrorPosition, ref int mirrorPointId) { return false; }

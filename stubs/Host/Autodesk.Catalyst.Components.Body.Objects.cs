@@ -1,7 +1,8 @@
-// Stand-in for the platform's body objects (bodies with their material, and their face collections); not the
-// real API.
+// Stand-in for the platform's body objects (bodies with their material, and their face collections, and edges
+// that give their display points from their curves); not the real API.
 using System.Collections.Generic;
 using System.Collections;
+using System.Linq;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Display.Geometry;
 using Autodesk.Catalyst.Components.Interfaces.Core;
@@ -108,15 +109,30 @@ namespace Autodesk.Catalyst.Components.Body.Objects
         public Payload Payload { get; set; }
 
         /// <summary>The indices of the entity's points in its payload's tessellation.</summary>
-        public List<int> PayloadIndices { get; } = new List<int>();
+        public virtual List<int> PayloadIndices { get; } = new List<int>();
 
         /// <summary>The body the entity belongs to, from its payload.</summary>
         public Body Body { get { return Payload != null ? Payload.Body : null; } }
     }
 
-    public partial class Edge : Entity
+    /// <summary>An edge along its curve; it is drawn through points of the curve at even steps of its parameter.</summary>
+    public partial class Edge : Entity, Autodesk.Catalyst.Components.Interfaces.Display.IBaseMesh
     {
+        private const int DisplayPointCount = 33;
+
         public Curve3d Curve { get; set; }
+
+        /// <summary>One index for each display point; none without a curve.</summary>
+        public override List<int> PayloadIndices { get { return Curve == null ? new List<int>() : Enumerable.Range(0, DisplayPointCount).ToList(); } }
+
+        /// <summary>The curve's parameter at a display point.</summary>
+        public double DisplayParameter(int index) { return Curve.interval.lower + index * (Curve.interval.upper - Curve.interval.lower) / (DisplayPointCount - 1); }
+
+        /// <summary>A display point of the edge.</summary>
+        public Point3d GetVertex(int index) { return Curve.evalPoint(DisplayParameter(index)); }
+
+        /// <summary>An edge has no texture coordinates.</summary>
+        int Autodesk.Catalyst.Components.Interfaces.Display.IBaseMesh.DecalTextureCoordinatesSetCount { get { return 0; } }
     }
 
     public partial class Payload

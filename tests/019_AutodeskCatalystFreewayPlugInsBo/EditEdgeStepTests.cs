@@ -189,15 +189,24 @@ namespace Tests.BodyModificationCommands
         }
 
         [Fact]
-        public void EditEdgeShowsThePercentageBoxWhileTheCursorHoversOverTheSelectedEdge()
+        public void EditEdgeShowsThePercentageOfTheHoveredPointAndAddsAPointAtATypedPercentage()
         {
             FreewayBody body = AddBody(FreewayBodyType.Alias);
-            Edge edge = AddFreeformEdge(body, new LineSeg3d(Point3d.kOrigin, new Point3d(20, 0, 0)));
+            Edge edge = AddFreeformEdge(body, new LineSeg3d(new Point3d(0, 0, 1), new Point3d(20, 0, 1)));
             var interactor = (FreewayHUDCmdInteractor)RunEditEdge();
-            Pick(edge, new Point3d(1, 0, 0));
-            mApp.EventManager.MouseEvents.FireMouseMove(new MouseEventContext(mApp, null, new MouseEventArgs(MouseButtons.None, 0, 8, 0, 0)));
+            Pick(edge, new Point3d(1, 0, 1));
+            mApp.EventManager.MouseEvents.FireMouseMove(new MouseEventContext(mApp, null, new MouseEventArgs(MouseButtons.None, 0, 12, 0, 0)));
 
-            Assert.True(interactor.HUDController.DescriptorFields.Fields.OfType<HUDEditField>().Single(f => f.PreText == "%").Owner.Display);
+            HUDEditField percentage = interactor.HUDController.DescriptorFields.Fields.OfType<HUDEditField>().Single(f => f.PreText == "%");
+            Assert.True(percentage.Owner.Display);
+            Assert.Equal("0.4", percentage.Value);
+            interactor.HUDController.SetActiveEditField(percentage, true);
+            percentage.Value = "50";
+            bool committed;
+            interactor.HUDController.CommitEditing(out committed);
+
+            var add = Assert.IsType<FIEditEdgeAddPointRequestData>(EditEdgeRequest().ProcessedData.Last());
+            Assert.True(add.mNewPointPosition.isEqualTo(new Point3d(10, 0, 1), new Tol(1e-6)), add.mNewPointPosition.ToString());
         }
 
         [Fact]
