@@ -110,6 +110,11 @@ namespace Example
                     application.EventManager.MouseEvents.FireMouseClick(new MouseEventContext(application, null, new MouseEventArgs(MouseButtons.Left, 1, int.Parse(click[0]), int.Parse(click[1]), 0)));
                 else if (arg == "empty")
                     application.EventManager.SelectionEvents.FireEmpty(new SelectionEventContext(application, null, null, document.SelectionSet));
+                else if (!model.ContainsKey(arg))
+                {
+                    Console.WriteLine("no object " + arg + " in the model");
+                    return 1;
+                }
                 else
                     Pick(application, document, document.Sheet3D.Model.ComponentInstance, model[arg]);
             }

@@ -3,6 +3,7 @@ extern alias DWFTranslator;
 // toolkit would after reading it, and prints the geometry the import hands to the document.
 using System;
 using System.Globalization;
+using System.Linq;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Model.Objects;
 using CHoopsImporterContext = DWFTranslator::CHoopsImporterContext;
@@ -16,6 +17,12 @@ namespace Example
         /// <summary>args: dwf-import-line x1 y1 z1 x2 y2 z2</summary>
         public static int ImportLine(string[] coordinates)
         {
+            float number;
+            if (coordinates.Length != 7 || !coordinates.Skip(1).All(c => float.TryParse(c, NumberStyles.Float, CultureInfo.InvariantCulture, out number)))
+            {
+                Console.WriteLine("usage: Example dwf-import-line x1 y1 z1 x2 y2 z2");
+                return 1;
+            }
             CHoopsImporterContext* context = (CHoopsImporterContext*)Module1.AllocateMemory((uint)sizeof(CHoopsImporterContext));
             Module1.initImporterContext(context, new ModelDocument());
             Module1.setActiveImporterContext(context);

@@ -18,11 +18,21 @@ namespace Example
 			return (Char*)Marshal.StringToHGlobalUni(text);
 		}
 
+		static Int32 Usage()
+		{
+			Console.WriteLine("usage: Example pointcloud import <source> <isd> | export <isd> <target> | merge <target> <isd>... | tagbox <isd> <xmin> <ymin> <zmin> <xmax> <ymax> <zmax> <description> | copy <isd> <target>");
+			return 1;
+		}
+
 		internal static Int32 Run(String[] args)
 		{
-			if (Module1.GetPointCloudEngine() == null || args.Length < 3)
+			if (Module1.GetPointCloudEngine() == null)
 			{
 				return 2;
+			}
+			if (args.Length < (args.Length > 1 && args[1] == "tagbox" ? 10 : 4))
+			{
+				return Usage();
 			}
 			PCE_Error result;
 			switch (args[1])
@@ -64,7 +74,7 @@ namespace Example
 				result = Module1.CopyISDFile(W(args[2]), W(args[3]), null);
 				break;
 			default:
-				return 2;
+				return Usage();
 			}
 			Console.WriteLine(result);
 			return result == PCE_Error.Ok ? 0 : 1;
