@@ -45,13 +45,13 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
         }
 
         /// <summary>
-        /// Wraps the same pointer and parent, so the result shares memory with the source instead
-        /// of copying it.
+        /// Wraps the same pointer, parented to the source's owner, so the result shares memory with
+        /// the source instead of copying it.
         /// </summary>
         [SpecialName]
         protected static unsafe ArrayDouble3 op_Implicit(ArrayDouble3Base other) 
         {
-            ArrayDouble3 result = new ArrayDouble3(other._mpParent, other._array);
+            ArrayDouble3 result = new ArrayDouble3(other._mpParent ?? other, other._array);
             return result;
         }
 
