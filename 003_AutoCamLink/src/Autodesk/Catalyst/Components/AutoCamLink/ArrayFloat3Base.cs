@@ -45,13 +45,13 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
         }
 
         /// <summary>
-        /// Wraps the same pointer and parent, so the result shares memory with the source instead
-        /// of copying it.
+        /// Wraps the same pointer, with the source as parent when it has none, so the result shares
+        /// memory with the source instead of copying it and never frees it.
         /// </summary>
         [SpecialName]
         protected static unsafe ArrayFloat3 op_Implicit(ArrayFloat3Base other) 
         {
-            ArrayFloat3 result = new ArrayFloat3(other._mpParent, other._array);
+            ArrayFloat3 result = new ArrayFloat3(other._mpParent ?? other, other._array);
             return result;
         }
 
