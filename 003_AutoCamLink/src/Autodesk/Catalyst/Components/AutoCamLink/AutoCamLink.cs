@@ -796,7 +796,7 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
 		{
 			get
 			{
-				return new ArrayDouble3(this, (double*)((IntPtr)((void*)_rNative) + 584));
+				return new ArrayDouble3(this, (double*)((IntPtr)((void*)_rNative) + 896));
 			}
 		}
 
