@@ -199,32 +199,39 @@ namespace Autodesk.Catalyst.Components.Annotations.Convertor
         public int LineNumber(Size proposedSize, string text, out IList<int> lineSizes, string font, float fontSize, bool bold, bool italic, bool underline)
         {
             lineSizes = new List<int>();
-            // The control is never disposed, and reading its line data creates a window handle.
-            TextBoxEx ctrl = new TextBoxEx();
-            ctrl.Size = proposedSize;
-            ctrl.Text = text;
-            FontStyle mFontStyle = FontStyle.Regular;
-            if (bold)
+            // Reading the control's line data creates a window handle, released on dispose.
+            using (TextBoxEx ctrl = new TextBoxEx())
             {
-                mFontStyle |= FontStyle.Bold;
+                ctrl.Size = proposedSize;
+                ctrl.Text = text;
+                FontStyle mFontStyle = FontStyle.Regular;
+                if (bold)
+                {
+                    mFontStyle |= FontStyle.Bold;
+                }
+                if (italic)
+                {
+                    mFontStyle |= FontStyle.Italic;
+                }
+                if (underline)
+                {
+                    mFontStyle |= FontStyle.Underline;
+                }
+                using (Font mFont = new Font(font, fontSize, mFontStyle, GraphicsUnit.Pixel))
+                {
+                    ctrl.Font = mFont;
+                    // The line index converts each line number into a character offset; a line's
+                    // size runs up to the next line's start, so break characters are included.
+                    int mLineCount = ctrl.LineCount;
+                    for (int index = 0; index < mLineCount; index++)
+                    {
+                        int mStart = ctrl.LineIndex(index);
+                        int mLenght = (index + 1 < mLineCount) ? ctrl.LineIndex(index + 1) - mStart : ctrl.LineLength(mStart);
+                        lineSizes.Add(mLenght);
+                    }
+                    return mLineCount;
+                }
             }
-            if (italic)
-            {
-                mFontStyle |= FontStyle.Italic;
-            }
-            if (underline)
-            {
-                mFontStyle |= FontStyle.Underline;
-            }
-            ctrl.Font = new Font(font, fontSize, mFontStyle, GraphicsUnit.Pixel);
-            // The line index converts each line number into a character offset before its length
-            // is read.
-            for (int index = 0; index < ctrl.LineCount; index++)
-            {
-                int mLenght = ctrl.LineLength(ctrl.LineIndex(index));
-                lineSizes.Add(mLenght);
-            }
-            return ctrl.LineCount;
         }
         #endregion
     }
