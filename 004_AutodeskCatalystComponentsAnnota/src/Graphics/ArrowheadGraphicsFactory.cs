@@ -48,8 +48,12 @@ namespace Autodesk.Catalyst.Components.Annotations.Graphics
                 EndPoint = arrowhead.Leader.MiddlePoint;
             }
 
-            this.OcclusionID = arrowhead.Leader.Callout.OcclusionGroupID;
-            this.Color = arrowhead.Leader.Callout.LineColor;
+            var callout = arrowhead.Leader.Callout;
+            if (callout != null)
+            {
+                this.OcclusionID = callout.OcclusionGroupID;
+                this.Color = callout.LineColor;
+            }
 
             base.OnCreate(request);
         }
