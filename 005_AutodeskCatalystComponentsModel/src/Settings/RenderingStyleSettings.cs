@@ -114,6 +114,7 @@ namespace Autodesk.Catalyst.Components.Model.Settings
                         foreach (var rndStyle in document.RenderingStyleHandles)
                         {
                             if (j == FAVORITECOUNT) { break; }
+                            if (rndStyle.Style == null) { continue; }
                             m_favoriteStyles.Add(rndStyle);
                             ++j;
                         }
@@ -138,7 +139,7 @@ namespace Autodesk.Catalyst.Components.Model.Settings
                     {
                         foreach (var rndStyle in document.RenderingStyleHandles)
                         {
-                            if (!m_favoriteStyles.Contains(rndStyle))
+                            if (rndStyle.Style != null && !m_favoriteStyles.Contains(rndStyle))
                                 m_favoriteStyles.Add(rndStyle);
                             if (m_favoriteStyles.Count == FAVORITECOUNT)
                                 break;
