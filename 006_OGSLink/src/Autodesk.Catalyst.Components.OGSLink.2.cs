@@ -354,7 +354,7 @@ internal partial class Module1 {
 			tagGLYPHSET* pglyphset = ppm(hdc, hProposedFont);
 			if (pglyphset != null) {
 				*pcchActual = (int)(0);
-				if (cchSrc >= 0) {
+				if (cchSrc > 0) {
 					// The loop keeps advancing only while the original font cannot draw the
 					// current character and the proposed font can; it stops at the first character
 					// the original font covers or the proposed font lacks.
@@ -364,9 +364,9 @@ internal partial class Module1 {
 							break;
 						}
 						*pcchActual = (int)(i + 1);
-						// The count is compared against cchSrc only after the increment, so the
-						// scan can read index cchSrc before stopping.
-						if (*pcchActual > cchSrc) {
+						// The count is compared against cchSrc after the increment, so the scan
+						// stops before reading past the source.
+						if (*pcchActual >= cchSrc) {
 							break;
 						}
 					}
