@@ -440,7 +440,7 @@ internal partial class Module1 {
     internal static unsafe float qyx(OGS.Objects.SharedMatrix* invProj, OGS.oh* targetSize) {
         var firstOffset = utq(invProj);
         var firstSum = (float)(utp(invProj) + firstOffset);
-        var secondOffset = utq(invProj);
+        var secondOffset = vbp(invProj);
         var secondSum = (float)(uum(invProj) + secondOffset);
         var scale = (double)uub(invProj);
         double depth = vbo(invProj);
