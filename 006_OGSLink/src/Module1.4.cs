@@ -608,11 +608,14 @@ internal unsafe partial class Module1
             // The clone is built around the same proxy source as this item.
             clone = AttributeProxyRenderItem_Construct(memory, ProxySourceHandle_Get((OGS.Objects.ProxySourceHandle*)((byte*)item + 8)));
         }
-        *(float*)((byte*)item + 24) = *(float*)((byte*)clone + 32);
-        CopyBox((OGS.Objects._Box2*)((byte*)item + 28), (OGS.Objects._Box2*)((byte*)clone + 36));
-        // The returned pointer is the IClone view, eight bytes into the object. It is not
-        // null-checked when the allocation fails.
-        return (OGS.Objects.IClone*)((byte*)clone + 8);
+        if (clone != null)
+        {
+            *(float*)((byte*)clone + 32) = *(float*)((byte*)item + 32);
+            CopyBox((OGS.Objects._Box2*)((byte*)clone + 36), (OGS.Objects._Box2*)((byte*)item + 36));
+        }
+        // The returned pointer is the IClone view, eight bytes into the object, or null if the
+        // allocation failed.
+        return (OGS.Objects.IClone*)(clone != null ? (byte*)clone + 8 : null);
     }
 
     internal static OGS.Objects.IClone* AttributeAgent_Clone(Link.AttributeAgent* agent)
