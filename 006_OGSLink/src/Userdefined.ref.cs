@@ -138,10 +138,13 @@ internal partial class Module1
                 ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&DeleteNative), (void*)memory);
             }
         }
-        // These are the source's color and effect slots at bytes 24 and 40, written into the
+        // These are the source's color and effect slots at bytes 32 and 48, copied into the
         // clone's bytes 32 and 48.
-        AssignColor((OGS.Color4d*)((nint)item + 24), (OGS.Color4d*)((nint)result + 32));
-        AssignEffectInstance((OGS.Objects.RefCountPtr<OGS.Devices.SolidEffectInstance>*)((nint)item + 40), (OGS.Objects.RefCountPtr<OGS.Devices.SolidEffectInstance>*)((nint)result + 48));
+        if (result != null)
+        {
+            AssignColor((OGS.Color4d*)((nint)result + 32), (OGS.Color4d*)((nint)item + 32));
+            AssignEffectInstance((OGS.Objects.RefCountPtr<OGS.Devices.SolidEffectInstance>*)((nint)result + 48), (OGS.Objects.RefCountPtr<OGS.Devices.SolidEffectInstance>*)((nint)item + 48));
+        }
         // The IClone view of the item begins 8 bytes into the object, so the returned pointer is
         // offset by 8 rather than being the allocation start.
         return result == null ? null : (OGS.Objects.IClone*)((nint)result + 8);
@@ -265,12 +268,12 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Only the id pointer is stored here; the node argument is never written, so the second word
-    /// keeps whatever it held before.
+    /// The id pointer is stored in the first word and the node pointer in the second word.
     /// </summary>
     internal static unsafe IdNodePair* ConstructIdNodePair(IdNodePair* p, OGS.Objects.UString* pId, OGS.Objects.ISpatialNode* pNode)
     {
         *((int*)(p)) = (int)pId;
+        *((int*)((nint)p + 4)) = (int)pNode;
         return p;
     }
 
