@@ -101,8 +101,10 @@ namespace Autodesk.Catalyst.Freeway.Components.FIRequests
         /// </summary>
         public void Clear()
         {
-            // This hides the base Clear instead of overriding it, and leaves the face map, body
-            // list, thicknesses and vent type as they are.
+            // This hides the base Clear instead of overriding it, and leaves the thicknesses and
+            // vent type as they are.
+            mBodyFaceListMap.Clear();
+            mBodyList.Clear();
             base.Clear();
         }
 
