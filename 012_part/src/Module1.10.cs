@@ -465,15 +465,15 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Leaves the one-byte put-back buffer and restores the saved read area as fully consumed, so
-    /// the next read refills it.
+    /// Leaves the one-byte put-back buffer and restores the saved read area, with reading resuming
+    /// at its saved begin.
     /// </summary>
     internal static unsafe void ResetStreamBuffer(std.StdFileStream* c)
     {
         if ((nint)GetReadBegin((std.StdStreamBuffer*)c) == (nint)c + 72)
         {
             sbyte* savedEnd = (sbyte*)*(int*)((nint)c + 64);
-            SetReadArea((std.StdStreamBuffer*)c, (sbyte*)*(int*)((nint)c + 60), savedEnd, savedEnd);
+            SetReadArea((std.StdStreamBuffer*)c, (sbyte*)*(int*)((nint)c + 60), (sbyte*)*(int*)((nint)c + 60), savedEnd);
         }
     }
 
