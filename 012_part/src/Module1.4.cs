@@ -515,10 +515,13 @@ internal partial class Module1
 
     internal static unsafe NodePointer* AssignNodeHandle(NodePointer* target, NodePointer* source)
     {
-        // The handle already in target is overwritten here. The source keeps its own handle, and
-        // target receives a newly allocated one to the same object.
+        // The handle already in target is released once the new one exists. The source keeps its
+        // own handle, and target receives a newly allocated one to the same object.
         GCHandle sourceHandle = (GCHandle)new IntPtr(*(int*)source);
-        *(void**)target = ((IntPtr)GCHandle.Alloc(sourceHandle.Target)).ToPointer();
+        void* newHandle = ((IntPtr)GCHandle.Alloc(sourceHandle.Target)).ToPointer();
+        GCHandle oldHandle = (GCHandle)new IntPtr(*(int*)target);
+        oldHandle.Free();
+        *(void**)target = newHandle;
         return target;
     }
 
@@ -612,7 +615,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool IteratorEquals(std.IteratorPosition* position, std.IteratorPosition* _Right)
     {
-        return *(int*)position != *(int*)_Right;
+        return *(int*)position == *(int*)_Right;
     }
 
     internal static unsafe void ConstructInstanceAt(std.InstanceAllocator* _Alval, DWFInstance** _Pdest, DWFInstance** _Src)
