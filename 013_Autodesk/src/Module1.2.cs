@@ -263,7 +263,7 @@ internal partial class Module1
 	{
 		// The header node pointer is stored at offset 4 of the tree object; the link is read from
 		// that header, not from the tree itself.
-		return (EdgeNodeList._Node**)(*(int*)((byte*)self + 4) + 8);
+		return (EdgeNodeList._Node**)(*(int*)((byte*)self + 4));
 	}
 
 	internal static unsafe EdgeNodeList._Node** GetTreeHeaderParentLink(EdgeList* self)
