@@ -2628,10 +2628,10 @@ internal unsafe partial class Module1
 						}
 						catch (OutOfMemoryException)
 						{
-							// If the larger reallocation fails, a second attempt adds only 8 bytes
-							// while the count grows by 4 slots. The count then runs ahead of the
+							// If the larger reallocation fails, a second attempt adds only 16 bytes
+							// while the count grows by 4 slots. The count then matches the
 							// real buffer size.
-							IntPtr reallocated = Marshal.ReAllocHGlobal(new IntPtr(begin), new IntPtr((Int32)(*__pexit_list_size * 4u + 8u)));
+							IntPtr reallocated = Marshal.ReAllocHGlobal(new IntPtr(begin), new IntPtr((Int32)(*__pexit_list_size * 4u + 16u)));
 							// The end pointer is shifted by how far the block moved, so it keeps
 							// the same offset from the new begin.
 							end = (delegate*<void>*)((Byte*)end + ((Byte*)reallocated.ToPointer() - (Byte*)begin));
