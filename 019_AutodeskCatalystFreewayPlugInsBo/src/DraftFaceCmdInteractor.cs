@@ -948,11 +948,11 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                     }
 
                     // The whole pick is dropped, so clicking any face of a chain clears that chain
-                    // entirely. A pick with no chain stays in the list.
+                    // entirely.
                     pdFace.TangentFaces = null;
-
-                    this.mUserPickFaces.Remove(pdFace);
                 }
+
+                this.mUserPickFaces.Remove(pdFace);
             }
         }
 
@@ -1813,9 +1813,9 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                 boundingPlane = workGeom.Location.transformBy(fo.NetTransformation) as BoundedPlane;
             }
 
-            // Faces are drawn at 0.3 of their bounded size about the centre; work planes get a
-            // factor of 0.0.
-            var scaleFactor = (workGeom == null) ? 0.3 : 0.0;
+            // Faces are drawn at 0.3 of their bounded size about the centre; work planes keep
+            // their own size.
+            var scaleFactor = (workGeom == null) ? 0.3 : 1.0;
             var scalingPoint = boundingPlane.Center;
             boundingPlane = boundingPlane.scaleBy(scaleFactor, scalingPoint) as BoundedPlane;
 
