@@ -182,9 +182,9 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                 mEditBodyId = latestEditBody;
                 mRequest.SetEditBody(mEditBody);
 
-                // The twin is looked up here only while none is known;
+                // The twin is looked up here for the newly selected edge;
                 // CreateTwinPointManipGrabHandles looks it up again later.
-                if (mRequest.IsSymmetryOn() && mRequest.HasMirrorPlane() && null == mTwinEditEdgeId)
+                if (mRequest.IsSymmetryOn() && mRequest.HasMirrorPlane())
                 {
                     mRequest.GetMirroredEdge(mEditEdgeId, ref mTwinEditEdgeId, ref mMirrorType);
                 }
