@@ -939,6 +939,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             {
                 ToggleVisibilityRequest tvr = new ToggleVisibilityRequest( doc, mSelectedWPPathObj );
                 doc.ProcessChangeRequest( tvr, ref status );
+                mSelectedWPPathObj = null;
             }
 
             if ( mIsEnding )
