@@ -488,7 +488,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                 Point3d edgeMidPointInModel = FIBodyUtility.GetEdgeMidPoint(edgeInformation.mEdgeId);
                 List<Point3d> snapPoints = new List<Point3d>();
                 // The edge midpoint is the only snap point offered.
-                snapPoints.Add(edgeMidPointInModel);
+                snapPoints.Add(mNetTransformation * edgeMidPointInModel);
                 dataForPointOnPathModifier.mSnapPoints = snapPoints;
                 nextPosCmdState.SetDataForModifier(dataForPointOnPathModifier);
 
