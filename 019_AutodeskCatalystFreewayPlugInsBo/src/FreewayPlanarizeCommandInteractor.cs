@@ -1125,8 +1125,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
         /// <summary>
         /// Turns a picked face or work plane into a plane. Planar faces use their stored plane.
         /// Cylindrical and conical faces use the tangent plane at the pick point, converted into
-        /// body space first. Any other object leaves the plane null, and with applyPathTransform
-        /// set that null is dereferenced.
+        /// body space first. Any other object leaves the plane null, and null is returned.
         /// </summary>
         private static BoundedPlane GetPlane(PathedObject pObj,
             Autodesk.Catalyst.Components.Display.Common.PickItem pickItem,
@@ -1167,7 +1166,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                     planeFace = wp.Location;
                 }
 
-                if (applyPathTransform)
+                if (applyPathTransform && planeFace != null)
                     return (planeFace.transformBy(path.NetTransformation)) as BoundedPlane;
                 return planeFace;
             }
@@ -1705,7 +1704,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                     }
 
                     mPlane = GetPlane(selSet[0], pickItem, true);
-                    if (mEditEdgeId != null)
+                    if (mEditEdgeId != null && mPlane != null)
                     {
                         mPlanarizeRequest.SetPlaneNormal(mPlane.normal);
                         UpdateViewDirection();
