@@ -153,7 +153,12 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                     // matrix.
                     ExecuteScaleSketchRequest(e as Sketch, lOccPath,                        
                         GetScaleCenter(lOccPath), preview, ref status);
-                }                
+                }
+                else if (e is WorkGeometry)
+                {
+                    ExecuteScaleWorkGeometryRequest(e as WorkGeometry, lOccPath,
+                        preview, ref status);
+                }
             }
 
             Document.Draw();
@@ -745,6 +750,13 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
 
                     if (lSketchList.Contains(lSk))
                         return true;                    
+                }
+                else if (targetObj is WorkGeometry)
+                {
+                    // The instance's scale already takes the work features of its definition.
+                    FreewayOccurrencePath lOccPath2 = (FreewayOccurrencePath)GetPathObjectByEntityFromMap(targetObj);
+                    if (lOccPath2.Contains(lOccPath))
+                        return true;
                 }
             }
 
