@@ -84,10 +84,9 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             {
                 queryCtx.AddInterest(new CtxMenuCmdInfo(this.UniqueIdentifier));
             }
-            else if (po.Object is Mesh)
+            else if (po.Object is Face || po.Object is Mesh)
             {
-                // A face is only reached here when the object passed the Mesh test above; in that
-                // case it is offered only if its body is a surface body.
+                // A face is offered only if its body is a surface body.
                 Face f = po.Object as Face;
                 if (f != null && f.Payload.Body is FreewayBody)
                 {

@@ -263,11 +263,14 @@ namespace Tests.BodyModificationCommands
             var query = new CtxMenuCmdQuery(new List<PathedObject> { new PathedObject(instance) });
             CtxMenuManager.FireCtxMenuCmdQuery(query);
             Assert.Contains(query.Interests, i => i.CommandIdentifier == Commands.MaterialCommand);
-            query = new CtxMenuCmdQuery(new List<PathedObject> { new PathedObject(new Face()) });
+            FreewayBody body = AddBody(FreewayBodyType.Extruded);
+            query = new CtxMenuCmdQuery(new List<PathedObject> { new PathedObject(AddPlanarFace(body, Point3d.kOrigin, Vector3d.kAxisZ)) });
             CtxMenuManager.FireCtxMenuCmdQuery(query);
             Assert.DoesNotContain(query.Interests, i => i.CommandIdentifier == Commands.MaterialCommand);
+            query = new CtxMenuCmdQuery(new List<PathedObject> { new PathedObject(AddPlanarFace(AddBody(FreewayBodyType.SurfaceBody), Point3d.kOrigin, Vector3d.kAxisZ)) });
+            CtxMenuManager.FireCtxMenuCmdQuery(query);
+            Assert.Contains(query.Interests, i => i.CommandIdentifier == Commands.MaterialCommand);
 
-            FreewayBody body = AddBody(FreewayBodyType.Extruded);
             var steel = new ProteinMaterial(mDoc.ProteinMaterials, "Steel", null);
             body.ProteinMaterial = steel;
             mApp.ControlManager.ControlContexts.Add(new ControlContext("FreewayBodyModificationCommandsPlugIn"));
