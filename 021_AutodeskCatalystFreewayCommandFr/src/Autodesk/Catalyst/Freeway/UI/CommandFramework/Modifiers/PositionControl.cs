@@ -210,7 +210,7 @@ namespace Autodesk.Catalyst.Freeway.UI.CommandFramework.Modifiers
         void hudEvents_OnValidateEditValue(HUDEditEventContext context)
         {
             HUDEditField hudEditField = context.EditField as HUDEditField;
-            if (hudEditField != null)
+            if (hudEditField != null && hudEditField == mEditField)
             {
                 double inputValue;
                 double doubleValue;
@@ -233,7 +233,7 @@ namespace Autodesk.Catalyst.Freeway.UI.CommandFramework.Modifiers
                         }
                     }
                 }
-                // The event is marked handled for any HUDEditField, whether or not its text
+                // The event is marked handled for this control's field, whether or not its text
                 // parsed.
                 context.Handled = true;
             }
@@ -251,8 +251,8 @@ namespace Autodesk.Catalyst.Freeway.UI.CommandFramework.Modifiers
                     if (mEditField.GetValue(out doubleValue))
                     {
                         mInputPositionCommandState.EditValueChanged(doubleValue, this);
+                        mValue = doubleValue;
                     }
-                    mValue = doubleValue;
 
                 }
                 context.Handled = true;
