@@ -441,12 +441,12 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
             else if (list1Curve.EntityType == Entity3dType.kCircArc3d)
             {
                 CircArc3d circArcTemp = list1Curve as CircArc3d;
-                // For an arc, the tangent is taken as the center-to-end direction crossed with the
-                // arc normal. For example, with center at the origin, normal +Z and the end at
-                // (1,0,0): X × Z = (0,-1,0).
+                // For an arc, the tangent is taken as the arc normal crossed with the
+                // center-to-end direction. For example, with center at the origin, normal +Z and the end at
+                // (1,0,0): Z × X = (0,1,0).
                 Vector3d tempRadius = end - circArcTemp.center;
                 Vector3d radiusDir = tempRadius.normal();
-                tangent = radiusDir.crossProduct(circArcTemp.normal);
+                tangent = circArcTemp.normal.crossProduct(radiusDir);
             }
             else if (list1Curve.EntityType == Entity3dType.kEllipArc3d)
             {
@@ -456,7 +456,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
                 // perpendicular to the center-to-end direction within that plane.
                 Vector3d ellipNormal = majorDir.crossProduct(tempEllip.minorAxisDir);
                 Vector3d radiusDir = (end - tempEllip.center).normal();
-                tangent = radiusDir.crossProduct(ellipNormal);
+                tangent = ellipNormal.crossProduct(radiusDir);
             }
             else if (list1Curve.EntityType == Entity3dType.kNurbCurve3d)
             {
@@ -501,7 +501,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
             else if (inputCurve.EntityType == Entity3dType.kCircArc3d)
             {
                 CircArc3d circArcTemp = inputCurve as CircArc3d;
-                Vector3d v1 = circArcTemp.refVec;
+                Vector3d v1 = (start - circArcTemp.center).normal();
 
                 Vector3d tempRadius = inputPoint - circArcTemp.center;
                 Vector3d v2 = tempRadius.normal();
@@ -509,12 +509,12 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
                 Vector3d tempEndVec = (end - circArcTemp.center).normal();
 
                 // Both angles are measured about the arc normal. The first piece sweeps from
-                // refVec to the split point; the second starts at the split direction and runs to
+                // the start direction to the split point; the second starts at the split direction and runs to
                 // the old end.
                 double angle1 = v1.angleTo(v2, circArcTemp.normal);
                 double angle2 = v2.angleTo(tempEndVec, circArcTemp.normal);
 
-                firstCurve = new CircArc3d(circArcTemp.center, circArcTemp.normal, circArcTemp.refVec, circArcTemp.radius, 0, angle1);
+                firstCurve = new CircArc3d(circArcTemp.center, circArcTemp.normal, v1, circArcTemp.radius, 0, angle1);
                 secondCurve = new CircArc3d(circArcTemp.center, circArcTemp.normal, v2, circArcTemp.radius, 0, angle2);
             }
             else if (inputCurve.EntityType == Entity3dType.kEllipArc3d)
