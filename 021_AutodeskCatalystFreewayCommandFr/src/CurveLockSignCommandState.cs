@@ -202,7 +202,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
         {
             if (mGlyph != null)
             {
-                mGlyph.Active = false;
+                HideGlyph();
             }
             else
             {
