@@ -749,8 +749,8 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
 
         /// <summary>
         /// Makes one entry the active one. Listeners get DeActiveOtherProfiles before the active
-        /// entry changes. The handlers added here are removed only in
-        /// DeActivateCurrentActivatedProfile.
+        /// entry changes. The handlers added here are removed when another entry is activated or
+        /// in DeActivateCurrentActivatedProfile.
         /// </summary>
         private void ActivateProfile(ProfileUIData profile, bool createFlyOutGlyph)
         {
@@ -761,8 +761,15 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
             FireCommandStateEvent(evtArgs);
 
 
-            // The previous active entry's handlers are not removed here; that is done only by
-            // DeActivateCurrentActivatedProfile.
+            // The previous active entry loses its highlight and handlers; its glyph stays enabled
+            // so that a click can activate it again.
+            if (mActiveProfile != null)
+            {
+                mActiveProfile.Glyph.SetImages(FreewayResource.SelectableDefImg, FreewayResource.SelectableDefImg);
+                mActiveProfile.Glyph.OnFlyOutItemSelected -= glyph_OnFlyOutItemSelected;
+                mActiveProfile.Glyph.OnTextBoxValueChanged -= glyph_OnTextBoxValueChanged;
+                mActiveProfile.Glyph.OnTextBoxValueChangeValidQuery -= glyph_OnTextBoxValueChangeQuery;
+            }
             mActiveProfile = profile;
                 
 
