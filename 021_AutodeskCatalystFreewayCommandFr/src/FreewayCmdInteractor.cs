@@ -1024,9 +1024,10 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
             {
                 (Document as FreewayDocument).ShowErrorGlyph(stat);
                 OnCommitStepFailed();
-                // On error, the step transaction is aborted, and the preview-step flag stays set
-                // to the aborted transaction.
+                // On error, the step transaction is aborted, and the preview-step flag is cleared
+                // with it.
                 Application.TransactionManager.AbortMultiTransaction();
+                mbPreviewStepStarted = false;
             }
             else
             {
