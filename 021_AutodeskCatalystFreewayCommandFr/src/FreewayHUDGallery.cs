@@ -180,9 +180,9 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
                 foreach (RibbonControlGalleryItem item in mGalleryGroup.Items)
                 {
 
-                    // Tag.Equals is called on each item's tag, so every item must have a non-null
-                    // parameter for this search to work.
-                    if (item.Tag.Equals(tag))
+                    // Each item's tag is compared with object.Equals, so items with a null
+                    // parameter are handled as well.
+                    if (object.Equals(item.Tag, tag))
                     {
                         mGallery.SelectedItem = item;
                         break;
