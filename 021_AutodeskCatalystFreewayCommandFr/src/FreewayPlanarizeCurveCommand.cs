@@ -342,7 +342,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
 
             GlyphStruct glyphStruct = new GlyphStruct(mToolTipIdentifier, glyphImg
                                                       , mouseOverImg, glyphImg,
-                                                      Point3d.kOrigin);
+                                                      mGlyphPosition);
             mGlyph = new FreewayGlyph(mApplication, glyphStruct);
             mGlyph.GlyphPositionType = Glyph.GlyphPositionTypeEnum.GlyphDefinedByVertex;
 
