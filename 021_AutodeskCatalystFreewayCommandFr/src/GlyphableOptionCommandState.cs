@@ -305,9 +305,8 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
                 if (context.GlyphFlyoutID == null) // this should not happen..
                     return;
 
-                // Selecting a different option sets it and refreshes the icons. Afterwards the
-                // selection equals the flyout id, so the retained event below also fires on this
-                // same click.
+                // Selecting a different option sets it and refreshes the icons. The retained event
+                // below fires only when the clicked option was already the selected one.
                 if ((mSelectedOption == null) || (SelectedOption != context.GlyphFlyoutID))
                 {
                     // manually select item.
@@ -322,7 +321,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
                 // if the retained state, fire the click option again even though clicking on same option is not desired for 
                 // automatic mode. (due to possibility this may cause infinite loop).
 
-                if ((mSelectedOption != null) && (SelectedOption == context.GlyphFlyoutID))
+                else if ((mSelectedOption != null) && (SelectedOption == context.GlyphFlyoutID))
                 {
                     // if we clicked on the right option state the corresponds to the current selected, then it accepted..
                     FireCommandStateEvent(new OptionCommandStateEventArgs(OptionCommandStateEventArgs.ContextArgs.OptionRetained));
@@ -470,8 +469,8 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
         {
 
             base.ClearCommandStateOptions();
-            // Both the struct and the glyph are dropped without deactivating the glyph or removing
-            // it from the place manager.
+            // The glyph is hidden, then both the struct and the glyph are dropped.
+            HideGlyph();
             mGlyphStruct = null;
             mGlyph = null;
         }
