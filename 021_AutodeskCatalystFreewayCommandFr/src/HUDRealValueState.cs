@@ -31,9 +31,12 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
             set
             {
                 mUnitType = value;
-                // Also writes to the HUD's currently active field. This state's own field takes
+                // Also writes to this state's own field when it exists. A field created later takes
                 // mUnitType when Activate creates it.
-                HUDController.ActiveEditField.UnitType = value;
+                if (mEditField != null)
+                {
+                    mEditField.UnitType = value;
+                }
             }
         }
         
