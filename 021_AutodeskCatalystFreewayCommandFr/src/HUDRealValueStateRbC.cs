@@ -42,9 +42,9 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
             set
             {
                 mUnitType = value;
-                // The unit is pushed to whatever edit field is active on the HUD, which may not be
-                // this state's own field.
-                HUDController.ActiveEditField.UnitType = value;
+                // The unit is pushed to this state's own edit field, when one exists.
+                if (mEditField != null)
+                    mEditField.UnitType = value;
                 UpdateHUDEditField();
                 if (mRibbonSpinner != null)
                     mRibbonSpinner.UnitType = value;
@@ -301,10 +301,10 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
                     Double value = 0.0;
                     if (mEditField.GetValue(out value))
                     {
-                        // Value is assigned even when GetValue failed, in which case it is 0.0.
+                        // Value is assigned only when GetValue succeeded.
                         FireCommandStateEvent(new RealValueCommandStateEventArgs(RealValueCommandStateEventArgs.RealValueChangeContext.ValueChanging, value));
+                        this.Value = value;
                     }
-                    this.Value = value;
                 }
                 context.Handled = true;
             }
