@@ -259,8 +259,8 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
             return;
          }
 
-         // Passing true takes the resume path, so activation only happens if mWasActive is set.
-         Activate(true);
+         // A click is a fresh activation, not a resume.
+         Activate(false);
          UpdateRibbonControl();
          // Listeners learn of the click through this event.
          FireCommandStateEvent(new InterferenceResultCommandStateEventArgs());
