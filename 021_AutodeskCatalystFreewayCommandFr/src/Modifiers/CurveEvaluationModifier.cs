@@ -552,9 +552,14 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
                     curvatureComponent.OnModifierComponentEvent -= ModifierComponentEventSink;
                     removeList.Add(curvatureComponent);
 
-                    // Only removes the map entry if edgeId is itself a key. Removing a G2
-                    // neighbour leaves the selected edge's entry in place.
-                    mEdgeIds.Remove(edgeId);
+                    // Removes the map entry of the selected edge whose G2 list this component shares.
+                    foreach (var pair in new List<KeyValuePair<TagIdType, List<TagIdType>>>(mEdgeIds))
+                    {
+                        if (pair.Value == curvatureComponent.AllG2ConnectedEdgeIds)
+                        {
+                            mEdgeIds.Remove(pair.Key);
+                        }
+                    }
                 }
             }
 
