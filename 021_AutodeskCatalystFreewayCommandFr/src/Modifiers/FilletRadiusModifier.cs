@@ -143,9 +143,9 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
             this.mDisplayScaleFactor = dataForModifier.mDisplayScalingFactor;
 
             this.mDistanceGrabHandle.SetPositionAndDirection(point, normal);
-            // This raw value holds only for the non-in-line types. The in-line branch below
+            // This offset from InitRadius holds only for the non-in-line types. The in-line branch below
             // overwrites it.
-            this.mDistanceGrabHandle.DraggedDistance = dataForModifier.mDistance;
+            this.mDistanceGrabHandle.DraggedDistance = dataForModifier.mDistance - dataForModifier.mFilletInitRadius;
             this.mDistanceGrabHandle.LeadingReference = dataForModifier.mLeadingReference;
 
             // This writes the field directly, so BiDirectionalChange keeps its earlier setting.
