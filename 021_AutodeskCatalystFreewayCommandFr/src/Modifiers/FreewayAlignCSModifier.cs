@@ -225,8 +225,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
                         }
                         else if (surf is Math.Cylinder)
                         {
-                            FreewayProviderInformationForFace freewayFaceId = face.ProviderInformation as FreewayProviderInformationForFace;
-                            Math.Cylinder cylinder = Freeway.Components.FIBodyUtil.FIBodyUtility.GetSurface(freewayFaceId.mFaceID) as Math.Cylinder;
+                            Math.Cylinder cylinder = surf as Math.Cylinder;
                             Math.Line3d cylAxis = new Math.Line3d(cylinder.origin, cylinder.axisOfSymmetry);
                             occFaceNormal = cylAxis.direction;
                         }
