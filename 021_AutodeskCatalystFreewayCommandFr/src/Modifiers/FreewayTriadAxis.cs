@@ -577,9 +577,12 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
                     // dividing its length by the cosine to the drag axis gives the travel along
                     // the axis, and a negative cosine makes it negative. With a 10 unit offset at
                     // 60 degrees to the axis, the scale is 0.5 and the drag is 20. A zero-length
-                    // offset has no unit vector, so the division has no defined result.
-                    double scale = mDirection.normal().dotProduct(diff.normal());
-                    dragDistance = diff.length() / scale;
+                    // offset has no unit vector, so it leaves the drag at 0.
+                    if (!diff.isZeroLength())
+                    {
+                        double scale = mDirection.normal().dotProduct(diff.normal());
+                        dragDistance = diff.length() / scale;
+                    }
                 }
                 else if (sel.SnapSource is Cylinder)
                 {
@@ -596,8 +599,11 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
                     var diff = srcLine1.closestPointTo(tgt.pointOnPlane) - targetPlane.pointOnPlane;
                     // Same cosine scaling as the plane-to-plane case. The travel is from the
                     // tangent plane to the target plane, measured along the drag axis.
-                    double scale = mDirection.normal().dotProduct(diff.normal());
-                    dragDistance = diff.length() / scale;
+                    if (!diff.isZeroLength())
+                    {
+                        double scale = mDirection.normal().dotProduct(diff.normal());
+                        dragDistance = diff.length() / scale;
+                    }
                 }
                 else if (sel.SnapSource is Point3d)
                 {
@@ -610,8 +616,11 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
                     var srcLine1 = new Line3d(virtPlane.pointOnPlane, virtPlane.normal);
                     var diff = srcLine1.closestPointTo(tgt.pointOnPlane) - virtPlane.pointOnPlane;
 
-                    double scale = mDirection.normal().dotProduct(diff.normal());
-                    dragDistance = diff.length() / scale;
+                    if (!diff.isZeroLength())
+                    {
+                        double scale = mDirection.normal().dotProduct(diff.normal());
+                        dragDistance = diff.length() / scale;
+                    }
                 }
             }
             else if (sel.SnapTarget is Cylinder)
@@ -662,8 +671,11 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
                         // the other cases.
                         Vector3d vectorToPlane = srcPlaneAsLine.closestPointTo(bouncingPlane.pointOnPlane) - srcPlane.pointOnPlane;
 
-                        double scale = mDirection.normal().dotProduct(vectorToPlane.normal());
-                        dragDistance = vectorToPlane.length() / scale;
+                        if (!vectorToPlane.isZeroLength())
+                        {
+                            double scale = mDirection.normal().dotProduct(vectorToPlane.normal());
+                            dragDistance = vectorToPlane.length() / scale;
+                        }
                     }
                     else
                     {
@@ -767,8 +779,11 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
                     var tmpTargetPlane = new Plane(refAxisOrigin, srcPlane.normal);
 
                     var vectorToPlane = srcLine.closestPointTo(tmpTargetPlane.pointOnPlane) - srcPlane.pointOnPlane;
-                    double scale = mDirection.normal().dotProduct(vectorToPlane.normal());
-                    dragDistance = vectorToPlane.length() / scale;
+                    if (!vectorToPlane.isZeroLength())
+                    {
+                        double scale = mDirection.normal().dotProduct(vectorToPlane.normal());
+                        dragDistance = vectorToPlane.length() / scale;
+                    }
                 }
             }
             else if (sel.SnapTarget is Torus)
@@ -784,8 +799,11 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
                     var targetPlane = new Plane((sel.SnapTarget as Torus).Center, fromPlane.normal);
 
                     var vectorToPlane = fromLine.closestPointTo(targetPlane.pointOnPlane) - fromPlane.pointOnPlane;
-                    double scale = mDirection.normal().dotProduct(vectorToPlane.normal());
-                    dragDistance = vectorToPlane.length() / scale;
+                    if (!vectorToPlane.isZeroLength())
+                    {
+                        double scale = mDirection.normal().dotProduct(vectorToPlane.normal());
+                        dragDistance = vectorToPlane.length() / scale;
+                    }
                 }
             }
             // The handle is only redrawn when the distance changes. Repeated pre-selection of the
