@@ -223,6 +223,12 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
                     point = cmpm.Point3d.kOrigin;
                     goodOccurences.TryGetValue(occID, out point);
                     AddOccurance(occID, point);
+                    if (supressedIds != null && supressedIds.Contains(occID))
+                    {
+                        OccurrenceInfo newInfo = mOccurrenceInfoList[mOccurrenceInfoList.Count - 1];
+                        newInfo.CanBeSuppress = false;
+                        newInfo.Glyph.SetNewIcons(UI.CommandFramework.PlugIn.Statics.UnSuppressPatternImage, UI.CommandFramework.PlugIn.Statics.UnSuppressPatternImage);
+                    }
                 }
                 
             }
