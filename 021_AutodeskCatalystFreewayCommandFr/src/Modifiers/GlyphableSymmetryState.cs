@@ -159,7 +159,14 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
         public Glyph.GlyphPositionTypeEnum GlyphPositionType
         {
             get { return mGlyphPositionType;}
-            set { mGlyphPositionType = value;}
+            set
+            {
+                mGlyphPositionType = value;
+                if (mGlyph != null)
+                {
+                    mGlyph.GlyphPositionType = mGlyphPositionType;
+                }
+            }
         }
                 
         public void GlyphTemporaryShift(int xShift, int yShift)
