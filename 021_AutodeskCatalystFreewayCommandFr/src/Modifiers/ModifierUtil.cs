@@ -57,7 +57,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
             // is kept.
             if ((inputCurve is EllipArc3d))
             {
-                if (curveDomain.lower >= curveParam || (curveParam >= curveDomain.upper &&
+                if (curveDomain.lower > curveParam || (curveParam >= curveDomain.upper &&
                     Interval.adjustPeriod2PI(curveDomain.lower) > Interval.adjustPeriod2PI(curveDomain.upper)))
                 {
                     curveParam += 2 * System.Math.PI;
