@@ -540,7 +540,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
                             ang = 2.0 * System.Math.PI;
                         }
 
-                        CircArc3d newArc = new CircArc3d(arc.center, normal, arc.refVec, arc.radius, arc.startAng, ang);
+                        CircArc3d newArc = new CircArc3d(arc.center, normal, arc.refVec, arc.radius, arc.startAng, arc.startAng + ang);
                         path.Add(newArc);
                         break;
                     }
