@@ -159,13 +159,15 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
                 {
                     mDistValue = displayValue;
                 }
-                // Runs on both branches, so it needs mPointOnPathModifier to be non-null even when
-                // the else branch was taken.
-                mPointOnPathModifier.UpdateGraphics();
+                // Runs only when a modifier is set, as it needs mPointOnPathModifier to be non-null.
+                if (mPointOnPathModifier != null)
+                {
+                    mPointOnPathModifier.UpdateGraphics();
                 
-                FireCommandStateEvent(new PathBuilderCmdStateEventArgs(
-                    PathBuilderCmdStateEventArgs.CmdEventContext.PathChanged,
-                    mPointOnPathModifier.OutPutCurves, mPointOnPathModifier.CurrentPosition));
+                    FireCommandStateEvent(new PathBuilderCmdStateEventArgs(
+                        PathBuilderCmdStateEventArgs.CmdEventContext.PathChanged,
+                        mPointOnPathModifier.OutPutCurves, mPointOnPathModifier.CurrentPosition));
+                }
 
                 mbUpdatingFromRibbon = false;
             }
