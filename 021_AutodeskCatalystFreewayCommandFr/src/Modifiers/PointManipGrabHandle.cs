@@ -567,11 +567,18 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
         }
 
         /// <summary>
-        /// An aborted drag only notifies listeners. It does not call EndDragImpl, so the drag flags
-        /// and preview data stay as they were.
+        /// An aborted drag notifies listeners. It does not call EndDragImpl, so nothing is
+        /// committed, but the drag flags and preview data are cleared.
         /// </summary>
         internal override void OnDragAbort()
         {
+            mbIsDragging = false;
+            mbIsSnap = false;
+            m_showExtLine = false;
+            m_showAlongCurvePreview = false;
+            mAlongCurvePreviewData.Clear();
+            mOldCurvePreviewData.Clear();
+            mPreviewPoints.Clear();
             FireModifierComponentEvent(new ModifierComponentEventArgs(ModifierComponentEventArgs.ArgContext.End));
         }
 
