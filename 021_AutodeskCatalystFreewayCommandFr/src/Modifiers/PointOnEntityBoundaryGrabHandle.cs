@@ -111,9 +111,8 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
                 foreach (PathedObject po in inputConnectedEntites)
                 {
                     Edge edge = ((TypedPathedObject<object, object>)po).Object as Edge;
-                    // The path of the first entity is used for every edge, not the edge's own
-                    // path.
-                    FreewayOccurrencePath edgeOccurrencePath = new FreewayOccurrencePath(inputConnectedEntites.GetAt(0));
+                    // Each edge is moved by its own occurrence path.
+                    FreewayOccurrencePath edgeOccurrencePath = new FreewayOccurrencePath(po);
                     Matrix3d transform = edgeOccurrencePath.NetTransformation;
                     // Each edge is cast to Line to read its curve, so a non-line edge throws here.
                     Curve3d edgeCurve = ((Line)edge).Curve;
