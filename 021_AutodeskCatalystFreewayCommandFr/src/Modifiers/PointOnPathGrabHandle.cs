@@ -98,9 +98,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
         {
             set 
             {                
-                // This clears the list passed in before, which may be a list the caller still
-                // holds.
-                mPathCurves.Clear();
+                // The caller's list is taken as given; the previous list is left to its owner.
                 mPathCurves = value;
 
                 if (mUseFullPath)
@@ -544,7 +542,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
                         {
                             radians = Math.PI * 2;
                         }
-                        CircArc3d newCircle = new CircArc3d(circle.center, dirVector, circle.refVec, circle.radius, circle.startAng, radians);
+                        CircArc3d newCircle = new CircArc3d(circle.center, dirVector, circle.refVec, circle.radius, circle.startAng, circle.startAng + radians);
                         mOutPutCurves.Add(newCircle);
                         break;
                     }
