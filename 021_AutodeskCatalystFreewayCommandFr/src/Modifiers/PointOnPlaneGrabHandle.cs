@@ -726,10 +726,10 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
                 // Only a full circle offers its extreme points along the plane's U and V axes.
                 if (circleOrArc.isClosed())
                 {
-                    OperandStartPoint op1p = new OperandStartPoint(evaluator, sel.PathedObject, circleOrArc.center - (circleOrArc.radius * mPlane.directionU));
+                    OperandStartPoint op1p = new OperandStartPoint(evaluator, sel.PathedObject, inverseTransform * (circleOrArc.center - (circleOrArc.radius * mPlane.directionU)));
                     subList2.Add(op1p);
 
-                    OperandStartPoint op2p = new OperandStartPoint(evaluator, sel.PathedObject, circleOrArc.center + (circleOrArc.radius * mPlane.directionU));
+                    OperandStartPoint op2p = new OperandStartPoint(evaluator, sel.PathedObject, inverseTransform * (circleOrArc.center + (circleOrArc.radius * mPlane.directionU)));
                     subList2.Add(op2p);
                 }
 
@@ -739,10 +739,10 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
 
                 if (circleOrArc.isClosed())
                 {
-                    OperandStartPoint op1p = new OperandStartPoint(evaluator, sel.PathedObject, circleOrArc.center - (circleOrArc.radius * mPlane.directionV));
+                    OperandStartPoint op1p = new OperandStartPoint(evaluator, sel.PathedObject, inverseTransform * (circleOrArc.center - (circleOrArc.radius * mPlane.directionV)));
                     subList2.Add(op1p);
 
-                    OperandStartPoint op2p = new OperandStartPoint(evaluator, sel.PathedObject, circleOrArc.center + (circleOrArc.radius * mPlane.directionV));
+                    OperandStartPoint op2p = new OperandStartPoint(evaluator, sel.PathedObject, inverseTransform * (circleOrArc.center + (circleOrArc.radius * mPlane.directionV)));
                     subList2.Add(op2p);
                 }
 
@@ -794,6 +794,20 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
                         return;
                     }
                 }
+
+                // Point references give no dimension, so they are dropped before another is kept.
+                LinkedListNode<SnappedSelection> refNode = mRefObjects.First;
+                while (refNode != null)
+                {
+                    LinkedListNode<SnappedSelection> nextNode = refNode.Next;
+                    if (refNode.Value.SnapTarget is Point3d)
+                    {
+                        mRefObjects.Remove(refNode);
+                        DeleteHUDDimension();
+                    }
+                    refNode = nextNode;
+                }
+                selRef = (mRefObjects.Count > 0) ? mRefObjects.First.Value : null;
 
                 // When a third reference arrives, the oldest one is dropped, so no more than two
                 // are ever kept.
