@@ -39,6 +39,10 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
       /// it, not from mInitialPoint.
       /// </summary>
       Point3d mDragBeginPoint = new Point3d();
+      /// <summary>
+      /// True when the arrow geometry was last built already flipped against mDirection.
+      /// </summary>
+      bool mGeometryFlipped = false;
 
       #endregion
 
@@ -182,8 +186,8 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
 
             Matrix3d mtrxRotate = new Matrix3d(true);
             // A half turn about an axis perpendicular to the dragged direction draws the arrow
-            // reversed when it no longer matches the original direction.
-            if (!mDraggedDirection.isCodirectionalTo(mDirection, Tol.defaultTol))
+            // reversed when it no longer matches the direction the geometry was built with.
+            if (!mDraggedDirection.isCodirectionalTo(mDirection, Tol.defaultTol) != mGeometryFlipped)
             {
                Plane plane = new Plane(point, mDraggedDirection);
                mtrxRotate.setRotation(point, plane.directionU, System.Math.PI);
@@ -206,7 +210,8 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
 
          // Build the geometry already flipped if the arrow was last dragged against its original
          // axis.
-         if (!mDraggedDirection.isCodirectionalTo(mDirection, Tol.defaultTol))
+         mGeometryFlipped = !mDraggedDirection.isCodirectionalTo(mDirection, Tol.defaultTol);
+         if (mGeometryFlipped)
          {
             normal *= -1.0;
          }
