@@ -391,7 +391,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
         {
             // Commits any typing in progress before dragging starts, so a pending text value is
             // not applied later over the dragged count.
-            if (this.mCountField.Editing)
+            if (this.mCountField != null && this.mCountField.Editing)
             {
                 bool committed;
                 this.mCountField.Controller.CommitEditing(out committed);

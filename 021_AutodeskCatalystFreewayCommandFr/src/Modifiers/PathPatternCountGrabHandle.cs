@@ -326,7 +326,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
             base.OnDragBegin(context);
             // A typed value still being edited is committed before the drag starts, so it is not
             // overwritten by the drag.
-            if (mCountField.Editing)
+            if (mCountField != null && mCountField.Editing)
             {
                 bool editSuccessfull = false;
                 mCountField.Controller.CommitEditing(out editSuccessfull);

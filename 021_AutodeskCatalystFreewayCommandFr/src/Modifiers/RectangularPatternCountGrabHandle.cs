@@ -405,7 +405,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
                     mDragBeginCount = InstanceCount;
 
                     // Clean up the edit field in case we are in edit mode
-                    if ( mCountField.Editing )
+                    if ( mCountField != null && mCountField.Editing )
                     {
                         // This will release the lock!
                         bool res = false;
