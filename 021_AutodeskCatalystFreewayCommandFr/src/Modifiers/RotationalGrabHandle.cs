@@ -1488,9 +1488,9 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
                         Point3d origin = rotationPlane.closestPointTo( (sel.SnapTarget as Cylinder).origin );
 
                         double linedist = origin.distanceTo( mOrigin );
-                        // An axis through the ring centre gives no tangent solution, so the snap
-                        // is ignored.
-                        if (linedist == 0)
+                        // An axis through the ring centre, or a cylinder that contains the
+                        // centre, gives no tangent solution, so the snap is ignored.
+                        if (linedist == 0 || (sel.SnapTarget as Cylinder).radius > linedist)
                             return;
                         // asin(r / d) is the half angle of the tangent lines from the centre to
                         // the cylinder. It is NaN when the cylinder contains the centre (r > d).
