@@ -84,8 +84,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
         }
 
         /// <summary>
-        /// Data of any other type is ignored. Setting Direction also stores the previous one for
-        /// the rotation in the next redraw.
+        /// Data of any other type is ignored. Setting Direction also stores the previous one.
         /// </summary>
         internal override void SetModiferData(DataForModifier dataForModifier)
         {
@@ -166,6 +165,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
         private Point3d mOrigin;
         private Vector3d mDirection;
         private Vector3d mOldDirection;
+        private Vector3d mBuiltDirection;
 
         private FIPlanarizeCurveController mPlanarizeCtx;
         #endregion
@@ -191,7 +191,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
         }
 
         /// <summary>
-        /// Setting the direction keeps the old one so the redraw can rotate from it.
+        /// Setting the direction keeps the old one.
         /// </summary>
         public Vector3d Direction
         {
@@ -234,11 +234,11 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
             {
                 Matrix3d Tran = new Matrix3d(true);
                 Tran.setTranslation(mOrigin);
-                // Rotation is about Z by the angle between the old and new directions; angleTo
-                // gives no sign, so it stays in 0..pi.
-                if (!mDirection.isEqualTo(mOldDirection))
+                // Rotation is about Z by the signed angle from the direction the arrow was built
+                // with to the current one.
+                if (!mDirection.isEqualTo(mBuiltDirection))
                 {
-                    Tran.setRotation(mOrigin, Vector3d.kAxisZ, mOldDirection.angleTo(mDirection));
+                    Tran.setRotation(mOrigin, Vector3d.kAxisZ, mBuiltDirection.angleTo(mDirection, Vector3d.kAxisZ));
                 }
                 node.Attributes.SetTransform(Tran);
                 UpdateColor(node);
@@ -254,6 +254,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
             // The arrow is built around the world origin and moved to mOrigin by the group
             // transform, so children use local coordinates.
             Group main = new Group(topNode._StorageProvider);
+            mBuiltDirection = mDirection;
 
             main.UserData = this;
             // create arrow cone
