@@ -131,10 +131,11 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
 					return mGlyph.GlyphPositionType;
 				}
 
-				// Reports WORLD when there is no glyph; the setter does nothing in that case.
+				// Reports WORLD when there is no glyph; the setter still keeps the value for the next glyph.
 				return GlyphPositionTypeEnum.WORLD;
 			}
 			set {
+				mGlyphPositionType = value;
 				if (mGlyph != null) {
 					mGlyph.GlyphPositionType = value;
 				}
