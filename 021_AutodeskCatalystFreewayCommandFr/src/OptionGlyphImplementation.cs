@@ -220,8 +220,8 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
 
 
         /// <summary>
-        /// This does not look up newOptionString. It just steps one option forward, with
-        /// wrap-around, whenever the string differs from the current one.
+        /// This looks up newOptionString and activates it. If it is not found, it steps one
+        /// option forward, with wrap-around, whenever the string differs from the current one.
         /// </summary>
         public override void UpdateForOptionChange(string newOptionString)
         {
@@ -230,7 +230,8 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
                 return;
             }
 
-            mActiveOption = mActiveOption.Next;
+            var requestedOption = mOptions.Find(newOptionString);
+            mActiveOption = requestedOption ?? mActiveOption.Next;
 
             if (mActiveOption == null)
             {
