@@ -143,9 +143,10 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
         public void SetUIType(UIRepEnum type)
         {
             mUIType = type;
-            // Toggle-off protection only applies to button groups. Switching the UI type always
+            // Toggle-off protection only applies to button groups. Switching to any other UI type
             // turns it off, even if the constructor asked for it.
-            mRadioButtonBehaviour = false;
+            if (type != UIRepEnum.RIBBONBUTTONS)
+                mRadioButtonBehaviour = false;
         }
 
         internal string OptionsRibbonGroupName
