@@ -486,6 +486,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
                 }
         
                 mGlyph = new FreewaySelCmdStateGlyph(mApplication, glyphStruct);
+                mGlyph.OnGlyphSelectionEvent += glyph_OnGlyphSelectionEvent;
             }
 
             // The glyph shows as active only while the state is active and ForceShownAnchor is
