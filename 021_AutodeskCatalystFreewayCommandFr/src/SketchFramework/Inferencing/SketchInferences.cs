@@ -73,9 +73,9 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.SketchFramework.Inferencing
                 InferenceUtil.MoveToPrecise( inference.Curve3d, mInferences[ 0 ].Curve3d, inference.InferredPosition, out moveToPoint ) )
             {
                 double distanceSquared = ( moveToPoint - inference.InferredPosition ).lengthSqrd();
-                // Half the squared distance is tested, so a squared distance of 8 is checked as 4.
+                // The full squared distance is tested against the snap tolerance.
                 // If it is too far, the new inference is dropped and RemainingDOF stays as it was.
-                if( SolverContext.IsCloseSquared( distanceSquared / 2 ) )
+                if( SolverContext.IsCloseSquared( distanceSquared ) )
                 {
                     inference.InferredPosition = moveToPoint;
                     mInferences[ 0 ].InferredPosition = moveToPoint;
