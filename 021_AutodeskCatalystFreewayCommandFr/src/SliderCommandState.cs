@@ -98,8 +98,10 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
                     sl.Minimum = mMinimum;
                     sl.Maximum = mMaximum;
                     sl.TickPlacement = TickPlacement.Both;
-                    // mTicks is only built by the Step setter, so Step must be set before the
-                    // slider is first created.
+                    // mTicks is only built by the Step setter, so the current step is applied here
+                    // when Step was never set.
+                    if (mTicks == null)
+                        Step = mStep;
                     sl.Ticks = mTicks.ToArray();
                     sl.Handler = this;
                 }
