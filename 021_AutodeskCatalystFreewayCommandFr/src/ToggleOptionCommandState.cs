@@ -72,6 +72,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
 				// been created or advised yet. ControlText stores text that survives until the
 				// button exists.
 				this.mCheckBox.Text = value;
+				this.mCheckBoxText = value;
 			}
 		}
 
