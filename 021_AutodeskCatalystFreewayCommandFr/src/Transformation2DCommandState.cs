@@ -225,8 +225,10 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
             DataForDiadModifier diadData = dataForModifier as DataForDiadModifier;
             // Both spinners must already exist and the data must be DataForDiadModifier, otherwise
             // these lines throw. Values are rounded to two decimals, e.g. 3.14159 becomes 3.14.
+            mSynchonizingModifierValOnSpinner = true;
             mRibbonSpinner_XTrans.Value = Math.Round(diadData.m_xOffset, 2);
             mRibbonSpinner_YTrans.Value = Math.Round(diadData.m_yOffset, 2);
+            mSynchonizingModifierValOnSpinner = false;
         }
 
         public bool RetainSelectionOnModifierDragEnd
