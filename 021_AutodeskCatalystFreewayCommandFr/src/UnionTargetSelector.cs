@@ -648,7 +648,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
 
         private void AddVisualEffect()
         {
-            if (this.mSelection == null)
+            if (this.mSelection == null || this.mSelection.PathedObject == null)
                 return;
 
             // The highlight is drawn only while this slot is visible on the pill.
