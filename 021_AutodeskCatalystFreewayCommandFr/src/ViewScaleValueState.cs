@@ -26,18 +26,18 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
         }
 
         /// <summary>
-        /// Always reports a limit. Until SetUpperValueLimit is called, it is 0.0. The lower limit
+        /// Reports a limit only after SetUpperValueLimit is called. The lower limit
         /// behaves the same.
         /// </summary>
         override protected bool GetUpperValueLimit(out double val)
         {
             val = mUpperValueLimit;
-            return true;
+            return upperLimitSet;
         }
         override protected bool GetLowerValueLimit(out double val)
         {
             val = mLowerValueLimit;
-            return true;
+            return lowerLimitSet;
         }
         override protected double GetDeltaChangeValue()
         {
