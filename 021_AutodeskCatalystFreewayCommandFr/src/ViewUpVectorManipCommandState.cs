@@ -144,6 +144,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
                 return;
 
             // Brings back the visuals removed by SuspendModifier.
+            mModifier.Enabled = true;
             mModifier.AddVisualization();
             mModifier.UpdateGraphics();
         }
