@@ -78,6 +78,10 @@ namespace Tests.AutoCamLink
             Assert.Equal(480, *(int*)(block + 1984));
             Assert.Equal(1.0, *(double*)(block + 168 + 16));
 
+            // Each bound's center follows its radius by 320 bytes.
+            settings.globalBoundCenter.AssignFromVector3d(new Vector3d(1, 2, 3));
+            Assert.Equal(new[] { 1.0, 2, 3 }, new[] { *(double*)(block + 896), *(double*)(block + 904), *(double*)(block + 912) });
+
             *(double*)(block + 1664) = 3;
             Assert.Equal(3.0, settings.homeCamera.eye.x);
             Assert.Throws<InvalidOperationException>(() => settings.homeCamera.leftFOV = 1);

@@ -70,11 +70,24 @@ namespace Tests.AutoCamLink
             view.AssignFromVector3d(new Vector3d(0, 0, 0));
             view.op_Assign(copy);
             Assert.Equal(6.0, doubles[2]);
+
+            // Assigning through an owned copy returns a view of its memory; disposing the view
+            // leaves the copy's values in place.
+            copy.AssignFromVector3d(new Vector3d(7, 8, 9)).Dispose();
+            view.op_Assign(copy);
+            Assert.Equal(new[] { 7.0, 8, 9 }, new[] { doubles[0], doubles[1], doubles[2] });
             copy.Dispose();
 
             float* floats = stackalloc float[3];
-            new ArrayFloat3(this, floats).AssignFrom(new Vector3d(0.5, 1.5, 2.5));
+            ArrayFloat3 floatView = new ArrayFloat3(this, floats);
+            floatView.AssignFrom(new Vector3d(0.5, 1.5, 2.5));
             Assert.Equal(new[] { 0.5f, 1.5f, 2.5f }, new[] { floats[0], floats[1], floats[2] });
+
+            ArrayFloat3 floatCopy = new ArrayFloat3(floatView);
+            floatCopy.AssignFrom(new Vector3d(3.5, 4.5, 5.5)).Dispose();
+            floatView.op_Assign(floatCopy);
+            Assert.Equal(new[] { 3.5f, 4.5f, 5.5f }, new[] { floats[0], floats[1], floats[2] });
+            floatCopy.Dispose();
         }
     }
 }

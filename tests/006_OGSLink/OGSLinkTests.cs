@@ -163,6 +163,16 @@ namespace Tests.OGSLinkTests
             Assert.Equal(-4, silhouette.Weight);
         }
 
+        [Fact]
+        public void AttributeProxyItemCloneWithNoMemoryReturnsNullAndKeepsTheItem()
+        {
+            Link.AttributeProxyRenderItem* item = (Link.AttributeProxyRenderItem*)Module1.syk(56u);
+            Module1.AttributeProxyRenderItem_SetDepthBias(item, 0.5f);
+
+            Assert.True(Module1.AttributeProxyRenderItem_Clone(item) == null);
+            Assert.Equal(0.5f, *(float*)((byte*)item + 32));
+        }
+
         // O3 render math
 
         [Fact]
