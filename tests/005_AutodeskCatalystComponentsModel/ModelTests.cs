@@ -325,6 +325,22 @@ namespace Tests.ComponentsModel
         }
 
         [Fact]
+        public void HandlesWithoutAStyleAreNeverFavoritesSoSettingsStillSave()
+        {
+            var document = NewDocument(6);
+            var styles = document.RenderingStyleHandles;
+            styles.Insert(1, new RenderingStyleHandle(null));
+            var settings = RenderingStyleSettings.GetFor(document);
+            Assert.Equal(new[] { "S0", "S1", "S2", "S3", "S4" }, settings.FavoriteStyles.Select(h => h.Style.Name));
+            settings.Save(new StorageContext(new StorageStream(), 0));
+
+            styles.RemoveAt(3);
+            settings.SetDirty();
+            Assert.Equal(new[] { "S0", "S1", "S3", "S4", "S5" }, settings.FavoriteStyles.Select(h => h.Style.Name));
+            settings.Save(new StorageContext(new StorageStream(), 0));
+        }
+
+        [Fact]
         public void FavoritesLoadBackByNameAndOldSettingsAreReused()
         {
             var document = NewDocument(7);

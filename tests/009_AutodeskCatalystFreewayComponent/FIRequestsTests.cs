@@ -49,6 +49,8 @@ namespace Tests.FIRequests
 
             shell.Clear();
             Assert.Empty(shell.Bodies);
+            shell.AddFace(bodyA, solidA, new TagIdType(11));
+            Assert.Same(solidA, Assert.Single(shell.Bodies).Value);
         }
 
         [Fact]
