@@ -242,8 +242,10 @@ namespace Tests.BodyModificationCommands
             FreewayBody body = AddBody(FreewayBodyType.Extruded);
             body.Solid = true;
             var axis = new FreewayWorkAxis(mComponent, new Line3d(new Point3d(1, 0, 0), Vector3d.kAxisZ));
+            var point = new FreewayWorkPoint(mComponent, new Point3d(4, 0, 0));
             FreewayCmdInteractor interactor = Run(Commands.ScaleCommand);
             Pick(body, new Point3d(2, 0, 0));
+            Pick(point, new Point3d(4, 0, 0));
             State<SelectionCommandState>(interactor, "Scale Reference Point State").ActivateSlot();
             Pick(axis, new Point3d(1, 0, 0));
             Type(State<RealValueState>(interactor, "Scale Factor State"), 2.0);
@@ -254,6 +256,10 @@ namespace Tests.BodyModificationCommands
             Assert.Same(body, request.MovedBodies.Single());
             Assert.Equal(new Point3d(3, 0, 0), request.Transformation * new Point3d(2, 0, 0));
             Assert.Equal(new Point3d(1, 0, 0), request.Transformation * new Point3d(1, 0, 0));
+            var moved = mDoc.ProcessedRequests.OfType<FIMoveWorkPointRequest>().Last();
+            Assert.False(moved.Preview);
+            Assert.Same(point, moved.WorkPoints.Single());
+            Assert.Equal(new Point3d(7, 0, 0), moved.Transformation * new Point3d(4, 0, 0));
         }
     
         [Fact]
@@ -333,6 +339,18 @@ namespace Tests.BodyModificationCommands
         }
     
         [Fact]
+        public void PlanarizeTakesNoPlaneFromAnEdgePickedInThePlaneSlot()
+        {
+            FreewayBody body = AddBody(FreewayBodyType.Alias);
+            Edge edge = AddFreeformEdge(body, Arch());
+            Edge other = AddFreeformEdge(body, new LineSeg3d(new Point3d(0, 5, 0), new Point3d(20, 5, 0)));
+            FreewayCmdInteractor interactor = Run(Commands.PlanarizeCommand);
+            Pick(edge, new Point3d(10, 0, 5));
+            Assert.Null(Record.Exception(() => Pick(other, new Point3d(10, 5, 0))));
+            Assert.Equal(new object[] { other }, State<SelectionCommandState>(interactor, "PlanarizePlaneSelState").GetSelectionSet().Select(p => p.Object));
+        }
+
+        [Fact]
         public void FormSymmetryTakesThePickedPlaneAsTheMirrorPlaneOfTheBody()
         {
             FreewayBody body = AddBody(FreewayBodyType.Alias);
@@ -345,6 +363,8 @@ namespace Tests.BodyModificationCommands
             Assert.Equal(2.0, data.mOrigin.x, 9);
             Assert.True(data.mNormal.isParallelTo(Vector3d.kAxisX, Tol.defaultTol));
             Assert.True(request.HasMirrorPlane());
+            Press(Keys.Enter);
+            Assert.Single(mDoc.ProcessedRequests.OfType<ToggleVisibilityRequest>());
         }
     
         [Fact]

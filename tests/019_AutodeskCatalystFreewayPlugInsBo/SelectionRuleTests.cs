@@ -1,6 +1,8 @@
 using System.Linq;
 using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Body.Objects;
+using Autodesk.Catalyst.Components.Controls;
+using Autodesk.Catalyst.Components.Controls.Objects;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
 using Autodesk.Catalyst.Components.Display.Common;
@@ -74,6 +76,25 @@ namespace Tests.BodyModificationCommands
             Press(Keys.Enter);
 
             Assert.Equal(new object[] { side }, State<SelectionCommandState>(interactor, "DraftFacesSelCmdState").GetSelectionSet().Select(p => p.Object));
+            Assert.Equal(new[] { TagOf(side) }, mDoc.ProcessedRequests.OfType<FIDraftFaceRequest>().Last().FacesToBeDrafted.Keys);
+        }
+
+        [Fact]
+        public void DraftWithTangentPropagationOffLetsGoOfADeselectedFace()
+        {
+            FreewayBody body = AddBody(FreewayBodyType.Extruded);
+            Face side = AddPlanarFace(body, new Point3d(2, 0, 0), Vector3d.kAxisX);
+            Face front = AddPlanarFace(body, new Point3d(0, -2, 0), -Vector3d.kAxisY);
+            mApp.ControlManager.ControlContexts.Add(new ControlContext("FreewayBodyModificationCommandsPlugIn"));
+            FreewayCmdInteractor interactor = Run(Commands.DraftFaceCommand);
+            RibbonControl<RibbonControlButton>(".TangentButton").Click();
+            Pick(new FreewayWorkPlane(mComponent, new BoundedPlane(Point3d.kOrigin, Vector3d.kAxisZ)), Point3d.kOrigin);
+            Pick(side, new Point3d(2, 0, 0.5));
+            Pick(front, new Point3d(0, -2, 0.5));
+            Deselect(front);
+            Type(State<AngularValueCommandState>(interactor, "DraftAngleCmdState"), 0.1);
+            Press(Keys.Enter);
+
             Assert.Equal(new[] { TagOf(side) }, mDoc.ProcessedRequests.OfType<FIDraftFaceRequest>().Last().FacesToBeDrafted.Keys);
         }
 
