@@ -86,5 +86,23 @@ namespace Tests.CommandFramework
             handle.OnDragEnd(new DragEventEndContext(mApp, null, null, null, DragTo(33).MouseEventContext));
             Assert.Equal(30.0, interactor.Distance.Value, 9);
         }
+
+        [Fact]
+        public void ARectangularPatternCountHandleDraggedBeforeItsCountFieldExistsTakesTheNearestCount()
+        {
+            var data = new RectangularPatternData(mDoc, null)
+            {
+                PatternType = RectangularPatternType.Extent,
+                DirectionU = Vector3d.kAxisX,
+                DirectionV = Vector3d.kAxisY,
+                TotalDistanceU = 40,
+                PatternPlane = new Plane(Point3d.kOrigin, Vector3d.kAxisX, Vector3d.kAxisY),
+            };
+            var handle = (FreewayModifierComponent)new RectangularPatternCountUModifier(mDoc, data).ModifierComponents[0];
+
+            handle.OnDragBegin(DragTo(40));
+            handle.OnDragMove(DragTo(10));
+            Assert.Equal(5, data.CountU);
+        }
     }
 }

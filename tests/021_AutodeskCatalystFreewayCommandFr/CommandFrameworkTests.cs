@@ -67,15 +67,69 @@ namespace Tests.CommandFramework
             return Pick.GetSelectionSet().Count > 0;
         }
 
+        /// <summary>How many of the next committing requests report an error.</summary>
+        public int FailingCommits;
+
         protected override void ExecuteRequest(bool preview, ref FreewayStatus stat)
         {
             Requests.Add(preview);
+            if (!preview && FailingCommits > 0)
+            {
+                FailingCommits--;
+                stat.AddStatusCode(new FreewayStatusCode(-1, "failed"));
+            }
         }
 
         public override void CommandStateEventSink(object sender, CommandStateEventArgs cmdEvent)
         {
             Events.Add(cmdEvent);
+            // The Planarize button commits the current inputs as a step of the command.
+            if (cmdEvent is PlanarizeCommandStateEventArgs)
+            {
+                CommitStep();
+                TemporaryDisablePreview = true;
+            }
         }
+    }
+
+    /// <summary>A command whose interactor has a HUD, a slider and a path along which a pattern is laid.</summary>
+    internal class HudCommand : FreewayCommand
+    {
+        public HudCommand(Application application) : base(application) { }
+
+        public override string UniqueIdentifier { get { return "HudCommand"; } }
+
+        protected override FreewayCmdInteractor CreateCommandInteractor()
+        {
+            return new HudInteractor(Application, Application.ActiveDocument as FreewayDocument, this);
+        }
+
+        protected override void SetCommandType() { }
+    }
+
+    internal class HudInteractor : FreewayHUDCmdInteractor
+    {
+        public SliderCommandState Slider;
+        public PathPatternPathCommandState Path;
+
+        public HudInteractor(Application app, FreewayDocument doc, Command cmd) : base(app, doc, cmd) { }
+
+        protected override void CreateCommandStates()
+        {
+            Slider = new SliderCommandState(Application, this);
+            AddCommandState(Slider);
+            Path = new PathPatternPathCommandState(Application, this);
+            AddCommandState(Path);
+        }
+
+        protected override bool ValidateInputsForRequest(bool preview)
+        {
+            return false;
+        }
+
+        protected override void ExecuteRequest(bool preview, ref FreewayStatus stat) { }
+
+        public override void CommandStateEventSink(object sender, CommandStateEventArgs cmdEvent) { }
     }
 
     [Collection("CommandFramework")]
@@ -96,6 +150,14 @@ namespace Tests.CommandFramework
             var command = new PickCommand(mApp);
             command.Execute(mDoc);
             return (PickInteractor)command.Interactor;
+        }
+
+        private HudInteractor BeginHud()
+        {
+            mApp.EventManager.Add(new Autodesk.Catalyst.Components.Model.Events.CameraEvents(mApp));
+            var command = new HudCommand(mApp);
+            command.Execute(mDoc);
+            return (HudInteractor)command.Interactor;
         }
 
         private void Select(object entity)
@@ -129,6 +191,21 @@ namespace Tests.CommandFramework
             Assert.Equal(new[] { true }, interactor.Requests);
             Assert.False(interactor.IsInteracting);
             Assert.Equal("UndoAndDiscard", mApp.TransactionManager.Calls.Last());
+        }
+
+        [Fact]
+        public void AStepWhoseRequestFailsIsAbortedAndTheNextStepOpensItsOwnTransaction()
+        {
+            PickInteractor interactor = Begin();
+            Select(new Face());
+            interactor.FailingCommits = 1;
+            interactor.Planarize.OnClick(null);
+            Assert.Equal("Abort", mApp.TransactionManager.Calls.Last());
+
+            int before = mApp.TransactionManager.Calls.Count;
+            interactor.Planarize.OnClick(null);
+            Assert.Equal(new[] { "Start:", "End" }, mApp.TransactionManager.Calls.Skip(before));
+            Assert.Equal(1, mApp.TransactionManager.MultiTransactionLevel);
         }
 
         [Fact]
@@ -186,6 +263,31 @@ namespace Tests.CommandFramework
             spinner.Value = 3.0;
             state.FreewayRibbonControlSpinner_OnSpinnerValueUpdated(spinner);
             Assert.Equal(3.0, state.Value);
+        }
+
+        [Fact]
+        public void APathPatternSpinnerValueIsTakenBeforeThereIsAPathAndResentCurvesStayWithTheCaller()
+        {
+            PathPatternPathCommandState state = BeginHud().Path;
+            var spinner = new Autodesk.Catalyst.Components.Controls.Objects.FreewayRibbonControlSpinner("Distance", mApp, UnitType.Distance) { Value = 0.5 };
+            state.FreewayRibbonControlSpinner_OnSpinnerValueUpdated(spinner);
+            Assert.Equal(0.5, state.DisplayValue);
+
+            var path = new List<Curve3d> { new LineSeg3d(Point3d.kOrigin, new Point3d(4, 0, 0)) };
+            state.SetDataForModifier(new DataForPointOnPathModifier(path, PathBuildingStatus.kUnChanged, false));
+            path.Add(new LineSeg3d(new Point3d(4, 0, 0), new Point3d(4, 4, 0)));
+            state.SetDataForModifier(new DataForPointOnPathModifier(path, PathBuildingStatus.kIncreased, false));
+            Assert.Equal(2, path.Count);
+        }
+
+        [Fact]
+        public void ASliderNeverGivenAStepIsBuiltWithTheDefaultTicks()
+        {
+            SliderCommandState slider = BeginHud().Slider;
+            var page = new Autodesk.Catalyst.Components.Controls.Objects.RibbonPage();
+            slider.CreateRibbonUIRepresentation(new Autodesk.Catalyst.Components.Controls.Objects.ControlDefinitions(), page);
+            var control = page.Groups.SelectMany(g => g.Controls).OfType<Autodesk.Catalyst.Components.Controls.Objects.RibbonControlSlider>().Single();
+            Assert.Equal(11, control.Ticks.Length);
         }
 
         [Fact]
@@ -281,6 +383,24 @@ namespace Tests.CommandFramework
             Assert.True(controller.GetLengthFromString("2.5", out length));
             Assert.Equal(2.5, length);
             Assert.False(controller.GetLengthFromString("abc", out length));
+        }
+
+        [Fact]
+        public void HudValueStatesTakeAUnitBeforeActivationAndTextThatIsNoNumberKeepsTheValue()
+        {
+            mDoc.DefaultWindow.MDIChild = new Autodesk.Catalyst.Components.Model.Objects.MDIChild();
+            HudInteractor interactor = BeginHud();
+            var plain = new HUDRealValueState(mApp, interactor) { UnitType = UnitType.Distance };
+            var state = new HUDRealValueStateRbC(mApp, interactor) { UnitType = UnitType.Distance };
+            plain.Activate(false);
+            state.ActivateStateWithoutModifier(false);
+            HUDEditField[] fields = interactor.HUDController.Fields.Select(f => (HUDEditField)f.Fields.Single()).ToArray();
+            Assert.All(fields, f => Assert.Equal(UnitType.Distance, f.UnitType));
+
+            state.Value = 3;
+            fields[1].Value = "abc";
+            Assert.Equal(3.0, state.Value);
+            Assert.Equal("abc", fields[1].Value);
         }
 
         [Fact]
