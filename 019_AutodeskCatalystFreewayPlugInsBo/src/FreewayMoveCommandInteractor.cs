@@ -2763,7 +2763,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                 TranslationList.Add(mTrans);
 
                 LoftProfile loftProfile = new LoftProfile(faceList, idFaceList, pointOnProfile, sketchCurveList, sheetBodyList
-                    , idBodyList, TranslationList, (int)0, 0, 0, false, mActiveOccPaths[0]);
+                    , idBodyList, TranslationList, 0, 0, 0, false, mActiveOccPaths[0]);
 
                 profilesForLoft.Add(loftProfile);
             }

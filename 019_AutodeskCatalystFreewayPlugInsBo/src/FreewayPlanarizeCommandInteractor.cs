@@ -206,7 +206,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
             };
                 // PrimitiveCount 2 means two triangles from the five indices 0,1,2,3,0. How the
                 // renderer splits that index list is up to the Triangles class.
-                tri.PrimitiveCount = (int)2;
+                tri.PrimitiveCount = 2;
                 tri.Indices = new int[]{
                 0, 1, 2, 3, 0,
             };
@@ -230,7 +230,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                 (float)flipNormal.x, (float)flipNormal.y, (float)flipNormal.z,
                 (float)flipNormal.x, (float)flipNormal.y, (float)flipNormal.z,
             };
-                tri.PrimitiveCount = (int)2;
+                tri.PrimitiveCount = 2;
                 tri.Indices = new int[]{
                 0, 1, 2, 3, 0,
             };

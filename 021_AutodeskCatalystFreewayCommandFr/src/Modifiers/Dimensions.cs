@@ -487,7 +487,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
 			if ((mTransperent == true && Active == false) || !mSelectivity)
 				material.Opacity = (float)0.2;
 			else
-				material.Opacity = (float)1;
+				material.Opacity = 1;
 
 			axisNode.Attributes.Add(appMaterial);
 
