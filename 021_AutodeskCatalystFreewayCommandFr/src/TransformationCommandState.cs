@@ -661,7 +661,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
 
                 ribbonControlSpinner.IsEditable = true;
                 ribbonControlSpinner.ShowText = false;
-                ribbonControlSpinner.Width = 40;
+                ribbonControlSpinner.Width = mRibbonSpinnerWidth;
                 ribbonPageSubGroup.Controls.Add(ribbonControlSpinner);
             }
             return ribbonControlSpinner;

@@ -115,7 +115,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
             lineAppearance.Weight = 0.5f;
             LineAppearanceAttribute lineAppearanceAttribute = new LineAppearanceAttribute(lineAppearance);
             // The appearance, depth layer and selectability attributes all use client id 66.
-            lineAppearanceAttribute.ClientId = 66;
+            lineAppearanceAttribute.ClientId = FreewayModifierComponent.kLineAppearanceClientId;
 
             Lines lines = new Lines(parent._StorageProvider, Autodesk.Catalyst.Components.Interfaces.Display.LineFormat.Segments);
             // Six floats hold two vertices, x,y,z each. Indices {0,1} join them into the single
@@ -126,9 +126,9 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
 
             Instance i = new Instance(lines);
             group.Attributes.Add(lineAppearanceAttribute);
-            group.Attributes.SetDepthLayer(255, 66);
+            group.Attributes.SetDepthLayer(255, ModifierUtil.COMMAND_CLIENT_ID);
             // The line is set unselectable, so picking passes through it to the model.
-            group.Attributes.SetSelectability(false, 66);
+            group.Attributes.SetSelectability(false, ModifierUtil.COMMAND_CLIENT_ID);
             group.AddNode(i);
 
             return group;

@@ -206,7 +206,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
             // Pixel scaling keeps the sphere at a fixed screen size, so the radius of 7 is read in
             // pixels rather than model units.
             PixelScalingAttribute pixelScalingAttribute = new PixelScalingAttribute(1f);
-            pixelScalingAttribute.ClientId = (byte)ModifierUtil.COMMAND_CLIENT_ID;
+            pixelScalingAttribute.ClientId = ModifierUtil.COMMAND_CLIENT_ID;
             instance.Attributes.Add(pixelScalingAttribute);
             instance.Attributes.SetClipability(false, ModifierUtil.COMMAND_CLIENT_ID);
 
