@@ -81,7 +81,7 @@ public struct CCyclicGraphDetectionInfo { public HandleSlot rootComponents; }
 
 public unsafe struct CHoopsImporter { public BStreamFileToolkit* pToolkit; }
 
-/// <summary>Importer context: 16, 36, 64 and 72 are the offsets Module1.4's accessors read.</summary>
+/// <summary>Importer context: 16, 36, 64 and 72 are the offsets the accessors in Module1.SegmentContainers.cs read.</summary>
 [StructLayout(LayoutKind.Explicit, Size = 88)]
 public unsafe struct CHoopsImporterContext
 {
@@ -109,7 +109,7 @@ public struct CHoopsExporterContext
     [FieldOffset(8)] public StoryboardListHandle pStoryboards;
 }
 
-/// <summary>An open W3D segment; 56 and 60 are the offsets Module1.4's accessors use (on 64-bit the 8-byte
+/// <summary>An open W3D segment; 56 and 60 are the offsets the accessors in Module1.SegmentContainers.cs use (on 64-bit the 8-byte
 /// material slot at 56 overlaps the handedness at 60).</summary>
 [StructLayout(LayoutKind.Explicit, Size = 72)]
 public unsafe struct SegmentEntry
