@@ -384,11 +384,11 @@ internal partial class Module1 {
     /// Same as the plain ratio, except that each term first gets its own offset added. With
     /// numerator 1+1 and denominator 3+1 the result is 0.5.
     /// </summary>
-    internal static unsafe float qyv(OGS.Objects.SharedMatrix* invProj) {
-        var numeratorOffset = uuh(invProj);
-        var numerator = (float)(uug(invProj) + numeratorOffset);
-        var denominatorOffset = vbp(invProj);
-        var denominator = (float)(uum(invProj) + denominatorOffset);
+    internal static unsafe float OffsetInverseProjectionRatio(OGS.Objects.SharedMatrix* invProj) {
+        var numeratorOffset = MatrixElement10(invProj);
+        var numerator = (float)(MatrixElement14(invProj) + numeratorOffset);
+        var denominatorOffset = MatrixElement11(invProj);
+        var denominator = (float)(MatrixElement15(invProj) + denominatorOffset);
         float divisor;
         if (!(denominator == 0.0)) {
             divisor = denominator;
@@ -411,9 +411,9 @@ internal partial class Module1 {
     /// Absolute ratio of two inverse-projection terms. A zero denominator is replaced by 1 instead
     /// of dividing by zero. For example, -2 and 4 give 0.5.
     /// </summary>
-    internal static unsafe float qyw(OGS.Objects.SharedMatrix* invProj) {
-        var numerator = uug(invProj);
-        var denominator = uum(invProj);
+    internal static unsafe float InverseProjectionRatio(OGS.Objects.SharedMatrix* invProj) {
+        var numerator = MatrixElement14(invProj);
+        var denominator = MatrixElement15(invProj);
         float divisor;
         if (!(denominator == 0.0)) {
             divisor = denominator;
@@ -437,13 +437,13 @@ internal partial class Module1 {
     /// value. A zero depth or a zero width is replaced by 1. For example, scale 2, secondSum 3,
     /// depth 1 and firstSum 4 give |2*3 - 1*4| / 1 / 800 = 0.0025 for an 800-pixel width.
     /// </summary>
-    internal static unsafe float qyx(OGS.Objects.SharedMatrix* invProj, OGS.oh* targetSize) {
-        var firstOffset = utq(invProj);
-        var firstSum = (float)(utp(invProj) + firstOffset);
-        var secondOffset = vbp(invProj);
-        var secondSum = (float)(uum(invProj) + secondOffset);
-        var scale = (double)uub(invProj);
-        double depth = vbo(invProj);
+    internal static unsafe float OffsetPixelSize(OGS.Objects.SharedMatrix* invProj, OGS.oh* targetSize) {
+        var firstOffset = MatrixElement2(invProj);
+        var firstSum = (float)(MatrixElement12(invProj) + firstOffset);
+        var secondOffset = MatrixElement11(invProj);
+        var secondSum = (float)(MatrixElement15(invProj) + secondOffset);
+        var scale = (double)MatrixElement0(invProj);
+        double depth = MatrixElement3(invProj);
         var determinant = (float)(scale * (double)secondSum - depth * (double)firstSum);
         float depthSquared;
         if (!(depth == 0.0)) {
@@ -476,11 +476,11 @@ internal partial class Module1 {
     /// <summary>
     /// Same per-pixel formula as above, but without the offset terms added to the two inputs.
     /// </summary>
-    internal static unsafe float qyy(OGS.Objects.SharedMatrix* invProj, OGS.oh* targetSize) {
-        var first = (double)utp(invProj);
-        var second = (double)uum(invProj);
-        var scale = (double)uub(invProj);
-        double depth = vbo(invProj);
+    internal static unsafe float PixelSize(OGS.Objects.SharedMatrix* invProj, OGS.oh* targetSize) {
+        var first = (double)MatrixElement12(invProj);
+        var second = (double)MatrixElement15(invProj);
+        var scale = (double)MatrixElement0(invProj);
+        double depth = MatrixElement3(invProj);
         var determinant = (float)(scale * second - depth * first);
         float depthSquared;
         if (!(depth == 0.0)) {

@@ -77,21 +77,21 @@ internal unsafe partial class Module1
 
     // Elements of a shared matrix, one accessor pair per element; each getter returns what its
     // setter stored.
-    internal static float uub(SharedMatrix* matrix) { return matrix->Elements[0]; }
-    internal static void uub(SharedMatrix* matrix, float value) { matrix->Elements[0] = value; }
-    internal static float utq(SharedMatrix* matrix) { return matrix->Elements[2]; }
-    internal static void utq(SharedMatrix* matrix, float value) { matrix->Elements[2] = value; }
-    internal static float vbo(SharedMatrix* matrix) { return matrix->Elements[3]; }
+    internal static float MatrixElement0(SharedMatrix* matrix) { return matrix->Elements[0]; }
+    internal static void MatrixElement0(SharedMatrix* matrix, float value) { matrix->Elements[0] = value; }
+    internal static float MatrixElement2(SharedMatrix* matrix) { return matrix->Elements[2]; }
+    internal static void MatrixElement2(SharedMatrix* matrix, float value) { matrix->Elements[2] = value; }
+    internal static float MatrixElement3(SharedMatrix* matrix) { return matrix->Elements[3]; }
     internal static float una(SharedMatrix* matrix) { return matrix->Elements[5]; }
     internal static void una(SharedMatrix* matrix, float value) { matrix->Elements[5] = value; }
     internal static void uto(SharedMatrix* matrix, float value) { matrix->Elements[6] = value; }
-    internal static float uuh(SharedMatrix* matrix) { return matrix->Elements[10]; }
-    internal static float vbp(SharedMatrix* matrix) { return matrix->Elements[11]; }
-    internal static float utp(SharedMatrix* matrix) { return matrix->Elements[12]; }
-    internal static void utp(SharedMatrix* matrix, float value) { matrix->Elements[12] = value; }
+    internal static float MatrixElement10(SharedMatrix* matrix) { return matrix->Elements[10]; }
+    internal static float MatrixElement11(SharedMatrix* matrix) { return matrix->Elements[11]; }
+    internal static float MatrixElement12(SharedMatrix* matrix) { return matrix->Elements[12]; }
+    internal static void MatrixElement12(SharedMatrix* matrix, float value) { matrix->Elements[12] = value; }
     internal static void utn(SharedMatrix* matrix, float value) { matrix->Elements[13] = value; }
-    internal static float uug(SharedMatrix* matrix) { return matrix->Elements[14]; }
-    internal static float uum(SharedMatrix* matrix) { return matrix->Elements[15]; }
+    internal static float MatrixElement14(SharedMatrix* matrix) { return matrix->Elements[14]; }
+    internal static float MatrixElement15(SharedMatrix* matrix) { return matrix->Elements[15]; }
 
     // A colour: its constructor stores the three channels, and the accessor gives back a channel.
     internal static void tiu(ak* color, float red, float green, float blue)

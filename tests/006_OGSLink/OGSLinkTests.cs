@@ -236,7 +236,7 @@ namespace Tests.OGSLinkTests
         public void ViewVolumeFromTheProjectionAndNarrowedBack()
         {
             var matrix = new Objects.SharedMatrix();
-            Module1.uub(&matrix, 0.5f);
+            Module1.MatrixElement0(&matrix, 0.5f);
             Module1.una(&matrix, 0.25f);
             matrix.Elements[14] = -0.5f;
             matrix.Elements[10] = 0.5f;
@@ -246,9 +246,9 @@ namespace Tests.OGSLinkTests
 
             // y runs from +y at 0 to -y at 1, so the lower half of the range is the upper half.
             LinkModule1.slz(null, 0.25f, 0.75f, 0f, 0.5f, volume, &matrix);
-            Assert.Equal(1f, Module1.uub(&matrix));
+            Assert.Equal(1f, Module1.MatrixElement0(&matrix));
             Assert.Equal(0.5f, Module1.una(&matrix));
-            Assert.Equal(0f, Module1.utp(&matrix));
+            Assert.Equal(0f, Module1.MatrixElement12(&matrix));
             Assert.Equal(-1f, matrix.Elements[13]);
         }
 

@@ -751,7 +751,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 
 		/// <summary>
 		/// Turns the projection matrix into six bounds, stored as [-x, +x, -y, +y, a, b]. The x and
-		/// y bounds are always symmetric about zero. The branch is chosen by whether vbp is
+		/// y bounds are always symmetric about zero. The branch is chosen by whether MatrixElement11 is
 		/// nonzero.
 		/// </summary>
 		internal static unsafe void sly(ViewportStage* self, float* viewVolume, SharedMatrix* projMat)
@@ -762,16 +762,16 @@ namespace Autodesk.Catalyst.Components.OGSLink
 			float num4;
 			float num5;
 			float num6;
-			if (vbp(projMat) != 0f)
+			if (MatrixElement11(projMat) != 0f)
 			{
-				// Here a = -uug/uuh and b = uuh*a/(uuh-1). The x and y extents are a divided by
-				// uub and by una. For example, uug = -2 and uuh = 2 give a = 1 and b = 2. Then uub
+				// Here a = -MatrixElement14/MatrixElement10 and b = MatrixElement10*a/(MatrixElement10-1). The x and y extents are a divided by
+				// MatrixElement0 and by una. For example, MatrixElement14 = -2 and MatrixElement10 = 2 give a = 1 and b = 2. Then MatrixElement0
 				// = 0.5 gives x bounds of ±2.
-				double num7 = -uug(projMat);
-				float num8 = (float)(num7 / uuh(projMat));
-				double num9 = (double)uuh(projMat) * (double)num8;
-				float num10 = (float)(num9 / (uuh(projMat) - 1d));
-				num5 = (float)((double)num8 / (double)uub(projMat));
+				double num7 = -MatrixElement14(projMat);
+				float num8 = (float)(num7 / MatrixElement10(projMat));
+				double num9 = (double)MatrixElement10(projMat) * (double)num8;
+				float num10 = (float)(num9 / (MatrixElement10(projMat) - 1d));
+				num5 = (float)((double)num8 / (double)MatrixElement0(projMat));
 				num6 = -num5;
 				num3 = (float)((double)num8 / (double)una(projMat));
 				num4 = -num3;
@@ -780,13 +780,13 @@ namespace Autodesk.Catalyst.Components.OGSLink
 			}
 			else
 			{
-				// Here a = -uug/uuh and b = a + 1/uuh. The extents are 1/uub and 1/una. For
-				// example, uug = -0.5 and uuh = 0.5 give a = 1 and b = 3. Then uub = 0.5 gives x
+				// Here a = -MatrixElement14/MatrixElement10 and b = a + 1/MatrixElement10. The extents are 1/MatrixElement0 and 1/una. For
+				// example, MatrixElement14 = -0.5 and MatrixElement10 = 0.5 give a = 1 and b = 3. Then MatrixElement0 = 0.5 gives x
 				// bounds of ±2.
-				double negOffset = -uug(projMat);
-				float num11 = (float)(negOffset / uuh(projMat));
-				float num12 = (float)(1d / uuh(projMat) + num11);
-				float num13 = (float)(1d / uub(projMat));
+				double negOffset = -MatrixElement14(projMat);
+				float num11 = (float)(negOffset / MatrixElement10(projMat));
+				float num12 = (float)(1d / MatrixElement10(projMat) + num11);
+				float num13 = (float)(1d / MatrixElement0(projMat));
 				num6 = -num13;
 				float num14 = (float)(1d / una(projMat));
 				num4 = -num14;
@@ -818,27 +818,27 @@ namespace Autodesk.Catalyst.Components.OGSLink
 			num4 = (float)((1d - y0) * viewVolume[3] + (double)viewVolume[2] * (double)y0);
 			num3 = (float)((1d - y1) * viewVolume[3] + (double)viewVolume[2] * (double)y1);
 			float num7 = viewVolume[4];
-			// The vbp branch scales by 2 times viewVolume[4], and the other branch by 2. The two
+			// The MatrixElement11 branch scales by 2 times viewVolume[4], and the other branch by 2. The two
 			// branches write the offset terms through different setters. x0 equal to x1, or y0
 			// equal to y1, gives a zero width. The double division then gives infinity or NaN
 			// rather than throwing.
-			if (vbp(pProjMatrix) != 0f)
+			if (MatrixElement11(pProjMatrix) != 0f)
 			{
 				double num8 = num7 * 2.0;
 				double num9 = (double)num5 - (double)num6;
-				uub(pProjMatrix, (float)(num8 / num9));
+				MatrixElement0(pProjMatrix, (float)(num8 / num9));
 				double value = (double)num4 - (double)num3;
 				una(pProjMatrix, (float)(num8 / value));
-				utq(pProjMatrix, (float)(-(((double)num5 + (double)num6) / num9)));
+				MatrixElement2(pProjMatrix, (float)(-(((double)num5 + (double)num6) / num9)));
 				uto(pProjMatrix, (float)(-(((double)num3 + (double)num4) / value)));
 			}
 			else
 			{
 				double num10 = (double)num5 - (double)num6;
-				uub(pProjMatrix, (float)(2.0 / num10));
+				MatrixElement0(pProjMatrix, (float)(2.0 / num10));
 				double value2 = (double)num4 - (double)num3;
 				una(pProjMatrix, (float)(2.0 / value2));
-				utp(pProjMatrix, (float)(-(((double)num5 + (double)num6) / num10)));
+				MatrixElement12(pProjMatrix, (float)(-(((double)num5 + (double)num6) / num10)));
 				utn(pProjMatrix, (float)(-(((double)num3 + (double)num4) / value2)));
 			}
 		}
