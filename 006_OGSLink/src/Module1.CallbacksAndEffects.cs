@@ -318,9 +318,9 @@ internal partial class Module1 {
     /// The point's floats are truncated toward zero to pixel coordinates, so 3.9 reads column 3. A
     /// coordinate outside the bitmap makes GetPixel throw.
     /// </summary>
-    internal static unsafe OGS.ey* qyn(Autodesk.Catalyst.Components.OGSLink.Renderer.TextureFunction* self, OGS.ey* result, OGS.ak* point) {
+    internal static unsafe OGS.ey* TextureFunction_GetPixelColor(Autodesk.Catalyst.Components.OGSLink.Renderer.TextureFunction* self, OGS.ey* result, OGS.ak* point) {
         var x = (int)(double)*(float*)point;
-        var color = qyt((msclr.bxx*)((nint)self + 84)).GetPixel(x, (int)(double)*(float*)((nint)point + 4));
+        var color = BitmapRoot_Access((msclr.bxx*)((nint)self + 84)).GetPixel(x, (int)(double)*(float*)((nint)point + 4));
         nic(result, ref color, 1);
         return result;
     }
@@ -333,7 +333,7 @@ internal partial class Module1 {
 
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecuritySafeCritical]
-    internal static unsafe msclr.bxx* qyq(msclr.bxx* self) {
+    internal static unsafe msclr.bxx* BitmapRoot_Construct(msclr.bxx* self) {
         var handle = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
         *(int*)self = (int)handle.ToPointer();
         return self;
@@ -342,7 +342,7 @@ internal partial class Module1 {
     /// <summary>
     /// Pins nothing. The handle only keeps the bitmap reachable from native memory.
     /// </summary>
-    internal static unsafe msclr.bxx* qyq(msclr.bxx* self, System.Drawing.Bitmap t) {
+    internal static unsafe msclr.bxx* BitmapRoot_Construct(msclr.bxx* self, System.Drawing.Bitmap t) {
         var handle = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(t);
         *(int*)self = (int)handle.ToPointer();
         return self;
@@ -350,7 +350,7 @@ internal partial class Module1 {
 
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal static unsafe void qyr(msclr.bxx* self) {
+    internal static unsafe void BitmapRoot_Destroy(msclr.bxx* self) {
         var pointer = new System.IntPtr(*(int*)self);
         ((System.Runtime.InteropServices.GCHandle)pointer).Free();
         *(int*)self = 0;
@@ -360,8 +360,8 @@ internal partial class Module1 {
     /// Replaces the target of the existing handle instead of allocating a new one, so the handle's
     /// ownership stays with this slot. The old bitmap is only dropped, not disposed.
     /// </summary>
-    internal static unsafe msclr.bxx* qys(msclr.bxx* self, msclr.bxx* r) {
-        var bitmap = qyu(r);
+    internal static unsafe msclr.bxx* BitmapRoot_Assign(msclr.bxx* self, msclr.bxx* r) {
+        var bitmap = BitmapRoot_Get(r);
         var pointer = new System.IntPtr(*(int*)self);
         var handle = (System.Runtime.InteropServices.GCHandle)pointer;
         handle.Target = (object)bitmap;
@@ -369,13 +369,13 @@ internal partial class Module1 {
     }
 
     [System.Security.SecuritySafeCritical]
-    internal static unsafe System.Drawing.Bitmap qyt(msclr.bxx* self) {
+    internal static unsafe System.Drawing.Bitmap BitmapRoot_Access(msclr.bxx* self) {
         var pointer = new System.IntPtr(*(int*)self);
         return (System.Drawing.Bitmap)((System.Runtime.InteropServices.GCHandle)pointer).Target;
     }
 
     [System.Security.SecuritySafeCritical]
-    internal static unsafe System.Drawing.Bitmap qyu(msclr.bxx* self) {
+    internal static unsafe System.Drawing.Bitmap BitmapRoot_Get(msclr.bxx* self) {
         var pointer = new System.IntPtr(*(int*)self);
         return (System.Drawing.Bitmap)((System.Runtime.InteropServices.GCHandle)pointer).Target;
     }
