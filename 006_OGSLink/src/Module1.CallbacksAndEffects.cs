@@ -643,13 +643,13 @@ internal partial class Module1 {
     /// Builds a new ClearDepthEffect in a 204-byte block. The block is freed if the constructor
     /// throws, and null is returned when allocation fails.
     /// </summary>
-    internal static unsafe OGS.Devices.IRenderEffect* rac(Autodesk.Catalyst.Components.OGSLink.ClearDepthEffect* self, OGS.Devices.AVirtualDevice* device) {
+    internal static unsafe OGS.Devices.IRenderEffect* ClearDepthEffect_Create(Autodesk.Catalyst.Components.OGSLink.ClearDepthEffect* self, OGS.Devices.AVirtualDevice* device) {
         var memory = (Autodesk.Catalyst.Components.OGSLink.ClearDepthEffect*)syk(204U);
         Autodesk.Catalyst.Components.OGSLink.ClearDepthEffect* result;
         var constructed = false;
         try {
             if (memory != null) {
-                result = twf(memory, device);
+                result = ClearDepthEffect_Construct(memory, device);
             } else {
                 result = null;
             }
@@ -668,7 +668,7 @@ internal partial class Module1 {
     /// Copies the depth value from the public effect instance's slot 0 into the FX instance, at the
     /// parameter index stored in this effect at offset 200.
     /// </summary>
-    internal static unsafe void ram(Autodesk.Catalyst.Components.OGSLink.ClearDepthEffect* self, OGS.Devices.ADrawContext* dc, OGS.Devices.EffectInstance* instance, OGS.Devices.EffectInstance* instanceFX) {
+    internal static unsafe void ClearDepthEffect_Run(Autodesk.Catalyst.Components.OGSLink.ClearDepthEffect* self, OGS.Devices.ADrawContext* dc, OGS.Devices.EffectInstance* instance, OGS.Devices.EffectInstance* instanceFX) {
         var sourceValues = tyw(instance);
         var targetValues = tyw(instanceFX);
         // Values are copied only when slot 0 is set on the source instance, so an unset source
@@ -682,15 +682,15 @@ internal partial class Module1 {
     /// <summary>
     /// Depth value kept in slot 0, the slot that the effect copies to its FX instance.
     /// </summary>
-    internal static unsafe float rao(Autodesk.Catalyst.Components.OGSLink.ClearDepthEffectInstance* self) {
+    internal static unsafe float ClearDepthEffectInstance_GetDepth(Autodesk.Catalyst.Components.OGSLink.ClearDepthEffectInstance* self) {
         return ugl(*(int*)((nint)self + 76), 0);
     }
 
-    internal static unsafe void rao(Autodesk.Catalyst.Components.OGSLink.ClearDepthEffectInstance* self, float fVal) {
+    internal static unsafe void ClearDepthEffectInstance_SetDepth(Autodesk.Catalyst.Components.OGSLink.ClearDepthEffectInstance* self, float fVal) {
         ugl(*(int*)((nint)self + 76), 0, fVal);
     }
 
-    internal static unsafe void rbk(Autodesk.Catalyst.Components.OGSLink.EdgeGBuffersEffect* self, OGS.Devices.ADrawContext* dc, OGS.Devices.EffectInstance* instance, OGS.Devices.EffectInstance* instanceFX) {
+    internal static unsafe void EdgeGBuffersEffect_Run(Autodesk.Catalyst.Components.OGSLink.EdgeGBuffersEffect* self, OGS.Devices.ADrawContext* dc, OGS.Devices.EffectInstance* instance, OGS.Devices.EffectInstance* instanceFX) {
         var sourceValues = tyw(instance);
         var targetValues = tyw(instanceFX);
         if (ugh(sourceValues, 0)) {
@@ -713,13 +713,13 @@ internal partial class Module1 {
     /// <summary>
     /// Same creation pattern as ClearDepthEffect, with a 204-byte block.
     /// </summary>
-    internal static unsafe OGS.Devices.IRenderEffect* rby(Autodesk.Catalyst.Components.OGSLink.FilterClampEffect* self, OGS.Devices.AVirtualDevice* device) {
+    internal static unsafe OGS.Devices.IRenderEffect* FilterClampEffect_Create(Autodesk.Catalyst.Components.OGSLink.FilterClampEffect* self, OGS.Devices.AVirtualDevice* device) {
         var memory = (Autodesk.Catalyst.Components.OGSLink.FilterClampEffect*)syk(204U);
         Autodesk.Catalyst.Components.OGSLink.FilterClampEffect* result;
         var constructed = false;
         try {
             if (memory != null) {
-                result = tnx(memory, device);
+                result = FilterClampEffect_Construct(memory, device);
             } else {
                 result = null;
             }
@@ -734,7 +734,7 @@ internal partial class Module1 {
         return (OGS.Devices.IRenderEffect*)result;
     }
 
-    internal static unsafe void rci(Autodesk.Catalyst.Components.OGSLink.FilterClampEffect* self, OGS.Devices.ADrawContext* dc, OGS.Devices.EffectInstance* instance, OGS.Devices.EffectInstance* instanceFX) {
+    internal static unsafe void FilterClampEffect_Run(Autodesk.Catalyst.Components.OGSLink.FilterClampEffect* self, OGS.Devices.ADrawContext* dc, OGS.Devices.EffectInstance* instance, OGS.Devices.EffectInstance* instanceFX) {
         var sourceValues = tyw(instance);
         var targetValues = tyw(instanceFX);
         if (ugh(sourceValues, 0)) {
@@ -746,18 +746,18 @@ internal partial class Module1 {
     /// <summary>
     /// Getter and setter both use parameter slot 0 of the instance's values.
     /// </summary>
-    internal static unsafe OGS.Devices.TextureInstance* rck(Autodesk.Catalyst.Components.OGSLink.FilterClampEffectInstance* self) {
+    internal static unsafe OGS.Devices.TextureInstance* FilterClampEffectInstance_GetTexture(Autodesk.Catalyst.Components.OGSLink.FilterClampEffectInstance* self) {
         return ugj(*(int*)((nint)self + 76), 0);
     }
 
-    internal static unsafe void rck(Autodesk.Catalyst.Components.OGSLink.FilterClampEffectInstance* self, OGS.Devices.TextureInstance* pVal) {
+    internal static unsafe void FilterClampEffectInstance_SetTexture(Autodesk.Catalyst.Components.OGSLink.FilterClampEffectInstance* self, OGS.Devices.TextureInstance* pVal) {
         ugj(*(int*)((nint)self + 76), 0, pVal);
     }
 
     /// <summary>
     /// Forwards the source texture and the dimensions from the filter instance to its FX instance.
     /// </summary>
-    internal static unsafe void rda(Autodesk.Catalyst.Components.OGSLink.FilterEffect* self, OGS.Devices.ADrawContext* dc, OGS.Devices.EffectInstance* instance, OGS.Devices.EffectInstance* instanceFX) {
+    internal static unsafe void FilterEffect_Run(Autodesk.Catalyst.Components.OGSLink.FilterEffect* self, OGS.Devices.ADrawContext* dc, OGS.Devices.EffectInstance* instance, OGS.Devices.EffectInstance* instanceFX) {
         OGS.Devices.ParameterValues* targetValues;
         var sourceValues = tyw(instance);
         targetValues = tyw(instanceFX);
@@ -782,12 +782,12 @@ internal partial class Module1 {
     /// Looks up the slot index through the owning effect on every call, so the index always matches
     /// that effect.
     /// </summary>
-    internal static unsafe OGS.Devices.TextureInstance* rdc(Autodesk.Catalyst.Components.OGSLink.FilterEffectInstance* self) {
+    internal static unsafe OGS.Devices.TextureInstance* FilterEffectInstance_GetSource(Autodesk.Catalyst.Components.OGSLink.FilterEffectInstance* self) {
         var effect = ujy((OGS.Devices.EffectInstance*)self);
         return ugj(*(int*)((nint)self + 76), *(int*)((nint)effect + 200));
     }
 
-    internal static unsafe void rdc(Autodesk.Catalyst.Components.OGSLink.FilterEffectInstance* self, OGS.Devices.TextureInstance* pSource) {
+    internal static unsafe void FilterEffectInstance_SetSource(Autodesk.Catalyst.Components.OGSLink.FilterEffectInstance* self, OGS.Devices.TextureInstance* pSource) {
         var effect = ujy((OGS.Devices.EffectInstance*)self);
         ugj(*(int*)((nint)self + 76), *(int*)((nint)effect + 200), pSource);
     }
@@ -795,12 +795,12 @@ internal partial class Module1 {
     /// <summary>
     /// Dimensions slot, found through the owning effect's offset 204.
     /// </summary>
-    internal static unsafe OGS.ex* rdd(Autodesk.Catalyst.Components.OGSLink.FilterEffectInstance* self) {
+    internal static unsafe OGS.ex* FilterEffectInstance_GetDimensions(Autodesk.Catalyst.Components.OGSLink.FilterEffectInstance* self) {
         var effect = ujy((OGS.Devices.EffectInstance*)self);
         return vdn(*(int*)((nint)self + 76), *(int*)((nint)effect + 204));
     }
 
-    internal static unsafe void rdd(Autodesk.Catalyst.Components.OGSLink.FilterEffectInstance* self, OGS.ex* dims) {
+    internal static unsafe void FilterEffectInstance_SetDimensions(Autodesk.Catalyst.Components.OGSLink.FilterEffectInstance* self, OGS.ex* dims) {
         var effect = ujy((OGS.Devices.EffectInstance*)self);
         vdn(*(int*)((nint)self + 76), *(int*)((nint)effect + 204), dims);
     }
@@ -810,7 +810,7 @@ internal partial class Module1 {
     /// Each slot maps to its own target index at offsets 200, 204, 208 and 212, and an unset source
     /// slot is skipped.
     /// </summary>
-    internal static unsafe void rdv(Autodesk.Catalyst.Components.OGSLink.FinalFragmentEffect* self, OGS.Devices.ADrawContext* dc, OGS.Devices.EffectInstance* instance, OGS.Devices.EffectInstance* instanceFX) {
+    internal static unsafe void FinalFragmentEffect_Run(Autodesk.Catalyst.Components.OGSLink.FinalFragmentEffect* self, OGS.Devices.ADrawContext* dc, OGS.Devices.EffectInstance* instance, OGS.Devices.EffectInstance* instanceFX) {
         OGS.Devices.ParameterValues* targetValues;
         var sourceValues = tyw(instance);
         targetValues = tyw(instanceFX);
@@ -839,50 +839,50 @@ internal partial class Module1 {
         }
     }
 
-    internal static unsafe OGS.Devices.ASamplerState* rdw(Autodesk.Catalyst.Components.OGSLink.FinalFragmentEffectInstance* self) {
+    internal static unsafe OGS.Devices.ASamplerState* FinalFragmentEffectInstance_GetFirstSampler(Autodesk.Catalyst.Components.OGSLink.FinalFragmentEffectInstance* self) {
         return ugm(*(int*)((nint)self + 76), 0);
     }
 
-    internal static unsafe void rdw(Autodesk.Catalyst.Components.OGSLink.FinalFragmentEffectInstance* self, OGS.Devices.ASamplerState* pVal) {
+    internal static unsafe void FinalFragmentEffectInstance_SetFirstSampler(Autodesk.Catalyst.Components.OGSLink.FinalFragmentEffectInstance* self, OGS.Devices.ASamplerState* pVal) {
         ugm(*(int*)((nint)self + 76), 0, pVal);
     }
 
-    internal static unsafe OGS.Devices.TextureInstance* rdx(Autodesk.Catalyst.Components.OGSLink.FinalFragmentEffectInstance* self) {
+    internal static unsafe OGS.Devices.TextureInstance* FinalFragmentEffectInstance_GetFirstTexture(Autodesk.Catalyst.Components.OGSLink.FinalFragmentEffectInstance* self) {
         return ugj(*(int*)((nint)self + 76), 1);
     }
 
-    internal static unsafe void rdx(Autodesk.Catalyst.Components.OGSLink.FinalFragmentEffectInstance* self, OGS.Devices.TextureInstance* pVal) {
+    internal static unsafe void FinalFragmentEffectInstance_SetFirstTexture(Autodesk.Catalyst.Components.OGSLink.FinalFragmentEffectInstance* self, OGS.Devices.TextureInstance* pVal) {
         ugj(*(int*)((nint)self + 76), 1, pVal);
     }
 
-    internal static unsafe OGS.Devices.ASamplerState* rdy(Autodesk.Catalyst.Components.OGSLink.FinalFragmentEffectInstance* self) {
+    internal static unsafe OGS.Devices.ASamplerState* FinalFragmentEffectInstance_GetSecondSampler(Autodesk.Catalyst.Components.OGSLink.FinalFragmentEffectInstance* self) {
         return ugm(*(int*)((nint)self + 76), 2);
     }
 
-    internal static unsafe void rdy(Autodesk.Catalyst.Components.OGSLink.FinalFragmentEffectInstance* self, OGS.Devices.ASamplerState* pVal) {
+    internal static unsafe void FinalFragmentEffectInstance_SetSecondSampler(Autodesk.Catalyst.Components.OGSLink.FinalFragmentEffectInstance* self, OGS.Devices.ASamplerState* pVal) {
         ugm(*(int*)((nint)self + 76), 2, pVal);
     }
 
-    internal static unsafe OGS.Devices.TextureInstance* rdz(Autodesk.Catalyst.Components.OGSLink.FinalFragmentEffectInstance* self) {
+    internal static unsafe OGS.Devices.TextureInstance* FinalFragmentEffectInstance_GetSecondTexture(Autodesk.Catalyst.Components.OGSLink.FinalFragmentEffectInstance* self) {
         return ugj(*(int*)((nint)self + 76), 3);
     }
 
-    internal static unsafe void rdz(Autodesk.Catalyst.Components.OGSLink.FinalFragmentEffectInstance* self, OGS.Devices.TextureInstance* pVal) {
+    internal static unsafe void FinalFragmentEffectInstance_SetSecondTexture(Autodesk.Catalyst.Components.OGSLink.FinalFragmentEffectInstance* self, OGS.Devices.TextureInstance* pVal) {
         ugj(*(int*)((nint)self + 76), 3, pVal);
     }
 
-    internal static unsafe OGS.Devices.TextureInstance* rfa(Autodesk.Catalyst.Components.OGSLink.FlatShadedEffectInstance* self) {
+    internal static unsafe OGS.Devices.TextureInstance* FlatShadedEffectInstance_GetTarget(Autodesk.Catalyst.Components.OGSLink.FlatShadedEffectInstance* self) {
         return ugj(*(int*)((nint)self + 76), 0);
     }
 
-    internal static unsafe void rfa(Autodesk.Catalyst.Components.OGSLink.FlatShadedEffectInstance* self, OGS.Devices.TextureInstance* pTarget) {
+    internal static unsafe void FlatShadedEffectInstance_SetTarget(Autodesk.Catalyst.Components.OGSLink.FlatShadedEffectInstance* self, OGS.Devices.TextureInstance* pTarget) {
         ugj(*(int*)((nint)self + 76), 0, pTarget);
     }
 
     /// <summary>
     /// Reads parameter slot 1 of the instance and converts it into the caller's result buffer.
     /// </summary>
-    internal static unsafe OGS.ak* rfb(Autodesk.Catalyst.Components.OGSLink.FlatShadedEffectInstance* self, OGS.ak* result) {
+    internal static unsafe OGS.ak* FlatShadedEffectInstance_GetColor(Autodesk.Catalyst.Components.OGSLink.FlatShadedEffectInstance* self, OGS.ak* result) {
         var nextParameter = ugg(*(int*)((nint)self + 76), 1);
         sua(result, nextParameter);
         return result;
@@ -891,7 +891,7 @@ internal partial class Module1 {
     /// <summary>
     /// Writes the color to parameter slot 1, the same slot the getter reads.
     /// </summary>
-    internal static unsafe void vvf(Autodesk.Catalyst.Components.OGSLink.FlatShadedEffectInstance* self, OGS.ak* color) {
+    internal static unsafe void FlatShadedEffectInstance_SetColor(Autodesk.Catalyst.Components.OGSLink.FlatShadedEffectInstance* self, OGS.ak* color) {
         var parameters = *(int*)((nint)self + 76);
         ugg(parameters, 1, color);
     }

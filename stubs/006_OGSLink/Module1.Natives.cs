@@ -428,7 +428,7 @@ internal unsafe partial class Module1
     internal static int tkn(ADrawContext* dc) { return default; }
     internal static void* tkq(AAgent* agent, UString* interfaceID) { return default; }
     internal static void tku(BaseStage* self) { }
-    internal static FilterClampEffect* tnx(FilterClampEffect* memory, AVirtualDevice* device) { return default; }
+    internal static FilterClampEffect* FilterClampEffect_Construct(FilterClampEffect* memory, AVirtualDevice* device) { return default; }
     internal static void tow(adn* attributeState, int arg1) { }
     internal static bool tpa(adn* attributeState) { return default; }
     internal static void tpc(ado* node, int arg1) { }
@@ -452,7 +452,7 @@ internal unsafe partial class Module1
     internal static IRenderEffect* twc(HighlightBlendEffect* created, AVirtualDevice* device) { return default; }
     internal static IRenderEffect* twd(HighlightBlurEffect2* created, AVirtualDevice* device) { return default; }
     internal static IRenderEffect* twe(HighlightDownSampleEffect* created, AVirtualDevice* device) { return default; }
-    internal static ClearDepthEffect* twf(ClearDepthEffect* memory, AVirtualDevice* device) { return default; }
+    internal static ClearDepthEffect* ClearDepthEffect_Construct(ClearDepthEffect* memory, AVirtualDevice* device) { return default; }
     internal static ProxyRenderItem* twn(ProxyRenderItem* memory, void* source) { return memory; }
     internal static void TwoSidedFaceShaderAgent_Finish(TwoSidedFaceShaderAgent* agent, ADrawContext* dc) { }
     internal static void tww(CameraParameters* arg0) { }
