@@ -225,13 +225,13 @@ internal partial class Module1 {
     /// block, so no half-built object leaks. The result is the IClone part of the object, 16 bytes
     /// into it. A failed allocation gives null, not an offset null.
     /// </summary>
-    internal static unsafe OGS.Objects.IClone* qxq(Autodesk.Catalyst.Components.OGSLink.SetZParametersCallback* self) {
+    internal static unsafe OGS.Objects.IClone* SetZParametersCallback_Clone(Autodesk.Catalyst.Components.OGSLink.SetZParametersCallback* self) {
         var memory = (Autodesk.Catalyst.Components.OGSLink.SetZParametersCallback*)syk(20U);
         Autodesk.Catalyst.Components.OGSLink.SetZParametersCallback* result;
         var constructed = false;
         try {
             if (memory != null) {
-                result = tvx(memory);
+                result = SetZParametersCallback_Construct(memory);
             } else {
                 result = null;
             }
@@ -257,13 +257,13 @@ internal partial class Module1 {
     /// Same clone pattern as the one above: a 20-byte block, freed if the constructor throws, with
     /// the IClone part at offset 16 returned.
     /// </summary>
-    internal static unsafe OGS.Objects.IClone* qxt(Autodesk.Catalyst.Components.OGSLink.EchoFragmentParamsCallback* self) {
+    internal static unsafe OGS.Objects.IClone* EchoFragmentParamsCallback_Clone(Autodesk.Catalyst.Components.OGSLink.EchoFragmentParamsCallback* self) {
         var memory = (Autodesk.Catalyst.Components.OGSLink.EchoFragmentParamsCallback*)syk(20U);
         Autodesk.Catalyst.Components.OGSLink.EchoFragmentParamsCallback* result;
         var constructed = false;
         try {
             if (memory != null) {
-                result = tvw(memory);
+                result = EchoFragmentParamsCallback_Construct(memory);
             } else {
                 result = null;
             }

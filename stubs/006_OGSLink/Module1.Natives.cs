@@ -444,8 +444,8 @@ internal unsafe partial class Module1
     internal static void tsl(aiv* arg0, int self, uint arg2) { }
     internal static void tsm(aiy* arg0, int self, uint arg2) { }
     internal static void tss(aiy* arg0, aii* al) { }
-    internal static EchoFragmentParamsCallback* tvw(EchoFragmentParamsCallback* memory) { return default; }
-    internal static SetZParametersCallback* tvx(SetZParametersCallback* memory) { return default; }
+    internal static EchoFragmentParamsCallback* EchoFragmentParamsCallback_Construct(EchoFragmentParamsCallback* memory) { return default; }
+    internal static SetZParametersCallback* SetZParametersCallback_Construct(SetZParametersCallback* memory) { return default; }
     internal static IRenderEffect* tvz(PositioningIntersectEffect* created, AVirtualDevice* device) { return default; }
     internal static IRenderEffect* twa(PositioningDepthEffect* created, AVirtualDevice* device) { return default; }
     internal static IRenderEffect* twb(PositioningBlendEffect* created, AVirtualDevice* device) { return default; }
