@@ -56,7 +56,7 @@ internal partial class Module1 {
     /// <summary>
     /// The three doubles are read in x, y, z order at byte offsets 0, 8 and 16.
     /// </summary>
-    internal static unsafe Autodesk.Catalyst.Components.Core.Math.Point3d qts(AutoCam.Vector3* ptSrc) {
+    internal static unsafe Autodesk.Catalyst.Components.Core.Math.Point3d ToPoint3d(AutoCam.Vector3* ptSrc) {
         Autodesk.Catalyst.Components.Core.Math.Point3d result = default;
         result.@set(*(double*)ptSrc, *(double*)((nint)ptSrc + 8), *(double*)((nint)ptSrc + 16));
         return result;
@@ -65,7 +65,7 @@ internal partial class Module1 {
     /// <summary>
     /// Same layout as the point conversion above, but producing a direction instead of a position.
     /// </summary>
-    internal static unsafe Autodesk.Catalyst.Components.Core.Math.Vector3d qtt(AutoCam.Vector3* ptSrc) {
+    internal static unsafe Autodesk.Catalyst.Components.Core.Math.Vector3d ToVector3d(AutoCam.Vector3* ptSrc) {
         Autodesk.Catalyst.Components.Core.Math.Vector3d result = default;
         result.@set(*(double*)ptSrc, *(double*)((nint)ptSrc + 8), *(double*)((nint)ptSrc + 16));
         return result;
@@ -294,7 +294,7 @@ internal partial class Module1 {
     /// Builds a managed string from the narrow char pointer held in the first field, using the
     /// default ANSI code page.
     /// </summary>
-    internal static unsafe string qye(ATL.wm* other) {
+    internal static unsafe string ToManagedString(ATL.wm* other) {
         return new string((sbyte*)*(int*)other);
     }
 
@@ -526,11 +526,11 @@ internal partial class Module1 {
         jww = svs();
     }
 
-    internal static OGS.RapidRT.RenderSettings.EFilterType qzm(Autodesk.Catalyst.Components.Display.Common.RealisticOptions.FilterType inType) {
+    internal static OGS.RapidRT.RenderSettings.EFilterType ToRapidRTFilterType(Autodesk.Catalyst.Components.Display.Common.RealisticOptions.FilterType inType) {
         return OGS.RapidRT.RenderSettings.EFilterType.kRandomImpulseFilter;
     }
 
-    internal static OGS.RapidRT.RenderSettings.EFilterType qzm(Autodesk.Catalyst.Components.Display.Common.RealisticOptions pOptions) {
+    internal static OGS.RapidRT.RenderSettings.EFilterType ToRapidRTFilterType(Autodesk.Catalyst.Components.Display.Common.RealisticOptions pOptions) {
         _ = pOptions.ActiveFilterType;
         return OGS.RapidRT.RenderSettings.EFilterType.kRandomImpulseFilter;
     }
@@ -538,7 +538,7 @@ internal partial class Module1 {
     /// <summary>
     /// LPE and FPE map directly. Any other mode keeps the light path expression default.
     /// </summary>
-    internal static OGS.RapidRT.RenderSettings.ELightingMode qzn(Autodesk.Catalyst.Components.Display.Common.RealisticOptions.LightingMode mode) {
+    internal static OGS.RapidRT.RenderSettings.ELightingMode ToRapidRTLightingMode(Autodesk.Catalyst.Components.Display.Common.RealisticOptions.LightingMode mode) {
         var result = OGS.RapidRT.RenderSettings.ELightingMode.kLightPathExpression;
         switch (mode) {
             case Autodesk.Catalyst.Components.Display.Common.RealisticOptions.LightingMode.LIGHTING_LPE:
@@ -557,7 +557,7 @@ internal partial class Module1 {
     /// <summary>
     /// Same mapping as the overload above, applied to the options' active lighting mode.
     /// </summary>
-    internal static OGS.RapidRT.RenderSettings.ELightingMode qzn(Autodesk.Catalyst.Components.Display.Common.RealisticOptions pOptions) {
+    internal static OGS.RapidRT.RenderSettings.ELightingMode ToRapidRTLightingMode(Autodesk.Catalyst.Components.Display.Common.RealisticOptions pOptions) {
         var result = OGS.RapidRT.RenderSettings.ELightingMode.kLightPathExpression;
         switch (pOptions.ActiveLightingMode) {
             case Autodesk.Catalyst.Components.Display.Common.RealisticOptions.LightingMode.LIGHTING_LPE:
@@ -606,7 +606,7 @@ internal partial class Module1 {
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static unsafe bool qzx(OGS.RapidRT.RenderSettings.FilterInfo* left, OGS.RapidRT.RenderSettings.FilterInfo* right) {
+    internal static unsafe bool FilterInfo_Equal(OGS.RapidRT.RenderSettings.FilterInfo* left, OGS.RapidRT.RenderSettings.FilterInfo* right) {
         var result = *(int*)left == *(int*)right
             ? (double)*((float*)left + 1) == *((float*)right + 1) && (double)*((float*)left + 2) == *((float*)right + 2)
                 ? 1
@@ -617,7 +617,7 @@ internal partial class Module1 {
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static unsafe bool qzy(OGS.RapidRT.RenderSettings.FilterInfo* left, OGS.RapidRT.RenderSettings.FilterInfo* right) {
+    internal static unsafe bool FilterInfo_NotEqual(OGS.RapidRT.RenderSettings.FilterInfo* left, OGS.RapidRT.RenderSettings.FilterInfo* right) {
         var result = *(int*)left == *(int*)right
             ? (double)*((float*)left + 1) == *((float*)right + 1) && (double)*((float*)left + 2) == *((float*)right + 2)
                 ? 1
@@ -631,7 +631,7 @@ internal partial class Module1 {
     /// A missing attribute maps to 0, and otherwise the priority is shifted down by 16. For
     /// example, 20 becomes 4 and 0 becomes -16.
     /// </summary>
-    internal static int raa(Autodesk.Catalyst.Components.Display.Attributes.DepthPriorityAttribute depthPriorityAttribute) {
+    internal static int ShiftedDepthPriority(Autodesk.Catalyst.Components.Display.Attributes.DepthPriorityAttribute depthPriorityAttribute) {
         if (depthPriorityAttribute == null) {
             return 0;
         }
