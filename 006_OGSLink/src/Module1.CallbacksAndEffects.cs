@@ -1,5 +1,5 @@
 internal partial class Module1 {
-    internal static unsafe void qsp(std.lz* self) {
+    internal static unsafe void DestroyCameraEntry(std.lz* self) {
         tww((AutoCam.CameraParameters*)((nint)self + 8));
     }
 
@@ -103,18 +103,18 @@ internal partial class Module1 {
     /// <summary>
     /// Stores the target handle, then copy-constructs the camera parameters at offset 8.
     /// </summary>
-    internal static unsafe std.kf* qub(std.kf* self, OGS.Devices.ATarget** _Val1, AutoCam.CameraParameters* _Val2) {
+    internal static unsafe std.kf* ConstructCameraEntry(std.kf* self, OGS.Devices.ATarget** _Val1, AutoCam.CameraParameters* _Val2) {
         *(int*)self = *(int*)_Val1;
-        uze((AutoCam.CameraParameters*)((nint)self + 8), _Val2);
+        CopyCameraParameters((AutoCam.CameraParameters*)((nint)self + 8), _Val2);
         return self;
     }
 
     /// <summary>
     /// Copies the target handle and the camera parameters that follow it at offset 8.
     /// </summary>
-    internal static unsafe std.kf* quc(std.kf* self, std.kf* _Right) {
+    internal static unsafe std.kf* CopyCameraEntry(std.kf* self, std.kf* _Right) {
         *(int*)self = *(int*)_Right;
-        uze((AutoCam.CameraParameters*)((nint)self + 8), (AutoCam.CameraParameters*)((nint)_Right + 8));
+        CopyCameraParameters((AutoCam.CameraParameters*)((nint)self + 8), (AutoCam.CameraParameters*)((nint)_Right + 8));
         return self;
     }
 
@@ -144,9 +144,9 @@ internal partial class Module1 {
     /// Same layout as the pair constructor above: the target first, then the camera parameters at
     /// offset 8.
     /// </summary>
-    internal static unsafe std.lz* quj(std.lz* self, OGS.Devices.ATarget** _Val1, AutoCam.CameraParameters* _Val2) {
+    internal static unsafe std.lz* ConstructCameraEntry(std.lz* self, OGS.Devices.ATarget** _Val1, AutoCam.CameraParameters* _Val2) {
         *(int*)self = *(int*)_Val1;
-        uze((AutoCam.CameraParameters*)((nint)self + 8), _Val2);
+        CopyCameraParameters((AutoCam.CameraParameters*)((nint)self + 8), _Val2);
         return self;
     }
 

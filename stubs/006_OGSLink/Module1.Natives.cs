@@ -506,7 +506,7 @@ internal unsafe partial class Module1
     internal static void uvk(agz* arg0, int arg1) { }
     internal static void uvt(ahu* arg0, int arg1) { }
     internal static uint uyy(iv* arg0) { return default; }
-    internal static void uze(CameraParameters* arg0, CameraParameters* val2) { }
+    internal static void CopyCameraParameters(CameraParameters* arg0, CameraParameters* val2) { }
     internal static void uzg(_Iterator_base12* self) { }
     internal static int VariantChangeType(tagVARIANT* a, tagVARIANT* pSrc, ushort arg2, ushort vartype) { return default; }
     internal static void VariantClear(tagVARIANT* a) { }
