@@ -2,23 +2,23 @@ using System;
 using Autodesk.Catalyst.Components.OGSLink;
 
 internal partial class Module1 {
-	internal unsafe static void pln(yi* a, IChangePacket.ECatChangeType type) {
+	internal unsafe static void AddChangeFlags(yi* a, IChangePacket.ECatChangeType type) {
 		*(int*)((nint)a + 4) |= (int)type;
 	}
 
-	internal unsafe static void plo(yi* a, IChangePacket.ECatChangeType type) {
+	internal unsafe static void RemoveChangeFlags(yi* a, IChangePacket.ECatChangeType type) {
 		*(int*)((nint)a + 4) &= (int)(~type);
 	}
 
-	internal unsafe static uint plp(yi* a) {
+	internal unsafe static uint GetChangeFlags(yi* a) {
 		return (uint)(*(int*)((nint)a + 4));
 	}
 
-	internal unsafe static void plr(yi* a, int priority) {
+	internal unsafe static void SetChangePriority(yi* a, int priority) {
 		*(int*)((nint)a + 8) = priority;
 	}
 
-	internal unsafe static int plr(yi* a) {
+	internal unsafe static int GetChangePriority(yi* a) {
 		return *(int*)((nint)a + 8);
 	}
 
