@@ -38,7 +38,7 @@ internal partial class Module1 {
 		tqm((OGS.Graphics.ARenderNode*)a, 8192u, false);
 	}
 
-	internal unsafe static void pmi(vb* a) {
+	internal unsafe static void IncrementNodesInMemory(vb* a) {
 		if (Autodesk.Catalyst.Components.Core.Utility.ApplicationInformation.IsPerfMonActive) {
 			((Autodesk.Catalyst.Components.Core.Metrics.PerformanceCounterValue)Autodesk.Catalyst.Components.Display.Metrics.NumberOfNodesInMemory.Instance).Increment();
 		}
@@ -60,15 +60,15 @@ internal partial class Module1 {
 		idd = svs();
 	}
 
-	internal unsafe static void pnk(IdentifiedNode* a, uint id) {
+	internal unsafe static void IdentifiedNode_SetId(IdentifiedNode* a, uint id) {
 		*(int*)((nint)a + 4) = (int)(id);
 	}
 
-	internal unsafe static uint pnl(IdentifiedNode* a) {
+	internal unsafe static uint IdentifiedNode_GetId(IdentifiedNode* a) {
 		return (uint)(*(int*)((nint)a + 4));
 	}
 
-	internal unsafe static OGS.ey* pnm(IdentifiedNode* a, OGS.ey* b) {
+	internal unsafe static OGS.ey* IdentifiedNode_GetIdColor(IdentifiedNode* a, OGS.ey* b) {
 		int id = *(int*)((nint)a + 4);
 		// The id packs a color: low byte is blue, byte 1 green, byte 2 red, and alpha is the
 		// inverted top byte, so a top byte of 0 gives alpha 255. Example: id 0x00030201 gives ARGB
@@ -86,7 +86,7 @@ internal partial class Module1 {
 		ieq = svs();
 	}
 
-	internal unsafe static void* pnt(LinesNode* a, OGS.Objects.UString* interfaceID) {
+	internal unsafe static void* LinesNode_GetInterface(LinesNode* a, OGS.Objects.UString* interfaceID) {
 		if (interfaceID == iek) {
 			return a;
 		}
@@ -137,7 +137,7 @@ internal partial class Module1 {
 		ifb = svs();
 	}
 
-	internal static IRenderNode.DirtyFlags poh(Autodesk.Catalyst.Components.Display.Common.DirtyFlags dcd) {
+	internal static IRenderNode.DirtyFlags ToRenderNodeDirtyFlags(Autodesk.Catalyst.Components.Display.Common.DirtyFlags dcd) {
 		return (IRenderNode.DirtyFlags)(dcd);
 	}
 
@@ -149,7 +149,7 @@ internal partial class Module1 {
 		ifn = svs();
 	}
 
-	internal unsafe static MultiPassesClipped pon(MPClippingGeometryNode* a) {
+	internal unsafe static MultiPassesClipped MPClippingGeometryNode_GetMultiPassesClipped(MPClippingGeometryNode* a) {
 		return nmz(((msclr.gv*)((nint)a + 112)));
 	}
 
@@ -377,7 +377,7 @@ internal partial class Module1 {
 		}
 	}
 
-	internal unsafe static void* ppz(TextNode* a, OGS.Objects.UString* interfaceID) {
+	internal unsafe static void* TextNode_GetInterface(TextNode* a, OGS.Objects.UString* interfaceID) {
 		if (interfaceID == ikp) {
 			return a;
 		}
@@ -734,7 +734,7 @@ internal partial class Module1 {
 		return a;
 	}
 
-	internal unsafe static void ptm(fj* a) {
+	internal unsafe static void IncrementNodesInMemory(fj* a) {
 		if (Autodesk.Catalyst.Components.Core.Utility.ApplicationInformation.IsPerfMonActive) {
 			((Autodesk.Catalyst.Components.Core.Metrics.PerformanceCounterValue)Autodesk.Catalyst.Components.Display.Metrics.NumberOfNodesInMemory.Instance).Increment();
 		}
@@ -788,7 +788,7 @@ internal partial class Module1 {
 		imc = svs();
 	}
 
-	internal unsafe static void* puv(TrianglesNode* a, OGS.Objects.UString* interfaceID) {
+	internal unsafe static void* TrianglesNode_GetInterface(TrianglesNode* a, OGS.Objects.UString* interfaceID) {
 		if (interfaceID == ilr) {
 			return a;
 		}
