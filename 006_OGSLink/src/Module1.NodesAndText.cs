@@ -803,13 +803,13 @@ internal partial class Module1 {
 		imx = svs();
 	}
 
-	internal unsafe static OGS.Objects.IClone* pvg(TwoSidedFaceShaderAgent* a) {
+	internal unsafe static OGS.Objects.IClone* TwoSidedFaceShaderAgent_Clone(TwoSidedFaceShaderAgent* a) {
 		TwoSidedFaceShaderAgent* tp = (TwoSidedFaceShaderAgent*)(syk(60u));
 		bool constructed = false;
 		TwoSidedFaceShaderAgent* agent;
 		try {
 			if (tp != null) {
-				agent = pvj(tp);
+				agent = TwoSidedFaceShaderAgent_Construct(tp);
 			} else {
 				agent = null;
 			}
@@ -829,7 +829,7 @@ internal partial class Module1 {
 		return (OGS.Objects.IClone*)(cloneInterface);
 	}
 
-	internal unsafe static void pvi() {
+	internal unsafe static void InitializeTwoSidedFaceShaderAgentId() {
 		imo = Autodesk.Catalyst.Components.OGSLink.SceneWorlds.GenShaderAgentID(ref Autodesk.Catalyst.Components.Display.Shaders.TwoSidedFace.ShaderFactory.kUniqueIdentifier);
 	}
 

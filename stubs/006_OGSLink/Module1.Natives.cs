@@ -291,7 +291,7 @@ internal unsafe partial class Module1
     internal static uint PriorityData_count(PriorityData* m_default_priority_data) { return default; }
     internal static void* ProxySourceHandle_Get(ProxySourceHandle* handle) { return default; }
     internal static void prr(abe* b) { }
-    internal static TwoSidedFaceShaderAgent* pvj(TwoSidedFaceShaderAgent* tp) { return default; }
+    internal static TwoSidedFaceShaderAgent* TwoSidedFaceShaderAgent_Construct(TwoSidedFaceShaderAgent* tp) { return default; }
     internal static msclr.gr* pyd(Agent* agent, ADrawContext* dc) { return default; }
     internal static bool pyf(Agent* a, ADrawContext* dc, IWorld* world, bool multiThreaded) { return default; }
     internal static void pyg(Agent* agent, ADrawContext* dc, IWorld* world) { }
