@@ -158,7 +158,7 @@ internal partial class Module1 {
 		if (data != unchecked((uint)(0))) {
 			// The pointer is released through the reference count and then cleared so a second
 			// call does nothing.
-			pox((_bstr_t.Data_t*)data);
+			BstrData_Release((_bstr_t.Data_t*)data);
 			*(int*)a = (int)(0);
 		}
 	}
@@ -166,12 +166,12 @@ internal partial class Module1 {
 	internal unsafe static void pou(_bstr_t* a) {
 		uint data = (uint)(*(int*)a);
 		if (data != unchecked((uint)(0))) {
-			pox((_bstr_t.Data_t*)data);
+			BstrData_Release((_bstr_t.Data_t*)data);
 			*(int*)a = (int)(0);
 		}
 	}
 
-	internal unsafe static _bstr_t.Data_t* pov(_bstr_t.Data_t* a, char* s) {
+	internal unsafe static _bstr_t.Data_t* BstrData_Construct(_bstr_t.Data_t* a, char* s) {
 		*(int*)((nint)a + 4) = (int)(0);
 		*(int*)((nint)a + 8) = (int)(1);
 		char* wc = SysAllocString(s);
@@ -184,7 +184,7 @@ internal partial class Module1 {
 		return a;
 	}
 
-	internal unsafe static uint pox(_bstr_t.Data_t* a) {
+	internal unsafe static uint BstrData_Release(_bstr_t.Data_t* a) {
 		// The reference count is decremented atomically; the string, error info and block are
 		// freed only when it reaches zero, and the new count is returned.
 		uint refCount = (uint)InterlockedDecrement((int*)((nint)a + 8));
@@ -202,7 +202,7 @@ internal partial class Module1 {
 		return refCount;
 	}
 
-	internal unsafe static void* poy(_bstr_t.Data_t* a, uint b) {
+	internal unsafe static void* BstrData_Delete(_bstr_t.Data_t* a, uint b) {
 		uint data = (uint)(*(int*)a);
 		if (data != unchecked((uint)(0))) {
 			SysFreeString(data);
@@ -248,12 +248,12 @@ internal partial class Module1 {
 		}
 	}
 
-	internal static unsafe _variant_t* nlh(_variant_t* a) {
+	internal static unsafe _variant_t* Variant_Construct(_variant_t* a) {
 		VariantInit((tagVARIANT*)a);
 		return a;
 	}
 
-	internal unsafe static void ppe(_variant_t* a, ushort vartype, _variant_t* pSrc) {
+	internal unsafe static void Variant_ChangeType(_variant_t* a, ushort vartype, _variant_t* pSrc) {
 		if (pSrc == null) {
 			pSrc = a;
 		}
@@ -267,7 +267,7 @@ internal partial class Module1 {
 		}
 	}
 
-	internal static unsafe void ppf(_variant_t* a) {
+	internal static unsafe void Variant_Clear(_variant_t* a) {
 		VariantClear((tagVARIANT*)a);
 	}
 
@@ -601,12 +601,12 @@ internal partial class Module1 {
 		return 65535;
 	}
 
-	internal unsafe static abi* prz(abi* a) {
+	internal unsafe static abi* FontLinkPtr_Construct(abi* a) {
 		*(int*)a = 0;
 		return a;
 	}
 
-	internal unsafe static IMLangFontLink2* psb(abi* a) {
+	internal unsafe static IMLangFontLink2* FontLinkPtr_Access(abi* a) {
 		uint result = (uint)(*(int*)a);
 		if (result == 0u) {
 			// An empty interface pointer is raised as a COM error instead of being returned.
@@ -616,7 +616,7 @@ internal partial class Module1 {
 	}
 
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool psc(abi* a) {
+	internal unsafe static bool FontLinkPtr_IsSet(abi* a) {
 		return 0 != *(int*)a;
 	}
 
