@@ -300,7 +300,7 @@ internal partial class Module1 {
 		return default(void*);
 	}
 
-	internal unsafe static tagGLYPHSET* ppm(HDC__* hdc, HFONT__* hfont) {
+	internal unsafe static tagGLYPHSET* GetFontGlyphSet(HDC__* hdc, HFONT__* hfont) {
 		tagGLYPHSET* glyphset;
 		uint numRanges = default(uint);
 		HFONT__* holdfont = (HFONT__*)(SelectObject(hdc, hfont));
@@ -321,7 +321,7 @@ internal partial class Module1 {
 	}
 
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool ppn(tagGLYPHSET* pGlyphSet, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U2)] char character) {
+	internal unsafe static bool GlyphSetHasCharacter(tagGLYPHSET* pGlyphSet, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U2)] char character) {
 		tagGLYPHSET* pRange = default(tagGLYPHSET*);
 		uint iRange = default(uint);
 		uint numRanges = default(uint);
@@ -349,18 +349,18 @@ internal partial class Module1 {
 		return isSupported;
 	}
 
-	internal unsafe static void ppo(HDC__* hdc, char* pszSrc, int cchSrc, tagGLYPHSET* pGlyphSetOrigFont, HFONT__* hProposedFont, int* pcchActual) {
+	internal unsafe static void CountProposedFontCharacters(HDC__* hdc, char* pszSrc, int cchSrc, tagGLYPHSET* pGlyphSetOrigFont, HFONT__* hProposedFont, int* pcchActual) {
 		if (hProposedFont != null) {
-			tagGLYPHSET* pglyphset = ppm(hdc, hProposedFont);
+			tagGLYPHSET* pglyphset = GetFontGlyphSet(hdc, hProposedFont);
 			if (pglyphset != null) {
 				*pcchActual = (int)(0);
 				if (cchSrc > 0) {
 					// The loop keeps advancing only while the original font cannot draw the
 					// current character and the proposed font can; it stops at the first character
 					// the original font covers or the proposed font lacks.
-					while (pGlyphSetOrigFont == null || !ppn(pGlyphSetOrigFont, (char)(*(ushort*)(*pcchActual * 2 + (nint)pszSrc)))) {
+					while (pGlyphSetOrigFont == null || !GlyphSetHasCharacter(pGlyphSetOrigFont, (char)(*(ushort*)(*pcchActual * 2 + (nint)pszSrc)))) {
 						int i = *pcchActual;
-						if (!ppn(pglyphset, (char)(*(ushort*)(i * 2 + (nint)pszSrc)))) {
+						if (!GlyphSetHasCharacter(pglyphset, (char)(*(ushort*)(i * 2 + (nint)pszSrc)))) {
 							break;
 						}
 						*pcchActual = (int)(i + 1);
@@ -371,7 +371,7 @@ internal partial class Module1 {
 						}
 					}
 				}
-				// The glyph set from ppm is released here on every path that allocated it.
+				// The glyph set from GetFontGlyphSet is released here on every path that allocated it.
 				stz((void*)(pglyphset));
 			}
 		}
@@ -384,7 +384,7 @@ internal partial class Module1 {
 		return pre((fj*)(a), interfaceID);
 	}
 
-	internal unsafe static int pqb() {
+	internal unsafe static int GetHorizontalScreenResolution() {
 		HDC__* dc = GetDC(null);
 		int hres = GetDeviceCaps(dc, (int)(88));
 		int vres = GetDeviceCaps(dc, (int)(90));
