@@ -633,8 +633,8 @@ internal partial class Module1 {
 		return ulz((OGS.Graphics.ARenderNode*)(a), id);
 	}
 
-	internal unsafe static msclr.buz* psh(msclr.buz* a, Autodesk.Catalyst.Components.Interfaces.Display.ITextMesh t) {
-		// The handle keeps the text mesh alive until psi frees it; psi must run exactly once per
+	internal unsafe static msclr.buz* TextMeshRoot_Construct(msclr.buz* a, Autodesk.Catalyst.Components.Interfaces.Display.ITextMesh t) {
+		// The handle keeps the text mesh alive until TextMeshRoot_Destroy frees it; TextMeshRoot_Destroy must run exactly once per
 		// allocation.
 		IntPtr opaquePtr = (IntPtr)(System.Runtime.InteropServices.GCHandle.Alloc(((object)(t))));
 		*(int*)a = (int)(opaquePtr.ToPointer());
@@ -643,7 +643,7 @@ internal partial class Module1 {
 
 	[System.Security.SecurityCritical]
 	[System.Diagnostics.DebuggerStepThrough]
-	internal unsafe static void psi(msclr.buz* a) {
+	internal unsafe static void TextMeshRoot_Destroy(msclr.buz* a) {
 		IntPtr gHandle = new System.IntPtr(*(int*)a);
 		System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)(gHandle);
 		handle.Free();
@@ -651,13 +651,13 @@ internal partial class Module1 {
 	}
 
 	[System.Security.SecuritySafeCritical]
-	internal unsafe static Autodesk.Catalyst.Components.Interfaces.Display.ITextMesh psj(msclr.buz* a) {
+	internal unsafe static Autodesk.Catalyst.Components.Interfaces.Display.ITextMesh TextMeshRoot_Get(msclr.buz* a) {
 		IntPtr gHandle = new System.IntPtr(*(int*)a);
 		System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)(gHandle);
 		return (Autodesk.Catalyst.Components.Interfaces.Display.ITextMesh)(handle.Target);
 	}
 
-	internal unsafe static msclr.bvb* psk(msclr.bvb* a, System.Collections.Generic.Dictionary<System.Threading.Thread, System.Windows.Forms.RichTextBox> t) {
+	internal unsafe static msclr.bvb* RichTextBoxMapRoot_Construct(msclr.bvb* a, System.Collections.Generic.Dictionary<System.Threading.Thread, System.Windows.Forms.RichTextBox> t) {
 		IntPtr opaquePtr = (IntPtr)(System.Runtime.InteropServices.GCHandle.Alloc(((object)(t))));
 		*(int*)a = (int)(opaquePtr.ToPointer());
 		return a;
@@ -665,7 +665,7 @@ internal partial class Module1 {
 
 	[System.Security.SecurityCritical]
 	[System.Diagnostics.DebuggerStepThrough]
-	internal unsafe static void psl(msclr.bvb* a) {
+	internal unsafe static void RichTextBoxMapRoot_Destroy(msclr.bvb* a) {
 		IntPtr gHandle = new System.IntPtr(*(int*)a);
 		System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)(gHandle);
 		handle.Free();
@@ -673,7 +673,7 @@ internal partial class Module1 {
 	}
 
 	[System.Security.SecuritySafeCritical]
-	internal unsafe static System.Collections.Generic.Dictionary<System.Threading.Thread, System.Windows.Forms.RichTextBox> psm(msclr.bvb* a) {
+	internal unsafe static System.Collections.Generic.Dictionary<System.Threading.Thread, System.Windows.Forms.RichTextBox> RichTextBoxMapRoot_Get(msclr.bvb* a) {
 		IntPtr gHandle = new System.IntPtr(*(int*)a);
 		System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)(gHandle);
 		return (System.Collections.Generic.Dictionary<System.Threading.Thread, System.Windows.Forms.RichTextBox>)(handle.Target);
