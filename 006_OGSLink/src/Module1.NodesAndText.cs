@@ -271,13 +271,13 @@ internal partial class Module1 {
 		VariantClear((tagVARIANT*)a);
 	}
 
-	internal static float ppg(float @in, float interval) {
+	internal static float FloorWithOffset(float @in, float interval) {
 		// Floors the value then adds the offset, e.g. 2.7 with 0.5 gives 2.5 and -0.3 with 0.5
 		// gives -0.5.
 		return (float)(System.Math.Floor(@in) + interval);
 	}
 
-	internal unsafe static OGS.ak* ppg(OGS.ak* a, OGS.ak* @in, float interval) {
+	internal unsafe static OGS.ak* FloorWithOffset(OGS.ak* a, OGS.ak* @in, float interval) {
 		float z;
 		float y;
 		float x;
