@@ -558,21 +558,21 @@ internal partial class Module1 {
 		return umi((OGS.Text.ATextNode*)(a), id);
 	}
 
-	internal unsafe static ushort prv(std.abg* a, ushort _Meta) {
-		if (umd(((std.abw*)(a))) != null && (nuint)umd(((std.abw*)(a))) > (nuint)ulk(((std.abw*)(a)))) {
+	internal unsafe static ushort StringBuffer_pbackfail(std.abg* a, ushort _Meta) {
+		if (StreamBuffer_gptr(((std.abw*)(a))) != null && (nuint)StreamBuffer_gptr(((std.abw*)(a))) > (nuint)StreamBuffer_eback(((std.abw*)(a)))) {
 			// 65535 acts as end of file: putting it back only steps the read position back one
 			// character.
 			bool canPutBack = _Meta == 65535;
 			if (!canPutBack) {
-				char* _Next = (char*)((nint)umd(((std.abw*)(a))) - 2);
+				char* _Next = (char*)((nint)StreamBuffer_gptr(((std.abw*)(a))) - 2);
 				// A different character may be written back only when bit 2 of the mode at offset
 				// 64 is clear.
 				canPutBack = _Meta == *(ushort*)(_Next) || 0 == (*(int*)((nint)a + 64) & 2);
 			}
 			if (canPutBack) {
-				umc(((std.abw*)(a)), (int)(-1));
+				StreamBuffer_gbump(((std.abw*)(a)), (int)(-1));
 				if (_Meta != 65535) {
-					*(ushort*)umd(((std.abw*)(a))) = (ushort)(_Meta);
+					*(ushort*)StreamBuffer_gptr(((std.abw*)(a))) = (ushort)(_Meta);
 				}
 				// Returns the character put back, 0 when end of file was put back, or 65535 when
 				// nothing could be put back.
@@ -582,20 +582,20 @@ internal partial class Module1 {
 		return 65535;
 	}
 
-	internal unsafe static ushort prw(std.abg* a) {
-		if (umd(((std.abw*)(a))) == null) {
+	internal unsafe static ushort StringBuffer_underflow(std.abg* a) {
+		if (StreamBuffer_gptr(((std.abw*)(a))) == null) {
 			return 65535;
-		} else if ((nuint)umd(((std.abw*)(a))) < (nuint)ulm(((std.abw*)(a)))) {
-			return *(ushort*)umd(((std.abw*)(a)));
-		} else if (0 == (*(int*)((nint)a + 64) & 4) && null != umf(((std.abw*)(a)))) {
+		} else if ((nuint)StreamBuffer_gptr(((std.abw*)(a))) < (nuint)StreamBuffer_egptr(((std.abw*)(a)))) {
+			return *(ushort*)StreamBuffer_gptr(((std.abw*)(a)));
+		} else if (0 == (*(int*)((nint)a + 64) & 4) && null != StreamBuffer_pptr(((std.abw*)(a)))) {
 			// When the read position has caught up, the read area is extended to the current write
 			// position, recorded at offset 60, if more has been written.
-			if ((nuint)umf(((std.abw*)(a))) > (nuint)umd(((std.abw*)(a))) || !((uint)(*(int*)((nint)a + 60)) <= (nuint)umd(((std.abw*)(a))))) {
-				if (!((uint)(*(int*)((nint)a + 60)) >= (nuint)umf(((std.abw*)(a))))) {
-					*(int*)((nint)a + 60) = (int)(umf(((std.abw*)(a))));
+			if ((nuint)StreamBuffer_pptr(((std.abw*)(a))) > (nuint)StreamBuffer_gptr(((std.abw*)(a))) || !((uint)(*(int*)((nint)a + 60)) <= (nuint)StreamBuffer_gptr(((std.abw*)(a))))) {
+				if (!((uint)(*(int*)((nint)a + 60)) >= (nuint)StreamBuffer_pptr(((std.abw*)(a))))) {
+					*(int*)((nint)a + 60) = (int)(StreamBuffer_pptr(((std.abw*)(a))));
 				}
-				uln(((std.abw*)(a)), ulk(((std.abw*)(a))), umd(((std.abw*)(a))), *(int*)((nint)a + 60));
-				return *(ushort*)umd(((std.abw*)(a)));
+				StreamBuffer_setg(((std.abw*)(a)), StreamBuffer_eback(((std.abw*)(a))), StreamBuffer_gptr(((std.abw*)(a))), *(int*)((nint)a + 60));
+				return *(ushort*)StreamBuffer_gptr(((std.abw*)(a)));
 			}
 		}
 		return 65535;
@@ -683,25 +683,25 @@ internal partial class Module1 {
 		tqm((OGS.Graphics.ARenderNode*)(a), 8192u, false);
 	}
 
-	internal unsafe static void psv(std.abg* a) {
+	internal unsafe static void StringBuffer_Tidy(std.abg* a) {
 		if (0 != (*(int*)((nint)a + 64) & 1)) {
 			char* _Last;
-			if (umf(((std.abw*)(a))) != null) {
-				_Last = ulo(((std.abw*)(a)));
+			if (StreamBuffer_pptr(((std.abw*)(a))) != null) {
+				_Last = StreamBuffer_epptr(((std.abw*)(a)));
 			} else {
-				_Last = ulm(((std.abw*)(a)));
+				_Last = StreamBuffer_egptr(((std.abw*)(a)));
 			}
 			// When bit 1 of the mode is set, the buffered characters are copied out before the
 			// buffer pointers are cleared; the count is the byte distance halved.
-			stc(((std.act*)((nint)a + 68)), ulk(((std.abw*)(a))), (uint)(((nint)_Last - (nint)ulk(((std.abw*)(a)))) >> 1));
+			stc(((std.act*)((nint)a + 68)), StreamBuffer_eback(((std.abw*)(a))), (uint)(((nint)_Last - (nint)StreamBuffer_eback(((std.abw*)(a)))) >> 1));
 		}
-		uln(((std.abw*)(a)), (char*)(0), (char*)(0), (int)(0));
-		ulp(((std.abw*)(a)), null, default(char*));
+		StreamBuffer_setg(((std.abw*)(a)), (char*)(0), (char*)(0), (int)(0));
+		StreamBuffer_setp(((std.abw*)(a)), null, default(char*));
 		*(int*)((nint)a + 60) = (int)(0);
 		*(int*)((nint)a + 64) &= -2;
 	}
 
-	internal unsafe static int pta(std.abg* a, int _Mode) {
+	internal unsafe static int StringBuffer_Getstate(std.abg* a, int _Mode) {
 		int result = (int)(0);
 		// Maps open mode bits to the buffer's state flags: a missing bit 1 sets 4, a missing bit 2
 		// sets 2, and bits 8 and 4 set 8 and 16.
@@ -759,12 +759,12 @@ internal partial class Module1 {
 		return _Arg;
 	}
 
-	internal static ushort pul() {
+	internal static ushort CharTraits_eof() {
 		return (ushort)(65535);
 	}
 
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool pum(ushort* _Left, ushort* _Right) {
+	internal unsafe static bool CharTraits_eq(ushort* _Left, ushort* _Right) {
 		return ((*_Left == *_Right) ? 1 : 0) != 0;
 	}
 

@@ -480,16 +480,16 @@ internal unsafe partial class Module1
     internal static int* ugv(int arg0, int num) { return default; }
     internal static bool ugw(AParentStage* self, IStage* stage, double time, void* userData, bool trulyRun) { return default; }
     internal static PositioningIntersectEffect* ujy(EffectInstance* instance) { return default; }
-    internal static char* ulk(abw* a) { return default; }
-    internal static char* ulm(abw* a) { return default; }
-    internal static void uln(abw* a, void* first, void* next, int last) { }
-    internal static char* ulo(abw* a) { return default; }
-    internal static void ulp(abw* a, char* begin, char* end) { }
+    internal static char* StreamBuffer_eback(abw* a) { return default; }
+    internal static char* StreamBuffer_egptr(abw* a) { return default; }
+    internal static void StreamBuffer_setg(abw* a, void* first, void* next, int last) { }
+    internal static char* StreamBuffer_epptr(abw* a) { return default; }
+    internal static void StreamBuffer_setp(abw* a, char* begin, char* end) { }
     internal static iq* ulw(iq* p, fj* a) { return default; }
     internal static void* ulz(ARenderNode* a, UString* id) { return default; }
-    internal static void umc(abw* a, int arg1) { }
-    internal static ushort* umd(abw* a) { return default; }
-    internal static char* umf(abw* a) { return default; }
+    internal static void StreamBuffer_gbump(abw* a, int arg1) { }
+    internal static ushort* StreamBuffer_gptr(abw* a) { return default; }
+    internal static char* StreamBuffer_pptr(abw* a) { return default; }
     internal static void* umi(ATextNode* a, UString* id) { return default; }
     internal static void uml(ATextNode* a, ADrawContext* dc, TraversalState* objectState, IWorldIterator** iterator) { }
     internal static void umm(acg* b) { }
