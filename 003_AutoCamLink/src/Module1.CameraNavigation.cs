@@ -297,7 +297,7 @@ internal partial class Module1
 
     internal static unsafe AutoCam.ViewCube* ToViewCube(ViewCubeObserverNative* b)
     {
-        return cvi((AutoCam.ViewCubeObserver*)b);
+        return GetViewCube((AutoCam.ViewCubeObserver*)b);
     }
 
     internal static unsafe void NotifyViewCubeClicked(ViewCubeObserverNative* b, AutoCam.ViewCubeObserver.ViewCubePart part)
@@ -497,7 +497,7 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// While the mode 3 flag is set, this reports 3 whatever cwj would return.
+    /// While the mode 3 flag is set, this reports 3 whatever GetNavigationMode would return.
     /// </summary>
     internal static unsafe AutoCam.Cam3DControllerParameters.NavigationMode GetSpaceMouseNavigationMode(SpaceMouseNative* b)
     {
@@ -508,7 +508,7 @@ internal partial class Module1
         }
         else
         {
-            result = cwj((AutoCam.Cam3DController*)b);
+            result = GetNavigationMode((AutoCam.Cam3DController*)b);
         }
         return result;
     }
@@ -519,27 +519,27 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void SetSpaceMouseNavigationMode(SpaceMouseNative* b, AutoCam.Cam3DControllerParameters.NavigationMode mode)
     {
-        // When leaving mode 3, the saved enabled state is handed back to cze before czd sets the
+        // When leaving mode 3, the saved enabled state is handed back to SetControllerEnabled before SetNavigationMode sets the
         // new mode, and the mode 3 flag is cleared last.
         if (mode != (AutoCam.Cam3DControllerParameters.NavigationMode)3)
         {
             if (*((byte*)(nint)b + 353) != 0)
             {
-                cze((AutoCam.Cam3DController*)b, *((byte*)(nint)b + 352) != 0);
+                SetControllerEnabled((AutoCam.Cam3DController*)b, *((byte*)(nint)b + 352) != 0);
             }
-            czd((AutoCam.Cam3DController*)b, mode);
+            SetNavigationMode((AutoCam.Cam3DController*)b, mode);
             *((byte*)(nint)b + 353) = 0;
         }
         else if (*((byte*)(nint)b + 353) == 0)
         {
             // This runs only when mode 3 is not already active. Repeating it would overwrite byte
             // 352 with the disabled state set here. The controller is switched to mode 0, its
-            // prior state from cwn is saved in byte 352, and then cze(false) is applied.
-            czd((AutoCam.Cam3DController*)b, (AutoCam.Cam3DControllerParameters.NavigationMode)0);
-            *(bool*)((byte*)(nint)b + 352) = cwn((AutoCam.Cam3DController*)b);
+            // prior state from IsControllerEnabled is saved in byte 352, and then SetControllerEnabled(false) is applied.
+            SetNavigationMode((AutoCam.Cam3DController*)b, (AutoCam.Cam3DControllerParameters.NavigationMode)0);
+            *(bool*)((byte*)(nint)b + 352) = IsControllerEnabled((AutoCam.Cam3DController*)b);
             if (*((byte*)(nint)b + 353) == 0)
             {
-                cze((AutoCam.Cam3DController*)b, false);
+                SetControllerEnabled((AutoCam.Cam3DController*)b, false);
             }
             else
             {
@@ -554,25 +554,25 @@ internal partial class Module1
     {
         bool result;
         // In mode 3 the controller has been set disabled, so the saved byte 352 is reported
-        // instead of cwn.
+        // instead of IsControllerEnabled.
         if (*((byte*)(nint)b + 353) != 0)
         {
             result = *((byte*)(nint)b + 352) != 0;
         }
         else
         {
-            result = cwn((AutoCam.Cam3DController*)b);
+            result = IsControllerEnabled((AutoCam.Cam3DController*)b);
         }
         return result;
     }
 
     internal static unsafe void SetSpaceMouseEnabled(SpaceMouseNative* b, [MarshalAs(UnmanagedType.U1)] bool enable)
     {
-        // In mode 3 the request only updates the saved state, which reaches cze when
+        // In mode 3 the request only updates the saved state, which reaches SetControllerEnabled when
         // SetSpaceMouseNavigationMode leaves mode 3.
         if (*((byte*)(nint)b + 353) == 0)
         {
-            cze((AutoCam.Cam3DController*)b, enable);
+            SetControllerEnabled((AutoCam.Cam3DController*)b, enable);
         }
         else
         {
@@ -581,12 +581,12 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Bit 0 of d decides whether the storage is freed after cyd. The original address is returned
+    /// Bit 0 of d decides whether the storage is freed after ReleaseToolbarItem. The original address is returned
     /// either way, so it must not be used when bit 0 was set.
     /// </summary>
     internal static unsafe void* DisposeToolbarItem(AutoCam.ToolbarItem* b, uint d)
     {
-        cyd(b);
+        ReleaseToolbarItem(b);
         if ((d & 1) != 0)
         {
             delete((void*)b);
@@ -595,11 +595,11 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Bit 0 of d decides whether the list storage is freed after cye.
+    /// Bit 0 of d decides whether the list storage is freed after ReleaseToolbarItemList.
     /// </summary>
     internal static unsafe void* DisposeToolbarItemList(AutoCam.ToolbarItem.List* b, uint d)
     {
-        cye(b);
+        ReleaseToolbarItemList(b);
         if ((d & 1) != 0)
         {
             delete((void*)b);

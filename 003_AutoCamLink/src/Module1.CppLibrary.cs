@@ -306,7 +306,7 @@ internal partial class Module1
     }
 
     internal static unsafe DelayLoadDependencies._structModules* AllocateElements(std.NativeMovable* _Al, uint _Count) {
-        return bvv(_Count, 0);
+        return AllocateElementStorage(_Count, 0);
     }
 
     internal static unsafe uint GetMaxAllocCount(std.NativeMovable* me) {
@@ -406,7 +406,7 @@ internal partial class Module1
     internal static unsafe void UninitFillElements(DelayLoadDependencies._structModules* _First, uint _Count, DelayLoadDependencies._structModules* _Pval, std.NativeMovable* _Al) {
         std._Nonscalar_ptr_iterator_tag tag = default(std._Nonscalar_ptr_iterator_tag);
         // The nonscalar tag selects element-by-element construction for the 32-byte elements.
-        bwy(_First, _Count, _Pval, _Al, 0, tag);
+        UninitFillElementsTagged(_First, _Count, _Pval, _Al, 0, tag);
     }
 
     /// <summary>Copy a range to a destination.</summary><param name="_First">The start of the range to copy.</param>
@@ -464,7 +464,7 @@ internal partial class Module1
     internal static unsafe DelayLoadDependencies._structModules* MoveElementsWithAlloc(std.ElementVectorProxy* me, DelayLoadDependencies._structModules* _First, DelayLoadDependencies._structModules* _Last, DelayLoadDependencies._structModules* _Ptr) {
         std._Nonscalar_ptr_iterator_tag tag = default(std._Nonscalar_ptr_iterator_tag);
         // The allocator at offset 12 of the vector is passed on for the move.
-        return bxj(_First, _Last, _Ptr, (std.NativeMovable*)((nint)me + 12), 0, tag);
+        return UninitMoveElementsTagged(_First, _Last, _Ptr, (std.NativeMovable*)((nint)me + 12), 0, tag);
     }
 
     /// <summary>Destroy a range.</summary><param name="_First">The start of the range to destroy.</param>
@@ -511,7 +511,7 @@ internal partial class Module1
             }
             length = (int)(ptr - pszSrc);
         }
-        bwb((ATL.hf*)me, pszSrc, length);
+        SetStringChars((ATL.hf*)me, pszSrc, length);
         return me;
     }
 
@@ -533,7 +533,7 @@ internal partial class Module1
             }
             length = (int)(ptr - pszSrc);
         }
-        bwb(me, pszSrc, length);
+        SetStringChars(me, pszSrc, length);
         return me;
     }
 
@@ -559,7 +559,7 @@ internal partial class Module1
             }
             length = (int)(ptr - pszSrc);
         }
-        bwb(me, pszSrc, length);
+        SetStringChars(me, pszSrc, length);
     }
 
     internal static unsafe int GetStringLength(char* psz) {
@@ -584,10 +584,10 @@ internal partial class Module1
     }
 
     internal static unsafe char* PrepareStringBuffer(ATL.hf* me, int nMinBufferLength) {
-        // A negative length raises an error through bxu before the buffer is touched.
+        // A negative length raises an error through AtlThrow before the buffer is touched.
         if (0 > nMinBufferLength)
         {
-            bxu(-2147024809);
+            AtlThrow(-2147024809);
         }
         ATL.CStringData* ptr = (ATL.CStringData*)(*(int*)me - 16);
         // Both terms are ORed, so the result is negative when the data is shared by more than one
@@ -623,7 +623,7 @@ internal partial class Module1
     internal static unsafe char* GetStringBufferSetLength(ATL.hf* me, int nLength) {
         if (0 > nLength)
         {
-            bxu(-2147024809);
+            AtlThrow(-2147024809);
         }
         ATL.CStringData* ptr = (ATL.CStringData*)(*(int*)me - 16);
         // Same test as above: the buffer is reallocated when it is shared or too small for
@@ -647,10 +647,10 @@ internal partial class Module1
         {
             nLength = nLength2;
         }
-        // A shared buffer is detached through bwo instead of being grown in place.
+        // A shared buffer is detached through ForkStringBuffer instead of being grown in place.
         if (1 < *(int*)((nint)ptr + 12))
         {
-            bwo(me, nLength);
+            ForkStringBuffer(me, nLength);
         }
         else
         {
@@ -674,13 +674,13 @@ internal partial class Module1
                 {
                     num2 = nLength;
                 }
-                bwp(me, num2);
+                ResizeStringBuffer(me, num2);
             }
         }
     }
 
     internal static void ThrowOutOfMemory() {
-        bxu(-2147024882);
+        AtlThrow(-2147024882);
     }
 
     internal static unsafe char* GetNullCharIterator(char* _Ptr) {
@@ -745,7 +745,7 @@ internal partial class Module1
     /// move.</param><param name="_Al">The allocator used for the container.</param>
     internal static unsafe DelayLoadDependencies._structModules* MoveElementsAlloc(DelayLoadDependencies._structModules* _First, DelayLoadDependencies._structModules* _Last, DelayLoadDependencies._structModules* _Dest, std.NativeMovable* _Al) {
         std._Nonscalar_ptr_iterator_tag tag = default(std._Nonscalar_ptr_iterator_tag);
-        return bxj(_First, _Last, _Dest, _Al, 0, tag);
+        return UninitMoveElementsTagged(_First, _Last, _Dest, _Al, 0, tag);
     }
 
     /// <summary>Destroy a range.</summary><param name="_First">The start of the range to destroy.</param>
@@ -902,7 +902,7 @@ internal partial class Module1
     }
 
     internal static unsafe char* FindLastChar(char* _Str, [MarshalAs(UnmanagedType.U2)] char _Ch) {
-        return dit(_Str, _Ch);
+        return wcsrchr(_Str, _Ch);
     }
 
     /// <summary>Returns the number of TCHARs in a given string (not including the terminating NULL).</summary><param

@@ -56,7 +56,7 @@ internal partial class Module1
     /// Constructs the camera operations shim for camOps: the document slot gets an empty handle,
     /// and the CameraOps slot a handle to camOps, which the shot and bounds callbacks resolve.
     /// </summary>
-    internal static unsafe CameraOperationsNative* byh(CameraOperationsNative* b, CameraOps camOps)
+    internal static unsafe CameraOperationsNative* CameraOperationsNative_Construct(CameraOperationsNative* b, CameraOps camOps)
     {
         AllocateDocumentHandle((DocumentHandleSlot*)((IntPtr)b + 2384), null);
         AllocateCameraOpsHandle((CameraOpsHandle*)((IntPtr)b + 2388), camOps);

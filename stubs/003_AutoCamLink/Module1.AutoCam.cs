@@ -26,7 +26,7 @@ internal unsafe partial class Module1
     {
     }
 
-    internal static void cpp(AutoCam.Vector3* self, AutoCam.Vector3* other)
+    internal static void AssignVector3(AutoCam.Vector3* self, AutoCam.Vector3* other)
     {
         *self = *other;
     }
@@ -62,13 +62,13 @@ internal unsafe partial class Module1
     }
 
     /// <summary>Default constructor: a zeroed camera.</summary>
-    internal static AutoCam.CameraParameters* cpv(AutoCam.CameraParameters* self)
+    internal static AutoCam.CameraParameters* ConstructCameraParameters(AutoCam.CameraParameters* self)
     {
         *self = default(AutoCam.CameraParameters);
         return self;
     }
 
-    internal static AutoCam.CameraParameters* cpv(AutoCam.CameraParameters* self, AutoCam.CameraParameters* other)
+    internal static AutoCam.CameraParameters* ConstructCameraParameters(AutoCam.CameraParameters* self, AutoCam.CameraParameters* other)
     {
         *self = *other;
         return self;
@@ -79,7 +79,7 @@ internal unsafe partial class Module1
         *self = default(AutoCam.CameraParameters);
     }
 
-    internal static void cqh(AutoCam.CameraParameters* self, AutoCam.CameraParameters* other)
+    internal static void AssignCameraParameters(AutoCam.CameraParameters* self, AutoCam.CameraParameters* other)
     {
         *self = *other;
     }
@@ -92,54 +92,54 @@ internal unsafe partial class Module1
     {
     }
 
-    internal static void cpw(AutoCam.CameraParameters* self, double horizontalFOV)
+    internal static void SetHorizontalFOV(AutoCam.CameraParameters* self, double horizontalFOV)
     {
     }
 
-    internal static void cpx(AutoCam.CameraParameters* self, double verticalFOV)
+    internal static void SetVerticalFOV(AutoCam.CameraParameters* self, double verticalFOV)
     {
     }
 
-    internal static double cpy(AutoCam.CameraParameters* self)
-    {
-        return 0.0;
-    }
-
-    internal static double cpz(AutoCam.CameraParameters* self)
+    internal static double GetHorizontalFOV(AutoCam.CameraParameters* self)
     {
         return 0.0;
     }
 
-    internal static void cts(AutoCam.ApplicationParameters* self, double value)
+    internal static double GetVerticalFOV(AutoCam.CameraParameters* self)
+    {
+        return 0.0;
+    }
+
+    internal static void SetFlyMoveMultiplier(AutoCam.ApplicationParameters* self, double value)
     {
         self->flyMoveMultiplier = value;
     }
 
-    internal static double ctt(AutoCam.ApplicationParameters* self)
+    internal static double GetFlyMoveMultiplier(AutoCam.ApplicationParameters* self)
     {
         return self->flyMoveMultiplier;
     }
 
-    internal static int ctm(AutoCam.DynamicIcon2D* self) { return 0; }
-    internal static void ctn(AutoCam.Icon2D* self, double opacity) { }
-    internal static double cto(AutoCam.Icon2D* self) { return 0.0; }
-    internal static void ctp(AutoCam.Icon2D* self, double width, double height) { }
-    internal static double ctq(AutoCam.Icon2D* self) { return 0.0; }
-    internal static double ctr(AutoCam.Icon2D* self) { return 0.0; }
-    internal static void cvj(AutoCam.Icon2D* self, AutoCam.Vector2* location, AutoCam.Vector2* coords) { }
-    internal static void cvk(AutoCam.Icon2D* self, AutoCam.Vector2* position) { }
-    internal static AutoCam.Vector2* cvl(AutoCam.Icon2D* self) { return null; }
-    internal static void cvm(AutoCam.Icon2D* self, AutoCam.Vector2* delta) { }
-    internal static void cvn(AutoCam.Icon2D* self, AutoCam.Box2* bounds) { }
-    internal static AutoCam.Box2* cvo(AutoCam.Icon2D* self) { return null; }
+    internal static int GetDynamicIconID(AutoCam.DynamicIcon2D* self) { return 0; }
+    internal static void SetIconOpacity(AutoCam.Icon2D* self, double opacity) { }
+    internal static double GetIconOpacity(AutoCam.Icon2D* self) { return 0.0; }
+    internal static void SetIconSize(AutoCam.Icon2D* self, double width, double height) { }
+    internal static double GetIconHeight(AutoCam.Icon2D* self) { return 0.0; }
+    internal static double GetIconWidth(AutoCam.Icon2D* self) { return 0.0; }
+    internal static void GetIconCoords(AutoCam.Icon2D* self, AutoCam.Vector2* location, AutoCam.Vector2* coords) { }
+    internal static void SetIconPosition(AutoCam.Icon2D* self, AutoCam.Vector2* position) { }
+    internal static AutoCam.Vector2* GetIconPosition(AutoCam.Icon2D* self) { return null; }
+    internal static void MoveIcon(AutoCam.Icon2D* self, AutoCam.Vector2* delta) { }
+    internal static void SetIconBounds(AutoCam.Icon2D* self, AutoCam.Box2* bounds) { }
+    internal static AutoCam.Box2* GetIconBounds(AutoCam.Icon2D* self) { return null; }
 
-    internal static AutoCam.ViewCube* cvi(AutoCam.ViewCubeObserver* self) { return null; }
-    internal static AutoCam.Cam3DControllerParameters.NavigationMode cwj(AutoCam.Cam3DController* self) { return default(AutoCam.Cam3DControllerParameters.NavigationMode); }
-    internal static bool cwn(AutoCam.Cam3DController* self) { return false; }
-    internal static void czd(AutoCam.Cam3DController* self, AutoCam.Cam3DControllerParameters.NavigationMode mode) { }
-    internal static void cze(AutoCam.Cam3DController* self, bool enable) { }
-    internal static void cyd(AutoCam.ToolbarItem* self) { }
-    internal static void cye(AutoCam.ToolbarItem.List* self) { }
+    internal static AutoCam.ViewCube* GetViewCube(AutoCam.ViewCubeObserver* self) { return null; }
+    internal static AutoCam.Cam3DControllerParameters.NavigationMode GetNavigationMode(AutoCam.Cam3DController* self) { return default(AutoCam.Cam3DControllerParameters.NavigationMode); }
+    internal static bool IsControllerEnabled(AutoCam.Cam3DController* self) { return false; }
+    internal static void SetNavigationMode(AutoCam.Cam3DController* self, AutoCam.Cam3DControllerParameters.NavigationMode mode) { }
+    internal static void SetControllerEnabled(AutoCam.Cam3DController* self, bool enable) { }
+    internal static void ReleaseToolbarItem(AutoCam.ToolbarItem* self) { }
+    internal static void ReleaseToolbarItemList(AutoCam.ToolbarItem.List* self) { }
 
     internal static bool CameraOperations_UpdateOperationParams(AutoCam.CameraOperations* self, int cursorX, int cursorY, AutoCam.OperationType type)
     {
@@ -340,7 +340,7 @@ internal unsafe partial class Module1
     {
         List<IntPtr> cameras = sHistoryCameras[(IntPtr)self];
         AutoCam.CameraParameters* copy = (AutoCam.CameraParameters*)@new((uint)sizeof(AutoCam.CameraParameters));
-        cpv(copy, camera.op_Implicit());
+        ConstructCameraParameters(copy, camera.op_Implicit());
         cameras.Add((IntPtr)copy);
         foreach (IntPtr observer in sHistoryObservers[(IntPtr)self].ToArray())
         {

@@ -122,39 +122,39 @@ internal unsafe partial class Module1
     {
     }
 
-    internal static DelayLoadDependencies._structModules* bvv(uint count, int unused)
+    internal static DelayLoadDependencies._structModules* AllocateElementStorage(uint count, int unused)
     {
         return null;
     }
 
-    internal static void bwy(DelayLoadDependencies._structModules* first, uint count, DelayLoadDependencies._structModules* value, std.NativeMovable* allocator, int unused, std._Nonscalar_ptr_iterator_tag tag)
+    internal static void UninitFillElementsTagged(DelayLoadDependencies._structModules* first, uint count, DelayLoadDependencies._structModules* value, std.NativeMovable* allocator, int unused, std._Nonscalar_ptr_iterator_tag tag)
     {
     }
 
-    internal static DelayLoadDependencies._structModules* bxj(DelayLoadDependencies._structModules* first, DelayLoadDependencies._structModules* last, DelayLoadDependencies._structModules* dest, std.NativeMovable* allocator, int unused, std._Nonscalar_ptr_iterator_tag tag)
+    internal static DelayLoadDependencies._structModules* UninitMoveElementsTagged(DelayLoadDependencies._structModules* first, DelayLoadDependencies._structModules* last, DelayLoadDependencies._structModules* dest, std.NativeMovable* allocator, int unused, std._Nonscalar_ptr_iterator_tag tag)
     {
         return null;
     }
 
-    internal static void bwb(ATL.hf* self, char* source, int length)
+    internal static void SetStringChars(ATL.hf* self, char* source, int length)
     {
     }
 
-    internal static void bwo(ATL.hf* self, int length)
+    internal static void ForkStringBuffer(ATL.hf* self, int length)
     {
     }
 
-    internal static void bwp(ATL.hf* self, int length)
+    internal static void ResizeStringBuffer(ATL.hf* self, int length)
     {
     }
 
     /// <summary>AtlThrow: raises the HRESULT as an exception.</summary>
-    internal static void bxu(int hr)
+    internal static void AtlThrow(int hr)
     {
         Marshal.ThrowExceptionForHR(hr);
     }
 
-    internal static char* dit(char* str, char ch)
+    internal static char* wcsrchr(char* str, char ch)
     {
         return null;
     }

@@ -34,7 +34,7 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
       {
         // If the native copy throws, the raw allocation would otherwise leak, so it is freed
         // before the exception is rethrown.
-        _pConst = ((ptr != null) ? Module1.cpv(ptr, other) : null);
+        _pConst = ((ptr != null) ? Module1.ConstructCameraParameters(ptr, other) : null);
       }
       catch
       {
@@ -55,7 +55,7 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
       {
         // Both pointers are set to the same block. Later code relies on this: getters read _pConst
         // and setters write _pWritable, and both reach the same data.
-        _pWritable = (_pConst = ((ptr != null) ? Module1.cpv(ptr) : null));
+        _pWritable = (_pConst = ((ptr != null) ? Module1.ConstructCameraParameters(ptr) : null));
       }
       catch
       {
@@ -114,8 +114,8 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
     /// </summary>
     internal CameraParameters op_Assign(CameraParameters other)
     {
-      Module1.cpp((AutoCam.Vector3*)((IntPtr)((void*)_pWritable) + 24), (AutoCam.Vector3*)((IntPtr)((void*)other._pConst) + 24));
-      Module1.cpp((AutoCam.Vector3*)_pWritable, (AutoCam.Vector3*)other._pConst);
+      Module1.AssignVector3((AutoCam.Vector3*)((IntPtr)((void*)_pWritable) + 24), (AutoCam.Vector3*)((IntPtr)((void*)other._pConst) + 24));
+      Module1.AssignVector3((AutoCam.Vector3*)_pWritable, (AutoCam.Vector3*)other._pConst);
       *(double*)((IntPtr)((void*)_pWritable) + 96) = *(double*)((IntPtr)((void*)other._pConst) + 96);
       *(double*)((IntPtr)((void*)_pWritable) + 104) = *(double*)((IntPtr)((void*)other._pConst) + 104);
       *(double*)((IntPtr)((void*)_pWritable) + 112) = *(double*)((IntPtr)((void*)other._pConst) + 112);
@@ -123,10 +123,10 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
       *(double*)((IntPtr)((void*)_pWritable) + 136) = *(double*)((IntPtr)((void*)other._pConst) + 136);
       *(double*)((IntPtr)((void*)_pWritable) + 128) = *(double*)((IntPtr)((void*)other._pConst) + 128);
       *(bool*)((IntPtr)((void*)_pWritable) + 148) = *(bool*)((IntPtr)((void*)other._pConst) + 148);
-      Module1.cpp((AutoCam.Vector3*)((IntPtr)((void*)_pWritable) + 72), (AutoCam.Vector3*)((IntPtr)((void*)other._pConst) + 72));
+      Module1.AssignVector3((AutoCam.Vector3*)((IntPtr)((void*)_pWritable) + 72), (AutoCam.Vector3*)((IntPtr)((void*)other._pConst) + 72));
       *(int*)((IntPtr)((void*)_pWritable) + 144) = *(int*)((IntPtr)((void*)other._pConst) + 144);
       *(double*)((IntPtr)((void*)_pWritable) + 152) = *(double*)((IntPtr)((void*)other._pConst) + 152);
-      Module1.cpp((AutoCam.Vector3*)((IntPtr)((void*)_pWritable) + 48), (AutoCam.Vector3*)((IntPtr)((void*)other._pConst) + 48));
+      Module1.AssignVector3((AutoCam.Vector3*)((IntPtr)((void*)_pWritable) + 48), (AutoCam.Vector3*)((IntPtr)((void*)other._pConst) + 48));
       return this;
     }
 
@@ -139,7 +139,7 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
       if (null == _this) {
         throw new InvalidOperationException("Can not modify a \"const\" object");
       }
-      Module1.cqh(_this, other);
+      Module1.AssignCameraParameters(_this, other);
       return this;
     }
 
@@ -188,7 +188,7 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
           throw new InvalidOperationException("Can not modify a \"const\" object");
         }
         // The setter copies the value's contents into the block. The passed Vector3 is not kept.
-        Module1.cpp((AutoCam.Vector3*)p, value.op_Implicit());
+        Module1.AssignVector3((AutoCam.Vector3*)p, value.op_Implicit());
       }
     }
 
@@ -205,7 +205,7 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
         if (null == p) {
           throw new InvalidOperationException("Can not modify a \"const\" object");
         }
-        Module1.cpp((AutoCam.Vector3*)((IntPtr)((void*)p) + 24), value.op_Implicit());
+        Module1.AssignVector3((AutoCam.Vector3*)((IntPtr)((void*)p) + 24), value.op_Implicit());
       }
     }
 
@@ -222,7 +222,7 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
         if (null == p) {
           throw new InvalidOperationException("Can not modify a \"const\" object");
         }
-        Module1.cpp((AutoCam.Vector3*)((IntPtr)((void*)p) + 48), value.op_Implicit());
+        Module1.AssignVector3((AutoCam.Vector3*)((IntPtr)((void*)p) + 48), value.op_Implicit());
       }
     }
 
@@ -239,7 +239,7 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
         if (null == p) {
           throw new InvalidOperationException("Can not modify a \"const\" object");
         }
-        Module1.cpp((AutoCam.Vector3*)((IntPtr)((void*)p) + 72), value.op_Implicit());
+        Module1.AssignVector3((AutoCam.Vector3*)((IntPtr)((void*)p) + 72), value.op_Implicit());
       }
     }
 
@@ -403,7 +403,7 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
     {
       get
       {
-        return Module1.cpy(_pConst);
+        return Module1.GetHorizontalFOV(_pConst);
       }
       set
       {
@@ -411,7 +411,7 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
         if (null == p) {
           throw new InvalidOperationException("Can not modify a \"const\" object");
         }
-        Module1.cpw(p, value);
+        Module1.SetHorizontalFOV(p, value);
       }
     }
 
@@ -419,7 +419,7 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
     {
       get
       {
-        return Module1.cpz(_pConst);
+        return Module1.GetVerticalFOV(_pConst);
       }
       set
       {
@@ -427,7 +427,7 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
         if (null == p) {
           throw new InvalidOperationException("Can not modify a \"const\" object");
         }
-        Module1.cpx(p, value);
+        Module1.SetVerticalFOV(p, value);
       }
     }
 
@@ -475,11 +475,11 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
 		{
 			get
 			{
-				return Module1.ctt(_rNative);
+				return Module1.GetFlyMoveMultiplier(_rNative);
 			}
 			set
 			{
-				Module1.cts(_rNative, value);
+				Module1.SetFlyMoveMultiplier(_rNative, value);
 			}
 		}
 
@@ -976,18 +976,18 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
   public abstract partial class OperationObserver : IDisposable
   {
     /// <summary>
-    /// Explicit disposal calls dgf and finalization calls dge. The two paths do different native
+    /// Explicit disposal calls ReleaseHandleAndNative and finalization calls ReleaseNative. The two paths do different native
     /// work.
     /// </summary>
     protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool b)
     {
       if (b)
       {
-        dgf();
+        ReleaseHandleAndNative();
       }
       else
       {
-        dge();
+        ReleaseNative();
       }
     }
 
@@ -1034,19 +1034,19 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
     /// <summary>
     /// Frees the handle to this observer, then the native observer it owns.
     /// </summary>
-    private unsafe void dgf()
+    private unsafe void ReleaseHandleAndNative()
     {
       if (null == _pParent && null != _observerNative)
       {
         Module1.FreeGcHandle((GcHandleSlot*)((IntPtr)_observerNative + 4));
-        dge();
+        ReleaseNative();
       }
     }
 
     /// <summary>
     /// Frees the native observer this wrapper owns; one held by a parent is left alone.
     /// </summary>
-    private unsafe void dge()
+    private unsafe void ReleaseNative()
     {
       if (null == _pParent && null != _observerNative)
       {
@@ -1079,7 +1079,7 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
       CameraOperationsNative* ptr = (CameraOperationsNative*)Module1.@new(2424u);
       try
       {
-        _pCamOps = ((ptr != null) ? Module1.byh(ptr, this) : null);
+        _pCamOps = ((ptr != null) ? Module1.CameraOperationsNative_Construct(ptr, this) : null);
       }
       catch
       {
@@ -1177,14 +1177,14 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
 
     private void FinalizeNative()
     {
-      dgi();
+      ReleaseNative();
     }
 
     /// <summary>
     /// An Icon2D never owns its native icon (every constructor takes a parent), so nothing is
     /// freed.
     /// </summary>
-    private void dgi()
+    private void ReleaseNative()
     {
     }
 
@@ -1192,7 +1192,7 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
     {
       get
       {
-        return Module1.ctr(_pConstIcon);
+        return Module1.GetIconWidth(_pConstIcon);
       }
     }
 
@@ -1200,7 +1200,7 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
     {
       get
       {
-        return Module1.ctq(_pConstIcon);
+        return Module1.GetIconHeight(_pConstIcon);
       }
     }
 
@@ -1208,7 +1208,7 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
     {
       get
       {
-        return new Box2(this, Module1.cvo(_pConstIcon));
+        return new Box2(this, Module1.GetIconBounds(_pConstIcon));
       }
       set
       {
@@ -1216,7 +1216,7 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
         if (null == p) {
           throw new InvalidOperationException("Can not modify a \"const\" object");
         }
-        Module1.cvn(p, value.op_Implicit());
+        Module1.SetIconBounds(p, value.op_Implicit());
       }
     }
 
@@ -1226,7 +1226,7 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
       if (null == p) {
         throw new InvalidOperationException("Can not modify a \"const\" object");
       }
-      Module1.ctp(p, width, height);
+      Module1.SetIconSize(p, width, height);
     }
 
     public void Move(Vector2 delta)
@@ -1235,14 +1235,14 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
       if (null == p) {
         throw new InvalidOperationException("Can not modify a \"const\" object");
       }
-      Module1.cvm(p, delta.op_Implicit());
+      Module1.MoveIcon(p, delta.op_Implicit());
     }
 
     public Vector2 Position
     {
       get
       {
-        return new Vector2(this, Module1.cvl(_pConstIcon));
+        return new Vector2(this, Module1.GetIconPosition(_pConstIcon));
       }
       set
       {
@@ -1250,7 +1250,7 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
         if (null == p) {
           throw new InvalidOperationException("Can not modify a \"const\" object");
         }
-        Module1.cvk(p, value.op_Implicit());
+        Module1.SetIconPosition(p, value.op_Implicit());
       }
     }
 
@@ -1258,7 +1258,7 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
     {
       get
       {
-        return Module1.cto(_pConstIcon);
+        return Module1.GetIconOpacity(_pConstIcon);
       }
       set
       {
@@ -1266,7 +1266,7 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
         if (null == p) {
           throw new InvalidOperationException("Can not modify a \"const\" object");
         }
-        Module1.ctn(p, value);
+        Module1.SetIconOpacity(p, value);
       }
     }
 
@@ -1276,7 +1276,7 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
     /// </summary>
     public void GetIcon2DCoords(Vector2 location, Vector2 coords)
     {
-      Module1.cvj(_pConstIcon, location.op_Implicit(), coords.nativeRef);
+      Module1.GetIconCoords(_pConstIcon, location.op_Implicit(), coords.nativeRef);
     }
 
     public bool Visible
@@ -1302,11 +1302,11 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
     {
       if (b)
       {
-        dgi();
+        ReleaseNative();
       }
       else
       {
-        dgi();
+        ReleaseNative();
       }
     }
 
@@ -1349,7 +1349,7 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
     {
       get
       {
-        return Module1.ctm(_pConstIcon);
+        return Module1.GetDynamicIconID(_pConstIcon);
       }
     }
 
