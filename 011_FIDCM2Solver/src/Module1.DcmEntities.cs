@@ -8,7 +8,7 @@ internal partial class Module1
 	/// The geometry made for an id, or null when the id has none yet (the table at +8 holds one
 	/// slot per id, +12 its length).
 	/// </summary>
-	internal static unsafe DcmGeometry* ahj(SolveSet* self, int geomId)
+	internal static unsafe DcmGeometry* FindGeometry(SolveSet* self, int geomId)
 	{
 		if (geomId < 0 || geomId >= *(int*)((byte*)self + 12))
 		{
@@ -22,16 +22,16 @@ internal partial class Module1
 	/// A geometry without an id (-1, such as an end point not in the geometry map) is registered but
 	/// not put in the table; a null geometry is left out.
 	/// </summary>
-	internal static unsafe void agr(SolveSet* self, DcmGeometry* geom)
+	internal static unsafe void AddGeometry(SolveSet* self, DcmGeometry* geom)
 	{
 		if (geom == null)
 		{
 			return;
 		}
-		int geomId = agf(geom);
+		int geomId = GetGeometryId(geom);
 		if (geomId < 0)
 		{
-			xg(geom, (dimension_system*)(*(int*)self));
+			AddGeometryToSystem(geom, (dimension_system*)(*(int*)self));
 			return;
 		}
 		int length = *(int*)((byte*)self + 12);
@@ -55,14 +55,14 @@ internal partial class Module1
 			*(int*)((byte*)self + 12) = geomId + 1;
 		}
 		((int*)(*(int*)((byte*)self + 8)))[geomId] = (int)geom;
-		xg(geom, (dimension_system*)(*(int*)self));
+		AddGeometryToSystem(geom, (dimension_system*)(*(int*)self));
 	}
 
 	/// <summary>
 	/// Appends a dimension to the set (+16 the list, +20 the count, +24 the room) and registers it
 	/// with the dimension system. A null dimension is left out.
 	/// </summary>
-	internal static unsafe void agr(SolveSet* self, DcmDimension* dim)
+	internal static unsafe void AddDimension(SolveSet* self, DcmDimension* dim)
 	{
 		if (dim == null)
 		{
@@ -86,10 +86,10 @@ internal partial class Module1
 		}
 		((int*)(*(int*)((byte*)self + 16)))[count] = (int)dim;
 		*(int*)((byte*)self + 20) = count + 1;
-		vq(dim, (dimension_system*)(*(int*)self));
+		AddDimensionToSystem(dim, (dimension_system*)(*(int*)self));
 	}
 
-	internal static unsafe DcmSpline* agr(SolveSet* self, SketchSpline sketchSpline, int geomId, SolverGeometries geoms)
+	internal static unsafe DcmSpline* AddSpline(SolveSet* self, SketchSpline sketchSpline, int geomId, SolverGeometries geoms)
 	{
 		DcmSpline* result = null;
 		if (null != (object)sketchSpline)
@@ -97,9 +97,9 @@ internal partial class Module1
 			result = (DcmSpline*)@new(32u);
 			if (result != null)
 			{
-				yv((DcmGeometry*)result, geomId);
+				InitGeometry((DcmGeometry*)result, geomId);
 			}
-			agr(self, (DcmGeometry*)result);
+			AddGeometry(self, (DcmGeometry*)result);
 		}
 		return result;
 	}
@@ -107,17 +107,17 @@ internal partial class Module1
 	/// <summary>
 	/// Clears the geometry base: no node, no system, not changed, and the given id at +12.
 	/// </summary>
-	internal static unsafe void yv(DcmGeometry* c, int geomId)
+	internal static unsafe void InitGeometry(DcmGeometry* c, int geomId)
 	{
 		*(int*)c = 0;
-		xf(c);
+		ClearGeometryNode(c);
 		*(int*)((byte*)c + 12) = geomId;
-		wi(c, false);
+		SetGeometryChanged(c, false);
 	}
 
-	internal static unsafe DcmPoint* xh(DcmPoint* c, SketchPoint sketchPoint, int geomId)
+	internal static unsafe DcmPoint* ConstructPoint(DcmPoint* c, SketchPoint sketchPoint, int geomId)
 	{
-		yv((DcmGeometry*)c, geomId);
+		InitGeometry((DcmGeometry*)c, geomId);
 		Point3d position = sketchPoint.Position;
 		*(double*)((byte*)c + 24) = position.x;
 		*(double*)((byte*)c + 32) = position.y;
@@ -129,9 +129,9 @@ internal partial class Module1
 	/// <summary>
 	/// The line goes through its start point, with the direction from start to end.
 	/// </summary>
-	internal static unsafe DcmLine* xo(DcmLine* c, SketchLine sketchLine, int geomId)
+	internal static unsafe DcmLine* ConstructLine(DcmLine* c, SketchLine sketchLine, int geomId)
 	{
-		yv((DcmGeometry*)c, geomId);
+		InitGeometry((DcmGeometry*)c, geomId);
 		Point3d start = ((SketchCurve)sketchLine).StartPoint.Position;
 		Point3d end = ((SketchCurve)sketchLine).EndPoint.Position;
 		*(double*)((byte*)c + 24) = start.x;
@@ -141,9 +141,9 @@ internal partial class Module1
 		return c;
 	}
 
-	internal static unsafe DcmCircle* xx(DcmCircle* c, SketchCircArc sketchCircle, int geomId)
+	internal static unsafe DcmCircle* ConstructCircle(DcmCircle* c, SketchCircArc sketchCircle, int geomId)
 	{
-		yv((DcmGeometry*)c, geomId);
+		InitGeometry((DcmGeometry*)c, geomId);
 		Point3d center = sketchCircle.CenterPoint.Position;
 		*(double*)((byte*)c + 24) = center.x;
 		*(double*)((byte*)c + 32) = center.y;
@@ -151,9 +151,9 @@ internal partial class Module1
 		return c;
 	}
 
-	internal static unsafe DcmEllipse* yg(DcmEllipse* c, SketchEllipArc sketchEllipArc, int geomId)
+	internal static unsafe DcmEllipse* ConstructEllipse(DcmEllipse* c, SketchEllipArc sketchEllipArc, int geomId)
 	{
-		yv((DcmGeometry*)c, geomId);
+		InitGeometry((DcmGeometry*)c, geomId);
 		Point3d center = sketchEllipArc.CenterPoint.Position;
 		Vector3d majorDir = sketchEllipArc.MajorAxis.normal();
 		*(double*)((byte*)c + 24) = center.x;
@@ -171,12 +171,12 @@ internal partial class Module1
 	/// A dimension of a type between two geometry nodes, with its value; handles and other slots
 	/// start cleared.
 	/// </summary>
-	internal static unsafe DcmDimension* vm(DcmDimension* c, DCM_d_type type, g_node* gn1, g_node* gn2, double value)
+	internal static unsafe DcmDimension* ConstructDimension(DcmDimension* c, DCM_d_type type, g_node* gn1, g_node* gn2, double value)
 	{
-		vp(c);
-		agh(c, -1);
+		ClearDimension(c);
+		SetDimensionId(c, -1);
 		*(int*)((byte*)c + 12) = (int)type;
-		ws(c, value);
+		SetDimensionValue(c, value);
 		*(int*)((byte*)c + 24) = 0;
 		*(double*)((byte*)c + 32) = 0.0;
 		*(double*)((byte*)c + 40) = 0.0;
@@ -190,24 +190,24 @@ internal partial class Module1
 	/// The line follows its end points, which are written back through their own geometries, so
 	/// there is nothing more to write.
 	/// </summary>
-	internal static unsafe void xv(DcmLine* c, SketchLine sketchLine)
+	internal static unsafe void WriteLineToSketchLine(DcmLine* c, SketchLine sketchLine)
 	{
 	}
 
 	/// <summary>
 	/// Writes the solved radius to the arc when the circle changed.
 	/// </summary>
-	internal static unsafe void ye(DcmCircle* c, SketchCircArc sketchCircle)
+	internal static unsafe void WriteCircleToSketchArc(DcmCircle* c, SketchCircArc sketchCircle)
 	{
-		yb(c, sketchCircle);
+		WriteCircleRadius(c, sketchCircle);
 	}
 
 	/// <summary>
 	/// Writes the solved radii to the elliptical arc's axes when the ellipse changed.
 	/// </summary>
-	internal static unsafe void yq(DcmEllipse* c, SketchEllipArc sketchEllipArc)
+	internal static unsafe void WriteEllipseToSketchArc(DcmEllipse* c, SketchEllipArc sketchEllipArc)
 	{
-		if (null != (object)sketchEllipArc && ww((DcmGeometry*)c))
+		if (null != (object)sketchEllipArc && IsGeometryChanged((DcmGeometry*)c))
 		{
 			sketchEllipArc.MajorAxis = sketchEllipArc.MajorAxis.normal() * *(double*)((byte*)c + 72);
 			sketchEllipArc.MinorAxis = sketchEllipArc.MinorAxis.normal() * *(double*)((byte*)c + 80);
@@ -217,15 +217,15 @@ internal partial class Module1
 	/// <summary>
 	/// The first derivative of the spline's curve object at the parameter.
 	/// </summary>
-	internal static unsafe void zo(DcmSpline* c, AcGeVector2d* result, double param)
+	internal static unsafe void GetSplineDerivative(DcmSpline* c, AcGeVector2d* result, double param)
 	{
-		bki((AcGeCurve2d*)((byte*)c + 20), result, param);
+		CurveEvalDerivative((AcGeCurve2d*)((byte*)c + 20), result, param);
 	}
 
 	/// <summary>
 	/// The solver moved control point i, so the spline is flagged for write-back.
 	/// </summary>
-	internal static unsafe void zp(DcmSpline* c, uint i)
+	internal static unsafe void UpdateSpline(DcmSpline* c, uint i)
 	{
 		*(sbyte*)((byte*)c + 16) = 1;
 	}
@@ -233,12 +233,12 @@ internal partial class Module1
 	/// <summary>
 	/// The help parameter kept for the dimension at +72; the geometry is not needed to find it.
 	/// </summary>
-	internal static unsafe double vv(DcmDimension* c, DcmGeometry* geom)
+	internal static unsafe double GetDimensionHelpParameter(DcmDimension* c, DcmGeometry* geom)
 	{
 		return *(double*)((byte*)c + 72);
 	}
 
-	internal static unsafe void vx(DcmDimension* c, DcmGeometry* geom, double t)
+	internal static unsafe void SetDimensionHelpParameter(DcmDimension* c, DcmGeometry* geom, double t)
 	{
 		*(double*)((byte*)c + 72) = t;
 	}
@@ -247,17 +247,17 @@ internal partial class Module1
 	/// Reports the first dimension whose solver status maps to an error; no error when every
 	/// dimension is solved.
 	/// </summary>
-	internal static unsafe void ahn(SolveSet* self, SketchSolveErr* error)
+	internal static unsafe void GetSolveError(SolveSet* self, SketchSolveErr* error)
 	{
 		error->ErrorCode = SketchSolveErrCode.seNone;
 		int count = *(int*)((byte*)self + 20);
 		for (int i = 0; i < count; i++)
 		{
 			DcmDimension* dim = (DcmDimension*)((int*)(*(int*)((byte*)self + 16)))[i];
-			d_node* node = agi(dim);
+			d_node* node = GetDimensionNode(dim);
 			if (node != null)
 			{
-				SketchSolveErrCode code = ahm(self, (int)bkz(*self, node));
+				SketchSolveErrCode code = StatusToErrorCode(self, (int)NodeStatus(*self, node));
 				if (code != SketchSolveErrCode.seNone)
 				{
 					error->ErrorCode = code;

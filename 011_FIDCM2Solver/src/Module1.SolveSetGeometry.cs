@@ -10,26 +10,26 @@ using Autodesk.Catalyst.Freeway.Components.FIDCM2Solver;
 
 internal partial class Module1
 {
-	internal static unsafe SketchSolveErrCode* aeo(std.fm* self, uint _Pos)
+	internal static unsafe SketchSolveErrCode* ErrorCodeVectorAt(std.fm* self, uint _Pos)
 	{
 		return (SketchSolveErrCode*)((int)(_Pos * 4u) + *(int*)self);
 	}
 
-	internal static unsafe uint aep(std.fl* self)
+	internal static unsafe uint IntVectorCapacity(std.fl* self)
 	{
 		// Element capacity: byte distance from the buffer start to the capacity end at offset 8,
 		// shifted right by 2 for 4-byte elements.
 		return (uint)(*(int*)((byte*)self + 8) - *(int*)self >> 2);
 	}
 
-	internal static unsafe uint aeq(std.fl* self)
+	internal static unsafe uint IntVectorSize(std.fl* self)
 	{
 		// Element count: byte distance from the buffer start to the used end at offset 4, divided
 		// by 4.
 		return (uint)(*(int*)((byte*)self + 4) - *(int*)self >> 2);
 	}
 
-	internal static unsafe uint aer(std.fl* self)
+	internal static unsafe uint IntVectorMaxSize(std.fl* self)
 	{
 		return 1073741823u;
 	}
@@ -39,7 +39,7 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool aet(std.fl* self, int* _Ptr)
+	internal static unsafe bool IntVectorContains(std.fl* self, int* _Ptr)
 	{
 		int inside;
 		// True only when the pointer lies in [start, used end); the used end itself counts as
@@ -55,13 +55,13 @@ internal partial class Module1
 		return ((byte)inside != 0);
 	}
 
-	internal static unsafe void aev(std.fl* self)
+	internal static unsafe void ClearIntVector(std.fl* self)
 	{
 		// The buffer is released only when one exists; the three pointers are zeroed either way,
 		// so calling this twice does no harm.
 		if (*(int*)self != 0)
 		{
-			bju((std._Container_base0*)self);
+			OrphanAllIterators((std._Container_base0*)self);
 			delete((void*)(*(int*)self));
 		}
 		*(int*)self = 0;
@@ -73,7 +73,7 @@ internal partial class Module1
 	{
 	}
 
-	internal static unsafe std.fr* aey(std.fr* self, std.fn* _Al)
+	internal static unsafe std.fr* InitEmptyIntStorage(std.fr* self, std.fn* _Al)
 	{
 		*(int*)self = 0;
 		*(int*)((byte*)self + 4) = 0;
@@ -81,36 +81,36 @@ internal partial class Module1
 		return self;
 	}
 
-	internal static unsafe void aez(std.fr* self)
+	internal static unsafe void ReleaseEmptyIntStorage(std.fr* self)
 	{
 	}
 
-	internal static unsafe std.fn* afa(std.fn* self)
+	internal static unsafe std.fn* ConstructIntAllocator(std.fn* self)
 	{
 		return self;
 	}
 
 	[SpecialName]
-	internal static unsafe std.fn* afa(std.fn* self, std.fn* other)
+	internal static unsafe std.fn* ConstructIntAllocator(std.fn* self, std.fn* other)
 	{
 		return self;
 	}
 
-	internal static unsafe void afb(std.fn* self, int* _Ptr, uint __unnamed001)
+	internal static unsafe void DeallocateInts(std.fn* self, int* _Ptr, uint __unnamed001)
 	{
 		delete((void*)_Ptr);
 	}
 
-	internal static unsafe int* afc(std.fn* self, uint _Count)
+	internal static unsafe int* AllocateInts(std.fn* self, uint _Count)
 	{
-		return afq(_Count, 0);
+		return AllocateIntStorage(_Count, 0);
 	}
 
-	internal static unsafe void afd(std.fm* self)
+	internal static unsafe void ClearErrorCodeVector(std.fm* self)
 	{
 		if (*(int*)self != 0)
 		{
-			bju((std._Container_base0*)self);
+			OrphanAllIterators((std._Container_base0*)self);
 			delete((void*)(*(int*)self));
 		}
 		*(int*)self = 0;
@@ -118,7 +118,7 @@ internal partial class Module1
 		*(int*)((byte*)self + 8) = 0;
 	}
 
-	internal static unsafe std.fs* afe(std.fs* self, std.fp* _Al)
+	internal static unsafe std.fs* InitEmptyErrorCodeStorage(std.fs* self, std.fp* _Al)
 	{
 		*(int*)self = 0;
 		*(int*)((byte*)self + 4) = 0;
@@ -126,22 +126,22 @@ internal partial class Module1
 		return self;
 	}
 
-	internal static unsafe void aff(std.fs* self)
+	internal static unsafe void ReleaseEmptyErrorCodeStorage(std.fs* self)
 	{
 	}
 
-	internal static unsafe std.fp* afg(std.fp* self)
+	internal static unsafe std.fp* ConstructErrorCodeAllocator(std.fp* self)
 	{
 		return self;
 	}
 
 	[SpecialName]
-	internal static unsafe std.fp* afg(std.fp* self, std.fp* other)
+	internal static unsafe std.fp* ConstructErrorCodeAllocator(std.fp* self, std.fp* other)
 	{
 		return self;
 	}
 
-	internal static unsafe uint afh(std.fl* self, uint _Count)
+	internal static unsafe uint GrowIntCapacity(std.fl* self, uint _Count)
 	{
 		uint grown;
 		// Capacity in elements is the byte span from the buffer start (offset 0) to the capacity
@@ -169,7 +169,7 @@ internal partial class Module1
 		return result;
 	}
 
-	internal static unsafe uint afi(std.fn* self)
+	internal static unsafe uint IntAllocatorMaxSize(std.fn* self)
 	{
 		return 1073741823u;
 	}
@@ -178,12 +178,12 @@ internal partial class Module1
 	{
 	}
 
-	internal static unsafe void afk(std.fp* self, SketchSolveErrCode* _Ptr, uint __unnamed001)
+	internal static unsafe void DeallocateErrorCodes(std.fp* self, SketchSolveErrCode* _Ptr, uint __unnamed001)
 	{
 		delete((void*)_Ptr);
 	}
 
-	internal static unsafe int* afl(std.fl* self, int* _First, int* _Last, int* _Ptr)
+	internal static unsafe int* CopyIntsToStorage(std.fl* self, int* _First, int* _Last, int* _Ptr)
 	{
 		// Copies the 4-byte elements and returns the position just past the last one written, so
 		// calls can be chained.
@@ -242,11 +242,11 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe void afp(int* _First, int* _Last, std.fn* _Al)
+	internal static unsafe void DestroyInts(int* _First, int* _Last, std.fn* _Al)
 	{
 	}
 
-	internal static unsafe void afr(SketchSolveErrCode* _First, SketchSolveErrCode* _Last, std.fp* _Al)
+	internal static unsafe void DestroyErrorCodes(SketchSolveErrCode* _First, SketchSolveErrCode* _Last, std.fp* _Al)
 	{
 	}
 
@@ -273,7 +273,7 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe int* aft(int* _First, int* _Last, int* _Dest, std.fn* _Al)
+	internal static unsafe int* UninitializedCopyInts(int* _First, int* _Last, int* _Dest, std.fn* _Al)
 	{
 		uint byteCount = (uint)((_Last - _First) * 4);
 		return (int*)((byte*)memmove((void*)_Dest, (void*)_First, byteCount) + (int)byteCount);
@@ -310,27 +310,27 @@ internal partial class Module1
 		return _Arg;
 	}
 
-	internal static unsafe std._Scalar_ptr_iterator_tag afx(int* first, int* last)
+	internal static unsafe std._Scalar_ptr_iterator_tag IntCopyCategory(int* first, int* last)
 	{
 		std._Scalar_ptr_iterator_tag tag = new std._Scalar_ptr_iterator_tag();
 		return tag;
 	}
 
-	internal static unsafe void afp(int* _First, int* _Last, std.fn* _Al, std._Scalar_ptr_iterator_tag __unnamed003)
+	internal static unsafe void DestroyInts(int* _First, int* _Last, std.fn* _Al, std._Scalar_ptr_iterator_tag __unnamed003)
 	{
 	}
 
-	internal static unsafe std._Scalar_ptr_iterator_tag afy(SketchSolveErrCode* first, SketchSolveErrCode* last)
+	internal static unsafe std._Scalar_ptr_iterator_tag ErrorCodeCopyCategory(SketchSolveErrCode* first, SketchSolveErrCode* last)
 	{
 		std._Scalar_ptr_iterator_tag tag = new std._Scalar_ptr_iterator_tag();
 		return tag;
 	}
 
-	internal static unsafe void afr(SketchSolveErrCode* _First, SketchSolveErrCode* _Last, std.fp* _Al, std._Scalar_ptr_iterator_tag __unnamed003)
+	internal static unsafe void DestroyErrorCodes(SketchSolveErrCode* _First, SketchSolveErrCode* _Last, std.fp* _Al, std._Scalar_ptr_iterator_tag __unnamed003)
 	{
 	}
 
-	internal static unsafe void afz(int* _Ptr, int* _Val)
+	internal static unsafe void ConstructIntAt(int* _Ptr, int* _Val)
 	{
 		int* start;
 		void* place = _Ptr;
@@ -358,13 +358,13 @@ internal partial class Module1
 		return null;
 	}
 
-	internal static unsafe int* agb(int* _First, int* _Last, int* _Dest, std.fn* __unnamed003, int* __unnamed004, std._Scalar_ptr_iterator_tag __unnamed005)
+	internal static unsafe int* UninitCopyInts(int* _First, int* _Last, int* _Dest, std.fn* __unnamed003, int* __unnamed004, std._Scalar_ptr_iterator_tag __unnamed005)
 	{
 		uint byteCount = (uint)((_Last - _First) * 4);
 		return (int*)((byte*)memmove((void*)_Dest, (void*)_First, byteCount) + (int)byteCount);
 	}
 
-	internal static SolverGeometries agd(List<SketchGeometry> geomsToAdd)
+	internal static SolverGeometries MakeSolverGeometries(List<SketchGeometry> geomsToAdd)
 	{
 		SketchCurve sketchCurve;
 		// Points are added as they are met, while degenerate curves are skipped so the solver
@@ -389,42 +389,42 @@ internal partial class Module1
 		return solverGeometries;
 	}
 
-	internal static unsafe int agf(DcmGeometry* self)
+	internal static unsafe int GetGeometryId(DcmGeometry* self)
 	{
 		return ((int*)self)[3];
 	}
 
-	internal static unsafe int agh(DcmDimension* self)
+	internal static unsafe int GetDimensionId(DcmDimension* self)
 	{
 		return ((int*)self)[2];
 	}
 
-	internal static unsafe void agh(DcmDimension* self, int val)
+	internal static unsafe void SetDimensionId(DcmDimension* self, int val)
 	{
 		((int*)self)[2] = val;
 	}
 
-	internal static unsafe void ws(DcmDimension* self, double val)
+	internal static unsafe void SetDimensionValue(DcmDimension* self, double val)
 	{
 		((double*)self)[2] = val;
 	}
 
-	internal static unsafe d_node* agi(DcmDimension* self)
+	internal static unsafe d_node* GetDimensionNode(DcmDimension* self)
 	{
 		return (d_node*)((int*)self)[12];
 	}
 
-	internal static unsafe AcGePoint2d* agk(DcmSpline* self, AcGePoint2d* result)
+	internal static unsafe AcGePoint2d* GetSplineStartPoint(DcmSpline* self, AcGePoint2d* result)
 	{
 		DcmSpline* ptr = (DcmSpline*)((byte*)self + 20);
-		bkh((AcGeCurve2d*)ptr, result, bjz((AcGeSplineEnt2d*)ptr));
+		CurveEvalPoint((AcGeCurve2d*)ptr, result, SplineStartParam((AcGeSplineEnt2d*)ptr));
 		return result;
 	}
 
-	internal static unsafe AcGePoint2d* agl(DcmSpline* self, AcGePoint2d* result)
+	internal static unsafe AcGePoint2d* GetSplineEndPoint(DcmSpline* self, AcGePoint2d* result)
 	{
 		DcmSpline* ptr = (DcmSpline*)((byte*)self + 20);
-		bkh((AcGeCurve2d*)ptr, result, bka((AcGeSplineEnt2d*)ptr));
+		CurveEvalPoint((AcGeCurve2d*)ptr, result, SplineEndParam((AcGeSplineEnt2d*)ptr));
 		return result;
 	}
 
@@ -438,7 +438,7 @@ internal partial class Module1
 		aio((std.gm*)self);
 	}
 
-	internal static unsafe void agr(SolveSet* self, SolverGeometries geoms)
+	internal static unsafe void AddGeometries(SolveSet* self, SolverGeometries geoms)
 	{
 		IEnumerator enumerator = geoms.GetEnumerator();
 		try
@@ -446,7 +446,7 @@ internal partial class Module1
 			while (enumerator.MoveNext())
 			{
 				KeyValuePair<SketchGeometry, int> current = (KeyValuePair<SketchGeometry, int>)enumerator.Current;
-				ahe(self, current.Key, geoms, current.Value);
+				FindOrAddGeometry(self, current.Key, geoms, current.Value);
 			}
 		}
 		finally
@@ -459,20 +459,20 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe void ags(SolveSet* self, SketchSolveErr* error)
+	internal static unsafe void Solve(SolveSet* self, SketchSolveErr* error)
 	{
 		// After the first solve the incremental call is used; the flag at offset 4 is set after
 		// either call, so every later solve takes the incremental path.
 		if (*(byte*)((byte*)self + 4) != 0)
 		{
-			blb(*self, 0, 0, 0, DCM_solving_mode.DCM_solving_mode_redundant);
+			ReEvaluate(*self, 0, 0, 0, DCM_solving_mode.DCM_solving_mode_redundant);
 		}
 		else
 		{
-			bla(*self, 0, 0, DCM_solving_mode.DCM_solving_mode_redundant);
+			Evaluate(*self, 0, 0, DCM_solving_mode.DCM_solving_mode_redundant);
 		}
 		*(sbyte*)((byte*)self + 4) = 1;
-		ahn(self, error);
+		GetSolveError(self, error);
 	}
 
 	internal static unsafe void agu(std.gf* self)
@@ -480,7 +480,7 @@ internal partial class Module1
 		std.gh* val = (std.gh*)((byte*)self + 4);
 		if (*(int*)val != 0)
 		{
-			bju((std._Container_base0*)val);
+			OrphanAllIterators((std._Container_base0*)val);
 			delete((void*)(*(int*)val));
 		}
 		*(int*)val = 0;
@@ -493,7 +493,7 @@ internal partial class Module1
 		std.gh* val = (std.gh*)((byte*)self + 4);
 		if (*(int*)val != 0)
 		{
-			bju((std._Container_base0*)val);
+			OrphanAllIterators((std._Container_base0*)val);
 			delete((void*)(*(int*)val));
 		}
 		*(int*)val = 0;
@@ -501,7 +501,7 @@ internal partial class Module1
 		*(int*)((byte*)val + 8) = 0;
 	}
 
-	internal static unsafe DcmGeometry* ahe(SolveSet* self, SketchGeometry sketchGeom, SolverGeometries geoms, int geomId)
+	internal static unsafe DcmGeometry* FindOrAddGeometry(SolveSet* self, SketchGeometry sketchGeom, SolverGeometries geoms, int geomId)
 	{
 		// An id of -1 means the caller has none, so it is looked up in the geometry map; end and
 		// centre points are always passed with -1.
@@ -511,7 +511,7 @@ internal partial class Module1
 		}
 		// An entity already made for this id is reused, so a point shared by several curves
 		// becomes one solver node.
-		DcmGeometry* ptr = ahj(self, geomId);
+		DcmGeometry* ptr = FindGeometry(self, geomId);
 		// Types other than point, line, circular arc, elliptical arc and spline fall through and
 		// give null.
 		if (ptr == null)
@@ -519,35 +519,35 @@ internal partial class Module1
 			SketchPoint sketchPoint = (object)sketchGeom as SketchPoint;
 			if ((object)sketchPoint != null)
 			{
-				ptr = (DcmGeometry*)agr(self, sketchPoint, geomId);
+				ptr = (DcmGeometry*)AddPoint(self, sketchPoint, geomId);
 			}
 			else
 			{
 				SketchLine sketchLine = (object)sketchGeom as SketchLine;
 				if ((object)sketchLine != null)
 				{
-					ptr = (DcmGeometry*)agr(self, sketchLine, geomId, geoms);
+					ptr = (DcmGeometry*)AddLine(self, sketchLine, geomId, geoms);
 				}
 				else
 				{
 					SketchCircArc sketchCircArc = (object)sketchGeom as SketchCircArc;
 					if ((object)sketchCircArc != null)
 					{
-						ptr = (DcmGeometry*)agr(self, sketchCircArc, geomId, geoms);
+						ptr = (DcmGeometry*)AddCircle(self, sketchCircArc, geomId, geoms);
 					}
 					else
 					{
 						SketchEllipArc sketchEllipArc = (object)sketchGeom as SketchEllipArc;
 						if ((object)sketchEllipArc != null)
 						{
-							ptr = (DcmGeometry*)agr(self, sketchEllipArc, geomId, geoms);
+							ptr = (DcmGeometry*)AddEllipse(self, sketchEllipArc, geomId, geoms);
 						}
 						else
 						{
 							SketchSpline sketchSpline = (object)sketchGeom as SketchSpline;
 							if ((object)sketchSpline != null)
 							{
-								ptr = (DcmGeometry*)agr(self, sketchSpline, geomId, geoms);
+								ptr = (DcmGeometry*)AddSpline(self, sketchSpline, geomId, geoms);
 							}
 						}
 					}
@@ -557,7 +557,7 @@ internal partial class Module1
 		return ptr;
 	}
 
-	internal static unsafe DcmPoint* agr(SolveSet* self, SketchPoint sketchPoint, int geomId)
+	internal static unsafe DcmPoint* AddPoint(SolveSet* self, SketchPoint sketchPoint, int geomId)
 	{
 		DcmPoint* result = null;
 		// A null point gives null and adds nothing to the set.
@@ -570,7 +570,7 @@ internal partial class Module1
 			{
 				if (memory != null)
 				{
-					point = xh(memory, sketchPoint, geomId);
+					point = ConstructPoint(memory, sketchPoint, geomId);
 				}
 				else
 				{
@@ -588,20 +588,20 @@ internal partial class Module1
 				}
 			}
 			result = point;
-			agr(self, (DcmGeometry*)point);
+			AddGeometry(self, (DcmGeometry*)point);
 		}
 		return result;
 	}
 
-	internal static unsafe DcmLine* agr(SolveSet* self, SketchLine sketchLine, int geomId, SolverGeometries geoms)
+	internal static unsafe DcmLine* AddLine(SolveSet* self, SketchLine sketchLine, int geomId, SolverGeometries geoms)
 	{
 		DcmLine* result = null;
 		if (null != (object)sketchLine)
 		{
 			// The end points are made or found before the line itself, because the dimensions
 			// below need their nodes.
-			DcmGeometry* startGeom = ahe(self, ((SketchCurve)sketchLine).StartPoint, geoms, -1);
-			DcmGeometry* endGeom = ahe(self, ((SketchCurve)sketchLine).EndPoint, geoms, -1);
+			DcmGeometry* startGeom = FindOrAddGeometry(self, ((SketchCurve)sketchLine).StartPoint, geoms, -1);
+			DcmGeometry* endGeom = FindOrAddGeometry(self, ((SketchCurve)sketchLine).EndPoint, geoms, -1);
 			// If either end point cannot be made, no line is made and null comes back.
 			if (startGeom != null && endGeom != null)
 			{
@@ -612,7 +612,7 @@ internal partial class Module1
 				{
 					if (lineMemory != null)
 					{
-						line = xo(lineMemory, sketchLine, geomId);
+						line = ConstructLine(lineMemory, sketchLine, geomId);
 					}
 					else
 					{
@@ -628,7 +628,7 @@ internal partial class Module1
 					}
 				}
 				result = line;
-				agr(self, (DcmGeometry*)line);
+				AddGeometry(self, (DcmGeometry*)line);
 				// The solver node handle is stored at offset 4 in each geometry wrapper.
 				g_node* lineNode = (g_node*)(*(int*)((byte*)line + 4));
 				g_node* startNode = (g_node*)(*(int*)((byte*)startGeom + 4));
@@ -643,7 +643,7 @@ internal partial class Module1
 					{
 						// A zero aligned distance from each end point to the line keeps the end
 						// points on the line.
-						startDim = vm(startDimMemory, DCM_d_type.DCM_d_type_aligned_dist, startNode, lineNode, 0d);
+						startDim = ConstructDimension(startDimMemory, DCM_d_type.DCM_d_type_aligned_dist, startNode, lineNode, 0d);
 					}
 					else
 					{
@@ -658,7 +658,7 @@ internal partial class Module1
 						delete((void*)startDimMemory);
 					}
 				}
-				agr(self, startDim);
+				AddDimension(self, startDim);
 
 				DcmDimension* endDimMemory = (DcmDimension*)@new(88u);
 				DcmDimension* endDim;
@@ -667,7 +667,7 @@ internal partial class Module1
 				{
 					if (endDimMemory != null)
 					{
-						endDim = vm(endDimMemory, DCM_d_type.DCM_d_type_aligned_dist, endNode, lineNode, 0d);
+						endDim = ConstructDimension(endDimMemory, DCM_d_type.DCM_d_type_aligned_dist, endNode, lineNode, 0d);
 					}
 					else
 					{
@@ -682,18 +682,18 @@ internal partial class Module1
 						delete((void*)endDimMemory);
 					}
 				}
-				agr(self, endDim);
+				AddDimension(self, endDim);
 			}
 		}
 		return result;
 	}
 
-	internal static unsafe DcmCircle* agr(SolveSet* self, SketchCircArc sketchCircle, int geomId, SolverGeometries geoms)
+	internal static unsafe DcmCircle* AddCircle(SolveSet* self, SketchCircArc sketchCircle, int geomId, SolverGeometries geoms)
 	{
 		DcmCircle* result = null;
 		if (null != (object)sketchCircle)
 		{
-			DcmGeometry* centerGeom = ahe(self, sketchCircle.CenterPoint, geoms, -1);
+			DcmGeometry* centerGeom = FindOrAddGeometry(self, sketchCircle.CenterPoint, geoms, -1);
 			// A circle is made only when its centre point exists; otherwise the result is null.
 			if (centerGeom != null)
 			{
@@ -704,7 +704,7 @@ internal partial class Module1
 				{
 					if (circleMemory != null)
 					{
-						circle = xx(circleMemory, sketchCircle, geomId);
+						circle = ConstructCircle(circleMemory, sketchCircle, geomId);
 					}
 					else
 					{
@@ -720,7 +720,7 @@ internal partial class Module1
 					}
 				}
 				result = circle;
-				agr(self, (DcmGeometry*)circle);
+				AddGeometry(self, (DcmGeometry*)circle);
 				g_node* circleNode = (g_node*)(*(int*)((byte*)circle + 4));
 				g_node* centerNode = (g_node*)(*(int*)((byte*)centerGeom + 4));
 
@@ -733,7 +733,7 @@ internal partial class Module1
 					{
 						// A zero radial dimension between centre and circle ties the centre to the
 						// circle.
-						centerDim = vm(centerDimMemory, DCM_d_type.DCM_d_type_radial, centerNode, circleNode, 0d);
+						centerDim = ConstructDimension(centerDimMemory, DCM_d_type.DCM_d_type_radial, centerNode, circleNode, 0d);
 					}
 					else
 					{
@@ -748,12 +748,12 @@ internal partial class Module1
 						delete((void*)centerDimMemory);
 					}
 				}
-				agr(self, centerDim);
+				AddDimension(self, centerDim);
 				// Only bounded arcs have end points; full circles get just the centre dimension.
 				if (((SketchCurve)sketchCircle).Bounded)
 				{
-					DcmGeometry* startGeom = ahe(self, ((SketchCurve)sketchCircle).StartPoint, geoms, -1);
-					DcmGeometry* endGeom = ahe(self, ((SketchCurve)sketchCircle).EndPoint, geoms, -1);
+					DcmGeometry* startGeom = FindOrAddGeometry(self, ((SketchCurve)sketchCircle).StartPoint, geoms, -1);
+					DcmGeometry* endGeom = FindOrAddGeometry(self, ((SketchCurve)sketchCircle).EndPoint, geoms, -1);
 					// If an end point is missing, the arc stays in the set with only its centre
 					// tie.
 					if (startGeom != null && endGeom != null)
@@ -770,7 +770,7 @@ internal partial class Module1
 							{
 								// A zero distance from each end point to the curve holds the arc
 								// ends on the curve.
-								startDim = vm(startDimMemory, DCM_d_type.DCM_d_type_aligned_dist, startNode, circleNode, 0d);
+								startDim = ConstructDimension(startDimMemory, DCM_d_type.DCM_d_type_aligned_dist, startNode, circleNode, 0d);
 							}
 							else
 							{
@@ -785,7 +785,7 @@ internal partial class Module1
 								delete((void*)startDimMemory);
 							}
 						}
-						agr(self, startDim);
+						AddDimension(self, startDim);
 
 						DcmDimension* endDimMemory = (DcmDimension*)@new(88u);
 						DcmDimension* endDim;
@@ -794,7 +794,7 @@ internal partial class Module1
 						{
 							if (endDimMemory != null)
 							{
-								endDim = vm(endDimMemory, DCM_d_type.DCM_d_type_aligned_dist, endNode, circleNode, 0d);
+								endDim = ConstructDimension(endDimMemory, DCM_d_type.DCM_d_type_aligned_dist, endNode, circleNode, 0d);
 							}
 							else
 							{
@@ -809,7 +809,7 @@ internal partial class Module1
 								delete((void*)endDimMemory);
 							}
 						}
-						agr(self, endDim);
+						AddDimension(self, endDim);
 					}
 				}
 			}
@@ -817,12 +817,12 @@ internal partial class Module1
 		return result;
 	}
 
-	internal static unsafe DcmEllipse* agr(SolveSet* self, SketchEllipArc sketchEllipArc, int geomId, SolverGeometries geoms)
+	internal static unsafe DcmEllipse* AddEllipse(SolveSet* self, SketchEllipArc sketchEllipArc, int geomId, SolverGeometries geoms)
 	{
 		DcmEllipse* result = null;
 		if (null != (object)sketchEllipArc)
 		{
-			DcmGeometry* centerGeom = ahe(self, sketchEllipArc.CenterPoint, geoms, -1);
+			DcmGeometry* centerGeom = FindOrAddGeometry(self, sketchEllipArc.CenterPoint, geoms, -1);
 			if (centerGeom != null)
 			{
 				DcmEllipse* ellipseMemory = (DcmEllipse*)@new(192u);
@@ -832,7 +832,7 @@ internal partial class Module1
 				{
 					if (ellipseMemory != null)
 					{
-						ellipse = yg(ellipseMemory, sketchEllipArc, geomId);
+						ellipse = ConstructEllipse(ellipseMemory, sketchEllipArc, geomId);
 					}
 					else
 					{
@@ -848,7 +848,7 @@ internal partial class Module1
 					}
 				}
 				result = ellipse;
-				agr(self, (DcmGeometry*)ellipse);
+				AddGeometry(self, (DcmGeometry*)ellipse);
 				g_node* ellipseNode = (g_node*)(*(int*)((byte*)ellipse + 4));
 				g_node* centerNode = (g_node*)(*(int*)((byte*)centerGeom + 4));
 
@@ -860,7 +860,7 @@ internal partial class Module1
 					if (centerDimMemory != null)
 					{
 						// The centre is tied with a zero radial dimension, as for circles.
-						centerDim = vm(centerDimMemory, DCM_d_type.DCM_d_type_radial, centerNode, ellipseNode, 0d);
+						centerDim = ConstructDimension(centerDimMemory, DCM_d_type.DCM_d_type_radial, centerNode, ellipseNode, 0d);
 					}
 					else
 					{
@@ -875,12 +875,12 @@ internal partial class Module1
 						delete((void*)centerDimMemory);
 					}
 				}
-				agr(self, centerDim);
+				AddDimension(self, centerDim);
 				// Ends are tied only on bounded arcs, and only when both end points could be made.
 				if (((SketchCurve)sketchEllipArc).Bounded)
 				{
-					DcmGeometry* startGeom = ahe(self, ((SketchCurve)sketchEllipArc).StartPoint, geoms, -1);
-					DcmGeometry* endGeom = ahe(self, ((SketchCurve)sketchEllipArc).EndPoint, geoms, -1);
+					DcmGeometry* startGeom = FindOrAddGeometry(self, ((SketchCurve)sketchEllipArc).StartPoint, geoms, -1);
+					DcmGeometry* endGeom = FindOrAddGeometry(self, ((SketchCurve)sketchEllipArc).EndPoint, geoms, -1);
 					if (startGeom != null && endGeom != null)
 					{
 						g_node* startNode = (g_node*)(*(int*)((byte*)startGeom + 4));
@@ -893,7 +893,7 @@ internal partial class Module1
 						{
 							if (startDimMemory != null)
 							{
-								startDim = vm(startDimMemory, DCM_d_type.DCM_d_type_aligned_dist, startNode, ellipseNode, 0d);
+								startDim = ConstructDimension(startDimMemory, DCM_d_type.DCM_d_type_aligned_dist, startNode, ellipseNode, 0d);
 							}
 							else
 							{
@@ -908,7 +908,7 @@ internal partial class Module1
 								delete((void*)startDimMemory);
 							}
 						}
-						agr(self, startDim);
+						AddDimension(self, startDim);
 
 						DcmDimension* endDimMemory = (DcmDimension*)@new(88u);
 						DcmDimension* endDim;
@@ -917,7 +917,7 @@ internal partial class Module1
 						{
 							if (endDimMemory != null)
 							{
-								endDim = vm(endDimMemory, DCM_d_type.DCM_d_type_aligned_dist, endNode, ellipseNode, 0d);
+								endDim = ConstructDimension(endDimMemory, DCM_d_type.DCM_d_type_aligned_dist, endNode, ellipseNode, 0d);
 							}
 							else
 							{
@@ -932,7 +932,7 @@ internal partial class Module1
 								delete((void*)endDimMemory);
 							}
 						}
-						agr(self, endDim);
+						AddDimension(self, endDim);
 					}
 				}
 			}
@@ -940,7 +940,7 @@ internal partial class Module1
 		return result;
 	}
 
-	internal static Vector3d ahg(SketchCurve gcCurve, Point3d ptOn)
+	internal static Vector3d GetCurveTangent(SketchCurve gcCurve, Point3d ptOn)
 	{
 		List<Vector3d> list = null;
 		if (null != (object)gcCurve)

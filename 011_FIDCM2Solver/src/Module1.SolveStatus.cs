@@ -5,7 +5,7 @@ using Autodesk.Catalyst.Freeway.PlugIns.Objects;
 
 internal partial class Module1
 {
-    internal static bool ahh(SketchCurve gcCurve,
+    internal static bool IsTangentJoined(SketchCurve gcCurve,
                              SketchPoint gcPoint)
     {
         if (null != gcCurve && null != gcPoint)
@@ -30,7 +30,7 @@ internal partial class Module1
                 {
                     Point3d gcPoint3d = gcPoint.Position;
                     Point3d gcTestPoint = gcPoint3d;
-                    Vector3d tangentVec1 = Module1.ahg(gcCurve,
+                    Vector3d tangentVec1 = Module1.GetCurveTangent(gcCurve,
                                                   gcPoint3d);
                     // True as soon as any other curve using the point has a parallel tangent
                     // there; the curve itself is skipped so it cannot match itself.
@@ -39,7 +39,7 @@ internal partial class Module1
                         if ((object)curve != (object)gcCurve)
                         {
                             Vector3d tangentVec2 = 
-                                Module1.ahg(curve,
+                                Module1.GetCurveTangent(curve,
                                              gcTestPoint);
                             // Parallel within the default tolerance accepts both the same and the
                             // opposite direction.
@@ -54,7 +54,7 @@ internal partial class Module1
         return false;
     }
 
-    internal static unsafe DcmGeometry* ahj(SolveSet* c,
+    internal static unsafe DcmGeometry* FindGeometry(SolveSet* c,
                                             SketchGeometry sketchGeom,
                                             SolverGeometries geoms)
     {
@@ -62,34 +62,34 @@ internal partial class Module1
         if (null != sketchGeom)
         {
             int id = geoms.FindGeomId(sketchGeom);
-            return Module1.ahj(c, id);
+            return Module1.FindGeometry(c, id);
         }
         return null;
     }
 
-    internal static unsafe g_node_status ahl(SolveSet* c,
+    internal static unsafe g_node_status GetStatus(SolveSet* c,
                                              int geomId)
     {
         // Unknown is returned as it stands when the geometry or its node is missing.
         g_node_status status = g_node_status.G_UNKNOWN;
-        DcmGeometry* pGeom = Module1.ahj(c, geomId);
+        DcmGeometry* pGeom = Module1.FindGeometry(c, geomId);
         if (null != pGeom)
         {
-            g_node* node = Module1.vb(pGeom);
+            g_node* node = Module1.GetGeometryNode(pGeom);
             if (null != node)
             {
-                status = bkz(*c, node);
+                status = NodeStatus(*c, node);
                 if (status == g_node_status.G_UNKNOWN)
                 {
                     // A still unknown status triggers one minimum-move solve and a second read;
                     // the undo right after returns the solve set to its initial state, so the
                     // caller gets the status without the geometry moving.
-                    bla(*c, 0, 0, 
+                    Evaluate(*c, 0, 0, 
                             DCM_solving_mode.DCM_MINIMUM_MOVE_SOLVE);
                     // This second read must come before the undo that follows, which discards what
                     // that solve produced.
-                    status = bkz(*c, node);
-                    blc(*c, 
+                    status = NodeStatus(*c, node);
+                    UndoEvaluation(*c, 
                             DCM_undo_mode.DCM_UNDO_TO_INITIAL);
                 }
             }
@@ -97,22 +97,22 @@ internal partial class Module1
         return status;
     }
 
-    internal static unsafe g_node_status ahl(SolveSet* c,
+    internal static unsafe g_node_status GetStatus(SolveSet* c,
                                              DcmGeometry* pGeom)
     {
         g_node_status status = g_node_status.G_UNKNOWN;
         if (null != pGeom)
         {
-            g_node* node = Module1.vb(pGeom);
+            g_node* node = Module1.GetGeometryNode(pGeom);
             if (null != node)
             {
-                status = bkz(*c, node);
+                status = NodeStatus(*c, node);
                 if (status == g_node_status.G_UNKNOWN)
                 {
-                    bla(*c, 0, 0, 
+                    Evaluate(*c, 0, 0, 
                             DCM_solving_mode.DCM_MINIMUM_MOVE_SOLVE);
-                    status = bkz(*c, node);
-                    blc(*c, 
+                    status = NodeStatus(*c, node);
+                    UndoEvaluation(*c, 
                             DCM_undo_mode.DCM_UNDO_TO_INITIAL);
                 }
             }
@@ -120,24 +120,24 @@ internal partial class Module1
         return status;
     }
 
-    internal static unsafe d_node_status ahl(SolveSet* c,
+    internal static unsafe d_node_status GetStatus(SolveSet* c,
                                              DcmDimension* pDim)
     {
         d_node_status status = d_node_status.D_UNKNOWN;
         if (null != pDim)
         {
-            d_node* dim_node = Module1.agi(pDim);
+            d_node* dim_node = Module1.GetDimensionNode(pDim);
             if (null != dim_node)
             {
                 // Same single retry as for geometry, but for a dimension node, with D_UNKNOWN as
                 // the trigger.
-                status = bkz(*c, dim_node);
+                status = NodeStatus(*c, dim_node);
                 if (status == d_node_status.D_UNKNOWN)
                 {
-                    bla(*c, 0, 0, 
+                    Evaluate(*c, 0, 0, 
                             DCM_solving_mode.DCM_MINIMUM_MOVE_SOLVE);
-                    status = bkz(*c, dim_node);
-                    blc(*c, 
+                    status = NodeStatus(*c, dim_node);
+                    UndoEvaluation(*c, 
                             DCM_undo_mode.DCM_UNDO_TO_INITIAL);
                 }
             }
@@ -145,7 +145,7 @@ internal partial class Module1
         return status;
     }
 
-    internal static unsafe SketchSolveErrCode ahm(SolveSet* c,
+    internal static unsafe SketchSolveErrCode StatusToErrorCode(SolveSet* c,
                                                   int stat)
     {
             // Statuses not listed fall to the default and map to no error, the same as 1, 2, 4, 10
@@ -170,7 +170,7 @@ internal partial class Module1
                 }
     }
 
-    internal static unsafe bool aho(SolveSet* c,
+    internal static unsafe bool IsDimensionConsistent(SolveSet* c,
                                     DCM_d_type dt,
                                     g_node* gn1,
                                     g_node* gn2,
@@ -181,15 +181,15 @@ internal partial class Module1
         // solver.
         if (null != gn1)
         {
-            DCM_check_result stat = ble(*c, dt, gn1, gn2, gn3, gn4);
+            DCM_check_result stat = CheckDimension(*c, dt, gn1, gn2, gn3, gn4);
             if (stat == DCM_check_result.DCM_CHECK_NOT_CONSISTENT)
             {
                 // Only a not-consistent result earns one minimum-move solve and recheck; the undo
                 // afterwards restores the initial state whatever the second result is.
-                bla(*c, 0, 0, 
+                Evaluate(*c, 0, 0, 
                         DCM_solving_mode.DCM_MINIMUM_MOVE_SOLVE);
-                stat = ble(*c, dt, gn1, gn2, gn3, gn4);
-                blc(*c, 
+                stat = CheckDimension(*c, dt, gn1, gn2, gn3, gn4);
+                UndoEvaluation(*c, 
                         DCM_undo_mode.DCM_UNDO_TO_INITIAL);
             }
                 // A redundant constraint still counts as consistent here; every other result,
@@ -206,33 +206,33 @@ internal partial class Module1
         return false;
     }
 
-    internal static unsafe bool ahp(SolveSet* c,
+    internal static unsafe bool IsRadiusConsistent(SolveSet* c,
                                     DcmCircle* pCircGeom)
     {
         // A null circle passes a null node, which makes the result false.
-        return Module1.aho(c, DCM_d_type.DCM_RADIUS, 
+        return Module1.IsDimensionConsistent(c, DCM_d_type.DCM_RADIUS, 
                               (pCircGeom != null 
-                                 ? Module1.vb((DcmGeometry*)pCircGeom)
+                                 ? Module1.GetGeometryNode((DcmGeometry*)pCircGeom)
                                  : null), null, null, null);
     }
 
-    internal static unsafe void ahs(SolveSet* c,
+    internal static unsafe void FixGeometries(SolveSet* c,
                                     SolverGeometries geoms)
     {
         foreach (KeyValuePair<SketchGeometry, int> current in geoms)
         {
-            DcmGeometry* pGeom = Module1.ahe(c,
+            DcmGeometry* pGeom = Module1.FindOrAddGeometry(c,
                                              current.Key,
                                              geoms,
                                              current.Value);
             if (null != pGeom)
             {
-                g_node* node = Module1.vb(pGeom);
+                g_node* node = Module1.GetGeometryNode(pGeom);
                 // Entries whose geometry or node is missing are skipped, and the loop goes on with
                 // the rest.
                 if (node != null)
                 {
-                    bkx(*c, node);
+                    FixNode(*c, node);
                 }
             }
         }

@@ -11,7 +11,7 @@ internal partial class Module1
     /// <summary>
     /// Zeroes the three doubles of HelpData and returns the same pointer.
     /// </summary>
-    internal static unsafe Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.HelpData* ul(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.HelpData* c)
+    internal static unsafe Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.HelpData* InitHelpData(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.HelpData* c)
     {
         *(double*)c = 0;
         *(double*)((int)c+8) = 0;
@@ -19,17 +19,17 @@ internal partial class Module1
         return c;
     }
     
-    internal static unsafe g_node* um(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmDimension* c)
+    internal static unsafe g_node* GetDimensionFirstNode(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmDimension* c)
     {
         return (g_node*)*(int*)((int)c+56);
     }
     
-    internal static unsafe g_node* un(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmDimension* c)
+    internal static unsafe g_node* GetDimensionSecondNode(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmDimension* c)
     {
         return (g_node*)*(int*)((int)c+60);
     }
     
-    [SpecialName]internal static unsafe std._Exception_ptr* uq(std._Exception_ptr* c, std._Exception_ptr* _Rhs)
+    [SpecialName]internal static unsafe std._Exception_ptr* AssignExceptionPtr(std._Exception_ptr* c, std._Exception_ptr* _Rhs)
     {
         __ExceptionPtrCopy(c, _Rhs);
         return c;
@@ -38,7 +38,7 @@ internal partial class Module1
     /// <summary>
     /// Counts bytes up to the first zero byte. An empty string returns 0.
     /// </summary>
-    internal static unsafe uint ur(sbyte* _First)
+    internal static unsafe uint StringLength(sbyte* _First)
     {
         sbyte* current;
         
@@ -54,7 +54,7 @@ internal partial class Module1
         return (uint)( ((int)current) - ((int)_First) );
     }
     
-    [return: MarshalAs(UnmanagedType.U1)]internal static unsafe bool us(int* _Left, int* _Right)
+    [return: MarshalAs(UnmanagedType.U1)]internal static unsafe bool IntsEqual(int* _Left, int* _Right)
     {
         return *_Left == *_Right;
     }
@@ -67,7 +67,7 @@ internal partial class Module1
     /// <summary>
     /// When _Parent is null, the iterator is left unchanged.
     /// </summary>
-    internal static unsafe void uw(std._Iterator_base12* c, std._Container_base12* _Parent)
+    internal static unsafe void AdoptContainer(std._Iterator_base12* c, std._Container_base12* _Parent)
     {
         if ( _Parent != null )
         {
@@ -80,48 +80,48 @@ internal partial class Module1
         return c;
     }
     
-    internal static unsafe void uz(std.runtime_error* c)
+    internal static unsafe void DestroyRuntimeError(std.runtime_error* c)
     {
-        bjc((std.exception*)c);
+        DestroyException((std.exception*)c);
     }
     
-    internal static unsafe void va(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmGeometry* c, Autodesk.Catalyst.Freeway.PlugIns.Objects.SketchGeometry sketchGeom)
+    internal static unsafe void WriteGeometryToSketch(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmGeometry* c, Autodesk.Catalyst.Freeway.PlugIns.Objects.SketchGeometry sketchGeom)
     {
     }
     
-    internal static unsafe g_node* vb(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmGeometry* c)
+    internal static unsafe g_node* GetGeometryNode(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmGeometry* c)
     {
         return (g_node*)*(int*)((int)c+4);
     }
     
     /// <summary>
-    /// Only the implementation pointer is copied. bij is called on it before the copy is returned.
+    /// Only the implementation pointer is copied. AddLocaleReference is called on it before the copy is returned.
     /// </summary>
-    [SpecialName]internal static unsafe std.locale* vf(std.locale* c, std.locale* _Right)
+    [SpecialName]internal static unsafe std.locale* CopyLocale(std.locale* c, std.locale* _Right)
     {
         int localeImpl;
         
         localeImpl = *(int*)_Right;
         *(int*)c = localeImpl;
-        bij(localeImpl);
+        AddLocaleReference(localeImpl);
         return c;
     }
     
-    internal static unsafe void vh(std.system_error* c)
+    internal static unsafe void DestroySystemError(std.system_error* c)
     {
-        bjc((std.exception*)c);
+        DestroyException((std.exception*)c);
     }
     
-    internal static unsafe void vj(std.ios_base.failure* c)
+    internal static unsafe void DestroyIosFailure(std.ios_base.failure* c)
     {
-        bjc((std.exception*)c);
+        DestroyException((std.exception*)c);
     }
     
     /// <summary>
-    /// Clears both result handles, all four node slots and the system pointer. vq treats zero slots
+    /// Clears both result handles, all four node slots and the system pointer. AddDimensionToSystem treats zero slots
     /// as unused.
     /// </summary>
-    internal static unsafe void vp(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmDimension* c)
+    internal static unsafe void ClearDimension(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmDimension* c)
     {
         *(int*)((int)c+48) = 0;
         *(int*)((int)c+52) = 0;
@@ -137,7 +137,7 @@ internal partial class Module1
     /// four nodes, then three, then two, then one. The result goes to +48 for two or more nodes and
     /// to +52 for a single node.
     /// </summary>
-    internal static unsafe void vq(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmDimension* c, dimension_system* pDimSys)
+    internal static unsafe void AddDimensionToSystem(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmDimension* c, dimension_system* pDimSys)
     {
         uint secondNode;
         uint thirdNode;
@@ -159,7 +159,7 @@ internal partial class Module1
                         fourthNode = (uint)*(int*)((int)c+68);
                         if ( fourthNode != 0 )
                         {
-                            *(int*)((int)c+48) = (int)biy(pDimSys, c, firstNode, secondNode, thirdNode, fourthNode);
+                            *(int*)((int)c+48) = (int)AddDimensionNode(pDimSys, c, firstNode, secondNode, thirdNode, fourthNode);
                             return;
                         }
                     }
@@ -176,7 +176,7 @@ internal partial class Module1
                     thirdNode = (uint)*(int*)((int)c+64);
                     if ( thirdNode != 0 )
                     {
-                        *(int*)((int)c+48) = (int)biy(pDimSys, c, firstNode, secondNode, thirdNode);
+                        *(int*)((int)c+48) = (int)AddDimensionNode(pDimSys, c, firstNode, secondNode, thirdNode);
                         return;
                     }
                 }
@@ -186,7 +186,7 @@ internal partial class Module1
                 secondNode = (uint)*(int*)((int)c+60);
                 if ( secondNode != 0 )
                 {
-                    *(int*)((int)c+48) = (int)biy(pDimSys, c, firstNode, secondNode);
+                    *(int*)((int)c+48) = (int)AddDimensionNode(pDimSys, c, firstNode, secondNode);
                     return;
                 }
             }
@@ -194,7 +194,7 @@ internal partial class Module1
             // field at +52.
             if ( firstNode != 0 )
             {
-                *(int*)((int)c+52) = (int)bix(pDimSys, c, firstNode);
+                *(int*)((int)c+52) = (int)AddDimensionNode(pDimSys, c, firstNode);
             }
         }
     }
@@ -202,7 +202,7 @@ internal partial class Module1
     /// <summary>
     /// Writes two doubles to dir, so dir must hold at least two.
     /// </summary>
-    internal static unsafe DCM_directed_type vs(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmDimension* c, double* dir)
+    internal static unsafe DCM_directed_type GetDirectedDistance(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmDimension* c, double* dir)
     {
         *(double*)dir = *(double*)((int)c+32);
         *(double*)((int)dir+8) = *(double*)((int)c+40);
@@ -213,7 +213,7 @@ internal partial class Module1
     /// Two dimensions match only if their types are equal and each node pair matches in either
     /// order. For example, (A,B,C,D) matches (B,A,D,C) but not (C,D,A,B).
     /// </summary>
-    [return: MarshalAs(UnmanagedType.U1)]internal static unsafe bool vt(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmDimension* c, DCM_d_type type, g_node* gn1, g_node* gn2, g_node* gn3, g_node* gn4)
+    [return: MarshalAs(UnmanagedType.U1)]internal static unsafe bool DimensionMatches(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmDimension* c, DCM_d_type type, g_node* gn1, g_node* gn2, g_node* gn3, g_node* gn4)
     {
         g_node* firstNode;
         g_node* thirdNode;
@@ -245,62 +245,62 @@ internal partial class Module1
         return c;
     }
     
-    internal static unsafe void wi(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmGeometry* c, [MarshalAs(UnmanagedType.U1)] bool bValue)
+    internal static unsafe void SetGeometryChanged(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmGeometry* c, [MarshalAs(UnmanagedType.U1)] bool bValue)
     {
         *(bool*)((int)c+16) = bValue;
     }
     
-    internal static unsafe AcGePoint2d* wj(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmPoint* c)
+    internal static unsafe AcGePoint2d* GetPointPosition(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmPoint* c)
     {
         return (AcGePoint2d*)((int)c+24);
     }
     
-    internal static unsafe AcGePoint2d* wk(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmLine* c)
+    internal static unsafe AcGePoint2d* GetLinePoint(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmLine* c)
     {
         return (AcGePoint2d*)((int)c+24);
     }
     
-    internal static unsafe AcGeVector2d* wl(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmLine* c)
+    internal static unsafe AcGeVector2d* GetLineDirection(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmLine* c)
     {
         return (AcGeVector2d*)((int)c+40);
     }
     
-    internal static unsafe AcGePoint2d* wm(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmCircle* c)
+    internal static unsafe AcGePoint2d* GetCircleCenter(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmCircle* c)
     {
         return (AcGePoint2d*)((int)c+24);
     }
     
-    internal static unsafe double wn(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmCircle* c)
+    internal static unsafe double GetCircleRadius(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmCircle* c)
     {
         return *(double*)((int)c+40);
     }
     
-    internal static unsafe AcGePoint2d* wo(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmEllipse* c)
+    internal static unsafe AcGePoint2d* GetEllipseCenter(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmEllipse* c)
     {
         return (AcGePoint2d*)((int)c+24);
     }
     
-    internal static unsafe AcGeVector2d* wp(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmEllipse* c)
+    internal static unsafe AcGeVector2d* GetEllipseMajorAxis(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmEllipse* c)
     {
         return (AcGeVector2d*)((int)c+40);
     }
     
-    internal static unsafe double wq(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmEllipse* c)
+    internal static unsafe double GetEllipseMajorRadius(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmEllipse* c)
     {
         return *(double*)((int)c+72);
     }
     
-    internal static unsafe double wr(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmEllipse* c)
+    internal static unsafe double GetEllipseMinorRadius(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmEllipse* c)
     {
         return *(double*)((int)c+80);
     }
     
-    internal static unsafe double ws(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmDimension* c)
+    internal static unsafe double GetDimensionValue(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmDimension* c)
     {
         return *(double*)((int)c+16);
     }
     
-    internal static unsafe DCM_d_type wt(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmDimension* c)
+    internal static unsafe DCM_d_type GetDimensionType(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmDimension* c)
     {
         return (DCM_d_type)(*(int*)((int)c+12));
     }
@@ -344,7 +344,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void DCM_set_radius(double rad, void* ag)
     {
-        wn((Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmCircle*)ag, rad);
+        SetCircleRadius((Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmCircle*)ag, rad);
     }
     
     internal static unsafe void DCM_ellipse_center(double* pt, void* ag)
@@ -370,22 +370,22 @@ internal partial class Module1
     }
     
     /// <summary>
-    /// The major radius goes through wq, and the minor radius goes through wr below. Both are
+    /// The major radius goes through SetEllipseMajorRadius, and the minor radius goes through SetEllipseMinorRadius below. Both are
     /// tolerance-checked and flagged.
     /// </summary>
     internal static unsafe void DCM_set_major_radius(double rad, void* ag)
     {
-        wq((Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmEllipse*)ag, rad);
+        SetEllipseMajorRadius((Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmEllipse*)ag, rad);
     }
     
     internal static unsafe void DCM_set_minor_radius(double rad, void* ag)
     {
-        wr((Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmEllipse*)ag, rad);
+        SetEllipseMinorRadius((Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmEllipse*)ag, rad);
     }
     
     /// <summary>
     /// ad is the dimension object. The type is read from +12 and the value from +16, the same
-    /// fields as wt and ws.
+    /// fields as GetDimensionType and GetDimensionValue.
     /// </summary>
     internal static unsafe DCM_d_type DCM_dimension_type(void* ad)
     {
@@ -407,12 +407,12 @@ internal partial class Module1
     
     internal static unsafe double DCM_dimension_parameter(void* ad, void* ag)
     {
-        return vv((Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmDimension*)ad, (Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmGeometry*)ag);
+        return GetDimensionHelpParameter((Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmDimension*)ad, (Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmGeometry*)ag);
     }
     
     internal static unsafe void DCM_dimension_parameter_update(double t, void* ad, void* ag)
     {
-        vx((Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmDimension*)ad, (Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmGeometry*)ag, t);
+        SetDimensionHelpParameter((Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmDimension*)ad, (Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmGeometry*)ag, t);
     }
     
     internal static unsafe void DCM_g_status(g_node_status os, g_node_status ns, void* ag)
@@ -441,7 +441,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe DCM_directed_type DCM_directed_distance(void* ad, double* dir, void** gn)
     {
-        return vs((Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmDimension*)ad, dir);
+        return GetDirectedDistance((Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmDimension*)ad, dir);
     }
     
     internal static unsafe void DCM_update_offset_data(void* off_g, void* gen_g, DCM_offset_side o_side, double offset, int __unnamed004)
@@ -454,7 +454,7 @@ internal partial class Module1
     
     internal static unsafe void DCM_spline_update(void* ag, uint i)
     {
-        zp((Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmSpline*)ag, i);
+        UpdateSpline((Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmSpline*)ag, i);
     }
     
     /// <summary>
@@ -483,35 +483,35 @@ internal partial class Module1
         return Math.Abs(_X);
     }
     
-    [return: MarshalAs(UnmanagedType.U1)]internal static unsafe bool ww(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmGeometry* c)
+    [return: MarshalAs(UnmanagedType.U1)]internal static unsafe bool IsGeometryChanged(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmGeometry* c)
     {
         return *(byte*)((int)c+16) != 0;
     }
     
-    internal static unsafe DCM_g_type wx(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmPoint* c)
+    internal static unsafe DCM_g_type GetPointGeometryType(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmPoint* c)
     {
         return DCM_g_type.DCM_POINT;
     }
     
-    internal static unsafe DCM_g_type wz(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmLine* c)
+    internal static unsafe DCM_g_type GetLineGeometryType(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmLine* c)
     {
         return DCM_g_type.DCM_LINE;
     }
     
-    internal static unsafe DCM_g_type xa(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmCircle* c)
+    internal static unsafe DCM_g_type GetCircleGeometryType(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmCircle* c)
     {
         return DCM_g_type.DCM_CIRCLE;
     }
     
-    internal static unsafe DCM_g_type xb(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmEllipse* c)
+    internal static unsafe DCM_g_type GetEllipseGeometryType(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmEllipse* c)
     {
         return DCM_g_type.DCM_ELLIPSE;
     }
     
     /// <summary>
-    /// Clears the node handle and the owning system so that xg will register the geometry again.
+    /// Clears the node handle and the owning system so that AddGeometryToSystem will register the geometry again.
     /// </summary>
-    internal static unsafe void xf(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmGeometry* c)
+    internal static unsafe void ClearGeometryNode(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmGeometry* c)
     {
         *(int*)((int)c+4) = 0;
         *(int*)((int)c+8) = 0;
@@ -521,16 +521,16 @@ internal partial class Module1
     /// The solver node is created once. A non-zero handle at +4 means the geometry is already
     /// registered, so later calls with any system are ignored.
     /// </summary>
-    internal static unsafe void xg(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmGeometry* c, dimension_system* pDimSys)
+    internal static unsafe void AddGeometryToSystem(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmGeometry* c, dimension_system* pDimSys)
     {
         if ( *(int*)((int)c+4) == 0 && pDimSys != null )
         {
-            *(int*)((int)c+4) = (int)bjq(pDimSys, c);
+            *(int*)((int)c+4) = (int)AddGeometryNode(pDimSys, c);
             *(int*)((int)c+8) = (int)pDimSys;
         }
     }
     
-    internal static unsafe void xk(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmPoint* c, Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.MATRIX* mat)
+    internal static unsafe void TransformPoint(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmPoint* c, Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.MATRIX* mat)
     {
         // Applies a 2x3 affine matrix stored row-major as six doubles: x' = m0*x + m1*y + m2 and
         // y' = m3*x + m4*y + m5. With the translation [1,0,3; 0,1,4], the point (1,2) becomes
@@ -549,7 +549,7 @@ internal partial class Module1
     /// Returns true whenever the changed flag is set, even if the sketch object is not a
     /// SketchPoint and nothing is written. The z coordinate is always written as 0.
     /// </summary>
-    [return: MarshalAs(UnmanagedType.U1)]internal static unsafe bool xl(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmPoint* c, Autodesk.Catalyst.Freeway.PlugIns.Objects.SketchGeometry sketchGeom)
+    [return: MarshalAs(UnmanagedType.U1)]internal static unsafe bool WritePointPosition(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmPoint* c, Autodesk.Catalyst.Freeway.PlugIns.Objects.SketchGeometry sketchGeom)
     {
         Autodesk.Catalyst.Freeway.PlugIns.Objects.SketchPoint sketchPoint;
         Autodesk.Catalyst.Components.Core.Math.Point3d position;
@@ -568,9 +568,9 @@ internal partial class Module1
     }
     
     /// <summary>
-    /// Same as xl, but the position written back is read from +40/+48 instead of +24/+32.
+    /// Same as WritePointPosition, but the position written back is read from +40/+48 instead of +24/+32.
     /// </summary>
-    [return: MarshalAs(UnmanagedType.U1)]internal static unsafe bool xm(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmPoint* c, Autodesk.Catalyst.Freeway.PlugIns.Objects.SketchGeometry sketchGeom)
+    [return: MarshalAs(UnmanagedType.U1)]internal static unsafe bool WritePointInitialPosition(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmPoint* c, Autodesk.Catalyst.Freeway.PlugIns.Objects.SketchGeometry sketchGeom)
     {
         Autodesk.Catalyst.Freeway.PlugIns.Objects.SketchPoint sketchPoint;
         Autodesk.Catalyst.Components.Core.Math.Point3d position;
@@ -592,7 +592,7 @@ internal partial class Module1
     /// The base point gets the full affine map. The direction at +40/+48 gets only the linear part,
     /// because translating a direction vector would change its orientation.
     /// </summary>
-    internal static unsafe void xr(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmLine* c, Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.MATRIX* mat)
+    internal static unsafe void TransformLine(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmLine* c, Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.MATRIX* mat)
     {
         double x;
         double y;
@@ -611,7 +611,7 @@ internal partial class Module1
     }
     
     /// <summary>
-    /// These only report the changed flag. The geometry is written to the sketch through xu.
+    /// These only report the changed flag. The geometry is written to the sketch through WriteLineToSketch.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]internal static unsafe bool xs(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmLine* c, Autodesk.Catalyst.Freeway.PlugIns.Objects.SketchGeometry sketchGeom)
     {
@@ -623,17 +623,17 @@ internal partial class Module1
         return *(byte*)((int)c+16) != 0;
     }
     
-    internal static unsafe void xu(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmLine* c, Autodesk.Catalyst.Freeway.PlugIns.Objects.SketchGeometry sketchGeom)
+    internal static unsafe void WriteLineToSketch(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmLine* c, Autodesk.Catalyst.Freeway.PlugIns.Objects.SketchGeometry sketchGeom)
     {
-        xv(c, sketchGeom as Autodesk.Catalyst.Freeway.PlugIns.Objects.SketchLine);
+        WriteLineToSketchLine(c, sketchGeom as Autodesk.Catalyst.Freeway.PlugIns.Objects.SketchLine);
     }
     
     /// <summary>
     /// Delegates to the curve object at +88. The nonzero result is converted to bool.
     /// </summary>
-    [return: MarshalAs(UnmanagedType.U1)]internal static unsafe bool xw(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmLine* c, AcGePoint2d* point, double* param, AcGeTol* tol)
+    [return: MarshalAs(UnmanagedType.U1)]internal static unsafe bool IsOnLine(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmLine* c, AcGePoint2d* point, double* param, AcGeTol* tol)
     {
-        return bjr((AcGeCurve2d*)((int)c+88), point, param, tol) != 0;
+        return CurveIsOn((AcGeCurve2d*)((int)c+88), point, param, tol) != 0;
     }
     
     /// <summary>
@@ -641,7 +641,7 @@ internal partial class Module1
     /// the circle changed: 5.0 to 5.000000005 is skipped, while 5.0 to 5.00001 is stored and
     /// flagged.
     /// </summary>
-    internal static unsafe void wn(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmCircle* c, double val)
+    internal static unsafe void SetCircleRadius(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmCircle* c, double val)
     {
         if ( Math.Abs(val - *(double*)((int)c+40)) > 0.00000001 )
         {
@@ -650,7 +650,7 @@ internal partial class Module1
         }
     }
     
-    internal static unsafe void ya(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmCircle* c, Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.MATRIX* mat)
+    internal static unsafe void TransformCircle(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmCircle* c, Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.MATRIX* mat)
     {
         double x;
         double y;
@@ -665,7 +665,7 @@ internal partial class Module1
     /// <summary>
     /// Only the radius is copied to the arc. The centre is not written back here.
     /// </summary>
-    [return: MarshalAs(UnmanagedType.U1)]internal static unsafe bool yb(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmCircle* c, Autodesk.Catalyst.Freeway.PlugIns.Objects.SketchGeometry sketchGeom)
+    [return: MarshalAs(UnmanagedType.U1)]internal static unsafe bool WriteCircleRadius(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmCircle* c, Autodesk.Catalyst.Freeway.PlugIns.Objects.SketchGeometry sketchGeom)
     {
         Autodesk.Catalyst.Freeway.PlugIns.Objects.SketchCircArc arc;
         
@@ -684,7 +684,7 @@ internal partial class Module1
     /// <summary>
     /// The radius is read from the curve object at +48, not from the cached field at +40.
     /// </summary>
-    [return: MarshalAs(UnmanagedType.U1)]internal static unsafe bool yc(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmCircle* c, Autodesk.Catalyst.Freeway.PlugIns.Objects.SketchGeometry sketchGeom)
+    [return: MarshalAs(UnmanagedType.U1)]internal static unsafe bool WriteCircleCurveRadius(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmCircle* c, Autodesk.Catalyst.Freeway.PlugIns.Objects.SketchGeometry sketchGeom)
     {
         Autodesk.Catalyst.Freeway.PlugIns.Objects.SketchCircArc arc;
         
@@ -693,31 +693,31 @@ internal partial class Module1
             arc = sketchGeom as Autodesk.Catalyst.Freeway.PlugIns.Objects.SketchCircArc;
             if ( null != arc )
             {
-                arc.Radius = bjj((AcGeCircArc2d*)((int)c+48));
+                arc.Radius = ArcRadius((AcGeCircArc2d*)((int)c+48));
             }
             return true;
         }
         return false;
     }
     
-    internal static unsafe void yd(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmCircle* c, Autodesk.Catalyst.Freeway.PlugIns.Objects.SketchGeometry sketchGeom)
+    internal static unsafe void WriteCircleToSketch(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmCircle* c, Autodesk.Catalyst.Freeway.PlugIns.Objects.SketchGeometry sketchGeom)
     {
-        ye(c, sketchGeom as Autodesk.Catalyst.Freeway.PlugIns.Objects.SketchCircArc);
+        WriteCircleToSketchArc(c, sketchGeom as Autodesk.Catalyst.Freeway.PlugIns.Objects.SketchCircArc);
     }
     
     /// <summary>
     /// The circle's curve object lives at +48.
     /// </summary>
-    [return: MarshalAs(UnmanagedType.U1)]internal static unsafe bool yf(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmCircle* c, AcGePoint2d* point, double* param, AcGeTol* tol)
+    [return: MarshalAs(UnmanagedType.U1)]internal static unsafe bool IsOnCircle(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmCircle* c, AcGePoint2d* point, double* param, AcGeTol* tol)
     {
-        return bjr((AcGeCurve2d*)((int)c+48), point, param, tol) != 0;
+        return CurveIsOn((AcGeCurve2d*)((int)c+48), point, param, tol) != 0;
     }
     
     /// <summary>
     /// The same 1e-8 tolerance applies to each ellipse field. Only a real change sets the changed
     /// flag.
     /// </summary>
-    internal static unsafe void wq(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmEllipse* c, double val)
+    internal static unsafe void SetEllipseMajorRadius(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmEllipse* c, double val)
     {
         if ( Math.Abs(val - *(double*)((int)c+72)) > 0.00000001 )
         {
@@ -726,7 +726,7 @@ internal partial class Module1
         }
     }
     
-    internal static unsafe void wr(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmEllipse* c, double val)
+    internal static unsafe void SetEllipseMinorRadius(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmEllipse* c, double val)
     {
         if ( Math.Abs(val - *(double*)((int)c+80)) > 0.00000001 )
         {
@@ -735,7 +735,7 @@ internal partial class Module1
         }
     }
     
-    internal static unsafe void yk(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmEllipse* c, double val)
+    internal static unsafe void SetEllipseStartParam(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmEllipse* c, double val)
     {
         if ( Math.Abs(val - *(double*)((int)c+88)) > 0.00000001 )
         {
@@ -744,7 +744,7 @@ internal partial class Module1
         }
     }
     
-    internal static unsafe void yl(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmEllipse* c, double val)
+    internal static unsafe void SetEllipseEndParam(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmEllipse* c, double val)
     {
         if ( Math.Abs(val - *(double*)((int)c+96)) > 0.00000001 )
         {
@@ -758,7 +758,7 @@ internal partial class Module1
     /// only the linear part. Both radii are left unchanged, so a scaling matrix does not resize the
     /// ellipse.
     /// </summary>
-    internal static unsafe void ym(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmEllipse* c, Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.MATRIX* mat)
+    internal static unsafe void TransformEllipse(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmEllipse* c, Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.MATRIX* mat)
     {
         double x;
         double y;
@@ -774,17 +774,17 @@ internal partial class Module1
         *(sbyte*)((int)c+16) = 1;
     }
     
-    internal static unsafe void yp(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmEllipse* c, Autodesk.Catalyst.Freeway.PlugIns.Objects.SketchGeometry sketchGeom)
+    internal static unsafe void WriteEllipseToSketch(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmEllipse* c, Autodesk.Catalyst.Freeway.PlugIns.Objects.SketchGeometry sketchGeom)
     {
-        yq(c, sketchGeom as Autodesk.Catalyst.Freeway.PlugIns.Objects.SketchEllipArc);
+        WriteEllipseToSketchArc(c, sketchGeom as Autodesk.Catalyst.Freeway.PlugIns.Objects.SketchEllipArc);
     }
     
     /// <summary>
     /// The ellipse's curve object lives at +184.
     /// </summary>
-    [return: MarshalAs(UnmanagedType.U1)]internal static unsafe bool yr(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmEllipse* c, AcGePoint2d* point, double* param, AcGeTol* tol)
+    [return: MarshalAs(UnmanagedType.U1)]internal static unsafe bool IsOnEllipse(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmEllipse* c, AcGePoint2d* point, double* param, AcGeTol* tol)
     {
-        return bjr((AcGeCurve2d*)((int)c+184), point, param, tol) != 0;
+        return CurveIsOn((AcGeCurve2d*)((int)c+184), point, param, tol) != 0;
     }
     
     internal static unsafe void* @new(uint __unnamed000, void* _Where)
@@ -800,43 +800,43 @@ internal partial class Module1
     {
     }
     
-    internal static unsafe DCM_g_type yz(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmSpline* c)
+    internal static unsafe DCM_g_type GetSplineGeometryType(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmSpline* c)
     {
         return DCM_g_type.DCM_SPLINE;
     }
     
-    internal static unsafe double za(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmSpline* c)
+    internal static unsafe double GetSplineStartParam(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmSpline* c)
     {
-        return bjz((AcGeSplineEnt2d*)((int)c+20));
+        return SplineStartParam((AcGeSplineEnt2d*)((int)c+20));
     }
     
     /// <summary>
-    /// Evaluates the spline at the parameter from bjz and writes the result into i, which is also
+    /// Evaluates the spline at the parameter from SplineStartParam and writes the result into i, which is also
     /// returned.
     /// </summary>
-    internal static unsafe AcGeVector2d* zb(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmSpline* c, AcGeVector2d* i)
+    internal static unsafe AcGeVector2d* GetSplineStartTangent(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmSpline* c, AcGeVector2d* i)
     {
         double parameter;
         
-        parameter = bjz((AcGeSplineEnt2d*)((int)c+20));
-        zo(c, i, parameter);
+        parameter = SplineStartParam((AcGeSplineEnt2d*)((int)c+20));
+        GetSplineDerivative(c, i, parameter);
         return i;
     }
     
-    internal static unsafe double zc(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmSpline* c)
+    internal static unsafe double GetSplineEndParam(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmSpline* c)
     {
-        return bka((AcGeSplineEnt2d*)((int)c+20));
+        return SplineEndParam((AcGeSplineEnt2d*)((int)c+20));
     }
     
     /// <summary>
-    /// Same as zb, but at the parameter from bka.
+    /// Same as GetSplineStartTangent, but at the parameter from SplineEndParam.
     /// </summary>
-    internal static unsafe AcGeVector2d* zd(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmSpline* c, AcGeVector2d* i)
+    internal static unsafe AcGeVector2d* GetSplineEndTangent(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmSpline* c, AcGeVector2d* i)
     {
         double parameter;
         
-        parameter = bka((AcGeSplineEnt2d*)((int)c+20));
-        zo(c, i, parameter);
+        parameter = SplineEndParam((AcGeSplineEnt2d*)((int)c+20));
+        GetSplineDerivative(c, i, parameter);
         return i;
     }
     
@@ -844,7 +844,7 @@ internal partial class Module1
     /// The matrix is not applied to the spline data. Only the changed flag is raised, so write-back
     /// still happens.
     /// </summary>
-    internal static unsafe void zh(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmSpline* c, Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.MATRIX* mat)
+    internal static unsafe void TransformSpline(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmSpline* c, Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.MATRIX* mat)
     {
         *(sbyte*)((int)c+16) = 1;
     }
@@ -853,7 +853,7 @@ internal partial class Module1
     /// The spline is replaced as a whole curve when it is flagged. A sketch object of another type
     /// is left untouched, but true is still returned.
     /// </summary>
-    [return: MarshalAs(UnmanagedType.U1)]internal static unsafe bool zj(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmSpline* c, Autodesk.Catalyst.Freeway.PlugIns.Objects.SketchGeometry sketchGeom)
+    [return: MarshalAs(UnmanagedType.U1)]internal static unsafe bool WriteSplineCurve(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmSpline* c, Autodesk.Catalyst.Freeway.PlugIns.Objects.SketchGeometry sketchGeom)
     {
         Autodesk.Catalyst.Freeway.PlugIns.Objects.SketchSpline spline;
         
@@ -862,7 +862,7 @@ internal partial class Module1
             spline = sketchGeom as Autodesk.Catalyst.Freeway.PlugIns.Objects.SketchSpline;
             if ( null != spline )
             {
-                spline.NurbCurve3d = bes((AcGeNurbCurve2d*)((int)c+20));
+                spline.NurbCurve3d = ToNurbCurve3d((AcGeNurbCurve2d*)((int)c+20));
             }
             return true;
         }
@@ -873,24 +873,24 @@ internal partial class Module1
     /// The spline's curve object lives at +20, the same address used by the start and end
     /// evaluators.
     /// </summary>
-    [return: MarshalAs(UnmanagedType.U1)]internal static unsafe bool zk(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmSpline* c, AcGePoint2d* point, double* param, AcGeTol* tol)
+    [return: MarshalAs(UnmanagedType.U1)]internal static unsafe bool IsOnSpline(Autodesk.Catalyst.Freeway.Components.FIDCM2Solver.DcmSpline* c, AcGePoint2d* point, double* param, AcGeTol* tol)
     {
-        return bjr((AcGeCurve2d*)((int)c+20), point, param, tol) != 0;
+        return CurveIsOn((AcGeCurve2d*)((int)c+20), point, param, tol) != 0;
     }
     
     /// <summary>
     /// Returns the element count of a pointer array as (end - begin) / 4, for 4-byte pointers. For
     /// example, a span of 12 bytes is 3 entries.
     /// </summary>
-    internal static unsafe uint zq(std.ex* c)
+    internal static unsafe uint NodeVectorSize(std.ex* c)
     {
         return (uint)( ( *(int*)((int)c+4) - *(int*)c ) / 4 );
     }
     
     /// <summary>
-    /// No range check is made, so _Pos must be below the count from zq.
+    /// No range check is made, so _Pos must be below the count from NodeVectorSize.
     /// </summary>
-    internal static unsafe g_node** zr(std.ex* c, uint _Pos)
+    internal static unsafe g_node** NodeVectorAt(std.ex* c, uint _Pos)
     {
         return (g_node**)( (int)( _Pos * 4 ) + *(int*)c );
     }

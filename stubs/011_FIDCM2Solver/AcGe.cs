@@ -38,23 +38,23 @@ internal struct AcGeNurbCurve2d
 internal unsafe partial class Module1
 {
     /// <summary>isOn.</summary>
-    internal static int bjr(AcGeCurve2d* curve, AcGePoint2d* point, double* param, AcGeTol* tol) { return 0; }
+    internal static int CurveIsOn(AcGeCurve2d* curve, AcGePoint2d* point, double* param, AcGeTol* tol) { return 0; }
 
     /// <summary>radius.</summary>
-    internal static double bjj(AcGeCircArc2d* arc) { return 0.0; }
+    internal static double ArcRadius(AcGeCircArc2d* arc) { return 0.0; }
 
     /// <summary>startParam.</summary>
-    internal static double bjz(AcGeSplineEnt2d* spline) { return 0.0; }
+    internal static double SplineStartParam(AcGeSplineEnt2d* spline) { return 0.0; }
 
     /// <summary>endParam.</summary>
-    internal static double bka(AcGeSplineEnt2d* spline) { return 0.0; }
+    internal static double SplineEndParam(AcGeSplineEnt2d* spline) { return 0.0; }
 
     /// <summary>evalPoint.</summary>
-    internal static void bkh(AcGeCurve2d* curve, AcGePoint2d* result, double param) { }
+    internal static void CurveEvalPoint(AcGeCurve2d* curve, AcGePoint2d* result, double param) { }
 
     /// <summary>evalPoint with the first derivative.</summary>
-    internal static void bki(AcGeCurve2d* curve, AcGeVector2d* result, double param) { }
+    internal static void CurveEvalDerivative(AcGeCurve2d* curve, AcGeVector2d* result, double param) { }
 
     /// <summary>The 2D NURBS as a 3D one in the sketch plane.</summary>
-    internal static NurbCurve3d bes(AcGeNurbCurve2d* curve) { return null; }
+    internal static NurbCurve3d ToNurbCurve3d(AcGeNurbCurve2d* curve) { return null; }
 }

@@ -91,7 +91,7 @@ internal unsafe partial class Module1
     private static dimension_system* System(SolveSet set) { return (dimension_system*)(*(int*)&set); }
 
     /// <summary>add_g: a node for the geometry.</summary>
-    internal static g_node* bjq(dimension_system* system, DcmGeometry* geometry)
+    internal static g_node* AddGeometryNode(dimension_system* system, DcmGeometry* geometry)
     {
         g_node* node = (g_node*)@new((uint)sizeof(g_node));
         node->app = (int)geometry;
@@ -100,23 +100,23 @@ internal unsafe partial class Module1
     }
 
     /// <summary>add_d: a node for a dimension on one geometry.</summary>
-    internal static d_node* bix(dimension_system* system, DcmDimension* dimension, uint node1)
+    internal static d_node* AddDimensionNode(dimension_system* system, DcmDimension* dimension, uint node1)
     {
         return NewDimensionNode(system, dimension);
     }
 
     /// <summary>add_d: a node for a dimension between two, three or four geometries.</summary>
-    internal static d_node* biy(dimension_system* system, DcmDimension* dimension, uint node1, uint node2)
+    internal static d_node* AddDimensionNode(dimension_system* system, DcmDimension* dimension, uint node1, uint node2)
     {
         return NewDimensionNode(system, dimension);
     }
 
-    internal static d_node* biy(dimension_system* system, DcmDimension* dimension, uint node1, uint node2, uint node3)
+    internal static d_node* AddDimensionNode(dimension_system* system, DcmDimension* dimension, uint node1, uint node2, uint node3)
     {
         return NewDimensionNode(system, dimension);
     }
 
-    internal static d_node* biy(dimension_system* system, DcmDimension* dimension, uint node1, uint node2, uint node3, uint node4)
+    internal static d_node* AddDimensionNode(dimension_system* system, DcmDimension* dimension, uint node1, uint node2, uint node3, uint node4)
     {
         return NewDimensionNode(system, dimension);
     }
@@ -130,21 +130,21 @@ internal unsafe partial class Module1
     }
 
     /// <summary>evaluate.</summary>
-    internal static void bla(SolveSet set, int geometryCount, int dimensionCount, DCM_solving_mode mode) { System(set)->evaluations++; }
+    internal static void Evaluate(SolveSet set, int geometryCount, int dimensionCount, DCM_solving_mode mode) { System(set)->evaluations++; }
 
     /// <summary>re_evaluate.</summary>
-    internal static void blb(SolveSet set, int geometryCount, int dimensionCount, int changedCount, DCM_solving_mode mode) { System(set)->reEvaluations++; }
+    internal static void ReEvaluate(SolveSet set, int geometryCount, int dimensionCount, int changedCount, DCM_solving_mode mode) { System(set)->reEvaluations++; }
 
     /// <summary>undo_evaluation.</summary>
-    internal static void blc(SolveSet set, DCM_undo_mode mode) { System(set)->undos++; }
+    internal static void UndoEvaluation(SolveSet set, DCM_undo_mode mode) { System(set)->undos++; }
 
     /// <summary>fix.</summary>
-    internal static void bkx(SolveSet set, g_node* node) { }
+    internal static void FixNode(SolveSet set, g_node* node) { }
 
-    internal static g_node_status bkz(SolveSet set, g_node* node) { return (g_node_status)node->status; }
+    internal static g_node_status NodeStatus(SolveSet set, g_node* node) { return (g_node_status)node->status; }
 
-    internal static d_node_status bkz(SolveSet set, d_node* node) { return (d_node_status)node->status; }
+    internal static d_node_status NodeStatus(SolveSet set, d_node* node) { return (d_node_status)node->status; }
 
     /// <summary>check: whether a dimension of a type between the nodes would be consistent.</summary>
-    internal static DCM_check_result ble(SolveSet set, DCM_d_type type, g_node* gn1, g_node* gn2, g_node* gn3, g_node* gn4) { return DCM_check_result.DCM_CHECK_CONSISTENT; }
+    internal static DCM_check_result CheckDimension(SolveSet set, DCM_d_type type, g_node* gn1, g_node* gn2, g_node* gn3, g_node* gn4) { return DCM_check_result.DCM_CHECK_CONSISTENT; }
 }

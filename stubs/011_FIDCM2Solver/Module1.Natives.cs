@@ -13,12 +13,12 @@ internal unsafe partial class Module1
     internal static void* @new(uint size) { return AllocateAsmBuffer(size); }
 
     internal static void delete(void* memory) { }
-    internal static int* afq(uint count, int hint) { return (int*)@new(count * 4u); }
+    internal static int* AllocateIntStorage(uint count, int hint) { return (int*)@new(count * 4u); }
     internal static void* memmove(void* destination, void* source, uint count) { Buffer.MemoryCopy(source, destination, count, count); return destination; }
     internal static void __ExceptionPtrCopy(std._Exception_ptr* target, std._Exception_ptr* source) { }
-    internal static void bjc(std.exception* error) { }
-    internal static void bij(int localeImpl) { }
-    internal static void bju(std._Container_base0* container) { }
+    internal static void DestroyException(std.exception* error) { }
+    internal static void AddLocaleReference(int localeImpl) { }
+    internal static void OrphanAllIterators(std._Container_base0* container) { }
     internal static void aii(std.gk* self) { }
     internal static void aio(std.gm* self) { }
 }

@@ -69,42 +69,42 @@ namespace Tests.FIDCM2Solver
             var line = new SketchLine { StartPoint = start, EndPoint = end };
             var circle = new SketchCircArc { CenterPoint = center, Radius = 2 };
             var degenerate = new SketchLine { StartPoint = start, EndPoint = start, Degenerate = true };
-            SolverGeometries geometries = Module1.agd(new List<SketchGeometry> { line, start, degenerate, circle });
+            SolverGeometries geometries = Module1.MakeSolverGeometries(new List<SketchGeometry> { line, start, degenerate, circle });
             Assert.Equal(3, geometries.Count);
 
             dimension_system* system;
             SolveSet* set = NewSolveSet(out system);
-            Module1.agr(set, geometries);
+            Module1.AddGeometries(set, geometries);
             // The line's two ends, the line, the circle and its centre; ends on the line, centre on the circle.
             Assert.Equal(5, system->geometries);
             Assert.Equal(3, system->dimensions);
             var firstDimension = (DcmDimension*)((int*)(*(int*)((byte*)set + 16)))[0];
-            Assert.Equal(DCM_d_type.DCM_d_type_aligned_dist, Module1.wt(firstDimension));
+            Assert.Equal(DCM_d_type.DCM_d_type_aligned_dist, Module1.GetDimensionType(firstDimension));
 
             var error = new SketchSolveErr();
-            Module1.ags(set, &error);
-            Module1.ags(set, &error);
+            Module1.Solve(set, &error);
+            Module1.Solve(set, &error);
             Assert.Equal(1, system->evaluations);
             Assert.Equal(1, system->reEvaluations);
             Assert.Equal(SketchSolveErrCode.seNone, error.ErrorCode);
 
-            Module1.agi(firstDimension)->status = 5;
-            Module1.ags(set, &error);
+            Module1.GetDimensionNode(firstDimension)->status = 5;
+            Module1.Solve(set, &error);
             Assert.Equal(SketchSolveErrCode.seOverConstrained, error.ErrorCode);
 
             // The solver moves the start point and resizes the circle; only real changes are written back.
-            var startPoint = (DcmPoint*)Module1.ahj(set, geometries.FindGeomId(start));
+            var startPoint = (DcmPoint*)Module1.FindGeometry(set, geometries.FindGeomId(start));
             var move = (MATRIX*)Module1.@new(48u);
             ((double*)move)[0] = 1; ((double*)move)[2] = 3; ((double*)move)[4] = 1; ((double*)move)[5] = 4;
-            Module1.xk(startPoint, move);
-            Assert.True(Module1.xl(startPoint, start));
+            Module1.TransformPoint(startPoint, move);
+            Assert.True(Module1.WritePointPosition(startPoint, start));
             Assert.Equal(new Point3d(3, 4, 0), start.Position);
 
-            var solvedCircle = (DcmCircle*)Module1.ahj(set, geometries.FindGeomId(circle));
+            var solvedCircle = (DcmCircle*)Module1.FindGeometry(set, geometries.FindGeomId(circle));
             Module1.DCM_set_radius(2.000000001, solvedCircle);
-            Assert.False(Module1.yb(solvedCircle, circle));
+            Assert.False(Module1.WriteCircleRadius(solvedCircle, circle));
             Module1.DCM_set_radius(5, solvedCircle);
-            Assert.True(Module1.yb(solvedCircle, circle));
+            Assert.True(Module1.WriteCircleRadius(solvedCircle, circle));
             Assert.Equal(5.0, circle.Radius);
         }
 
@@ -115,11 +115,11 @@ namespace Tests.FIDCM2Solver
             SolveSet* set = NewSolveSet(out system);
             foreach (int status in new[] { 3, 5, 6, 7, 8, 9 })
             {
-                Assert.Equal(SketchSolveErrCode.seOverConstrained, Module1.ahm(set, status));
+                Assert.Equal(SketchSolveErrCode.seOverConstrained, Module1.StatusToErrorCode(set, status));
             }
             foreach (int status in new[] { 0, 1, 2, 4, 10, 11, 12 })
             {
-                Assert.Equal(SketchSolveErrCode.seNone, Module1.ahm(set, status));
+                Assert.Equal(SketchSolveErrCode.seNone, Module1.StatusToErrorCode(set, status));
             }
         }
 
@@ -132,11 +132,11 @@ namespace Tests.FIDCM2Solver
             var corner = new SketchLine { StartPoint = b, EndPoint = d, Curve3d = new LineSeg3d(b.Position, d.Position) };
             b.CurveUses.Add(first);
             b.CurveUses.Add(corner);
-            Assert.False(Module1.ahh(first, b));
+            Assert.False(Module1.IsTangentJoined(first, b));
             b.CurveUses.Add(straight);
-            Assert.True(Module1.ahh(first, b));
-            Assert.False(Module1.ahh(first, c));
-            Assert.False(Module1.ahh(null, b));
+            Assert.True(Module1.IsTangentJoined(first, b));
+            Assert.False(Module1.IsTangentJoined(first, c));
+            Assert.False(Module1.IsTangentJoined(null, b));
         }
     }
 }
