@@ -396,7 +396,7 @@ internal partial class Module1
 
     internal unsafe static void* DisposeNode(AnimationDataNode* c, uint e)
     {
-        jcq(c);
+        DestroyAnimationDataNode(c);
         // Bit 0 of the flag decides whether memory is freed after destruction; without it only the
         // destructor logic runs.
         if ((e & 1U) != 0U)
@@ -412,20 +412,20 @@ internal partial class Module1
         // earlier state.
         if (null != pContext)
         {
-            jer(c);
+            BeginExport(c);
             // Both handle slots receive fresh trait layer stacks before any storyboard is walked,
             // so each export starts from empty stacks. The handles must already be allocated,
             // because SetHandleTarget reads the existing GCHandle.
             SetHandleTarget((TraitLayerHandle*)((byte*)c + 16), new Autodesk.Catalyst.Components.Interfaces.Traits.TraitLayerStack(Autodesk.Catalyst.Components.Interfaces.Storage.GlobalStorageProvider.Instance));
             SetHandleTarget((TraitLayerHandle*)((byte*)c + 20), new Autodesk.Catalyst.Components.Interfaces.Traits.TraitLayerStack(Autodesk.Catalyst.Components.Interfaces.Storage.GlobalStorageProvider.Instance));
-            List<Autodesk.Catalyst.Components.Framework.Objects.Storyboard>.Enumerator enumerator = gva(pContext).GetEnumerator();
+            List<Autodesk.Catalyst.Components.Framework.Objects.Storyboard>.Enumerator enumerator = GetStoryboards(pContext).GetEnumerator();
             while (enumerator.MoveNext())
             {
                 Autodesk.Catalyst.Components.Framework.Objects.Storyboard current = enumerator.Current;
-                jdv(c, pContext, current, null);
+                ExportStoryboard(c, pContext, current, null);
             }
             // Name storage is cleared once, after every storyboard has been exported.
-            jhg((std.bgl*)((byte*)c + 28));
+            ClearNameStorage((std.bgl*)((byte*)c + 28));
         }
     }
 
@@ -438,7 +438,7 @@ internal partial class Module1
         Autodesk.Catalyst.Components.Framework.Objects.StoryboardSequenceEntry storyboardSequenceEntry = firstSequenceEntry as Autodesk.Catalyst.Components.Framework.Objects.StoryboardSequenceEntry;
         if (null != storyboardSequenceEntry)
         {
-            jdu(c, pContext, storyboardSequenceEntry, parent);
+            ExportStoryboardEntry(c, pContext, storyboardSequenceEntry, parent);
             return 1;
         }
         Autodesk.Catalyst.Components.Framework.Objects.SnapshotSequenceEntry snapshotSequenceEntry = firstSequenceEntry as Autodesk.Catalyst.Components.Framework.Objects.SnapshotSequenceEntry;
@@ -490,7 +490,7 @@ internal partial class Module1
         // A snapshot entry that holds no snapshot produces no output.
         if (null != snapshot2)
         {
-            jdx(c, pContext, snapshot2, transition, snapshot, transition2, parent);
+            ExportSnapshot(c, pContext, snapshot2, transition, snapshot, transition2, parent);
         }
     }
 
@@ -512,7 +512,7 @@ internal partial class Module1
                     {
                         if (memory != null)
                         {
-                            ptr = iir(memory);
+                            ptr = ConstructInstanceInfo(memory);
                         }
                         else
                         {
@@ -646,12 +646,12 @@ internal partial class Module1
                         {
                             if (null != opacityTrait)
                             {
-                                iit(ptr, material, opacityTrait.Value);
+                                SetInstanceMaterial(ptr, material, opacityTrait.Value);
                             }
                             else
                             {
                                 // Without an opacity trait the material is written fully opaque.
-                                iit(ptr, material, 1f);
+                                SetInstanceMaterial(ptr, material, 1f);
                             }
                         }
                     }
@@ -659,7 +659,7 @@ internal partial class Module1
                     {
                         SetVisibility(ptr, visibleTrait.Value);
                     }
-                    ikc(viewData, ptr);
+                    AddViewInstance(viewData, ptr);
                 }
             }
         }
@@ -671,7 +671,7 @@ internal partial class Module1
         // managed container reached through a GCHandle at offset 24.
         if (!IsComponentInstanceNew(c, instance))
         {
-            jgc((NodeListHandle*)((byte*)c + 24)).push_back(instance);
+            GetNodeListHandleTarget((NodeListHandle*)((byte*)c + 24)).push_back(instance);
         }
     }
 
@@ -679,37 +679,37 @@ internal partial class Module1
     internal unsafe static bool IsComponentInstanceNew(CDWFAnimationExporter* c, Autodesk.Catalyst.Components.Model.Objects.ComponentInstance instance)
     {
         CDWFAnimationExporter* ptr = (CDWFAnimationExporter*)((byte*)c + 24);
-        cliext.impl.bfs container = jgc((NodeListHandle*)ptr);
+        cliext.impl.bfs container = GetNodeListHandleTarget((NodeListHandle*)ptr);
         cliext.bfw end = default(cliext.bfw);
         end._Mycont = container;
         end._Myoffset = container._Mysize;
-        cliext.impl.bfs rangeContainer = jgc((NodeListHandle*)ptr);
+        cliext.impl.bfs rangeContainer = GetNodeListHandleTarget((NodeListHandle*)ptr);
         cliext.bfw last = default(cliext.bfw);
         last._Mycont = rangeContainer;
         last._Myoffset = rangeContainer._Mysize;
         cliext.bfw first = default(cliext.bfw);
-        first._Mycont = jgc((NodeListHandle*)ptr);
+        first._Mycont = GetNodeListHandleTarget((NodeListHandle*)ptr);
         first._Myoffset = 0;
         // Linear search over [0, size). A result equal to the end position means the instance was
         // not found.
-        cliext.bfw found = jjm(first, last, ref instance);
+        cliext.bfw found = FindInstance(first, last, ref instance);
         return !found.equal_to(ref end);
     }
 
     internal unsafe static void ClearComponentInstances(CDWFAnimationExporter* c)
     {
-        cliext.impl.bfs container = jgc((NodeListHandle*)((byte*)c + 24));
+        cliext.impl.bfs container = GetNodeListHandleTarget((NodeListHandle*)((byte*)c + 24));
         container.erase_n(0, container._Mysize);
     }
 
     internal unsafe static void ClearStorage(CDWFAnimationExporter* c)
     {
-        jhg((std.bgl*)((byte*)c + 28));
+        ClearNameStorage((std.bgl*)((byte*)c + 28));
     }
 
     internal unsafe static void AddName(CDWFAnimationExporter* c, std.oq* name)
     {
-        jgm(jhf((std.bgl*)((byte*)c + 28)), name);
+        PushBackName(jhf((std.bgl*)((byte*)c + 28)), name);
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -740,7 +740,7 @@ internal partial class Module1
             while (*(short*)ptr != 0);
         }
         uint length = (uint)(ptr - _Ptr);
-        return jgq(c, _Ptr, length);
+        return AssignChars(c, _Ptr, length);
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -821,7 +821,7 @@ internal partial class Module1
             // more slot is made before writing past the end.
             if (*(int*)((byte*)c + 8) == (int)num)
             {
-                jgu(c, 1u);
+                ReserveNodeListCapacity(c, 1u);
             }
             // Recomputed from the possibly new begin pointer, because the old _Val may no longer
             // point into the buffer.
@@ -850,7 +850,7 @@ internal partial class Module1
         {
             if (*(int*)((byte*)c + 8) == (int)num)
             {
-                jgu(c, 1u);
+                ReserveNodeListCapacity(c, 1u);
             }
             void* memory = *(void**)((byte*)c + 4);
             AnimationDataNode** ptr3 = (AnimationDataNode**)memory;

@@ -229,12 +229,12 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// Starts an export with no component instance recorded.
 	/// </summary>
-	internal static void jer( CDWFAnimationExporter* c )
+	internal static void BeginExport( CDWFAnimationExporter* c )
 	{
 		ClearComponentInstances( c );
 	}
 
-	internal static cliext.impl.bfs jgc( NodeListHandle* c )
+	internal static cliext.impl.bfs GetNodeListHandleTarget( NodeListHandle* c )
 	{
 		return (cliext.impl.bfs)GCHandle.FromIntPtr( new IntPtr( *(int*)c ) ).Target;
 	}
@@ -242,7 +242,7 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// Linear search of [first, last) for the instance; returns last when it is absent.
 	/// </summary>
-	internal static cliext.bfw jjm( cliext.bfw first, cliext.bfw last, ref ComponentInstance instance )
+	internal static cliext.bfw FindInstance( cliext.bfw first, cliext.bfw last, ref ComponentInstance instance )
 	{
 		for( ; first._Myoffset != last._Myoffset; first._Myoffset++ )
 		{
@@ -254,7 +254,7 @@ internal unsafe partial class Module1
 		return first;
 	}
 
-	internal static List<Storyboard> gva( CHoopsExporterContext* c )
+	internal static List<Storyboard> GetStoryboards( CHoopsExporterContext* c )
 	{
 		return GetStoryboardList( &c->pStoryboards );
 	}
@@ -263,7 +263,7 @@ internal unsafe partial class Module1
 	/// Exports a storyboard's sequence, each entry seeing the three after it, and moves on by as many entries
 	/// as each export used.
 	/// </summary>
-	internal static void jdv( CDWFAnimationExporter* c, CHoopsExporterContext* pContext, Storyboard storyboard, AnimationDataNode* parent )
+	internal static void ExportStoryboard( CDWFAnimationExporter* c, CHoopsExporterContext* pContext, Storyboard storyboard, AnimationDataNode* parent )
 	{
 		List<SequenceEntry> entries = storyboard.Entries;
 		int i = 0;
@@ -276,11 +276,11 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// A storyboard inside a storyboard is exported under the same parent.
 	/// </summary>
-	internal static void jdu( CDWFAnimationExporter* c, CHoopsExporterContext* pContext, StoryboardSequenceEntry entry, AnimationDataNode* parent )
+	internal static void ExportStoryboardEntry( CDWFAnimationExporter* c, CHoopsExporterContext* pContext, StoryboardSequenceEntry entry, AnimationDataNode* parent )
 	{
 		if( null != entry.Storyboard )
 		{
-			jdv( c, pContext, entry.Storyboard, parent );
+			ExportStoryboard( c, pContext, entry.Storyboard, parent );
 		}
 	}
 
@@ -288,7 +288,7 @@ internal unsafe partial class Module1
 	/// Exports a snapshot as an animation step lasting as long as the transition after it: a view holding
 	/// every component instance the snapshot sets traits on.
 	/// </summary>
-	internal static void jdx( CDWFAnimationExporter* c, CHoopsExporterContext* pContext, Snapshot snapshot, Transition transition, Snapshot nextSnapshot, Transition nextTransition, AnimationDataNode* parent )
+	internal static void ExportSnapshot( CDWFAnimationExporter* c, CHoopsExporterContext* pContext, Snapshot snapshot, Transition transition, Snapshot nextSnapshot, Transition nextTransition, AnimationDataNode* parent )
 	{
 		AnimationDataNode* node = (AnimationDataNode*)AllocateMemory( (uint)sizeof( AnimationDataNode ) );
 		SetDuration( node, null != transition ? transition.Duration : 0.0 );
@@ -317,7 +317,7 @@ internal unsafe partial class Module1
 	/// Builds an instance record in place: visible, with its matrix, texture matrix, material and component
 	/// slots holding handles (4-byte slots at 112, 116, 120 and 124).
 	/// </summary>
-	internal static CInstanceInfo* iir( CInstanceInfo* c )
+	internal static CInstanceInfo* ConstructInstanceInfo( CInstanceInfo* c )
 	{
 		SetVisibility( c, true );
 		for( int offset = 112; offset <= 124; offset += 4 )
@@ -372,7 +372,7 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// Gives the instance the material's colour override with the opacity as its transparency.
 	/// </summary>
-	internal static void iit( CInstanceInfo* c, Material material, float opacity )
+	internal static void SetInstanceMaterial( CInstanceInfo* c, Material material, float opacity )
 	{
 		*(int*)( (byte*)c + 4 ) |= 0x10;
 		*(float*)( (byte*)c + 8 ) = 1f - opacity;
@@ -406,7 +406,7 @@ internal unsafe partial class Module1
 		return (List<IntPtr>)GCHandle.FromIntPtr( new IntPtr( *(int*)( (byte*)c + 80 ) ) ).Target;
 	}
 
-	internal static void ikc( CViewData* c, CInstanceInfo* instance )
+	internal static void AddViewInstance( CViewData* c, CInstanceInfo* instance )
 	{
 		GetViewInstances( c ).Add( (IntPtr)instance );
 	}
@@ -444,11 +444,11 @@ internal unsafe partial class Module1
 	{
 	}
 
-	internal static void hrh( SegmentEntry* c )
+	internal static void DestroySegmentEntry( SegmentEntry* c )
 	{
 	}
 
-	internal static void jcq( AnimationDataNode* c )
+	internal static void DestroyAnimationDataNode( AnimationDataNode* c )
 	{
 	}
 

@@ -37,9 +37,9 @@ internal partial class Module1
     internal static unsafe DWFInstance** UninitializedCopyInstances(std.InstanceAllocatorBase* allocatorBase, std.IteratorPosition _First, std.IteratorPosition _Last, DWFInstance** _Ptr)
     {
         std._Nonscalar_ptr_iterator_tag tag = new std._Nonscalar_ptr_iterator_tag();
-        // The allocator sits 12 bytes into the allocator base, and the nonscalar tag makes hpb
+        // The allocator sits 12 bytes into the allocator base, and the nonscalar tag makes UninitializedCopyInstancesTagged
         // construct each element individually.
-        return hpb(_First, _Last, _Ptr, (std.InstanceAllocator*)((byte*)allocatorBase + 12), tag);
+        return UninitializedCopyInstancesTagged(_First, _Last, _Ptr, (std.InstanceAllocator*)((byte*)allocatorBase + 12), tag);
     }
 
     internal static unsafe ComponentDefinitionEntry*** CopyEntryRange(ComponentDefinitionEntry*** _First, ComponentDefinitionEntry*** _Last, ComponentDefinitionEntry*** _Dest, std.EntryAllocator* _Al)
@@ -88,7 +88,7 @@ internal partial class Module1
         std._Nonscalar_ptr_iterator_tag tag = new std._Nonscalar_ptr_iterator_tag();
         // The node allocator is 12 bytes into the container. The nonscalar tag matters because
         // each copied slot needs its own handle, which the constructors above allocate.
-        return hpf(_First, _Last, _Ptr, (std.NodeAllocator*)((byte*)container + 12), 0, tag);
+        return UninitializedCopyNodesTagged(_First, _Last, _Ptr, (std.NodeAllocator*)((byte*)container + 12), 0, tag);
     }
 
     internal static unsafe void DestroyNodeRange(NodePointer* _First, NodePointer* _Last, std.NodeAllocator* _Al)
@@ -133,7 +133,7 @@ internal partial class Module1
 
     internal static unsafe void DestroyHolder(std.HolderAllocator* _Alval, std.ValueHolder* _Pdest)
     {
-        hbk(_Pdest);
+        DestructHolder(_Pdest);
     }
 
     internal static unsafe std.HolderAllocatorRef* GetHolderAllocatorSelf(std.HolderAllocatorRef* allocator, std.HolderAllocator* other)
@@ -206,7 +206,7 @@ internal partial class Module1
 
     internal static unsafe void DestroyHolderAt(std.HolderAllocator* allocator, std.ValueHolder* _Ptr)
     {
-        hbk(_Ptr);
+        DestructHolder(_Ptr);
     }
 
     internal static unsafe void DeallocateTreeNodeAt(std.TreeAllocator* allocator, std.ayl._Node* _Ptr)
@@ -339,7 +339,7 @@ internal partial class Module1
     internal static unsafe DWFInstance** CopyInstancesUninitialized(std.IteratorPosition _First, std.IteratorPosition _Last, DWFInstance** _Dest, std.InstanceAllocator* _Al)
     {
         std._Nonscalar_ptr_iterator_tag tag = new std._Nonscalar_ptr_iterator_tag();
-        return hpb(_First, _Last, _Dest, _Al, tag);
+        return UninitializedCopyInstancesTagged(_First, _Last, _Dest, _Al, tag);
     }
 
     internal static unsafe std._Scalar_ptr_iterator_tag ScalarIteratorTag(ComponentDefinitionEntry*** first, ComponentDefinitionEntry*** last)
@@ -397,7 +397,7 @@ internal partial class Module1
     internal static unsafe NodePointer* CopyNodesUninitialized(NodePointer* _First, NodePointer* _Last, NodePointer* _Dest, std.NodeAllocator* _Al)
     {
         std._Nonscalar_ptr_iterator_tag tag = new std._Nonscalar_ptr_iterator_tag();
-        return hpf(_First, _Last, _Dest, _Al, 0, tag);
+        return UninitializedCopyNodesTagged(_First, _Last, _Dest, _Al, 0, tag);
     }
 
     internal static unsafe std._Nonscalar_ptr_iterator_tag NodeIteratorTag(NodePointer* first, NodePointer* last)
@@ -470,7 +470,7 @@ internal partial class Module1
 
     internal static unsafe void DestroyHolderValue(std.ValueHolder* _Ptr)
     {
-        hbk(_Ptr);
+        DestructHolder(_Ptr);
     }
 
     internal static unsafe void DeallocateTreeValue(std.ayl._Node* _Ptr)
@@ -505,7 +505,7 @@ internal partial class Module1
         // Cleanup always runs. Bit 0 of flags decides whether the holder's own memory is also
         // freed, so the same routine serves both plain destruction and destruction with delete.
         // The pointer is returned whatever the flags.
-        hbk(holder);
+        DestructHolder(holder);
         if ((flags & 1u) != 0u)
         {
             delete((void*)holder);
@@ -527,7 +527,7 @@ internal partial class Module1
 
     internal static unsafe void CopyHolderAssign(std.HolderAllocator* _Alval, std.ValueHolder* _Pdest, std.ValueHolder* _Src)
     {
-        hpn(_Alval, _Pdest, _Src);
+        ConstructHolderCopy(_Alval, _Pdest, _Src);
     }
 
     internal static unsafe void ConstructPairFromPair(std.PairAllocator* _Alval, std.ValuePair* _Pdest, std.ValuePair* _Src)
@@ -884,8 +884,8 @@ internal partial class Module1
     internal static unsafe void* ReleaseSegmentEntry(SegmentEntry* segment, uint flags)
     {
         // The entry's contents are torn down first and its storage freed only when bit 0 of flags
-        // is set. Freeing first would leave hrh reading released memory.
-        hrh(segment);
+        // is set. Freeing first would leave DestroySegmentEntry reading released memory.
+        DestroySegmentEntry(segment);
         if ((flags & 1u) != 0u)
         {
             delete((void*)segment);

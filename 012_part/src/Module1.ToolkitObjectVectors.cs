@@ -64,14 +64,14 @@ unsafe internal partial class Module1 {
         return *(DWFToolkit.DWFModelSceneChangeHandler.UserAttribute***)_Iter;
     }
     /// <summary>
-    /// Builds a copy of _Src in the storage at _Pdest through kkv. A null _Pdest skips the build
+    /// Builds a copy of _Src in the storage at _Pdest through ConstructDwfString. A null _Pdest skips the build
     /// and still counts as success.
     /// </summary>
     internal static void ConstructStringFromSource(std.ack* _Alval, DWFCore.DWFString* _Pdest, DWFCore.DWFString* _Src) {
         bool constructed = false;
         try {
             if (_Pdest != null) {
-                kkv(_Pdest, _Src, 1);
+                ConstructDwfString(_Pdest, _Src, 1);
             }
             constructed = true;
         } finally {
@@ -263,14 +263,14 @@ unsafe internal partial class Module1 {
         return _Ptr;
     }
     /// <summary>
-    /// Same as ConstructStringFromSource: a null _Ptr is skipped, and _Ptr is freed only if kkv
+    /// Same as ConstructStringFromSource: a null _Ptr is skipped, and _Ptr is freed only if ConstructDwfString
     /// throws.
     /// </summary>
     internal static void AssignStringWithCleanup(std.ack* _Alval, DWFCore.DWFString* _Ptr, DWFCore.DWFString* _Val) {
         bool constructed = false;
         try {
             if (_Ptr != null) {
-                kkv(_Ptr, _Val, 1);
+                ConstructDwfString(_Ptr, _Val, 1);
             }
             constructed = true;
         } finally {
@@ -486,7 +486,7 @@ unsafe internal partial class Module1 {
         bool constructed = false;
         try {
             if (_Ptr != null) {
-                kkv(_Ptr, _Val, 1);
+                ConstructDwfString(_Ptr, _Val, 1);
             }
             constructed = true;
         } finally {
@@ -656,14 +656,14 @@ unsafe internal partial class Module1 {
     /// position 0 with uint.MaxValue as the count, so every character of the source is taken.
     /// </summary>
     internal static void SetSectionId(CDWFSectionInstance* instance, std.oq* id) {
-        grz((std.oq*)instance, id, 0u, uint.MaxValue);
+        AssignStringRange((std.oq*)instance, id, 0u, uint.MaxValue);
     }
     /// <summary>
     /// Sets the same section-id string as the std.oq overload but from a DWFString, whose character
-    /// buffer is read through klh.
+    /// buffer is read through GetDwfStringBuffer.
     /// </summary>
     internal static void SetSectionId(CDWFSectionInstance* instance, DWFCore.DWFString* id) {
-        char* start = klh(id);
+        char* start = GetDwfStringBuffer(id);
         char* end = start;
         // The length comes from scanning to the first '\0', so any characters after an embedded
         // terminator are not copied, and an empty string gives a length of zero.
@@ -673,7 +673,7 @@ unsafe internal partial class Module1 {
         // Pointer subtraction on char* counts characters, not bytes; for the buffer "ab\0" start
         // and end differ by 2, so length is 2.
         uint length = (uint)(end - start);
-        grz((std.oq*)instance, start, length);
+        AssignStringRange((std.oq*)instance, start, length);
     }
     /// <summary>
     /// The node-id string sits 28 bytes into the instance, right after the section-id string at
@@ -681,40 +681,40 @@ unsafe internal partial class Module1 {
     /// </summary>
     internal static void SetNodeId(CDWFSectionInstance* instance, std.oq* nodeId) {
         // As with the section id, a start of 0 and a count of uint.MaxValue copy all of nodeId.
-        grz((std.oq*)((byte*)instance + 28), nodeId, 0u, uint.MaxValue);
+        AssignStringRange((std.oq*)((byte*)instance + 28), nodeId, 0u, uint.MaxValue);
     }
     /// <summary>
     /// Writes the node id at offset 28 from a DWFString, taking the characters up to the first
     /// '\0'.
     /// </summary>
     internal static void SetNodeId(CDWFSectionInstance* instance, DWFCore.DWFString* nodeId) {
-        char* start = klh(nodeId);
+        char* start = GetDwfStringBuffer(nodeId);
         char* end = start;
         while (*end != '\0') {
             end++;
         }
         uint length = (uint)(end - start);
-        grz((std.oq*)((byte*)instance + 28), start, length);
+        AssignStringRange((std.oq*)((byte*)instance + 28), start, length);
     }
     /// <summary>
     /// The render reference is the third string, at offset 56, which is twice the 28-byte step
     /// between the string fields.
     /// </summary>
     internal static void SetRenderRef(CDWFSectionInstance* instance, std.oq* renderRef) {
-        grz((std.oq*)((byte*)instance + 56), renderRef, 0u, uint.MaxValue);
+        AssignStringRange((std.oq*)((byte*)instance + 56), renderRef, 0u, uint.MaxValue);
     }
     /// <summary>
     /// Writes the render reference at offset 56 from a DWFString, taking the characters up to the
     /// first '\0'.
     /// </summary>
     internal static void SetRenderRef(CDWFSectionInstance* instance, DWFCore.DWFString* renderRef) {
-        char* start = klh(renderRef);
+        char* start = GetDwfStringBuffer(renderRef);
         char* end = start;
         while (*end != '\0') {
             end++;
         }
         uint length = (uint)(end - start);
-        grz((std.oq*)((byte*)instance + 56), start, length);
+        AssignStringRange((std.oq*)((byte*)instance + 56), start, length);
     }
     /// <summary>
     /// The visibility flag is one byte at offset 84 of the instance, after the three strings. Any

@@ -75,9 +75,9 @@ internal unsafe partial class Module1
     internal static void forkString(AtlStringRef* c, int length) { }
     internal static void AssignString(AtlStringRef* c, AtlStringRef* src) { }
     internal static std.oq* AssignString(std.oq* c, std.oq* right) { return c; }
-    internal static void grz(std.oq* c, std.oq* right, uint offset, uint count) { }
-    internal static void grz(std.oq* c, char* text, uint length) { }
-    internal static std.oq* jgq(std.oq* c, char* text, uint length) { return c; }
+    internal static void AssignStringRange(std.oq* c, std.oq* right, uint offset, uint count) { }
+    internal static void AssignStringRange(std.oq* c, char* text, uint length) { }
+    internal static std.oq* AssignChars(std.oq* c, char* text, uint length) { return c; }
     internal static std.NativeString* AppendCString(std.NativeString* c, sbyte* text, uint length) { return c; }
     internal static std.NativeString* AppendCString(std.NativeString* c, std.NativeString* right, uint offset, uint count) { return c; }
     internal static uint AppendCStringAt(std.NativeString* c, sbyte* text, uint offset, uint length) { return uint.MaxValue; }
@@ -113,12 +113,12 @@ internal unsafe partial class Module1
     internal static void PushBackSegment(std.ContainerBase2* c, SegmentEntry** value) { }
     internal static void DestroyNodeContainer(std.NodeContainer* c) { }
     internal static void ReserveNodeContainer(std.NodeContainer* c, int count) { }
-    internal static void hbk(std.ValueHolder* c) { }
+    internal static void DestructHolder(std.ValueHolder* c) { }
     internal static void hmy(std.CounterC* c) { }
     internal static void hnb(std.CounterE* c) { }
-    internal static DWFInstance** hpb(std.IteratorPosition first, std.IteratorPosition last, DWFInstance** dest, std.InstanceAllocator* allocator, std._Nonscalar_ptr_iterator_tag tag) { return dest; }
-    internal static NodePointer* hpf(NodePointer* first, NodePointer* last, NodePointer* dest, std.NodeAllocator* allocator, int unused, std._Nonscalar_ptr_iterator_tag tag) { return dest; }
-    internal static void hpn(std.HolderAllocator* allocator, std.ValueHolder* dest, std.ValueHolder* src) { }
+    internal static DWFInstance** UninitializedCopyInstancesTagged(std.IteratorPosition first, std.IteratorPosition last, DWFInstance** dest, std.InstanceAllocator* allocator, std._Nonscalar_ptr_iterator_tag tag) { return dest; }
+    internal static NodePointer* UninitializedCopyNodesTagged(NodePointer* first, NodePointer* last, NodePointer* dest, std.NodeAllocator* allocator, int unused, std._Nonscalar_ptr_iterator_tag tag) { return dest; }
+    internal static void ConstructHolderCopy(std.HolderAllocator* allocator, std.ValueHolder* dest, std.ValueHolder* src) { }
     internal static void hvq(std.BczBlock* c) { }
     internal static void htj(std.BclBlock* c) { }
     internal static void DestroyValue(std.ValueDestructor* c) { }
@@ -143,16 +143,16 @@ internal unsafe partial class Module1
     internal static void ReserveMarkupCapacity(std.MarkupObjectVector* c, uint count) { }
     internal static CViewData** AllocateViewDataArray(uint count, void* hint) { return (CViewData**)AllocateMemory(count * (uint)sizeof(void*)); }
     internal static void ReserveViewDataCapacity(std.ViewDataVector* c, uint count) { }
-    internal static void jgu(std.bgf* c, uint count) { }
-    internal static void jhg(std.bgl* c) { }
+    internal static void ReserveNodeListCapacity(std.bgf* c, uint count) { }
+    internal static void ClearNameStorage(std.bgl* c) { }
     internal static std.bgl* jhf(std.bgl* c) { return c; }
-    internal static void jgm(std.bgl* c, std.oq* name) { }
+    internal static void PushBackName(std.bgl* c, std.oq* name) { }
 
     // DWFCore strings
     internal static void AssignDWFString(DWFString* dest, DWFString* src) { *dest = *src; }
     internal static void knk(DWFString* dest, DWFString* src) { *dest = *src; }
-    internal static void kkv(DWFString* dest, DWFString* src, int flag) { *dest = *src; }
-    internal static char* klh(DWFString* c) { return c->buffer; }
+    internal static void ConstructDwfString(DWFString* dest, DWFString* src, int flag) { *dest = *src; }
+    internal static char* GetDwfStringBuffer(DWFString* c) { return c->buffer; }
     internal static int GetDwfStringLength(DWFString* c) { string text = c->ToString(); return text == null ? 0 : text.Length; }
     internal static void ReleaseDwfString(DWFString* c) { }
 

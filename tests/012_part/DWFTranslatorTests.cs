@@ -275,7 +275,7 @@ namespace Tests.DWFTranslator
             Assert.Equal(4.0, ((Matrix3d)Module1.GetMatrix(info))[0, 3]);
             Assert.Same(glass, Module1.GetInstanceMaterial(info));
             Assert.Equal(0.75f, Module1.GetTransparency(info));
-            Assert.Equal(1, Module1.jgc((NodeListHandle*)((byte*)exporter + 24))._Mysize);
+            Assert.Equal(1, Module1.GetNodeListHandleTarget((NodeListHandle*)((byte*)exporter + 24))._Mysize);
         }
 
         [Fact]
