@@ -5,7 +5,7 @@ internal partial class Module1
 {
 	internal unsafe static AcGeCurve3d** AllocateCurveArray(CurveAllocator* self, uint _Count)
 	{
-		return Module1.aip(_Count, (AcGeCurve3d**)0);
+		return Module1.AllocateCurveStorage(_Count, (AcGeCurve3d**)0);
 	}
 
 	internal unsafe static uint GetMaxCurveCount(CurveAllocator* self)
@@ -35,7 +35,7 @@ internal partial class Module1
 
 	internal unsafe static char* AllocateCharBuffer(CharAllocator* self, uint _Count)
 	{
-		return Module1.aiq(_Count, (char*)0);
+		return Module1.AllocateCharStorage(_Count, (char*)0);
 	}
 
 	internal unsafe static uint GetMaxCharCount(CharAllocator* self)
@@ -185,14 +185,14 @@ internal partial class Module1
 		uint num = (uint)(*(int*)self);
 		if (num != 0u)
 		{
-			Module1.asr((void*)num);
+			Module1.Free((void*)num);
 		}
 	}
 
 	internal unsafe static int AppendDouble(DoubleVector* self, double* value)
 	{
-		Module1.ajl(self, *(int*)((int)self + 8), value);
-		// The count at offset 8 is read again after ajl returns, and the result is that count
+		Module1.InsertDoubleAt(self, *(int*)((int)self + 8), value);
+		// The count at offset 8 is read again after InsertDoubleAt returns, and the result is that count
 		// minus one. For example, a count of 6 after the append gives 5.
 		return *(int*)((int)self + 8) - 1;
 	}
@@ -256,7 +256,7 @@ internal partial class Module1
 				// leaves the try block before ptr2 is assigned.
 				if (!flag)
 				{
-					Module1.asr((void*)ptr);
+					Module1.Free((void*)ptr);
 				}
 			}
 			*(int*)self = (int)ptr2;
@@ -273,13 +273,13 @@ internal partial class Module1
 		uint num = (uint)(*(int*)self);
 		if (num != 0u)
 		{
-			Module1.asr((void*)num);
+			Module1.Free((void*)num);
 		}
 	}
 
 	internal unsafe static int AppendPoint3d(Point3dVector* self, AcGePoint3d* value)
 	{
-		Module1.ajm(self, *(int*)((int)self + 8), value);
+		Module1.InsertPoint3dAt(self, *(int*)((int)self + 8), value);
 		return *(int*)((int)self + 8) - 1;
 	}
 
@@ -300,9 +300,9 @@ internal partial class Module1
 			}
 			else
 			{
-				// If uc throws, flag stays false and the finally block calls delete on the
+				// If ConstructElementRecord throws, flag stays false and the finally block calls delete on the
 				// destination. A null destination skips the copy entirely.
-				Module1.uc(_Pdest, _Src);
+				Module1.ConstructElementRecord(_Pdest, _Src);
 				flag = true;
 			}
 		}
@@ -328,7 +328,7 @@ internal partial class Module1
 			}
 			else
 			{
-				Module1.uc(_Pdest, _Src);
+				Module1.ConstructElementRecord(_Pdest, _Src);
 				flag = true;
 			}
 		}
@@ -445,8 +445,8 @@ internal partial class Module1
 	{
 		_Nonscalar_ptr_iterator_tag tag;
 		tag = default(_Nonscalar_ptr_iterator_tag);
-		// Offset 12 of the array holds the allocator that is passed on to alw.
-		return Module1.alw(_First, _Last, _Ptr, (PositionAllocator*)((int)self + 12), tag);
+		// Offset 12 of the array holds the allocator that is passed on to MovePositionRangeTagged.
+		return Module1.MovePositionRangeTagged(_First, _Last, _Ptr, (PositionAllocator*)((int)self + 12), tag);
 	}
 
 	internal unsafe static position* GetPositionAddress(position* _Val)
@@ -515,9 +515,9 @@ internal partial class Module1
 
 	internal unsafe static SetIterator* InsertSetNode(SetNodeAllocator* self, SetIterator* result, SetSizeHolder _Where, SetNodePointer* _Val)
 	{
-		// ajz builds the node from _Val first. aiy then links it at _Where and writes the iterator
+		// BuildSetNode builds the node from _Val first. LinkSetNode then links it at _Where and writes the iterator
 		// into result.
-		Module1.aiy(self, result, _Where, Module1.ajz((fp*)self, _Val));
+		Module1.LinkSetNode(self, result, _Where, Module1.BuildSetNode((fp*)self, _Val));
 		return result;
 	}
 
@@ -562,7 +562,7 @@ internal partial class Module1
 	{
 		_Nonscalar_ptr_iterator_tag tag;
 		tag = default(_Nonscalar_ptr_iterator_tag);
-		return Module1.alz(_First, _Last, _Ptr, (Point3dAllocator*)((int)self + 12), 0, tag);
+		return Module1.MovePoint3dRangeTagged(_First, _Last, _Ptr, (Point3dAllocator*)((int)self + 12), 0, tag);
 	}
 
 	internal unsafe static AcGePoint3d* GetPoint3dValue(AcGePoint3d* _Val)
@@ -748,14 +748,14 @@ internal partial class Module1
 	{
 		_Nonscalar_ptr_iterator_tag tag;
 		tag = default(_Nonscalar_ptr_iterator_tag);
-		return Module1.amc(_First, _Last, _Ptr, (ElementAllocator*)((int)self + 12), 0, tag);
+		return Module1.MoveElementRangeTagged(_First, _Last, _Ptr, (ElementAllocator*)((int)self + 12), 0, tag);
 	}
 
 	internal unsafe static position* MovePositionRangeAlt(DynamicArray* self, position* _First, position* _Last, position* _Ptr)
 	{
 		_Nonscalar_ptr_iterator_tag tag;
 		tag = default(_Nonscalar_ptr_iterator_tag);
-		return Module1.ame(_First, _Last, _Ptr, (PositionAllocator*)((int)self + 12), 0, tag);
+		return Module1.MovePositionRangeTagged(_First, _Last, _Ptr, (PositionAllocator*)((int)self + 12), 0, tag);
 	}
 
 	internal unsafe static void DestroyPositionRange(position* _First, position* _Last, PositionAllocator* _Al)
@@ -790,8 +790,8 @@ internal partial class Module1
 		{
 			do
 			{
-				Module1.ud(ptr);
-				// ElementRecord entries are 12 bytes apart. ud runs on each one from _First up to
+				Module1.DestroyElementRecord(ptr);
+				// ElementRecord entries are 12 bytes apart. DestroyElementRecord runs on each one from _First up to
 				// but not including _Last, and an empty range does nothing.
 				ptr = (ElementRecord*)((int)ptr + 12);
 			}
@@ -885,7 +885,7 @@ internal partial class Module1
 			}
 			else
 			{
-				Module1.uc(_Ptr, _Val);
+				Module1.ConstructElementRecord(_Ptr, _Val);
 				flag = true;
 			}
 		}
@@ -1131,7 +1131,7 @@ internal partial class Module1
 			}
 			else
 			{
-				Module1.uc(_Ptr, _Val);
+				Module1.ConstructElementRecord(_Ptr, _Val);
 				flag = true;
 			}
 		}
@@ -1194,7 +1194,7 @@ internal partial class Module1
 	{
 		_Nonscalar_ptr_iterator_tag tag;
 		tag = default(_Nonscalar_ptr_iterator_tag);
-		return Module1.alw(_First, _Last, _Dest, _Al, tag);
+		return Module1.MovePositionRangeTagged(_First, _Last, _Dest, _Al, tag);
 	}
 
 	internal unsafe static position* GetPositionPointer(position* _Arg)
@@ -1243,7 +1243,7 @@ internal partial class Module1
 	{
 		_Nonscalar_ptr_iterator_tag tag;
 		tag = default(_Nonscalar_ptr_iterator_tag);
-		return Module1.alz(_First, _Last, _Dest, _Al, 0, tag);
+		return Module1.MovePoint3dRangeTagged(_First, _Last, _Dest, _Al, 0, tag);
 	}
 
 	internal unsafe static AcGePoint3d* GetPoint3dPointer(AcGePoint3d* _Arg)
@@ -1321,8 +1321,8 @@ internal partial class Module1
 	internal unsafe static _Scalar_ptr_iterator_tag GetDoubleIteratorTag(double* first, double* last)
 	{
 		// Doubles and curve pointers get the scalar tag, which matches their memmove-based moves.
-		// Points, positions and elements get the non-scalar tag and are moved through alz, ame and
-		// amc.
+		// Points, positions and elements get the non-scalar tag and are moved through MovePoint3dRangeTagged, MovePositionRangeTagged and
+		// MoveElementRangeTagged.
 		_Scalar_ptr_iterator_tag result = default(_Scalar_ptr_iterator_tag);
 		return result;
 	}
@@ -1350,14 +1350,14 @@ internal partial class Module1
 	{
 		_Nonscalar_ptr_iterator_tag tag;
 		tag = default(_Nonscalar_ptr_iterator_tag);
-		return Module1.amc(_First, _Last, _Dest, _Al, 0, tag);
+		return Module1.MoveElementRangeTagged(_First, _Last, _Dest, _Al, 0, tag);
 	}
 
 	internal unsafe static position* MovePositionRangeTo(position* _First, position* _Last, position* _Dest, PositionAllocator* _Al)
 	{
 		_Nonscalar_ptr_iterator_tag tag;
 		tag = default(_Nonscalar_ptr_iterator_tag);
-		return Module1.ame(_First, _Last, _Dest, _Al, 0, tag);
+		return Module1.MovePositionRangeTagged(_First, _Last, _Dest, _Al, 0, tag);
 	}
 
 	internal unsafe static _Nonscalar_ptr_iterator_tag GetPositionIteratorTag(position* first, position* last)
@@ -1404,7 +1404,7 @@ internal partial class Module1
 		{
 			do
 			{
-				Module1.ud(_First);
+				Module1.DestroyElementRecord(_First);
 				_First = (ElementRecord*)((int)_First + 12);
 			}
 			while (_First != _Last);
@@ -1459,7 +1459,7 @@ internal partial class Module1
 			}
 			else
 			{
-				Module1.uc(_Ptr, _Val);
+				Module1.ConstructElementRecord(_Ptr, _Val);
 				flag = true;
 			}
 		}

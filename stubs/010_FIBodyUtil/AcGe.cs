@@ -187,29 +187,29 @@ internal unsafe partial class Module1
         foreach (double knot in fitted.knots.knots)
         {
             double value = knot;
-            ajl(knots, *(int*)((byte*)knots + 8), &value);
+            InsertDoubleAt(knots, *(int*)((byte*)knots + 8), &value);
         }
         foreach (Point3d controlPoint in fitted.controlPoints)
         {
             AcGePoint3d value = new AcGePoint3d { x = controlPoint.x, y = controlPoint.y, z = controlPoint.z };
-            ajm(controlPoints, *(int*)((byte*)controlPoints + 8), &value);
+            InsertPoint3dAt(controlPoints, *(int*)((byte*)controlPoints + 8), &value);
         }
         foreach (double weight in fitted.weights)
         {
             double value = weight;
-            ajl(weights, *(int*)((byte*)weights + 8), &value);
+            InsertDoubleAt(weights, *(int*)((byte*)weights + 8), &value);
         }
     }
 
     /// <summary>AcGeDoubleArray::insertAt.</summary>
-    internal static void ajl(DoubleVector* self, int index, double* value)
+    internal static void InsertDoubleAt(DoubleVector* self, int index, double* value)
     {
         double* data = (double*)InsertSlot((int*)self, index, 8);
         *data = *value;
     }
 
     /// <summary>AcGePoint3dArray::insertAt.</summary>
-    internal static void ajm(Point3dVector* self, int index, AcGePoint3d* value)
+    internal static void InsertPoint3dAt(Point3dVector* self, int index, AcGePoint3d* value)
     {
         AcGePoint3d* data = (AcGePoint3d*)InsertSlot((int*)self, index, 24);
         *data = *value;

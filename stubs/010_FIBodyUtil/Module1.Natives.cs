@@ -27,7 +27,7 @@ internal unsafe partial class Module1
 
     // C runtime
     internal static void* Malloc(int size) { return AllocateAsmBuffer((uint)size); }
-    internal static void asr(void* buffer) { }
+    internal static void Free(void* buffer) { }
     internal static void @delete(void* pointer) { }
     internal static void @delete(void* pointer, void* where) { }
     internal static void* memmove(void* destination, void* source, uint count) { Buffer.MemoryCopy(source, destination, count, count); return destination; }
@@ -49,18 +49,18 @@ internal unsafe partial class Module1
     internal static void ReserveDoubles(DoubleRangeAllocator* vector, uint count) { }
     internal static void ReservePoints(Point3dRangeAllocator* vector, uint count) { }
     internal static void ReservePositions(DynamicArray* vector, uint count) { }
-    internal static AcGeCurve3d** aip(uint count, AcGeCurve3d** hint) { return (AcGeCurve3d**)AllocateAsmBuffer(count * 4u); }
-    internal static char* aiq(uint count, char* hint) { return (char*)AllocateAsmBuffer(count * 2u); }
-    internal static void aiy(SetNodeAllocator* self, SetIterator* result, SetSizeHolder where, fo._Node* node) { }
+    internal static AcGeCurve3d** AllocateCurveStorage(uint count, AcGeCurve3d** hint) { return (AcGeCurve3d**)AllocateAsmBuffer(count * 4u); }
+    internal static char* AllocateCharStorage(uint count, char* hint) { return (char*)AllocateAsmBuffer(count * 2u); }
+    internal static void LinkSetNode(SetNodeAllocator* self, SetIterator* result, SetSizeHolder where, fo._Node* node) { }
     internal static void ajh(SetCountHolder* self) { }
-    internal static fo._Node* ajz(fp* self, SetNodePointer* value) { return null; }
+    internal static fo._Node* BuildSetNode(fp* self, SetNodePointer* value) { return null; }
     internal static void alj(dg* value) { }
-    internal static position* alw(al first, al last, position* destination, PositionAllocator* allocator, _Nonscalar_ptr_iterator_tag tag) { return destination; }
-    internal static AcGePoint3d* alz(AcGePoint3d* first, AcGePoint3d* last, AcGePoint3d* destination, Point3dAllocator* allocator, int unused, _Nonscalar_ptr_iterator_tag tag) { return destination; }
-    internal static ElementRecord* amc(ElementRecord* first, ElementRecord* last, ElementRecord* destination, ElementAllocator* allocator, int unused, _Nonscalar_ptr_iterator_tag tag) { return destination; }
-    internal static position* ame(position* first, position* last, position* destination, PositionAllocator* allocator, int unused, _Nonscalar_ptr_iterator_tag tag) { return destination; }
-    internal static void uc(ElementRecord* target, ElementRecord* source) { }
-    internal static void ud(ElementRecord* record) { }
+    internal static position* MovePositionRangeTagged(al first, al last, position* destination, PositionAllocator* allocator, _Nonscalar_ptr_iterator_tag tag) { return destination; }
+    internal static AcGePoint3d* MovePoint3dRangeTagged(AcGePoint3d* first, AcGePoint3d* last, AcGePoint3d* destination, Point3dAllocator* allocator, int unused, _Nonscalar_ptr_iterator_tag tag) { return destination; }
+    internal static ElementRecord* MoveElementRangeTagged(ElementRecord* first, ElementRecord* last, ElementRecord* destination, ElementAllocator* allocator, int unused, _Nonscalar_ptr_iterator_tag tag) { return destination; }
+    internal static position* MovePositionRangeTagged(position* first, position* last, position* destination, PositionAllocator* allocator, int unused, _Nonscalar_ptr_iterator_tag tag) { return destination; }
+    internal static void ConstructElementRecord(ElementRecord* target, ElementRecord* source) { }
+    internal static void DestroyElementRecord(ElementRecord* record) { }
 
     // Solid modelling kernel
     internal static double SPAresabs() { return 1e-6; }
