@@ -107,7 +107,7 @@ internal partial class Module1
 		{
 			if (*(int*)current != 0)
 			{
-				aqe((_Container_base0*)current);
+				OrphanAllIterators((_Container_base0*)current);
 				delete(*(int*)current);
 			}
 			*(int*)current = 0;
@@ -150,7 +150,7 @@ internal partial class Module1
 
 	internal static unsafe double* AllocateDoubles(BlankSetRecord* self, uint _Count)
 	{
-		return ags(_Count, 0);
+		return AllocateDoubleStorage(_Count, 0);
 	}
 
 	internal static unsafe DoubleCursor* InitDoubleCursor(DoubleCursor* self, double* _Parg, _Container_base0* _Pvector)
@@ -234,7 +234,7 @@ internal partial class Module1
 	internal static unsafe EdgeNodeList._Node* AllocateNodes(std.me* self, uint _Count)
 	{
 		// The second argument passed to the allocation helper is always 0 here.
-		return aha(_Count, 0);
+		return AllocateEdgeNodeStorage(_Count, 0);
 	}
 
 	internal static unsafe uint GetMaxDoubleCount(BlankSetRecord* self)
@@ -298,7 +298,7 @@ internal partial class Module1
 			// 0xFFFFFFFF byte request and makes the allocation fail instead of wrapping to a small
 			// buffer. For example, 10 points need 240 bytes.
 			int byteCount = (uint)initPhysicalLength <= 178956970u ? initPhysicalLength * 24 : -1;
-			AcGePoint3d* points = (AcGePoint3d*)aue((uint)byteCount);
+			AcGePoint3d* points = (AcGePoint3d*)Malloc((uint)byteCount);
 			bool constructed = false;
 			try
 			{
@@ -322,7 +322,7 @@ internal partial class Module1
 				// passes to fields[0].
 				if (!constructed)
 				{
-					anv((void*)points);
+					Free((void*)points);
 				}
 			}
 			fields[0] = (int)points;
@@ -340,7 +340,7 @@ internal partial class Module1
 		uint data = (uint)(*(int*)self);
 		if (data != 0u)
 		{
-			anv(data);
+			Free(data);
 		}
 	}
 
@@ -370,7 +370,7 @@ internal partial class Module1
 			// anything larger becomes a failing 0xFFFFFFFF request. Unlike the point array, these
 			// elements are left uninitialized.
 			int byteCount = (uint)initPhysicalLength <= 1073741823u ? initPhysicalLength << 2 : -1;
-			void* items = aue((uint)byteCount);
+			void* items = Malloc((uint)byteCount);
 			fields[0] = (int)items;
 			if (items == null)
 			{
@@ -385,7 +385,7 @@ internal partial class Module1
 		uint data = (uint)(*(int*)self);
 		if (data != 0u)
 		{
-			anv(data);
+			Free(data);
 		}
 	}
 
@@ -398,13 +398,13 @@ internal partial class Module1
 	{
 		// The node is built first and then linked in; the final false argument is passed through
 		// to the insert routine unchanged.
-		ahc(self, result, aho((EdgeNodeListOwner*)self, _Val), false);
+		InsertEdgeNode(self, result, BuildEdgeNode((EdgeNodeListOwner*)self, _Val), false);
 		return result;
 	}
 
 	internal static unsafe double* CopyDoublesToVector(ShellList* self, DoubleCursor _First, DoubleCursor _Last, double* _Ptr)
 	{
-		return aih(_First, _Last, _Ptr, (BlankSetRecord*)((byte*)self + 12), default(_Nonscalar_ptr_iterator_tag));
+		return UninitializedCopyDoublesTagged(_First, _Last, _Ptr, (BlankSetRecord*)((byte*)self + 12), default(_Nonscalar_ptr_iterator_tag));
 	}
 
 	internal static unsafe void DestroyBlockRange(BlockList* _First, BlockList* _Last, BlankStringRecord* _Al)
@@ -414,7 +414,7 @@ internal partial class Module1
 		{
 			if (*(int*)current != 0)
 			{
-				aqe((_Container_base0*)current);
+				OrphanAllIterators((_Container_base0*)current);
 				delete(*(int*)current);
 			}
 			*(int*)current = 0;
@@ -443,7 +443,7 @@ internal partial class Module1
 		{
 			if (*(int*)current != 0)
 			{
-				aqe((_Container_base0*)current);
+				OrphanAllIterators((_Container_base0*)current);
 				delete(*(int*)current);
 			}
 			*(int*)current = 0;
@@ -537,7 +537,7 @@ internal partial class Module1
 
 	internal static unsafe double* UninitializedCopyDoubles(DoubleCursor _First, DoubleCursor _Last, double* _Dest, BlankSetRecord* _Al)
 	{
-		return aih(_First, _Last, _Dest, _Al, default(_Nonscalar_ptr_iterator_tag));
+		return UninitializedCopyDoublesTagged(_First, _Last, _Dest, _Al, default(_Nonscalar_ptr_iterator_tag));
 	}
 
 	internal static unsafe _Nonscalar_ptr_iterator_tag GetBlockIteratorCategory(BlockList* first, BlockList* last)
@@ -551,7 +551,7 @@ internal partial class Module1
 		{
 			if (*(int*)_First != 0)
 			{
-				aqe((_Container_base0*)_First);
+				OrphanAllIterators((_Container_base0*)_First);
 				delete(*(int*)_First);
 			}
 			*(int*)_First = 0;
@@ -599,7 +599,7 @@ internal partial class Module1
 		{
 			if (*(int*)_First != 0)
 			{
-				aqe((_Container_base0*)_First);
+				OrphanAllIterators((_Container_base0*)_First);
 				delete(*(int*)_First);
 			}
 			*(int*)_First = 0;
@@ -696,7 +696,7 @@ internal partial class Module1
 	{
 		if (*(int*)_Pdest != 0)
 		{
-			aqe((_Container_base0*)_Pdest);
+			OrphanAllIterators((_Container_base0*)_Pdest);
 			delete(*(int*)_Pdest);
 		}
 		*(int*)_Pdest = 0;
@@ -708,7 +708,7 @@ internal partial class Module1
 	{
 		if (*(int*)_Pdest != 0)
 		{
-			aqe((_Container_base0*)_Pdest);
+			OrphanAllIterators((_Container_base0*)_Pdest);
 			delete(*(int*)_Pdest);
 		}
 		*(int*)_Pdest = 0;
@@ -738,7 +738,7 @@ internal partial class Module1
 	{
 		if (*(int*)_Ptr != 0)
 		{
-			aqe((_Container_base0*)_Ptr);
+			OrphanAllIterators((_Container_base0*)_Ptr);
 			delete(*(int*)_Ptr);
 		}
 		*(int*)_Ptr = 0;
@@ -750,7 +750,7 @@ internal partial class Module1
 	{
 		if (*(int*)_Ptr != 0)
 		{
-			aqe((_Container_base0*)_Ptr);
+			OrphanAllIterators((_Container_base0*)_Ptr);
 			delete(*(int*)_Ptr);
 		}
 		*(int*)_Ptr = 0;
@@ -817,7 +817,7 @@ internal partial class Module1
 	{
 		if (*(int*)_Ptr != 0)
 		{
-			aqe((_Container_base0*)_Ptr);
+			OrphanAllIterators((_Container_base0*)_Ptr);
 			delete(*(int*)_Ptr);
 		}
 		*(int*)_Ptr = 0;
@@ -829,7 +829,7 @@ internal partial class Module1
 	{
 		if (*(int*)_Ptr != 0)
 		{
-			aqe((_Container_base0*)_Ptr);
+			OrphanAllIterators((_Container_base0*)_Ptr);
 			delete(*(int*)_Ptr);
 		}
 		*(int*)_Ptr = 0;
@@ -849,7 +849,7 @@ internal partial class Module1
 	{
 		if (*(int*)self != 0)
 		{
-			aqe((_Container_base0*)self);
+			OrphanAllIterators((_Container_base0*)self);
 			delete(*(int*)self);
 		}
 		*(int*)self = 0;
@@ -870,7 +870,7 @@ internal partial class Module1
 	{
 		if (*(int*)self != 0)
 		{
-			aqe((_Container_base0*)self);
+			OrphanAllIterators((_Container_base0*)self);
 			delete(*(int*)self);
 		}
 		*(int*)self = 0;
@@ -988,14 +988,14 @@ internal partial class Module1
 		FITagCallback* bodyField = (FITagCallback*)((byte*)self + 8);
 		// The handle is non-null only after a body has been stored. The comparison below is made
 		// against this string, not against the stored body.
-		string bodyState = akp((nd*)bodyField) != null ? msclr._detail_class._safe_true : msclr._detail_class._safe_false;
+		string bodyState = GetBodyTarget((nd*)bodyField) != null ? msclr._detail_class._safe_true : msclr._detail_class._safe_false;
 		// A null body is ignored, so the previous body and tracker stay in place.
 		if (!object.Equals(body, bodyState) && body != null)
 		{
-			akw((nb*)bodyField, body);
+			SetBodyTarget((nb*)bodyField, body);
 			// The tracker is rebuilt from the stored body read back through the handle, not from
 			// the argument directly.
-			RefreshEntitiesFromBody(self, akp((nd*)bodyField));
+			RefreshEntitiesFromBody(self, GetBodyTarget((nd*)bodyField));
 		}
 	}
 
@@ -1006,13 +1006,13 @@ internal partial class Module1
 			FITagCallback* trackerField = (FITagCallback*)((byte*)self + 4);
 			// The old tracker is dropped before the new one is created, so a failure in the
 			// constructor leaves no stale tracker behind.
-			akv((na*)trackerField, null);
+			SetTrackerTarget((na*)trackerField, null);
 			// The body's storage document must be a FreewayDocument; otherwise the tracker
 			// receives null.
 			EntitiesTracker tracker = new EntitiesTracker(((StorageObject)body)._StorageDocument as FreewayDocument);
-			akv((na*)trackerField, tracker);
+			SetTrackerTarget((na*)trackerField, tracker);
 			// Clear runs on the new tracker so that only this body's edges end up tracked.
-			akk((nc*)trackerField).Clear();
+			GetTrackerTarget((nc*)trackerField).Clear();
 
 			foreach (Edge edge in (IEnumerable<Edge>)((Body)body).Edges)
 			{
@@ -1020,7 +1020,7 @@ internal partial class Module1
 				// the cast null and the field read throws NullReferenceException, leaving some
 				// edges untracked.
 				TagIdType edgeId = (((Entity)edge).ProviderInformation as FreewayProviderInformationForEdge).mEdgeID;
-				akk((nc*)trackerField).CreateTrackInstEnt(edgeId);
+				GetTrackerTarget((nc*)trackerField).CreateTrackInstEnt(edgeId);
 			}
 		}
 	}
@@ -1037,13 +1037,13 @@ internal partial class Module1
 
 	internal static unsafe na* AssignTracker(na* self, EntitiesTracker _right)
 	{
-		akv(self, _right);
+		SetTrackerTarget(self, _right);
 		return self;
 	}
 
 	internal static unsafe EntitiesTracker GetTracker(na* self)
 	{
-		return akk((nc*)self);
+		return GetTrackerTarget((nc*)self);
 	}
 
 	internal static unsafe nb* CreateBodyHandle(nb* self, FreewayBody _ptr)
@@ -1055,20 +1055,20 @@ internal partial class Module1
 
 	internal static unsafe nb* AssignBody(nb* self, FreewayBody _right)
 	{
-		akw(self, _right);
+		SetBodyTarget(self, _right);
 		return self;
 	}
 
 	internal static unsafe FreewayBody GetBody(nb* self)
 	{
-		return akp((nd*)self);
+		return GetBodyTarget((nd*)self);
 	}
 
 	internal static unsafe string GetBodyStateString(nb* self)
 	{
 		string text;
 		// The returned string reports whether a body is currently stored.
-		if (akp((nd*)self) != null)
+		if (GetBodyTarget((nd*)self) != null)
 		{
 			text = msclr._detail_class._safe_true;
 		}
@@ -1087,7 +1087,7 @@ internal partial class Module1
 		*(short*)self = 0;
 		// The target is first reset to empty inline storage so the copy starts from a known state.
 		// The range 0 through uint.MaxValue copies all of _Right.
-		akq(self, _Right, 0u, uint.MaxValue);
+		AssignSubstring(self, _Right, 0u, uint.MaxValue);
 		return self;
 	}
 
@@ -1112,7 +1112,7 @@ internal partial class Module1
 
 	internal static unsafe na* SetTracker(na* self, EntitiesTracker _right)
 	{
-		akv(self, _right);
+		SetTrackerTarget(self, _right);
 		return self;
 	}
 

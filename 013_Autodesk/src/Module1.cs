@@ -9,14 +9,14 @@ internal partial class Module1
 	[System.Runtime.CompilerServices.SpecialName]
 	internal static unsafe DynamicCString* Assign(DynamicCString* target, DynamicCString* rhs)
 	{
-		// Copies the 32-bit handle value into target. anw is called only for a non-zero value, so
+		// Copies the 32-bit handle value into target. AddStringReference is called only for a non-zero value, so
 		// an empty source produces an empty target without that call. The old target value is
 		// overwritten without any call, so whatever it held is not released here.
 		int num = *(int*)rhs;
 		*(int*)target = num;
 		if (num != 0)
 		{
-			anw(num);
+			AddStringReference(num);
 		}
 		return target;
 	}
@@ -28,7 +28,7 @@ internal partial class Module1
 		*(int*)target = num;
 		if (num != 0)
 		{
-			anw(num);
+			AddStringReference(num);
 		}
 		return target;
 	}
@@ -62,27 +62,27 @@ internal partial class Module1
 	internal static unsafe void Destroy(runtime_error* error)
 	{
 		// All three exception kinds are torn down through the same exception base.
-		aoa((exception*)error);
+		DestroyException((exception*)error);
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]
 	internal static unsafe locale* Assign(locale* result, locale* right)
 	{
-		// Unlike the handle overloads, anu is called even when the copied value is zero.
+		// Unlike the handle overloads, AddLocaleReference is called even when the copied value is zero.
 		int num = *(int*)right;
 		*(int*)result = num;
-		anu(num);
+		AddLocaleReference(num);
 		return result;
 	}
 
 	internal static unsafe void Destroy(system_error* error)
 	{
-		aoa((exception*)error);
+		DestroyException((exception*)error);
 	}
 
 	internal static unsafe void Destroy(ios_base.failure* error)
 	{
-		aoa((exception*)error);
+		DestroyException((exception*)error);
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]
@@ -92,7 +92,7 @@ internal partial class Module1
 		*(int*)e = num;
 		if (num != 0)
 		{
-			ant(num);
+			AddHandleReference(num);
 		}
 		return e;
 	}
@@ -110,7 +110,7 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// The first word is copied as is. Only the second word, at byte offset 4, is passed to aph,
+	/// The first word is copied as is. Only the second word, at byte offset 4, is passed to AddErrorInfoReference,
 	/// and only when it is non-zero.
 	/// </summary>
 	[System.Runtime.CompilerServices.SpecialName]
@@ -121,14 +121,14 @@ internal partial class Module1
 		*(int*)((IntPtr)e + 4) = num;
 		if (num != 0)
 		{
-			aph(num);
+			AddErrorInfoReference(num);
 		}
 		return e;
 	}
 
 	internal static unsafe void Destroy(VectorBuffer* buffer)
 	{
-		apg((VectorImpl*)buffer);
+		DestroyVectorImpl((VectorImpl*)buffer);
 	}
 
 	internal static unsafe int Count(PointBuffer* buffer)
@@ -167,7 +167,7 @@ internal partial class Module1
 	[System.Runtime.CompilerServices.SpecialName]
 	internal static unsafe VectorBuffer* Assign(VectorBuffer* target, VectorBuffer* src)
 	{
-		apf((VectorImpl*)target, (VectorImpl*)src);
+		AssignVectorImpl((VectorImpl*)target, (VectorImpl*)src);
 		return target;
 	}
 
@@ -234,7 +234,7 @@ internal partial class Module1
 		// A zero begin word means nothing was ever allocated, so only the words are reset.
 		if (*(int*)vector != 0)
 		{
-			aqe((_Container_base0*)vector);
+			OrphanAllIterators((_Container_base0*)vector);
 			DestroyRange(vector, *(BlockList**)vector, *(BlockList**)((IntPtr)vector + 4));
 			delete(*(void**)vector);
 		}
@@ -301,7 +301,7 @@ internal partial class Module1
 	{
 		if (*(int*)list != 0)
 		{
-			aqe((_Container_base0*)list);
+			OrphanAllIterators((_Container_base0*)list);
 			delete(*(void**)list);
 		}
 		*(int*)list = 0;
@@ -382,7 +382,7 @@ internal partial class Module1
 	{
 		if (*(int*)list != 0)
 		{
-			aqe((_Container_base0*)list);
+			OrphanAllIterators((_Container_base0*)list);
 			delete(*(void**)list);
 		}
 		*(int*)list = 0;
@@ -414,7 +414,7 @@ internal partial class Module1
 	{
 		if (*(int*)vector != 0)
 		{
-			aqe((_Container_base0*)vector);
+			OrphanAllIterators((_Container_base0*)vector);
 			delete(*(void**)vector);
 		}
 		*(int*)vector = 0;
@@ -472,7 +472,7 @@ internal partial class Module1
 	{
 		if (*(int*)vector != 0)
 		{
-			aqe((_Container_base0*)vector);
+			OrphanAllIterators((_Container_base0*)vector);
 			DestroyRange(vector, *(ShellList**)vector, *(ShellList**)((IntPtr)vector + 4));
 			delete(*(void**)vector);
 		}
@@ -508,7 +508,7 @@ internal partial class Module1
 	{
 		if (*(int*)list != 0)
 		{
-			aqe((_Container_base0*)list);
+			OrphanAllIterators((_Container_base0*)list);
 			delete(*(void**)list);
 		}
 		*(int*)list = 0;
@@ -551,7 +551,7 @@ internal partial class Module1
 	{
 		if (*(int*)vector != 0)
 		{
-			aqe((_Container_base0*)vector);
+			OrphanAllIterators((_Container_base0*)vector);
 			delete(*(void**)vector);
 		}
 		*(int*)vector = 0;
@@ -583,7 +583,7 @@ internal partial class Module1
 	{
 		if (*(int*)vector != 0)
 		{
-			aqe((_Container_base0*)vector);
+			OrphanAllIterators((_Container_base0*)vector);
 			delete(*(void**)vector);
 		}
 		*(int*)vector = 0;
@@ -649,7 +649,7 @@ internal partial class Module1
 	{
 		if (*(int*)vector != 0)
 		{
-			aqe((_Container_base0*)vector);
+			OrphanAllIterators((_Container_base0*)vector);
 			delete(*(void**)vector);
 		}
 		*(int*)vector = 0;
@@ -679,7 +679,7 @@ internal partial class Module1
 	{
 		if (*(int*)vector != 0)
 		{
-			aqe((_Container_base0*)vector);
+			OrphanAllIterators((_Container_base0*)vector);
 			DestroyRange(vector, *(BlockList**)vector, *(BlockList**)((IntPtr)vector + 4));
 			delete(*(void**)vector);
 		}
@@ -750,7 +750,7 @@ internal partial class Module1
 	{
 		if (*(int*)list != 0)
 		{
-			aqe((_Container_base0*)list);
+			OrphanAllIterators((_Container_base0*)list);
 			delete(*(void**)list);
 		}
 		*(int*)list = 0;
@@ -843,7 +843,7 @@ internal partial class Module1
 	{
 		if (*(int*)list != 0)
 		{
-			aqe((_Container_base0*)list);
+			OrphanAllIterators((_Container_base0*)list);
 			delete(*(void**)list);
 		}
 		*(int*)list = 0;
@@ -878,7 +878,7 @@ internal partial class Module1
 	{
 		if (*(int*)vector != 0)
 		{
-			aqe((_Container_base0*)vector);
+			OrphanAllIterators((_Container_base0*)vector);
 			delete(*(void**)vector);
 		}
 		*(int*)vector = 0;
@@ -949,7 +949,7 @@ internal partial class Module1
 	{
 		if (*(int*)vector != 0)
 		{
-			aqe((_Container_base0*)vector);
+			OrphanAllIterators((_Container_base0*)vector);
 			DestroyRange(vector, *(ShellList**)vector, *(ShellList**)((IntPtr)vector + 4));
 			delete(*(void**)vector);
 		}
@@ -1021,7 +1021,7 @@ internal partial class Module1
 	{
 		if (*(int*)list != 0)
 		{
-			aqe((_Container_base0*)list);
+			OrphanAllIterators((_Container_base0*)list);
 			delete(*(void**)list);
 		}
 		*(int*)list = 0;
@@ -1069,7 +1069,7 @@ internal partial class Module1
 	{
 		if (*(int*)vector != 0)
 		{
-			aqe((_Container_base0*)vector);
+			OrphanAllIterators((_Container_base0*)vector);
 			delete(*(void**)vector);
 		}
 		*(int*)vector = 0;
@@ -1104,7 +1104,7 @@ internal partial class Module1
 	{
 		if (*(int*)vector != 0)
 		{
-			aqe((_Container_base0*)vector);
+			OrphanAllIterators((_Container_base0*)vector);
 			delete(*(void**)vector);
 		}
 		*(int*)vector = 0;
@@ -1185,7 +1185,7 @@ internal partial class Module1
 	{
 		if (*(int*)vector != 0)
 		{
-			aqe((_Container_base0*)vector);
+			OrphanAllIterators((_Container_base0*)vector);
 			delete(*(void**)vector);
 		}
 		*(int*)vector = 0;
@@ -1231,7 +1231,7 @@ internal partial class Module1
 			{
 				if (*(int*)ptr != 0)
 				{
-					aqe((_Container_base0*)ptr);
+					OrphanAllIterators((_Container_base0*)ptr);
 					delete(*(void**)ptr);
 				}
 				*(int*)ptr = 0;

@@ -19,35 +19,35 @@ namespace msclr
 
 internal unsafe partial class Module1
 {
-    internal static void* aue(uint byteCount) { return (void*)Marshal.AllocHGlobal((int)byteCount); }
-    internal static double* ags(uint count, int hint) { return (double*)Marshal.AllocHGlobal((int)count * sizeof(double)); }
-    internal static EdgeNodeList._Node* aha(uint count, int hint) { return (EdgeNodeList._Node*)Marshal.AllocHGlobal((int)count * 32); }
+    internal static void* Malloc(uint byteCount) { return (void*)Marshal.AllocHGlobal((int)byteCount); }
+    internal static double* AllocateDoubleStorage(uint count, int hint) { return (double*)Marshal.AllocHGlobal((int)count * sizeof(double)); }
+    internal static EdgeNodeList._Node* AllocateEdgeNodeStorage(uint count, int hint) { return (EdgeNodeList._Node*)Marshal.AllocHGlobal((int)count * 32); }
     internal static void delete(void* pointer) { }
     internal static void delete(int pointer) { }
     internal static void* memmove(void* destination, void* source, uint count) { Buffer.MemoryCopy(source, destination, count, count); return destination; }
-    internal static double* aih(DoubleCursor first, DoubleCursor last, double* destination, BlankSetRecord* allocator, _Nonscalar_ptr_iterator_tag tag) { return destination; }
+    internal static double* UninitializedCopyDoublesTagged(DoubleCursor first, DoubleCursor last, double* destination, BlankSetRecord* allocator, _Nonscalar_ptr_iterator_tag tag) { return destination; }
     internal static void __ExceptionPtrCopy(_Exception_ptr* target, _Exception_ptr* source) { }
     internal static void abw(ListHandle* iterator) { }
     internal static void ahk(ListHandle* self) { }
-    internal static void ahc(EdgeList* self, mi* result, EdgeNodeList._Node* node, bool left) { }
-    internal static EdgeNodeList._Node* aho(EdgeNodeListOwner* self, EDGE** value) { return null; }
-    internal static void akq(StringBuffer* self, StringBuffer* right, uint offset, uint count) { }
-    internal static void ant(int handle) { }
-    internal static void anu(int locale) { }
-    internal static void anv(void* points) { }
-    internal static void anv(uint data) { }
-    internal static void anw(int handle) { }
-    internal static void aoa(exception* error) { }
-    internal static void apf(VectorImpl* target, VectorImpl* source) { }
-    internal static void apg(VectorImpl* buffer) { }
-    internal static void aph(int errorInfo) { }
-    internal static void aqe(_Container_base0* container) { }
+    internal static void InsertEdgeNode(EdgeList* self, mi* result, EdgeNodeList._Node* node, bool left) { }
+    internal static EdgeNodeList._Node* BuildEdgeNode(EdgeNodeListOwner* self, EDGE** value) { return null; }
+    internal static void AssignSubstring(StringBuffer* self, StringBuffer* right, uint offset, uint count) { }
+    internal static void AddHandleReference(int handle) { }
+    internal static void AddLocaleReference(int locale) { }
+    internal static void Free(void* points) { }
+    internal static void Free(uint data) { }
+    internal static void AddStringReference(int handle) { }
+    internal static void DestroyException(exception* error) { }
+    internal static void AssignVectorImpl(VectorImpl* target, VectorImpl* source) { }
+    internal static void DestroyVectorImpl(VectorImpl* buffer) { }
+    internal static void AddErrorInfoReference(int errorInfo) { }
+    internal static void OrphanAllIterators(_Container_base0* container) { }
 
     // gcroot<EntitiesTracker> and gcroot<FreewayBody>: the slot holds a GCHandle as an int.
-    internal static EntitiesTracker akk(nc* slot) { return (EntitiesTracker)Target((int*)slot); }
-    internal static FreewayBody akp(nd* slot) { return (FreewayBody)Target((int*)slot); }
-    internal static void akv(na* slot, EntitiesTracker tracker) { SetTarget((int*)slot, tracker); }
-    internal static void akw(nb* slot, FreewayBody body) { SetTarget((int*)slot, body); }
+    internal static EntitiesTracker GetTrackerTarget(nc* slot) { return (EntitiesTracker)Target((int*)slot); }
+    internal static FreewayBody GetBodyTarget(nd* slot) { return (FreewayBody)Target((int*)slot); }
+    internal static void SetTrackerTarget(na* slot, EntitiesTracker tracker) { SetTarget((int*)slot, tracker); }
+    internal static void SetBodyTarget(nb* slot, FreewayBody body) { SetTarget((int*)slot, body); }
 
     private static object Target(int* slot)
     {
