@@ -610,7 +610,7 @@ internal partial class Module1
 	/// own handle and can each be freed once.
 	/// </summary>
 	[System.Runtime.CompilerServices.SpecialName]
-	internal unsafe static gv* nez(gv* pThis, gv* r)
+	internal unsafe static gv* MultiPassesClippedRoot_Construct(gv* pThis, gv* r)
 	{
 		IntPtr value = new IntPtr(*(int*)r);
 		GCHandle gCHandle = (GCHandle)value;

@@ -14,13 +14,13 @@ internal unsafe partial class Module1
     // other slot accessors read and write.
 
     [SecuritySafeCritical]
-    internal static Attributes omg(msclr.fz* self)
+    internal static Attributes AttributesRoot_Dereference(msclr.fz* self)
     {
-        return mve(self);
+        return AttributesRoot_Get(self);
     }
 
     [SecurityCritical]
-    internal static void omh(msclr.gu* self, TreeNode t)
+    internal static void TreeNodeRoot_Assign(msclr.gu* self, TreeNode t)
     {
         GCHandle handle = (GCHandle)new IntPtr(*(int*)self);
         handle.Target = t;
@@ -70,7 +70,7 @@ internal unsafe partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static MultiPassesClipped nmz(msclr.gv* root)
+    internal static MultiPassesClipped MultiPassesClippedRoot_Value(msclr.gv* root)
     {
         return (MultiPassesClipped)((GCHandle)new IntPtr(*(int*)root)).Target;
     }
@@ -120,9 +120,9 @@ internal unsafe partial class Module1
     /// </summary>
     internal static CatalystBucketKey* CatalystBucketKey_Construct(CatalystBucketKey* self, Attributes attributes, OcclusionGroupAttribute occlusion, DepthPriorityAttribute depthPriority, EGeometryType geoType)
     {
-        mvb(&self->m_attributes, attributes);
-        mvf(&self->m_occlusion, occlusion);
-        mvj(&self->m_depthPriority, depthPriority);
+        AttributesRoot_Construct(&self->m_attributes, attributes);
+        OcclusionGroupRoot_Construct(&self->m_occlusion, occlusion);
+        DepthPriorityRoot_Construct(&self->m_depthPriority, depthPriority);
         muy(self, geoType);
         return self;
     }
@@ -158,7 +158,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static CatalystSceneStage* CatalystSceneStage_Construct(CatalystSceneStage* self, Autodesk.Catalyst.Components.OGSLink.Renderer.Renderer renderer)
     {
-        mvx(&self->m_renderer, renderer);
+        RendererRoot_Construct(&self->m_renderer, renderer);
         myi(&self->m_pCatalystList);
         return self;
     }

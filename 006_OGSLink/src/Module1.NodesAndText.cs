@@ -95,14 +95,14 @@ internal partial class Module1 {
 
 	internal unsafe static void pnu(aga* a, IRenderNode.DirtyFlags dirtyFlags) {
 		Autodesk.Catalyst.Components.Display.Attributes.LineAppearanceAttribute lineAppearanceAttribute = (Autodesk.Catalyst.Components.Display.Attributes.LineAppearanceAttribute)(null);
-		if (null != mww(((msclr.gu*)((nint)a + 8))).Attributes) {
-			lineAppearanceAttribute = mww(((msclr.gu*)((nint)a + 8))).Attributes.LineAppearanceAttribute;
+		if (null != TreeNodeRoot_Dereference(((msclr.gu*)((nint)a + 8))).Attributes) {
+			lineAppearanceAttribute = TreeNodeRoot_Dereference(((msclr.gu*)((nint)a + 8))).Attributes.LineAppearanceAttribute;
 			bool unchanged = false;
 			// Reference comparison: the appearance is treated as changed unless the same attribute
 			// object, the same opacity and the same color blend object are still in place.
-			if ((object)lineAppearanceAttribute == (object)omg(((msclr.fz*)((nint)a + 16))).LineAppearanceAttribute) {
-				double opacity = mww(((msclr.gu*)((nint)a + 8))).Attributes.Opacity;
-				unchanged = opacity == omg(((msclr.fz*)((nint)a + 16))).Opacity && (object)mww(((msclr.gu*)((nint)a + 8))).Attributes.ColorBlendAttribute == (object)omg(((msclr.fz*)((nint)a + 16))).ColorBlendAttribute;
+			if ((object)lineAppearanceAttribute == (object)AttributesRoot_Dereference(((msclr.fz*)((nint)a + 16))).LineAppearanceAttribute) {
+				double opacity = TreeNodeRoot_Dereference(((msclr.gu*)((nint)a + 8))).Attributes.Opacity;
+				unchanged = opacity == AttributesRoot_Dereference(((msclr.fz*)((nint)a + 16))).Opacity && (object)TreeNodeRoot_Dereference(((msclr.gu*)((nint)a + 8))).Attributes.ColorBlendAttribute == (object)AttributesRoot_Dereference(((msclr.fz*)((nint)a + 16))).ColorBlendAttribute;
 			}
 			if (!unchanged) {
 				// The adjusted pointer addresses the owning render node, which sits 120 bytes
@@ -150,7 +150,7 @@ internal partial class Module1 {
 	}
 
 	internal unsafe static MultiPassesClipped MPClippingGeometryNode_GetMultiPassesClipped(MPClippingGeometryNode* a) {
-		return nmz(((msclr.gv*)((nint)a + 112)));
+		return MultiPassesClippedRoot_Value(((msclr.gv*)((nint)a + 112)));
 	}
 
 	internal unsafe static void poq(_bstr_t* a) {
@@ -411,13 +411,13 @@ internal partial class Module1 {
 
 	internal unsafe static void pqo(fj* a) {
 		fj* t0 = (fj*)((nint)a + 148);
-		if (null != myg(((msclr.gm*)(t0)))) {
+		if (null != RendererRoot_Value(((msclr.gm*)(t0)))) {
 			// A change in device generation since the last check marks the node with flag 8192 so
 			// its resources are rebuilt; the stored generation is then updated.
-			if (myh(((msclr.gm*)(t0))).kDeviceGeneration != *(byte*)((nint)a + 169)) {
+			if (RendererRoot_Dereference(((msclr.gm*)(t0))).kDeviceGeneration != *(byte*)((nint)a + 169)) {
 				tqm((OGS.Graphics.ARenderNode*)(a), 8192u, false);
 			}
-			*(byte*)((nint)a + 169) = myh(((msclr.gm*)(t0))).kDeviceGeneration;
+			*(byte*)((nint)a + 169) = RendererRoot_Dereference(((msclr.gm*)(t0))).kDeviceGeneration;
 		}
 	}
 
@@ -426,14 +426,14 @@ internal partial class Module1 {
 
 	internal unsafe static void pqt(fj* a) {
 		fj* t0 = (fj*)((nint)a + 8);
-		if (null != mvu(((msclr.gu*)(t0)))) {
-			Autodesk.Catalyst.Components.OGSLink.TreeNodeCache rendererCache = mww(((msclr.gu*)(t0))).RendererCache as Autodesk.Catalyst.Components.OGSLink.TreeNodeCache;
+		if (null != TreeNodeRoot_Value(((msclr.gu*)(t0)))) {
+			Autodesk.Catalyst.Components.OGSLink.TreeNodeCache rendererCache = TreeNodeRoot_Dereference(((msclr.gu*)(t0))).RendererCache as Autodesk.Catalyst.Components.OGSLink.TreeNodeCache;
 			if (null != rendererCache) {
 				// The cache is shut down before the renderer's reference to it is cleared.
 				rendererCache.Shutdown();
 			}
-			mww(((msclr.gu*)(t0))).RendererCache = (Autodesk.Catalyst.Components.Display.Scene.Resolve.ITreeNodeCache)(null);
-			omh(((msclr.gu*)(t0)), null);
+			TreeNodeRoot_Dereference(((msclr.gu*)(t0))).RendererCache = (Autodesk.Catalyst.Components.Display.Scene.Resolve.ITreeNodeCache)(null);
+			TreeNodeRoot_Assign(((msclr.gu*)(t0)), null);
 		}
 	}
 
@@ -453,7 +453,7 @@ internal partial class Module1 {
 	}
 
 	internal unsafe static byte pqw(fj* a) {
-		return mww(((msclr.gu*)((nint)a + 8))).Attributes.DepthLayer;
+		return TreeNodeRoot_Dereference(((msclr.gu*)((nint)a + 8))).Attributes.DepthLayer;
 	}
 
 	internal unsafe static OGS.Graphics.ARenderNode* pqz(fj* a) {
@@ -462,7 +462,7 @@ internal partial class Module1 {
 
 	internal unsafe static void pra(fj* a, msclr.gm* pRenderer) {
 		IntPtr target;
-		Autodesk.Catalyst.Components.OGSLink.Renderer.Renderer managedRenderer = myg(pRenderer);
+		Autodesk.Catalyst.Components.OGSLink.Renderer.Renderer managedRenderer = RendererRoot_Value(pRenderer);
 		target = new System.IntPtr(*(int*)((nint)a + 4));
 		// The handle stored at offset 4 is reused and retargeted rather than reallocated.
 		System.Runtime.InteropServices.GCHandle texRendererHandle = (System.Runtime.InteropServices.GCHandle)(target);
@@ -725,9 +725,9 @@ internal partial class Module1 {
 		return a;
 	}
 
-	internal unsafe static msclr.fz* mvd(msclr.fz* a, msclr.fz* r) {
+	internal unsafe static msclr.fz* AttributesRoot_Assign(msclr.fz* a, msclr.fz* r) {
 		IntPtr target;
-		Autodesk.Catalyst.Components.Display.Attributes.Attributes result = mve(r);
+		Autodesk.Catalyst.Components.Display.Attributes.Attributes result = AttributesRoot_Get(r);
 		target = new System.IntPtr(*(int*)a);
 		System.Runtime.InteropServices.GCHandle appearanceHandle = (System.Runtime.InteropServices.GCHandle)(target);
 		appearanceHandle.Target = (object)result;

@@ -280,20 +280,20 @@ internal unsafe partial class Module1
         uint hash;
         Autodesk.Catalyst.Components.OGSLink.CatalystBucketKey* occlusionSlot;
         Autodesk.Catalyst.Components.OGSLink.CatalystBucketKey* attributesSlot = (Autodesk.Catalyst.Components.OGSLink.CatalystBucketKey*)((nint)self + 56);
-        if (null == (object)mve((msclr.fz*)attributesSlot))
+        if (null == (object)AttributesRoot_Get((msclr.fz*)attributesSlot))
         {
             return svf((OGS.Graphics.BaseBucketKey*)self);
         }
 
         Autodesk.Catalyst.Components.Display.Attributes.OcclusionGroupAttribute occlusion;
-        Autodesk.Catalyst.Components.Display.Attributes.Attributes attributes = mve((msclr.fz*)attributesSlot);
+        Autodesk.Catalyst.Components.Display.Attributes.Attributes attributes = AttributesRoot_Get((msclr.fz*)attributesSlot);
         hash = sve(svf((OGS.Graphics.BaseBucketKey*)self), (uint)(((Autodesk.Catalyst.Components.Interfaces.Storage.StorageObject)attributes).GetHashCode()));
         occlusionSlot = (Autodesk.Catalyst.Components.OGSLink.CatalystBucketKey*)((nint)self + 60);
         // The occlusion group is optional; when its slot targets null, the hash skips straight to
         // the geometry type.
-        if (null != (object)mvi((msclr.ga*)occlusionSlot))
+        if (null != (object)OcclusionGroupRoot_Get((msclr.ga*)occlusionSlot))
         {
-            occlusion = mvi((msclr.ga*)occlusionSlot);
+            occlusion = OcclusionGroupRoot_Get((msclr.ga*)occlusionSlot);
             hash = sve(hash, (uint)(((Autodesk.Catalyst.Components.Interfaces.Storage.StorageObject)occlusion).GetHashCode()));
         }
 
@@ -304,17 +304,17 @@ internal unsafe partial class Module1
 
     internal static Autodesk.Catalyst.Components.Display.Attributes.Attributes muv(Autodesk.Catalyst.Components.OGSLink.CatalystBucketKey* self)
     {
-        return mve((msclr.fz*)((nint)self + 56));
+        return AttributesRoot_Get((msclr.fz*)((nint)self + 56));
     }
 
     internal static Autodesk.Catalyst.Components.Display.Attributes.OcclusionGroupAttribute muw(Autodesk.Catalyst.Components.OGSLink.CatalystBucketKey* self)
     {
-        return mvi((msclr.ga*)((nint)self + 60));
+        return OcclusionGroupRoot_Get((msclr.ga*)((nint)self + 60));
     }
 
     internal static Autodesk.Catalyst.Components.Display.Attributes.DepthPriorityAttribute mux(Autodesk.Catalyst.Components.OGSLink.CatalystBucketKey* self)
     {
-        return mvm((msclr.gb*)((nint)self + 64));
+        return DepthPriorityRoot_Get((msclr.gb*)((nint)self + 64));
     }
 
     internal static Autodesk.Catalyst.Components.OGSLink.EGeometryType muy(Autodesk.Catalyst.Components.OGSLink.CatalystBucketKey* self)
@@ -356,7 +356,7 @@ internal unsafe partial class Module1
     /// The slot holds the GCHandle as a 32-bit int. This constructor allocates a fresh normal
     /// handle that keeps t reachable while native code holds the slot.
     /// </summary>
-    internal static msclr.fz* mvb(msclr.fz* self, Autodesk.Catalyst.Components.Display.Attributes.Attributes t)
+    internal static msclr.fz* AttributesRoot_Construct(msclr.fz* self, Autodesk.Catalyst.Components.Display.Attributes.Attributes t)
     {
         *(int*)self = ((IntPtr)GCHandle.Alloc(t)).ToInt32();
         return self;
@@ -367,7 +367,7 @@ internal unsafe partial class Module1
     /// then owns and frees its own handle independently.
     /// </summary>
     [SpecialName]
-    internal static msclr.fz* mvb(msclr.fz* self, msclr.fz* r)
+    internal static msclr.fz* AttributesRoot_Construct(msclr.fz* self, msclr.fz* r)
     {
         *(int*)self = ((IntPtr)GCHandle.Alloc(((GCHandle)new IntPtr(*(int*)r)).Target)).ToInt32();
         return self;
@@ -379,7 +379,7 @@ internal unsafe partial class Module1
     /// </summary>
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static void mvc(msclr.fz* self)
+    internal static void AttributesRoot_Destroy(msclr.fz* self)
     {
         GCHandle handle = (GCHandle)new IntPtr(*(int*)self);
         handle.Free();
@@ -392,7 +392,7 @@ internal unsafe partial class Module1
     /// </summary>
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static msclr.fz* mvd(msclr.fz* self, Autodesk.Catalyst.Components.Display.Attributes.Attributes t)
+    internal static msclr.fz* AttributesRoot_Assign(msclr.fz* self, Autodesk.Catalyst.Components.Display.Attributes.Attributes t)
     {
         GCHandle handle = (GCHandle)new IntPtr(*(int*)self);
         handle.Target = t;
@@ -403,19 +403,19 @@ internal unsafe partial class Module1
     /// Returns null when the handle targets null, which callers test to detect an empty slot.
     /// </summary>
     [SecuritySafeCritical]
-    internal static Autodesk.Catalyst.Components.Display.Attributes.Attributes mve(msclr.fz* self)
+    internal static Autodesk.Catalyst.Components.Display.Attributes.Attributes AttributesRoot_Get(msclr.fz* self)
     {
         return (Autodesk.Catalyst.Components.Display.Attributes.Attributes)((GCHandle)new IntPtr(*(int*)self)).Target;
     }
 
-    internal static msclr.ga* mvf(msclr.ga* self, Autodesk.Catalyst.Components.Display.Attributes.OcclusionGroupAttribute t)
+    internal static msclr.ga* OcclusionGroupRoot_Construct(msclr.ga* self, Autodesk.Catalyst.Components.Display.Attributes.OcclusionGroupAttribute t)
     {
         *(int*)self = ((IntPtr)GCHandle.Alloc(t)).ToInt32();
         return self;
     }
 
     [SpecialName]
-    internal static msclr.ga* mvf(msclr.ga* self, msclr.ga* r)
+    internal static msclr.ga* OcclusionGroupRoot_Construct(msclr.ga* self, msclr.ga* r)
     {
         *(int*)self = ((IntPtr)GCHandle.Alloc(((GCHandle)new IntPtr(*(int*)r)).Target)).ToInt32();
         return self;
@@ -423,7 +423,7 @@ internal unsafe partial class Module1
 
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static void mvg(msclr.ga* self)
+    internal static void OcclusionGroupRoot_Destroy(msclr.ga* self)
     {
         GCHandle handle = (GCHandle)new IntPtr(*(int*)self);
         handle.Free();
@@ -432,7 +432,7 @@ internal unsafe partial class Module1
 
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static msclr.ga* mvh(msclr.ga* self, Autodesk.Catalyst.Components.Display.Attributes.OcclusionGroupAttribute t)
+    internal static msclr.ga* OcclusionGroupRoot_Assign(msclr.ga* self, Autodesk.Catalyst.Components.Display.Attributes.OcclusionGroupAttribute t)
     {
         GCHandle handle = (GCHandle)new IntPtr(*(int*)self);
         handle.Target = t;
@@ -440,7 +440,7 @@ internal unsafe partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static Autodesk.Catalyst.Components.Display.Attributes.OcclusionGroupAttribute mvi(msclr.ga* self)
+    internal static Autodesk.Catalyst.Components.Display.Attributes.OcclusionGroupAttribute OcclusionGroupRoot_Get(msclr.ga* self)
     {
         return (Autodesk.Catalyst.Components.Display.Attributes.OcclusionGroupAttribute)((GCHandle)new IntPtr(*(int*)self)).Target;
     }
@@ -451,20 +451,20 @@ internal unsafe partial class Module1
     /// </summary>
     [DebuggerStepThrough]
     [SecuritySafeCritical]
-    internal static msclr.gb* mvj(msclr.gb* self)
+    internal static msclr.gb* DepthPriorityRoot_Construct(msclr.gb* self)
     {
         *(int*)self = ((IntPtr)GCHandle.Alloc(null)).ToInt32();
         return self;
     }
 
-    internal static msclr.gb* mvj(msclr.gb* self, Autodesk.Catalyst.Components.Display.Attributes.DepthPriorityAttribute t)
+    internal static msclr.gb* DepthPriorityRoot_Construct(msclr.gb* self, Autodesk.Catalyst.Components.Display.Attributes.DepthPriorityAttribute t)
     {
         *(int*)self = ((IntPtr)GCHandle.Alloc(t)).ToInt32();
         return self;
     }
 
     [SpecialName]
-    internal static msclr.gb* mvj(msclr.gb* self, msclr.gb* r)
+    internal static msclr.gb* DepthPriorityRoot_Construct(msclr.gb* self, msclr.gb* r)
     {
         *(int*)self = ((IntPtr)GCHandle.Alloc(((GCHandle)new IntPtr(*(int*)r)).Target)).ToInt32();
         return self;
@@ -472,7 +472,7 @@ internal unsafe partial class Module1
 
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static void mvk(msclr.gb* self)
+    internal static void DepthPriorityRoot_Destroy(msclr.gb* self)
     {
         GCHandle handle = (GCHandle)new IntPtr(*(int*)self);
         handle.Free();
@@ -481,7 +481,7 @@ internal unsafe partial class Module1
 
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static msclr.gb* mvl(msclr.gb* self, Autodesk.Catalyst.Components.Display.Attributes.DepthPriorityAttribute t)
+    internal static msclr.gb* DepthPriorityRoot_Assign(msclr.gb* self, Autodesk.Catalyst.Components.Display.Attributes.DepthPriorityAttribute t)
     {
         GCHandle handle = (GCHandle)new IntPtr(*(int*)self);
         handle.Target = t;
@@ -489,27 +489,27 @@ internal unsafe partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static Autodesk.Catalyst.Components.Display.Attributes.DepthPriorityAttribute mvm(msclr.gb* self)
+    internal static Autodesk.Catalyst.Components.Display.Attributes.DepthPriorityAttribute DepthPriorityRoot_Get(msclr.gb* self)
     {
         return (Autodesk.Catalyst.Components.Display.Attributes.DepthPriorityAttribute)((GCHandle)new IntPtr(*(int*)self)).Target;
     }
 
     [DebuggerStepThrough]
     [SecuritySafeCritical]
-    internal static msclr.gc* mvn(msclr.gc* self)
+    internal static msclr.gc* BucketKeyVisitorRoot_Construct(msclr.gc* self)
     {
         *(int*)self = ((IntPtr)GCHandle.Alloc(null)).ToInt32();
         return self;
     }
 
-    internal static msclr.gc* mvn(msclr.gc* self, Autodesk.Catalyst.Components.OGSLink.BucketKeyVisitor t)
+    internal static msclr.gc* BucketKeyVisitorRoot_Construct(msclr.gc* self, Autodesk.Catalyst.Components.OGSLink.BucketKeyVisitor t)
     {
         *(int*)self = ((IntPtr)GCHandle.Alloc(t)).ToInt32();
         return self;
     }
 
     [SpecialName]
-    internal static msclr.gc* mvn(msclr.gc* self, msclr.gc* r)
+    internal static msclr.gc* BucketKeyVisitorRoot_Construct(msclr.gc* self, msclr.gc* r)
     {
         *(int*)self = ((IntPtr)GCHandle.Alloc(((GCHandle)new IntPtr(*(int*)r)).Target)).ToInt32();
         return self;
@@ -517,7 +517,7 @@ internal unsafe partial class Module1
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static void mvo(msclr.gc* self)
+    internal static void BucketKeyVisitorRoot_Destroy(msclr.gc* self)
     {
         GCHandle handle = (GCHandle)new IntPtr(*(int*)self);
         handle.Free();
@@ -526,7 +526,7 @@ internal unsafe partial class Module1
 
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static msclr.gc* mvp(msclr.gc* self, Autodesk.Catalyst.Components.OGSLink.BucketKeyVisitor t)
+    internal static msclr.gc* BucketKeyVisitorRoot_Assign(msclr.gc* self, Autodesk.Catalyst.Components.OGSLink.BucketKeyVisitor t)
     {
         GCHandle handle = (GCHandle)new IntPtr(*(int*)self);
         handle.Target = t;
@@ -534,7 +534,7 @@ internal unsafe partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static Autodesk.Catalyst.Components.OGSLink.BucketKeyVisitor mvq(msclr.gc* self)
+    internal static Autodesk.Catalyst.Components.OGSLink.BucketKeyVisitor BucketKeyVisitorRoot_Get(msclr.gc* self)
     {
         return (Autodesk.Catalyst.Components.OGSLink.BucketKeyVisitor)((GCHandle)new IntPtr(*(int*)self)).Target;
     }
@@ -559,7 +559,7 @@ internal unsafe partial class Module1
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static void mvt(msclr.gu* self)
+    internal static void TreeNodeRoot_Destroy(msclr.gu* self)
     {
         GCHandle handle = (GCHandle)new IntPtr(*(int*)self);
         handle.Free();
@@ -567,7 +567,7 @@ internal unsafe partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static Autodesk.Catalyst.Components.Display.Scene.Resolve.TreeNode mvu(msclr.gu* self)
+    internal static Autodesk.Catalyst.Components.Display.Scene.Resolve.TreeNode TreeNodeRoot_Value(msclr.gu* self)
     {
         return (Autodesk.Catalyst.Components.Display.Scene.Resolve.TreeNode)((GCHandle)new IntPtr(*(int*)self)).Target;
     }
@@ -600,14 +600,14 @@ internal unsafe partial class Module1
     }
 
     [SpecialName]
-    internal static msclr.gm* mvx(msclr.gm* self, msclr.gm* r)
+    internal static msclr.gm* RendererRoot_Construct(msclr.gm* self, msclr.gm* r)
     {
         *(int*)self = ((IntPtr)GCHandle.Alloc(((GCHandle)new IntPtr(*(int*)r)).Target)).ToInt32();
         return self;
     }
 
     [SpecialName]
-    internal static msclr.gu* mvy(msclr.gu* self, msclr.gu* r)
+    internal static msclr.gu* TreeNodeRoot_Construct(msclr.gu* self, msclr.gu* r)
     {
         *(int*)self = ((IntPtr)GCHandle.Alloc(((GCHandle)new IntPtr(*(int*)r)).Target)).ToInt32();
         return self;
@@ -719,7 +719,7 @@ internal unsafe partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static Autodesk.Catalyst.Components.Display.Scene.Resolve.TreeNode mww(msclr.gu* self)
+    internal static Autodesk.Catalyst.Components.Display.Scene.Resolve.TreeNode TreeNodeRoot_Dereference(msclr.gu* self)
     {
         return (Autodesk.Catalyst.Components.Display.Scene.Resolve.TreeNode)((GCHandle)new IntPtr(*(int*)self)).Target;
     }
@@ -877,20 +877,20 @@ internal unsafe partial class Module1
     /// </summary>
     internal static void mxz(Autodesk.Catalyst.Components.OGSLink.Renderer.CatalystStageRenderer* self, msclr.gm* renderer)
     {
-        Autodesk.Catalyst.Components.OGSLink.Renderer.Renderer target = myg(renderer);
+        Autodesk.Catalyst.Components.OGSLink.Renderer.Renderer target = RendererRoot_Value(renderer);
         GCHandle handle = (GCHandle)new IntPtr(*(int*)((nint)self + 16));
         handle.Target = target;
     }
 
     [SecuritySafeCritical]
     [DebuggerStepThrough]
-    internal static msclr.gm* mvx(msclr.gm* self)
+    internal static msclr.gm* RendererRoot_Construct(msclr.gm* self)
     {
         *(int*)self = ((IntPtr)GCHandle.Alloc(null)).ToInt32();
         return self;
     }
 
-    internal static msclr.gm* mvx(msclr.gm* self, Autodesk.Catalyst.Components.OGSLink.Renderer.Renderer t)
+    internal static msclr.gm* RendererRoot_Construct(msclr.gm* self, Autodesk.Catalyst.Components.OGSLink.Renderer.Renderer t)
     {
         *(int*)self = ((IntPtr)GCHandle.Alloc(t)).ToInt32();
         return self;
@@ -898,7 +898,7 @@ internal unsafe partial class Module1
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static void mye(msclr.gm* self)
+    internal static void RendererRoot_Destroy(msclr.gm* self)
     {
         GCHandle handle = (GCHandle)new IntPtr(*(int*)self);
         handle.Free();
@@ -909,22 +909,22 @@ internal unsafe partial class Module1
     /// Assignment copies only the target. Each holder keeps its own handle, which still has to be
     /// freed separately.
     /// </summary>
-    internal static msclr.gm* myf(msclr.gm* self, msclr.gm* r)
+    internal static msclr.gm* RendererRoot_Assign(msclr.gm* self, msclr.gm* r)
     {
-        Autodesk.Catalyst.Components.OGSLink.Renderer.Renderer target = myg(r);
+        Autodesk.Catalyst.Components.OGSLink.Renderer.Renderer target = RendererRoot_Value(r);
         GCHandle handle = (GCHandle)new IntPtr(*(int*)self);
         handle.Target = target;
         return self;
     }
 
     [SecuritySafeCritical]
-    internal static Autodesk.Catalyst.Components.OGSLink.Renderer.Renderer myg(msclr.gm* self)
+    internal static Autodesk.Catalyst.Components.OGSLink.Renderer.Renderer RendererRoot_Value(msclr.gm* self)
     {
         return (Autodesk.Catalyst.Components.OGSLink.Renderer.Renderer)((GCHandle)new IntPtr(*(int*)self)).Target;
     }
 
     [SecuritySafeCritical]
-    internal static Autodesk.Catalyst.Components.OGSLink.Renderer.Renderer myh(msclr.gm* self)
+    internal static Autodesk.Catalyst.Components.OGSLink.Renderer.Renderer RendererRoot_Dereference(msclr.gm* self)
     {
         return (Autodesk.Catalyst.Components.OGSLink.Renderer.Renderer)((GCHandle)new IntPtr(*(int*)self)).Target;
     }

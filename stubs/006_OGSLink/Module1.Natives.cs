@@ -331,7 +331,7 @@ internal unsafe partial class Module1
     internal static void ResetAttributeStage(AttributeStageHandle* handle, void* value) { }
     internal static void ResetCappingStage(CappingStageHandle* handle, void* value) { }
     internal static void ResetTwoSidedFaceStageHandle(TwoSidedFaceStageHandle* handle, void* value) { }
-    internal static Autodesk.Catalyst.Components.Display.Scene.Scene rtn(msclr.gr* root) { return default; }
+    internal static Autodesk.Catalyst.Components.Display.Scene.Scene SceneRoot_Dereference(msclr.gr* root) { return default; }
     internal static void* SceneNodeBase_GetInterface(SceneNodeBase* node, UString* interfaceID) { return default; }
     internal static HFONT__* SelectObject(HDC__* hdc, HFONT__* hfont) { return default; }
     internal static bool ser(FragmentStage* self) { return default; }

@@ -274,12 +274,12 @@ namespace Tests.OGSLinkTests
             Module1.muu(key);
             Assert.Equal(new[] { (uint)attributes.GetHashCode(), (uint)occlusion.GetHashCode(), 9u }, Module1.HashedValues);
 
-            Module1.mvh(&key->m_occlusion, (OcclusionGroupAttribute)null);
+            Module1.OcclusionGroupRoot_Assign(&key->m_occlusion, (OcclusionGroupAttribute)null);
             Module1.HashedValues.Clear();
             Module1.muu(key);
             Assert.Equal(new[] { (uint)attributes.GetHashCode(), 9u }, Module1.HashedValues);
 
-            Module1.mvd(&key->m_attributes, (Attributes)null);
+            Module1.AttributesRoot_Assign(&key->m_attributes, (Attributes)null);
             Module1.HashedValues.Clear();
             Module1.muu(key);
             Assert.Empty(Module1.HashedValues);

@@ -552,7 +552,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             {
                 thr((rr*)((byte*)a + 36), 0);
             }
-            set_t((msclr.gr*)((byte*)a + 48), rtn(pyd((Agent*)a, dc)));
+            set_t((msclr.gr*)((byte*)a + 48), SceneRoot_Dereference(pyd((Agent*)a, dc)));
             return changed;
         }
 
@@ -673,7 +673,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             {
                 thr((rr*)((byte*)a + 36), 0);
             }
-            set_t((msclr.gr*)((byte*)a + 48), rtn(pyd((Agent*)a, dc)));
+            set_t((msclr.gr*)((byte*)a + 48), SceneRoot_Dereference(pyd((Agent*)a, dc)));
             return changed;
         }
 

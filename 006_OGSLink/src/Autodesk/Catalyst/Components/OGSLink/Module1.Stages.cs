@@ -134,19 +134,19 @@ namespace Autodesk.Catalyst.Components.OGSLink
 		[return: MarshalAs(UnmanagedType.U1)]
 		internal static unsafe bool sal(cah* self, msclr.gu* aTreeNode)
 		{
-			return mvu(aTreeNode).Attributes.HasUnionClippingPlanes;
+			return TreeNodeRoot_Value(aTreeNode).Attributes.HasUnionClippingPlanes;
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
 		internal static unsafe bool san(caj* self, msclr.gu* aTreeNode)
 		{
-			return mvu(aTreeNode).Attributes.HasUnionClippingPlanes;
+			return TreeNodeRoot_Value(aTreeNode).Attributes.HasUnionClippingPlanes;
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
 		internal static unsafe bool sap(cak* self, msclr.gu* aTreeNode)
 		{
-			return mvu(aTreeNode).Attributes.HasUnionClippingPlanes;
+			return TreeNodeRoot_Value(aTreeNode).Attributes.HasUnionClippingPlanes;
 		}
 
 		internal static unsafe py* sat(py* _Arg)
@@ -198,7 +198,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 			if (trulyRun)
 			{
 				// The renderer at offset 184 draws with the object held at offset 188.
-				rendered = myh((msclr.gm*)((nint)self + 184))._Render(myl((msclr.sk*)((nint)self + 188)));
+				rendered = RendererRoot_Dereference((msclr.gm*)((nint)self + 184))._Render(myl((msclr.sk*)((nint)self + 188)));
 			}
 			else
 			{
@@ -248,7 +248,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 		}
 
 		[SecuritySafeCritical]
-		internal static unsafe Autodesk.Catalyst.Components.Display.Analyses.Analyses scn(msclr.bvi* root)
+		internal static unsafe Autodesk.Catalyst.Components.Display.Analyses.Analyses AnalysesRoot_Get(msclr.bvi* root)
 		{
 			// The slot holds a GCHandle value. A zero slot makes the cast throw
 			// InvalidOperationException, and a target of another type makes the cast throw
@@ -480,10 +480,10 @@ namespace Autodesk.Catalyst.Components.OGSLink
 
 		[DebuggerStepThrough]
 		[SecuritySafeCritical]
-		internal static unsafe msclr.ccg* sgl(msclr.ccg* root)
+		internal static unsafe msclr.ccg* TreeNodesByColorRoot_Construct(msclr.ccg* root)
 		{
-			// Allocates the handle with a null target; the target is set later through sgn. Each
-			// handle must be released once through sgm, or the handle leaks.
+			// Allocates the handle with a null target; the target is set later through TreeNodesByColorRoot_Assign. Each
+			// handle must be released once through TreeNodesByColorRoot_Destroy, or the handle leaks.
 			IntPtr value = (IntPtr)GCHandle.Alloc(null);
 			*(int*)root = (int)value.ToPointer();
 			return root;
@@ -491,7 +491,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 
 		[DebuggerStepThrough]
 		[SecurityCritical]
-		internal static unsafe void sgm(msclr.ccg* root)
+		internal static unsafe void TreeNodesByColorRoot_Destroy(msclr.ccg* root)
 		{
 			// Frees the handle and zeroes the slot, so later reads see zero and throw instead of
 			// using a freed handle. Calling this twice throws for the same reason.
@@ -503,7 +503,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 
 		[SecurityCritical]
 		[DebuggerStepThrough]
-		internal static unsafe msclr.ccg* sgn(msclr.ccg* root, Dictionary<System.Drawing.Color, TreeNode> t)
+		internal static unsafe msclr.ccg* TreeNodesByColorRoot_Assign(msclr.ccg* root, Dictionary<System.Drawing.Color, TreeNode> t)
 		{
 			IntPtr intPtr = new IntPtr(*(int*)root);
 			GCHandle obj = (GCHandle)intPtr;
@@ -513,7 +513,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 		}
 
 		[SecuritySafeCritical]
-		internal static unsafe Dictionary<System.Drawing.Color, TreeNode> sgo(msclr.ccg* root)
+		internal static unsafe Dictionary<System.Drawing.Color, TreeNode> TreeNodesByColorRoot_Get(msclr.ccg* root)
 		{
 			IntPtr value = new IntPtr(*(int*)root);
 			GCHandle gCHandle = (GCHandle)value;
@@ -580,10 +580,10 @@ namespace Autodesk.Catalyst.Components.OGSLink
 
 		[SecuritySafeCritical]
 		[DebuggerStepThrough]
-		internal static unsafe msclr.cci* shr(msclr.cci* root)
+		internal static unsafe msclr.cci* NodeListRoot_Construct(msclr.cci* root)
 		{
-			// Same lifecycle as sgl: the handle starts empty and is freed exactly once through
-			// shs.
+			// Same lifecycle as TreeNodesByColorRoot_Construct: the handle starts empty and is freed exactly once through
+			// NodeListRoot_Destroy.
 			IntPtr value = (IntPtr)GCHandle.Alloc(null);
 			*(int*)root = (int)value.ToPointer();
 			return root;
@@ -591,7 +591,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 
 		[SecurityCritical]
 		[DebuggerStepThrough]
-		internal static unsafe void shs(msclr.cci* root)
+		internal static unsafe void NodeListRoot_Destroy(msclr.cci* root)
 		{
 			IntPtr intPtr = new IntPtr(*(int*)root);
 			GCHandle gCHandle = (GCHandle)intPtr;
@@ -601,7 +601,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 
 		[DebuggerStepThrough]
 		[SecurityCritical]
-		internal static unsafe msclr.cci* sht(msclr.cci* root, List<Node> t)
+		internal static unsafe msclr.cci* NodeListRoot_Assign(msclr.cci* root, List<Node> t)
 		{
 			IntPtr intPtr = new IntPtr(*(int*)root);
 			GCHandle obj = (GCHandle)intPtr;
@@ -610,7 +610,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 		}
 
 		[SecuritySafeCritical]
-		internal static unsafe List<Node> shu(msclr.cci* root)
+		internal static unsafe List<Node> NodeListRoot_Get(msclr.cci* root)
 		{
 			IntPtr intPtr = new IntPtr(*(int*)root);
 			GCHandle gCHandle = (GCHandle)intPtr;
@@ -618,7 +618,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 		}
 
 		[SecuritySafeCritical]
-		internal static unsafe List<Node> shv(msclr.cci* root)
+		internal static unsafe List<Node> NodeListRoot_Dereference(msclr.cci* root)
 		{
 			IntPtr intPtr = new IntPtr(*(int*)root);
 			GCHandle gCHandle = (GCHandle)intPtr;
@@ -844,7 +844,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 		}
 
 		[SecuritySafeCritical]
-		internal static unsafe SceneWorlds sma(msclr.aic* root)
+		internal static unsafe SceneWorlds SceneWorldsRoot_Get(msclr.aic* root)
 		{
 			IntPtr value = new IntPtr(*(int*)root);
 			GCHandle gCHandle = (GCHandle)value;
@@ -852,7 +852,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 		}
 
 		[SecuritySafeCritical]
-		internal static unsafe IEnvironmentInfo smb(msclr.bvg* root)
+		internal static unsafe IEnvironmentInfo EnvironmentInfoRoot_Get(msclr.bvg* root)
 		{
 			IntPtr value = new IntPtr(*(int*)root);
 			GCHandle gCHandle = (GCHandle)value;

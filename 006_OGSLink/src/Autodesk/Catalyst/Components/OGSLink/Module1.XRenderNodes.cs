@@ -39,7 +39,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 
         unsafe internal static byte GetDepthLayer(XRenderNode* a)
         {
-            return mww((NodeRoot*)((byte*)a + 8)).Attributes.DepthLayer;
+            return TreeNodeRoot_Dereference((NodeRoot*)((byte*)a + 8)).Attributes.DepthLayer;
         }
 
         unsafe internal static OGS.Graphics.ARenderNode* GetRenderNode(XRenderNode* a)
@@ -56,7 +56,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             // The existing handle is retargeted rather than reallocated, so nothing needs freeing
             // here and the slot value stays valid.
             GCHandle hSthis = (GCHandle)new IntPtr(*(int*)((byte*)a + 4));
-            Renderer.Renderer renderer = myg(pRenderer);
+            Renderer.Renderer renderer = RendererRoot_Value(pRenderer);
             hSthis.Target = renderer;
         }
 
@@ -174,9 +174,9 @@ namespace Autodesk.Catalyst.Components.OGSLink
             NodeRoot* ptr2 = (NodeRoot*)((byte*)a + 8);
             // Nothing is torn down unless the node still has a managed counterpart, so calling
             // this a second time does nothing.
-            if (null != (object)mvu(ptr2))
+            if (null != (object)TreeNodeRoot_Value(ptr2))
             {
-                TreeNodeCache pCache = mww(ptr2).RendererCache as TreeNodeCache;
+                TreeNodeCache pCache = TreeNodeRoot_Dereference(ptr2).RendererCache as TreeNodeCache;
                 if (null != pCache)
                 {
                     // The cache is shut down before the reference to it is dropped. Clearing first
@@ -184,10 +184,10 @@ namespace Autodesk.Catalyst.Components.OGSLink
                     pCache.Shutdown();
                 }
 
-                mww(ptr2).RendererCache = null;
+                TreeNodeRoot_Dereference(ptr2).RendererCache = null;
                 // The node's link is cleared last, after the cache is gone, so the check above
                 // fails on any later call.
-                omh(ptr2, null);
+                TreeNodeRoot_Assign(ptr2, null);
             }
         }
 
@@ -211,7 +211,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 
         unsafe internal static byte GetDepthLayer(XRenderNode3d* a)
         {
-            return mww((NodeRoot*)((byte*)a + 8)).Attributes.DepthLayer;
+            return TreeNodeRoot_Dereference((NodeRoot*)((byte*)a + 8)).Attributes.DepthLayer;
         }
 
         unsafe internal static OGS.Graphics.ARenderNode* GetRenderNode(XRenderNode3d* a)
@@ -224,7 +224,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         {
             // Same 32-bit handle slot at offset 4 as the 2D node. The target is replaced in place.
             GCHandle hSthis = (GCHandle)new IntPtr(*(int*)((byte*)a + 4));
-            Renderer.Renderer renderer = myg(pRenderer);
+            Renderer.Renderer renderer = RendererRoot_Value(pRenderer);
             hSthis.Target = renderer;
         }
 
@@ -377,16 +377,16 @@ namespace Autodesk.Catalyst.Components.OGSLink
             AttributesRoot* previous = (AttributesRoot*)((byte*)a + 16);
             // With no attributes there is nothing to compare, so no reset happens and only the
             // base dirty handling runs.
-            if (null != (object)mww(node).Attributes)
+            if (null != (object)TreeNodeRoot_Dereference(node).Attributes)
             {
-                lineAppearanceAttribute = mww(node).Attributes.LineAppearanceAttribute;
+                lineAppearanceAttribute = TreeNodeRoot_Dereference(node).Attributes.LineAppearanceAttribute;
                 // Line appearance and colour blend are compared by reference, so only swapping in
                 // a different attribute object counts as a change. Editing an attribute in place
                 // does not count. Opacity is compared by value.
                 bool unchanged =
-                    ((object)lineAppearanceAttribute == (object)omg(previous).LineAppearanceAttribute) &&
-                    (mww(node).Attributes.Opacity == omg(previous).Opacity) &&
-                    ((object)mww(node).Attributes.ColorBlendAttribute == (object)omg(previous).ColorBlendAttribute);
+                    ((object)lineAppearanceAttribute == (object)AttributesRoot_Dereference(previous).LineAppearanceAttribute) &&
+                    (TreeNodeRoot_Dereference(node).Attributes.Opacity == AttributesRoot_Dereference(previous).Opacity) &&
+                    ((object)TreeNodeRoot_Dereference(node).Attributes.ColorBlendAttribute == (object)AttributesRoot_Dereference(previous).ColorBlendAttribute);
                 if (!unchanged)
                 {
                     // The call is made on the owning render node (208 bytes back) with 0, and only
@@ -452,13 +452,13 @@ namespace Autodesk.Catalyst.Components.OGSLink
             Display.Attributes.LineAppearanceAttribute lineAppearanceAttribute = null;
             NodeRoot* node = (NodeRoot*)((byte*)a + 8);
             AttributesRoot* previous = (AttributesRoot*)((byte*)a + 16);
-            if (null != (object)mww(node).Attributes)
+            if (null != (object)TreeNodeRoot_Dereference(node).Attributes)
             {
-                lineAppearanceAttribute = mww(node).Attributes.LineAppearanceAttribute;
+                lineAppearanceAttribute = TreeNodeRoot_Dereference(node).Attributes.LineAppearanceAttribute;
                 bool unchanged =
-                    ((object)lineAppearanceAttribute == (object)omg(previous).LineAppearanceAttribute) &&
-                    (mww(node).Attributes.Opacity == omg(previous).Opacity) &&
-                    ((object)mww(node).Attributes.ColorBlendAttribute == (object)omg(previous).ColorBlendAttribute);
+                    ((object)lineAppearanceAttribute == (object)AttributesRoot_Dereference(previous).LineAppearanceAttribute) &&
+                    (TreeNodeRoot_Dereference(node).Attributes.Opacity == AttributesRoot_Dereference(previous).Opacity) &&
+                    ((object)TreeNodeRoot_Dereference(node).Attributes.ColorBlendAttribute == (object)AttributesRoot_Dereference(previous).ColorBlendAttribute);
                 if (!unchanged)
                 {
                     thz((OGS.Graphics.ARenderNode*)((byte*)(a)-208), 0);
@@ -517,13 +517,13 @@ namespace Autodesk.Catalyst.Components.OGSLink
             Display.Attributes.LineAppearanceAttribute lineAppearanceAttribute = null;
             NodeRoot* node = (NodeRoot*)((byte*)a + 8);
             AttributesRoot* previous = (AttributesRoot*)((byte*)a + 16);
-            if (null != (object)mww(node).Attributes)
+            if (null != (object)TreeNodeRoot_Dereference(node).Attributes)
             {
-                lineAppearanceAttribute = mww(node).Attributes.LineAppearanceAttribute;
+                lineAppearanceAttribute = TreeNodeRoot_Dereference(node).Attributes.LineAppearanceAttribute;
                 bool unchanged =
-                    ((object)lineAppearanceAttribute == (object)omg(previous).LineAppearanceAttribute) &&
-                    (mww(node).Attributes.Opacity == omg(previous).Opacity) &&
-                    ((object)mww(node).Attributes.ColorBlendAttribute == (object)omg(previous).ColorBlendAttribute);
+                    ((object)lineAppearanceAttribute == (object)AttributesRoot_Dereference(previous).LineAppearanceAttribute) &&
+                    (TreeNodeRoot_Dereference(node).Attributes.Opacity == AttributesRoot_Dereference(previous).Opacity) &&
+                    ((object)TreeNodeRoot_Dereference(node).Attributes.ColorBlendAttribute == (object)AttributesRoot_Dereference(previous).ColorBlendAttribute);
                 if (!unchanged)
                 {
                     thz((OGS.Graphics.ARenderNode*)((byte*)(a)-208), 0);
@@ -583,13 +583,13 @@ namespace Autodesk.Catalyst.Components.OGSLink
             Display.Attributes.LineAppearanceAttribute lineAppearanceAttribute = null;
             NodeRoot* node = (NodeRoot*)((byte*)a + 8);
             AttributesRoot* previous = (AttributesRoot*)((byte*)a + 16);
-            if (null != (object)mww(node).Attributes)
+            if (null != (object)TreeNodeRoot_Dereference(node).Attributes)
             {
-                lineAppearanceAttribute = mww(node).Attributes.LineAppearanceAttribute;
+                lineAppearanceAttribute = TreeNodeRoot_Dereference(node).Attributes.LineAppearanceAttribute;
                 bool unchanged =
-                    ((object)lineAppearanceAttribute == (object)omg(previous).LineAppearanceAttribute) &&
-                    (mww(node).Attributes.Opacity == omg(previous).Opacity) &&
-                    ((object)mww(node).Attributes.ColorBlendAttribute == (object)omg(previous).ColorBlendAttribute);
+                    ((object)lineAppearanceAttribute == (object)AttributesRoot_Dereference(previous).LineAppearanceAttribute) &&
+                    (TreeNodeRoot_Dereference(node).Attributes.Opacity == AttributesRoot_Dereference(previous).Opacity) &&
+                    ((object)TreeNodeRoot_Dereference(node).Attributes.ColorBlendAttribute == (object)AttributesRoot_Dereference(previous).ColorBlendAttribute);
                 if (!unchanged)
                 {
                     thz((OGS.Graphics.ARenderNode*)((byte*)(a)-208), 0);
@@ -648,13 +648,13 @@ namespace Autodesk.Catalyst.Components.OGSLink
             Display.Attributes.LineAppearanceAttribute lineAppearanceAttribute = null;
             NodeRoot* node = (NodeRoot*)((byte*)a + 8);
             AttributesRoot* previous = (AttributesRoot*)((byte*)a + 16);
-            if (null != (object)mww(node).Attributes)
+            if (null != (object)TreeNodeRoot_Dereference(node).Attributes)
             {
-                lineAppearanceAttribute = mww(node).Attributes.LineAppearanceAttribute;
+                lineAppearanceAttribute = TreeNodeRoot_Dereference(node).Attributes.LineAppearanceAttribute;
                 bool unchanged =
-                    ((object)lineAppearanceAttribute == (object)omg(previous).LineAppearanceAttribute) &&
-                    (mww(node).Attributes.Opacity == omg(previous).Opacity) &&
-                    ((object)mww(node).Attributes.ColorBlendAttribute == (object)omg(previous).ColorBlendAttribute);
+                    ((object)lineAppearanceAttribute == (object)AttributesRoot_Dereference(previous).LineAppearanceAttribute) &&
+                    (TreeNodeRoot_Dereference(node).Attributes.Opacity == AttributesRoot_Dereference(previous).Opacity) &&
+                    ((object)TreeNodeRoot_Dereference(node).Attributes.ColorBlendAttribute == (object)AttributesRoot_Dereference(previous).ColorBlendAttribute);
                 if (!unchanged)
                 {
                     thz((OGS.Graphics.ARenderNode*)((byte*)(a)-208), 0);
@@ -713,13 +713,13 @@ namespace Autodesk.Catalyst.Components.OGSLink
             Display.Attributes.LineAppearanceAttribute lineAppearanceAttribute = null;
             NodeRoot* node = (NodeRoot*)((byte*)a + 8);
             AttributesRoot* previous = (AttributesRoot*)((byte*)a + 16);
-            if (null != (object)mww(node).Attributes)
+            if (null != (object)TreeNodeRoot_Dereference(node).Attributes)
             {
-                lineAppearanceAttribute = mww(node).Attributes.LineAppearanceAttribute;
+                lineAppearanceAttribute = TreeNodeRoot_Dereference(node).Attributes.LineAppearanceAttribute;
                 bool unchanged =
-                    ((object)lineAppearanceAttribute == (object)omg(previous).LineAppearanceAttribute) &&
-                    (mww(node).Attributes.Opacity == omg(previous).Opacity) &&
-                    ((object)mww(node).Attributes.ColorBlendAttribute == (object)omg(previous).ColorBlendAttribute);
+                    ((object)lineAppearanceAttribute == (object)AttributesRoot_Dereference(previous).LineAppearanceAttribute) &&
+                    (TreeNodeRoot_Dereference(node).Attributes.Opacity == AttributesRoot_Dereference(previous).Opacity) &&
+                    ((object)TreeNodeRoot_Dereference(node).Attributes.ColorBlendAttribute == (object)AttributesRoot_Dereference(previous).ColorBlendAttribute);
                 if (!unchanged)
                 {
                     thz((OGS.Graphics.ARenderNode*)((byte*)(a)-208), 0);

@@ -327,7 +327,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         /// </summary>
         [DebuggerStepThrough]
         [SecuritySafeCritical]
-        internal static unsafe msclr.aaw* ntb(msclr.aaw* self)
+        internal static unsafe msclr.aaw* AttributeVisitorListRoot_Construct(msclr.aaw* self)
         {
             System.IntPtr intPtr = (nint)System.Runtime.InteropServices.GCHandle.Alloc((Object)null);
 
@@ -341,7 +341,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         /// </summary>
         [DebuggerStepThrough]
         [SecurityCritical]
-        internal static unsafe void ntc(msclr.aaw* self)
+        internal static unsafe void AttributeVisitorListRoot_Destroy(msclr.aaw* self)
         {
             nint cPtr = new System.IntPtr(*(int *)self);
             System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)cPtr;
@@ -352,11 +352,11 @@ namespace Autodesk.Catalyst.Components.OGSLink
 
         /// <summary>
         /// Points the existing handle at the list without allocating a new one. The handle must
-        /// already exist, for example from ntb.
+        /// already exist, for example from AttributeVisitorListRoot_Construct.
         /// </summary>
         [SecurityCritical]
         [DebuggerStepThrough]
-        internal static unsafe msclr.aaw* ntd(msclr.aaw* self, List<Autodesk.Catalyst.Components.OGSLink.AttributeVisitor> t)
+        internal static unsafe msclr.aaw* AttributeVisitorListRoot_Assign(msclr.aaw* self, List<Autodesk.Catalyst.Components.OGSLink.AttributeVisitor> t)
         {
             nint cPtr = new System.IntPtr(*(int *)self);
             System.Runtime.InteropServices.GCHandle tHandle = (System.Runtime.InteropServices.GCHandle)cPtr;
@@ -369,7 +369,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         /// Allocates a normal (non-pinned) handle so that native code keeps the managed object
         /// alive. It must later be released with the matching free routine.
         /// </summary>
-        internal static unsafe msclr.agj* npv(msclr.agj* self, Autodesk.Catalyst.Components.Display.Attributes.ShaderAttribute t)
+        internal static unsafe msclr.agj* ShaderAttributeRoot_Construct(msclr.agj* self, Autodesk.Catalyst.Components.Display.Attributes.ShaderAttribute t)
         {
             System.IntPtr intPtr = (nint)System.Runtime.InteropServices.GCHandle.Alloc(t);
 
@@ -379,7 +379,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 
         [DebuggerStepThrough]
         [SecurityCritical]
-        internal static unsafe void nte(msclr.agj* self)
+        internal static unsafe void ShaderAttributeRoot_Destroy(msclr.agj* self)
         {
             nint cPtr = new System.IntPtr(*(int *)self);
             System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)cPtr;
@@ -390,7 +390,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 
         [DebuggerStepThrough]
         [SecurityCritical]
-        internal static unsafe void ntf(msclr.aha* self)
+        internal static unsafe void PreSelectHighlightSortRoot_Destroy(msclr.aha* self)
         {
             nint cPtr = new System.IntPtr(*(int *)self);
             System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)cPtr;
@@ -401,7 +401,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 
         [SecurityCritical]
         [DebuggerStepThrough]
-        internal static unsafe void ntg(msclr.ahb* self)
+        internal static unsafe void PreSelectHighlightSortListRoot_Destroy(msclr.ahb* self)
         {
             nint cPtr = new System.IntPtr(*(int *)self);
             System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)cPtr;
@@ -448,7 +448,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         /// therefore owns its own handle and must free it separately.
         /// </summary>
         [SpecialName]
-        internal static unsafe msclr.aic* ntl(msclr.aic* self, msclr.aic* r)
+        internal static unsafe msclr.aic* SceneWorldsRoot_Construct(msclr.aic* self, msclr.aic* r)
         {
             nint cPtr = new System.IntPtr(*(int *)r);
             System.IntPtr intPtr;
@@ -572,7 +572,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 
         internal static unsafe void nww(Autodesk.Catalyst.Components.OGSLink.AutoCamRenderer* self, Autodesk.Catalyst.Components.OGSLink.Renderer.Renderer r)
         {
-            myf((msclr.gm*)((nint)self + 304), r);
+            RendererRoot_Assign((msclr.gm*)((nint)self + 304), r);
         }
 
         internal static unsafe void nxg(std.fi* self)
@@ -820,7 +820,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 
         [SecurityCritical]
         [DebuggerStepThrough]
-        internal static unsafe msclr.gm* myf(msclr.gm* self, Autodesk.Catalyst.Components.OGSLink.Renderer.Renderer t)
+        internal static unsafe msclr.gm* RendererRoot_Assign(msclr.gm* self, Autodesk.Catalyst.Components.OGSLink.Renderer.Renderer t)
         {
             nint cPtr = new System.IntPtr(*(int *)self);
             System.Runtime.InteropServices.GCHandle tHandle = (System.Runtime.InteropServices.GCHandle)cPtr;
@@ -829,7 +829,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             return self;
         }
 
-        internal static unsafe msclr.gr* nya(msclr.gr* self, Autodesk.Catalyst.Components.Display.Scene.Scene t)
+        internal static unsafe msclr.gr* SceneRoot_Construct(msclr.gr* self, Autodesk.Catalyst.Components.Display.Scene.Scene t)
         {
             System.IntPtr intPtr = (nint)System.Runtime.InteropServices.GCHandle.Alloc(t);
 
@@ -839,7 +839,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 
         [DebuggerStepThrough]
         [SecurityCritical]
-        internal static unsafe void nyb(msclr.gr* self)
+        internal static unsafe void SceneRoot_Destroy(msclr.gr* self)
         {
             nint cPtr = new System.IntPtr(*(int *)self);
             System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)cPtr;
@@ -848,7 +848,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             *(int *)self = 0;
         }
 
-        internal static unsafe msclr.us* nyc(msclr.us* self, Autodesk.Catalyst.Components.OGSLink.BackgroundVisitor t)
+        internal static unsafe msclr.us* BackgroundVisitorRoot_Construct(msclr.us* self, Autodesk.Catalyst.Components.OGSLink.BackgroundVisitor t)
         {
             System.IntPtr intPtr = (nint)System.Runtime.InteropServices.GCHandle.Alloc(t);
 
@@ -962,7 +962,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             fcn = svs();
         }
 
-        internal static unsafe msclr.aam* nks(msclr.aam* self, Autodesk.Catalyst.Components.Interfaces.Display.IScalable2DTarget t)
+        internal static unsafe msclr.aam* CreateScalable2DTargetRoot(msclr.aam* self, Autodesk.Catalyst.Components.Interfaces.Display.IScalable2DTarget t)
         {
             System.IntPtr intPtr = (nint)System.Runtime.InteropServices.GCHandle.Alloc(t);
 
@@ -1116,7 +1116,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         }
 
         [SecuritySafeCritical]
-        internal static unsafe Autodesk.Catalyst.Components.Display.Scene.Scene nzz(msclr.gr* self)
+        internal static unsafe Autodesk.Catalyst.Components.Display.Scene.Scene SceneRoot_Get(msclr.gr* self)
         {
             nint cPtr = new System.IntPtr(*(int *)self);
             System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)cPtr;
@@ -1124,7 +1124,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             return (Autodesk.Catalyst.Components.Display.Scene.Scene)handle.Target;
         }
 
-        internal static unsafe msclr.gu* mvy(msclr.gu* self, Autodesk.Catalyst.Components.Display.Scene.Resolve.TreeNode t)
+        internal static unsafe msclr.gu* TreeNodeRoot_Construct(msclr.gu* self, Autodesk.Catalyst.Components.Display.Scene.Resolve.TreeNode t)
         {
             System.IntPtr intPtr = (nint)System.Runtime.InteropServices.GCHandle.Alloc(t);
 
@@ -1132,7 +1132,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             return self;
         }
 
-        internal static unsafe msclr.il* oaa(msclr.il* self, Autodesk.Catalyst.Components.OGSLink.INodeContainer t)
+        internal static unsafe msclr.il* NodeContainerRoot_Construct(msclr.il* self, Autodesk.Catalyst.Components.OGSLink.INodeContainer t)
         {
             System.IntPtr intPtr = (nint)System.Runtime.InteropServices.GCHandle.Alloc(t);
 
@@ -1142,7 +1142,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 
         [SecurityCritical]
         [DebuggerStepThrough]
-        internal static unsafe void oab(msclr.il* self)
+        internal static unsafe void NodeContainerRoot_Destroy(msclr.il* self)
         {
             nint cPtr = new System.IntPtr(*(int *)self);
             System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)cPtr;
@@ -1152,7 +1152,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         }
 
         [SecuritySafeCritical]
-        internal static unsafe Autodesk.Catalyst.Components.OGSLink.INodeContainer oac(msclr.il* self)
+        internal static unsafe Autodesk.Catalyst.Components.OGSLink.INodeContainer NodeContainerRoot_Get(msclr.il* self)
         {
             nint cPtr = new System.IntPtr(*(int *)self);
             System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)cPtr;
@@ -1160,7 +1160,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             return (Autodesk.Catalyst.Components.OGSLink.INodeContainer)handle.Target;
         }
 
-        internal static unsafe msclr.gv* nez(msclr.gv* self, Autodesk.Catalyst.Components.OGSLink.MultiPassesClipped t)
+        internal static unsafe msclr.gv* MultiPassesClippedRoot_Construct(msclr.gv* self, Autodesk.Catalyst.Components.OGSLink.MultiPassesClipped t)
         {
             System.IntPtr intPtr = (nint)System.Runtime.InteropServices.GCHandle.Alloc(t);
 
@@ -1170,7 +1170,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 
         [DebuggerStepThrough]
         [SecurityCritical]
-        internal static unsafe void oad(msclr.gv* self)
+        internal static unsafe void MultiPassesClippedRoot_Destroy(msclr.gv* self)
         {
             nint cPtr = new System.IntPtr(*(int *)self);
             System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)cPtr;
@@ -1196,17 +1196,17 @@ namespace Autodesk.Catalyst.Components.OGSLink
         {
             Autodesk.Catalyst.Components.OGSLink.fk* treeNodeRef = (Autodesk.Catalyst.Components.OGSLink.fk*)((nint)self + 8);
 
-            if (null != mvu((msclr.gu*)treeNodeRef))
+            if (null != TreeNodeRoot_Value((msclr.gu*)treeNodeRef))
             {
-                var treeNodeCache = mww((msclr.gu*)treeNodeRef).RendererCache as Autodesk.Catalyst.Components.OGSLink.TreeNodeCache;
+                var treeNodeCache = TreeNodeRoot_Dereference((msclr.gu*)treeNodeRef).RendererCache as Autodesk.Catalyst.Components.OGSLink.TreeNodeCache;
 
                 if (null != treeNodeCache)
                 {
                     treeNodeCache.Shutdown();
                 }
 
-                mww((msclr.gu*)treeNodeRef).RendererCache = (Autodesk.Catalyst.Components.Display.Scene.Resolve.ITreeNodeCache)null;
-                omh((msclr.gu*)treeNodeRef, null);
+                TreeNodeRoot_Dereference((msclr.gu*)treeNodeRef).RendererCache = (Autodesk.Catalyst.Components.Display.Scene.Resolve.ITreeNodeCache)null;
+                TreeNodeRoot_Assign((msclr.gu*)treeNodeRef, null);
             }
         }
 
@@ -1244,7 +1244,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 
         internal static unsafe byte oan(Autodesk.Catalyst.Components.OGSLink.fk* self)
         {
-            return mww((msclr.gu*)((nint)self + 8)).Attributes.DepthLayer;
+            return TreeNodeRoot_Dereference((msclr.gu*)((nint)self + 8)).Attributes.DepthLayer;
         }
 
         /// <summary>
@@ -1262,7 +1262,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         /// </summary>
         internal static unsafe void oar(Autodesk.Catalyst.Components.OGSLink.fk* self, msclr.gm* pRenderer)
         {
-            Autodesk.Catalyst.Components.OGSLink.Renderer.Renderer r = myg(pRenderer);
+            Autodesk.Catalyst.Components.OGSLink.Renderer.Renderer r = RendererRoot_Value(pRenderer);
 
             nint cPtr = new System.IntPtr(*(int *)((nint)self + 4));
             System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)cPtr;

@@ -44,7 +44,7 @@ namespace Autodesk.Catalyst.Components.OGSLink.Renderer
         /// </summary>
         internal static unsafe void _HandleDeviceLost(void* pData, OGS.Devices.AVirtualDevice* pDevice)
         {
-            Renderer renderer = global::Module1.myh((msclr.gm*)pData);
+            Renderer renderer = global::Module1.RendererRoot_Dereference((msclr.gm*)pData);
             if (null != renderer)
             {
                 renderer.kDeviceGeneration++;
