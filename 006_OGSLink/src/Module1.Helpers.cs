@@ -106,11 +106,11 @@ internal unsafe partial class Module1
     }
 
     /// <summary>
-    /// The attributes a bucket key holds, the same slot muv reads.
+    /// The attributes a bucket key holds, the same slot CatalystBucketKey_GetAttributes reads.
     /// </summary>
     internal static Attributes GetBucketKeyAttributes(CatalystBucketKey* key)
     {
-        return muv(key);
+        return CatalystBucketKey_GetAttributes(key);
     }
 
     /// <summary>
@@ -123,7 +123,7 @@ internal unsafe partial class Module1
         AttributesRoot_Construct(&self->m_attributes, attributes);
         OcclusionGroupRoot_Construct(&self->m_occlusion, occlusion);
         DepthPriorityRoot_Construct(&self->m_depthPriority, depthPriority);
-        muy(self, geoType);
+        CatalystBucketKey_GeometryType(self, geoType);
         return self;
     }
 
@@ -153,7 +153,7 @@ internal unsafe partial class Module1
 
     /// <summary>
     /// Constructs the scene stage in place: the renderer's handle at 184 holds the renderer the
-    /// stage draws through, and the display list's handle at 188 starts empty until nxr hands it
+    /// stage draws through, and the display list's handle at 188 starts empty until CatalystSceneStage_SetDisplayList hands it
     /// the frame's list.
     /// </summary>
     internal static CatalystSceneStage* CatalystSceneStage_Construct(CatalystSceneStage* self, Autodesk.Catalyst.Components.OGSLink.Renderer.Renderer renderer)

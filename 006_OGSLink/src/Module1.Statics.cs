@@ -4,10 +4,10 @@ using OGS.Objects;
 internal unsafe partial class Module1
 {
     // Interface and type ids, compared by address.
-    internal static UString* cgz;
-    internal static UString* cjk;
-    internal static UString* cly;
-    internal static UString* cqf;
+    internal static UString* aggregateWorldInterfaceId;
+    internal static UString* catalystBucketKeyInterfaceId;
+    internal static UString* lodConsolidatedWorldInterfaceId;
+    internal static UString* stageRendererInterfaceId;
     internal static UString* dew;
     internal static UString* dey;
     internal static UString* dvj;
@@ -28,14 +28,14 @@ internal unsafe partial class Module1
     internal static UString* s_renderNodeInterfaceId;
 
     // The native names the lazily made ids above are built from.
-    internal static sbyte* cjn;
-    internal static sbyte* clz;
+    internal static sbyte* catalystBucketKeyInterfaceName;
+    internal static sbyte* lodConsolidatedWorldInterfaceName;
 
     // Class ids of the native classes.
-    internal static int chd;
-    internal static int ckg;
-    internal static int cmk;
-    internal static int cqm;
+    internal static int aggregateWorldClassId;
+    internal static int catalystBucketKeyClassId;
+    internal static int lodConsolidatedWorldClassId;
+    internal static int stageRendererClassId;
     internal static int dxu;
     internal static int eie;
     internal static int NodeCapPairClass;
@@ -43,7 +43,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// The change types the consolidated world takes notice of.
     /// </summary>
-    internal static uint cmb;
+    internal static uint relevantChangeTypes;
 
     // Shader agent ids.
     internal static UString ambientOcclusionShaderAgentId;

@@ -6,15 +6,15 @@ using System.Security;
 
 internal unsafe partial class Module1
 {
-    internal static int msp(Autodesk.Catalyst.Components.OGSLink.AggregateWorld* self)
+    internal static int AggregateWorld_ClassId(Autodesk.Catalyst.Components.OGSLink.AggregateWorld* self)
     {
-        return chd;
+        return aggregateWorldClassId;
     }
 
-    internal static void* msq(Autodesk.Catalyst.Components.OGSLink.AggregateWorld* self, OGS.Objects.UString* interfaceID)
+    internal static void* AggregateWorld_QueryInterface(Autodesk.Catalyst.Components.OGSLink.AggregateWorld* self, OGS.Objects.UString* interfaceID)
     {
         // Interface ids are compared by pointer, so only the exact cached string instance matches.
-        if (interfaceID == cgz)
+        if (interfaceID == aggregateWorldInterfaceId)
         {
             // For its own interface id this returns the address 8 bytes before self, not self.
             // Callers asking for this id get that adjusted pointer. Any other id falls through to
@@ -22,16 +22,16 @@ internal unsafe partial class Module1
             return (void*)((nint)self - 8);
         }
 
-        return suh((OGS.Objects.IWorld*)self, interfaceID);
+        return World_QueryInterface((OGS.Objects.IWorld*)self, interfaceID);
     }
 
-    internal static OGS.Objects.UString* msr(Autodesk.Catalyst.Components.OGSLink.AggregateWorld* self)
+    internal static OGS.Objects.UString* AggregateWorld_GetInterfaceId(Autodesk.Catalyst.Components.OGSLink.AggregateWorld* self)
     {
-        return cgz;
+        return aggregateWorldInterfaceId;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool mss(Autodesk.Catalyst.Components.OGSLink.AggregateWorld* self, OGS.Objects.ISpatialNode* node)
+    internal static bool AggregateWorld_InsertNode(Autodesk.Catalyst.Components.OGSLink.AggregateWorld* self, OGS.Objects.ISpatialNode* node)
     {
         // Node insertion is not supported by this world and always reports failure.
         return false;
@@ -82,7 +82,7 @@ internal unsafe partial class Module1
     /// Both counters are reset before the reference point is copied in, so the iterator starts from
     /// the beginning.
     /// </summary>
-    internal static void mtd(Autodesk.Catalyst.Components.OGSLink.AggregateWorldIterator* self, OGS.ak* refPoint)
+    internal static void AggregateWorldIterator_Reset(Autodesk.Catalyst.Components.OGSLink.AggregateWorldIterator* self, OGS.ak* refPoint)
     {
         *(int*)((nint)self + 12) = 0;
         *(int*)((nint)self + 4) = 0;
@@ -94,7 +94,7 @@ internal unsafe partial class Module1
         stq((OGS.Objects.am*)((nint)self + 20));
     }
 
-    internal static OGS.Objects.IWorldIterator* mtj(Autodesk.Catalyst.Components.OGSLink.AggregateWorld* self, OGS.Objects.ESceneFilter filter)
+    internal static OGS.Objects.IWorldIterator* AggregateWorld_CreateIterator(Autodesk.Catalyst.Components.OGSLink.AggregateWorld* self, OGS.Objects.ESceneFilter filter)
     {
         // The 32-byte block is freed in the finally only if construction did not finish. A
         // constructor exception therefore cannot leak it, and a finished iterator is never freed
@@ -108,7 +108,7 @@ internal unsafe partial class Module1
             // throwing.
             if (iterator != null)
             {
-                result = mtc(iterator, (OGS.Objects.aj*)((nint)self + 12), filter);
+                result = AggregateWorldIterator_Construct(iterator, (OGS.Objects.aj*)((nint)self + 12), filter);
             }
             else
             {
@@ -152,9 +152,9 @@ internal unsafe partial class Module1
         return self;
     }
 
-    internal static int mtu(Autodesk.Catalyst.Components.OGSLink.CatalystBucketKey* self)
+    internal static int CatalystBucketKey_ClassId(Autodesk.Catalyst.Components.OGSLink.CatalystBucketKey* self)
     {
-        return ckg;
+        return catalystBucketKeyClassId;
     }
 
     internal static void mtv()
@@ -185,7 +185,7 @@ internal unsafe partial class Module1
     /// The leading byte is copied directly. The two fields at offsets 4 and 8 go through sut so
     /// that each is assigned by its own routine rather than byte-copied.
     /// </summary>
-    internal static Autodesk.Catalyst.Components.OGSLink.RenderContext.LayerData* mud(Autodesk.Catalyst.Components.OGSLink.RenderContext.LayerData* self, Autodesk.Catalyst.Components.OGSLink.RenderContext.LayerData* other)
+    internal static Autodesk.Catalyst.Components.OGSLink.RenderContext.LayerData* LayerData_Assign(Autodesk.Catalyst.Components.OGSLink.RenderContext.LayerData* self, Autodesk.Catalyst.Components.OGSLink.RenderContext.LayerData* other)
     {
         *(byte*)self = *(byte*)other;
         sut((OGS.Objects.gq*)((nint)self + 4), (OGS.Objects.gq*)((nint)other + 4));
@@ -231,43 +231,43 @@ internal unsafe partial class Module1
     {
     }
 
-    internal static OGS.Objects.UString* mul()
+    internal static OGS.Objects.UString* CatalystBucketKey_StaticInterfaceId()
     {
-        if (cjk == null)
+        if (catalystBucketKeyInterfaceId == null)
         {
-            cjk = suf(svl(cjn, 0));
+            catalystBucketKeyInterfaceId = suf(svl(catalystBucketKeyInterfaceName, 0));
         }
 
-        return cjk;
+        return catalystBucketKeyInterfaceId;
     }
 
-    internal static void* mum(Autodesk.Catalyst.Components.OGSLink.CatalystBucketKey* self, OGS.Objects.UString* interfaceID)
+    internal static void* CatalystBucketKey_QueryInterface(Autodesk.Catalyst.Components.OGSLink.CatalystBucketKey* self, OGS.Objects.UString* interfaceID)
     {
         // The id string is created on first use and cached. Every later call compares against that
         // same instance.
-        if (cjk == null)
+        if (catalystBucketKeyInterfaceId == null)
         {
-            cjk = suf(svl(cjn, 0));
+            catalystBucketKeyInterfaceId = suf(svl(catalystBucketKeyInterfaceName, 0));
         }
 
-        if (interfaceID == cjk)
+        if (interfaceID == catalystBucketKeyInterfaceId)
         {
             // For this key's own id the pointer is moved back 4 bytes. Other ids go to the base
             // bucket key lookup.
             return (void*)((nint)self - 4);
         }
 
-        return svk((OGS.Graphics.BaseBucketKey*)self, interfaceID);
+        return BaseBucketKey_QueryInterface((OGS.Graphics.BaseBucketKey*)self, interfaceID);
     }
 
-    internal static OGS.Objects.UString* mun(Autodesk.Catalyst.Components.OGSLink.CatalystBucketKey* self)
+    internal static OGS.Objects.UString* CatalystBucketKey_GetInterfaceId(Autodesk.Catalyst.Components.OGSLink.CatalystBucketKey* self)
     {
-        if (cjk == null)
+        if (catalystBucketKeyInterfaceId == null)
         {
-            cjk = suf(svl(cjn, 0));
+            catalystBucketKeyInterfaceId = suf(svl(catalystBucketKeyInterfaceName, 0));
         }
 
-        return cjk;
+        return catalystBucketKeyInterfaceId;
     }
 
     /// <summary>
@@ -275,54 +275,54 @@ internal unsafe partial class Module1
     /// group if present, then the geometry type. A key without attributes hashes like a plain base
     /// key, so the geometry type is not mixed in either.
     /// </summary>
-    internal static uint muu(Autodesk.Catalyst.Components.OGSLink.CatalystBucketKey* self)
+    internal static uint CatalystBucketKey_GetHash(Autodesk.Catalyst.Components.OGSLink.CatalystBucketKey* self)
     {
         uint hash;
         Autodesk.Catalyst.Components.OGSLink.CatalystBucketKey* occlusionSlot;
         Autodesk.Catalyst.Components.OGSLink.CatalystBucketKey* attributesSlot = (Autodesk.Catalyst.Components.OGSLink.CatalystBucketKey*)((nint)self + 56);
         if (null == (object)AttributesRoot_Get((msclr.fz*)attributesSlot))
         {
-            return svf((OGS.Graphics.BaseBucketKey*)self);
+            return BaseBucketKey_GetHash((OGS.Graphics.BaseBucketKey*)self);
         }
 
         Autodesk.Catalyst.Components.Display.Attributes.OcclusionGroupAttribute occlusion;
         Autodesk.Catalyst.Components.Display.Attributes.Attributes attributes = AttributesRoot_Get((msclr.fz*)attributesSlot);
-        hash = sve(svf((OGS.Graphics.BaseBucketKey*)self), (uint)(((Autodesk.Catalyst.Components.Interfaces.Storage.StorageObject)attributes).GetHashCode()));
+        hash = HashCombine(BaseBucketKey_GetHash((OGS.Graphics.BaseBucketKey*)self), (uint)(((Autodesk.Catalyst.Components.Interfaces.Storage.StorageObject)attributes).GetHashCode()));
         occlusionSlot = (Autodesk.Catalyst.Components.OGSLink.CatalystBucketKey*)((nint)self + 60);
         // The occlusion group is optional; when its slot targets null, the hash skips straight to
         // the geometry type.
         if (null != (object)OcclusionGroupRoot_Get((msclr.ga*)occlusionSlot))
         {
             occlusion = OcclusionGroupRoot_Get((msclr.ga*)occlusionSlot);
-            hash = sve(hash, (uint)(((Autodesk.Catalyst.Components.Interfaces.Storage.StorageObject)occlusion).GetHashCode()));
+            hash = HashCombine(hash, (uint)(((Autodesk.Catalyst.Components.Interfaces.Storage.StorageObject)occlusion).GetHashCode()));
         }
 
         // The geometry type stored at offset 72 always goes in last. Two keys that differ only in
         // geometry type therefore hash differently.
-        return sve(hash, (uint)(*(int*)((nint)self + 72)));
+        return HashCombine(hash, (uint)(*(int*)((nint)self + 72)));
     }
 
-    internal static Autodesk.Catalyst.Components.Display.Attributes.Attributes muv(Autodesk.Catalyst.Components.OGSLink.CatalystBucketKey* self)
+    internal static Autodesk.Catalyst.Components.Display.Attributes.Attributes CatalystBucketKey_GetAttributes(Autodesk.Catalyst.Components.OGSLink.CatalystBucketKey* self)
     {
         return AttributesRoot_Get((msclr.fz*)((nint)self + 56));
     }
 
-    internal static Autodesk.Catalyst.Components.Display.Attributes.OcclusionGroupAttribute muw(Autodesk.Catalyst.Components.OGSLink.CatalystBucketKey* self)
+    internal static Autodesk.Catalyst.Components.Display.Attributes.OcclusionGroupAttribute CatalystBucketKey_GetOcclusionGroup(Autodesk.Catalyst.Components.OGSLink.CatalystBucketKey* self)
     {
         return OcclusionGroupRoot_Get((msclr.ga*)((nint)self + 60));
     }
 
-    internal static Autodesk.Catalyst.Components.Display.Attributes.DepthPriorityAttribute mux(Autodesk.Catalyst.Components.OGSLink.CatalystBucketKey* self)
+    internal static Autodesk.Catalyst.Components.Display.Attributes.DepthPriorityAttribute CatalystBucketKey_GetDepthPriority(Autodesk.Catalyst.Components.OGSLink.CatalystBucketKey* self)
     {
         return DepthPriorityRoot_Get((msclr.gb*)((nint)self + 64));
     }
 
-    internal static Autodesk.Catalyst.Components.OGSLink.EGeometryType muy(Autodesk.Catalyst.Components.OGSLink.CatalystBucketKey* self)
+    internal static Autodesk.Catalyst.Components.OGSLink.EGeometryType CatalystBucketKey_GeometryType(Autodesk.Catalyst.Components.OGSLink.CatalystBucketKey* self)
     {
         return (Autodesk.Catalyst.Components.OGSLink.EGeometryType)(*(int*)((nint)self + 72));
     }
 
-    internal static void muy(Autodesk.Catalyst.Components.OGSLink.CatalystBucketKey* self, Autodesk.Catalyst.Components.OGSLink.EGeometryType geoType)
+    internal static void CatalystBucketKey_GeometryType(Autodesk.Catalyst.Components.OGSLink.CatalystBucketKey* self, Autodesk.Catalyst.Components.OGSLink.EGeometryType geoType)
     {
         *(int*)((nint)self + 72) = (int)geoType;
     }
@@ -332,7 +332,7 @@ internal unsafe partial class Module1
     /// occlusion type and the group id must match.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool muz(Autodesk.Catalyst.Components.Display.Attributes.OcclusionGroupAttribute left, Autodesk.Catalyst.Components.Display.Attributes.OcclusionGroupAttribute right)
+    internal static bool OcclusionGroupsEqual(Autodesk.Catalyst.Components.Display.Attributes.OcclusionGroupAttribute left, Autodesk.Catalyst.Components.Display.Attributes.OcclusionGroupAttribute right)
     {
         if ((object)left == (object)right)
         {
@@ -642,9 +642,9 @@ internal unsafe partial class Module1
         return self;
     }
 
-    internal static int mwg(Autodesk.Catalyst.Components.OGSLink.CatalystLODConsolidatedWorld* self)
+    internal static int CatalystLODConsolidatedWorld_ClassId(Autodesk.Catalyst.Components.OGSLink.CatalystLODConsolidatedWorld* self)
     {
-        return cmk;
+        return lodConsolidatedWorldClassId;
     }
 
     internal static void mwh()
@@ -658,48 +658,48 @@ internal unsafe partial class Module1
     }
 
     /// <summary>
-    /// A change type is relevant if it shares any bit with cmb. For example, with cmb 0x5, 0x4
+    /// A change type is relevant if it shares any bit with relevantChangeTypes. For example, with relevantChangeTypes 0x5, 0x4
     /// gives true and 0x2 gives false.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool mwl(uint changeType)
+    internal static bool IsRelevantChange(uint changeType)
     {
-        return 0u != (cmb & changeType);
+        return 0u != (relevantChangeTypes & changeType);
     }
 
-    internal static OGS.Objects.UString* mwn()
+    internal static OGS.Objects.UString* CatalystLODConsolidatedWorld_StaticInterfaceId()
     {
-        if (cly == null)
+        if (lodConsolidatedWorldInterfaceId == null)
         {
-            cly = suf(svl(clz, 0));
+            lodConsolidatedWorldInterfaceId = suf(svl(lodConsolidatedWorldInterfaceName, 0));
         }
 
-        return cly;
+        return lodConsolidatedWorldInterfaceId;
     }
 
-    internal static void* mwo(Autodesk.Catalyst.Components.OGSLink.CatalystLODConsolidatedWorld* self, OGS.Objects.UString* interfaceID)
+    internal static void* CatalystLODConsolidatedWorld_QueryInterface(Autodesk.Catalyst.Components.OGSLink.CatalystLODConsolidatedWorld* self, OGS.Objects.UString* interfaceID)
     {
-        if (cly == null)
+        if (lodConsolidatedWorldInterfaceId == null)
         {
-            cly = suf(svl(clz, 0));
+            lodConsolidatedWorldInterfaceId = suf(svl(lodConsolidatedWorldInterfaceName, 0));
         }
 
-        if (interfaceID == cly)
+        if (interfaceID == lodConsolidatedWorldInterfaceId)
         {
             return self;
         }
 
-        return swg((OGS.Graphics.LODConsolidatedWorld*)self, interfaceID);
+        return LODConsolidatedWorld_QueryInterface((OGS.Graphics.LODConsolidatedWorld*)self, interfaceID);
     }
 
-    internal static OGS.Objects.UString* mwp(Autodesk.Catalyst.Components.OGSLink.CatalystLODConsolidatedWorld* self)
+    internal static OGS.Objects.UString* CatalystLODConsolidatedWorld_GetInterfaceId(Autodesk.Catalyst.Components.OGSLink.CatalystLODConsolidatedWorld* self)
     {
-        if (cly == null)
+        if (lodConsolidatedWorldInterfaceId == null)
         {
-            cly = suf(svl(clz, 0));
+            lodConsolidatedWorldInterfaceId = suf(svl(lodConsolidatedWorldInterfaceName, 0));
         }
 
-        return cly;
+        return lodConsolidatedWorldInterfaceId;
     }
 
     /// <summary>
@@ -707,15 +707,15 @@ internal unsafe partial class Module1
     /// other node is left to the base consolidated world.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool mwt(Autodesk.Catalyst.Components.OGSLink.CatalystLODConsolidatedWorld* self, OGS.Graphics.ARenderNode* renderNode)
+    internal static bool CatalystLODConsolidatedWorld_AddRenderNode(Autodesk.Catalyst.Components.OGSLink.CatalystLODConsolidatedWorld* self, OGS.Graphics.ARenderNode* renderNode)
     {
         if (mwv(self, (OGS.Objects.ISpatialNode*)renderNode))
         {
-            swb((OGS.Graphics.RenderNodeList*)((nint)self + 132), renderNode);
+            RenderNodeList_Add((OGS.Graphics.RenderNodeList*)((nint)self + 132), renderNode);
             return true;
         }
 
-        return svx((OGS.Graphics.LODConsolidatedWorld*)self, renderNode);
+        return LODConsolidatedWorld_AddRenderNode((OGS.Graphics.LODConsolidatedWorld*)self, renderNode);
     }
 
     [SecuritySafeCritical]
@@ -734,21 +734,21 @@ internal unsafe partial class Module1
         cqx = svs();
     }
 
-    internal static OGS.Devices.EJitterMode mxh(OGS.Devices.StaticSamplePattern2D* self)
+    internal static OGS.Devices.EJitterMode StaticSamplePattern2D_GetJitterMode(OGS.Devices.StaticSamplePattern2D* self)
     {
         return (OGS.Devices.EJitterMode)(*(int*)((nint)self + 4));
     }
 
-    internal static int mxi(OGS.Devices.StaticSamplePattern2D* self)
+    internal static int StaticSamplePattern2D_GetSampleCount(OGS.Devices.StaticSamplePattern2D* self)
     {
         return *(int*)((nint)self + 8);
     }
 
     /// <summary>
-    /// Same allocate-then-construct guard as the iterator: the 8 bytes are freed only if mxk
+    /// Same allocate-then-construct guard as the iterator: the 8 bytes are freed only if RandomSamplePattern2D_CopyConstruct
     /// throws.
     /// </summary>
-    internal static OGS.Objects.IClone* mxm(OGS.Devices.RandomSamplePattern2D* self)
+    internal static OGS.Objects.IClone* RandomSamplePattern2D_Clone(OGS.Devices.RandomSamplePattern2D* self)
     {
         OGS.Devices.RandomSamplePattern2D* pattern = (OGS.Devices.RandomSamplePattern2D*)@new(8u);
         bool constructed = false;
@@ -757,7 +757,7 @@ internal unsafe partial class Module1
         {
             if (pattern != null)
             {
-                result = mxk(pattern, self);
+                result = RandomSamplePattern2D_CopyConstruct(pattern, self);
             }
             else
             {
@@ -781,7 +781,7 @@ internal unsafe partial class Module1
     /// The stored sample is shifted by half a unit on both axes. For example, a stored (0.75, 0.2)
     /// comes back as (0.25, -0.3).
     /// </summary>
-    internal static OGS.ex* mxn(OGS.Devices.RandomSamplePattern2D* self, OGS.ex* result, int index)
+    internal static OGS.ex* RandomSamplePattern2D_GetSample(OGS.Devices.RandomSamplePattern2D* self, OGS.ex* result, int index)
     {
         syh(result, (OGS.ex*)((nint)sxc(sxa((OGS.Objects.rz*)((nint)self + 4)), index) + 4));
         *(float*)result = *(float*)result - 0.5f;
@@ -789,7 +789,7 @@ internal unsafe partial class Module1
         return result;
     }
 
-    internal static OGS.Devices.EJitterMode mxo(OGS.Devices.RandomSamplePattern2D* self)
+    internal static OGS.Devices.EJitterMode RandomSamplePattern2D_GetJitterMode(OGS.Devices.RandomSamplePattern2D* self)
     {
         // This pattern always reports random jitter, whatever its contents.
         return OGS.Devices.EJitterMode.Random;
@@ -799,7 +799,7 @@ internal unsafe partial class Module1
     /// The sample count comes from the stored sample collection at offset 4, not from a fixed
     /// field.
     /// </summary>
-    internal static int mxp(OGS.Devices.RandomSamplePattern2D* self)
+    internal static int RandomSamplePattern2D_GetSampleCount(OGS.Devices.RandomSamplePattern2D* self)
     {
         return sxb(sxa((OGS.Objects.rz*)((nint)self + 4)));
     }
@@ -808,7 +808,7 @@ internal unsafe partial class Module1
     /// The allocation uses syk. A failed construction is unwound through suj rather than a plain
     /// delete, and a null allocation yields a null clone.
     /// </summary>
-    internal static OGS.Objects.IClone* mxr(Autodesk.Catalyst.Components.OGSLink.Renderer.CatalystStageRenderer* self)
+    internal static OGS.Objects.IClone* CatalystStageRenderer_Clone(Autodesk.Catalyst.Components.OGSLink.Renderer.CatalystStageRenderer* self)
     {
         Autodesk.Catalyst.Components.OGSLink.Renderer.CatalystStageRenderer* renderer = (Autodesk.Catalyst.Components.OGSLink.Renderer.CatalystStageRenderer*)syk(24u);
         bool constructed = false;
@@ -817,7 +817,7 @@ internal unsafe partial class Module1
         {
             if (renderer != null)
             {
-                result = swq(renderer, self);
+                result = CatalystStageRenderer_CopyConstruct(renderer, self);
             }
             else
             {
@@ -837,23 +837,23 @@ internal unsafe partial class Module1
         return (OGS.Objects.IClone*)result;
     }
 
-    internal static int mxs(Autodesk.Catalyst.Components.OGSLink.Renderer.CatalystStageRenderer* self)
+    internal static int CatalystStageRenderer_ClassId(Autodesk.Catalyst.Components.OGSLink.Renderer.CatalystStageRenderer* self)
     {
-        return cqm;
+        return stageRendererClassId;
     }
 
-    internal static OGS.Objects.UString* mxt(Autodesk.Catalyst.Components.OGSLink.Renderer.CatalystStageRenderer* self)
+    internal static OGS.Objects.UString* CatalystStageRenderer_GetInterfaceId(Autodesk.Catalyst.Components.OGSLink.Renderer.CatalystStageRenderer* self)
     {
-        return cqf;
+        return stageRendererInterfaceId;
     }
 
     /// <summary>
     /// Unlike the world and key lookups, any id other than this renderer's own returns null instead
     /// of falling back to a base class.
     /// </summary>
-    internal static void* mxu(Autodesk.Catalyst.Components.OGSLink.Renderer.CatalystStageRenderer* self, OGS.Objects.UString* interfaceID)
+    internal static void* CatalystStageRenderer_QueryInterface(Autodesk.Catalyst.Components.OGSLink.Renderer.CatalystStageRenderer* self, OGS.Objects.UString* interfaceID)
     {
-        if (interfaceID == cqf)
+        if (interfaceID == stageRendererInterfaceId)
         {
             return (void*)((nint)self - 4);
         }
@@ -861,12 +861,12 @@ internal unsafe partial class Module1
         return null;
     }
 
-    internal static Autodesk.Catalyst.Components.Display.Renderer.DisplayList mxv(Autodesk.Catalyst.Components.OGSLink.Renderer.CatalystStageRenderer* self)
+    internal static Autodesk.Catalyst.Components.Display.Renderer.DisplayList CatalystStageRenderer_DisplayList(Autodesk.Catalyst.Components.OGSLink.Renderer.CatalystStageRenderer* self)
     {
         return myl((msclr.sk*)((nint)self + 20));
     }
 
-    internal static void mxv(Autodesk.Catalyst.Components.OGSLink.Renderer.CatalystStageRenderer* self, Autodesk.Catalyst.Components.Display.Renderer.DisplayList pCatalystList)
+    internal static void CatalystStageRenderer_DisplayList(Autodesk.Catalyst.Components.OGSLink.Renderer.CatalystStageRenderer* self, Autodesk.Catalyst.Components.Display.Renderer.DisplayList pCatalystList)
     {
         myk((msclr.sk*)((nint)self + 20), pCatalystList);
     }
@@ -875,7 +875,7 @@ internal unsafe partial class Module1
     /// Retargets the handle already stored at offset 16 to the renderer held by the argument. No
     /// handle is allocated here, so the slot must already be live.
     /// </summary>
-    internal static void mxz(Autodesk.Catalyst.Components.OGSLink.Renderer.CatalystStageRenderer* self, msclr.gm* renderer)
+    internal static void CatalystStageRenderer_SetRenderer(Autodesk.Catalyst.Components.OGSLink.Renderer.CatalystStageRenderer* self, msclr.gm* renderer)
     {
         Autodesk.Catalyst.Components.OGSLink.Renderer.Renderer target = RendererRoot_Value(renderer);
         GCHandle handle = (GCHandle)new IntPtr(*(int*)((nint)self + 16));

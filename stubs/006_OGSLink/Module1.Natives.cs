@@ -108,10 +108,10 @@ internal unsafe partial class Module1
     internal static readonly System.Collections.Generic.List<uint> HashedValues = new System.Collections.Generic.List<uint>();
 
     /// <summary>The base key's hash: the stand-in base key holds no values, so it hashes as an empty key, 0.</summary>
-    internal static uint svf(BaseBucketKey* key) { return 0u; }
+    internal static uint BaseBucketKey_GetHash(BaseBucketKey* key) { return 0u; }
 
     /// <summary>Combines the value into the hash (hash_combine's formula).</summary>
-    internal static uint sve(uint hash, uint value)
+    internal static uint HashCombine(uint hash, uint value)
     {
         HashedValues.Add(value);
         return hash ^ (value + 0x9e3779b9u + (hash << 6) + (hash >> 2));
@@ -236,10 +236,10 @@ internal unsafe partial class Module1
     internal static char* memmove(void* s1, void* s2, uint arg2) { return default; }
     internal static void memmove_s(char* pchDest, uint arg1, char* pchSrc, uint arg3) { }
     internal static MeshGroupChangePacket* MeshGroupChangePacket_Construct(MeshGroupChangePacket* ptr, GeometryNode* node) { return default; }
-    internal static AggregateWorldIterator* mtc(AggregateWorldIterator* iterator, aj* arg1, ESceneFilter filter) { return default; }
+    internal static AggregateWorldIterator* AggregateWorldIterator_Construct(AggregateWorldIterator* iterator, aj* arg1, ESceneFilter filter) { return default; }
     internal static void mvv(gd* self, uint arg1, int right, uint arg3) { }
     internal static bool mwv(CatalystLODConsolidatedWorld* self, ISpatialNode* renderNode) { return default; }
-    internal static RandomSamplePattern2D* mxk(RandomSamplePattern2D* pattern, RandomSamplePattern2D* self) { return default; }
+    internal static RandomSamplePattern2D* RandomSamplePattern2D_CopyConstruct(RandomSamplePattern2D* pattern, RandomSamplePattern2D* self) { return default; }
     internal static void naq(tz* pThis) { }
     internal static void ncu(ur* pThis, int realsize) { }
     internal static void ndi(int arg0) { }
@@ -356,19 +356,19 @@ internal unsafe partial class Module1
     internal static void sub(ak* arg0, ak* refPoint) { }
     internal static void suc(eq* self) { }
     internal static UString* suf(sbyte* text) { return default; }
-    internal static void* suh(IWorld* self, UString* interfaceID) { return default; }
+    internal static void* World_QueryInterface(IWorld* self, UString* interfaceID) { return default; }
     internal static void sut(gq* arg0, gq* arg1) { }
     internal static void suy(int arg0) { }
     internal static void svb(pe* self) { }
-    internal static void* svk(BaseBucketKey* self, UString* interfaceID) { return default; }
+    internal static void* BaseBucketKey_QueryInterface(BaseBucketKey* self, UString* interfaceID) { return default; }
     internal static sbyte* svl(sbyte* text, int flags) { return text; }
     internal static void svm(void* pMemory) { }
     internal static void svq(ft* self) { }
     internal static void svu(qr* self) { }
-    internal static bool svx(LODConsolidatedWorld* self, ARenderNode* renderNode) { return default; }
-    internal static void swb(RenderNodeList* arg0, ARenderNode* renderNode) { }
-    internal static void* swg(LODConsolidatedWorld* self, UString* interfaceID) { return default; }
-    internal static Autodesk.Catalyst.Components.OGSLink.Renderer.CatalystStageRenderer* swq(Autodesk.Catalyst.Components.OGSLink.Renderer.CatalystStageRenderer* renderer, Autodesk.Catalyst.Components.OGSLink.Renderer.CatalystStageRenderer* self) { return default; }
+    internal static bool LODConsolidatedWorld_AddRenderNode(LODConsolidatedWorld* self, ARenderNode* renderNode) { return default; }
+    internal static void RenderNodeList_Add(RenderNodeList* arg0, ARenderNode* renderNode) { }
+    internal static void* LODConsolidatedWorld_QueryInterface(LODConsolidatedWorld* self, UString* interfaceID) { return default; }
+    internal static Autodesk.Catalyst.Components.OGSLink.Renderer.CatalystStageRenderer* CatalystStageRenderer_CopyConstruct(Autodesk.Catalyst.Components.OGSLink.Renderer.CatalystStageRenderer* renderer, Autodesk.Catalyst.Components.OGSLink.Renderer.CatalystStageRenderer* self) { return default; }
     internal static void* sxa(rz* samples) { return default; }
     internal static int sxb(void* samples) { return default; }
     internal static nint sxc(void* samples, int index) { return default; }

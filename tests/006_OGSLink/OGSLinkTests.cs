@@ -271,17 +271,17 @@ namespace Tests.OGSLinkTests
             Link.CatalystBucketKey* key = Module1.CatalystBucketKey_Create(attributes, occlusion, null, (Link.EGeometryType)9);
 
             Module1.HashedValues.Clear();
-            Module1.muu(key);
+            Module1.CatalystBucketKey_GetHash(key);
             Assert.Equal(new[] { (uint)attributes.GetHashCode(), (uint)occlusion.GetHashCode(), 9u }, Module1.HashedValues);
 
             Module1.OcclusionGroupRoot_Assign(&key->m_occlusion, (OcclusionGroupAttribute)null);
             Module1.HashedValues.Clear();
-            Module1.muu(key);
+            Module1.CatalystBucketKey_GetHash(key);
             Assert.Equal(new[] { (uint)attributes.GetHashCode(), 9u }, Module1.HashedValues);
 
             Module1.AttributesRoot_Assign(&key->m_attributes, (Attributes)null);
             Module1.HashedValues.Clear();
-            Module1.muu(key);
+            Module1.CatalystBucketKey_GetHash(key);
             Assert.Empty(Module1.HashedValues);
         }
 
@@ -290,12 +290,12 @@ namespace Tests.OGSLinkTests
         {
             var group = Guid.NewGuid();
             var left = new OcclusionGroupAttribute { OcclusionType = 1, GroupId = group };
-            Assert.True(Module1.muz(null, null));
-            Assert.True(Module1.muz(left, left));
-            Assert.False(Module1.muz(left, null));
-            Assert.True(Module1.muz(left, new OcclusionGroupAttribute { OcclusionType = 1, GroupId = group }));
-            Assert.False(Module1.muz(left, new OcclusionGroupAttribute { OcclusionType = 2, GroupId = group }));
-            Assert.False(Module1.muz(left, new OcclusionGroupAttribute { OcclusionType = 1, GroupId = Guid.NewGuid() }));
+            Assert.True(Module1.OcclusionGroupsEqual(null, null));
+            Assert.True(Module1.OcclusionGroupsEqual(left, left));
+            Assert.False(Module1.OcclusionGroupsEqual(left, null));
+            Assert.True(Module1.OcclusionGroupsEqual(left, new OcclusionGroupAttribute { OcclusionType = 1, GroupId = group }));
+            Assert.False(Module1.OcclusionGroupsEqual(left, new OcclusionGroupAttribute { OcclusionType = 2, GroupId = group }));
+            Assert.False(Module1.OcclusionGroupsEqual(left, new OcclusionGroupAttribute { OcclusionType = 1, GroupId = Guid.NewGuid() }));
         }
 
         // O5 scene render bridge
@@ -308,7 +308,7 @@ namespace Tests.OGSLinkTests
             Link.CatalystSceneStage* stage = Module1.CatalystSceneStage_Create(renderer);
 
             Assert.False(LinkModule1.sbi(stage, 0, null, true));
-            LinkModule1.nxr(stage, list);
+            LinkModule1.CatalystSceneStage_SetDisplayList(stage, list);
             Assert.False(LinkModule1.sbi(stage, 0, null, false));
             Assert.Null(renderer.DisplayList);
             Assert.True(LinkModule1.sbi(stage, 0, null, true));

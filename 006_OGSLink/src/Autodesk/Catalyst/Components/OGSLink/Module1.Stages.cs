@@ -859,7 +859,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 			return (IEnvironmentInfo)gCHandle.Target;
 		}
 
-		internal static unsafe float nxh(RenderContext* self)
+		internal static unsafe float RenderContext_Quality(RenderContext* self)
 		{
 			return *(float*)((nint)self + 48);
 		}

@@ -20,8 +20,8 @@ namespace Autodesk.Catalyst.Components.OGSLink
         internal static unsafe UString* lhm;
 
         // Class ids of the native classes.
-        internal static int esa;
-        internal static int eyn;
+        internal static int systemRefClassId;
+        internal static int proxyRenderItemClassId;
         internal static int lsw;
         internal static int mig;
         internal static int mjm;

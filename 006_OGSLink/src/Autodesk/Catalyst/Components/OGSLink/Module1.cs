@@ -506,14 +506,14 @@ namespace Autodesk.Catalyst.Components.OGSLink
             return (std.aiw._Node**)((nint)_Pnode + 4);
         }
 
-        internal static unsafe int nvl(Autodesk.Catalyst.Components.OGSLink.PlugIn.SystemRef* self)
+        internal static unsafe int SystemRef_ClassId(Autodesk.Catalyst.Components.OGSLink.PlugIn.SystemRef* self)
         {
-            return esa;
+            return systemRefClassId;
         }
 
-        internal static unsafe int nvx(Autodesk.Catalyst.Components.OGSLink.ProxyRenderItem* self)
+        internal static unsafe int ProxyRenderItem_ClassId(Autodesk.Catalyst.Components.OGSLink.ProxyRenderItem* self)
         {
-            return eyn;
+            return proxyRenderItemClassId;
         }
 
         /// <summary>
@@ -565,12 +565,12 @@ namespace Autodesk.Catalyst.Components.OGSLink
             return (OGS.Objects.IClone*)interfacePtr;
         }
 
-        internal static unsafe void nwv(Autodesk.Catalyst.Components.OGSLink.AutoCamRenderer* self, AutoCam.Renderer* pTarget)
+        internal static unsafe void AutoCamRenderer_SetTarget(Autodesk.Catalyst.Components.OGSLink.AutoCamRenderer* self, AutoCam.Renderer* pTarget)
         {
             *(int *)((nint)self + 300) = (int)pTarget;
         }
 
-        internal static unsafe void nww(Autodesk.Catalyst.Components.OGSLink.AutoCamRenderer* self, Autodesk.Catalyst.Components.OGSLink.Renderer.Renderer r)
+        internal static unsafe void AutoCamRenderer_SetRenderer(Autodesk.Catalyst.Components.OGSLink.AutoCamRenderer* self, Autodesk.Catalyst.Components.OGSLink.Renderer.Renderer r)
         {
             RendererRoot_Assign((msclr.gm*)((nint)self + 304), r);
         }
@@ -585,7 +585,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             *(bool *)((nint)self + 62) = disable;
         }
 
-        internal static unsafe void nxh(Autodesk.Catalyst.Components.OGSLink.RenderContext* self, float quality)
+        internal static unsafe void RenderContext_Quality(Autodesk.Catalyst.Components.OGSLink.RenderContext* self, float quality)
         {
             *(float *)((nint)self + 48) = quality;
         }
@@ -677,7 +677,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             return address;
         }
 
-        internal static unsafe void nxr(Autodesk.Catalyst.Components.OGSLink.CatalystSceneStage* self, Autodesk.Catalyst.Components.Display.Renderer.DisplayList pCatalystList)
+        internal static unsafe void CatalystSceneStage_SetDisplayList(Autodesk.Catalyst.Components.OGSLink.CatalystSceneStage* self, Autodesk.Catalyst.Components.Display.Renderer.DisplayList pCatalystList)
         {
             myk((msclr.sk*)((nint)self + 188), pCatalystList);
         }
@@ -811,7 +811,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             }
         }
 
-        internal static unsafe OGS.ex* nxx(OGS.Devices.StaticSamplePattern2D* self, OGS.ex* result, int index)
+        internal static unsafe OGS.ex* StaticSamplePattern2D_GetSample(OGS.Devices.StaticSamplePattern2D* self, OGS.ex* result, int index)
         {
             // Each sample occupies 8 bytes, starting from the base stored at offset 12.
             syh(result, index * 8 + *(int *)((nint)self + 12));
