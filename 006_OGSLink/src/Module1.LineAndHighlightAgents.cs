@@ -160,7 +160,7 @@ internal partial class Module1
         bool constructed = false;
         try
         {
-            created = memory != null ? njg(memory) : null;
+            created = memory != null ? HLRAgent_Construct(memory) : null;
             constructed = true;
         }
         finally
@@ -179,11 +179,11 @@ internal partial class Module1
     {
         // The interface ID is matched by address, not by string content, so only the identical
         // registered ID object yields the agent itself.
-        if ((nint)dvj == (nint)interfaceID)
+        if ((nint)hlrAgentInterfaceId == (nint)interfaceID)
         {
             return (void*)agent;
         }
-        return tkq((OGS.Graphics.AAgent*)agent, interfaceID);
+        return Agent_QueryInterface((OGS.Graphics.AAgent*)agent, interfaceID);
     }
 
     internal static unsafe void HLRAgentOnDisplaySnapshot(HLRAgent* agent, OGS.Devices.ADrawContext* dc, OGS.Objects.IWorld* world)
@@ -196,7 +196,7 @@ internal partial class Module1
         {
             tix(attributeState, 0);
         }
-        pyg((Agent*)agent, dc, world);
+        Agent_OnDisplaySnapshot((Agent*)agent, dc, world);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -452,7 +452,7 @@ internal partial class Module1
         bool constructed = false;
         try
         {
-            created = memory != null ? nmm(memory) : null;
+            created = memory != null ? LineStyleShaderAgent_Construct(memory) : null;
             constructed = true;
         }
         finally
@@ -485,7 +485,7 @@ internal partial class Module1
 
     internal static unsafe void InitHiddenLinesAgentId()
     {
-        efp = SceneWorlds.GenShaderAgentID(ref Autodesk.Catalyst.Components.Display.Shaders.HiddenLines.ShaderFactory.kUniqueIdentifier);
+        hiddenLinesShaderAgentId = SceneWorlds.GenShaderAgentID(ref Autodesk.Catalyst.Components.Display.Shaders.HiddenLines.ShaderFactory.kUniqueIdentifier);
     }
 
     internal static unsafe void LineStyleShaderAgentResetState(LineStyleShaderAgent* agent)
@@ -519,7 +519,7 @@ internal partial class Module1
         {
             tpc(node, 0);
         }
-        pyg((Agent*)agent, dc, world);
+        Agent_OnDisplaySnapshot((Agent*)agent, dc, world);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -787,7 +787,7 @@ internal partial class Module1
         DrawManager* manager;
         try
         {
-            manager = memory != null ? qxm(memory) : null;
+            manager = memory != null ? DrawManager_Construct(memory) : null;
             constructed = true;
         }
         finally
@@ -798,7 +798,7 @@ internal partial class Module1
             }
         }
         // Any earlier manager in this field is overwritten without being released.
-        jrh = manager;
+        drawManager = manager;
     }
 
     internal static unsafe void* AnalysesAgentQueryInterface(AnalysesAgent* agent, OGS.Objects.UString* id)
@@ -809,7 +809,7 @@ internal partial class Module1
             // start; a null agent yields null.
             return agent != null ? (void*)((nint)agent + 32) : null;
         }
-        return tkq((OGS.Graphics.AAgent*)agent, id);
+        return Agent_QueryInterface((OGS.Graphics.AAgent*)agent, id);
     }
 
     internal static unsafe void AnalysesAgentApplyContext(AnalysesAgent* agent, RenderContext* pCtx)
@@ -834,7 +834,7 @@ internal partial class Module1
         bool constructed = false;
         try
         {
-            created = memory != null ? qjd(memory) : null;
+            created = memory != null ? HighlightingShaderAgent_Construct(memory) : null;
             constructed = true;
         }
         finally
@@ -859,7 +859,7 @@ internal partial class Module1
         bool constructed = false;
         try
         {
-            created = memory != null ? qmr(memory) : null;
+            created = memory != null ? PositioningShaderAgent_Construct(memory) : null;
             constructed = true;
         }
         finally
@@ -878,6 +878,6 @@ internal partial class Module1
         {
             return agent != null ? (void*)((nint)agent + 32) : null;
         }
-        return tkq((OGS.Graphics.AAgent*)agent, id);
+        return Agent_QueryInterface((OGS.Graphics.AAgent*)agent, id);
     }
 }

@@ -830,7 +830,7 @@ internal partial class Module1 {
 	}
 
 	internal unsafe static void InitializeTwoSidedFaceShaderAgentId() {
-		imo = Autodesk.Catalyst.Components.OGSLink.SceneWorlds.GenShaderAgentID(ref Autodesk.Catalyst.Components.Display.Shaders.TwoSidedFace.ShaderFactory.kUniqueIdentifier);
+		twoSidedFaceShaderAgentId = Autodesk.Catalyst.Components.OGSLink.SceneWorlds.GenShaderAgentID(ref Autodesk.Catalyst.Components.Display.Shaders.TwoSidedFace.ShaderFactory.kUniqueIdentifier);
 	}
 
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]

@@ -10,7 +10,7 @@ internal unsafe partial class Module1
     internal static UString* stageRendererInterfaceId;
     internal static UString* dew;
     internal static UString* dey;
-    internal static UString* dvj;
+    internal static UString* hlrAgentInterfaceId;
     internal static UString* hyt;
     internal static UString* iek;
     internal static UString* iev;
@@ -47,16 +47,16 @@ internal unsafe partial class Module1
 
     // Shader agent ids.
     internal static UString ambientOcclusionShaderAgentId;
-    internal static UString efp;
+    internal static UString hiddenLinesShaderAgentId;
     internal static UString illustrationShaderAgentId;
-    internal static UString imo;
+    internal static UString twoSidedFaceShaderAgentId;
     internal static UString positioningShaderAgentId;
     internal static UString selectionOldShaderAgentId;
     internal static UString selectionShaderAgentId;
     internal static UString silhouetteShaderAgentId;
 
     internal static bool jlu;
-    internal static DrawManager* jrh;
+    internal static DrawManager* drawManager;
     internal static int preparedAgentCount;
     internal static float s_pointCubeScale;
     internal static double s_pointCutDown;

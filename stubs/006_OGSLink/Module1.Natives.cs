@@ -248,19 +248,19 @@ internal unsafe partial class Module1
     internal static ATLSTRINGRESOURCEIMAGE* nhb(HINSTANCE__* hInstance, HRSRC__* hResInfo, uint id) { return default; }
     internal static int nhg(wm* text, HINSTANCE__* instance, uint nID) { return default; }
     internal static void nic(ey* b, ref System.Drawing.Color identifiedColor, int arg2) { }
-    internal static HLRAgent* njg(HLRAgent* memory) { return default; }
+    internal static HLRAgent* HLRAgent_Construct(HLRAgent* memory) { return default; }
     internal static void njm(HLRAgent* agent, ADrawContext* dc) { }
     internal static void nkx(ez* vDest, System.Drawing.Color[] arg1, int arg2, int arg3, int arg4) { }
-    internal static LineStyleShaderAgent* nmm(LineStyleShaderAgent* memory) { return default; }
+    internal static LineStyleShaderAgent* LineStyleShaderAgent_Construct(LineStyleShaderAgent* memory) { return default; }
     internal static void nmo(LineStyleShaderAgent* agent, ADrawContext* dc) { }
     internal static void nnh(ux* container) { }
     internal static void NodePlaneSetMapBase_dtor(NodePlaneSetMapBase* a) { }
     internal static double NormalX_get(Plane* plane) { return default; }
     internal static double NormalY_get(Plane* plane) { return default; }
     internal static double NormalZ_get(Plane* plane) { return default; }
-    internal static StateManagementAgent* nrr(StateManagementAgent* memory) { return default; }
-    internal static ObjectIDAgent* nrv(ObjectIDAgent* memory) { return default; }
-    internal static ViewportAgent* nsp(ViewportAgent* memory) { return default; }
+    internal static StateManagementAgent* StateManagementAgent_Construct(StateManagementAgent* memory) { return default; }
+    internal static ObjectIDAgent* ObjectIDAgent_Construct(ObjectIDAgent* memory) { return default; }
+    internal static ViewportAgent* ViewportAgent_Construct(ViewportAgent* memory) { return default; }
     internal static void ntt(ahj* self) { }
     internal static void ntu(aif* self) { }
     internal static void nxz(gn* self) { }
@@ -294,22 +294,22 @@ internal unsafe partial class Module1
     internal static TwoSidedFaceShaderAgent* TwoSidedFaceShaderAgent_Construct(TwoSidedFaceShaderAgent* tp) { return default; }
     internal static msclr.gr* pyd(Agent* agent, ADrawContext* dc) { return default; }
     internal static bool pyf(Agent* a, ADrawContext* dc, IWorld* world, bool multiThreaded) { return default; }
-    internal static void pyg(Agent* agent, ADrawContext* dc, IWorld* world) { }
+    internal static void Agent_OnDisplaySnapshot(Agent* agent, ADrawContext* dc, IWorld* world) { }
     internal static void qdr(bwc* dest, agd* val1, bvx* val2) { }
-    internal static EdgeCompositeShaderAgent* qey(EdgeCompositeShaderAgent* a_new) { return default; }
+    internal static EdgeCompositeShaderAgent* EdgeCompositeShaderAgent_Construct(EdgeCompositeShaderAgent* a_new) { return default; }
     internal static void qfe(EdgeCompositeShaderAgent* a, ADrawContext* dc) { }
-    internal static FlatShadedAgent* qfy(FlatShadedAgent* a_new) { return default; }
+    internal static FlatShadedAgent* FlatShadedAgent_Construct(FlatShadedAgent* a_new) { return default; }
     internal static void qge(FlatShadedAgent* a) { }
-    internal static FloorReflectionShaderAgent* qgw(FloorReflectionShaderAgent* a_new) { return default; }
-    internal static FloorShadowsShaderAgent* qhw(FloorShadowsShaderAgent* a_new) { return default; }
-    internal static GrayscaleShaderAgent* qim(GrayscaleShaderAgent* a_new) { return default; }
+    internal static FloorReflectionShaderAgent* FloorReflectionShaderAgent_Construct(FloorReflectionShaderAgent* a_new) { return default; }
+    internal static FloorShadowsShaderAgent* FloorShadowsShaderAgent_Construct(FloorShadowsShaderAgent* a_new) { return default; }
+    internal static GrayscaleShaderAgent* GrayscaleShaderAgent_Construct(GrayscaleShaderAgent* a_new) { return default; }
     internal static void qis(GrayscaleShaderAgent* a, ADrawContext* dc) { }
-    internal static HighlightingShaderAgent* qjd(HighlightingShaderAgent* memory) { return default; }
+    internal static HighlightingShaderAgent* HighlightingShaderAgent_Construct(HighlightingShaderAgent* memory) { return default; }
     internal static void qjj(HighlightingShaderAgent* a) { }
-    internal static HighlightingShaderAgentOld* qka(HighlightingShaderAgentOld* memory) { return default; }
-    internal static PositioningShaderAgent* qmr(PositioningShaderAgent* memory) { return default; }
-    internal static SelectionHighlightingShaderAgent* qob(SelectionHighlightingShaderAgent* memory) { return default; }
-    internal static SelectionHighlightingShaderAgentOld* qom(SelectionHighlightingShaderAgentOld* memory) { return default; }
+    internal static HighlightingShaderAgentOld* HighlightingShaderAgentOld_Construct(HighlightingShaderAgentOld* memory) { return default; }
+    internal static PositioningShaderAgent* PositioningShaderAgent_Construct(PositioningShaderAgent* memory) { return default; }
+    internal static SelectionHighlightingShaderAgent* SelectionHighlightingShaderAgent_Construct(SelectionHighlightingShaderAgent* memory) { return default; }
+    internal static SelectionHighlightingShaderAgentOld* SelectionHighlightingShaderAgentOld_Construct(SelectionHighlightingShaderAgentOld* memory) { return default; }
     internal static bool qpa(ShaderAgent* a, IRenderNode* pNode, ref Guid selectionId) { return default; }
     internal static void qtd(gn* self, kf* val) { }
     internal static kf* qte(gn* self) { return default; }
@@ -317,7 +317,7 @@ internal unsafe partial class Module1
     internal static bool qva(char* name) { return default; }
     internal static bool qvd() { return default; }
     internal static bool qve() { return default; }
-    internal static DrawManager* qxm(DrawManager* memory) { return default; }
+    internal static DrawManager* DrawManager_Construct(DrawManager* memory) { return default; }
     internal static int ReleaseDC(void* window, HDC__* dc) { return default; }
     internal static void RenderItem_Draw(RenderItem* item, ADrawContext* dc, bool activateItem) { }
     internal static void* RenderItem_GetInterface(RenderItem* item, UString* id) { return default; }
@@ -426,7 +426,7 @@ internal unsafe partial class Module1
     internal static void* tjr(OGS.Graphics.GeometryNode* a, UString* id) { return default; }
     internal static void* tka(xc* source) { return default; }
     internal static int tkn(ADrawContext* dc) { return default; }
-    internal static void* tkq(AAgent* agent, UString* interfaceID) { return default; }
+    internal static void* Agent_QueryInterface(AAgent* agent, UString* interfaceID) { return default; }
     internal static void tku(BaseStage* self) { }
     internal static FilterClampEffect* FilterClampEffect_Construct(FilterClampEffect* memory, AVirtualDevice* device) { return default; }
     internal static void tow(adn* attributeState, int arg1) { }
@@ -453,13 +453,13 @@ internal unsafe partial class Module1
     internal static IRenderEffect* twd(HighlightBlurEffect2* created, AVirtualDevice* device) { return default; }
     internal static IRenderEffect* twe(HighlightDownSampleEffect* created, AVirtualDevice* device) { return default; }
     internal static ClearDepthEffect* ClearDepthEffect_Construct(ClearDepthEffect* memory, AVirtualDevice* device) { return default; }
-    internal static ProxyRenderItem* twn(ProxyRenderItem* memory, void* source) { return memory; }
+    internal static ProxyRenderItem* ProxyRenderItem_Construct(ProxyRenderItem* memory, void* source) { return memory; }
     internal static void TwoSidedFaceShaderAgent_Finish(TwoSidedFaceShaderAgent* agent, ADrawContext* dc) { }
     internal static void tww(CameraParameters* arg0) { }
-    internal static void ubf(ut* arg0, AAgent* agent) { }
-    internal static void ubg(ut* arg0, int arg1) { }
-    internal static void ubh(ut* arg0) { }
-    internal static AAgent* ubi(ut* arg0) { return default; }
+    internal static void AgentHolder_Construct(ut* arg0, AAgent* agent) { }
+    internal static void AgentHolder_Reset(ut* arg0, int arg1) { }
+    internal static void AgentHolder_Destruct(ut* arg0) { }
+    internal static AAgent* AgentHolder_Get(ut* arg0) { return default; }
     internal static void ubk(uu* self) { }
     internal static void ubq(amt* self) { }
     internal static void ubw(ve* self) { }

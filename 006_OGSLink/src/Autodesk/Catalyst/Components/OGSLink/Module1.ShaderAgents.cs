@@ -342,7 +342,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             bool constructed = false;
             try
             {
-                a_casted = (a_new != null) ? qey(a_new) : null;
+                a_casted = (a_new != null) ? EdgeCompositeShaderAgent_Construct(a_new) : null;
                 constructed = true;
             }
             finally
@@ -362,7 +362,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 
         internal static void cctor_edge_composite_id()
         {
-            ivs = SceneWorlds.GenShaderAgentID(ref EdgeCompositeShaderFactory.kUniqueIdentifier);
+            edgeCompositeShaderAgentId = SceneWorlds.GenShaderAgentID(ref EdgeCompositeShaderFactory.kUniqueIdentifier);
         }
 
         internal static void EdgeCompositeShaderAgent_Render(EdgeCompositeShaderAgent* a, ADrawContext* dc, IWorld* world)
@@ -378,7 +378,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
                 urz((ahx*)_agent, 0);
             }
 
-            pyg((Agent*)a, dc, world);
+            Agent_OnDisplaySnapshot((Agent*)a, dc, world);
         }
 
         internal static void cctor_filter_a()
@@ -424,7 +424,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             bool constructed = false;
             try
             {
-                a_casted = (a_new != null) ? qfy(a_new) : null;
+                a_casted = (a_new != null) ? FlatShadedAgent_Construct(a_new) : null;
                 constructed = true;
             }
             finally
@@ -440,7 +440,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 
         internal static void cctor_flat_shaded_id()
         {
-            iwx = SceneWorlds.GenShaderAgentID(ref FlatShadedShaderFactory.kUniqueIdentifier);
+            flatShadedShaderAgentId = SceneWorlds.GenShaderAgentID(ref FlatShadedShaderFactory.kUniqueIdentifier);
         }
 
         internal static void FlatShadedAgent_PrepareShader(FlatShadedAgent* a)
@@ -464,7 +464,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
                 usl((aib*)_agent, 0);
             }
 
-            pyg((Agent*)a, dc, world);
+            Agent_OnDisplaySnapshot((Agent*)a, dc, world);
         }
 
         internal static void cctor_floor_reflection_a()
@@ -485,7 +485,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             bool constructed = false;
             try
             {
-                a_casted = (a_new != null) ? qgw(a_new) : null;
+                a_casted = (a_new != null) ? FloorReflectionShaderAgent_Construct(a_new) : null;
                 constructed = true;
             }
             finally
@@ -538,7 +538,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 
         internal static void cctor_floor_reflection_id()
         {
-            ixu = SceneWorlds.GenShaderAgentID(ref FloorReflectionShaderFactory.kUniqueIdentifier);
+            floorReflectionShaderAgentId = SceneWorlds.GenShaderAgentID(ref FloorReflectionShaderFactory.kUniqueIdentifier);
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -609,7 +609,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             bool constructed = false;
             try
             {
-                a_casted = (a_new != null) ? qhw(a_new) : null;
+                a_casted = (a_new != null) ? FloorShadowsShaderAgent_Construct(a_new) : null;
                 constructed = true;
             }
             finally
@@ -660,7 +660,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 
         internal static void cctor_floor_shadows_id()
         {
-            iyo = SceneWorlds.GenShaderAgentID(ref FloorShadowShaderFactory.kUniqueIdentifier);
+            floorShadowsShaderAgentId = SceneWorlds.GenShaderAgentID(ref FloorShadowShaderFactory.kUniqueIdentifier);
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -699,7 +699,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             bool constructed = false;
             try
             {
-                a_casted = (a_new != null) ? qim(a_new) : null;
+                a_casted = (a_new != null) ? GrayscaleShaderAgent_Construct(a_new) : null;
                 constructed = true;
             }
             finally
@@ -715,7 +715,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 
         internal static void cctor_grayscale_id()
         {
-            izi = SceneWorlds.GenShaderAgentID(ref GrayscaleShaderFactory.kUniqueIdentifier);
+            grayscaleShaderAgentId = SceneWorlds.GenShaderAgentID(ref GrayscaleShaderFactory.kUniqueIdentifier);
         }
 
         internal static void GrayscaleShaderAgent_Render(GrayscaleShaderAgent* a, ADrawContext* dc, IWorld* world)
@@ -728,7 +728,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
                 uva((ahy*)_agent, 0);
             }
 
-            pyg((Agent*)a, dc, world);
+            Agent_OnDisplaySnapshot((Agent*)a, dc, world);
         }
 
         internal static void cctor_highlight_stage_a()
@@ -760,7 +760,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 
         internal static void cctor_highlight_id()
         {
-            izv = SceneWorlds.GenShaderAgentID(ref HighlightShaderFactory.kUniqueIdentifier);
+            highlightingShaderAgentId = SceneWorlds.GenShaderAgentID(ref HighlightShaderFactory.kUniqueIdentifier);
         }
 
         internal static void HighlightingShaderAgent_Render(HighlightingShaderAgent* a, ADrawContext* dc, IWorld* world)
@@ -769,7 +769,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             // Unlike the newer render paths, the member at offset 32 is updated on every render
             // without a check.
             uvk((agz*)((byte*)a + 32), 0);
-            pyg((Agent*)a, dc, world);
+            Agent_OnDisplaySnapshot((Agent*)a, dc, world);
         }
 
         internal static PreSelectHighlightSort HighlightingShaderAgent_CreateSort(HighlightingShaderAgent* a, IRenderNode* node, ADrawContext* ctx)
@@ -865,13 +865,13 @@ namespace Autodesk.Catalyst.Components.OGSLink
         {
             // This ID comes from the same highlight factory identifier as the newer highlighting
             // agent.
-            jao = SceneWorlds.GenShaderAgentID(ref HighlightShaderFactory.kUniqueIdentifier);
+            highlightingOldShaderAgentId = SceneWorlds.GenShaderAgentID(ref HighlightShaderFactory.kUniqueIdentifier);
         }
 
         internal static void HighlightingShaderAgentOld_Render(HighlightingShaderAgentOld* a, ADrawContext* dc, IWorld* world)
         {
             uvt((ahu*)((byte*)a + 32), 0);
-            pyg((Agent*)a, dc, world);
+            Agent_OnDisplaySnapshot((Agent*)a, dc, world);
         }
     }
 }

@@ -744,9 +744,9 @@ namespace Autodesk.Catalyst.Components.OGSLink
 			return mln;
 		}
 
-		internal static unsafe DrawManager* slm()
+		internal static unsafe DrawManager* GetDrawManager()
 		{
-			return jrh;
+			return drawManager;
 		}
 
 		/// <summary>

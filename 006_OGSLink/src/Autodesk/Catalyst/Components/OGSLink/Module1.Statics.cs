@@ -29,13 +29,13 @@ namespace Autodesk.Catalyst.Components.OGSLink
         internal static int mof;
 
         // Shader agent ids.
-        internal static UString ivs;
-        internal static UString iwx;
-        internal static UString ixu;
-        internal static UString iyo;
-        internal static UString izi;
-        internal static UString izv;
-        internal static UString jao;
+        internal static UString edgeCompositeShaderAgentId;
+        internal static UString flatShadedShaderAgentId;
+        internal static UString floorReflectionShaderAgentId;
+        internal static UString floorShadowsShaderAgentId;
+        internal static UString grayscaleShaderAgentId;
+        internal static UString highlightingShaderAgentId;
+        internal static UString highlightingOldShaderAgentId;
 
         // Set once by the module's static initializers, and read nowhere else.
         internal static int fcd, fcf, fcn, fcp, gex, gez, iwb, iwd, iwm, iwo, ixi, ixk, iyd, iyf;

@@ -15,7 +15,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         {
         }
 
-        internal static unsafe Guid nrk(Autodesk.Catalyst.Components.OGSLink.SelectionHighlightingShaderAgent* self)
+        internal static unsafe Guid GetShaderUniqueId(Autodesk.Catalyst.Components.OGSLink.SelectionHighlightingShaderAgent* self)
         {
             return Autodesk.Catalyst.Components.Display.Shaders.Selection.ShaderFactory.kUniqueIdentifier;
         }
@@ -26,11 +26,11 @@ namespace Autodesk.Catalyst.Components.OGSLink
         }
 
         /// <summary>
-        /// Allocates 64 bytes and constructs a copy through qob. If construction throws, the
+        /// Allocates 64 bytes and constructs a copy through SelectionHighlightingShaderAgent_Construct. If construction throws, the
         /// finally block passes the raw block to the unwind deleter so it is not leaked; a failed
         /// allocation returns null.
         /// </summary>
-        internal static unsafe OGS.Objects.IClone* nrn(Autodesk.Catalyst.Components.OGSLink.SelectionHighlightingShaderAgent* self)
+        internal static unsafe OGS.Objects.IClone* SelectionHighlightingShaderAgent_Clone(Autodesk.Catalyst.Components.OGSLink.SelectionHighlightingShaderAgent* self)
         {
             Autodesk.Catalyst.Components.OGSLink.SelectionHighlightingShaderAgent* clone;
             Autodesk.Catalyst.Components.OGSLink.SelectionHighlightingShaderAgent* memory = (Autodesk.Catalyst.Components.OGSLink.SelectionHighlightingShaderAgent*)syk(64u);
@@ -40,7 +40,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             {
                 if (memory != null)
                 {
-                    clone = qob(memory);
+                    clone = SelectionHighlightingShaderAgent_Construct(memory);
                     constructed = true;
                 }
                 else
@@ -51,7 +51,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             }
             finally
             {
-                // The flag is false only when qob throws before returning, so the memory is
+                // The flag is false only when SelectionHighlightingShaderAgent_Construct throws before returning, so the memory is
                 // released just for a failed construction and never after success.
                 if (!constructed)
                 {
@@ -76,7 +76,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             return (OGS.Objects.IClone*)interfacePtr;
         }
 
-        internal static unsafe OGS.Graphics.EAgentControl nro(Autodesk.Catalyst.Components.OGSLink.SelectionHighlightingShaderAgent* self, Autodesk.Catalyst.Components.OGSLink.IRenderNode* pNode)
+        internal static unsafe OGS.Graphics.EAgentControl SelectionHighlightingShaderAgent_Filter(Autodesk.Catalyst.Components.OGSLink.SelectionHighlightingShaderAgent* self, Autodesk.Catalyst.Components.OGSLink.IRenderNode* pNode)
         {
             return (OGS.Graphics.EAgentControl)2;
         }
@@ -84,7 +84,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         /// <summary>
         /// Same clone pattern with a 52-byte block, and the interface again sits 4 bytes in.
         /// </summary>
-        internal static unsafe OGS.Objects.IClone* nrt(Autodesk.Catalyst.Components.OGSLink.StateManagementAgent* self)
+        internal static unsafe OGS.Objects.IClone* StateManagementAgent_Clone(Autodesk.Catalyst.Components.OGSLink.StateManagementAgent* self)
         {
             Autodesk.Catalyst.Components.OGSLink.StateManagementAgent* clone;
             Autodesk.Catalyst.Components.OGSLink.StateManagementAgent* memory = (Autodesk.Catalyst.Components.OGSLink.StateManagementAgent*)syk(52u);
@@ -94,7 +94,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             {
                 if (memory != null)
                 {
-                    clone = nrr(memory);
+                    clone = StateManagementAgent_Construct(memory);
                     constructed = true;
                 }
                 else
@@ -128,7 +128,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         /// <summary>
         /// Same clone pattern with a 28-byte block.
         /// </summary>
-        internal static unsafe OGS.Objects.IClone* nrx(Autodesk.Catalyst.Components.OGSLink.ObjectIDAgent* self)
+        internal static unsafe OGS.Objects.IClone* ObjectIDAgent_Clone(Autodesk.Catalyst.Components.OGSLink.ObjectIDAgent* self)
         {
             Autodesk.Catalyst.Components.OGSLink.ObjectIDAgent* clone;
             Autodesk.Catalyst.Components.OGSLink.ObjectIDAgent* memory = (Autodesk.Catalyst.Components.OGSLink.ObjectIDAgent*)syk(28u);
@@ -138,7 +138,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             {
                 if (memory != null)
                 {
-                    clone = nrv(memory);
+                    clone = ObjectIDAgent_Construct(memory);
                     constructed = true;
                 }
                 else
@@ -169,7 +169,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             return (OGS.Objects.IClone*)interfacePtr;
         }
 
-        internal static unsafe Guid nrz(Autodesk.Catalyst.Components.OGSLink.HighlightingShaderAgentOld* self)
+        internal static unsafe Guid GetShaderUniqueId(Autodesk.Catalyst.Components.OGSLink.HighlightingShaderAgentOld* self)
         {
             return Autodesk.Catalyst.Components.Display.Shaders.Highlight.ShaderFactory.kUniqueIdentifier;
         }
@@ -177,7 +177,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         /// <summary>
         /// Same clone pattern with a 40-byte block.
         /// </summary>
-        internal static unsafe OGS.Objects.IClone* nsb(Autodesk.Catalyst.Components.OGSLink.HighlightingShaderAgentOld* self)
+        internal static unsafe OGS.Objects.IClone* HighlightingShaderAgentOld_Clone(Autodesk.Catalyst.Components.OGSLink.HighlightingShaderAgentOld* self)
         {
             Autodesk.Catalyst.Components.OGSLink.HighlightingShaderAgentOld* clone;
             Autodesk.Catalyst.Components.OGSLink.HighlightingShaderAgentOld* memory = (Autodesk.Catalyst.Components.OGSLink.HighlightingShaderAgentOld*)syk(40u);
@@ -187,7 +187,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             {
                 if (memory != null)
                 {
-                    clone = qka(memory);
+                    clone = HighlightingShaderAgentOld_Construct(memory);
                     constructed = true;
                 }
                 else
@@ -218,7 +218,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             return (OGS.Objects.IClone*)interfacePtr;
         }
 
-        internal static unsafe Guid nsd(Autodesk.Catalyst.Components.OGSLink.SelectionHighlightingShaderAgentOld* self)
+        internal static unsafe Guid GetShaderUniqueId(Autodesk.Catalyst.Components.OGSLink.SelectionHighlightingShaderAgentOld* self)
         {
             return Autodesk.Catalyst.Components.Display.Shaders.Selection.ShaderFactory.kUniqueIdentifier;
         }
@@ -226,7 +226,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         /// <summary>
         /// Same clone pattern with a 44-byte block.
         /// </summary>
-        internal static unsafe OGS.Objects.IClone* nsf(Autodesk.Catalyst.Components.OGSLink.SelectionHighlightingShaderAgentOld* self)
+        internal static unsafe OGS.Objects.IClone* SelectionHighlightingShaderAgentOld_Clone(Autodesk.Catalyst.Components.OGSLink.SelectionHighlightingShaderAgentOld* self)
         {
             Autodesk.Catalyst.Components.OGSLink.SelectionHighlightingShaderAgentOld* clone;
             Autodesk.Catalyst.Components.OGSLink.SelectionHighlightingShaderAgentOld* memory = (Autodesk.Catalyst.Components.OGSLink.SelectionHighlightingShaderAgentOld*)syk(44u);
@@ -236,7 +236,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             {
                 if (memory != null)
                 {
-                    clone = qom(memory);
+                    clone = SelectionHighlightingShaderAgentOld_Construct(memory);
                     constructed = true;
                 }
                 else
@@ -270,7 +270,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         /// <summary>
         /// Same clone pattern with a 56-byte block.
         /// </summary>
-        internal static unsafe OGS.Objects.IClone* nsr(Autodesk.Catalyst.Components.OGSLink.ViewportAgent* self)
+        internal static unsafe OGS.Objects.IClone* ViewportAgent_Clone(Autodesk.Catalyst.Components.OGSLink.ViewportAgent* self)
         {
             Autodesk.Catalyst.Components.OGSLink.ViewportAgent* clone;
             Autodesk.Catalyst.Components.OGSLink.ViewportAgent* memory = (Autodesk.Catalyst.Components.OGSLink.ViewportAgent*)syk(56u);
@@ -280,7 +280,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             {
                 if (memory != null)
                 {
-                    clone = nsp(memory);
+                    clone = ViewportAgent_Construct(memory);
                     constructed = true;
                 }
                 else
@@ -520,7 +520,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         /// Same clone pattern with a 32-byte block, but it copies state from the source and returns
         /// an offset of 8.
         /// </summary>
-        internal static unsafe OGS.Objects.IClone* nwr(Autodesk.Catalyst.Components.OGSLink.ProxyRenderItem* self)
+        internal static unsafe OGS.Objects.IClone* ProxyRenderItem_Clone(Autodesk.Catalyst.Components.OGSLink.ProxyRenderItem* self)
         {
             Autodesk.Catalyst.Components.OGSLink.ProxyRenderItem* clone;
             Autodesk.Catalyst.Components.OGSLink.ProxyRenderItem* memory = (Autodesk.Catalyst.Components.OGSLink.ProxyRenderItem*)syk(32u);
@@ -532,7 +532,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
                 {
                     // The copy is built from the value read out of the field 8 bytes into the
                     // source, so the clone shares what tka returns for it.
-                    clone = twn(memory, tka((OGS.Objects.xc*)((nint)self + 8)));
+                    clone = ProxyRenderItem_Construct(memory, tka((OGS.Objects.xc*)((nint)self + 8)));
                     constructed = true;
                 }
                 else
@@ -983,19 +983,19 @@ namespace Autodesk.Catalyst.Components.OGSLink
         /// <summary>
         /// A new record starts with a count of 1 and stores the agent in the holder 4 bytes in.
         /// </summary>
-        internal static unsafe Autodesk.Catalyst.Components.OGSLink.ShaderAgentRecord* nzg(Autodesk.Catalyst.Components.OGSLink.ShaderAgentRecord* self, OGS.Graphics.AAgent* agent)
+        internal static unsafe Autodesk.Catalyst.Components.OGSLink.ShaderAgentRecord* ShaderAgentRecord_Construct(Autodesk.Catalyst.Components.OGSLink.ShaderAgentRecord* self, OGS.Graphics.AAgent* agent)
         {
             *(int *)self = 1;
-            ubf((OGS.Objects.ut*)((nint)self + 4), agent);
+            AgentHolder_Construct((OGS.Objects.ut*)((nint)self + 4), agent);
             return self;
         }
 
-        internal static unsafe void nzh(Autodesk.Catalyst.Components.OGSLink.ShaderAgentRecord* self)
+        internal static unsafe void ShaderAgentRecord_Destruct(Autodesk.Catalyst.Components.OGSLink.ShaderAgentRecord* self)
         {
-            ubh((OGS.Objects.ut*)((nint)self + 4));
+            AgentHolder_Destruct((OGS.Objects.ut*)((nint)self + 4));
         }
 
-        internal static unsafe int nzi(Autodesk.Catalyst.Components.OGSLink.ShaderAgentRecord* self)
+        internal static unsafe int ShaderAgentRecord_AddRef(Autodesk.Catalyst.Components.OGSLink.ShaderAgentRecord* self)
         {
             *(int *)self = *(int *)self + 1;
             return *(int *)self;
@@ -1006,11 +1006,11 @@ namespace Autodesk.Catalyst.Components.OGSLink
         /// happens on the transition to 0. A count already at 0 stays at 0 and returns 0, and the
         /// agent is not touched again.
         /// </summary>
-        internal static unsafe int nzj(Autodesk.Catalyst.Components.OGSLink.ShaderAgentRecord* self)
+        internal static unsafe int ShaderAgentRecord_Release(Autodesk.Catalyst.Components.OGSLink.ShaderAgentRecord* self)
         {
             if (1 == *(int *)self)
             {
-                ubg((OGS.Objects.ut*)((nint)self + 4), 0);
+                AgentHolder_Reset((OGS.Objects.ut*)((nint)self + 4), 0);
             }
 
             System.Int32 decremented;
@@ -1031,9 +1031,9 @@ namespace Autodesk.Catalyst.Components.OGSLink
             return result;
         }
 
-        internal static unsafe OGS.Graphics.AAgent* nzk(Autodesk.Catalyst.Components.OGSLink.ShaderAgentRecord* self)
+        internal static unsafe OGS.Graphics.AAgent* ShaderAgentRecord_GetAgent(Autodesk.Catalyst.Components.OGSLink.ShaderAgentRecord* self)
         {
-            return ubi((OGS.Objects.ut*)((nint)self + 4));
+            return AgentHolder_Get((OGS.Objects.ut*)((nint)self + 4));
         }
 
         /// <summary>
@@ -1051,9 +1051,9 @@ namespace Autodesk.Catalyst.Components.OGSLink
             return (void*)self;
         }
 
-        internal static unsafe void* nzp(Autodesk.Catalyst.Components.OGSLink.ShaderAgentRecord* self, uint flags)
+        internal static unsafe void* ShaderAgentRecord_Destroy(Autodesk.Catalyst.Components.OGSLink.ShaderAgentRecord* self, uint flags)
         {
-            ubh((OGS.Objects.ut*)((nint)self + 4));
+            AgentHolder_Destruct((OGS.Objects.ut*)((nint)self + 4));
             if ((uint)(flags & 1) != 0u)
             {
                 delete((void*)self);
