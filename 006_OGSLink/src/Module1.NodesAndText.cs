@@ -87,7 +87,7 @@ internal partial class Module1 {
 	}
 
 	internal unsafe static void* LinesNode_GetInterface(LinesNode* a, OGS.Objects.UString* interfaceID) {
-		if (interfaceID == iek) {
+		if (interfaceID == linesNodeInterfaceId) {
 			return a;
 		}
 		return pjo((GeometryNode*)a, interfaceID);
@@ -378,7 +378,7 @@ internal partial class Module1 {
 	}
 
 	internal unsafe static void* TextNode_GetInterface(TextNode* a, OGS.Objects.UString* interfaceID) {
-		if (interfaceID == ikp) {
+		if (interfaceID == textNodeInterfaceId) {
 			return a;
 		}
 		return pre((fj*)(a), interfaceID);
@@ -789,7 +789,7 @@ internal partial class Module1 {
 	}
 
 	internal unsafe static void* TrianglesNode_GetInterface(TrianglesNode* a, OGS.Objects.UString* interfaceID) {
-		if (interfaceID == ilr) {
+		if (interfaceID == trianglesNodeInterfaceId) {
 			return a;
 		}
 		return pjo((GeometryNode*)(a), interfaceID);

@@ -12,10 +12,10 @@ internal unsafe partial class Module1
     internal static UString* dey;
     internal static UString* hlrAgentInterfaceId;
     internal static UString* hyt;
-    internal static UString* iek;
+    internal static UString* linesNodeInterfaceId;
     internal static UString* iev;
-    internal static UString* ikp;
-    internal static UString* ilr;
+    internal static UString* textNodeInterfaceId;
+    internal static UString* trianglesNodeInterfaceId;
     internal static UString* OGSLinkNamespaceKey;
     internal static UString* renderContextTypeId;
     internal static UString* ambientOcclusionShaderUniqueId;

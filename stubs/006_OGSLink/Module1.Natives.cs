@@ -264,23 +264,23 @@ internal unsafe partial class Module1
     internal static void ntt(ahj* self) { }
     internal static void ntu(aif* self) { }
     internal static void nxz(gn* self) { }
-    internal static XShapeNode* oav(XRenderNodeExtended* a, UString* interfaceID) { return default; }
-    internal static XPolyLine3dNode* oby(XRenderNode3dBase* a, UString* interfaceID) { return default; }
+    internal static XShapeNode* XRenderNodeExtended_QueryInterface(XRenderNodeExtended* a, UString* interfaceID) { return default; }
+    internal static XPolyLine3dNode* XRenderNode3dBase_QueryInterface(XRenderNode3dBase* a, UString* interfaceID) { return default; }
     internal static void OcclusionTypeContainerBase_dtor(OcclusionTypeContainerBase* a) { }
-    internal static XShape3dNode* odb(XRenderNode3dExtended* a, UString* interfaceID) { return default; }
-    internal static XPointsNode* ofh(XRenderNodeBase* a, UString* interfaceID) { return default; }
+    internal static XShape3dNode* XRenderNode3dExtended_QueryInterface(XRenderNode3dExtended* a, UString* interfaceID) { return default; }
+    internal static XPointsNode* XRenderNodeBase_QueryInterface(XRenderNodeBase* a, UString* interfaceID) { return default; }
     internal static void OnPreCreateWorld(Agent* agent, ADrawContext* dc, IWorld* world) { }
     internal static void OnPreReeval(PositioningShaderAgent* agent) { }
     internal static void OnPreReEvalSilhouette(SilhouetteShaderAgent* agent, ADrawContext* dc) { }
     internal static void OnPreReevalViewport(ViewportAgent* agent, ADrawContext* dc) { }
     internal static bool OnProcessDeferredRequests(Agent* arg0, ADrawContext* dc, IWorld* world, bool multiThreaded) { return default; }
     internal static bool OnProcessDeferredRequestsOld(HighlightingShaderAgentOld* arg0, ADrawContext* dc, IWorld* world, bool multiThreaded) { return default; }
-    internal static void ooh(XRenderNodeExtended* a, IRenderNode.DirtyFlags dirtyFlags) { }
-    internal static void oop(XRenderNode3dBase* a, IRenderNode.DirtyFlags dirtyFlags) { }
-    internal static void oox(XRenderNode3dExtended* a, IRenderNode.DirtyFlags dirtyFlags) { }
-    internal static void opn(XRenderNodeBase* a, IRenderNode.DirtyFlags dirtyFlags) { }
-    internal static void opv(XRenderNode* a, IRenderNode.DirtyFlags dirtyFlags) { }
-    internal static void oqd(XRenderNode3d* a, IRenderNode.DirtyFlags dirtyFlags) { }
+    internal static void XRenderNodeExtended_OnDirty(XRenderNodeExtended* a, IRenderNode.DirtyFlags dirtyFlags) { }
+    internal static void XRenderNode3dBase_OnDirty(XRenderNode3dBase* a, IRenderNode.DirtyFlags dirtyFlags) { }
+    internal static void XRenderNode3dExtended_OnDirty(XRenderNode3dExtended* a, IRenderNode.DirtyFlags dirtyFlags) { }
+    internal static void XRenderNodeBase_OnDirty(XRenderNodeBase* a, IRenderNode.DirtyFlags dirtyFlags) { }
+    internal static void XRenderNode_OnDirty(XRenderNode* a, IRenderNode.DirtyFlags dirtyFlags) { }
+    internal static void XRenderNode3d_OnDirty(XRenderNode3d* a, IRenderNode.DirtyFlags dirtyFlags) { }
     internal static void* pjo(GeometryNode* a, UString* interfaceID) { return default; }
     internal static Plane* Plane_get(PlaneSet* planes) { return default; }
     internal static void PlaneSet_dtor(PlaneSet* key) { }
@@ -464,18 +464,18 @@ internal unsafe partial class Module1
     internal static void ubq(amt* self) { }
     internal static void ubw(ve* self) { }
     internal static void uca(vf* self) { }
-    internal static OGS.Graphics.IChangePacket* udd(RenderNodeChangePacket* memory, XRenderNode* a) { return default; }
-    internal static OGS.Graphics.IChangePacket* ude(RenderNodeChangePacket* memory, XRenderNode3d* a) { return default; }
-    internal static OGS.Graphics.IChangePacket* udf(DrawableChangePacket* memory, XPointsDrawable* a) { return default; }
-    internal static OGS.Graphics.IChangePacket* udg(DrawableChangePacket3d* memory, XPoints3dDrawable* a) { return default; }
-    internal static OGS.Graphics.IChangePacket* udh(DrawableChangePacket* memory, XPolyLineDrawable* a) { return default; }
-    internal static OGS.Graphics.IChangePacket* udi(DrawableChangePacket3d* memory, XPolyLine3dDrawable* a) { return default; }
-    internal static OGS.Graphics.IChangePacket* udj(DrawableChangePacket* memory, XShapeDrawable* a) { return default; }
-    internal static OGS.Graphics.IChangePacket* udk(DrawableChangePacket3d* memory, XShape3dDrawable* a) { return default; }
+    internal static OGS.Graphics.IChangePacket* RenderNodeChangePacket_Construct(RenderNodeChangePacket* memory, XRenderNode* a) { return default; }
+    internal static OGS.Graphics.IChangePacket* RenderNodeChangePacket_Construct(RenderNodeChangePacket* memory, XRenderNode3d* a) { return default; }
+    internal static OGS.Graphics.IChangePacket* DrawableChangePacket_Construct(DrawableChangePacket* memory, XPointsDrawable* a) { return default; }
+    internal static OGS.Graphics.IChangePacket* DrawableChangePacket3d_Construct(DrawableChangePacket3d* memory, XPoints3dDrawable* a) { return default; }
+    internal static OGS.Graphics.IChangePacket* DrawableChangePacket_Construct(DrawableChangePacket* memory, XPolyLineDrawable* a) { return default; }
+    internal static OGS.Graphics.IChangePacket* DrawableChangePacket3d_Construct(DrawableChangePacket3d* memory, XPolyLine3dDrawable* a) { return default; }
+    internal static OGS.Graphics.IChangePacket* DrawableChangePacket_Construct(DrawableChangePacket* memory, XShapeDrawable* a) { return default; }
+    internal static OGS.Graphics.IChangePacket* DrawableChangePacket3d_Construct(DrawableChangePacket3d* memory, XShape3dDrawable* a) { return default; }
     internal static void ueu(py* arg0, py* val2) { }
     internal static void uev(py* arg0) { }
-    internal static byte* ufl(RenderNode3dTemplate* a, UString* id) { return default; }
-    internal static byte* ufm(RenderNodeTemplate* a, UString* id) { return default; }
+    internal static byte* RenderNode3dTemplate_QueryInterface(RenderNode3dTemplate* a, UString* id) { return default; }
+    internal static byte* RenderNodeTemplate_QueryInterface(RenderNodeTemplate* a, UString* id) { return default; }
     internal static tagGLYPHSET* ugb(uint numRanges) { return default; }
     internal static int* ugv(int arg0, int num) { return default; }
     internal static bool ugw(AParentStage* self, IStage* stage, double time, void* userData, bool trulyRun) { return default; }

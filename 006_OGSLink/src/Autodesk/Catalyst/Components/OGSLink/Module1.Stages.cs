@@ -132,19 +132,19 @@ namespace Autodesk.Catalyst.Components.OGSLink
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
-		internal static unsafe bool sal(cah* self, msclr.gu* aTreeNode)
+		internal static unsafe bool HasUnionClippingPlanes(cah* self, msclr.gu* aTreeNode)
 		{
 			return TreeNodeRoot_Value(aTreeNode).Attributes.HasUnionClippingPlanes;
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
-		internal static unsafe bool san(caj* self, msclr.gu* aTreeNode)
+		internal static unsafe bool HasUnionClippingPlanes(caj* self, msclr.gu* aTreeNode)
 		{
 			return TreeNodeRoot_Value(aTreeNode).Attributes.HasUnionClippingPlanes;
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
-		internal static unsafe bool sap(cak* self, msclr.gu* aTreeNode)
+		internal static unsafe bool HasUnionClippingPlanes(cak* self, msclr.gu* aTreeNode)
 		{
 			return TreeNodeRoot_Value(aTreeNode).Attributes.HasUnionClippingPlanes;
 		}

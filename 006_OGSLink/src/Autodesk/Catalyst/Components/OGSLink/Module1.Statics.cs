@@ -11,12 +11,12 @@ namespace Autodesk.Catalyst.Components.OGSLink
         internal static double fbg;
 
         // Interface ids, compared by address.
-        internal static unsafe UString* fyp;
-        internal static unsafe UString* fyw;
-        internal static unsafe UString* fzd;
-        internal static unsafe UString* fzk;
-        internal static unsafe UString* fzr;
-        internal static unsafe UString* gai;
+        internal static unsafe UString* xShape3dNodeInterfaceId;
+        internal static unsafe UString* xShapeNodeInterfaceId;
+        internal static unsafe UString* xPolyLine3dNodeInterfaceId;
+        internal static unsafe UString* xPolyLineNodeInterfaceId;
+        internal static unsafe UString* xPoints3dNodeInterfaceId;
+        internal static unsafe UString* xPointsNodeInterfaceId;
         internal static unsafe UString* lhm;
 
         // Class ids of the native classes.

@@ -86,8 +86,8 @@ namespace Autodesk.Catalyst.Components.OGSLink
             {
                 // The graphics interface lives 200 bytes into the node. Any other id is handed to
                 // the template lookup with the same node pointer.
-                void* ptr2 = ((nint)id == (nint)hyt) ? a != null ? (byte*)a + 200 : null : ufm((OGS.Graphics.RenderNodeTemplate*)a, id);
-                return (null != ptr2) ? ptr2 : (nint)id == (nint)hyt ? a != null ? (byte*)a + 200 : null : ufm((OGS.Graphics.RenderNodeTemplate*)a, id);
+                void* ptr2 = ((nint)id == (nint)hyt) ? a != null ? (byte*)a + 200 : null : RenderNodeTemplate_QueryInterface((OGS.Graphics.RenderNodeTemplate*)a, id);
+                return (null != ptr2) ? ptr2 : (nint)id == (nint)hyt ? a != null ? (byte*)a + 200 : null : RenderNodeTemplate_QueryInterface((OGS.Graphics.RenderNodeTemplate*)a, id);
             }
         }
 
@@ -102,7 +102,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             bool constructed = false;
             try
             {
-                OGS.Graphics.IChangePacket* packet = null != memory ? (OGS.Graphics.IChangePacket*)udd(memory, a) : null;
+                OGS.Graphics.IChangePacket* packet = null != memory ? (OGS.Graphics.IChangePacket*)RenderNodeChangePacket_Construct(memory, a) : null;
                 constructed = true;
                 return packet;
             }
@@ -151,7 +151,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         {
             // This takes the same route as the non-iev branch of QueryInterface but never answers
             // the iev id.
-            return ((nint)id == (nint)hyt) ? a != null ? (byte*)a + 200 : null : ufm((OGS.Graphics.RenderNodeTemplate*)a, id);
+            return ((nint)id == (nint)hyt) ? a != null ? (byte*)a + 200 : null : RenderNodeTemplate_QueryInterface((OGS.Graphics.RenderNodeTemplate*)a, id);
         }
         #endregion // XRenderNode
 
@@ -251,8 +251,8 @@ namespace Autodesk.Catalyst.Components.OGSLink
             {
                 // The 3D template lookup replaces the 2D one; the 200-byte graphics offset is the
                 // same.
-                void* ptr2 = ((nint)id == (nint)hyt) ? a != null ? (byte*)a + 200 : null : ufl((OGS.Graphics.RenderNode3dTemplate*)a, id);
-                return (null != ptr2) ? ptr2 : (nint)id == (nint)hyt ? a != null ? (byte*)a + 200 : null : ufl((OGS.Graphics.RenderNode3dTemplate*)a, id);
+                void* ptr2 = ((nint)id == (nint)hyt) ? a != null ? (byte*)a + 200 : null : RenderNode3dTemplate_QueryInterface((OGS.Graphics.RenderNode3dTemplate*)a, id);
+                return (null != ptr2) ? ptr2 : (nint)id == (nint)hyt ? a != null ? (byte*)a + 200 : null : RenderNode3dTemplate_QueryInterface((OGS.Graphics.RenderNode3dTemplate*)a, id);
             }
         }
 
@@ -263,7 +263,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             bool constructed = false;
             try
             {
-                OGS.Graphics.IChangePacket* packet = null != memory ? (OGS.Graphics.IChangePacket*)ude(memory, a) : null;
+                OGS.Graphics.IChangePacket* packet = null != memory ? (OGS.Graphics.IChangePacket*)RenderNodeChangePacket_Construct(memory, a) : null;
                 constructed = true;
                 return packet;
             }
@@ -301,7 +301,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 
         unsafe internal static void* QueryGraphicsInterface(XRenderNode3dGraphics* a, OGS.Objects.UString* id)
         {
-            return ((nint)id == (nint)hyt) ? a != null ? (byte*)a + 200 : null : ufl((OGS.Graphics.RenderNode3dTemplate*)a, id);
+            return ((nint)id == (nint)hyt) ? a != null ? (byte*)a + 200 : null : RenderNode3dTemplate_QueryInterface((OGS.Graphics.RenderNode3dTemplate*)a, id);
         }
         #endregion //XRenderNode3d
 
@@ -336,7 +336,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         {
             // A points node answers its own id with itself; every other id goes to the base
             // lookup.
-            return (nint)interfaceID == (nint)gai ? a : ofh((XRenderNodeBase*)a, interfaceID);
+            return (nint)interfaceID == (nint)xPointsNodeInterfaceId ? a : XRenderNodeBase_QueryInterface((XRenderNodeBase*)a, interfaceID);
         }
 
         unsafe internal static void Draw(XPointsDrawable* a, OGS.Devices.ADrawContext* dc, OGS.Graphics.TraversalState* objectState, OGS.Objects.IWorldIterator** iterator)
@@ -352,7 +352,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             bool constructed = false;
             try
             {
-                OGS.Graphics.IChangePacket* packet = null != memory ? (OGS.Graphics.IChangePacket*)udf(memory, a) : null;
+                OGS.Graphics.IChangePacket* packet = null != memory ? (OGS.Graphics.IChangePacket*)DrawableChangePacket_Construct(memory, a) : null;
                 constructed = true;
                 return packet;
             }
@@ -397,7 +397,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 
             // Base dirty handling runs between the reset above and the check below, so the check
             // sees the state the base call leaves behind.
-            opn((XRenderNodeBase*)a, dirtyFlags);
+            XRenderNodeBase_OnDirty((XRenderNodeBase*)a, dirtyFlags);
             if (null != (object)lineAppearanceAttribute)
             {
                 XPointsAppearance* ptr3 = (XPointsAppearance*)((byte*)(a)-208);
@@ -417,7 +417,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         {
             // Any id other than the node's own is passed to the 3D QueryInterface above, so the
             // iev and graphics ids are answered there.
-            return (nint)interfaceID == (nint)fzr ? a : QueryInterface((XRenderNode3d*)a, interfaceID);
+            return (nint)interfaceID == (nint)xPoints3dNodeInterfaceId ? a : QueryInterface((XRenderNode3d*)a, interfaceID);
         }
 
         unsafe internal static void Draw(XPoints3dDrawable* a, OGS.Devices.ADrawContext* dc, OGS.Graphics.TraversalState* objectState, OGS.Objects.IWorldIterator** iterator)
@@ -431,7 +431,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             bool constructed = false;
             try
             {
-                OGS.Graphics.IChangePacket* packet = null != memory ? (OGS.Graphics.IChangePacket*)udg(memory, a) : null;
+                OGS.Graphics.IChangePacket* packet = null != memory ? (OGS.Graphics.IChangePacket*)DrawableChangePacket3d_Construct(memory, a) : null;
                 constructed = true;
                 return packet;
             }
@@ -466,7 +466,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             }
 
             // The 3D base dirty handling must stay between the comparison and the byte-116 check.
-            oqd((XRenderNode3d*)a, dirtyFlags);
+            XRenderNode3d_OnDirty((XRenderNode3d*)a, dirtyFlags);
             if (null != (object)lineAppearanceAttribute)
             {
                 XPoints3dAppearance* ptr3 = (XPoints3dAppearance*)((byte*)(a)-208);
@@ -483,7 +483,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         unsafe internal static void* QueryInterface(XPolyLineNode* a, OGS.Objects.UString* interfaceID)
         {
             // Any id other than the node's own falls back to the 2D QueryInterface above.
-            return (nint)interfaceID == (nint)fzk ? a : QueryInterface((XRenderNode*)a, interfaceID);
+            return (nint)interfaceID == (nint)xPolyLineNodeInterfaceId ? a : QueryInterface((XRenderNode*)a, interfaceID);
         }
 
         unsafe internal static void Draw(XPolyLineDrawable* a, OGS.Devices.ADrawContext* dc, OGS.Graphics.TraversalState* objectState, OGS.Objects.IWorldIterator** iterator)
@@ -497,7 +497,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             bool constructed = false;
             try
             {
-                OGS.Graphics.IChangePacket* packet = null != memory ? (OGS.Graphics.IChangePacket*)udh(memory, a) : null;
+                OGS.Graphics.IChangePacket* packet = null != memory ? (OGS.Graphics.IChangePacket*)DrawableChangePacket_Construct(memory, a) : null;
                 constructed = true;
                 return packet;
             }
@@ -531,7 +531,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             }
 
             // The 2D base dirty handling runs between the reset and the byte-116 check.
-            opv((XRenderNode*)a, dirtyFlags);
+            XRenderNode_OnDirty((XRenderNode*)a, dirtyFlags);
             if (null != (object)lineAppearanceAttribute)
             {
                 XPolyLineAppearance* ptr3 = (XPolyLineAppearance*)((byte*)(a)-208);
@@ -549,7 +549,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         {
             // Any id other than the node's own goes to the 3D base lookup, not to the
             // XRenderNode3d QueryInterface above.
-            return (nint)interfaceID == (nint)fzd ? a : oby((XRenderNode3dBase*)a, interfaceID);
+            return (nint)interfaceID == (nint)xPolyLine3dNodeInterfaceId ? a : XRenderNode3dBase_QueryInterface((XRenderNode3dBase*)a, interfaceID);
         }
 
         unsafe internal static void Draw(XPolyLine3dDrawable* a, OGS.Devices.ADrawContext* dc, OGS.Graphics.TraversalState* objectState, OGS.Objects.IWorldIterator** iterator)
@@ -563,7 +563,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             bool constructed = false;
             try
             {
-                OGS.Graphics.IChangePacket* packet = null != memory ? (OGS.Graphics.IChangePacket*)udi(memory, a) : null;
+                OGS.Graphics.IChangePacket* packet = null != memory ? (OGS.Graphics.IChangePacket*)DrawableChangePacket3d_Construct(memory, a) : null;
                 constructed = true;
                 return packet;
             }
@@ -597,7 +597,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             }
 
             // The 3D base dirty handling runs between the reset and the byte-116 check.
-            oop((XRenderNode3dBase*)a, dirtyFlags);
+            XRenderNode3dBase_OnDirty((XRenderNode3dBase*)a, dirtyFlags);
             if (null != (object)lineAppearanceAttribute)
             {
                 XPolyLine3dAppearance* ptr3 = (XPolyLine3dAppearance*)((byte*)(a)-208);
@@ -614,7 +614,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         unsafe internal static void* QueryInterface(XShapeNode* a, OGS.Objects.UString* interfaceID)
         {
             // Any id other than the node's own goes to the extended-node lookup.
-            return (nint)interfaceID == (nint)fyw ? a : oav((XRenderNodeExtended*)a, interfaceID);
+            return (nint)interfaceID == (nint)xShapeNodeInterfaceId ? a : XRenderNodeExtended_QueryInterface((XRenderNodeExtended*)a, interfaceID);
         }
 
         unsafe internal static void Draw(XShapeDrawable* a, OGS.Devices.ADrawContext* dc, OGS.Graphics.TraversalState* objectState, OGS.Objects.IWorldIterator** iterator)
@@ -628,7 +628,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             bool constructed = false;
             try
             {
-                OGS.Graphics.IChangePacket* packet = null != memory ? (OGS.Graphics.IChangePacket*)udj(memory, a) : null;
+                OGS.Graphics.IChangePacket* packet = null != memory ? (OGS.Graphics.IChangePacket*)DrawableChangePacket_Construct(memory, a) : null;
                 constructed = true;
                 return packet;
             }
@@ -662,7 +662,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             }
 
             // The extended base dirty handling runs between the reset and the byte-116 check.
-            ooh((XRenderNodeExtended*)a, dirtyFlags);
+            XRenderNodeExtended_OnDirty((XRenderNodeExtended*)a, dirtyFlags);
             if (null != (object)lineAppearanceAttribute)
             {
                 XShapeAppearance* ptr3 = (XShapeAppearance*)((byte*)(a)-208);
@@ -679,7 +679,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         unsafe internal static void* QueryInterface(XShape3dNode* a, OGS.Objects.UString* interfaceID)
         {
             // Any id other than the node's own goes to the 3D extended-node lookup.
-            return (nint)interfaceID == (nint)fyp ? a : odb((XRenderNode3dExtended*)a, interfaceID);
+            return (nint)interfaceID == (nint)xShape3dNodeInterfaceId ? a : XRenderNode3dExtended_QueryInterface((XRenderNode3dExtended*)a, interfaceID);
         }
 
         unsafe internal static void Draw(XShape3dDrawable* a, OGS.Devices.ADrawContext* dc, OGS.Graphics.TraversalState* objectState, OGS.Objects.IWorldIterator** iterator)
@@ -693,7 +693,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             bool constructed = false;
             try
             {
-                OGS.Graphics.IChangePacket* packet = null != memory ? (OGS.Graphics.IChangePacket*)udk(memory, a) : null;
+                OGS.Graphics.IChangePacket* packet = null != memory ? (OGS.Graphics.IChangePacket*)DrawableChangePacket3d_Construct(memory, a) : null;
                 constructed = true;
                 return packet;
             }
@@ -727,7 +727,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             }
 
             // The 3D extended base dirty handling runs between the reset and the byte-116 check.
-            oox((XRenderNode3dExtended*)a, dirtyFlags);
+            XRenderNode3dExtended_OnDirty((XRenderNode3dExtended*)a, dirtyFlags);
             if (null != (object)lineAppearanceAttribute)
             {
                 XShape3dAppearance* ptr3 = (XShape3dAppearance*)((byte*)(a)-208);

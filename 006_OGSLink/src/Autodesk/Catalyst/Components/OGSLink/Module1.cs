@@ -1179,12 +1179,12 @@ namespace Autodesk.Catalyst.Components.OGSLink
             *(int *)self = 0;
         }
 
-        internal static unsafe void oae(Autodesk.Catalyst.Components.OGSLink.fk* self, [MarshalAs(UnmanagedType.U1)] Boolean bInWorld)
+        internal static unsafe void SetInWorld(Autodesk.Catalyst.Components.OGSLink.fk* self, [MarshalAs(UnmanagedType.U1)] Boolean bInWorld)
         {
             *(bool *)((nint)self + 26) = bInWorld;
         }
 
-        internal static unsafe void oag(Autodesk.Catalyst.Components.OGSLink.fk* self, msclr.gv* gcMPClipped)
+        internal static unsafe void ClipPoints(Autodesk.Catalyst.Components.OGSLink.fk* self, msclr.gv* gcMPClipped)
         {
         }
 
@@ -1192,7 +1192,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         /// Shuts down the node's cache and clears it before dropping the tree node reference. This
         /// only happens if a node is present.
         /// </summary>
-        internal static unsafe void oak(Autodesk.Catalyst.Components.OGSLink.fk* self)
+        internal static unsafe void Shutdown(Autodesk.Catalyst.Components.OGSLink.fk* self)
         {
             Autodesk.Catalyst.Components.OGSLink.fk* treeNodeRef = (Autodesk.Catalyst.Components.OGSLink.fk*)((nint)self + 8);
 
@@ -1211,10 +1211,10 @@ namespace Autodesk.Catalyst.Components.OGSLink
         }
 
         /// <summary>
-        /// True when either the byte at offset 26 (which oae sets) or the byte at 27 is non-zero.
+        /// True when either the byte at offset 26 (which SetInWorld sets) or the byte at 27 is non-zero.
         /// </summary>
         [return: MarshalAs(UnmanagedType.U1)]
-        internal static unsafe bool oal(Autodesk.Catalyst.Components.OGSLink.fk* self)
+        internal static unsafe bool HasPlacement(Autodesk.Catalyst.Components.OGSLink.fk* self)
         {
             bool isFlagged;
 
@@ -1231,18 +1231,18 @@ namespace Autodesk.Catalyst.Components.OGSLink
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
-        internal static unsafe bool oae(Autodesk.Catalyst.Components.OGSLink.fk* self)
+        internal static unsafe bool IsInWorld(Autodesk.Catalyst.Components.OGSLink.fk* self)
         {
             return (uint)*(byte *)((nint)self + 26) != 0u;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
-        internal static unsafe bool oam(Autodesk.Catalyst.Components.OGSLink.fk* self)
+        internal static unsafe bool IsOnScreen(Autodesk.Catalyst.Components.OGSLink.fk* self)
         {
             return (uint)*(byte *)((nint)self + 27) != 0u;
         }
 
-        internal static unsafe byte oan(Autodesk.Catalyst.Components.OGSLink.fk* self)
+        internal static unsafe byte GetDepthLayer(Autodesk.Catalyst.Components.OGSLink.fk* self)
         {
             return TreeNodeRoot_Dereference((msclr.gu*)((nint)self + 8)).Attributes.DepthLayer;
         }
@@ -1251,7 +1251,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         /// Converts this interface pointer back to the containing render node, which begins 208
         /// bytes earlier. The offset must match the class layout.
         /// </summary>
-        internal static unsafe OGS.Graphics.ARenderNode* oaq(Autodesk.Catalyst.Components.OGSLink.fk* self)
+        internal static unsafe OGS.Graphics.ARenderNode* GetRenderNode(Autodesk.Catalyst.Components.OGSLink.fk* self)
         {
             return (OGS.Graphics.ARenderNode*)((nint)self - 208);
         }
@@ -1260,7 +1260,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         /// Retargets the existing handle at offset 4 to the renderer rather than allocating a new
         /// one.
         /// </summary>
-        internal static unsafe void oar(Autodesk.Catalyst.Components.OGSLink.fk* self, msclr.gm* pRenderer)
+        internal static unsafe void SetRenderer(Autodesk.Catalyst.Components.OGSLink.fk* self, msclr.gm* pRenderer)
         {
             Autodesk.Catalyst.Components.OGSLink.Renderer.Renderer r = RendererRoot_Value(pRenderer);
 
@@ -1270,15 +1270,15 @@ namespace Autodesk.Catalyst.Components.OGSLink
             handle.Target = r;
         }
 
-        internal static unsafe void oas(Autodesk.Catalyst.Components.OGSLink.fk* self, Autodesk.Catalyst.Components.OGSLink.IRenderNode.DirtyFlags dirtyFlags)
+        internal static unsafe void OnDirty(Autodesk.Catalyst.Components.OGSLink.fk* self, Autodesk.Catalyst.Components.OGSLink.IRenderNode.DirtyFlags dirtyFlags)
         {
         }
 
-        internal static unsafe void oat(Autodesk.Catalyst.Components.OGSLink.fk* self, Autodesk.Catalyst.Components.OGSLink.IChangePacket* pChange)
+        internal static unsafe void ApplyChange(Autodesk.Catalyst.Components.OGSLink.fk* self, Autodesk.Catalyst.Components.OGSLink.IChangePacket* pChange)
         {
         }
 
-        internal static unsafe void oau(Autodesk.Catalyst.Components.OGSLink.fk* self, OGS.Devices.IRenderCamera* pCam, int height, float pixelsPerPoint)
+        internal static unsafe void UpdateView(Autodesk.Catalyst.Components.OGSLink.fk* self, OGS.Devices.IRenderCamera* pCam, int height, float pixelsPerPoint)
         {
         }
     }
