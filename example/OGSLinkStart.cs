@@ -22,7 +22,7 @@ namespace Example
             var displayList = new DisplayList();
             CatalystSceneStage* stage = Module1.CatalystSceneStage_Create(renderer);
             LinkModule1.CatalystSceneStage_SetDisplayList(stage, displayList);
-            bool rendered = LinkModule1.sbi(stage, 0.0, null, true);
+            bool rendered = LinkModule1.CatalystSceneStage_Run(stage, 0.0, null, true);
             output.WriteLine("scene stage ran: rendered " + rendered + ", display list reached the renderer " + ReferenceEquals(displayList, renderer.DisplayList));
             LinkModule1.nxu(&stage->m_renderer, null);
             output.WriteLine("device lost: generation " + renderer.kDeviceGeneration);

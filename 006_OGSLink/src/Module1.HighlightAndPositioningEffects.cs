@@ -70,7 +70,7 @@ internal partial class Module1
         }
         try
         {
-            return (IRenderEffect*)twc(created, device);
+            return (IRenderEffect*)HighlightBlendEffect_Construct(created, device);
         }
         catch
         {
@@ -91,7 +91,7 @@ internal partial class Module1
         }
         try
         {
-            return (IRenderEffect*)twd(created, device);
+            return (IRenderEffect*)HighlightBlurEffect2_Construct(created, device);
         }
         catch
         {
@@ -112,7 +112,7 @@ internal partial class Module1
         }
         try
         {
-            return (IRenderEffect*)twe(created, device);
+            return (IRenderEffect*)HighlightDownSampleEffect_Construct(created, device);
         }
         catch
         {
@@ -226,7 +226,7 @@ internal partial class Module1
         }
         try
         {
-            return (IRenderEffect*)twb(created, device);
+            return (IRenderEffect*)PositioningBlendEffect_Construct(created, device);
         }
         catch
         {
@@ -487,7 +487,7 @@ internal partial class Module1
         }
         try
         {
-            return (IRenderEffect*)twa(created, device);
+            return (IRenderEffect*)PositioningDepthEffect_Construct(created, device);
         }
         catch
         {
@@ -517,7 +517,7 @@ internal partial class Module1
         }
         try
         {
-            return (IRenderEffect*)tvz(created, device);
+            return (IRenderEffect*)PositioningIntersectEffect_Construct(created, device);
         }
         catch
         {

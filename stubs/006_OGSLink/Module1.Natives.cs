@@ -335,7 +335,7 @@ internal unsafe partial class Module1
     internal static void* SceneNodeBase_GetInterface(SceneNodeBase* node, UString* interfaceID) { return default; }
     internal static HFONT__* SelectObject(HDC__* hdc, HFONT__* hfont) { return default; }
     internal static bool ser(FragmentStage* self) { return default; }
-    internal static bool ses(FragmentStage* self, double time, void* userData, bool trulyRun) { return default; }
+    internal static bool FragmentStage_Run(FragmentStage* self, double time, void* userData, bool trulyRun) { return default; }
     internal static void SetOcclusion(IStage* arg0, ISpatialNode* arg1, Guid groupId, int arg3) { }
     internal static bool SilhouetteAttachedData_IsNull(RefCountPtr<SilhouetteAttachedData>* material) { return default; }
     internal static IWorld* snh(VizStandardHighlightStage.Config* x, aal* arg1) { return default; }
@@ -446,12 +446,12 @@ internal unsafe partial class Module1
     internal static void tss(aiy* arg0, aii* al) { }
     internal static EchoFragmentParamsCallback* EchoFragmentParamsCallback_Construct(EchoFragmentParamsCallback* memory) { return default; }
     internal static SetZParametersCallback* SetZParametersCallback_Construct(SetZParametersCallback* memory) { return default; }
-    internal static IRenderEffect* tvz(PositioningIntersectEffect* created, AVirtualDevice* device) { return default; }
-    internal static IRenderEffect* twa(PositioningDepthEffect* created, AVirtualDevice* device) { return default; }
-    internal static IRenderEffect* twb(PositioningBlendEffect* created, AVirtualDevice* device) { return default; }
-    internal static IRenderEffect* twc(HighlightBlendEffect* created, AVirtualDevice* device) { return default; }
-    internal static IRenderEffect* twd(HighlightBlurEffect2* created, AVirtualDevice* device) { return default; }
-    internal static IRenderEffect* twe(HighlightDownSampleEffect* created, AVirtualDevice* device) { return default; }
+    internal static IRenderEffect* PositioningIntersectEffect_Construct(PositioningIntersectEffect* created, AVirtualDevice* device) { return default; }
+    internal static IRenderEffect* PositioningDepthEffect_Construct(PositioningDepthEffect* created, AVirtualDevice* device) { return default; }
+    internal static IRenderEffect* PositioningBlendEffect_Construct(PositioningBlendEffect* created, AVirtualDevice* device) { return default; }
+    internal static IRenderEffect* HighlightBlendEffect_Construct(HighlightBlendEffect* created, AVirtualDevice* device) { return default; }
+    internal static IRenderEffect* HighlightBlurEffect2_Construct(HighlightBlurEffect2* created, AVirtualDevice* device) { return default; }
+    internal static IRenderEffect* HighlightDownSampleEffect_Construct(HighlightDownSampleEffect* created, AVirtualDevice* device) { return default; }
     internal static ClearDepthEffect* ClearDepthEffect_Construct(ClearDepthEffect* memory, AVirtualDevice* device) { return default; }
     internal static ProxyRenderItem* ProxyRenderItem_Construct(ProxyRenderItem* memory, void* source) { return memory; }
     internal static void TwoSidedFaceShaderAgent_Finish(TwoSidedFaceShaderAgent* agent, ADrawContext* dc) { }
@@ -478,7 +478,7 @@ internal unsafe partial class Module1
     internal static byte* RenderNodeTemplate_QueryInterface(RenderNodeTemplate* a, UString* id) { return default; }
     internal static tagGLYPHSET* ugb(uint numRanges) { return default; }
     internal static int* ugv(int arg0, int num) { return default; }
-    internal static bool ugw(AParentStage* self, IStage* stage, double time, void* userData, bool trulyRun) { return default; }
+    internal static bool AParentStage_RunChild(AParentStage* self, IStage* stage, double time, void* userData, bool trulyRun) { return default; }
     internal static PositioningIntersectEffect* ujy(EffectInstance* instance) { return default; }
     internal static char* StreamBuffer_eback(abw* a) { return default; }
     internal static char* StreamBuffer_egptr(abw* a) { return default; }
@@ -516,12 +516,12 @@ internal unsafe partial class Module1
     internal static void* vbc(ScriptInterpreter* interpreter) { return default; }
     internal static int* VertexBufferVector_At(VertexBufferVector* ptr, uint index) { return default; }
     internal static int VertexBufferVector_Size(VertexBufferVector* ptr) { return default; }
-    internal static CatalystScriptPipeRenderer* vkk(CatalystScriptPipeRenderer* ptr2, CatalystScriptPipeRenderer* arg1) { return default; }
+    internal static CatalystScriptPipeRenderer* CatalystScriptPipeRenderer_CopyConstruct(CatalystScriptPipeRenderer* ptr2, CatalystScriptPipeRenderer* arg1) { return default; }
     internal static nint vkn(gt* ptr) { return default; }
     internal static ScriptInterpreter* vko(gt* ptr) { return default; }
     internal static nint vkp(SScriptCommand.Argument* arg0) { return default; }
-    internal static SScriptCommand* vkq(ScriptFragment* pFragment, int num) { return default; }
-    internal static int vkr(ScriptFragment* pFragment) { return default; }
+    internal static SScriptCommand* ScriptFragment_GetCommand(ScriptFragment* pFragment, int num) { return default; }
+    internal static int ScriptFragment_GetCommandCount(ScriptFragment* pFragment) { return default; }
     internal static void vkt(BaseStage* self, bool isAbort) { }
     internal static void vkw(void* interpreter, bool isAbort) { }
     internal static void vmo(cco* self) { }

@@ -241,11 +241,11 @@ namespace Tests.OGSLinkTests
             matrix.Elements[14] = -0.5f;
             matrix.Elements[10] = 0.5f;
             float* volume = stackalloc float[6];
-            LinkModule1.sly(null, volume, &matrix);
+            LinkModule1.ViewportStage_GetViewVolume(null, volume, &matrix);
             Assert.Equal(new[] { -2f, 2f, -4f, 4f, 1f, 3f }, new[] { volume[0], volume[1], volume[2], volume[3], volume[4], volume[5] });
 
             // y runs from +y at 0 to -y at 1, so the lower half of the range is the upper half.
-            LinkModule1.slz(null, 0.25f, 0.75f, 0f, 0.5f, volume, &matrix);
+            LinkModule1.ViewportStage_NarrowProjection(null, 0.25f, 0.75f, 0f, 0.5f, volume, &matrix);
             Assert.Equal(1f, Module1.MatrixElement0(&matrix));
             Assert.Equal(0.5f, Module1.una(&matrix));
             Assert.Equal(0f, Module1.MatrixElement12(&matrix));
@@ -307,11 +307,11 @@ namespace Tests.OGSLinkTests
             var list = new DisplayList();
             Link.CatalystSceneStage* stage = Module1.CatalystSceneStage_Create(renderer);
 
-            Assert.False(LinkModule1.sbi(stage, 0, null, true));
+            Assert.False(LinkModule1.CatalystSceneStage_Run(stage, 0, null, true));
             LinkModule1.CatalystSceneStage_SetDisplayList(stage, list);
-            Assert.False(LinkModule1.sbi(stage, 0, null, false));
+            Assert.False(LinkModule1.CatalystSceneStage_Run(stage, 0, null, false));
             Assert.Null(renderer.DisplayList);
-            Assert.True(LinkModule1.sbi(stage, 0, null, true));
+            Assert.True(LinkModule1.CatalystSceneStage_Run(stage, 0, null, true));
             Assert.Same(list, renderer.DisplayList);
 
             LinkModule1.nxu(&stage->m_renderer, null);

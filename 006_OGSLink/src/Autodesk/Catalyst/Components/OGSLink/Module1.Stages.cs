@@ -191,7 +191,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
-		internal static unsafe bool sbi(CatalystSceneStage* self, double time, void* userData, [MarshalAs(UnmanagedType.U1)] bool trulyRun)
+		internal static unsafe bool CatalystSceneStage_Run(CatalystSceneStage* self, double time, void* userData, [MarshalAs(UnmanagedType.U1)] bool trulyRun)
 		{
 			bool rendered;
 			// When trulyRun is false, nothing is rendered and false is returned.
@@ -278,9 +278,9 @@ namespace Autodesk.Catalyst.Components.OGSLink
 			ltb = svs();
 		}
 
-		internal static unsafe int sdd(FlatShadedStage.Config* self)
+		internal static unsafe int FlatShadedStageConfig_ClassId(FlatShadedStage.Config* self)
 		{
-			return lsw;
+			return flatShadedStageConfigClassId;
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
@@ -303,13 +303,13 @@ namespace Autodesk.Catalyst.Components.OGSLink
 		/// The setter and the getter below share the byte at offset 560. Keep the two offsets in
 		/// step.
 		/// </summary>
-		internal static unsafe void seo(CatalystScriptInterpreter* self, [MarshalAs(UnmanagedType.U1)] bool bMultiThreaded)
+		internal static unsafe void CatalystScriptInterpreter_MultiThreaded(CatalystScriptInterpreter* self, [MarshalAs(UnmanagedType.U1)] bool bMultiThreaded)
 		{
 			*(bool*)((nint)self + 560) = bMultiThreaded;
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
-		internal static unsafe bool seo(CatalystScriptInterpreter* self)
+		internal static unsafe bool CatalystScriptInterpreter_MultiThreaded(CatalystScriptInterpreter* self)
 		{
 			return *(byte*)((nint)self + 560) != 0;
 		}
@@ -320,7 +320,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 		/// raw block is released by the unwind helper. A failed allocation returns null rather than
 		/// null plus 16.
 		/// </summary>
-		internal static unsafe IClone* sep(CatalystScriptPipeRenderer* self)
+		internal static unsafe IClone* CatalystScriptPipeRenderer_Clone(CatalystScriptPipeRenderer* self)
 		{
 			CatalystScriptPipeRenderer* ptr;
 			nint intPtr;
@@ -330,7 +330,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 			{
 				if (ptr2 != null)
 				{
-					ptr = vkk(ptr2, (CatalystScriptPipeRenderer*)((nint)self - 16));
+					ptr = CatalystScriptPipeRenderer_CopyConstruct(ptr2, (CatalystScriptPipeRenderer*)((nint)self - 16));
 				}
 				else
 				{
@@ -378,7 +378,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 		/// does not match. Arguments start at offset 8 with a 24-byte stride, so the sixth is at
 		/// 128.
 		/// </summary>
-		internal static unsafe int sex(FragmentStage* self, ScriptFragment* pFragment, UString* cmdName, int* count, UString* arg0, UString* arg1, UString* arg2, UString* arg3, UString* arg4, UString* arg5)
+		internal static unsafe int FragmentStage_FindCommand(FragmentStage* self, ScriptFragment* pFragment, UString* cmdName, int* count, UString* arg0, UString* arg1, UString* arg2, UString* arg3, UString* arg4, UString* arg5)
 		{
 			int num;
 			int result = -1;
@@ -386,18 +386,18 @@ namespace Autodesk.Catalyst.Components.OGSLink
 			if (pFragment != null)
 			{
 				num = 0;
-				if (num < vkr(pFragment))
+				if (num < ScriptFragment_GetCommandCount(pFragment))
 				{
 					do
 					{
-						SScriptCommand* ptr = vkq(pFragment, num);
+						SScriptCommand* ptr = ScriptFragment_GetCommand(pFragment, num);
 						if ((nint)cmdName == (nint)(nuint)(uint)(*(int*)ptr)
-							&& (nint)arg0 == (nint)vkp((SScriptCommand.Argument*)((nint)vkq(pFragment, num) + 8))
-							&& (nint)arg1 == (nint)vkp((SScriptCommand.Argument*)((nint)vkq(pFragment, num) + 32))
-							&& (nint)arg2 == (nint)vkp((SScriptCommand.Argument*)((nint)vkq(pFragment, num) + 56))
-							&& (nint)arg3 == (nint)vkp((SScriptCommand.Argument*)((nint)vkq(pFragment, num) + 80))
-							&& (nint)arg4 == (nint)vkp((SScriptCommand.Argument*)((nint)vkq(pFragment, num) + 104))
-							&& (nint)arg5 == (nint)vkp((SScriptCommand.Argument*)((nint)vkq(pFragment, num) + 128)))
+							&& (nint)arg0 == (nint)vkp((SScriptCommand.Argument*)((nint)ScriptFragment_GetCommand(pFragment, num) + 8))
+							&& (nint)arg1 == (nint)vkp((SScriptCommand.Argument*)((nint)ScriptFragment_GetCommand(pFragment, num) + 32))
+							&& (nint)arg2 == (nint)vkp((SScriptCommand.Argument*)((nint)ScriptFragment_GetCommand(pFragment, num) + 56))
+							&& (nint)arg3 == (nint)vkp((SScriptCommand.Argument*)((nint)ScriptFragment_GetCommand(pFragment, num) + 80))
+							&& (nint)arg4 == (nint)vkp((SScriptCommand.Argument*)((nint)ScriptFragment_GetCommand(pFragment, num) + 104))
+							&& (nint)arg5 == (nint)vkp((SScriptCommand.Argument*)((nint)ScriptFragment_GetCommand(pFragment, num) + 128)))
 						{
 							*count += 1;
 							// Only the first match sets the index; later matches only raise the
@@ -409,7 +409,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 						}
 						num++;
 					}
-					while (num < vkr(pFragment));
+					while (num < ScriptFragment_GetCommandCount(pFragment));
 				}
 			}
 			return result;
@@ -426,9 +426,9 @@ namespace Autodesk.Catalyst.Components.OGSLink
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
-		internal static unsafe bool sfk(GrayscaleStage* self, double time, void* userData, [MarshalAs(UnmanagedType.U1)] bool trulyRun)
+		internal static unsafe bool GrayscaleStage_Run(GrayscaleStage* self, double time, void* userData, [MarshalAs(UnmanagedType.U1)] bool trulyRun)
 		{
-			return ses((FragmentStage*)self, time, userData, trulyRun);
+			return FragmentStage_Run((FragmentStage*)self, time, userData, trulyRun);
 		}
 
 		internal static void sfl()
@@ -445,7 +445,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 		/// Acts only for argument lists, and only when childStage is one of the two stages held at
 		/// offsets 132 and 136. Three names are then appended to the child's exclusion list.
 		/// </summary>
-		internal static unsafe void sfv(HighlightingStage* self, [MarshalAs(UnmanagedType.U1)] bool isArguments, IStage* childStage, ListOfPUStrings* excludeFromChild)
+		internal static unsafe void HighlightingStage_ExcludeFromChild(HighlightingStage* self, [MarshalAs(UnmanagedType.U1)] bool isArguments, IStage* childStage, ListOfPUStrings* excludeFromChild)
 		{
 			if (isArguments)
 			{
@@ -535,7 +535,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 		/// result is then false. An empty list runs nothing and returns true.
 		/// </summary>
 		[return: MarshalAs(UnmanagedType.U1)]
-		internal static unsafe bool shb(MutableSeriesStage* self, double time, void* userData, [MarshalAs(UnmanagedType.U1)] bool trulyRun)
+		internal static unsafe bool MutableSeriesStage_Run(MutableSeriesStage* self, double time, void* userData, [MarshalAs(UnmanagedType.U1)] bool trulyRun)
 		{
 			int num;
 			bool result = true;
@@ -546,7 +546,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 				{
 					*(int*)((nint)self + 160) = num;
 					IStage* stage = (IStage*)*(int*)ugv(*(int*)((nint)self + 128), num);
-					if (!ugw((AParentStage*)self, stage, time, userData, trulyRun))
+					if (!AParentStage_RunChild((AParentStage*)self, stage, time, userData, trulyRun))
 					{
 						result = false;
 					}
@@ -697,9 +697,9 @@ namespace Autodesk.Catalyst.Components.OGSLink
 			return self;
 		}
 
-		internal static unsafe int sjr(PosterizedIllustrationStage.Config* self)
+		internal static unsafe int PosterizedIllustrationStageConfig_ClassId(PosterizedIllustrationStage.Config* self)
 		{
-			return mig;
+			return posterizedIllustrationStageConfigClassId;
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
@@ -718,9 +718,9 @@ namespace Autodesk.Catalyst.Components.OGSLink
 			mjr = svs();
 		}
 
-		internal static unsafe int skj(SilhouetteStage.Config* self)
+		internal static unsafe int SilhouetteStageConfig_ClassId(SilhouetteStage.Config* self)
 		{
-			return mjm;
+			return silhouetteStageConfigClassId;
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
@@ -739,9 +739,9 @@ namespace Autodesk.Catalyst.Components.OGSLink
 			mlt = svs();
 		}
 
-		internal static unsafe int slk(ViewportStage* self)
+		internal static unsafe int ViewportStage_ClassId(ViewportStage* self)
 		{
-			return mln;
+			return viewportStageClassId;
 		}
 
 		internal static unsafe DrawManager* GetDrawManager()
@@ -754,7 +754,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 		/// y bounds are always symmetric about zero. The branch is chosen by whether MatrixElement11 is
 		/// nonzero.
 		/// </summary>
-		internal static unsafe void sly(ViewportStage* self, float* viewVolume, SharedMatrix* projMat)
+		internal static unsafe void ViewportStage_GetViewVolume(ViewportStage* self, float* viewVolume, SharedMatrix* projMat)
 		{
 			float num;
 			float num2;
@@ -808,7 +808,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 		/// at 0 to viewVolume[1] at 1. y runs from viewVolume[3] at 0 to viewVolume[2] at 1, so the
 		/// y direction is reversed. For example, bounds [-2, 2] and x0 = 0.25 give -1.
 		/// </summary>
-		internal static unsafe void slz(ViewportStage* self, float x0, float x1, float y0, float y1, float* viewVolume, SharedMatrix* pProjMatrix)
+		internal static unsafe void ViewportStage_NarrowProjection(ViewportStage* self, float x0, float x1, float y0, float y1, float* viewVolume, SharedMatrix* pProjMatrix)
 		{
 			float num3;
 			float num4;
@@ -864,9 +864,9 @@ namespace Autodesk.Catalyst.Components.OGSLink
 			return *(float*)((nint)self + 48);
 		}
 
-		internal static unsafe int smg(VizStandardHighlightStage.Config* self)
+		internal static unsafe int VizStandardHighlightStageConfig_ClassId(VizStandardHighlightStage.Config* self)
 		{
-			return mof;
+			return vizStandardHighlightStageConfigClassId;
 		}
 
 		/// <summary>

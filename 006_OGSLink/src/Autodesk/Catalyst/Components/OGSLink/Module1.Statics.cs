@@ -22,11 +22,11 @@ namespace Autodesk.Catalyst.Components.OGSLink
         // Class ids of the native classes.
         internal static int systemRefClassId;
         internal static int proxyRenderItemClassId;
-        internal static int lsw;
-        internal static int mig;
-        internal static int mjm;
-        internal static int mln;
-        internal static int mof;
+        internal static int flatShadedStageConfigClassId;
+        internal static int posterizedIllustrationStageConfigClassId;
+        internal static int silhouetteStageConfigClassId;
+        internal static int viewportStageClassId;
+        internal static int vizStandardHighlightStageConfigClassId;
 
         // Shader agent ids.
         internal static UString edgeCompositeShaderAgentId;
