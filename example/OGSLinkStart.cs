@@ -24,7 +24,7 @@ namespace Example
             LinkModule1.CatalystSceneStage_SetDisplayList(stage, displayList);
             bool rendered = LinkModule1.CatalystSceneStage_Run(stage, 0.0, null, true);
             output.WriteLine("scene stage ran: rendered " + rendered + ", display list reached the renderer " + ReferenceEquals(displayList, renderer.DisplayList));
-            LinkModule1.nxu(&stage->m_renderer, null);
+            LinkModule1.OnDeviceLost(&stage->m_renderer, null);
             output.WriteLine("device lost: generation " + renderer.kDeviceGeneration);
             return rendered ? 0 : 1;
         }

@@ -171,12 +171,12 @@ internal unsafe partial class Module1
     /// Returns the window's native handle as a raw pointer. A null window throws before any handle
     /// is read.
     /// </summary>
-    internal static void* mty(System.Windows.Forms.IWin32Window @in)
+    internal static void* GetWindowHandle(System.Windows.Forms.IWin32Window @in)
     {
         return @in.Handle.ToPointer();
     }
 
-    internal static OGS.Devices.AVirtualDevice* mtz()
+    internal static OGS.Devices.AVirtualDevice* GetPlugInDevice()
     {
         return Autodesk.Catalyst.Components.OGSLink.PlugIn.PlugIn.Instance.Device;
     }
@@ -201,12 +201,12 @@ internal unsafe partial class Module1
     /// <summary>
     /// The allocator is passed on as a general memory allocator.
     /// </summary>
-    internal static void* mui(uint size, OGS.Objects.IFixedBlockAllocator* allocator)
+    internal static void* NewWithFixedBlockAllocator(uint size, OGS.Objects.IFixedBlockAllocator* allocator)
     {
         return @new(size, (OGS.Objects.IMemoryAllocator*)allocator);
     }
 
-    internal static void muj(void* pMemory)
+    internal static void DeleteMemory(void* pMemory)
     {
         svm(pMemory);
     }
@@ -214,7 +214,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// The allocator argument is ignored; memory is always released through svm.
     /// </summary>
-    internal static void muj(void* pMemory, OGS.Objects.IFixedBlockAllocator* allocator)
+    internal static void DeleteMemory(void* pMemory, OGS.Objects.IFixedBlockAllocator* allocator)
     {
         svm(pMemory);
     }
@@ -222,7 +222,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// The file name and line are ignored; release is the same as the plain overload.
     /// </summary>
-    internal static void muj(void* pMemory, sbyte* fileName, int line)
+    internal static void DeleteMemory(void* pMemory, sbyte* fileName, int line)
     {
         svm(pMemory);
     }

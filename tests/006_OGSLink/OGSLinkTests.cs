@@ -55,7 +55,7 @@ namespace Tests.OGSLinkTests
 
             node.SetFlag(DeviceChanged, true);
             int slot = Handle(renderer);
-            LinkModule1.nxu(&slot, null);
+            LinkModule1.OnDeviceLost(&slot, null);
             node.CheckDeviceGeneration();
             Assert.False(node.HasFlag(DeviceChanged));
             node.SetFlag(DeviceChanged, true);
@@ -181,27 +181,27 @@ namespace Tests.OGSLinkTests
             var axes = new[] { new Vector3d(0, 0, 1), new Vector3d(0, 0, -1), new Vector3d(1, 0, 0), new Vector3d(-1, 0, 0), new Vector3d(0, 1, 0), new Vector3d(0, -1, 0) };
             for (int i = 0; i < axes.Length; i++)
             {
-                Assert.Equal((Orientation)i, LinkModule1.nxs(axes[i]));
+                Assert.Equal((Orientation)i, LinkModule1.GetFloorPlaneOrientation(axes[i]));
                 Assert.Equal((Orientation)i, Module1.qup(axes[i]));
                 Assert.Equal((Orientation)i, Module1.qzo(axes[i]));
             }
 
-            Assert.Equal(Orientation.PositiveZ, LinkModule1.nxs(new Vector3d(0, 0.70710678, 0.70710678)));
+            Assert.Equal(Orientation.PositiveZ, LinkModule1.GetFloorPlaneOrientation(new Vector3d(0, 0.70710678, 0.70710678)));
             Assert.Equal(Orientation.PositiveZ, Module1.qup(new Vector3d(0, 0, 2)));
         }
 
         [Fact]
         public void LogarithmPowerOfTwoAndIntegerPower()
         {
-            Assert.Equal(3.0, LinkModule1.nxv(8.0), 12);
+            Assert.Equal(3.0, LinkModule1.Log2(8.0), 12);
             int value = 100;
-            LinkModule1.nxw(&value);
+            LinkModule1.RoundUpToPowerOfTwo(&value);
             Assert.Equal(128, value);
             value = 64;
-            LinkModule1.nxw(&value);
+            LinkModule1.RoundUpToPowerOfTwo(&value);
             Assert.Equal(64, value);
-            Assert.Equal(0.25, LinkModule1.nyn(2.0, -2));
-            Assert.Equal(1.0, LinkModule1.nyn(5.0, 0));
+            Assert.Equal(0.25, LinkModule1.IntegerPower(2.0, -2));
+            Assert.Equal(1.0, LinkModule1.IntegerPower(5.0, 0));
         }
 
         [Fact]
@@ -209,11 +209,11 @@ namespace Tests.OGSLinkTests
         {
             for (int i = 1; i <= 6; i++)
             {
-                Assert.Equal(i, (int)LinkModule1.nxq((TextureAddress)i));
+                Assert.Equal(i, (int)LinkModule1.ToTextureAddress((TextureAddress)i));
             }
 
-            Assert.Equal(0, (int)LinkModule1.nxq((TextureAddress)0));
-            Assert.Equal(0, (int)LinkModule1.nxq((TextureAddress)7));
+            Assert.Equal(0, (int)LinkModule1.ToTextureAddress((TextureAddress)0));
+            Assert.Equal(0, (int)LinkModule1.ToTextureAddress((TextureAddress)7));
         }
 
         [Fact]
@@ -224,11 +224,11 @@ namespace Tests.OGSLinkTests
             float* result = stackalloc float[3];
             a[0] = 1f; a[1] = 0.5f; a[2] = 0f;
             b[0] = 0f; b[1] = 1f; b[2] = 1f;
-            LinkModule1.nxo((OGSLink::OGS.ak*)result, (OGSLink::OGS.ak*)a, (OGSLink::OGS.ak*)b, 0.25f);
+            LinkModule1.BlendColors((OGSLink::OGS.ak*)result, (OGSLink::OGS.ak*)a, (OGSLink::OGS.ak*)b, 0.25f);
             Assert.Equal(0.75f, result[0], 5);
             Assert.Equal(0.625f, result[1], 5);
             Assert.Equal(0.25f, result[2], 5);
-            LinkModule1.nxo((OGSLink::OGS.ak*)result, (OGSLink::OGS.ak*)a, (OGSLink::OGS.ak*)b, 2f);
+            LinkModule1.BlendColors((OGSLink::OGS.ak*)result, (OGSLink::OGS.ak*)a, (OGSLink::OGS.ak*)b, 2f);
             Assert.Equal(-1f, result[0], 5);
         }
 
@@ -314,7 +314,7 @@ namespace Tests.OGSLinkTests
             Assert.True(LinkModule1.CatalystSceneStage_Run(stage, 0, null, true));
             Assert.Same(list, renderer.DisplayList);
 
-            LinkModule1.nxu(&stage->m_renderer, null);
+            LinkModule1.OnDeviceLost(&stage->m_renderer, null);
             Assert.Equal(1, renderer.kDeviceGeneration);
         }
     }

@@ -986,7 +986,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 		/// True only when all four bytes are nonzero; a single zero byte gives false.
 		/// </summary>
 		[return: MarshalAs(UnmanagedType.U1)]
-		internal static unsafe bool sni(_bvec4* @in)
+		internal static unsafe bool AllTrue(_bvec4* @in)
 		{
 			int result;
 			if (*(byte*)@in != 0 && *(byte*)((nint)@in + 1) != 0 && *(byte*)((nint)@in + 2) != 0 && *(byte*)((nint)@in + 3) != 0)

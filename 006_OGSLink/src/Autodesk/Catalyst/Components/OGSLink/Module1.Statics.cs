@@ -5,10 +5,10 @@ namespace Autodesk.Catalyst.Components.OGSLink
     internal partial class Module1
     {
         /// <summary>
-        /// Bit 0 is set once fbg holds Log(2).
+        /// Bit 0 is set once logOfTwo holds Log(2).
         /// </summary>
-        internal static uint fbh;
-        internal static double fbg;
+        internal static uint logOfTwoInitFlags;
+        internal static double logOfTwo;
 
         // Interface ids, compared by address.
         internal static unsafe UString* xShape3dNodeInterfaceId;

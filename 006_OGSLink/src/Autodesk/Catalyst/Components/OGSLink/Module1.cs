@@ -311,7 +311,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             return (OGS.Objects.IClone*)interfacePtr;
         }
 
-        internal static unsafe void nst(void* data)
+        internal static unsafe void FireRealisticFrameReady(void* data)
         {
             Autodesk.Catalyst.Components.Display.PlugIn.PlugIn.Instance.RealisticRenderingEvents.FireFrameReady();
         }
@@ -599,7 +599,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         /// Scales 8-bit channels to the 0..1 range, for example 128 becomes about 0.502. Alpha and
         /// the offset argument are not used.
         /// </summary>
-        internal static unsafe OGS.ak* nxk(OGS.ak* self, ref System.Drawing.Color @in, int offset)
+        internal static unsafe OGS.ak* SetFromColor(OGS.ak* self, ref System.Drawing.Color @in, int offset)
         {
             tiu(self, (float)((float)@in.R / 255.0), (float)((float)@in.G / 255.0), (float)((float)@in.B / 255.0));
             return self;
@@ -620,7 +620,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         /// intermediates. For example, factor 0.25 on reds 1.0 and 0.0 gives 0.75. The factor is
         /// not clamped, so values outside 0..1 extrapolate.
         /// </summary>
-        internal static unsafe OGS.ak* nxo(OGS.ak* self, OGS.ak* colorA, OGS.ak* colorB, float factor)
+        internal static unsafe OGS.ak* BlendColors(OGS.ak* self, OGS.ak* colorA, OGS.ak* colorB, float factor)
         {
             float inverse = (float)(1.0 - factor);
             float* redB;
@@ -645,7 +645,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         /// Maps input values 1 to 6 onto 1 to 6 in the target enum. Anything else, including 0,
         /// becomes 0.
         /// </summary>
-        internal static OGS.Objects.ETextureAddress nxq(Autodesk.Catalyst.Components.Interfaces.Core.TextureAddress textureAddress)
+        internal static OGS.Objects.ETextureAddress ToTextureAddress(Autodesk.Catalyst.Components.Interfaces.Core.TextureAddress textureAddress)
         {
             OGS.Objects.ETextureAddress address;
 
@@ -686,7 +686,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         /// Only exact axis-aligned unit vectors are recognised, and z is checked first. Any tilted
         /// or unnormalised up vector falls back to orientation 0, the same as +Z.
         /// </summary>
-        internal static Autodesk.Catalyst.Components.OGSLink.FloorEffectsUtility.PlaneOrientation nxs(Autodesk.Catalyst.Components.Core.Math.Vector3d up)
+        internal static Autodesk.Catalyst.Components.OGSLink.FloorEffectsUtility.PlaneOrientation GetFloorPlaneOrientation(Autodesk.Catalyst.Components.Core.Math.Vector3d up)
         {
             Autodesk.Catalyst.Components.OGSLink.FloorEffectsUtility.PlaneOrientation orientation;
 
@@ -737,38 +737,38 @@ namespace Autodesk.Catalyst.Components.OGSLink
             return orientation;
         }
 
-        internal static unsafe void nxu(void* pData, OGS.Devices.AVirtualDevice* pDevice)
+        internal static unsafe void OnDeviceLost(void* pData, OGS.Devices.AVirtualDevice* pDevice)
         {
             Autodesk.Catalyst.Components.OGSLink.Renderer.Renderer._HandleDeviceLost(pData, pDevice);
         }
 
         /// <summary>
-        /// The cached Log(2) is computed once, guarded by bit 0 of fbh. If computing it throws, the
+        /// The cached Log(2) is computed once, guarded by bit 0 of logOfTwoInitFlags. If computing it throws, the
         /// bit is cleared again so the next call retries. The result is log base 2, for example 8
         /// gives 3; a value of 0 gives negative infinity.
         /// </summary>
-        internal static unsafe double nxv(double value)
+        internal static unsafe double Log2(double value)
         {
-            if ((fbh & 1u) == 0u)
+            if ((logOfTwoInitFlags & 1u) == 0u)
             {
-                fbh = fbh | 1u;
+                logOfTwoInitFlags = logOfTwoInitFlags | 1u;
                 bool initialized = false;
 
                 try
                 {
-                    fbg = SysMath.Log(2.0);
+                    logOfTwo = SysMath.Log(2.0);
                     initialized = true;
                 }
                 finally
                 {
                     if (!initialized)
                     {
-                        fbh = fbh & 0xFFFFFFFEu;
+                        logOfTwoInitFlags = logOfTwoInitFlags & 0xFFFFFFFEu;
                     }
                 }
             }
 
-            return SysMath.Log(value) / fbg;
+            return SysMath.Log(value) / logOfTwo;
         }
 
         /// <summary>
@@ -777,37 +777,37 @@ namespace Autodesk.Catalyst.Components.OGSLink
         /// unchanged. With 0 or a negative value, the log is not finite and the cast result is
         /// undefined.
         /// </summary>
-        internal static unsafe void nxw(int* value)
+        internal static unsafe void RoundUpToPowerOfTwo(int* value)
         {
             System.Int32 truncated;
             System.Double exponent;
             System.Double input = (System.Double)(*value);
 
-            if ((fbh & 1u) == 0u)
+            if ((logOfTwoInitFlags & 1u) == 0u)
             {
-                fbh = fbh | 1u;
+                logOfTwoInitFlags = logOfTwoInitFlags | 1u;
                 bool initialized = false;
 
                 try
                 {
-                    fbg = SysMath.Log(2.0);
+                    logOfTwo = SysMath.Log(2.0);
                     initialized = true;
                 }
                 finally
                 {
                     if (!initialized)
                     {
-                        fbh = fbh & 0xFFFFFFFEu;
+                        logOfTwoInitFlags = logOfTwoInitFlags & 0xFFFFFFFEu;
                     }
                 }
             }
 
-            exponent = SysMath.Log(input) / fbg;
+            exponent = SysMath.Log(input) / logOfTwo;
             truncated = (System.Int32)exponent;
 
             if (exponent != (System.Double)truncated)
             {
-                *value = (int)nyn(2.0, truncated + 1);
+                *value = (int)IntegerPower(2.0, truncated + 1);
             }
         }
 
@@ -857,7 +857,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
-        internal static unsafe bool nyg(std.gn* self)
+        internal static unsafe bool IsEmpty(std.gn* self)
         {
             bool isEmpty;
 
@@ -899,7 +899,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         /// (binary 101) the result is x * x^4. A negative _Y returns the reciprocal, and _Y = 0
         /// returns 1.
         /// </summary>
-        internal static double nyn(double _X, int _Y)
+        internal static double IntegerPower(double _X, int _Y)
         {
             System.UInt32 bits;
 
@@ -949,7 +949,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 
         internal static double pow(double _X, int _Y)
         {
-            return nyn(_X, _Y);
+            return IntegerPower(_X, _Y);
         }
 
         internal static void nyo()
