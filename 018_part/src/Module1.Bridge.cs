@@ -63,7 +63,7 @@ internal unsafe partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static Boolean ji(Char* srcfile)
+	internal static Boolean HasColorColumns(Char* srcfile)
 	{
 		// An ASCII point file has colour when its first line holds at least six columns: x, y, z, red,
 		// green, blue. Columns are split by spaces, tabs, commas or semicolons.
@@ -85,13 +85,13 @@ internal unsafe partial class Module1
 		return columns.Length >= 6;
 	}
 
-	internal static Char* jw(std.ae* str)
+	internal static Char* GetStringChars(std.ae* str)
 	{
 		// The characters are inline for a capacity below 8 and on the heap otherwise (see TidyString).
 		return *(UInt32*)((Byte*)str + 20) >= 8u ? *(Char**)str : (Char*)str;
 	}
 
-	internal static FrustumSelection jo(AcPointCloudViewFrustum* frustum)
+	internal static FrustumSelection ToFrustumSelection(AcPointCloudViewFrustum* frustum)
 	{
 		// The eight corners go in order, x, y, z each.
 		Double[] corners = new Double[24];
@@ -109,7 +109,7 @@ internal unsafe partial class Module1
 		return new FrustumSelection(corners, GetFrustumState0(frustum), GetFrustumState1(frustum));
 	}
 
-	internal static PCE_Error jn(List<PointLAS> points, IPointCloudDataBuffer* buffer, [MarshalAs(UnmanagedType.U1)] Boolean capRead, IPointCloudFilter* pCustomFilter)
+	internal static PCE_Error CopyPointsToBuffer(List<PointLAS> points, IPointCloudDataBuffer* buffer, [MarshalAs(UnmanagedType.U1)] Boolean capRead, IPointCloudFilter* pCustomFilter)
 	{
 		if (buffer == null)
 		{
@@ -147,7 +147,7 @@ internal unsafe partial class Module1
 			// A raster layer has no tagged sets, so the masking is handed on as asked.
 			BoxXYZSelection selection = new BoxXYZSelection(ext.left, ext.bottom, ext.right, ext.top, ext.zMin, ext.zMax);
 			selection.Masking = mt;
-			result = jn(rl.GetObjects(selection, prmdLevel), buffer, false, null);
+			result = CopyPointsToBuffer(rl.GetObjects(selection, prmdLevel), buffer, false, null);
 		}
 		catch (BaseException ex)
 		{

@@ -418,12 +418,12 @@ internal unsafe partial class Module1
 
 	internal static void ReleaseMapStorage(std.af* map)
 	{
-		kb((std.ao*)map);
+		DestructMap((std.ao*)map);
 	}
 
 	internal static void ReleasePairStorage(std.ag* pair)
 	{
-		jd((std.ah*)pair);
+		DestructPair((std.ah*)pair);
 	}
 
 	internal static UInt16 ConvertToEpsgCode(CoorSys cs, Projection prj)
@@ -483,7 +483,7 @@ internal unsafe partial class Module1
 		{
 			ImportASCII ascii = new ImportASCII();
 			// Plain .xyz files are treated as having no colour columns. PrepareImportFile switches
-			// this to columns 3–5 when ji reports that the file has colour.
+			// this to columns 3–5 when HasColorColumns reports that the file has colour.
 			ascii.PosBlue = -1;
 			ascii.PosGreen = -1;
 			ascii.PosRed = -1;
@@ -525,7 +525,7 @@ internal unsafe partial class Module1
 			ok = importer != null;
 			if (ok)
 			{
-				if (ji(srcfile))
+				if (HasColorColumns(srcfile))
 				{
 					ImportASCII ascii = importer as ImportASCII;
 					if (ascii != null)
@@ -796,7 +796,7 @@ internal unsafe partial class Module1
 			{
 				// Each native string element is 28 bytes wide, so element i begins at first + i *
 				// 28.
-				String source = new String(jw((std.ae*)(*(Byte**)srcfnames + index * 28u)));
+				String source = new String(GetStringChars((std.ae*)(*(Byte**)srcfnames + index * 28u)));
 				if (index == 0u)
 				{
 					isVector = isVectorFile(source);
@@ -918,7 +918,7 @@ internal unsafe partial class Module1
 			List<String> sources = new List<String>();
 			for (UInt32 index = 0u; index < GetStringVectorSize(srcFiles); index++)
 			{
-				sources.Add(new String(jw((std.ae*)(*(Byte**)srcFiles + index * 28u))));
+				sources.Add(new String(GetStringChars((std.ae*)(*(Byte**)srcFiles + index * 28u))));
 			}
 			GenerateParameters parameters = new GenerateParameters();
 			LidarGridGenerator generator = new LidarGridGenerator();
@@ -950,7 +950,7 @@ internal unsafe partial class Module1
 			List<String> sources = new List<String>();
 			for (UInt32 index = 0u; index < GetStringVectorSize(srcFiles); index++)
 			{
-				sources.Add(new String(jw((std.ae*)(*(Byte**)srcFiles + index * 28u))));
+				sources.Add(new String(GetStringChars((std.ae*)(*(Byte**)srcFiles + index * 28u))));
 			}
 			GenerateParameters parameters = new GenerateParameters();
 			// CreateGrid reuses the generator queued by PrepareCreateGrid under the same
@@ -985,7 +985,7 @@ internal unsafe partial class Module1
 				// is read, whatever mode was requested.
 				ext.Masking = mt;
 			}
-			result = jn(vl.GetObjects(ext, prmdLevel), buffer, capRead, pCustomFilter);
+			result = CopyPointsToBuffer(vl.GetObjects(ext, prmdLevel), buffer, capRead, pCustomFilter);
 		}
 		catch (BaseException ex)
 		{
@@ -1005,7 +1005,7 @@ internal unsafe partial class Module1
 			{
 				selection.Masking = mt;
 			}
-			result = jn(vl.GetObjects(selection, prmdLevel), buffer, capRead, pCustomFilter);
+			result = CopyPointsToBuffer(vl.GetObjects(selection, prmdLevel), buffer, capRead, pCustomFilter);
 		}
 		catch (BaseException ex)
 		{
@@ -1047,7 +1047,7 @@ internal unsafe partial class Module1
 						// A view frustum takes precedence over the box when both are given.
 						if (pFrustum != null)
 						{
-							FrustumSelection frustum = jo(pFrustum);
+							FrustumSelection frustum = ToFrustumSelection(pFrustum);
 							result = readPointsToBuffer(vectorLayer, frustum, buffer, prmdLevel, masking, capRead, pCustomFilter);
 						}
 						else
@@ -1479,7 +1479,7 @@ internal unsafe partial class Module1
 
 	internal static void DestroyCodecEntry(std.am* entry)
 	{
-		jt((std.an*)entry);
+		DestructCodecEntry((std.an*)entry);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -1724,7 +1724,7 @@ internal unsafe partial class Module1
 			Int32 index = (Int32)(((Byte*)value - first) >> 3);
 			if (last == *(Byte**)((Byte*)vector + 2 * sizeof(void*)))
 			{
-				ki(vector, 1u);
+				ReserveVector(vector, 1u);
 			}
 			UInt64* dest = *(UInt64**)((Byte*)vector + sizeof(void*));
 			if (dest != null)
@@ -1736,7 +1736,7 @@ internal unsafe partial class Module1
 		{
 			if (last == *(Byte**)((Byte*)vector + 2 * sizeof(void*)))
 			{
-				ki(vector, 1u);
+				ReserveVector(vector, 1u);
 			}
 			UInt64* dest = *(UInt64**)((Byte*)vector + sizeof(void*));
 			if (dest != null)
@@ -1756,7 +1756,7 @@ internal unsafe partial class Module1
 			Int32 index = (Int32)(((Byte*)value - first) >> 3);
 			if (last == *(Byte**)((Byte*)vector + 2 * sizeof(void*)))
 			{
-				kj(vector, 1u);
+				ReserveVector(vector, 1u);
 			}
 			Double* dest = *(Double**)((Byte*)vector + sizeof(void*));
 			if (dest != null)
@@ -1768,7 +1768,7 @@ internal unsafe partial class Module1
 		{
 			if (last == *(Byte**)((Byte*)vector + 2 * sizeof(void*)))
 			{
-				kj(vector, 1u);
+				ReserveVector(vector, 1u);
 			}
 			Double* dest = *(Double**)((Byte*)vector + sizeof(void*));
 			if (dest != null)
@@ -1796,24 +1796,24 @@ internal unsafe partial class Module1
 			Int32 index = (Int32)(((Byte*)value - first) / 56);
 			if (last == *(Byte**)((Byte*)vector + 2 * sizeof(void*)))
 			{
-				kk(vector, 1u);
+				ReserveVector(vector, 1u);
 			}
 			std.am* dest = *(std.am**)((Byte*)vector + sizeof(void*));
 			if (dest != null)
 			{
-				mm(dest, (std.am*)(*(Byte**)vector + index * 56));
+				CopyCodecEntry(dest, (std.am*)(*(Byte**)vector + index * 56));
 			}
 		}
 		else
 		{
 			if (last == *(Byte**)((Byte*)vector + 2 * sizeof(void*)))
 			{
-				kk(vector, 1u);
+				ReserveVector(vector, 1u);
 			}
 			std.am* dest = *(std.am**)((Byte*)vector + sizeof(void*));
 			if (dest != null)
 			{
-				mm(dest, value);
+				CopyCodecEntry(dest, value);
 			}
 		}
 		*(Byte**)((Byte*)vector + sizeof(void*)) += 56;
@@ -1840,7 +1840,7 @@ internal unsafe partial class Module1
 			Int32 index = (Int32)(((Byte*)value - first) >> 2);
 			if (last == *(Byte**)((Byte*)vector + 8))
 			{
-				km(vector, 1u);
+				ReserveVector(vector, 1u);
 			}
 			UInt32* dest = *(UInt32**)((Byte*)vector + 4);
 			if (dest != null)
@@ -1852,7 +1852,7 @@ internal unsafe partial class Module1
 		{
 			if (last == *(Byte**)((Byte*)vector + 8))
 			{
-				km(vector, 1u);
+				ReserveVector(vector, 1u);
 			}
 			UInt32* dest = *(UInt32**)((Byte*)vector + 4);
 			if (dest != null)
@@ -2021,7 +2021,7 @@ internal unsafe partial class Module1
 	{
 		for (Byte* entry = (Byte*)first; entry != (Byte*)last; entry += 56)
 		{
-			jt((std.an*)entry);
+			DestructCodecEntry((std.an*)entry);
 		}
 	}
 
@@ -2064,7 +2064,7 @@ internal unsafe partial class Module1
 		{
 			EraseTree(tree, *GetNodeRight(node));
 			std.aw._Node* left = *GetLeftNode(node);
-			mn((std.bf*)GetNodeValue(node));
+			DestructPair((std.bf*)GetNodeValue(node));
 			delete(node);
 			node = left;
 		}
@@ -2089,7 +2089,7 @@ internal unsafe partial class Module1
 	{
 		if (dest != null)
 		{
-			mm(dest, src);
+			CopyCodecEntry(dest, src);
 		}
 	}
 
@@ -2115,7 +2115,7 @@ internal unsafe partial class Module1
 
 	internal static std.am* CopyCodecRange(std.w* vector, std.am* first, std.am* last, std.am* dest)
 	{
-		return mu(first, last, dest, (std.bc*)((Byte*)vector + 12), 0, new std._Nonscalar_ptr_iterator_tag());
+		return UninitializedCopyCodecEntries(first, last, dest, (std.bc*)((Byte*)vector + 12), 0, new std._Nonscalar_ptr_iterator_tag());
 	}
 
 	internal static UInt32* CopyUInt32Range(std.aj* vector, UInt32* first, UInt32* last, UInt32* dest)
@@ -2138,7 +2138,7 @@ internal unsafe partial class Module1
 
 	internal static void DestroyPair(std.av* allocator, std.aq* dest)
 	{
-		mn((std.bf*)dest);
+		DestructPair((std.bf*)dest);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -2146,25 +2146,25 @@ internal unsafe partial class Module1
 	{
 		UInt32 rightSize = *(UInt32*)((Byte*)right + 16);
 		Char* rightData = *(UInt32*)((Byte*)right + 20) >= 8u ? *(Char**)right : (Char*)right;
-		return mq(left, 0u, *(UInt32*)((Byte*)left + 16), rightData, rightSize) < 0;
+		return CompareString(left, 0u, *(UInt32*)((Byte*)left + 16), rightData, rightSize) < 0;
 	}
 
 	internal static void ConstructPair(std.av* allocator, std.aq* dest, std.ag* src)
 	{
 		if (dest != null)
 		{
-			mx(dest, src);
+			CopyConstructPair(dest, src);
 		}
 	}
 
 	internal static void DestroyCodecEntryAt(std.bc* allocator, std.am* dest)
 	{
-		jt((std.an*)dest);
+		DestructCodecEntry((std.an*)dest);
 	}
 
 	internal static UInt32* CopyUInt32IteratorRange(std.aj* vector, std.ad first, std.ad last, UInt32* dest)
 	{
-		return my(first, last, dest, (std.at*)((Byte*)vector + 12), new std._Nonscalar_ptr_iterator_tag());
+		return UninitializedCopyUInt32Range(first, last, dest, (std.at*)((Byte*)vector + 12), new std._Nonscalar_ptr_iterator_tag());
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -2486,7 +2486,7 @@ internal unsafe partial class Module1
 	internal static void SetLockObject(Object value)
 	{
 		Module1.lockHandle = null;
-		ot(value);
+		AllocateLockHandle(value);
 	}
 
 	[SecuritySafeCritical]
@@ -2494,7 +2494,7 @@ internal unsafe partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static Boolean IsLockInitialized()
 	{
-		return ou() != null;
+		return GetLockObject() != null;
 	}
 
 	[SecurityCritical]
@@ -2520,7 +2520,7 @@ internal unsafe partial class Module1
 		// return false.
 		if (Module1.lockReferenceCount == 0)
 		{
-			ov();
+			FreeLockHandle();
 		}
 	}
 
@@ -2528,14 +2528,14 @@ internal unsafe partial class Module1
 	[SecurityCritical]
 	internal static void EnterLock()
 	{
-		Monitor.Enter(ou());
+		Monitor.Enter(GetLockObject());
 	}
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
 	internal static void ExitLock()
 	{
-		Monitor.Exit(ou());
+		Monitor.Exit(GetLockObject());
 	}
 
 	[DebuggerStepThrough]

@@ -449,13 +449,13 @@ internal unsafe partial class Module1
 		ends[2] = buffer + newCapacity;
 	}
 
-	internal static void ki(std.ak* vector, UInt32 count) { GrowVector(vector, count, 8u); }
+	internal static void ReserveVector(std.ak* vector, UInt32 count) { GrowVector(vector, count, 8u); }
 
-	internal static void kj(std.al* vector, UInt32 count) { GrowVector(vector, count, 8u); }
+	internal static void ReserveVector(std.al* vector, UInt32 count) { GrowVector(vector, count, 8u); }
 
-	internal static void kk(std.w* vector, UInt32 count) { GrowVector(vector, count, 56u); }
+	internal static void ReserveVector(std.w* vector, UInt32 count) { GrowVector(vector, count, 56u); }
 
-	internal static void km(std.aj* vector, UInt32 count) { GrowVector(vector, count, 4u); }
+	internal static void ReserveVector(std.aj* vector, UInt32 count) { GrowVector(vector, count, 4u); }
 
 	/// <summary>Copy-constructs a wide string (28-byte layout, see std.cs).</summary>
 	internal static void CopyString(std.ae* dest, std.ae* src)
@@ -482,28 +482,28 @@ internal unsafe partial class Module1
 		*(UInt32*)((Byte*)dest + 20) = capacity;
 	}
 
-	internal static void mm(std.am* dest, std.am* src)
+	internal static void CopyCodecEntry(std.am* dest, std.am* src)
 	{
 		CopyString((std.ae*)dest, (std.ae*)src);
 		CopyString((std.ae*)((Byte*)dest + 28), (std.ae*)((Byte*)src + 28));
 	}
 
-	internal static void jt(std.an* entry)
+	internal static void DestructCodecEntry(std.an* entry)
 	{
 		TidyString((std.ae*)entry);
 		TidyString((std.ae*)((Byte*)entry + 28));
 	}
 
-	internal static std.am* mu(std.am* first, std.am* last, std.am* dest, std.bc* allocator, Int32 unused, std._Nonscalar_ptr_iterator_tag tag)
+	internal static std.am* UninitializedCopyCodecEntries(std.am* first, std.am* last, std.am* dest, std.bc* allocator, Int32 unused, std._Nonscalar_ptr_iterator_tag tag)
 	{
 		for (; first != last; first = (std.am*)((Byte*)first + 56), dest = (std.am*)((Byte*)dest + 56))
 		{
-			mm(dest, first);
+			CopyCodecEntry(dest, first);
 		}
 		return dest;
 	}
 
-	internal static UInt32* my(std.ad first, std.ad last, UInt32* dest, std.at* allocator, std._Nonscalar_ptr_iterator_tag tag)
+	internal static UInt32* UninitializedCopyUInt32Range(std.ad first, std.ad last, UInt32* dest, std.at* allocator, std._Nonscalar_ptr_iterator_tag tag)
 	{
 		for (UInt32* from = first.pointer; from != last.pointer; from++, dest++)
 		{
@@ -512,7 +512,7 @@ internal unsafe partial class Module1
 		return dest;
 	}
 
-	internal static Int32 mq(std.ae* left, UInt32 offset, UInt32 count, Char* right, UInt32 rightSize)
+	internal static Int32 CompareString(std.ae* left, UInt32 offset, UInt32 count, Char* right, UInt32 rightSize)
 	{
 		Char* data = *(UInt32*)((Byte*)left + 20) >= 8u ? *(Char**)left : (Char*)left;
 		Int32 order = CompareChars(data + offset, right, count < rightSize ? count : rightSize);
@@ -523,13 +523,13 @@ internal unsafe partial class Module1
 		return count < rightSize ? -1 : (count > rightSize ? 1 : 0);
 	}
 
-	internal static void kb(std.ao* map) { }
+	internal static void DestructMap(std.ao* map) { }
 
-	internal static void jd(std.ah* pair) { }
+	internal static void DestructPair(std.ah* pair) { }
 
-	internal static void mn(std.bf* pair) { }
+	internal static void DestructPair(std.bf* pair) { }
 
-	internal static void mx(std.aq* dest, std.ag* src) { }
+	internal static void CopyConstructPair(std.aq* dest, std.ag* src) { }
 
 	// CRT start-up and exit (msvcm).
 
@@ -547,12 +547,12 @@ internal unsafe partial class Module1
 
 	internal static void _exit_callback() { }
 
-	internal static void ot(Object value)
+	internal static void AllocateLockHandle(Object value)
 	{
 		Module1.lockHandle = GCHandle.ToIntPtr(GCHandle.Alloc(value)).ToPointer();
 	}
 
-	internal static Object ou()
+	internal static Object GetLockObject()
 	{
 		if (Module1.lockHandle == null)
 		{
@@ -561,7 +561,7 @@ internal unsafe partial class Module1
 		return GCHandle.FromIntPtr(new IntPtr(Module1.lockHandle)).Target;
 	}
 
-	internal static void ov()
+	internal static void FreeLockHandle()
 	{
 		if (Module1.lockHandle != null)
 		{

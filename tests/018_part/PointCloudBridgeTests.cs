@@ -325,8 +325,8 @@ namespace Tests.PointCloudBridgeTests
 			std.w list = default(std.w);
 			Assert.True(Module1.GetCodecInfo(true, true, &list));
 			Byte* last = (Byte*)list.last - 56;
-			Assert.Equal(name, new String(Module1.jw((std.ae*)last)));
-			Assert.Equal(".e57", new String(Module1.jw((std.ae*)(last + 28))));
+			Assert.Equal(name, new String(Module1.GetStringChars((std.ae*)last)));
+			Assert.Equal(".e57", new String(Module1.GetStringChars((std.ae*)(last + 28))));
 
 			String src = File("scan.e57", "e57"), dst = Path.Combine(mDir, "scan.isd");
 			Assert.Equal(PCE_Error.Ok, Module1.CODECImport(W(src), W(dst), true, W(name), W(".e57"), true, 4326u, true));
