@@ -226,7 +226,7 @@ internal partial class Module1 {
     /// into it. A failed allocation gives null, not an offset null.
     /// </summary>
     internal static unsafe OGS.Objects.IClone* SetZParametersCallback_Clone(Autodesk.Catalyst.Components.OGSLink.SetZParametersCallback* self) {
-        var memory = (Autodesk.Catalyst.Components.OGSLink.SetZParametersCallback*)syk(20U);
+        var memory = (Autodesk.Catalyst.Components.OGSLink.SetZParametersCallback*)OperatorNew(20U);
         Autodesk.Catalyst.Components.OGSLink.SetZParametersCallback* result;
         var constructed = false;
         try {
@@ -239,7 +239,7 @@ internal partial class Module1 {
             constructed = true;
         } finally {
             if (!constructed) {
-                ___CxxCallUnwindDelDtor((delegate* <void*, void>)&suj, memory);
+                ___CxxCallUnwindDelDtor((delegate* <void*, void>)&OperatorDelete, memory);
             }
         }
 
@@ -258,7 +258,7 @@ internal partial class Module1 {
     /// the IClone part at offset 16 returned.
     /// </summary>
     internal static unsafe OGS.Objects.IClone* EchoFragmentParamsCallback_Clone(Autodesk.Catalyst.Components.OGSLink.EchoFragmentParamsCallback* self) {
-        var memory = (Autodesk.Catalyst.Components.OGSLink.EchoFragmentParamsCallback*)syk(20U);
+        var memory = (Autodesk.Catalyst.Components.OGSLink.EchoFragmentParamsCallback*)OperatorNew(20U);
         Autodesk.Catalyst.Components.OGSLink.EchoFragmentParamsCallback* result;
         var constructed = false;
         try {
@@ -271,7 +271,7 @@ internal partial class Module1 {
             constructed = true;
         } finally {
             if (!constructed) {
-                ___CxxCallUnwindDelDtor((delegate* <void*, void>)&suj, memory);
+                ___CxxCallUnwindDelDtor((delegate* <void*, void>)&OperatorDelete, memory);
             }
         }
 
@@ -644,7 +644,7 @@ internal partial class Module1 {
     /// throws, and null is returned when allocation fails.
     /// </summary>
     internal static unsafe OGS.Devices.IRenderEffect* ClearDepthEffect_Create(Autodesk.Catalyst.Components.OGSLink.ClearDepthEffect* self, OGS.Devices.AVirtualDevice* device) {
-        var memory = (Autodesk.Catalyst.Components.OGSLink.ClearDepthEffect*)syk(204U);
+        var memory = (Autodesk.Catalyst.Components.OGSLink.ClearDepthEffect*)OperatorNew(204U);
         Autodesk.Catalyst.Components.OGSLink.ClearDepthEffect* result;
         var constructed = false;
         try {
@@ -657,7 +657,7 @@ internal partial class Module1 {
             constructed = true;
         } finally {
             if (!constructed) {
-                ___CxxCallUnwindDelDtor((delegate* <void*, void>)&suj, memory);
+                ___CxxCallUnwindDelDtor((delegate* <void*, void>)&OperatorDelete, memory);
             }
         }
 
@@ -669,13 +669,13 @@ internal partial class Module1 {
     /// parameter index stored in this effect at offset 200.
     /// </summary>
     internal static unsafe void ClearDepthEffect_Run(Autodesk.Catalyst.Components.OGSLink.ClearDepthEffect* self, OGS.Devices.ADrawContext* dc, OGS.Devices.EffectInstance* instance, OGS.Devices.EffectInstance* instanceFX) {
-        var sourceValues = tyw(instance);
-        var targetValues = tyw(instanceFX);
+        var sourceValues = GetParameterValues(instance);
+        var targetValues = GetParameterValues(instanceFX);
         // Values are copied only when slot 0 is set on the source instance, so an unset source
         // leaves the FX instance's current value as it is.
-        if (ugh(sourceValues, 0)) {
-            var depth = ugl(*(int*)((nint)instance + 76), 0);
-            ugl(targetValues, *(int*)((nint)self + 200), depth);
+        if (IsParameterSet(sourceValues, 0)) {
+            var depth = FloatParameter(*(int*)((nint)instance + 76), 0);
+            FloatParameter(targetValues, *(int*)((nint)self + 200), depth);
         }
     }
 
@@ -683,19 +683,19 @@ internal partial class Module1 {
     /// Depth value kept in slot 0, the slot that the effect copies to its FX instance.
     /// </summary>
     internal static unsafe float ClearDepthEffectInstance_GetDepth(Autodesk.Catalyst.Components.OGSLink.ClearDepthEffectInstance* self) {
-        return ugl(*(int*)((nint)self + 76), 0);
+        return FloatParameter(*(int*)((nint)self + 76), 0);
     }
 
     internal static unsafe void ClearDepthEffectInstance_SetDepth(Autodesk.Catalyst.Components.OGSLink.ClearDepthEffectInstance* self, float fVal) {
-        ugl(*(int*)((nint)self + 76), 0, fVal);
+        FloatParameter(*(int*)((nint)self + 76), 0, fVal);
     }
 
     internal static unsafe void EdgeGBuffersEffect_Run(Autodesk.Catalyst.Components.OGSLink.EdgeGBuffersEffect* self, OGS.Devices.ADrawContext* dc, OGS.Devices.EffectInstance* instance, OGS.Devices.EffectInstance* instanceFX) {
-        var sourceValues = tyw(instance);
-        var targetValues = tyw(instanceFX);
-        if (ugh(sourceValues, 0)) {
-            var value = ugf(*(int*)((nint)instance + 76), 0);
-            ugf(targetValues, *(int*)((nint)self + 200), value);
+        var sourceValues = GetParameterValues(instance);
+        var targetValues = GetParameterValues(instanceFX);
+        if (IsParameterSet(sourceValues, 0)) {
+            var value = IntParameter(*(int*)((nint)instance + 76), 0);
+            IntParameter(targetValues, *(int*)((nint)self + 200), value);
         }
     }
 
@@ -703,18 +703,18 @@ internal partial class Module1 {
     /// Integer value in slot 0, forwarded by the edge effect in the same way as depth.
     /// </summary>
     internal static unsafe int rbl(Autodesk.Catalyst.Components.OGSLink.EdgeGBuffersEffectInstance* self) {
-        return ugf(*(int*)((nint)self + 76), 0);
+        return IntParameter(*(int*)((nint)self + 76), 0);
     }
 
     internal static unsafe void rbl(Autodesk.Catalyst.Components.OGSLink.EdgeGBuffersEffectInstance* self, int iVal) {
-        ugf(*(int*)((nint)self + 76), 0, iVal);
+        IntParameter(*(int*)((nint)self + 76), 0, iVal);
     }
 
     /// <summary>
     /// Same creation pattern as ClearDepthEffect, with a 204-byte block.
     /// </summary>
     internal static unsafe OGS.Devices.IRenderEffect* FilterClampEffect_Create(Autodesk.Catalyst.Components.OGSLink.FilterClampEffect* self, OGS.Devices.AVirtualDevice* device) {
-        var memory = (Autodesk.Catalyst.Components.OGSLink.FilterClampEffect*)syk(204U);
+        var memory = (Autodesk.Catalyst.Components.OGSLink.FilterClampEffect*)OperatorNew(204U);
         Autodesk.Catalyst.Components.OGSLink.FilterClampEffect* result;
         var constructed = false;
         try {
@@ -727,7 +727,7 @@ internal partial class Module1 {
             constructed = true;
         } finally {
             if (!constructed) {
-                ___CxxCallUnwindDelDtor((delegate* <void*, void>)&suj, memory);
+                ___CxxCallUnwindDelDtor((delegate* <void*, void>)&OperatorDelete, memory);
             }
         }
 
@@ -735,11 +735,11 @@ internal partial class Module1 {
     }
 
     internal static unsafe void FilterClampEffect_Run(Autodesk.Catalyst.Components.OGSLink.FilterClampEffect* self, OGS.Devices.ADrawContext* dc, OGS.Devices.EffectInstance* instance, OGS.Devices.EffectInstance* instanceFX) {
-        var sourceValues = tyw(instance);
-        var targetValues = tyw(instanceFX);
-        if (ugh(sourceValues, 0)) {
-            var texture = ugj(*(int*)((nint)instance + 76), 0);
-            ugj(targetValues, *(int*)((nint)self + 200), texture);
+        var sourceValues = GetParameterValues(instance);
+        var targetValues = GetParameterValues(instanceFX);
+        if (IsParameterSet(sourceValues, 0)) {
+            var texture = TextureParameter(*(int*)((nint)instance + 76), 0);
+            TextureParameter(targetValues, *(int*)((nint)self + 200), texture);
         }
     }
 
@@ -747,11 +747,11 @@ internal partial class Module1 {
     /// Getter and setter both use parameter slot 0 of the instance's values.
     /// </summary>
     internal static unsafe OGS.Devices.TextureInstance* FilterClampEffectInstance_GetTexture(Autodesk.Catalyst.Components.OGSLink.FilterClampEffectInstance* self) {
-        return ugj(*(int*)((nint)self + 76), 0);
+        return TextureParameter(*(int*)((nint)self + 76), 0);
     }
 
     internal static unsafe void FilterClampEffectInstance_SetTexture(Autodesk.Catalyst.Components.OGSLink.FilterClampEffectInstance* self, OGS.Devices.TextureInstance* pVal) {
-        ugj(*(int*)((nint)self + 76), 0, pVal);
+        TextureParameter(*(int*)((nint)self + 76), 0, pVal);
     }
 
     /// <summary>
@@ -759,19 +759,19 @@ internal partial class Module1 {
     /// </summary>
     internal static unsafe void FilterEffect_Run(Autodesk.Catalyst.Components.OGSLink.FilterEffect* self, OGS.Devices.ADrawContext* dc, OGS.Devices.EffectInstance* instance, OGS.Devices.EffectInstance* instanceFX) {
         OGS.Devices.ParameterValues* targetValues;
-        var sourceValues = tyw(instance);
-        targetValues = tyw(instanceFX);
+        var sourceValues = GetParameterValues(instance);
+        targetValues = GetParameterValues(instanceFX);
         OGS.ex* parameterValue = null;
         // The source and target slot indices differ here: the source is read at the indices held
         // by the instance's own effect (offsets 200 and 204), and the target is written at this
         // effect's offsets 208 and 212. Each of the two values is copied only if it is set.
-        if (ugh(sourceValues, *(int*)((nint)self + 200))) {
+        if (IsParameterSet(sourceValues, *(int*)((nint)self + 200))) {
             var sourceEffect = ujy(instance);
-            var textureInstance = ugj(*(int*)((nint)instance + 76), *(int*)((nint)sourceEffect + 200));
-            ugj(targetValues, *(int*)((nint)self + 208), textureInstance);
+            var textureInstance = TextureParameter(*(int*)((nint)instance + 76), *(int*)((nint)sourceEffect + 200));
+            TextureParameter(targetValues, *(int*)((nint)self + 208), textureInstance);
         }
 
-        if (ugh(sourceValues, *(int*)((nint)self + 204))) {
+        if (IsParameterSet(sourceValues, *(int*)((nint)self + 204))) {
             var dimensionsEffect = ujy(instance);
             parameterValue = vdn(*(int*)((nint)instance + 76), *(int*)((nint)dimensionsEffect + 204));
             vdn(targetValues, *(int*)((nint)self + 212), parameterValue);
@@ -784,12 +784,12 @@ internal partial class Module1 {
     /// </summary>
     internal static unsafe OGS.Devices.TextureInstance* FilterEffectInstance_GetSource(Autodesk.Catalyst.Components.OGSLink.FilterEffectInstance* self) {
         var effect = ujy((OGS.Devices.EffectInstance*)self);
-        return ugj(*(int*)((nint)self + 76), *(int*)((nint)effect + 200));
+        return TextureParameter(*(int*)((nint)self + 76), *(int*)((nint)effect + 200));
     }
 
     internal static unsafe void FilterEffectInstance_SetSource(Autodesk.Catalyst.Components.OGSLink.FilterEffectInstance* self, OGS.Devices.TextureInstance* pSource) {
         var effect = ujy((OGS.Devices.EffectInstance*)self);
-        ugj(*(int*)((nint)self + 76), *(int*)((nint)effect + 200), pSource);
+        TextureParameter(*(int*)((nint)self + 76), *(int*)((nint)effect + 200), pSource);
     }
 
     /// <summary>
@@ -812,71 +812,71 @@ internal partial class Module1 {
     /// </summary>
     internal static unsafe void FinalFragmentEffect_Run(Autodesk.Catalyst.Components.OGSLink.FinalFragmentEffect* self, OGS.Devices.ADrawContext* dc, OGS.Devices.EffectInstance* instance, OGS.Devices.EffectInstance* instanceFX) {
         OGS.Devices.ParameterValues* targetValues;
-        var sourceValues = tyw(instance);
-        targetValues = tyw(instanceFX);
+        var sourceValues = GetParameterValues(instance);
+        targetValues = GetParameterValues(instanceFX);
         OGS.Devices.ASamplerState* samplerState = null;
         OGS.Devices.TextureInstance* textureInstance = null;
         OGS.Devices.ASamplerState* firstSampler = null;
         OGS.Devices.TextureInstance* firstTexture = null;
-        if (ugh(sourceValues, 0)) {
-            firstSampler = ugm(*(int*)((nint)instance + 76), 0);
-            ugm(targetValues, *(int*)((nint)self + 200), firstSampler);
+        if (IsParameterSet(sourceValues, 0)) {
+            firstSampler = SamplerParameter(*(int*)((nint)instance + 76), 0);
+            SamplerParameter(targetValues, *(int*)((nint)self + 200), firstSampler);
         }
 
-        if (ugh(sourceValues, 1)) {
-            firstTexture = ugj(*(int*)((nint)instance + 76), 1);
-            ugj(targetValues, *(int*)((nint)self + 204), firstTexture);
+        if (IsParameterSet(sourceValues, 1)) {
+            firstTexture = TextureParameter(*(int*)((nint)instance + 76), 1);
+            TextureParameter(targetValues, *(int*)((nint)self + 204), firstTexture);
         }
 
-        if (ugh(sourceValues, 2)) {
-            samplerState = ugm(*(int*)((nint)instance + 76), 2);
-            ugm(targetValues, *(int*)((nint)self + 208), samplerState);
+        if (IsParameterSet(sourceValues, 2)) {
+            samplerState = SamplerParameter(*(int*)((nint)instance + 76), 2);
+            SamplerParameter(targetValues, *(int*)((nint)self + 208), samplerState);
         }
 
-        if (ugh(sourceValues, 3)) {
-            textureInstance = ugj(*(int*)((nint)instance + 76), 3);
-            ugj(targetValues, *(int*)((nint)self + 212), textureInstance);
+        if (IsParameterSet(sourceValues, 3)) {
+            textureInstance = TextureParameter(*(int*)((nint)instance + 76), 3);
+            TextureParameter(targetValues, *(int*)((nint)self + 212), textureInstance);
         }
     }
 
     internal static unsafe OGS.Devices.ASamplerState* FinalFragmentEffectInstance_GetFirstSampler(Autodesk.Catalyst.Components.OGSLink.FinalFragmentEffectInstance* self) {
-        return ugm(*(int*)((nint)self + 76), 0);
+        return SamplerParameter(*(int*)((nint)self + 76), 0);
     }
 
     internal static unsafe void FinalFragmentEffectInstance_SetFirstSampler(Autodesk.Catalyst.Components.OGSLink.FinalFragmentEffectInstance* self, OGS.Devices.ASamplerState* pVal) {
-        ugm(*(int*)((nint)self + 76), 0, pVal);
+        SamplerParameter(*(int*)((nint)self + 76), 0, pVal);
     }
 
     internal static unsafe OGS.Devices.TextureInstance* FinalFragmentEffectInstance_GetFirstTexture(Autodesk.Catalyst.Components.OGSLink.FinalFragmentEffectInstance* self) {
-        return ugj(*(int*)((nint)self + 76), 1);
+        return TextureParameter(*(int*)((nint)self + 76), 1);
     }
 
     internal static unsafe void FinalFragmentEffectInstance_SetFirstTexture(Autodesk.Catalyst.Components.OGSLink.FinalFragmentEffectInstance* self, OGS.Devices.TextureInstance* pVal) {
-        ugj(*(int*)((nint)self + 76), 1, pVal);
+        TextureParameter(*(int*)((nint)self + 76), 1, pVal);
     }
 
     internal static unsafe OGS.Devices.ASamplerState* FinalFragmentEffectInstance_GetSecondSampler(Autodesk.Catalyst.Components.OGSLink.FinalFragmentEffectInstance* self) {
-        return ugm(*(int*)((nint)self + 76), 2);
+        return SamplerParameter(*(int*)((nint)self + 76), 2);
     }
 
     internal static unsafe void FinalFragmentEffectInstance_SetSecondSampler(Autodesk.Catalyst.Components.OGSLink.FinalFragmentEffectInstance* self, OGS.Devices.ASamplerState* pVal) {
-        ugm(*(int*)((nint)self + 76), 2, pVal);
+        SamplerParameter(*(int*)((nint)self + 76), 2, pVal);
     }
 
     internal static unsafe OGS.Devices.TextureInstance* FinalFragmentEffectInstance_GetSecondTexture(Autodesk.Catalyst.Components.OGSLink.FinalFragmentEffectInstance* self) {
-        return ugj(*(int*)((nint)self + 76), 3);
+        return TextureParameter(*(int*)((nint)self + 76), 3);
     }
 
     internal static unsafe void FinalFragmentEffectInstance_SetSecondTexture(Autodesk.Catalyst.Components.OGSLink.FinalFragmentEffectInstance* self, OGS.Devices.TextureInstance* pVal) {
-        ugj(*(int*)((nint)self + 76), 3, pVal);
+        TextureParameter(*(int*)((nint)self + 76), 3, pVal);
     }
 
     internal static unsafe OGS.Devices.TextureInstance* FlatShadedEffectInstance_GetTarget(Autodesk.Catalyst.Components.OGSLink.FlatShadedEffectInstance* self) {
-        return ugj(*(int*)((nint)self + 76), 0);
+        return TextureParameter(*(int*)((nint)self + 76), 0);
     }
 
     internal static unsafe void FlatShadedEffectInstance_SetTarget(Autodesk.Catalyst.Components.OGSLink.FlatShadedEffectInstance* self, OGS.Devices.TextureInstance* pTarget) {
-        ugj(*(int*)((nint)self + 76), 0, pTarget);
+        TextureParameter(*(int*)((nint)self + 76), 0, pTarget);
     }
 
     /// <summary>

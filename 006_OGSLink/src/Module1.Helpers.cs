@@ -133,7 +133,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static CatalystBucketKey* CatalystBucketKey_Create(Attributes attributes, OcclusionGroupAttribute occlusion, DepthPriorityAttribute depthPriority, EGeometryType geoType)
     {
-        CatalystBucketKey* memory = (CatalystBucketKey*)syk(76u);
+        CatalystBucketKey* memory = (CatalystBucketKey*)OperatorNew(76u);
         CatalystBucketKey* key;
         bool constructed = false;
         try
@@ -145,7 +145,7 @@ internal unsafe partial class Module1
         {
             if (!constructed)
             {
-                ___CxxCallUnwindDelDtor((delegate*<void*, void>)&suj, (void*)memory);
+                ___CxxCallUnwindDelDtor((delegate*<void*, void>)&OperatorDelete, (void*)memory);
             }
         }
         return key;
@@ -169,7 +169,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static CatalystSceneStage* CatalystSceneStage_Create(Autodesk.Catalyst.Components.OGSLink.Renderer.Renderer renderer)
     {
-        CatalystSceneStage* memory = (CatalystSceneStage*)syk(192u);
+        CatalystSceneStage* memory = (CatalystSceneStage*)OperatorNew(192u);
         CatalystSceneStage* stage;
         bool constructed = false;
         try
@@ -181,7 +181,7 @@ internal unsafe partial class Module1
         {
             if (!constructed)
             {
-                ___CxxCallUnwindDelDtor((delegate*<void*, void>)&suj, (void*)memory);
+                ___CxxCallUnwindDelDtor((delegate*<void*, void>)&OperatorDelete, (void*)memory);
             }
         }
         return stage;

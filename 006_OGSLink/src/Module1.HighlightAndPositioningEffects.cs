@@ -26,18 +26,18 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Copies a slot only when ugh returns true for it; a slot that fails the check keeps whatever
+    /// Copies a slot only when IsParameterSet returns true for it; a slot that fails the check keeps whatever
     /// value instanceFX already had. Source slot 0 is fixed, and the target slot number is read
     /// from offset 200 of the effect.
     /// </summary>
     internal static unsafe void GrayscaleEffect_Run(GrayscaleEffect* effect, ADrawContext* dc, EffectInstance* instance, EffectInstance* instanceFX)
     {
-        ParameterValues* sourceValues = tyw(instance);
-        ParameterValues* targetValues = tyw(instanceFX);
-        if (ugh(sourceValues, 0))
+        ParameterValues* sourceValues = GetParameterValues(instance);
+        ParameterValues* targetValues = GetParameterValues(instanceFX);
+        if (IsParameterSet(sourceValues, 0))
         {
-            TextureInstance* target = ugj(ParameterTable(instance), 0);
-            ugj(targetValues, ReadInt32(effect, 200), target);
+            TextureInstance* target = TextureParameter(ParameterTable(instance), 0);
+            TextureParameter(targetValues, ReadInt32(effect, 200), target);
         }
     }
 
@@ -47,23 +47,23 @@ internal partial class Module1
     /// </summary>
     internal static unsafe TextureInstance* GrayscaleEffectInstance_GetTarget(GrayscaleEffectInstance* effectInstance)
     {
-        return ugj(ParameterTable(effectInstance), 0);
+        return TextureParameter(ParameterTable(effectInstance), 0);
     }
 
     internal static unsafe void GrayscaleEffectInstance_SetTarget(GrayscaleEffectInstance* effectInstance, TextureInstance* pTarget)
     {
-        ugj(ParameterTable(effectInstance), 0, pTarget);
+        TextureParameter(ParameterTable(effectInstance), 0, pTarget);
     }
 
     /// <summary>
-    /// Allocates exactly 216 bytes before constructing. If syk returns null, null is returned
-    /// without running the constructor. If the constructor throws, the block is released with suj
+    /// Allocates exactly 216 bytes before constructing. If OperatorNew returns null, null is returned
+    /// without running the constructor. If the constructor throws, the block is released with OperatorDelete
     /// and the exception is rethrown, so a failed create does not keep the allocation. The byte
     /// count must stay equal to the native size of the created type.
     /// </summary>
     internal static unsafe IRenderEffect* HighlightBlendEffect_Create(HighlightBlendEffect* effect, AVirtualDevice* device)
     {
-        HighlightBlendEffect* created = (HighlightBlendEffect*)syk(216u);
+        HighlightBlendEffect* created = (HighlightBlendEffect*)OperatorNew(216u);
         if (created == null)
         {
             return null;
@@ -74,7 +74,7 @@ internal partial class Module1
         }
         catch
         {
-            suj(created);
+            OperatorDelete(created);
             throw;
         }
     }
@@ -84,7 +84,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe IRenderEffect* HighlightBlurEffect2_Create(HighlightBlurEffect2* effect, AVirtualDevice* device)
     {
-        HighlightBlurEffect2* created = (HighlightBlurEffect2*)syk(224u);
+        HighlightBlurEffect2* created = (HighlightBlurEffect2*)OperatorNew(224u);
         if (created == null)
         {
             return null;
@@ -95,7 +95,7 @@ internal partial class Module1
         }
         catch
         {
-            suj(created);
+            OperatorDelete(created);
             throw;
         }
     }
@@ -105,7 +105,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe IRenderEffect* HighlightDownSampleEffect_Create(HighlightDownSampleEffect* effect, AVirtualDevice* device)
     {
-        HighlightDownSampleEffect* created = (HighlightDownSampleEffect*)syk(216u);
+        HighlightDownSampleEffect* created = (HighlightDownSampleEffect*)OperatorNew(216u);
         if (created == null)
         {
             return null;
@@ -116,7 +116,7 @@ internal partial class Module1
         }
         catch
         {
-            suj(created);
+            OperatorDelete(created);
             throw;
         }
     }
@@ -128,31 +128,31 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void HighlightBlurEffect_Run(HighlightBlurEffect* effect, ADrawContext* dc, EffectInstance* instance, EffectInstance* instanceFX)
     {
-        ParameterValues* sourceValues = tyw(instance);
-        ParameterValues* targetValues = tyw(instanceFX);
-        if (ugh(sourceValues, 0))
+        ParameterValues* sourceValues = GetParameterValues(instance);
+        ParameterValues* targetValues = GetParameterValues(instanceFX);
+        if (IsParameterSet(sourceValues, 0))
         {
-            TextureInstance* texture = ugj(ParameterTable(instance), 0);
-            ugj(targetValues, ReadInt32(effect, 200), texture);
+            TextureInstance* texture = TextureParameter(ParameterTable(instance), 0);
+            TextureParameter(targetValues, ReadInt32(effect, 200), texture);
         }
-        if (ugh(sourceValues, 1))
+        if (IsParameterSet(sourceValues, 1))
         {
-            TextureInstance* texture2 = ugj(ParameterTable(instance), 1);
-            ugj(targetValues, ReadInt32(effect, 204), texture2);
+            TextureInstance* texture2 = TextureParameter(ParameterTable(instance), 1);
+            TextureParameter(targetValues, ReadInt32(effect, 204), texture2);
         }
-        if (ugh(sourceValues, 2))
+        if (IsParameterSet(sourceValues, 2))
         {
-            TextureInstance* texture3 = ugj(ParameterTable(instance), 2);
-            ugj(targetValues, ReadInt32(effect, 208), texture3);
+            TextureInstance* texture3 = TextureParameter(ParameterTable(instance), 2);
+            TextureParameter(targetValues, ReadInt32(effect, 208), texture3);
         }
-        if (ugh(sourceValues, 3))
+        if (IsParameterSet(sourceValues, 3))
         {
-            TextureInstance* texture4 = ugj(ParameterTable(instance), 3);
-            ugj(targetValues, ReadInt32(effect, 212), texture4);
+            TextureInstance* texture4 = TextureParameter(ParameterTable(instance), 3);
+            TextureParameter(targetValues, ReadInt32(effect, 212), texture4);
         }
-        if (ugh(sourceValues, 4))
+        if (IsParameterSet(sourceValues, 4))
         {
-            // Slot 4 is read and written with vdn, not ugj, because it holds the dimensions value
+            // Slot 4 is read and written with vdn, not TextureParameter, because it holds the dimensions value
             // rather than a texture. Any accessor for slot 4 must use the same pair.
             OGS.ex* dimension = vdn(ParameterTable(instance), 4);
             vdn(targetValues, ReadInt32(effect, 216), dimension);
@@ -165,42 +165,42 @@ internal partial class Module1
     /// </summary>
     internal static unsafe TextureInstance* HighlightEffectInstance_GetTarget0(HighlightEffectInstance* effectInstance)
     {
-        return ugj(ParameterTable(effectInstance), 0);
+        return TextureParameter(ParameterTable(effectInstance), 0);
     }
 
     internal static unsafe void HighlightEffectInstance_SetTarget0(HighlightEffectInstance* effectInstance, TextureInstance* pTarget)
     {
-        ugj(ParameterTable(effectInstance), 0, pTarget);
+        TextureParameter(ParameterTable(effectInstance), 0, pTarget);
     }
 
     internal static unsafe TextureInstance* HighlightEffectInstance_GetTarget1(HighlightEffectInstance* effectInstance)
     {
-        return ugj(ParameterTable(effectInstance), 1);
+        return TextureParameter(ParameterTable(effectInstance), 1);
     }
 
     internal static unsafe void HighlightEffectInstance_SetTarget1(HighlightEffectInstance* effectInstance, TextureInstance* pTarget)
     {
-        ugj(ParameterTable(effectInstance), 1, pTarget);
+        TextureParameter(ParameterTable(effectInstance), 1, pTarget);
     }
 
     internal static unsafe TextureInstance* HighlightEffectInstance_GetTarget2(HighlightEffectInstance* effectInstance)
     {
-        return ugj(ParameterTable(effectInstance), 2);
+        return TextureParameter(ParameterTable(effectInstance), 2);
     }
 
     internal static unsafe void HighlightEffectInstance_SetTarget2(HighlightEffectInstance* effectInstance, TextureInstance* pTarget)
     {
-        ugj(ParameterTable(effectInstance), 2, pTarget);
+        TextureParameter(ParameterTable(effectInstance), 2, pTarget);
     }
 
     internal static unsafe TextureInstance* HighlightEffectInstance_GetTarget3(HighlightEffectInstance* effectInstance)
     {
-        return ugj(ParameterTable(effectInstance), 3);
+        return TextureParameter(ParameterTable(effectInstance), 3);
     }
 
     internal static unsafe void HighlightEffectInstance_SetTarget3(HighlightEffectInstance* effectInstance, TextureInstance* pTarget)
     {
-        ugj(ParameterTable(effectInstance), 3, pTarget);
+        TextureParameter(ParameterTable(effectInstance), 3, pTarget);
     }
 
     internal static unsafe OGS.ex* HighlightEffectInstance_GetDimensions(HighlightEffectInstance* effectInstance)
@@ -219,7 +219,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe IRenderEffect* PositioningBlendEffect_Create(PositioningBlendEffect* effect, AVirtualDevice* device)
     {
-        PositioningBlendEffect* created = (PositioningBlendEffect*)syk(240u);
+        PositioningBlendEffect* created = (PositioningBlendEffect*)OperatorNew(240u);
         if (created == null)
         {
             return null;
@@ -230,7 +230,7 @@ internal partial class Module1
         }
         catch
         {
-            suj(created);
+            OperatorDelete(created);
             throw;
         }
     }
@@ -293,60 +293,60 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void PositioningBlendEffect_Run(PositioningBlendEffect* effect, ADrawContext* dc, EffectInstance* instance, EffectInstance* instanceFX)
     {
-        ParameterValues* sourceValues = tyw(instance);
-        ParameterValues* targetValues = tyw(instanceFX);
-        if (ugh(sourceValues, 0))
+        ParameterValues* sourceValues = GetParameterValues(instance);
+        ParameterValues* targetValues = GetParameterValues(instanceFX);
+        if (IsParameterSet(sourceValues, 0))
         {
-            TextureInstance* texture = ugj(ParameterTable(instance), 0);
-            ugj(targetValues, ReadInt32(effect, 200), texture);
+            TextureInstance* texture = TextureParameter(ParameterTable(instance), 0);
+            TextureParameter(targetValues, ReadInt32(effect, 200), texture);
         }
-        if (ugh(sourceValues, 1))
+        if (IsParameterSet(sourceValues, 1))
         {
-            TextureInstance* texture2 = ugj(ParameterTable(instance), 1);
-            ugj(targetValues, ReadInt32(effect, 204), texture2);
+            TextureInstance* texture2 = TextureParameter(ParameterTable(instance), 1);
+            TextureParameter(targetValues, ReadInt32(effect, 204), texture2);
         }
-        if (ugh(sourceValues, 2))
+        if (IsParameterSet(sourceValues, 2))
         {
-            TextureInstance* texture3 = ugj(ParameterTable(instance), 2);
-            ugj(targetValues, ReadInt32(effect, 208), texture3);
+            TextureInstance* texture3 = TextureParameter(ParameterTable(instance), 2);
+            TextureParameter(targetValues, ReadInt32(effect, 208), texture3);
         }
-        if (ugh(sourceValues, 3))
+        if (IsParameterSet(sourceValues, 3))
         {
-            TextureInstance* texture4 = ugj(ParameterTable(instance), 3);
-            ugj(targetValues, ReadInt32(effect, 212), texture4);
+            TextureInstance* texture4 = TextureParameter(ParameterTable(instance), 3);
+            TextureParameter(targetValues, ReadInt32(effect, 212), texture4);
         }
-        if (ugh(sourceValues, 4))
+        if (IsParameterSet(sourceValues, 4))
         {
-            TextureInstance* texture5 = ugj(ParameterTable(instance), 4);
-            ugj(targetValues, ReadInt32(effect, 216), texture5);
+            TextureInstance* texture5 = TextureParameter(ParameterTable(instance), 4);
+            TextureParameter(targetValues, ReadInt32(effect, 216), texture5);
         }
-        if (ugh(sourceValues, 5))
+        if (IsParameterSet(sourceValues, 5))
         {
-            float fmin = ugl(ParameterTable(instance), 5);
-            ugl(targetValues, ReadInt32(effect, 228), fmin);
+            float fmin = FloatParameter(ParameterTable(instance), 5);
+            FloatParameter(targetValues, ReadInt32(effect, 228), fmin);
         }
-        if (ugh(sourceValues, 6))
+        if (IsParameterSet(sourceValues, 6))
         {
-            float fmax = ugl(ParameterTable(instance), 6);
-            ugl(targetValues, ReadInt32(effect, 232), fmax);
+            float fmax = FloatParameter(ParameterTable(instance), 6);
+            FloatParameter(targetValues, ReadInt32(effect, 232), fmax);
         }
-        if (ugh(sourceValues, 7))
+        if (IsParameterSet(sourceValues, 7))
         {
-            bool invert = ugk(ParameterTable(instance), 7);
-            ugk(targetValues, ReadInt32(effect, 236), invert);
+            bool invert = BoolParameter(ParameterTable(instance), 7);
+            BoolParameter(targetValues, ReadInt32(effect, 236), invert);
         }
         // Slots 8 and 9 map to the lower offsets 220 and 224, not 240 and 244.
-        if (ugh(sourceValues, 8))
+        if (IsParameterSet(sourceValues, 8))
         {
             ujy(instance);
-            float scaleIntensityHighlight = ugl(ParameterTable(instance), 8);
-            ugl(targetValues, ReadInt32(effect, 220), scaleIntensityHighlight);
+            float scaleIntensityHighlight = FloatParameter(ParameterTable(instance), 8);
+            FloatParameter(targetValues, ReadInt32(effect, 220), scaleIntensityHighlight);
         }
-        if (ugh(sourceValues, 9))
+        if (IsParameterSet(sourceValues, 9))
         {
             ujy(instance);
-            float scaleIntensityOpaque = ugl(ParameterTable(instance), 9);
-            ugl(targetValues, ReadInt32(effect, 224), scaleIntensityOpaque);
+            float scaleIntensityOpaque = FloatParameter(ParameterTable(instance), 9);
+            FloatParameter(targetValues, ReadInt32(effect, 224), scaleIntensityOpaque);
         }
     }
 
@@ -356,52 +356,52 @@ internal partial class Module1
     /// </summary>
     internal static unsafe TextureInstance* PositioningBlendEffectInstance_GetTarget1(PositioningBlendEffectInstance* effectInstance)
     {
-        return ugj(ParameterTable(effectInstance), 0);
+        return TextureParameter(ParameterTable(effectInstance), 0);
     }
 
     internal static unsafe void PositioningBlendEffectInstance_SetTarget1(PositioningBlendEffectInstance* effectInstance, TextureInstance* pTex)
     {
-        ugj(ParameterTable(effectInstance), 0, pTex);
+        TextureParameter(ParameterTable(effectInstance), 0, pTex);
     }
 
     internal static unsafe TextureInstance* PositioningBlendEffectInstance_GetTarget2(PositioningBlendEffectInstance* effectInstance)
     {
-        return ugj(ParameterTable(effectInstance), 1);
+        return TextureParameter(ParameterTable(effectInstance), 1);
     }
 
     internal static unsafe void PositioningBlendEffectInstance_SetTarget2(PositioningBlendEffectInstance* effectInstance, TextureInstance* pTex)
     {
-        ugj(ParameterTable(effectInstance), 1, pTex);
+        TextureParameter(ParameterTable(effectInstance), 1, pTex);
     }
 
     internal static unsafe TextureInstance* PositioningBlendEffectInstance_GetTarget3(PositioningBlendEffectInstance* effectInstance)
     {
-        return ugj(ParameterTable(effectInstance), 2);
+        return TextureParameter(ParameterTable(effectInstance), 2);
     }
 
     internal static unsafe void PositioningBlendEffectInstance_SetTarget3(PositioningBlendEffectInstance* effectInstance, TextureInstance* pTex)
     {
-        ugj(ParameterTable(effectInstance), 2, pTex);
+        TextureParameter(ParameterTable(effectInstance), 2, pTex);
     }
 
     internal static unsafe TextureInstance* PositioningBlendEffectInstance_GetTarget4(PositioningBlendEffectInstance* effectInstance)
     {
-        return ugj(ParameterTable(effectInstance), 3);
+        return TextureParameter(ParameterTable(effectInstance), 3);
     }
 
     internal static unsafe void PositioningBlendEffectInstance_SetTarget4(PositioningBlendEffectInstance* effectInstance, TextureInstance* pTex)
     {
-        ugj(ParameterTable(effectInstance), 3, pTex);
+        TextureParameter(ParameterTable(effectInstance), 3, pTex);
     }
 
     internal static unsafe TextureInstance* PositioningBlendEffectInstance_GetTarget5(PositioningBlendEffectInstance* effectInstance)
     {
-        return ugj(ParameterTable(effectInstance), 4);
+        return TextureParameter(ParameterTable(effectInstance), 4);
     }
 
     internal static unsafe void PositioningBlendEffectInstance_SetTarget5(PositioningBlendEffectInstance* effectInstance, TextureInstance* pTex)
     {
-        ugj(ParameterTable(effectInstance), 4, pTex);
+        TextureParameter(ParameterTable(effectInstance), 4, pTex);
     }
 
     /// <summary>
@@ -410,24 +410,24 @@ internal partial class Module1
     /// </summary>
     internal static unsafe float PositioningBlendEffectInstance_GetFmin(PositioningBlendEffectInstance* effectInstance)
     {
-        float result = ugl(ParameterTable(effectInstance), 5);
+        float result = FloatParameter(ParameterTable(effectInstance), 5);
         return result;
     }
 
     internal static unsafe void PositioningBlendEffectInstance_SetFmin(PositioningBlendEffectInstance* effectInstance, float z)
     {
-        ugl(ParameterTable(effectInstance), 5, z);
+        FloatParameter(ParameterTable(effectInstance), 5, z);
     }
 
     internal static unsafe float PositioningBlendEffectInstance_GetFmax(PositioningBlendEffectInstance* effectInstance)
     {
-        float result = ugl(ParameterTable(effectInstance), 6);
+        float result = FloatParameter(ParameterTable(effectInstance), 6);
         return result;
     }
 
     internal static unsafe void PositioningBlendEffectInstance_SetFmax(PositioningBlendEffectInstance* effectInstance, float z)
     {
-        ugl(ParameterTable(effectInstance), 6, z);
+        FloatParameter(ParameterTable(effectInstance), 6, z);
     }
 
     /// <summary>
@@ -437,12 +437,12 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool PositioningBlendEffectInstance_GetInvert(PositioningBlendEffectInstance* effectInstance)
     {
-        return ugk(ParameterTable(effectInstance), 7);
+        return BoolParameter(ParameterTable(effectInstance), 7);
     }
 
     internal static unsafe void PositioningBlendEffectInstance_SetInvert(PositioningBlendEffectInstance* effectInstance, [MarshalAs(UnmanagedType.U1)] bool b)
     {
-        ugk(ParameterTable(effectInstance), 7, b);
+        BoolParameter(ParameterTable(effectInstance), 7, b);
     }
 
     /// <summary>
@@ -452,27 +452,27 @@ internal partial class Module1
     internal static unsafe float PositioningBlendEffectInstance_GetScaleIntensityHighlight(PositioningBlendEffectInstance* effectInstance)
     {
         ujy((EffectInstance*)effectInstance);
-        float result = ugl(ParameterTable(effectInstance), 8);
+        float result = FloatParameter(ParameterTable(effectInstance), 8);
         return result;
     }
 
     internal static unsafe void PositioningBlendEffectInstance_SetScaleIntensityHighlight(PositioningBlendEffectInstance* effectInstance, float Z)
     {
         ujy((EffectInstance*)effectInstance);
-        ugl(ParameterTable(effectInstance), 8, Z);
+        FloatParameter(ParameterTable(effectInstance), 8, Z);
     }
 
     internal static unsafe float PositioningBlendEffectInstance_GetScaleIntensityOpaque(PositioningBlendEffectInstance* effectInstance)
     {
         ujy((EffectInstance*)effectInstance);
-        float result = ugl(ParameterTable(effectInstance), 9);
+        float result = FloatParameter(ParameterTable(effectInstance), 9);
         return result;
     }
 
     internal static unsafe void PositioningBlendEffectInstance_SetScaleIntensityOpaque(PositioningBlendEffectInstance* effectInstance, float Z)
     {
         ujy((EffectInstance*)effectInstance);
-        ugl(ParameterTable(effectInstance), 9, Z);
+        FloatParameter(ParameterTable(effectInstance), 9, Z);
     }
 
     /// <summary>
@@ -480,7 +480,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe IRenderEffect* PositioningDepthEffect_Create(PositioningDepthEffect* effect, AVirtualDevice* device)
     {
-        PositioningDepthEffect* created = (PositioningDepthEffect*)syk(200u);
+        PositioningDepthEffect* created = (PositioningDepthEffect*)OperatorNew(200u);
         if (created == null)
         {
             return null;
@@ -491,7 +491,7 @@ internal partial class Module1
         }
         catch
         {
-            suj(created);
+            OperatorDelete(created);
             throw;
         }
     }
@@ -510,7 +510,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe IRenderEffect* PositioningIntersectEffect_Create(PositioningIntersectEffect* effect, AVirtualDevice* device)
     {
-        PositioningIntersectEffect* created = (PositioningIntersectEffect*)syk(296u);
+        PositioningIntersectEffect* created = (PositioningIntersectEffect*)OperatorNew(296u);
         if (created == null)
         {
             return null;
@@ -521,7 +521,7 @@ internal partial class Module1
         }
         catch
         {
-            suj(created);
+            OperatorDelete(created);
             throw;
         }
     }
@@ -534,85 +534,85 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void PositioningIntersectEffect_Run(PositioningIntersectEffect* effect, ADrawContext* dc, EffectInstance* instance, EffectInstance* instanceFX)
     {
-        ParameterValues* sourceValues = tyw(instance);
-        ParameterValues* targetValues = tyw(instanceFX);
+        ParameterValues* sourceValues = GetParameterValues(instance);
+        ParameterValues* targetValues = GetParameterValues(instanceFX);
         // The gate uses the slot number stored in this effect, while the read below uses the slot
         // number stored in the instance's own effect. The two are only the same slot when both
         // effects hold equal values at that offset.
-        if (ugh(sourceValues, ReadInt32(effect, 200)))
+        if (IsParameterSet(sourceValues, ReadInt32(effect, 200)))
         {
             PositioningIntersectEffect* sourceEffect = (PositioningIntersectEffect*)ujy(instance);
-            TextureInstance* texture = ugj(ParameterTable(instance), ReadInt32(sourceEffect, 200));
-            ugj(targetValues, ReadInt32(effect, 248), texture);
+            TextureInstance* texture = TextureParameter(ParameterTable(instance), ReadInt32(sourceEffect, 200));
+            TextureParameter(targetValues, ReadInt32(effect, 248), texture);
         }
-        if (ugh(sourceValues, ReadInt32(effect, 204)))
+        if (IsParameterSet(sourceValues, ReadInt32(effect, 204)))
         {
             PositioningIntersectEffect* sourceEffect = (PositioningIntersectEffect*)ujy(instance);
-            TextureInstance* texture1 = ugj(ParameterTable(instance), ReadInt32(sourceEffect, 204));
-            ugj(targetValues, ReadInt32(effect, 252), texture1);
+            TextureInstance* texture1 = TextureParameter(ParameterTable(instance), ReadInt32(sourceEffect, 204));
+            TextureParameter(targetValues, ReadInt32(effect, 252), texture1);
         }
-        if (ugh(sourceValues, ReadInt32(effect, 208)))
+        if (IsParameterSet(sourceValues, ReadInt32(effect, 208)))
         {
             PositioningIntersectEffect* sourceEffect = (PositioningIntersectEffect*)ujy(instance);
             OGS.ey* color = vdy(ParameterTable(instance), ReadInt32(sourceEffect, 208));
             vdy(targetValues, ReadInt32(effect, 256), color);
         }
-        if (ugh(sourceValues, ReadInt32(effect, 212)))
+        if (IsParameterSet(sourceValues, ReadInt32(effect, 212)))
         {
             PositioningIntersectEffect* sourceEffect = (PositioningIntersectEffect*)ujy(instance);
             OGS.ey* color2 = vdy(ParameterTable(instance), ReadInt32(sourceEffect, 212));
             vdy(targetValues, ReadInt32(effect, 260), color2);
         }
-        if (ugh(sourceValues, ReadInt32(effect, 216)))
+        if (IsParameterSet(sourceValues, ReadInt32(effect, 216)))
         {
             PositioningIntersectEffect* sourceEffect = (PositioningIntersectEffect*)ujy(instance);
-            float maxIntensity = ugl(ParameterTable(instance), ReadInt32(sourceEffect, 216));
-            ugl(targetValues, ReadInt32(effect, 264), maxIntensity);
+            float maxIntensity = FloatParameter(ParameterTable(instance), ReadInt32(sourceEffect, 216));
+            FloatParameter(targetValues, ReadInt32(effect, 264), maxIntensity);
         }
-        if (ugh(sourceValues, ReadInt32(effect, 220)))
+        if (IsParameterSet(sourceValues, ReadInt32(effect, 220)))
         {
             PositioningIntersectEffect* sourceEffect = (PositioningIntersectEffect*)ujy(instance);
-            float minIntensity = ugl(ParameterTable(instance), ReadInt32(sourceEffect, 220));
-            ugl(targetValues, ReadInt32(effect, 268), minIntensity);
+            float minIntensity = FloatParameter(ParameterTable(instance), ReadInt32(sourceEffect, 220));
+            FloatParameter(targetValues, ReadInt32(effect, 268), minIntensity);
         }
         // Offsets 228 and 224 are handled in swapped order here, and 244 and 240 below. Each pair
         // writes different target slots (276/272 and 292/288), so the order only matters if the
         // stored slot numbers coincide.
-        if (ugh(sourceValues, ReadInt32(effect, 228)))
+        if (IsParameterSet(sourceValues, ReadInt32(effect, 228)))
         {
             PositioningIntersectEffect* sourceEffect = (PositioningIntersectEffect*)ujy(instance);
-            float fmin2 = ugl(ParameterTable(instance), ReadInt32(sourceEffect, 228));
-            ugl(targetValues, ReadInt32(effect, 276), fmin2);
+            float fmin2 = FloatParameter(ParameterTable(instance), ReadInt32(sourceEffect, 228));
+            FloatParameter(targetValues, ReadInt32(effect, 276), fmin2);
         }
-        if (ugh(sourceValues, ReadInt32(effect, 224)))
+        if (IsParameterSet(sourceValues, ReadInt32(effect, 224)))
         {
             PositioningIntersectEffect* sourceEffect = (PositioningIntersectEffect*)ujy(instance);
-            float fmin = ugl(ParameterTable(instance), ReadInt32(sourceEffect, 224));
-            ugl(targetValues, ReadInt32(effect, 272), fmin);
+            float fmin = FloatParameter(ParameterTable(instance), ReadInt32(sourceEffect, 224));
+            FloatParameter(targetValues, ReadInt32(effect, 272), fmin);
         }
-        if (ugh(sourceValues, ReadInt32(effect, 232)))
+        if (IsParameterSet(sourceValues, ReadInt32(effect, 232)))
         {
             PositioningIntersectEffect* sourceEffect = (PositioningIntersectEffect*)ujy(instance);
-            float fmax = ugl(ParameterTable(instance), ReadInt32(sourceEffect, 232));
-            ugl(targetValues, ReadInt32(effect, 280), fmax);
+            float fmax = FloatParameter(ParameterTable(instance), ReadInt32(sourceEffect, 232));
+            FloatParameter(targetValues, ReadInt32(effect, 280), fmax);
         }
-        if (ugh(sourceValues, ReadInt32(effect, 236)))
+        if (IsParameterSet(sourceValues, ReadInt32(effect, 236)))
         {
             PositioningIntersectEffect* sourceEffect = (PositioningIntersectEffect*)ujy(instance);
-            float value = ugl(ParameterTable(instance), ReadInt32(sourceEffect, 236));
-            ugl(targetValues, ReadInt32(effect, 284), value);
+            float value = FloatParameter(ParameterTable(instance), ReadInt32(sourceEffect, 236));
+            FloatParameter(targetValues, ReadInt32(effect, 284), value);
         }
-        if (ugh(sourceValues, ReadInt32(effect, 244)))
+        if (IsParameterSet(sourceValues, ReadInt32(effect, 244)))
         {
             PositioningIntersectEffect* sourceEffect = (PositioningIntersectEffect*)ujy(instance);
-            float value = ugl(ParameterTable(instance), ReadInt32(sourceEffect, 244));
-            ugl(targetValues, ReadInt32(effect, 292), value);
+            float value = FloatParameter(ParameterTable(instance), ReadInt32(sourceEffect, 244));
+            FloatParameter(targetValues, ReadInt32(effect, 292), value);
         }
-        if (ugh(sourceValues, ReadInt32(effect, 240)))
+        if (IsParameterSet(sourceValues, ReadInt32(effect, 240)))
         {
             PositioningIntersectEffect* sourceEffect = (PositioningIntersectEffect*)ujy(instance);
-            float value = ugl(ParameterTable(instance), ReadInt32(sourceEffect, 240));
-            ugl(targetValues, ReadInt32(effect, 288), value);
+            float value = FloatParameter(ParameterTable(instance), ReadInt32(sourceEffect, 240));
+            FloatParameter(targetValues, ReadInt32(effect, 288), value);
         }
     }
 
@@ -625,25 +625,25 @@ internal partial class Module1
     internal static unsafe TextureInstance* PositioningIntersectEffectInstance_GetTexture(PositioningIntersectEffectInstance* effectInstance)
     {
         PositioningIntersectEffect* effect = (PositioningIntersectEffect*)ujy((EffectInstance*)effectInstance);
-        return ugj(ParameterTable(effectInstance), ReadInt32(effect, 200));
+        return TextureParameter(ParameterTable(effectInstance), ReadInt32(effect, 200));
     }
 
     internal static unsafe void PositioningIntersectEffectInstance_SetTexture(PositioningIntersectEffectInstance* effectInstance, TextureInstance* texture)
     {
         PositioningIntersectEffect* effect = (PositioningIntersectEffect*)ujy((EffectInstance*)effectInstance);
-        ugj(ParameterTable(effectInstance), ReadInt32(effect, 200), texture);
+        TextureParameter(ParameterTable(effectInstance), ReadInt32(effect, 200), texture);
     }
 
     internal static unsafe TextureInstance* PositioningIntersectEffectInstance_GetTexture1(PositioningIntersectEffectInstance* effectInstance)
     {
         PositioningIntersectEffect* effect = (PositioningIntersectEffect*)ujy((EffectInstance*)effectInstance);
-        return ugj(ParameterTable(effectInstance), ReadInt32(effect, 204));
+        return TextureParameter(ParameterTable(effectInstance), ReadInt32(effect, 204));
     }
 
     internal static unsafe void PositioningIntersectEffectInstance_SetTexture1(PositioningIntersectEffectInstance* effectInstance, TextureInstance* texture)
     {
         PositioningIntersectEffect* effect = (PositioningIntersectEffect*)ujy((EffectInstance*)effectInstance);
-        ugj(ParameterTable(effectInstance), ReadInt32(effect, 204), texture);
+        TextureParameter(ParameterTable(effectInstance), ReadInt32(effect, 204), texture);
     }
 
     internal static unsafe OGS.ey* PositioningIntersectEffectInstance_GetColor(PositioningIntersectEffectInstance* effectInstance)
@@ -673,27 +673,27 @@ internal partial class Module1
     internal static unsafe float PositioningIntersectEffectInstance_GetMaxIntensity(PositioningIntersectEffectInstance* effectInstance)
     {
         PositioningIntersectEffect* effect = (PositioningIntersectEffect*)ujy((EffectInstance*)effectInstance);
-        float result = ugl(ParameterTable(effectInstance), ReadInt32(effect, 216));
+        float result = FloatParameter(ParameterTable(effectInstance), ReadInt32(effect, 216));
         return result;
     }
 
     internal static unsafe void PositioningIntersectEffectInstance_SetMaxIntensity(PositioningIntersectEffectInstance* effectInstance, float Z)
     {
         PositioningIntersectEffect* effect = (PositioningIntersectEffect*)ujy((EffectInstance*)effectInstance);
-        ugl(ParameterTable(effectInstance), ReadInt32(effect, 216), Z);
+        FloatParameter(ParameterTable(effectInstance), ReadInt32(effect, 216), Z);
     }
 
     internal static unsafe float PositioningIntersectEffectInstance_GetMinIntensity(PositioningIntersectEffectInstance* effectInstance)
     {
         PositioningIntersectEffect* effect = (PositioningIntersectEffect*)ujy((EffectInstance*)effectInstance);
-        float result = ugl(ParameterTable(effectInstance), ReadInt32(effect, 220));
+        float result = FloatParameter(ParameterTable(effectInstance), ReadInt32(effect, 220));
         return result;
     }
 
     internal static unsafe void PositioningIntersectEffectInstance_SetMinIntensity(PositioningIntersectEffectInstance* effectInstance, float Z)
     {
         PositioningIntersectEffect* effect = (PositioningIntersectEffect*)ujy((EffectInstance*)effectInstance);
-        ugl(ParameterTable(effectInstance), ReadInt32(effect, 220), Z);
+        FloatParameter(ParameterTable(effectInstance), ReadInt32(effect, 220), Z);
     }
 
     /// <summary>
@@ -703,37 +703,37 @@ internal partial class Module1
     internal static unsafe float PositioningIntersectEffectInstance_GetFmin(PositioningIntersectEffectInstance* effectInstance)
     {
         PositioningIntersectEffect* effect = (PositioningIntersectEffect*)ujy((EffectInstance*)effectInstance);
-        return ugl(ParameterTable(effectInstance), ReadInt32(effect, 224));
+        return FloatParameter(ParameterTable(effectInstance), ReadInt32(effect, 224));
     }
 
     internal static unsafe void PositioningIntersectEffectInstance_SetFmin(PositioningIntersectEffectInstance* effectInstance, float sz)
     {
         PositioningIntersectEffect* effect = (PositioningIntersectEffect*)ujy((EffectInstance*)effectInstance);
-        ugl(ParameterTable(effectInstance), ReadInt32(effect, 224), sz);
+        FloatParameter(ParameterTable(effectInstance), ReadInt32(effect, 224), sz);
     }
 
     internal static unsafe float PositioningIntersectEffectInstance_GetFmin2(PositioningIntersectEffectInstance* effectInstance)
     {
         PositioningIntersectEffect* effect = (PositioningIntersectEffect*)ujy((EffectInstance*)effectInstance);
-        return ugl(ParameterTable(effectInstance), ReadInt32(effect, 228));
+        return FloatParameter(ParameterTable(effectInstance), ReadInt32(effect, 228));
     }
 
     internal static unsafe void PositioningIntersectEffectInstance_SetFmin2(PositioningIntersectEffectInstance* effectInstance, float sz)
     {
         PositioningIntersectEffect* effect = (PositioningIntersectEffect*)ujy((EffectInstance*)effectInstance);
-        ugl(ParameterTable(effectInstance), ReadInt32(effect, 228), sz);
+        FloatParameter(ParameterTable(effectInstance), ReadInt32(effect, 228), sz);
     }
 
     internal static unsafe float PositioningIntersectEffectInstance_GetFmax(PositioningIntersectEffectInstance* effectInstance)
     {
         PositioningIntersectEffect* effect = (PositioningIntersectEffect*)ujy((EffectInstance*)effectInstance);
-        float result = ugl(ParameterTable(effectInstance), ReadInt32(effect, 232));
+        float result = FloatParameter(ParameterTable(effectInstance), ReadInt32(effect, 232));
         return result;
     }
 
     internal static unsafe void PositioningIntersectEffectInstance_SetFmax(PositioningIntersectEffectInstance* effectInstance, float Z)
     {
         PositioningIntersectEffect* effect = (PositioningIntersectEffect*)ujy((EffectInstance*)effectInstance);
-        ugl(ParameterTable(effectInstance), ReadInt32(effect, 232), Z);
+        FloatParameter(ParameterTable(effectInstance), ReadInt32(effect, 232), Z);
     }
 }

@@ -156,7 +156,7 @@ internal partial class Module1
         HLRAgent* created;
         // Storage is taken before construction; if the constructor throws, the finally block
         // releases it so the raw block does not leak.
-        HLRAgent* memory = (HLRAgent*)syk(68u);
+        HLRAgent* memory = (HLRAgent*)OperatorNew(68u);
         bool constructed = false;
         try
         {
@@ -167,7 +167,7 @@ internal partial class Module1
         {
             if (!constructed)
             {
-                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&suj), (void*)memory);
+                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&OperatorDelete), (void*)memory);
             }
         }
         // The clone is handed back through its IClone part, which sits 4 bytes into the object; a
@@ -448,7 +448,7 @@ internal partial class Module1
     internal static unsafe OGS.Objects.IClone* CloneLineStyleShaderAgent(LineStyleShaderAgent* agent)
     {
         LineStyleShaderAgent* created;
-        LineStyleShaderAgent* memory = (LineStyleShaderAgent*)syk(80u);
+        LineStyleShaderAgent* memory = (LineStyleShaderAgent*)OperatorNew(80u);
         bool constructed = false;
         try
         {
@@ -459,7 +459,7 @@ internal partial class Module1
         {
             if (!constructed)
             {
-                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&suj), (void*)memory);
+                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&OperatorDelete), (void*)memory);
             }
         }
         return created != null ? (OGS.Objects.IClone*)((nint)created + 4) : null;
@@ -830,7 +830,7 @@ internal partial class Module1
     internal static unsafe OGS.Objects.IClone* CloneHighlightingShaderAgent(HighlightingShaderAgent* agent)
     {
         HighlightingShaderAgent* created;
-        HighlightingShaderAgent* memory = (HighlightingShaderAgent*)syk(60u);
+        HighlightingShaderAgent* memory = (HighlightingShaderAgent*)OperatorNew(60u);
         bool constructed = false;
         try
         {
@@ -841,7 +841,7 @@ internal partial class Module1
         {
             if (!constructed)
             {
-                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&suj), (void*)memory);
+                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&OperatorDelete), (void*)memory);
             }
         }
         return created != null ? (OGS.Objects.IClone*)((nint)created + 4) : null;
@@ -855,7 +855,7 @@ internal partial class Module1
     internal static unsafe OGS.Objects.IClone* ClonePositioningShaderAgent(PositioningShaderAgent* agent)
     {
         PositioningShaderAgent* created;
-        PositioningShaderAgent* memory = (PositioningShaderAgent*)syk(64u);
+        PositioningShaderAgent* memory = (PositioningShaderAgent*)OperatorNew(64u);
         bool constructed = false;
         try
         {
@@ -866,7 +866,7 @@ internal partial class Module1
         {
             if (!constructed)
             {
-                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&suj), (void*)memory);
+                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&OperatorDelete), (void*)memory);
             }
         }
         return created != null ? (OGS.Objects.IClone*)((nint)created + 4) : null;

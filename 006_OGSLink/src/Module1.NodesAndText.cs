@@ -504,7 +504,7 @@ internal partial class Module1 {
 	}
 
 	internal unsafe static OGS.Graphics.IChangePacket* prh(fj* a) {
-		iq* p = (iq*)(syk(144u));
+		iq* p = (iq*)(OperatorNew(144u));
 		bool constructed = false;
 		iq* changePacket;
 		try {
@@ -518,7 +518,7 @@ internal partial class Module1 {
 			if (!constructed) {
 				// If construction throws, the raw allocation is released during unwinding; a null
 				// allocation gives a null result without constructing.
-				___CxxCallUnwindDelDtor((delegate*<void*, void>)&suj, ((void*)(p)));
+				___CxxCallUnwindDelDtor((delegate*<void*, void>)&OperatorDelete, ((void*)(p)));
 			}
 		}
 		return (OGS.Graphics.IChangePacket*)(changePacket);
@@ -804,7 +804,7 @@ internal partial class Module1 {
 	}
 
 	internal unsafe static OGS.Objects.IClone* TwoSidedFaceShaderAgent_Clone(TwoSidedFaceShaderAgent* a) {
-		TwoSidedFaceShaderAgent* tp = (TwoSidedFaceShaderAgent*)(syk(60u));
+		TwoSidedFaceShaderAgent* tp = (TwoSidedFaceShaderAgent*)(OperatorNew(60u));
 		bool constructed = false;
 		TwoSidedFaceShaderAgent* agent;
 		try {
@@ -816,7 +816,7 @@ internal partial class Module1 {
 			constructed = true;
 		} finally {
 			if (!constructed) {
-				___CxxCallUnwindDelDtor((delegate*<void*, void>)&suj, ((void*)(tp)));
+				___CxxCallUnwindDelDtor((delegate*<void*, void>)&OperatorDelete, ((void*)(tp)));
 			}
 		}
 		void* cloneInterface;

@@ -805,12 +805,12 @@ internal unsafe partial class Module1
     }
 
     /// <summary>
-    /// The allocation uses syk. A failed construction is unwound through suj rather than a plain
+    /// The allocation uses OperatorNew. A failed construction is unwound through OperatorDelete rather than a plain
     /// delete, and a null allocation yields a null clone.
     /// </summary>
     internal static OGS.Objects.IClone* CatalystStageRenderer_Clone(Autodesk.Catalyst.Components.OGSLink.Renderer.CatalystStageRenderer* self)
     {
-        Autodesk.Catalyst.Components.OGSLink.Renderer.CatalystStageRenderer* renderer = (Autodesk.Catalyst.Components.OGSLink.Renderer.CatalystStageRenderer*)syk(24u);
+        Autodesk.Catalyst.Components.OGSLink.Renderer.CatalystStageRenderer* renderer = (Autodesk.Catalyst.Components.OGSLink.Renderer.CatalystStageRenderer*)OperatorNew(24u);
         bool constructed = false;
         Autodesk.Catalyst.Components.OGSLink.Renderer.CatalystStageRenderer* result;
         try
@@ -830,7 +830,7 @@ internal unsafe partial class Module1
         {
             if (!constructed)
             {
-                ___CxxCallUnwindDelDtor((delegate*<void*, void>)&suj, (void*)renderer);
+                ___CxxCallUnwindDelDtor((delegate*<void*, void>)&OperatorDelete, (void*)renderer);
             }
         }
 

@@ -101,11 +101,6 @@ internal unsafe partial class Module1
         return NativeHeap.Allocate(size);
     }
 
-    internal static void* syk(uint size)
-    {
-        return NativeHeap.Allocate(size);
-    }
-
     internal static void* OperatorNew(uint size)
     {
         return NativeHeap.Allocate(size);
@@ -129,11 +124,6 @@ internal unsafe partial class Module1
     internal static void delete(int memory)
     {
         NativeHeap.Free((void*)memory);
-    }
-
-    internal static void suj(void* memory)
-    {
-        NativeHeap.Free(memory);
     }
 
     internal static void DeleteNative(void* memory)

@@ -25,27 +25,20 @@ internal unsafe partial class Module1
     // value the module keeps at byte 76 of an instance; each slot keeps the last value set in it.
     private static ParameterValues* ParameterValuesAt(int table) { return (ParameterValues*)table; }
 
-    internal static ParameterValues* tyw(EffectInstance* instance) { return instance->parameterId; }
     internal static ParameterValues* GetParameterValues(EffectInstance* instance) { return instance->parameterId; }
     internal static ParameterValues* GetParameters(EffectInstance* instance) { return instance->parameterId; }
-    internal static bool ugh(ParameterValues* values, int slot) { return values->IsSet(slot); }
     internal static bool IsParameterSet(ParameterValues* values, int slot) { return values->IsSet(slot); }
     internal static bool IsValueSet(ParameterValues* values, int slot) { return values->IsSet(slot); }
-    internal static int ugf(int table, int slot) { return ParameterValuesAt(table)->GetInt(slot); }
-    internal static void ugf(int table, int slot, int value) { ParameterValuesAt(table)->SetInt(slot, value); }
-    internal static void ugf(ParameterValues* values, int slot, int value) { values->SetInt(slot, value); }
-    internal static bool ugk(int table, int slot) { return ParameterValuesAt(table)->GetInt(slot) != 0; }
-    internal static void ugk(int table, int slot, bool value) { ParameterValuesAt(table)->SetInt(slot, value ? 1 : 0); }
-    internal static void ugk(ParameterValues* values, int slot, bool value) { values->SetInt(slot, value ? 1 : 0); }
-    internal static float ugl(int table, int slot) { return ParameterValuesAt(table)->GetFloat(slot); }
-    internal static void ugl(int table, int slot, float value) { ParameterValuesAt(table)->SetFloat(slot, value); }
-    internal static void ugl(ParameterValues* values, int slot, float value) { values->SetFloat(slot, value); }
-    internal static TextureInstance* ugj(int table, int slot) { return (TextureInstance*)ParameterValuesAt(table)->GetPointer(slot); }
-    internal static void ugj(int table, int slot, TextureInstance* value) { ParameterValuesAt(table)->SetPointer(slot, value); }
-    internal static void ugj(ParameterValues* values, int slot, TextureInstance* value) { values->SetPointer(slot, value); }
-    internal static ASamplerState* ugm(int table, int slot) { return (ASamplerState*)ParameterValuesAt(table)->GetPointer(slot); }
-    internal static void ugm(int table, int slot, ASamplerState* value) { ParameterValuesAt(table)->SetPointer(slot, value); }
-    internal static void ugm(ParameterValues* values, int slot, ASamplerState* value) { values->SetPointer(slot, value); }
+    internal static int IntParameter(int table, int slot) { return ParameterValuesAt(table)->GetInt(slot); }
+    internal static void IntParameter(int table, int slot, int value) { ParameterValuesAt(table)->SetInt(slot, value); }
+    internal static bool BoolParameter(int table, int slot) { return ParameterValuesAt(table)->GetInt(slot) != 0; }
+    internal static void BoolParameter(int table, int slot, bool value) { ParameterValuesAt(table)->SetInt(slot, value ? 1 : 0); }
+    internal static float FloatParameter(int table, int slot) { return ParameterValuesAt(table)->GetFloat(slot); }
+    internal static void FloatParameter(int table, int slot, float value) { ParameterValuesAt(table)->SetFloat(slot, value); }
+    internal static TextureInstance* TextureParameter(int table, int slot) { return (TextureInstance*)ParameterValuesAt(table)->GetPointer(slot); }
+    internal static void TextureParameter(int table, int slot, TextureInstance* value) { ParameterValuesAt(table)->SetPointer(slot, value); }
+    internal static ASamplerState* SamplerParameter(int table, int slot) { return (ASamplerState*)ParameterValuesAt(table)->GetPointer(slot); }
+    internal static void SamplerParameter(int table, int slot, ASamplerState* value) { ParameterValuesAt(table)->SetPointer(slot, value); }
     internal static ak* ugg(int table, int slot) { return (ak*)ParameterValuesAt(table)->GetPointer(slot); }
     internal static void ugg(int table, int slot, ak* value) { ParameterValuesAt(table)->SetPointer(slot, value); }
     internal static ex* vdn(int table, int slot) { return (ex*)ParameterValuesAt(table)->GetPointer(slot); }
@@ -82,14 +75,14 @@ internal unsafe partial class Module1
     internal static float MatrixElement2(SharedMatrix* matrix) { return matrix->Elements[2]; }
     internal static void MatrixElement2(SharedMatrix* matrix, float value) { matrix->Elements[2] = value; }
     internal static float MatrixElement3(SharedMatrix* matrix) { return matrix->Elements[3]; }
-    internal static float una(SharedMatrix* matrix) { return matrix->Elements[5]; }
-    internal static void una(SharedMatrix* matrix, float value) { matrix->Elements[5] = value; }
-    internal static void uto(SharedMatrix* matrix, float value) { matrix->Elements[6] = value; }
+    internal static float MatrixElement5(SharedMatrix* matrix) { return matrix->Elements[5]; }
+    internal static void MatrixElement5(SharedMatrix* matrix, float value) { matrix->Elements[5] = value; }
+    internal static void MatrixElement6(SharedMatrix* matrix, float value) { matrix->Elements[6] = value; }
     internal static float MatrixElement10(SharedMatrix* matrix) { return matrix->Elements[10]; }
     internal static float MatrixElement11(SharedMatrix* matrix) { return matrix->Elements[11]; }
     internal static float MatrixElement12(SharedMatrix* matrix) { return matrix->Elements[12]; }
     internal static void MatrixElement12(SharedMatrix* matrix, float value) { matrix->Elements[12] = value; }
-    internal static void utn(SharedMatrix* matrix, float value) { matrix->Elements[13] = value; }
+    internal static void MatrixElement13(SharedMatrix* matrix, float value) { matrix->Elements[13] = value; }
     internal static float MatrixElement14(SharedMatrix* matrix) { return matrix->Elements[14]; }
     internal static float MatrixElement15(SharedMatrix* matrix) { return matrix->Elements[15]; }
 

@@ -29,9 +29,9 @@ namespace Tests.OGSLinkTests
 
         private static Devices.EffectInstance* NewInstance(out Devices.ParameterValues* values)
         {
-            values = (Devices.ParameterValues*)Module1.syk((uint)sizeof(Devices.ParameterValues));
+            values = (Devices.ParameterValues*)Module1.OperatorNew((uint)sizeof(Devices.ParameterValues));
             *values = new Devices.ParameterValues(8);
-            Devices.EffectInstance* instance = (Devices.EffectInstance*)Module1.syk((uint)sizeof(Devices.EffectInstance));
+            Devices.EffectInstance* instance = (Devices.EffectInstance*)Module1.OperatorNew((uint)sizeof(Devices.EffectInstance));
             instance->parameterId = values;
             return instance;
         }
@@ -94,7 +94,7 @@ namespace Tests.OGSLinkTests
         [Fact]
         public void NativeNodeFollowsTheRendererGenerationAndShutsItsCacheDown()
         {
-            byte* node = (byte*)Module1.syk(160u);
+            byte* node = (byte*)Module1.OperatorNew(160u);
             var renderer = new Renderer { kDeviceGeneration = 7 };
             *(int*)(node + 124) = Handle(renderer);
             Module1.TreeNodeRenderNode_CheckDeviceGeneration((Link.TreeNodeRenderNode*)node);
@@ -118,13 +118,13 @@ namespace Tests.OGSLinkTests
             Devices.ParameterValues* source, target;
             Devices.EffectInstance* instance = NewInstance(out source);
             Devices.EffectInstance* instanceFX = NewInstance(out target);
-            byte* effect = (byte*)Module1.syk(216u);
+            byte* effect = (byte*)Module1.OperatorNew(216u);
             *(int*)(effect + 200) = 3;
 
             Module1.GrayscaleEffect_Run((Link.GrayscaleEffect*)effect, null, instance, instanceFX);
             Assert.False(target->IsSet(3));
 
-            Devices.TextureInstance* texture = (Devices.TextureInstance*)Module1.syk(4u);
+            Devices.TextureInstance* texture = (Devices.TextureInstance*)Module1.OperatorNew(4u);
             source->SetPointer(0, texture);
             Module1.GrayscaleEffect_Run((Link.GrayscaleEffect*)effect, null, instance, instanceFX);
             Assert.True(target->GetPointer(3) == texture);
@@ -166,7 +166,7 @@ namespace Tests.OGSLinkTests
         [Fact]
         public void AttributeProxyItemCloneWithNoMemoryReturnsNullAndKeepsTheItem()
         {
-            Link.AttributeProxyRenderItem* item = (Link.AttributeProxyRenderItem*)Module1.syk(56u);
+            Link.AttributeProxyRenderItem* item = (Link.AttributeProxyRenderItem*)Module1.OperatorNew(56u);
             Module1.AttributeProxyRenderItem_SetDepthBias(item, 0.5f);
 
             Assert.True(Module1.AttributeProxyRenderItem_Clone(item) == null);
@@ -237,7 +237,7 @@ namespace Tests.OGSLinkTests
         {
             var matrix = new Objects.SharedMatrix();
             Module1.MatrixElement0(&matrix, 0.5f);
-            Module1.una(&matrix, 0.25f);
+            Module1.MatrixElement5(&matrix, 0.25f);
             matrix.Elements[14] = -0.5f;
             matrix.Elements[10] = 0.5f;
             float* volume = stackalloc float[6];
@@ -247,7 +247,7 @@ namespace Tests.OGSLinkTests
             // y runs from +y at 0 to -y at 1, so the lower half of the range is the upper half.
             LinkModule1.ViewportStage_NarrowProjection(null, 0.25f, 0.75f, 0f, 0.5f, volume, &matrix);
             Assert.Equal(1f, Module1.MatrixElement0(&matrix));
-            Assert.Equal(0.5f, Module1.una(&matrix));
+            Assert.Equal(0.5f, Module1.MatrixElement5(&matrix));
             Assert.Equal(0f, Module1.MatrixElement12(&matrix));
             Assert.Equal(-1f, matrix.Elements[13]);
         }

@@ -338,7 +338,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             EdgeCompositeShaderAgent* a_casted;
             // The byte count passed here must match the agent's native size; the finally block
             // releases the memory if construction throws before completion.
-            EdgeCompositeShaderAgent* a_new = (EdgeCompositeShaderAgent*)syk(60u);
+            EdgeCompositeShaderAgent* a_new = (EdgeCompositeShaderAgent*)OperatorNew(60u);
             bool constructed = false;
             try
             {
@@ -351,7 +351,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
                 // and the raw allocation is freed through the unwind helper.
                 if (!constructed)
                 {
-                    ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&suj), (void*)a_new);
+                    ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&OperatorDelete), (void*)a_new);
                 }
             }
 
@@ -420,7 +420,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             FlatShadedAgent* a_casted;
             // This agent is 56 bytes; the allocation and cleanup steps follow the same pattern as
             // the other clone methods.
-            FlatShadedAgent* a_new = (FlatShadedAgent*)syk(56u);
+            FlatShadedAgent* a_new = (FlatShadedAgent*)OperatorNew(56u);
             bool constructed = false;
             try
             {
@@ -431,7 +431,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             {
                 if (!constructed)
                 {
-                    ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&suj), (void*)a_new);
+                    ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&OperatorDelete), (void*)a_new);
                 }
             }
 
@@ -481,7 +481,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         {
             FloorReflectionShaderAgent* a_casted;
             // This agent is 72 bytes, the same as the floor shadows agent.
-            FloorReflectionShaderAgent* a_new = (FloorReflectionShaderAgent*)syk(72u);
+            FloorReflectionShaderAgent* a_new = (FloorReflectionShaderAgent*)OperatorNew(72u);
             bool constructed = false;
             try
             {
@@ -492,7 +492,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             {
                 if (!constructed)
                 {
-                    ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&suj), (void*)a_new);
+                    ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&OperatorDelete), (void*)a_new);
                 }
             }
 
@@ -605,7 +605,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         internal static IClone* clone(FloorShadowsShaderAgent* a)
         {
             FloorShadowsShaderAgent* a_casted;
-            FloorShadowsShaderAgent* a_new = (FloorShadowsShaderAgent*)syk(72u);
+            FloorShadowsShaderAgent* a_new = (FloorShadowsShaderAgent*)OperatorNew(72u);
             bool constructed = false;
             try
             {
@@ -616,7 +616,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             {
                 if (!constructed)
                 {
-                    ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&suj), (void*)a_new);
+                    ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&OperatorDelete), (void*)a_new);
                 }
             }
 
@@ -695,7 +695,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         internal static IClone* clone(GrayscaleShaderAgent* a)
         {
             GrayscaleShaderAgent* a_casted;
-            GrayscaleShaderAgent* a_new = (GrayscaleShaderAgent*)syk(60u);
+            GrayscaleShaderAgent* a_new = (GrayscaleShaderAgent*)OperatorNew(60u);
             bool constructed = false;
             try
             {
@@ -706,7 +706,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             {
                 if (!constructed)
                 {
-                    ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&suj), (void*)a_new);
+                    ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&OperatorDelete), (void*)a_new);
                 }
             }
 

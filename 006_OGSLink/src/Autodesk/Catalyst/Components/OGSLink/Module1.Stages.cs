@@ -324,7 +324,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 		{
 			CatalystScriptPipeRenderer* ptr;
 			nint intPtr;
-			CatalystScriptPipeRenderer* ptr2 = (CatalystScriptPipeRenderer*)(void*)syk(52u);
+			CatalystScriptPipeRenderer* ptr2 = (CatalystScriptPipeRenderer*)(void*)OperatorNew(52u);
 			bool flag = false;
 			try
 			{
@@ -342,7 +342,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 			{
 				if (!flag)
 				{
-					___CxxCallUnwindDelDtor((delegate*<void*, void>)(&suj), (void*)ptr2);
+					___CxxCallUnwindDelDtor((delegate*<void*, void>)(&OperatorDelete), (void*)ptr2);
 				}
 			}
 			// Turns the full-object pointer back into the interface pointer, keeping null as null.
@@ -765,7 +765,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 			if (MatrixElement11(projMat) != 0f)
 			{
 				// Here a = -MatrixElement14/MatrixElement10 and b = MatrixElement10*a/(MatrixElement10-1). The x and y extents are a divided by
-				// MatrixElement0 and by una. For example, MatrixElement14 = -2 and MatrixElement10 = 2 give a = 1 and b = 2. Then MatrixElement0
+				// MatrixElement0 and by MatrixElement5. For example, MatrixElement14 = -2 and MatrixElement10 = 2 give a = 1 and b = 2. Then MatrixElement0
 				// = 0.5 gives x bounds of ±2.
 				double num7 = -MatrixElement14(projMat);
 				float num8 = (float)(num7 / MatrixElement10(projMat));
@@ -773,14 +773,14 @@ namespace Autodesk.Catalyst.Components.OGSLink
 				float num10 = (float)(num9 / (MatrixElement10(projMat) - 1d));
 				num5 = (float)((double)num8 / (double)MatrixElement0(projMat));
 				num6 = -num5;
-				num3 = (float)((double)num8 / (double)una(projMat));
+				num3 = (float)((double)num8 / (double)MatrixElement5(projMat));
 				num4 = -num3;
 				num = num8;
 				num2 = num10;
 			}
 			else
 			{
-				// Here a = -MatrixElement14/MatrixElement10 and b = a + 1/MatrixElement10. The extents are 1/MatrixElement0 and 1/una. For
+				// Here a = -MatrixElement14/MatrixElement10 and b = a + 1/MatrixElement10. The extents are 1/MatrixElement0 and 1/MatrixElement5. For
 				// example, MatrixElement14 = -0.5 and MatrixElement10 = 0.5 give a = 1 and b = 3. Then MatrixElement0 = 0.5 gives x
 				// bounds of ±2.
 				double negOffset = -MatrixElement14(projMat);
@@ -788,7 +788,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 				float num12 = (float)(1d / MatrixElement10(projMat) + num11);
 				float num13 = (float)(1d / MatrixElement0(projMat));
 				num6 = -num13;
-				float num14 = (float)(1d / una(projMat));
+				float num14 = (float)(1d / MatrixElement5(projMat));
 				num4 = -num14;
 				num = num11;
 				num2 = num12;
@@ -828,18 +828,18 @@ namespace Autodesk.Catalyst.Components.OGSLink
 				double num9 = (double)num5 - (double)num6;
 				MatrixElement0(pProjMatrix, (float)(num8 / num9));
 				double value = (double)num4 - (double)num3;
-				una(pProjMatrix, (float)(num8 / value));
+				MatrixElement5(pProjMatrix, (float)(num8 / value));
 				MatrixElement2(pProjMatrix, (float)(-(((double)num5 + (double)num6) / num9)));
-				uto(pProjMatrix, (float)(-(((double)num3 + (double)num4) / value)));
+				MatrixElement6(pProjMatrix, (float)(-(((double)num3 + (double)num4) / value)));
 			}
 			else
 			{
 				double num10 = (double)num5 - (double)num6;
 				MatrixElement0(pProjMatrix, (float)(2.0 / num10));
 				double value2 = (double)num4 - (double)num3;
-				una(pProjMatrix, (float)(2.0 / value2));
+				MatrixElement5(pProjMatrix, (float)(2.0 / value2));
 				MatrixElement12(pProjMatrix, (float)(-(((double)num5 + (double)num6) / num10)));
-				utn(pProjMatrix, (float)(-(((double)num3 + (double)num4) / value2)));
+				MatrixElement13(pProjMatrix, (float)(-(((double)num3 + (double)num4) / value2)));
 			}
 		}
 

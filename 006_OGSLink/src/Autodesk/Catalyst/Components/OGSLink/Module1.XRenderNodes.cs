@@ -95,7 +95,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         {
             // The packet needs 144 bytes of native memory. If the allocation returns null, the
             // method returns null without constructing anything.
-            RenderNodeChangePacket* memory = (RenderNodeChangePacket*)syk(144u);
+            RenderNodeChangePacket* memory = (RenderNodeChangePacket*)OperatorNew(144u);
             // Stays false until the constructor returns. If the constructor throws, the finally
             // block releases the raw memory so it does not leak. On success, ownership of the
             // packet passes to the caller.
@@ -108,7 +108,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             }
             finally
             {
-                if (!constructed) ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&suj), memory);
+                if (!constructed) ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&OperatorDelete), memory);
             }
         }
 
@@ -259,7 +259,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         unsafe internal static OGS.Graphics.IChangePacket* CreateChangePacket(XRenderNode3d* a)
         {
             // Same 144-byte allocation and cleanup-on-throw rule as the 2D packet.
-            RenderNodeChangePacket* memory = (RenderNodeChangePacket*)syk(144u);
+            RenderNodeChangePacket* memory = (RenderNodeChangePacket*)OperatorNew(144u);
             bool constructed = false;
             try
             {
@@ -269,7 +269,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             }
             finally
             {
-                if (!constructed) ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&suj), memory);
+                if (!constructed) ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&OperatorDelete), memory);
             }
         }
 
@@ -348,7 +348,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             // Drawable packets need 160 bytes, which is larger than the 144 used for plain node
             // packets. On a null allocation the method returns null, and if the constructor throws
             // the memory is released in finally.
-            DrawableChangePacket* memory = (DrawableChangePacket*)syk(160u);
+            DrawableChangePacket* memory = (DrawableChangePacket*)OperatorNew(160u);
             bool constructed = false;
             try
             {
@@ -358,7 +358,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             }
             finally
             {
-                if (!constructed) ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&suj), memory);
+                if (!constructed) ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&OperatorDelete), memory);
             }
         }
 
@@ -427,7 +427,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         unsafe internal static OGS.Graphics.IChangePacket* CreateChangePacket(XPoints3dDrawable* a)
         {
             // Same 160-byte drawable packet and cleanup rule, using the 3D packet type.
-            DrawableChangePacket3d* memory = (DrawableChangePacket3d*)syk(160u);
+            DrawableChangePacket3d* memory = (DrawableChangePacket3d*)OperatorNew(160u);
             bool constructed = false;
             try
             {
@@ -437,7 +437,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             }
             finally
             {
-                if (!constructed) ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&suj), memory);
+                if (!constructed) ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&OperatorDelete), memory);
             }
         }
 
@@ -493,7 +493,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         unsafe internal static OGS.Graphics.IChangePacket* CreateChangePacket(XPolyLineDrawable* a)
         {
             // Same 160-byte drawable packet and cleanup rule.
-            DrawableChangePacket* memory = (DrawableChangePacket*)syk(160u);
+            DrawableChangePacket* memory = (DrawableChangePacket*)OperatorNew(160u);
             bool constructed = false;
             try
             {
@@ -503,7 +503,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             }
             finally
             {
-                if (!constructed) ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&suj), memory);
+                if (!constructed) ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&OperatorDelete), memory);
             }
         }
 
@@ -559,7 +559,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         unsafe internal static OGS.Graphics.IChangePacket* CreateChangePacket(XPolyLine3dDrawable* a)
         {
             // Same 160-byte drawable packet and cleanup rule, using the 3D packet type.
-            DrawableChangePacket3d* memory = (DrawableChangePacket3d*)syk(160u);
+            DrawableChangePacket3d* memory = (DrawableChangePacket3d*)OperatorNew(160u);
             bool constructed = false;
             try
             {
@@ -569,7 +569,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             }
             finally
             {
-                if (!constructed) ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&suj), memory);
+                if (!constructed) ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&OperatorDelete), memory);
             }
         }
 
@@ -624,7 +624,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         unsafe internal static OGS.Graphics.IChangePacket* CreateChangePacket(XShapeDrawable* a)
         {
             // Same 160-byte drawable packet and cleanup rule.
-            DrawableChangePacket* memory = (DrawableChangePacket*)syk(160u);
+            DrawableChangePacket* memory = (DrawableChangePacket*)OperatorNew(160u);
             bool constructed = false;
             try
             {
@@ -634,7 +634,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             }
             finally
             {
-                if (!constructed) ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&suj), memory);
+                if (!constructed) ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&OperatorDelete), memory);
             }
         }
 
@@ -689,7 +689,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         unsafe internal static OGS.Graphics.IChangePacket* CreateChangePacket(XShape3dDrawable* a)
         {
             // Same 160-byte drawable packet and cleanup rule, using the 3D packet type.
-            DrawableChangePacket3d* memory = (DrawableChangePacket3d*)syk(160u);
+            DrawableChangePacket3d* memory = (DrawableChangePacket3d*)OperatorNew(160u);
             bool constructed = false;
             try
             {
@@ -699,7 +699,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             }
             finally
             {
-                if (!constructed) ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&suj), memory);
+                if (!constructed) ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&OperatorDelete), memory);
             }
         }
 

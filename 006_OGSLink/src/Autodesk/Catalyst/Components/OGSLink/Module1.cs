@@ -33,7 +33,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         internal static unsafe OGS.Objects.IClone* SelectionHighlightingShaderAgent_Clone(Autodesk.Catalyst.Components.OGSLink.SelectionHighlightingShaderAgent* self)
         {
             Autodesk.Catalyst.Components.OGSLink.SelectionHighlightingShaderAgent* clone;
-            Autodesk.Catalyst.Components.OGSLink.SelectionHighlightingShaderAgent* memory = (Autodesk.Catalyst.Components.OGSLink.SelectionHighlightingShaderAgent*)syk(64u);
+            Autodesk.Catalyst.Components.OGSLink.SelectionHighlightingShaderAgent* memory = (Autodesk.Catalyst.Components.OGSLink.SelectionHighlightingShaderAgent*)OperatorNew(64u);
             bool constructed = false;
 
             try
@@ -55,7 +55,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
                 // released just for a failed construction and never after success.
                 if (!constructed)
                 {
-                    ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&suj), (void*)memory);
+                    ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&OperatorDelete), (void*)memory);
                 }
             }
 
@@ -87,7 +87,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         internal static unsafe OGS.Objects.IClone* StateManagementAgent_Clone(Autodesk.Catalyst.Components.OGSLink.StateManagementAgent* self)
         {
             Autodesk.Catalyst.Components.OGSLink.StateManagementAgent* clone;
-            Autodesk.Catalyst.Components.OGSLink.StateManagementAgent* memory = (Autodesk.Catalyst.Components.OGSLink.StateManagementAgent*)syk(52u);
+            Autodesk.Catalyst.Components.OGSLink.StateManagementAgent* memory = (Autodesk.Catalyst.Components.OGSLink.StateManagementAgent*)OperatorNew(52u);
             bool constructed = false;
 
             try
@@ -107,7 +107,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             {
                 if (!constructed)
                 {
-                    ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&suj), (void*)memory);
+                    ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&OperatorDelete), (void*)memory);
                 }
             }
 
@@ -131,7 +131,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         internal static unsafe OGS.Objects.IClone* ObjectIDAgent_Clone(Autodesk.Catalyst.Components.OGSLink.ObjectIDAgent* self)
         {
             Autodesk.Catalyst.Components.OGSLink.ObjectIDAgent* clone;
-            Autodesk.Catalyst.Components.OGSLink.ObjectIDAgent* memory = (Autodesk.Catalyst.Components.OGSLink.ObjectIDAgent*)syk(28u);
+            Autodesk.Catalyst.Components.OGSLink.ObjectIDAgent* memory = (Autodesk.Catalyst.Components.OGSLink.ObjectIDAgent*)OperatorNew(28u);
             bool constructed = false;
 
             try
@@ -151,7 +151,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             {
                 if (!constructed)
                 {
-                    ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&suj), (void*)memory);
+                    ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&OperatorDelete), (void*)memory);
                 }
             }
 
@@ -180,7 +180,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         internal static unsafe OGS.Objects.IClone* HighlightingShaderAgentOld_Clone(Autodesk.Catalyst.Components.OGSLink.HighlightingShaderAgentOld* self)
         {
             Autodesk.Catalyst.Components.OGSLink.HighlightingShaderAgentOld* clone;
-            Autodesk.Catalyst.Components.OGSLink.HighlightingShaderAgentOld* memory = (Autodesk.Catalyst.Components.OGSLink.HighlightingShaderAgentOld*)syk(40u);
+            Autodesk.Catalyst.Components.OGSLink.HighlightingShaderAgentOld* memory = (Autodesk.Catalyst.Components.OGSLink.HighlightingShaderAgentOld*)OperatorNew(40u);
             bool constructed = false;
 
             try
@@ -200,7 +200,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             {
                 if (!constructed)
                 {
-                    ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&suj), (void*)memory);
+                    ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&OperatorDelete), (void*)memory);
                 }
             }
 
@@ -229,7 +229,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         internal static unsafe OGS.Objects.IClone* SelectionHighlightingShaderAgentOld_Clone(Autodesk.Catalyst.Components.OGSLink.SelectionHighlightingShaderAgentOld* self)
         {
             Autodesk.Catalyst.Components.OGSLink.SelectionHighlightingShaderAgentOld* clone;
-            Autodesk.Catalyst.Components.OGSLink.SelectionHighlightingShaderAgentOld* memory = (Autodesk.Catalyst.Components.OGSLink.SelectionHighlightingShaderAgentOld*)syk(44u);
+            Autodesk.Catalyst.Components.OGSLink.SelectionHighlightingShaderAgentOld* memory = (Autodesk.Catalyst.Components.OGSLink.SelectionHighlightingShaderAgentOld*)OperatorNew(44u);
             bool constructed = false;
 
             try
@@ -249,7 +249,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             {
                 if (!constructed)
                 {
-                    ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&suj), (void*)memory);
+                    ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&OperatorDelete), (void*)memory);
                 }
             }
 
@@ -273,7 +273,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         internal static unsafe OGS.Objects.IClone* ViewportAgent_Clone(Autodesk.Catalyst.Components.OGSLink.ViewportAgent* self)
         {
             Autodesk.Catalyst.Components.OGSLink.ViewportAgent* clone;
-            Autodesk.Catalyst.Components.OGSLink.ViewportAgent* memory = (Autodesk.Catalyst.Components.OGSLink.ViewportAgent*)syk(56u);
+            Autodesk.Catalyst.Components.OGSLink.ViewportAgent* memory = (Autodesk.Catalyst.Components.OGSLink.ViewportAgent*)OperatorNew(56u);
             bool constructed = false;
 
             try
@@ -293,7 +293,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             {
                 if (!constructed)
                 {
-                    ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&suj), (void*)memory);
+                    ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&OperatorDelete), (void*)memory);
                 }
             }
 
@@ -523,7 +523,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         internal static unsafe OGS.Objects.IClone* ProxyRenderItem_Clone(Autodesk.Catalyst.Components.OGSLink.ProxyRenderItem* self)
         {
             Autodesk.Catalyst.Components.OGSLink.ProxyRenderItem* clone;
-            Autodesk.Catalyst.Components.OGSLink.ProxyRenderItem* memory = (Autodesk.Catalyst.Components.OGSLink.ProxyRenderItem*)syk(32u);
+            Autodesk.Catalyst.Components.OGSLink.ProxyRenderItem* memory = (Autodesk.Catalyst.Components.OGSLink.ProxyRenderItem*)OperatorNew(32u);
             bool constructed = false;
 
             try
@@ -545,7 +545,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             {
                 if (!constructed)
                 {
-                    ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&suj), (void*)memory);
+                    ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&OperatorDelete), (void*)memory);
                 }
             }
 
