@@ -98,7 +98,7 @@ internal partial class Module1
         if (*(int*)me != 0)
         {
             // Runs before the block is freed, while the container words still point at it.
-            cpd((std._Container_base0*)me);
+            OrphanAllIterators((std._Container_base0*)me);
             delete((void*)*(int*)me);
         }
         *(int*)me = 0;
@@ -127,7 +127,7 @@ internal partial class Module1
         // own are released too. With no block there is nothing to destroy.
         if (*(int*)me != 0)
         {
-            cpd((std._Container_base0*)me);
+            OrphanAllIterators((std._Container_base0*)me);
             // The first and second words bound the live elements. The allocator lives at offset 12
             // of the same object.
             DestroyElements((DelayLoadDependencies._structModules*)*(int*)me, (DelayLoadDependencies._structModules*)*(int*)((nint)me + 4), (std.NativeMovable*)((nint)me + 12));
@@ -436,7 +436,7 @@ internal partial class Module1
             {
                 // The whole buffer part of the element is copied first; the word at offset 28 is
                 // then copied on its own.
-                bor((std.NativeBuffer*)ptr, (std.NativeBuffer*)ptr2, 0u, uint.MaxValue);
+                AssignSubstring((std.NativeBuffer*)ptr, (std.NativeBuffer*)ptr2, 0u, uint.MaxValue);
                 *(int*)((nint)ptr + 28) = *(int*)((nint)ptr + num + 28);
                 ptr = (DelayLoadDependencies._structModules*)((nint)ptr + 32);
                 ptr2 = (DelayLoadDependencies._structModules*)((nint)ptr2 + 32);
@@ -718,7 +718,7 @@ internal partial class Module1
             {
                 // The buffer part is copied first, then the word at offset 28. Both pointers step
                 // by 32 bytes.
-                bor((std.NativeBuffer*)_Dest, (std.NativeBuffer*)_First, 0u, uint.MaxValue);
+                AssignSubstring((std.NativeBuffer*)_Dest, (std.NativeBuffer*)_First, 0u, uint.MaxValue);
                 *(int*)((nint)_Dest + 28) = *(int*)((nint)_First + 28);
                 _Dest = (DelayLoadDependencies._structModules*)((nint)_Dest + 32);
                 _First = (DelayLoadDependencies._structModules*)((nint)_First + 32);
@@ -783,7 +783,7 @@ internal partial class Module1
     }
 
     internal static unsafe DelayLoadDependencies._structModules* CopyElement(DelayLoadDependencies._structModules* me, DelayLoadDependencies._structModules* _Right) {
-        bor((std.NativeBuffer*)me, (std.NativeBuffer*)_Right, 0u, uint.MaxValue);
+        AssignSubstring((std.NativeBuffer*)me, (std.NativeBuffer*)_Right, 0u, uint.MaxValue);
         *(int*)((nint)me + 28) = *(int*)((nint)_Right + 28);
         return me;
     }

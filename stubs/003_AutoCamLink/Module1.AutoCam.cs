@@ -84,10 +84,6 @@ internal unsafe partial class Module1
         *self = *other;
     }
 
-    internal static void cqg(AutoCam.CameraParameters* self)
-    {
-    }
-
     internal static void ReleaseCameraParameters(AutoCam.CameraParameters* self)
     {
     }

@@ -75,10 +75,6 @@ internal unsafe partial class Module1
     {
     }
 
-    internal static void cpd(std._Container_base0* self)
-    {
-    }
-
     internal static NativeBuffer* AssignSubstring(NativeBuffer* self, NativeBuffer* right, uint offset, uint count)
     {
         return self;
@@ -116,10 +112,6 @@ internal unsafe partial class Module1
     internal static NativeBuffer* UninitializedCopyStringsTagged(NativeBuffer* first, NativeBuffer* last, NativeBuffer* dest, Allocator* allocator, int unused, std._Nonscalar_ptr_iterator_tag tag)
     {
         return null;
-    }
-
-    internal static void bor(std.NativeBuffer* self, std.NativeBuffer* right, uint offset, uint count)
-    {
     }
 
     internal static DelayLoadDependencies._structModules* AllocateElementStorage(uint count, int unused)

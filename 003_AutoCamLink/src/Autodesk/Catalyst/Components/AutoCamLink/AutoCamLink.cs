@@ -157,7 +157,7 @@ namespace Autodesk.Catalyst.Components.AutoCamLink
         {
           p = ptr;
           // Native teardown of the block runs before its memory is returned.
-          Module1.cqg(p);
+          Module1.ReleaseCameraParameters(p);
           Module1.delete((void*)p);
           _pWritable = (_pConst = null);
         }
