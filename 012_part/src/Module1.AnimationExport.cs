@@ -135,7 +135,7 @@ internal partial class Module1
             // out-of-memory code.
             if (ptr == null)
             {
-                fbw(unchecked((int)2147024882u));
+                ThrowAtlError(unchecked((int)2147024882u));
             }
         }
         return c;
@@ -302,7 +302,7 @@ internal partial class Module1
 
     internal unsafe static void SetTitleString(AnimationDataNode* c, DWFString* text)
     {
-        knk((DWFString*)((byte*)c + 104), text);
+        AssignDWFString((DWFString*)((byte*)c + 104), text);
     }
 
     internal unsafe static DWFString* GetTitleString(AnimationDataNode* c)
@@ -391,7 +391,7 @@ internal partial class Module1
         {
             return false;
         }
-        return ikd(num);
+        return IsViewSet(num);
     }
 
     internal unsafe static void* DisposeNode(AnimationDataNode* c, uint e)
@@ -709,7 +709,7 @@ internal partial class Module1
 
     internal unsafe static void AddName(CDWFAnimationExporter* c, std.oq* name)
     {
-        PushBackName(jhf((std.bgl*)((byte*)c + 28)), name);
+        PushBackName(GetNameStorage((std.bgl*)((byte*)c + 28)), name);
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]

@@ -453,7 +453,7 @@ internal unsafe partial class Module1
 	}
 
 	[return: MarshalAs( UnmanagedType.U1 )]
-	internal static bool ikd( uint view )
+	internal static bool IsViewSet( uint view )
 	{
 		return 0 != view;
 	}

@@ -229,9 +229,9 @@ internal partial class Module1
 
     internal static unsafe std.SizeCounter* ResetCounter(std.SizeCounter* counter)
     {
-        // Delegates the reset to hmy, treating this counter as the type hmy expects. The layouts
+        // Delegates the reset to ResetCounterValue, treating this counter as the type it expects. The layouts
         // are assumed compatible.
-        hmy((std.CounterC*)counter);
+        ResetCounterValue((std.CounterC*)counter);
         return counter;
     }
 
@@ -249,7 +249,7 @@ internal partial class Module1
 
     internal static unsafe std.SizeCounterB* ResetCounterB(std.SizeCounterB* counter)
     {
-        hnb((std.CounterE*)counter);
+        ResetCounterValue((std.CounterE*)counter);
         return counter;
     }
 
@@ -260,7 +260,7 @@ internal partial class Module1
 
     internal static unsafe std.CounterB* ResetCounterC(std.CounterB* counter)
     {
-        hmy((std.CounterC*)counter);
+        ResetCounterValue((std.CounterC*)counter);
         return counter;
     }
 
@@ -277,7 +277,7 @@ internal partial class Module1
 
     internal static unsafe std.CounterD* ResetCounterD(std.CounterD* counter)
     {
-        hnb((std.CounterE*)counter);
+        ResetCounterValue((std.CounterE*)counter);
         return counter;
     }
 
@@ -896,7 +896,7 @@ internal partial class Module1
     internal static unsafe void* ReleaseBcj(std.BcjBlock* block, uint flags)
     {
         // Same order: reset the block, then free it only when flags bit 0 is set.
-        hvq((std.BczBlock*)block);
+        ResetBlock((std.BczBlock*)block);
         if ((flags & 1u) != 0u)
         {
             delete((void*)block);
@@ -906,12 +906,12 @@ internal partial class Module1
 
     internal static unsafe void ResetBcj(std.BcjBlock* block)
     {
-        hvq((std.BczBlock*)block);
+        ResetBlock((std.BczBlock*)block);
     }
 
     internal static unsafe void ResetBck(std.BckBlock* block)
     {
-        htj((std.BclBlock*)block);
+        ResetBlock((std.BclBlock*)block);
     }
 
     internal static unsafe void TransformByContext(CHoopsImporterContext* context, double* dx)

@@ -48,7 +48,6 @@ internal unsafe partial class Module1
     internal static int VariantCopy(tagVARIANT* dest, tagVARIANT* src) { return 0; }
     internal static void ThrowHResult(int hr) { throw new COMException(null, hr); }
     internal static void ThrowAtlError(int hr) { throw new COMException(null, hr); }
-    internal static void fbw(int hr) { throw new COMException(null, hr); }
     internal static void _atexit_m(delegate*<void> function) { }
     internal static void ReleaseManagedClassFactories() { }
     internal static void ___CxxCallUnwindDelDtor(delegate*<void*, void> destructor, void* obj) { destructor(obj); }
@@ -114,13 +113,13 @@ internal unsafe partial class Module1
     internal static void DestroyNodeContainer(std.NodeContainer* c) { }
     internal static void ReserveNodeContainer(std.NodeContainer* c, int count) { }
     internal static void DestructHolder(std.ValueHolder* c) { }
-    internal static void hmy(std.CounterC* c) { }
-    internal static void hnb(std.CounterE* c) { }
+    internal static void ResetCounterValue(std.CounterC* c) { }
+    internal static void ResetCounterValue(std.CounterE* c) { }
     internal static DWFInstance** UninitializedCopyInstancesTagged(std.IteratorPosition first, std.IteratorPosition last, DWFInstance** dest, std.InstanceAllocator* allocator, std._Nonscalar_ptr_iterator_tag tag) { return dest; }
     internal static NodePointer* UninitializedCopyNodesTagged(NodePointer* first, NodePointer* last, NodePointer* dest, std.NodeAllocator* allocator, int unused, std._Nonscalar_ptr_iterator_tag tag) { return dest; }
     internal static void ConstructHolderCopy(std.HolderAllocator* allocator, std.ValueHolder* dest, std.ValueHolder* src) { }
-    internal static void hvq(std.BczBlock* c) { }
-    internal static void htj(std.BclBlock* c) { }
+    internal static void ResetBlock(std.BczBlock* c) { }
+    internal static void ResetBlock(std.BclBlock* c) { }
     internal static void DestroyValue(std.ValueDestructor* c) { }
     internal static void DestroyMapValue(std.MapValue* c) { }
     internal static void ConstructKeyValue(std.ValueDestructor* c, AtlObject* key, AtlObject* value) { }
@@ -145,12 +144,11 @@ internal unsafe partial class Module1
     internal static void ReserveViewDataCapacity(std.ViewDataVector* c, uint count) { }
     internal static void ReserveNodeListCapacity(std.bgf* c, uint count) { }
     internal static void ClearNameStorage(std.bgl* c) { }
-    internal static std.bgl* jhf(std.bgl* c) { return c; }
+    internal static std.bgl* GetNameStorage(std.bgl* c) { return c; }
     internal static void PushBackName(std.bgl* c, std.oq* name) { }
 
     // DWFCore strings
     internal static void AssignDWFString(DWFString* dest, DWFString* src) { *dest = *src; }
-    internal static void knk(DWFString* dest, DWFString* src) { *dest = *src; }
     internal static void ConstructDwfString(DWFString* dest, DWFString* src, int flag) { *dest = *src; }
     internal static char* GetDwfStringBuffer(DWFString* c) { return c->buffer; }
     internal static int GetDwfStringLength(DWFString* c) { string text = c->ToString(); return text == null ? 0 : text.Length; }
