@@ -56,17 +56,17 @@ internal partial class Module1
 		// A nonzero byte at offset 29 marks a sentinel node, and passing one frees nothing. The
 		// child at offset 8 is freed by recursion, while the chain through offset 0 is walked by
 		// this loop rather than by the call stack. The next pointer is read before the node is
-		// deleted, and the value's member is released through alj before the node's memory goes.
+		// deleted, and the value's member is released through ReleaseValueMember before the node's memory goes.
 		if (*(sbyte*)((int)_Rootnode + 29) == 0)
 		{
 			do
 			{
 				Module1.DestroyTreeNodes(self, *(ff._Node**)((int)ptr + 8));
 				ptr = *(ff._Node**)ptr;
-				// The stored value starts at offset 12 in the node, and alj receives its member at
+				// The stored value starts at offset 12 in the node, and ReleaseValueMember receives its member at
 				// offset 4.
 				di* nodeValue = (di*)((int)_Rootnode + 12);
-				Module1.alj((dg*)((int)nodeValue + 4));
+				Module1.ReleaseValueMember((dg*)((int)nodeValue + 4));
 				Module1.delete((void*)_Rootnode);
 				_Rootnode = ptr;
 			}
@@ -815,9 +815,9 @@ internal partial class Module1
 
 	internal unsafe static void DestroyTreeHeadSlot(TreeHeadAllocator* _Alval, di* _Pdest)
 	{
-		// Only the value's member at offset 4 is released, through alj. The slot's own memory is
+		// Only the value's member at offset 4 is released, through ReleaseValueMember. The slot's own memory is
 		// not freed here.
-		Module1.alj((dg*)((int)_Pdest + 4));
+		Module1.ReleaseValueMember((dg*)((int)_Pdest + 4));
 	}
 
 	internal unsafe static TreeAllocator* InitTreeAllocator(TreeAllocator* self, TreeHeadAllocator* other)
@@ -979,7 +979,7 @@ internal partial class Module1
 
 	internal unsafe static void DestroyTreeHeadSlotAt(TreeHeadAllocator* self, di* _Ptr)
 	{
-		Module1.alj((dg*)((int)_Ptr + 4));
+		Module1.ReleaseValueMember((dg*)((int)_Ptr + 4));
 	}
 
 	internal unsafe static void DestroyMapNodeSlotAt(MapNodeAllocator* self, fk._Node* _Ptr)
@@ -1086,9 +1086,9 @@ internal partial class Module1
 
 	internal unsafe static SetSizeHolder* ResetAllocatorSet(SetSizeHolder* self)
 	{
-		// Unlike ZeroAllocatorCount, this hands the storage to ajh instead of writing zero
+		// Unlike ZeroAllocatorCount, this hands the storage to ResetCountHolder instead of writing zero
 		// directly.
-		Module1.ajh((SetCountHolder*)self);
+		Module1.ResetCountHolder((SetCountHolder*)self);
 		return self;
 	}
 
@@ -1099,7 +1099,7 @@ internal partial class Module1
 
 	internal unsafe static SetIterator* ResetSetIterator(SetIterator* self)
 	{
-		Module1.ajh((SetCountHolder*)self);
+		Module1.ResetCountHolder((SetCountHolder*)self);
 		return self;
 	}
 

@@ -514,7 +514,7 @@ internal partial class Module1
 
 	internal static unsafe EdgeNodeIterator* IncrementEdgeNodeIterator(EdgeNodeIterator* self)
 	{
-		ahk((ListHandle*)self);
+		AdvanceListIterator((ListHandle*)self);
 		return self;
 	}
 

@@ -359,8 +359,8 @@ internal partial class Module1
 
 	internal static unsafe EdgeNodeIterator* Increment(EdgeNodeIterator* iterator)
 	{
-		// Advancing is delegated to abw, which updates the node pointer stored in the iterator.
-		abw((ListHandle*)iterator);
+		// Advancing is delegated to AdvanceListIterator, which updates the node pointer stored in the iterator.
+		AdvanceListIterator((ListHandle*)iterator);
 		return iterator;
 	}
 

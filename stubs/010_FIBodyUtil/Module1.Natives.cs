@@ -52,9 +52,9 @@ internal unsafe partial class Module1
     internal static AcGeCurve3d** AllocateCurveStorage(uint count, AcGeCurve3d** hint) { return (AcGeCurve3d**)AllocateAsmBuffer(count * 4u); }
     internal static char* AllocateCharStorage(uint count, char* hint) { return (char*)AllocateAsmBuffer(count * 2u); }
     internal static void LinkSetNode(SetNodeAllocator* self, SetIterator* result, SetSizeHolder where, fo._Node* node) { }
-    internal static void ajh(SetCountHolder* self) { }
+    internal static void ResetCountHolder(SetCountHolder* self) { }
     internal static fo._Node* BuildSetNode(fp* self, SetNodePointer* value) { return null; }
-    internal static void alj(dg* value) { }
+    internal static void ReleaseValueMember(dg* value) { }
     internal static position* MovePositionRangeTagged(al first, al last, position* destination, PositionAllocator* allocator, _Nonscalar_ptr_iterator_tag tag) { return destination; }
     internal static AcGePoint3d* MovePoint3dRangeTagged(AcGePoint3d* first, AcGePoint3d* last, AcGePoint3d* destination, Point3dAllocator* allocator, int unused, _Nonscalar_ptr_iterator_tag tag) { return destination; }
     internal static ElementRecord* MoveElementRangeTagged(ElementRecord* first, ElementRecord* last, ElementRecord* destination, ElementAllocator* allocator, int unused, _Nonscalar_ptr_iterator_tag tag) { return destination; }

@@ -27,8 +27,7 @@ internal unsafe partial class Module1
     internal static void* memmove(void* destination, void* source, uint count) { Buffer.MemoryCopy(source, destination, count, count); return destination; }
     internal static double* UninitializedCopyDoublesTagged(DoubleCursor first, DoubleCursor last, double* destination, BlankSetRecord* allocator, _Nonscalar_ptr_iterator_tag tag) { return destination; }
     internal static void __ExceptionPtrCopy(_Exception_ptr* target, _Exception_ptr* source) { }
-    internal static void abw(ListHandle* iterator) { }
-    internal static void ahk(ListHandle* self) { }
+    internal static void AdvanceListIterator(ListHandle* iterator) { }
     internal static void InsertEdgeNode(EdgeList* self, mi* result, EdgeNodeList._Node* node, bool left) { }
     internal static EdgeNodeList._Node* BuildEdgeNode(EdgeNodeListOwner* self, EDGE** value) { return null; }
     internal static void AssignSubstring(StringBuffer* self, StringBuffer* right, uint offset, uint count) { }
