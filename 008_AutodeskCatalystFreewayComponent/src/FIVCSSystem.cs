@@ -22,10 +22,10 @@ namespace Autodesk.Catalyst.Freeway.Components.FIAssemblyUtil
             m_pVCS = null;
 
             // The field is cleared just above, so this branch always runs and the constructor
-            // always stores what vp() returns.
+            // always stores what AllocateVCSSystem() returns.
             if ( m_pVCS == null )
             {
-                m_pVCS = vp();
+                m_pVCS = AllocateVCSSystem();
             }
         }
         public void InitExtCollDetector(  )
@@ -45,7 +45,7 @@ namespace Autodesk.Catalyst.Freeway.Components.FIAssemblyUtil
             // The public Dispose() passes true; a false argument does nothing here.
             if (b)
             {
-                vr();
+                ReleaseVCSSystem();
             }
         }
         public void Dispose()

@@ -7,7 +7,7 @@ namespace Autodesk.Catalyst.Freeway.Components.FIAssemblyUtil
         /// <summary>
         /// Allocates the native VCS system.
         /// </summary>
-        private unsafe VCSSystem* vp()
+        private unsafe VCSSystem* AllocateVCSSystem()
         {
             VCSSystem* pVCS = (VCSSystem*)Marshal.AllocHGlobal(sizeof(VCSSystem));
             *pVCS = new VCSSystem();
@@ -17,7 +17,7 @@ namespace Autodesk.Catalyst.Freeway.Components.FIAssemblyUtil
         /// <summary>
         /// Releases the native VCS system, once.
         /// </summary>
-        private unsafe void vr()
+        private unsafe void ReleaseVCSSystem()
         {
             if (m_pVCS != null)
             {
