@@ -16,11 +16,11 @@ internal partial class Module1
 {
 	/// <summary>
 	/// Allocates a handle with no target and stores its value in the first int of the native
-	/// object; myk sets the target, myl reads it and myj frees it.
+	/// object; DisplayListRoot_Assign sets the target, DisplayListRoot_Get reads it and DisplayListRoot_Destroy frees it.
 	/// </summary>
 	[System.Diagnostics.DebuggerStepThrough]
 	[System.Security.SecuritySafeCritical]
-	internal unsafe static sk* myi(sk* pThis)
+	internal unsafe static sk* DisplayListRoot_Construct(sk* pThis)
 	{
 		GCHandle gCHandle = GCHandle.Alloc(null);
 		*(int*)pThis = (int)(IntPtr)gCHandle;
@@ -28,7 +28,7 @@ internal partial class Module1
 	}
 	[System.Diagnostics.DebuggerStepThrough]
 	[System.Security.SecurityCritical]
-	internal unsafe static void myj(sk* pThis)
+	internal unsafe static void DisplayListRoot_Destroy(sk* pThis)
 	{
 		IntPtr value = new IntPtr(*(int*)pThis);
 		GCHandle gCHandle = (GCHandle)value;
@@ -37,7 +37,7 @@ internal partial class Module1
 	}
 	[System.Diagnostics.DebuggerStepThrough]
 	[System.Security.SecurityCritical]
-	internal unsafe static sk* myk(sk* pThis, DisplayList t)
+	internal unsafe static sk* DisplayListRoot_Assign(sk* pThis, DisplayList t)
 	{
 		IntPtr value = new IntPtr(*(int*)pThis);
 		GCHandle gCHandle = (GCHandle)value;
@@ -45,7 +45,7 @@ internal partial class Module1
 		return pThis;
 	}
 	[System.Security.SecuritySafeCritical]
-	internal unsafe static DisplayList myl(sk* pThis)
+	internal unsafe static DisplayList DisplayListRoot_Get(sk* pThis)
 	{
 		IntPtr value = new IntPtr(*(int*)pThis);
 		GCHandle gCHandle = (GCHandle)value;
@@ -124,9 +124,9 @@ internal partial class Module1
 	/// <summary>
 	/// Counts the four channel accessors that report non-zero, so the result lies between 0 and 4.
 	/// </summary>
-	internal unsafe static int mzi(IBaseRaster* pRaster)
+	internal unsafe static int GetChannelCount(IBaseRaster* pRaster)
 	{
-		FormatDesc* format = tfi(tfh(pRaster));
+		FormatDesc* format = GetFormatDesc(BaseRaster_GetFormat(pRaster));
 		int channelCount = 0;
 		if (tfg(format) != 0)
 		{
@@ -146,9 +146,9 @@ internal partial class Module1
 		}
 		return channelCount;
 	}
-	internal unsafe static int mzi(TextureInstance* pInstance)
+	internal unsafe static int GetChannelCount(TextureInstance* pInstance)
 	{
-		return mzi(tfc(pInstance));
+		return GetChannelCount(TextureInstance_GetRaster(pInstance));
 	}
 	internal unsafe static int mzj(AggregateWorld* pThis)
 	{
@@ -166,13 +166,13 @@ internal partial class Module1
 		tew((yc*)pThis, (yc*)pOther);
 		return pThis;
 	}
-	internal unsafe static void mzu(FlatImageBackground* pThis, TextureInfo* t)
+	internal unsafe static void FlatImageBackgroundSetTexture(FlatImageBackground* pThis, TextureInfo* t)
 	{
-		tet((AParameter*)((byte*)pThis + 144), t);
+		AParameter_SetTexture((AParameter*)((byte*)pThis + 144), t);
 	}
 	internal unsafe static void mzv(FlatImageBackground* pThis, TextureInfo* t)
 	{
-		tet((AParameter*)((byte*)pThis + 156), t);
+		AParameter_SetTexture((AParameter*)((byte*)pThis + 156), t);
 	}
 	internal unsafe static void mzw(FlatImageBackground* pThis, int n)
 	{
@@ -182,36 +182,36 @@ internal partial class Module1
 	{
 		*(int*)((byte*)pThis + 256) = n;
 	}
-	internal unsafe static _CallBegin* nac(_CallBegin* pThis, RenderContext* pCtx)
+	internal unsafe static _CallBegin* CallBegin_Construct(_CallBegin* pThis, RenderContext* pCtx)
 	{
 		*(int*)pThis = (int)pCtx;
 		return pThis;
 	}
 	/// <summary>
-	/// Two rasters match only when tfh, syb and syc all agree.
+	/// Two rasters match only when BaseRaster_GetFormat, syb and syc all agree.
 	/// </summary>
-	internal unsafe static bool naf(IBaseRaster* target1, IBaseRaster* target2)
+	internal unsafe static bool RastersMatch(IBaseRaster* target1, IBaseRaster* target2)
 	{
-		return tfh(target1) == tfh(target2) && syb(target1) == syb(target2) && syc(target1) == syc(target2);
+		return BaseRaster_GetFormat(target1) == BaseRaster_GetFormat(target2) && syb(target1) == syb(target2) && syc(target1) == syc(target2);
 	}
 	/// <summary>
 	/// Before handing out a writable pointer, a buffer whose count at offset 12 is above one goes
-	/// through ndn at its current length.
+	/// through CSimpleString_Fork at its current length.
 	/// </summary>
-	internal unsafe static char* nah(ur* pThis)
+	internal unsafe static char* CSimpleString_GetBuffer(ur* pThis)
 	{
-		// The header sits 16 bytes before the character pointer stored in pThis; ned, ndl and ndm
+		// The header sits 16 bytes before the character pointer stored in pThis; CSimpleString_GetData, CStringData_data and CSimpleString_Attach
 		// rely on the same offset.
 		CStringData* data = (CStringData*)(*(int*)pThis - 16);
 		if (*(int*)((byte*)data + 12) > 1)
 		{
-			ndn(pThis, *(int*)((byte*)data + 4));
+			CSimpleString_Fork(pThis, *(int*)((byte*)data + 4));
 		}
 		return (char*)*(int*)pThis;
 	}
 	[System.Diagnostics.DebuggerStepThrough]
 	[System.Security.SecurityCritical]
-	internal unsafe static void nai(us* pThis)
+	internal unsafe static void BackgroundVisitorRoot_Destroy(us* pThis)
 	{
 		IntPtr value = new IntPtr(*(int*)pThis);
 		GCHandle gCHandle = (GCHandle)value;
@@ -219,121 +219,121 @@ internal partial class Module1
 		*(int*)pThis = 0;
 	}
 	[System.Security.SecuritySafeCritical]
-	internal unsafe static BackgroundVisitor naj(us* pThis)
+	internal unsafe static BackgroundVisitor BackgroundVisitorRoot_Value(us* pThis)
 	{
 		IntPtr value = new IntPtr(*(int*)pThis);
 		GCHandle gCHandle = (GCHandle)value;
 		return (BackgroundVisitor)gCHandle.Target;
 	}
 	[System.Security.SecuritySafeCritical]
-	internal unsafe static BackgroundVisitor nak(us* pThis)
+	internal unsafe static BackgroundVisitor BackgroundVisitorRoot_Dereference(us* pThis)
 	{
 		IntPtr value = new IntPtr(*(int*)pThis);
 		GCHandle gCHandle = (GCHandle)value;
 		return (BackgroundVisitor)gCHandle.Target;
 	}
-	internal unsafe static va* nao(tz* pList, va* pResult)
+	internal unsafe static va* InitIteratorFromContainer(tz* pList, va* pResult)
 	{
 		*(int*)pResult = *(int*)pList;
-		tbh((_Iterator_base0*)pResult, (void*)pList);
+		AdoptIterator((_Iterator_base0*)pResult, (void*)pList);
 		return pResult;
 	}
 	/// <summary>
-	/// The element lies at offset 8 in a node, after the two links at offsets 0 and 4 read by nbg
-	/// and nbh.
+	/// The element lies at offset 8 in a node, after the two links at offsets 0 and 4 read by NextNode
+	/// and PreviousNode.
 	/// </summary>
-	internal unsafe static IRenderNode** nar(va* pThis)
+	internal unsafe static IRenderNode** DereferenceIterator(va* pThis)
 	{
 		return (IRenderNode**)(*(int*)pThis + 8);
 	}
 	/// <summary>
 	/// Iterators compare only the node pointer in their first int.
 	/// </summary>
-	internal unsafe static bool nat(ua* pThis, ua* _Right)
+	internal unsafe static bool ConstIteratorsDiffer(ua* pThis, ua* _Right)
 	{
 		return *(int*)pThis != *(int*)_Right;
 	}
 	/// <summary>
 	/// The interface id is compared by address, not by content. On a match the pointer is moved
-	/// back 20 bytes; otherwise the lookup passes to tbl.
+	/// back 20 bytes; otherwise the lookup passes to RapidRTSingleShotFragment_QueryInterface.
 	/// </summary>
-	internal unsafe static void* naw(vm* pThis, UString* interfaceID)
+	internal unsafe static void* SingleShotFragment_QueryInterface(vm* pThis, UString* interfaceID)
 	{
 		if ((long)interfaceID == (long)dew)
 		{
 			return (void*)((byte*)pThis - 20);
 		}
-		return tbl((RapidRTSingleShotFragment*)pThis, interfaceID);
+		return RapidRTSingleShotFragment_QueryInterface((RapidRTSingleShotFragment*)pThis, interfaceID);
 	}
-	internal unsafe static void* naz(vn* pThis, UString* interfaceID)
+	internal unsafe static void* ProgressiveFragment_QueryInterface(vn* pThis, UString* interfaceID)
 	{
 		if ((long)interfaceID == (long)dew)
 		{
 			return (void*)((byte*)pThis - 20);
 		}
-		return tbj((RapidRTProgressiveFragment*)pThis, interfaceID);
+		return RapidRTProgressiveFragment_QueryInterface((RapidRTProgressiveFragment*)pThis, interfaceID);
 	}
-	internal unsafe static void nbd(tz* pThis)
+	internal unsafe static void DestroyContainer(tz* pThis)
 	{
 		naq(pThis);
 	}
-	internal unsafe static void nbf(vz* pThis)
+	internal unsafe static void FreeHeadNode(vz* pThis)
 	{
-		tak((wb*)((byte*)pThis + 8), *(int*)pThis, 1u);
+		NodeAllocator_Deallocate((wb*)((byte*)pThis + 8), *(int*)pThis, 1u);
 	}
-	internal unsafe static wa._Node** nbg(wa._Node* _Pnode)
+	internal unsafe static wa._Node** NextNode(wa._Node* _Pnode)
 	{
 		return (wa._Node**)_Pnode;
 	}
-	internal unsafe static wa._Node** nbh(wa._Node* _Pnode)
+	internal unsafe static wa._Node** PreviousNode(wa._Node* _Pnode)
 	{
 		return (wa._Node**)((byte*)_Pnode + 4);
 	}
-	internal unsafe static va* nbi(va* pThis, wa._Node* _Pnode, vz* _Plist)
+	internal unsafe static va* SetIterator(va* pThis, wa._Node* _Pnode, vz* _Plist)
 	{
 		*(int*)pThis = (int)_Pnode;
-		tbh((_Iterator_base0*)pThis, (void*)_Plist);
+		AdoptIterator((_Iterator_base0*)pThis, (void*)_Plist);
 		return pThis;
 	}
-	internal unsafe static IRenderNode** nbj(ua* pThis)
+	internal unsafe static IRenderNode** DereferenceConstIterator(ua* pThis)
 	{
 		return (IRenderNode**)(*(int*)pThis + 8);
 	}
-	internal unsafe static bool nbl(ua* pThis, ua* _Right)
+	internal unsafe static bool ConstIteratorsEqual(ua* pThis, ua* _Right)
 	{
 		return *(int*)pThis == *(int*)_Right;
 	}
-	internal unsafe static IRenderNode** nbo(wa._Node* _Pnode)
+	internal unsafe static IRenderNode** NodeValue(wa._Node* _Pnode)
 	{
 		return (IRenderNode**)((byte*)_Pnode + 8);
 	}
-	internal unsafe static wa* nbp(wa* pThis, vo* _Al)
+	internal unsafe static wa* ConstructList(wa* pThis, vo* _Al)
 	{
-		taz((wb*)((byte*)pThis + 8), _Al);
-		taj((vo*)((byte*)pThis + 9), _Al);
+		ConstructNodeAllocator((wb*)((byte*)pThis + 8), _Al);
+		ConstructAllocator((vo*)((byte*)pThis + 9), _Al);
 		return pThis;
 	}
-	internal unsafe static ua* nbq(ua* pThis, wa._Node* _Pnode, vz* _Plist)
+	internal unsafe static ua* SetConstIterator(ua* pThis, wa._Node* _Pnode, vz* _Plist)
 	{
 		*(int*)pThis = (int)_Pnode;
-		tbh((_Iterator_base0*)pThis, (void*)_Plist);
+		AdoptIterator((_Iterator_base0*)pThis, (void*)_Plist);
 		return pThis;
 	}
-	internal unsafe static wa._Node* nbr(wj* pThis)
+	internal unsafe static wa._Node* GetIteratorNode(wj* pThis)
 	{
 		return (wa._Node*)*(int*)pThis;
 	}
-	internal unsafe static uint nbs(tz* pThis)
+	internal unsafe static uint GetMaxSize(tz* pThis)
 	{
 		return tan((vo*)((byte*)pThis + 9));
 	}
-	internal unsafe static wj* nbt(wj* pThis, wa._Node* _Pnode, vz* _Plist)
+	internal unsafe static wj* SetNodeIterator(wj* pThis, wa._Node* _Pnode, vz* _Plist)
 	{
 		*(int*)pThis = (int)_Pnode;
-		tbh((_Iterator_base0*)pThis, (void*)_Plist);
+		AdoptIterator((_Iterator_base0*)pThis, (void*)_Plist);
 		return pThis;
 	}
-	internal unsafe static void nbx(sbyte* _Left, sbyte* _Right)
+	internal unsafe static void swap(sbyte* _Left, sbyte* _Right)
 	{
 		sbyte temp = *_Left;
 		*_Left = *_Right;
@@ -353,13 +353,13 @@ internal partial class Module1
 		return _Arg;
 	}
 	/// <summary>
-	/// A negative value at offset 12 makes this true; ndo instead tests for a value above one.
+	/// A negative value at offset 12 makes this true; CStringData_IsShared instead tests for a value above one.
 	/// </summary>
-	internal unsafe static bool ncq(CStringData* pThis)
+	internal unsafe static bool CStringData_IsLocked(CStringData* pThis)
 	{
 		return *(int*)((byte*)pThis + 12) < 0;
 	}
-	internal unsafe static char* nct(ur* pThis)
+	internal unsafe static char* CSimpleString_GetString(ur* pThis)
 	{
 		return (char*)*(int*)pThis;
 	}
@@ -367,7 +367,7 @@ internal partial class Module1
 	/// Grows or separates the buffer so it holds at least nLength characters; the request never
 	/// drops below the current length at offset 4.
 	/// </summary>
-	internal unsafe static void ncv(ur* pThis, int nLength)
+	internal unsafe static void CSimpleString_PrepareWrite2(ur* pThis, int nLength)
 	{
 		int realsize;
 		CStringData* data = (CStringData*)(*(int*)pThis - 16);
@@ -376,11 +376,11 @@ internal partial class Module1
 		{
 			nLength = oldLength;
 		}
-		// When the count at offset 12 is above one, the buffer goes through ndn rather than being
+		// When the count at offset 12 is above one, the buffer goes through CSimpleString_Fork rather than being
 		// grown in place.
 		if (*(int*)((byte*)data + 12) > 1)
 		{
-			ndn(pThis, nLength);
+			CSimpleString_Fork(pThis, nLength);
 		}
 		else
 		{
@@ -403,54 +403,54 @@ internal partial class Module1
 				{
 					realsize = nLength;
 				}
-				ncu(pThis, realsize);
+				CSimpleString_Reallocate(pThis, realsize);
 			}
 		}
 	}
 	/// <summary>
-	/// A negative length is passed to ndi before any buffer access.
+	/// A negative length is passed to AtlThrow before any buffer access.
 	/// </summary>
-	internal unsafe static char* ncw(ur* pThis, int nLength)
+	internal unsafe static char* CSimpleString_PrepareWrite(ur* pThis, int nLength)
 	{
 		if (nLength < 0)
 		{
-			ndi(-2147024809);
+			AtlThrow(-2147024809);
 		}
 		CStringData* data = (CStringData*)(*(int*)pThis - 16);
 		// The two tests share one sign check: the OR is negative when the count at offset 12
 		// exceeds one, or when the allocated length at offset 8 is below the requested length.
-		// Only then is ncv called.
+		// Only then is CSimpleString_PrepareWrite2 called.
 		if (((1 - *(int*)((byte*)data + 12)) | (*(int*)((byte*)data + 8) - nLength)) < 0)
 		{
-			ncv(pThis, nLength);
+			CSimpleString_PrepareWrite2(pThis, nLength);
 		}
 		return (char*)*(int*)pThis;
 	}
-	internal unsafe static char* nah(ur* pThis, int nMinBufferLength)
+	internal unsafe static char* CSimpleString_GetBuffer(ur* pThis, int nMinBufferLength)
 	{
 		if (nMinBufferLength < 0)
 		{
-			ndi(-2147024809);
+			AtlThrow(-2147024809);
 		}
 		CStringData* data = (CStringData*)(*(int*)pThis - 16);
 		if (((1 - *(int*)((byte*)data + 12)) | (*(int*)((byte*)data + 8) - nMinBufferLength)) < 0)
 		{
-			ncv(pThis, nMinBufferLength);
+			CSimpleString_PrepareWrite2(pThis, nMinBufferLength);
 		}
 		return (char*)*(int*)pThis;
 	}
 	/// <summary>
 	/// Sizes are given in bytes, two per character. memmove_s permits overlapping ranges, unlike
-	/// memcpy_s in ndk.
+	/// memcpy_s in CSimpleString_CopyChars.
 	/// </summary>
-	internal unsafe static void ncx(char* pchDest, uint nDestLen, char* pchSrc, int nChars)
+	internal unsafe static void CSimpleString_CopyCharsOverlapped(char* pchDest, uint nDestLen, char* pchSrc, int nChars)
 	{
 		memmove_s(pchDest, nDestLen * 2, pchSrc, (uint)(nChars * 2));
 	}
 	/// <summary>
-	/// A null pointer counts as length 0; nhc below has no such check.
+	/// A null pointer counts as length 0; GetBaseTypeLength below has no such check.
 	/// </summary>
-	internal unsafe static int ndc(char* psz)
+	internal unsafe static int CSimpleString_StringLength(char* psz)
 	{
 		if (psz == null)
 		{
@@ -463,7 +463,7 @@ internal partial class Module1
 		}
 		return (int)(ptr - psz);
 	}
-	internal unsafe static void ndb(ur* pThis, char* pszSrc)
+	internal unsafe static void CSimpleString_SetString(ur* pThis, char* pszSrc)
 	{
 		int nLength;
 		if (pszSrc == null)
@@ -479,9 +479,9 @@ internal partial class Module1
 			}
 			nLength = (int)(ptr - pszSrc);
 		}
-		ndb(pThis, pszSrc, nLength);
+		CSimpleString_SetString(pThis, pszSrc, nLength);
 	}
-	internal unsafe static ur* ndd(ur* pThis, char* pszSrc)
+	internal unsafe static ur* CSimpleString_Assign(ur* pThis, char* pszSrc)
 	{
 		int nLength;
 		if (pszSrc == null)
@@ -497,10 +497,10 @@ internal partial class Module1
 			}
 			nLength = (int)(ptr - pszSrc);
 		}
-		ndb(pThis, pszSrc, nLength);
+		CSimpleString_SetString(pThis, pszSrc, nLength);
 		return pThis;
 	}
-	internal unsafe static wm* nde(wm* pThis, char* pszSrc)
+	internal unsafe static wm* CString_Assign(wm* pThis, char* pszSrc)
 	{
 		int nLength;
 		if (pszSrc == null)
@@ -516,31 +516,31 @@ internal partial class Module1
 			}
 			nLength = (int)(ptr - pszSrc);
 		}
-		ndb((ur*)pThis, pszSrc, nLength);
+		CSimpleString_SetString((ur*)pThis, pszSrc, nLength);
 		return pThis;
 	}
-	internal unsafe static CAtlException* ndh(CAtlException* pThis, int hr)
+	internal unsafe static CAtlException* CAtlException_Construct(CAtlException* pThis, int hr)
 	{
 		*(int*)pThis = hr;
 		return pThis;
 	}
-	internal static void ndj()
+	internal static void CSimpleString_ThrowMemoryException()
 	{
-		ndi(-2147024882);
+		AtlThrow(-2147024882);
 	}
-	internal unsafe static void ndk(char* pchDest, uint nDestLen, char* pchSrc, int nChars)
+	internal unsafe static void CSimpleString_CopyChars(char* pchDest, uint nDestLen, char* pchSrc, int nChars)
 	{
 		memcpy_s(pchDest, nDestLen * 2, pchSrc, (uint)(nChars * 2));
 	}
-	internal unsafe static void* ndl(CStringData* pThis)
+	internal unsafe static void* CStringData_data(CStringData* pThis)
 	{
 		return (void*)((byte*)pThis + 16);
 	}
-	internal unsafe static void ndm(ur* pThis, CStringData* pData)
+	internal unsafe static void CSimpleString_Attach(ur* pThis, CStringData* pData)
 	{
 		*(int*)pThis = (int)((byte*)pData + 16);
 	}
-	internal unsafe static bool ndo(CStringData* pThis)
+	internal unsafe static bool CStringData_IsShared(CStringData* pThis)
 	{
 		return *(int*)((byte*)pThis + 12) > 1;
 	}
@@ -551,41 +551,41 @@ internal partial class Module1
 	{
 		return (float)((double)_X % (double)_Y);
 	}
-	internal unsafe static uj* nds(uj* pThis, uj* pOther)
+	internal unsafe static uj* AssignStringParameter(uj* pThis, uj* pOther)
 	{
-		tdb((AParameter*)pThis, (AParameter*)pOther);
-		tde((UnicodeString*)((byte*)pThis + 12), (UnicodeString*)((byte*)pOther + 12));
+		AParameter_Assign((AParameter*)pThis, (AParameter*)pOther);
+		UnicodeString_Assign((UnicodeString*)((byte*)pThis + 12), (UnicodeString*)((byte*)pOther + 12));
 		return pThis;
 	}
 	internal unsafe static uk* ndu(uk* pThis, uk* pOther)
 	{
-		tdb((AParameter*)pThis, (AParameter*)pOther);
+		AParameter_Assign((AParameter*)pThis, (AParameter*)pOther);
 		*((byte*)pThis + 12) = *((byte*)pOther + 12);
 		return pThis;
 	}
 	internal unsafe static uo* ndw(uo* pThis, uo* pOther)
 	{
-		tdb((AParameter*)pThis, (AParameter*)pOther);
+		AParameter_Assign((AParameter*)pThis, (AParameter*)pOther);
 		*(int*)((byte*)pThis + 12) = *(int*)((byte*)pOther + 12);
 		return pThis;
 	}
 	internal unsafe static uq* ndy(uq* pThis, uq* pOther)
 	{
-		tdb((AParameter*)pThis, (AParameter*)pOther);
+		AParameter_Assign((AParameter*)pThis, (AParameter*)pOther);
 		*(int*)((byte*)pThis + 12) = *(int*)((byte*)pOther + 12);
 		return pThis;
 	}
-	internal unsafe static ul* nec(ul* pThis, ul* pOther)
+	internal unsafe static ul* AssignFloatParameter(ul* pThis, ul* pOther)
 	{
-		tdb((AParameter*)pThis, (AParameter*)pOther);
+		AParameter_Assign((AParameter*)pThis, (AParameter*)pOther);
 		*(float*)((byte*)pThis + 12) = *(float*)((byte*)pOther + 12);
 		return pThis;
 	}
-	internal unsafe static CStringData* ned(ur* pThis)
+	internal unsafe static CStringData* CSimpleString_GetData(ur* pThis)
 	{
 		return (CStringData*)(*(int*)pThis - 16);
 	}
-	internal unsafe static char* neh(ur* pThis)
+	internal unsafe static char* CSimpleString_ToPCXSTR(ur* pThis)
 	{
 		return (char*)*(int*)pThis;
 	}
@@ -628,9 +628,9 @@ internal partial class Module1
 		return pThis;
 	}
 	/// <summary>
-	/// The handle keeps the string reachable until nft frees it.
+	/// The handle keeps the string reachable until StringRoot_Destroy frees it.
 	/// </summary>
-	internal unsafe static zr* nfs(zr* pThis, string t)
+	internal unsafe static zr* StringRoot_Construct(zr* pThis, string t)
 	{
 		GCHandle gCHandle = GCHandle.Alloc(t);
 		*(int*)pThis = (int)(IntPtr)gCHandle;
@@ -638,7 +638,7 @@ internal partial class Module1
 	}
 	[System.Diagnostics.DebuggerStepThrough]
 	[System.Security.SecurityCritical]
-	internal unsafe static void nft(zr* pThis)
+	internal unsafe static void StringRoot_Destroy(zr* pThis)
 	{
 		IntPtr value = new IntPtr(*(int*)pThis);
 		GCHandle gCHandle = (GCHandle)value;
@@ -653,7 +653,7 @@ internal partial class Module1
 	{
 		dob = svs();
 	}
-	internal unsafe static ATLSTRINGRESOURCEIMAGE* ngy(HINSTANCE__* hInstance, uint id, ushort wLanguage)
+	internal unsafe static ATLSTRINGRESOURCEIMAGE* AtlGetStringResourceImage(HINSTANCE__* hInstance, uint id, ushort wLanguage)
 	{
 		// Strings are looked up in blocks of 16 ids, so the block name is id / 16 + 1. Example: id
 		// 37 gives block 3. FindResourceExW takes the type before the name, the reverse of
@@ -663,26 +663,26 @@ internal partial class Module1
 		{
 			return null;
 		}
-		return nhb(hInstance, hResInfo, id);
+		return AtlGetStringResourceImage(hInstance, hResInfo, id);
 	}
-	internal unsafe static HINSTANCE__* nha(uint nID)
+	internal unsafe static HINSTANCE__* FindStringResourceInstance(uint nID)
 	{
-		return ngz(nID, 0);
+		return AtlFindStringResourceInstance(nID, 0);
 	}
-	internal unsafe static ATLSTRINGRESOURCEIMAGE* ngy(HINSTANCE__* hInstance, uint id)
+	internal unsafe static ATLSTRINGRESOURCEIMAGE* AtlGetStringResourceImage(HINSTANCE__* hInstance, uint id)
 	{
 		HRSRC__* hResInfo = FindResourceW(hInstance, (ushort)((id >> 4) + 1), (ushort)(6u));
 		if (hResInfo == null)
 		{
 			return null;
 		}
-		return nhb(hInstance, hResInfo, id);
+		return AtlGetStringResourceImage(hInstance, hResInfo, id);
 	}
-	internal unsafe static int nhc(char* pszSrc, int nLength)
+	internal unsafe static int GetBaseTypeLength(char* pszSrc, int nLength)
 	{
 		return nLength;
 	}
-	internal unsafe static int nhc(char* pszSrc)
+	internal unsafe static int GetBaseTypeLength(char* pszSrc)
 	{
 		char* ptr = pszSrc;
 		while (*ptr != '\0')
@@ -692,10 +692,10 @@ internal partial class Module1
 		return (int)(ptr - pszSrc);
 	}
 	/// <summary>
-	/// Codes 0 and 80 come back unchanged; 12, 22 and 34 go to ndi and are returned; any other code
-	/// goes to ndi and 0 is returned.
+	/// Codes 0 and 80 come back unchanged; 12, 22 and 34 go to AtlThrow and are returned; any other code
+	/// goes to AtlThrow and 0 is returned.
 	/// </summary>
-	internal static int nhd(int nError)
+	internal static int AtlCrtErrorCheck(int nError)
 	{
 		switch (nError)
 		{
@@ -703,22 +703,22 @@ internal partial class Module1
 		case 80:
 			return nError;
 		case 12:
-			ndi(-2147024882);
-			ndi(-2147024809);
+			AtlThrow(-2147024882);
+			AtlThrow(-2147024809);
 			return nError;
 		case 22:
 		case 34:
-			ndi(-2147024809);
+			AtlThrow(-2147024809);
 			return nError;
 		default:
-			ndi(-2147467259);
+			AtlThrow(-2147467259);
 			return 0;
 		}
 	}
 	/// <summary>
-	/// Maps the result of wmemcpy_s through ndi the same way as nhd, but returns nothing.
+	/// Maps the result of wmemcpy_s through AtlThrow the same way as AtlCrtErrorCheck, but returns nothing.
 	/// </summary>
-	internal unsafe static void nhe(char* _S1, uint _N1, char* _S2, uint _N)
+	internal unsafe static void Checked_wmemcpy_s(char* _S1, uint _N1, char* _S2, uint _N)
 	{
 		switch (wmemcpy_s(_S1, _N1, _S2, _N))
 		{
@@ -726,17 +726,17 @@ internal partial class Module1
 		case 80:
 			break;
 		case 12:
-			ndi(-2147024882);
-			ndi(-2147024809);
-			ndi(-2147467259);
+			AtlThrow(-2147024882);
+			AtlThrow(-2147024809);
+			AtlThrow(-2147467259);
 			break;
 		case 22:
 		case 34:
-			ndi(-2147024809);
-			ndi(-2147467259);
+			AtlThrow(-2147024809);
+			AtlThrow(-2147467259);
 			break;
 		default:
-			ndi(-2147467259);
+			AtlThrow(-2147467259);
 			break;
 		}
 	}

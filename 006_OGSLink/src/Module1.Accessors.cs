@@ -672,7 +672,7 @@ internal partial class Module1
         }
         return v_less_plane;
     }
-    internal static unsafe _CheckPlaneWithViewDirection* ctor(_CheckPlaneWithViewDirection* a, CappingStage* pStage)
+    internal static unsafe _CheckPlaneWithViewDirection* Functor_Construct(_CheckPlaneWithViewDirection* a, CappingStage* pStage)
     {
         a->pStage = pStage;
         return a;
@@ -683,7 +683,7 @@ internal partial class Module1
         // True when the plane is contained in the stored key's plane set.
         return ContainsPlane(plane, GetPlanes(&a->key));
     }
-    internal static unsafe _RecordNodePlaneSetMap* ctor(_RecordNodePlaneSetMap* a, std.NodePlaneSetMap* nodePlaneSetMap)
+    internal static unsafe _RecordNodePlaneSetMap* Functor_Construct(_RecordNodePlaneSetMap* a, std.NodePlaneSetMap* nodePlaneSetMap)
     {
         a->nodePlaneSetMap = nodePlaneSetMap;
         return a;
@@ -700,12 +700,12 @@ internal partial class Module1
     {
         CapDetails_dtor(details);
     }
-    internal static unsafe _RestoreNodePlaneSet* ctor(_RestoreNodePlaneSet* a, std.NodePlaneSetMap* nodePlaneSetMap)
+    internal static unsafe _RestoreNodePlaneSet* Functor_Construct(_RestoreNodePlaneSet* a, std.NodePlaneSetMap* nodePlaneSetMap)
     {
         a->nodePlaneSetMap = nodePlaneSetMap;
         return a;
     }
-    internal static unsafe _RecordPlaneWorldMap* ctor(_RecordPlaneWorldMap* a, std.PlaneWorldMap* planeWorldMap)
+    internal static unsafe _RecordPlaneWorldMap* Functor_Construct(_RecordPlaneWorldMap* a, std.PlaneWorldMap* planeWorldMap)
     {
         a->planeWorldMap = planeWorldMap;
         return a;

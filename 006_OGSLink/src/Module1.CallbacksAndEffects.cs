@@ -1,6 +1,6 @@
 internal partial class Module1 {
     internal static unsafe void DestroyCameraEntry(std.lz* self) {
-        tww((AutoCam.CameraParameters*)((nint)self + 8));
+        DestroyCameraParameters((AutoCam.CameraParameters*)((nint)self + 8));
     }
 
     internal static unsafe void qss(std.bxl* self) {
@@ -11,12 +11,12 @@ internal partial class Module1 {
         tck((OGS.Objects.uh*)self);
     }
 
-    internal static unsafe void qsy(std.fi* self, std.kf* _Val) {
-        qtd((std.gn*)self, _Val);
+    internal static unsafe void CameraEntries_push(std.fi* self, std.kf* _Val) {
+        CameraEntryDeque_push_back((std.gn*)self, _Val);
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static unsafe bool qsz(std.fi* self) {
+    internal static unsafe bool CameraEntries_empty(std.fi* self) {
         return (byte)(*(int*)((nint)self + 16) == 0 ? 1 : 0) != 0;
     }
 
@@ -24,7 +24,7 @@ internal partial class Module1 {
         return qte((std.gn*)self);
     }
 
-    internal static unsafe void qtb(std.fi* self) {
+    internal static unsafe void CameraEntries_pop(std.fi* self) {
         qtf((std.gn*)self);
     }
 
@@ -37,20 +37,20 @@ internal partial class Module1 {
         return self;
     }
 
-    internal static unsafe void qtg(std.bxp* self) {
-        uzg((std._Iterator_base12*)self);
+    internal static unsafe void CameraEntryDequeIterator_dtor(std.bxp* self) {
+        Iterator_orphan((std._Iterator_base12*)self);
     }
 
-    internal static unsafe void qth(std.bxq* self) {
-        uzg((std._Iterator_base12*)self);
+    internal static unsafe void CameraEntryDequeConstIterator_dtor(std.bxq* self) {
+        Iterator_orphan((std._Iterator_base12*)self);
     }
 
-    internal static unsafe uint qtl(std.gn* self) {
-        return uyy((std.iv*)((nint)self + 20));
+    internal static unsafe uint CameraEntryDeque_max_size(std.gn* self) {
+        return Allocator_MaxSize((std.iv*)((nint)self + 20));
     }
 
-    internal static unsafe void qtq(std.bxq* self, std.gn* _Pdeque) {
-        sru((std._Iterator_base12*)self, (std._Container_base12*)_Pdeque);
+    internal static unsafe void CameraEntryDequeConstIterator_adopt(std.bxq* self, std.gn* _Pdeque) {
+        Iterator_adopt((std._Iterator_base12*)self, (std._Container_base12*)_Pdeque);
     }
 
     /// <summary>
@@ -130,7 +130,7 @@ internal partial class Module1 {
         return _Arg;
     }
 
-    internal static unsafe std.bxr* quh(std.bxr* self, OGS.Objects.uh* _Val1, OGS.Devices.ATarget** _Val2) {
+    internal static unsafe std.bxr* construct_pair(std.bxr* self, OGS.Objects.uh* _Val1, OGS.Devices.ATarget** _Val2) {
         *(int*)self = tch(_Val1);
         *(int*)((nint)self + 4) = *(int*)_Val2;
         return self;
@@ -163,7 +163,7 @@ internal partial class Module1 {
     /// (0, 0.707, 0.707), falls back to PositiveZ. An up vector that is off-axis or not normalised
     /// therefore always yields the XY plane.
     /// </summary>
-    internal static Autodesk.Catalyst.Components.OGSLink.FloorEffectsUtility.PlaneOrientation qup(Autodesk.Catalyst.Components.Core.Math.Vector3d up) {
+    internal static Autodesk.Catalyst.Components.OGSLink.FloorEffectsUtility.PlaneOrientation GetFloorPlaneOrientation(Autodesk.Catalyst.Components.Core.Math.Vector3d up) {
         if (up.z.Equals(1)) {
             return Autodesk.Catalyst.Components.OGSLink.FloorEffectsUtility.PlaneOrientation.PositiveZ;
         }
@@ -321,7 +321,7 @@ internal partial class Module1 {
     internal static unsafe OGS.ey* TextureFunction_GetPixelColor(Autodesk.Catalyst.Components.OGSLink.Renderer.TextureFunction* self, OGS.ey* result, OGS.ak* point) {
         var x = (int)(double)*(float*)point;
         var color = BitmapRoot_Access((msclr.bxx*)((nint)self + 84)).GetPixel(x, (int)(double)*(float*)((nint)point + 4));
-        nic(result, ref color, 1);
+        SetFromColor(result, ref color, 1);
         return result;
     }
 
@@ -702,11 +702,11 @@ internal partial class Module1 {
     /// <summary>
     /// Integer value in slot 0, forwarded by the edge effect in the same way as depth.
     /// </summary>
-    internal static unsafe int rbl(Autodesk.Catalyst.Components.OGSLink.EdgeGBuffersEffectInstance* self) {
+    internal static unsafe int EdgeGBuffersEffectInstance_IntValue(Autodesk.Catalyst.Components.OGSLink.EdgeGBuffersEffectInstance* self) {
         return IntParameter(*(int*)((nint)self + 76), 0);
     }
 
-    internal static unsafe void rbl(Autodesk.Catalyst.Components.OGSLink.EdgeGBuffersEffectInstance* self, int iVal) {
+    internal static unsafe void EdgeGBuffersEffectInstance_IntValue(Autodesk.Catalyst.Components.OGSLink.EdgeGBuffersEffectInstance* self, int iVal) {
         IntParameter(*(int*)((nint)self + 76), 0, iVal);
     }
 
@@ -766,15 +766,15 @@ internal partial class Module1 {
         // by the instance's own effect (offsets 200 and 204), and the target is written at this
         // effect's offsets 208 and 212. Each of the two values is copied only if it is set.
         if (IsParameterSet(sourceValues, *(int*)((nint)self + 200))) {
-            var sourceEffect = ujy(instance);
+            var sourceEffect = GetEffect(instance);
             var textureInstance = TextureParameter(*(int*)((nint)instance + 76), *(int*)((nint)sourceEffect + 200));
             TextureParameter(targetValues, *(int*)((nint)self + 208), textureInstance);
         }
 
         if (IsParameterSet(sourceValues, *(int*)((nint)self + 204))) {
-            var dimensionsEffect = ujy(instance);
-            parameterValue = vdn(*(int*)((nint)instance + 76), *(int*)((nint)dimensionsEffect + 204));
-            vdn(targetValues, *(int*)((nint)self + 212), parameterValue);
+            var dimensionsEffect = GetEffect(instance);
+            parameterValue = Vector2Parameter(*(int*)((nint)instance + 76), *(int*)((nint)dimensionsEffect + 204));
+            Vector2Parameter(targetValues, *(int*)((nint)self + 212), parameterValue);
         }
     }
 
@@ -783,12 +783,12 @@ internal partial class Module1 {
     /// that effect.
     /// </summary>
     internal static unsafe OGS.Devices.TextureInstance* FilterEffectInstance_GetSource(Autodesk.Catalyst.Components.OGSLink.FilterEffectInstance* self) {
-        var effect = ujy((OGS.Devices.EffectInstance*)self);
+        var effect = GetEffect((OGS.Devices.EffectInstance*)self);
         return TextureParameter(*(int*)((nint)self + 76), *(int*)((nint)effect + 200));
     }
 
     internal static unsafe void FilterEffectInstance_SetSource(Autodesk.Catalyst.Components.OGSLink.FilterEffectInstance* self, OGS.Devices.TextureInstance* pSource) {
-        var effect = ujy((OGS.Devices.EffectInstance*)self);
+        var effect = GetEffect((OGS.Devices.EffectInstance*)self);
         TextureParameter(*(int*)((nint)self + 76), *(int*)((nint)effect + 200), pSource);
     }
 
@@ -796,13 +796,13 @@ internal partial class Module1 {
     /// Dimensions slot, found through the owning effect's offset 204.
     /// </summary>
     internal static unsafe OGS.ex* FilterEffectInstance_GetDimensions(Autodesk.Catalyst.Components.OGSLink.FilterEffectInstance* self) {
-        var effect = ujy((OGS.Devices.EffectInstance*)self);
-        return vdn(*(int*)((nint)self + 76), *(int*)((nint)effect + 204));
+        var effect = GetEffect((OGS.Devices.EffectInstance*)self);
+        return Vector2Parameter(*(int*)((nint)self + 76), *(int*)((nint)effect + 204));
     }
 
     internal static unsafe void FilterEffectInstance_SetDimensions(Autodesk.Catalyst.Components.OGSLink.FilterEffectInstance* self, OGS.ex* dims) {
-        var effect = ujy((OGS.Devices.EffectInstance*)self);
-        vdn(*(int*)((nint)self + 76), *(int*)((nint)effect + 204), dims);
+        var effect = GetEffect((OGS.Devices.EffectInstance*)self);
+        Vector2Parameter(*(int*)((nint)self + 76), *(int*)((nint)effect + 204), dims);
     }
 
     /// <summary>
@@ -883,8 +883,8 @@ internal partial class Module1 {
     /// Reads parameter slot 1 of the instance and converts it into the caller's result buffer.
     /// </summary>
     internal static unsafe OGS.ak* FlatShadedEffectInstance_GetColor(Autodesk.Catalyst.Components.OGSLink.FlatShadedEffectInstance* self, OGS.ak* result) {
-        var nextParameter = ugg(*(int*)((nint)self + 76), 1);
-        sua(result, nextParameter);
+        var nextParameter = Vector3Parameter(*(int*)((nint)self + 76), 1);
+        Vector3_CopyConstruct(result, nextParameter);
         return result;
     }
 
@@ -893,6 +893,6 @@ internal partial class Module1 {
     /// </summary>
     internal static unsafe void FlatShadedEffectInstance_SetColor(Autodesk.Catalyst.Components.OGSLink.FlatShadedEffectInstance* self, OGS.ak* color) {
         var parameters = *(int*)((nint)self + 76);
-        ugg(parameters, 1, color);
+        Vector3Parameter(parameters, 1, color);
     }
 }

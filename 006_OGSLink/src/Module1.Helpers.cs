@@ -159,7 +159,7 @@ internal unsafe partial class Module1
     internal static CatalystSceneStage* CatalystSceneStage_Construct(CatalystSceneStage* self, Autodesk.Catalyst.Components.OGSLink.Renderer.Renderer renderer)
     {
         RendererRoot_Construct(&self->m_renderer, renderer);
-        myi(&self->m_pCatalystList);
+        DisplayListRoot_Construct(&self->m_pCatalystList);
         return self;
     }
 

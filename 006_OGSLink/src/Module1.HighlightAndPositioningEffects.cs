@@ -152,10 +152,10 @@ internal partial class Module1
         }
         if (IsParameterSet(sourceValues, 4))
         {
-            // Slot 4 is read and written with vdn, not TextureParameter, because it holds the dimensions value
+            // Slot 4 is read and written with Vector2Parameter, not TextureParameter, because it holds the dimensions value
             // rather than a texture. Any accessor for slot 4 must use the same pair.
-            OGS.ex* dimension = vdn(ParameterTable(instance), 4);
-            vdn(targetValues, ReadInt32(effect, 216), dimension);
+            OGS.ex* dimension = Vector2Parameter(ParameterTable(instance), 4);
+            Vector2Parameter(targetValues, ReadInt32(effect, 216), dimension);
         }
     }
 
@@ -205,12 +205,12 @@ internal partial class Module1
 
     internal static unsafe OGS.ex* HighlightEffectInstance_GetDimensions(HighlightEffectInstance* effectInstance)
     {
-        return vdn(ParameterTable(effectInstance), 4);
+        return Vector2Parameter(ParameterTable(effectInstance), 4);
     }
 
     internal static unsafe void HighlightEffectInstance_SetDimensions(HighlightEffectInstance* effectInstance, OGS.ex* dims)
     {
-        vdn(ParameterTable(effectInstance), 4, dims);
+        Vector2Parameter(ParameterTable(effectInstance), 4, dims);
     }
 
     /// <summary>
@@ -338,13 +338,13 @@ internal partial class Module1
         // Slots 8 and 9 map to the lower offsets 220 and 224, not 240 and 244.
         if (IsParameterSet(sourceValues, 8))
         {
-            ujy(instance);
+            GetEffect(instance);
             float scaleIntensityHighlight = FloatParameter(ParameterTable(instance), 8);
             FloatParameter(targetValues, ReadInt32(effect, 220), scaleIntensityHighlight);
         }
         if (IsParameterSet(sourceValues, 9))
         {
-            ujy(instance);
+            GetEffect(instance);
             float scaleIntensityOpaque = FloatParameter(ParameterTable(instance), 9);
             FloatParameter(targetValues, ReadInt32(effect, 224), scaleIntensityOpaque);
         }
@@ -446,32 +446,32 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// The scale intensities are slots 8 and 9. These accessors call ujy before touching the table,
+    /// The scale intensities are slots 8 and 9. These accessors call GetEffect before touching the table,
     /// as Run does for the same slots.
     /// </summary>
     internal static unsafe float PositioningBlendEffectInstance_GetScaleIntensityHighlight(PositioningBlendEffectInstance* effectInstance)
     {
-        ujy((EffectInstance*)effectInstance);
+        GetEffect((EffectInstance*)effectInstance);
         float result = FloatParameter(ParameterTable(effectInstance), 8);
         return result;
     }
 
     internal static unsafe void PositioningBlendEffectInstance_SetScaleIntensityHighlight(PositioningBlendEffectInstance* effectInstance, float Z)
     {
-        ujy((EffectInstance*)effectInstance);
+        GetEffect((EffectInstance*)effectInstance);
         FloatParameter(ParameterTable(effectInstance), 8, Z);
     }
 
     internal static unsafe float PositioningBlendEffectInstance_GetScaleIntensityOpaque(PositioningBlendEffectInstance* effectInstance)
     {
-        ujy((EffectInstance*)effectInstance);
+        GetEffect((EffectInstance*)effectInstance);
         float result = FloatParameter(ParameterTable(effectInstance), 9);
         return result;
     }
 
     internal static unsafe void PositioningBlendEffectInstance_SetScaleIntensityOpaque(PositioningBlendEffectInstance* effectInstance, float Z)
     {
-        ujy((EffectInstance*)effectInstance);
+        GetEffect((EffectInstance*)effectInstance);
         FloatParameter(ParameterTable(effectInstance), 9, Z);
     }
 
@@ -528,7 +528,7 @@ internal partial class Module1
 
     /// <summary>
     /// Unlike the other Run methods, both slot numbers come from memory here. The source slot is
-    /// read from the effect that ujy returns for the instance, at offset 200 + 4k. The target slot
+    /// read from the effect that GetEffect returns for the instance, at offset 200 + 4k. The target slot
     /// is read from this effect at 48 bytes further on. For example, the value at 200 selects the
     /// source texture slot, and the value at 248 selects where it lands in instanceFX.
     /// </summary>
@@ -541,37 +541,37 @@ internal partial class Module1
         // effects hold equal values at that offset.
         if (IsParameterSet(sourceValues, ReadInt32(effect, 200)))
         {
-            PositioningIntersectEffect* sourceEffect = (PositioningIntersectEffect*)ujy(instance);
+            PositioningIntersectEffect* sourceEffect = (PositioningIntersectEffect*)GetEffect(instance);
             TextureInstance* texture = TextureParameter(ParameterTable(instance), ReadInt32(sourceEffect, 200));
             TextureParameter(targetValues, ReadInt32(effect, 248), texture);
         }
         if (IsParameterSet(sourceValues, ReadInt32(effect, 204)))
         {
-            PositioningIntersectEffect* sourceEffect = (PositioningIntersectEffect*)ujy(instance);
+            PositioningIntersectEffect* sourceEffect = (PositioningIntersectEffect*)GetEffect(instance);
             TextureInstance* texture1 = TextureParameter(ParameterTable(instance), ReadInt32(sourceEffect, 204));
             TextureParameter(targetValues, ReadInt32(effect, 252), texture1);
         }
         if (IsParameterSet(sourceValues, ReadInt32(effect, 208)))
         {
-            PositioningIntersectEffect* sourceEffect = (PositioningIntersectEffect*)ujy(instance);
-            OGS.ey* color = vdy(ParameterTable(instance), ReadInt32(sourceEffect, 208));
-            vdy(targetValues, ReadInt32(effect, 256), color);
+            PositioningIntersectEffect* sourceEffect = (PositioningIntersectEffect*)GetEffect(instance);
+            OGS.ey* color = Vector4Parameter(ParameterTable(instance), ReadInt32(sourceEffect, 208));
+            Vector4Parameter(targetValues, ReadInt32(effect, 256), color);
         }
         if (IsParameterSet(sourceValues, ReadInt32(effect, 212)))
         {
-            PositioningIntersectEffect* sourceEffect = (PositioningIntersectEffect*)ujy(instance);
-            OGS.ey* color2 = vdy(ParameterTable(instance), ReadInt32(sourceEffect, 212));
-            vdy(targetValues, ReadInt32(effect, 260), color2);
+            PositioningIntersectEffect* sourceEffect = (PositioningIntersectEffect*)GetEffect(instance);
+            OGS.ey* color2 = Vector4Parameter(ParameterTable(instance), ReadInt32(sourceEffect, 212));
+            Vector4Parameter(targetValues, ReadInt32(effect, 260), color2);
         }
         if (IsParameterSet(sourceValues, ReadInt32(effect, 216)))
         {
-            PositioningIntersectEffect* sourceEffect = (PositioningIntersectEffect*)ujy(instance);
+            PositioningIntersectEffect* sourceEffect = (PositioningIntersectEffect*)GetEffect(instance);
             float maxIntensity = FloatParameter(ParameterTable(instance), ReadInt32(sourceEffect, 216));
             FloatParameter(targetValues, ReadInt32(effect, 264), maxIntensity);
         }
         if (IsParameterSet(sourceValues, ReadInt32(effect, 220)))
         {
-            PositioningIntersectEffect* sourceEffect = (PositioningIntersectEffect*)ujy(instance);
+            PositioningIntersectEffect* sourceEffect = (PositioningIntersectEffect*)GetEffect(instance);
             float minIntensity = FloatParameter(ParameterTable(instance), ReadInt32(sourceEffect, 220));
             FloatParameter(targetValues, ReadInt32(effect, 268), minIntensity);
         }
@@ -580,119 +580,119 @@ internal partial class Module1
         // stored slot numbers coincide.
         if (IsParameterSet(sourceValues, ReadInt32(effect, 228)))
         {
-            PositioningIntersectEffect* sourceEffect = (PositioningIntersectEffect*)ujy(instance);
+            PositioningIntersectEffect* sourceEffect = (PositioningIntersectEffect*)GetEffect(instance);
             float fmin2 = FloatParameter(ParameterTable(instance), ReadInt32(sourceEffect, 228));
             FloatParameter(targetValues, ReadInt32(effect, 276), fmin2);
         }
         if (IsParameterSet(sourceValues, ReadInt32(effect, 224)))
         {
-            PositioningIntersectEffect* sourceEffect = (PositioningIntersectEffect*)ujy(instance);
+            PositioningIntersectEffect* sourceEffect = (PositioningIntersectEffect*)GetEffect(instance);
             float fmin = FloatParameter(ParameterTable(instance), ReadInt32(sourceEffect, 224));
             FloatParameter(targetValues, ReadInt32(effect, 272), fmin);
         }
         if (IsParameterSet(sourceValues, ReadInt32(effect, 232)))
         {
-            PositioningIntersectEffect* sourceEffect = (PositioningIntersectEffect*)ujy(instance);
+            PositioningIntersectEffect* sourceEffect = (PositioningIntersectEffect*)GetEffect(instance);
             float fmax = FloatParameter(ParameterTable(instance), ReadInt32(sourceEffect, 232));
             FloatParameter(targetValues, ReadInt32(effect, 280), fmax);
         }
         if (IsParameterSet(sourceValues, ReadInt32(effect, 236)))
         {
-            PositioningIntersectEffect* sourceEffect = (PositioningIntersectEffect*)ujy(instance);
+            PositioningIntersectEffect* sourceEffect = (PositioningIntersectEffect*)GetEffect(instance);
             float value = FloatParameter(ParameterTable(instance), ReadInt32(sourceEffect, 236));
             FloatParameter(targetValues, ReadInt32(effect, 284), value);
         }
         if (IsParameterSet(sourceValues, ReadInt32(effect, 244)))
         {
-            PositioningIntersectEffect* sourceEffect = (PositioningIntersectEffect*)ujy(instance);
+            PositioningIntersectEffect* sourceEffect = (PositioningIntersectEffect*)GetEffect(instance);
             float value = FloatParameter(ParameterTable(instance), ReadInt32(sourceEffect, 244));
             FloatParameter(targetValues, ReadInt32(effect, 292), value);
         }
         if (IsParameterSet(sourceValues, ReadInt32(effect, 240)))
         {
-            PositioningIntersectEffect* sourceEffect = (PositioningIntersectEffect*)ujy(instance);
+            PositioningIntersectEffect* sourceEffect = (PositioningIntersectEffect*)GetEffect(instance);
             float value = FloatParameter(ParameterTable(instance), ReadInt32(sourceEffect, 240));
             FloatParameter(targetValues, ReadInt32(effect, 288), value);
         }
     }
 
     /// <summary>
-    /// The slot number is not fixed: it is read from offset 200 of the effect that ujy returns for
+    /// The slot number is not fixed: it is read from offset 200 of the effect that GetEffect returns for
     /// this instance. If that effect holds a different number, this accessor reaches a different
     /// slot. The same holds for every PositioningIntersect accessor below, each with its own
     /// offset.
     /// </summary>
     internal static unsafe TextureInstance* PositioningIntersectEffectInstance_GetTexture(PositioningIntersectEffectInstance* effectInstance)
     {
-        PositioningIntersectEffect* effect = (PositioningIntersectEffect*)ujy((EffectInstance*)effectInstance);
+        PositioningIntersectEffect* effect = (PositioningIntersectEffect*)GetEffect((EffectInstance*)effectInstance);
         return TextureParameter(ParameterTable(effectInstance), ReadInt32(effect, 200));
     }
 
     internal static unsafe void PositioningIntersectEffectInstance_SetTexture(PositioningIntersectEffectInstance* effectInstance, TextureInstance* texture)
     {
-        PositioningIntersectEffect* effect = (PositioningIntersectEffect*)ujy((EffectInstance*)effectInstance);
+        PositioningIntersectEffect* effect = (PositioningIntersectEffect*)GetEffect((EffectInstance*)effectInstance);
         TextureParameter(ParameterTable(effectInstance), ReadInt32(effect, 200), texture);
     }
 
     internal static unsafe TextureInstance* PositioningIntersectEffectInstance_GetTexture1(PositioningIntersectEffectInstance* effectInstance)
     {
-        PositioningIntersectEffect* effect = (PositioningIntersectEffect*)ujy((EffectInstance*)effectInstance);
+        PositioningIntersectEffect* effect = (PositioningIntersectEffect*)GetEffect((EffectInstance*)effectInstance);
         return TextureParameter(ParameterTable(effectInstance), ReadInt32(effect, 204));
     }
 
     internal static unsafe void PositioningIntersectEffectInstance_SetTexture1(PositioningIntersectEffectInstance* effectInstance, TextureInstance* texture)
     {
-        PositioningIntersectEffect* effect = (PositioningIntersectEffect*)ujy((EffectInstance*)effectInstance);
+        PositioningIntersectEffect* effect = (PositioningIntersectEffect*)GetEffect((EffectInstance*)effectInstance);
         TextureParameter(ParameterTable(effectInstance), ReadInt32(effect, 204), texture);
     }
 
     internal static unsafe OGS.ey* PositioningIntersectEffectInstance_GetColor(PositioningIntersectEffectInstance* effectInstance)
     {
-        PositioningIntersectEffect* effect = (PositioningIntersectEffect*)ujy((EffectInstance*)effectInstance);
-        return vdy(ParameterTable(effectInstance), ReadInt32(effect, 208));
+        PositioningIntersectEffect* effect = (PositioningIntersectEffect*)GetEffect((EffectInstance*)effectInstance);
+        return Vector4Parameter(ParameterTable(effectInstance), ReadInt32(effect, 208));
     }
 
     internal static unsafe void PositioningIntersectEffectInstance_SetColor(PositioningIntersectEffectInstance* effectInstance, OGS.ey* color)
     {
-        PositioningIntersectEffect* effect = (PositioningIntersectEffect*)ujy((EffectInstance*)effectInstance);
-        vdy(ParameterTable(effectInstance), ReadInt32(effect, 208), color);
+        PositioningIntersectEffect* effect = (PositioningIntersectEffect*)GetEffect((EffectInstance*)effectInstance);
+        Vector4Parameter(ParameterTable(effectInstance), ReadInt32(effect, 208), color);
     }
 
     internal static unsafe OGS.ey* PositioningIntersectEffectInstance_GetColor2(PositioningIntersectEffectInstance* effectInstance)
     {
-        PositioningIntersectEffect* effect = (PositioningIntersectEffect*)ujy((EffectInstance*)effectInstance);
-        return vdy(ParameterTable(effectInstance), ReadInt32(effect, 212));
+        PositioningIntersectEffect* effect = (PositioningIntersectEffect*)GetEffect((EffectInstance*)effectInstance);
+        return Vector4Parameter(ParameterTable(effectInstance), ReadInt32(effect, 212));
     }
 
     internal static unsafe void PositioningIntersectEffectInstance_SetColor2(PositioningIntersectEffectInstance* effectInstance, OGS.ey* color)
     {
-        PositioningIntersectEffect* effect = (PositioningIntersectEffect*)ujy((EffectInstance*)effectInstance);
-        vdy(ParameterTable(effectInstance), ReadInt32(effect, 212), color);
+        PositioningIntersectEffect* effect = (PositioningIntersectEffect*)GetEffect((EffectInstance*)effectInstance);
+        Vector4Parameter(ParameterTable(effectInstance), ReadInt32(effect, 212), color);
     }
 
     internal static unsafe float PositioningIntersectEffectInstance_GetMaxIntensity(PositioningIntersectEffectInstance* effectInstance)
     {
-        PositioningIntersectEffect* effect = (PositioningIntersectEffect*)ujy((EffectInstance*)effectInstance);
+        PositioningIntersectEffect* effect = (PositioningIntersectEffect*)GetEffect((EffectInstance*)effectInstance);
         float result = FloatParameter(ParameterTable(effectInstance), ReadInt32(effect, 216));
         return result;
     }
 
     internal static unsafe void PositioningIntersectEffectInstance_SetMaxIntensity(PositioningIntersectEffectInstance* effectInstance, float Z)
     {
-        PositioningIntersectEffect* effect = (PositioningIntersectEffect*)ujy((EffectInstance*)effectInstance);
+        PositioningIntersectEffect* effect = (PositioningIntersectEffect*)GetEffect((EffectInstance*)effectInstance);
         FloatParameter(ParameterTable(effectInstance), ReadInt32(effect, 216), Z);
     }
 
     internal static unsafe float PositioningIntersectEffectInstance_GetMinIntensity(PositioningIntersectEffectInstance* effectInstance)
     {
-        PositioningIntersectEffect* effect = (PositioningIntersectEffect*)ujy((EffectInstance*)effectInstance);
+        PositioningIntersectEffect* effect = (PositioningIntersectEffect*)GetEffect((EffectInstance*)effectInstance);
         float result = FloatParameter(ParameterTable(effectInstance), ReadInt32(effect, 220));
         return result;
     }
 
     internal static unsafe void PositioningIntersectEffectInstance_SetMinIntensity(PositioningIntersectEffectInstance* effectInstance, float Z)
     {
-        PositioningIntersectEffect* effect = (PositioningIntersectEffect*)ujy((EffectInstance*)effectInstance);
+        PositioningIntersectEffect* effect = (PositioningIntersectEffect*)GetEffect((EffectInstance*)effectInstance);
         FloatParameter(ParameterTable(effectInstance), ReadInt32(effect, 220), Z);
     }
 
@@ -702,38 +702,38 @@ internal partial class Module1
     /// </summary>
     internal static unsafe float PositioningIntersectEffectInstance_GetFmin(PositioningIntersectEffectInstance* effectInstance)
     {
-        PositioningIntersectEffect* effect = (PositioningIntersectEffect*)ujy((EffectInstance*)effectInstance);
+        PositioningIntersectEffect* effect = (PositioningIntersectEffect*)GetEffect((EffectInstance*)effectInstance);
         return FloatParameter(ParameterTable(effectInstance), ReadInt32(effect, 224));
     }
 
     internal static unsafe void PositioningIntersectEffectInstance_SetFmin(PositioningIntersectEffectInstance* effectInstance, float sz)
     {
-        PositioningIntersectEffect* effect = (PositioningIntersectEffect*)ujy((EffectInstance*)effectInstance);
+        PositioningIntersectEffect* effect = (PositioningIntersectEffect*)GetEffect((EffectInstance*)effectInstance);
         FloatParameter(ParameterTable(effectInstance), ReadInt32(effect, 224), sz);
     }
 
     internal static unsafe float PositioningIntersectEffectInstance_GetFmin2(PositioningIntersectEffectInstance* effectInstance)
     {
-        PositioningIntersectEffect* effect = (PositioningIntersectEffect*)ujy((EffectInstance*)effectInstance);
+        PositioningIntersectEffect* effect = (PositioningIntersectEffect*)GetEffect((EffectInstance*)effectInstance);
         return FloatParameter(ParameterTable(effectInstance), ReadInt32(effect, 228));
     }
 
     internal static unsafe void PositioningIntersectEffectInstance_SetFmin2(PositioningIntersectEffectInstance* effectInstance, float sz)
     {
-        PositioningIntersectEffect* effect = (PositioningIntersectEffect*)ujy((EffectInstance*)effectInstance);
+        PositioningIntersectEffect* effect = (PositioningIntersectEffect*)GetEffect((EffectInstance*)effectInstance);
         FloatParameter(ParameterTable(effectInstance), ReadInt32(effect, 228), sz);
     }
 
     internal static unsafe float PositioningIntersectEffectInstance_GetFmax(PositioningIntersectEffectInstance* effectInstance)
     {
-        PositioningIntersectEffect* effect = (PositioningIntersectEffect*)ujy((EffectInstance*)effectInstance);
+        PositioningIntersectEffect* effect = (PositioningIntersectEffect*)GetEffect((EffectInstance*)effectInstance);
         float result = FloatParameter(ParameterTable(effectInstance), ReadInt32(effect, 232));
         return result;
     }
 
     internal static unsafe void PositioningIntersectEffectInstance_SetFmax(PositioningIntersectEffectInstance* effectInstance, float Z)
     {
-        PositioningIntersectEffect* effect = (PositioningIntersectEffect*)ujy((EffectInstance*)effectInstance);
+        PositioningIntersectEffect* effect = (PositioningIntersectEffect*)GetEffect((EffectInstance*)effectInstance);
         FloatParameter(ParameterTable(effectInstance), ReadInt32(effect, 232), Z);
     }
 }

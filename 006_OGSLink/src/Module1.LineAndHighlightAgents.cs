@@ -34,24 +34,24 @@ internal partial class Module1
         // invalid-argument HRESULT, and every other code to the generic failure HRESULT.
         if (error == 12)
         {
-            ndi(-2147024882);
+            AtlThrow(-2147024882);
         }
         if (error == 12 || error == 22 || error == 34)
         {
-            ndi(-2147024809);
+            AtlThrow(-2147024809);
         }
-        ndi(-2147467259);
+        AtlThrow(-2147467259);
     }
 
     internal static unsafe int LoadStringById(ATL.wm* text, uint nID)
     {
         // When no module holds the ID, zero is returned and the text is left untouched.
-        HINSTANCE__* instance = ngz(nID, 0);
+        HINSTANCE__* instance = AtlFindStringResourceInstance(nID, 0);
         if (instance == null)
         {
             return 0;
         }
-        return nhg(text, instance, nID);
+        return LoadStringFromInstance(text, instance, nID);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -63,10 +63,10 @@ internal partial class Module1
         if (pv != null && ((nint)pv & -65536) == 0)
         {
             uint id = (ushort)(nint)pv;
-            HINSTANCE__* instance = ngz(id, 0);
+            HINSTANCE__* instance = AtlFindStringResourceInstance(id, 0);
             if (instance != null)
             {
-                nhg(text, instance, id);
+                LoadStringFromInstance(text, instance, id);
             }
             // The result is true for any resource ID, even when no module holds it and nothing was
             // loaded.
@@ -87,7 +87,7 @@ internal partial class Module1
 
     internal static unsafe OGS.RapidRTShaderInterface.TextureInfo* FlatImageBackgroundGetTexture(FlatImageBackground* background)
     {
-        return tho((OGS.RapidRTShaderInterface.AParameter*)((nint)background + 144));
+        return AParameter_GetTexture((OGS.RapidRTShaderInterface.AParameter*)((nint)background + 144));
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -192,9 +192,9 @@ internal partial class Module1
         // The attribute state at offset 32 is reset to 0 only when the check reports it is not
         // already in that state, before the base agent snapshot runs.
         OGS.Objects.aak* attributeState = (OGS.Objects.aak*)((nint)agent + 32);
-        if (!tjb(attributeState))
+        if (!RefCountPtr_IsNull(attributeState))
         {
-            tix(attributeState, 0);
+            RefCountPtr_Assign(attributeState, 0);
         }
         Agent_OnDisplaySnapshot((Agent*)agent, dc, world);
     }
@@ -232,8 +232,8 @@ internal partial class Module1
 
     internal static unsafe OGS.Objects._Box2* AssignBox2(OGS.Objects._Box2* target, OGS.Objects._Box2* source)
     {
-        syh((OGS.ex*)target, (OGS.ex*)source);
-        syh((OGS.ex*)((nint)target + 8), (OGS.ex*)((nint)source + 8));
+        Vector2_Construct((OGS.ex*)target, (OGS.ex*)source);
+        Vector2_Construct((OGS.ex*)((nint)target + 8), (OGS.ex*)((nint)source + 8));
         return target;
     }
 
@@ -279,14 +279,14 @@ internal partial class Module1
     internal static unsafe OGS.ex* SetFromPoint(OGS.ex* vector, ref Point @in, int offset)
     {
         // The offset parameter is not used; only X and Y are taken from the point.
-        syh(vector, (float)@in.X, (float)@in.Y);
+        Vector2_Construct(vector, (float)@in.X, (float)@in.Y);
         return vector;
     }
 
     internal static unsafe void ConvertColors(std.ez* vDest, Color[] @in)
     {
         // The -1 count converts the whole array starting at index 0.
-        nkx(vDest, @in, 0, 0, -1);
+        ConvertColors(vDest, @in, 0, 0, -1);
     }
 
     internal static void InitLinearRulerDisplayAgentLogger()
@@ -365,7 +365,7 @@ internal partial class Module1
     {
         float[] values = @in;
         // The caller must ensure offset + 1 is within the array, or the index throws.
-        syh(vector, values[offset], values[offset + 1]);
+        Vector2_Construct(vector, values[offset], values[offset + 1]);
         return vector;
     }
 
@@ -373,7 +373,7 @@ internal partial class Module1
     {
         float[] values = @in;
         // The caller must ensure offset + 2 is within the array, or the index throws.
-        tiu(vector, values[offset], values[offset + 1], values[offset + 2]);
+        Vector3_Construct(vector, values[offset], values[offset + 1], values[offset + 2]);
         return vector;
     }
 
@@ -493,14 +493,14 @@ internal partial class Module1
         // Both the attribute state at 32 and the node at 36 are reset only when their checks
         // report they are not already reset.
         OGS.Objects.adn* attributeState = (OGS.Objects.adn*)((nint)agent + 32);
-        if (!tpa(attributeState))
+        if (!RefCountPtr_IsNull(attributeState))
         {
-            tow(attributeState, 0);
+            RefCountPtr_Assign(attributeState, 0);
         }
         OGS.Objects.ado* node = (OGS.Objects.ado*)((nint)agent + 36);
-        if (!tpg(node))
+        if (!RefCountPtr_IsNull(node))
         {
-            tpc(node, 0);
+            RefCountPtr_Assign(node, 0);
         }
     }
 
@@ -510,14 +510,14 @@ internal partial class Module1
         // snapshot runs last.
         nmo(agent, dc);
         OGS.Objects.adn* attributeState = (OGS.Objects.adn*)((nint)agent + 32);
-        if (!tpa(attributeState))
+        if (!RefCountPtr_IsNull(attributeState))
         {
-            tow(attributeState, 0);
+            RefCountPtr_Assign(attributeState, 0);
         }
         OGS.Objects.ado* node = (OGS.Objects.ado*)((nint)agent + 36);
-        if (!tpg(node))
+        if (!RefCountPtr_IsNull(node))
         {
-            tpc(node, 0);
+            RefCountPtr_Assign(node, 0);
         }
         Agent_OnDisplaySnapshot((Agent*)agent, dc, world);
     }
@@ -554,7 +554,7 @@ internal partial class Module1
     internal static unsafe std.adq* InitIteratorFromContainer(std.ux* container, std.adq* iterator)
     {
         *(int*)iterator = *(int*)container;
-        tbh((std._Iterator_base0*)iterator, (void*)container);
+        AdoptIterator((std._Iterator_base0*)iterator, (void*)container);
         return iterator;
     }
 
@@ -591,7 +591,7 @@ internal partial class Module1
     internal static unsafe void FreeRectangles(std.vy* rectangles)
     {
         // The node stored at the list's start is released as a single element.
-        tpy((std.wh*)((nint)rectangles + 8), *(int*)rectangles, 1u);
+        NodeAllocator_Deallocate((std.wh*)((nint)rectangles + 8), *(int*)rectangles, 1u);
     }
 
     internal static unsafe std.wi._Node** NextNode(std.wi._Node* _Pnode)
@@ -607,7 +607,7 @@ internal partial class Module1
     internal static unsafe std.adq* SetIterator(std.adq* iterator, std.wi._Node* _Pnode, std.vy* _Plist)
     {
         *(int*)iterator = (int)_Pnode;
-        tbh((std._Iterator_base0*)iterator, (void*)_Plist);
+        AdoptIterator((std._Iterator_base0*)iterator, (void*)_Plist);
         return iterator;
     }
 
@@ -635,16 +635,16 @@ internal partial class Module1
 
     internal static unsafe std.wi* ConstructList(std.wi* list, std.afc* _Al)
     {
-        tqi((std.wh*)((nint)list + 8), _Al);
+        ConstructNodeAllocator((std.wh*)((nint)list + 8), _Al);
         // The second allocator sits at offset 9, right after the one-byte allocator at offset 8.
-        tpx((std.afc*)((nint)list + 9), _Al);
+        ConstructAllocator((std.afc*)((nint)list + 9), _Al);
         return list;
     }
 
     internal static unsafe std.adj* SetConstIterator(std.adj* iterator, std.wi._Node* _Pnode, std.vy* _Plist)
     {
         *(int*)iterator = (int)_Pnode;
-        tbh((std._Iterator_base0*)iterator, (void*)_Plist);
+        AdoptIterator((std._Iterator_base0*)iterator, (void*)_Plist);
         return iterator;
     }
 
@@ -662,13 +662,13 @@ internal partial class Module1
     internal static unsafe uint GetMaxSize(std.ux* container)
     {
         // The maximum size is asked of the allocator at offset 9.
-        return tqd((std.afc*)((nint)container + 9));
+        return Allocator_MaxSize((std.afc*)((nint)container + 9));
     }
 
     internal static unsafe std.afl* SetNodeIterator(std.afl* iterator, std.wi._Node* _Pnode, std.vy* _Plist)
     {
         *(int*)iterator = (int)_Pnode;
-        tbh((std._Iterator_base0*)iterator, (void*)_Plist);
+        AdoptIterator((std._Iterator_base0*)iterator, (void*)_Plist);
         return iterator;
     }
 

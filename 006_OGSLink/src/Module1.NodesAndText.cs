@@ -22,7 +22,7 @@ internal partial class Module1 {
 		return *(int*)((nint)a + 8);
 	}
 
-	internal unsafe static void* plu(vb* a, OGS.Objects.UString* id) {
+	internal unsafe static void* GetInterface(vb* a, OGS.Objects.UString* id) {
 		if (id == hyt) {
 			if (a != null) {
 				return (void*)((nint)a + 112);
@@ -30,12 +30,12 @@ internal partial class Module1 {
 				return null;
 			}
 		} else {
-			return tjr((OGS.Graphics.GeometryNode*)a, id);
+			return GeometryNodeBase_GetInterface((OGS.Graphics.GeometryNode*)a, id);
 		}
 	}
 
 	internal unsafe static void plw(vb* a) {
-		tqm((OGS.Graphics.ARenderNode*)a, 8192u, false);
+		ARenderNode_SetFlag((OGS.Graphics.ARenderNode*)a, 8192u, false);
 	}
 
 	internal unsafe static void IncrementNodesInMemory(vb* a) {
@@ -74,7 +74,7 @@ internal partial class Module1 {
 		// inverted top byte, so a top byte of 0 gives alpha 255. Example: id 0x00030201 gives ARGB
 		// (255, 3, 2, 1).
 		System.Drawing.Color identifiedColor = System.Drawing.Color.FromArgb((int)(~(uint)id >> 24 & 255), *(byte*)((nint)a + 6), *(byte*)((nint)a + 5), id & 255);
-		nic(b, ref identifiedColor, 0);
+		SetFromColor(b, ref identifiedColor, 0);
 		return b;
 	}
 
@@ -93,7 +93,7 @@ internal partial class Module1 {
 		return pjo((GeometryNode*)a, interfaceID);
 	}
 
-	internal unsafe static void pnu(aga* a, IRenderNode.DirtyFlags dirtyFlags) {
+	internal unsafe static void OnDirty(aga* a, IRenderNode.DirtyFlags dirtyFlags) {
 		Autodesk.Catalyst.Components.Display.Attributes.LineAppearanceAttribute lineAppearanceAttribute = (Autodesk.Catalyst.Components.Display.Attributes.LineAppearanceAttribute)(null);
 		if (null != TreeNodeRoot_Dereference(((msclr.gu*)((nint)a + 8))).Attributes) {
 			lineAppearanceAttribute = TreeNodeRoot_Dereference(((msclr.gu*)((nint)a + 8))).Attributes.LineAppearanceAttribute;
@@ -112,12 +112,12 @@ internal partial class Module1 {
 		}
 		// The base dirty handling runs whether or not the appearance changed, and after the change
 		// check above.
-		plz((vb*)(a), dirtyFlags);
+		OnDirty((vb*)(a), dirtyFlags);
 		if (null != lineAppearanceAttribute) {
 			aga* renderNode = (aga*)((nint)a - 120);
 			// The flag at offset 140 is set only when a line appearance exists, the render node
 			// result is non-zero and flag 256 is not set on it.
-			if (!(0 == (nint)thz((OGS.Graphics.ARenderNode*)(renderNode))) && !teo((OGS.Graphics.ARenderNode*)(renderNode), 256u)) {
+			if (!(0 == (nint)thz((OGS.Graphics.ARenderNode*)(renderNode))) && !ARenderNode_TestFlag((OGS.Graphics.ARenderNode*)(renderNode), 256u)) {
 				*(sbyte*)((nint)a + 140) = (sbyte)(1);
 			}
 		}
@@ -153,7 +153,7 @@ internal partial class Module1 {
 		return MultiPassesClippedRoot_Value(((msclr.gv*)((nint)a + 112)));
 	}
 
-	internal unsafe static void poq(_bstr_t* a) {
+	internal unsafe static void Bstr_Free(_bstr_t* a) {
 		uint data = (uint)(*(int*)a);
 		if (data != unchecked((uint)(0))) {
 			// The pointer is released through the reference count and then cleared so a second
@@ -163,7 +163,7 @@ internal partial class Module1 {
 		}
 	}
 
-	internal unsafe static void pou(_bstr_t* a) {
+	internal unsafe static void Bstr_Destruct(_bstr_t* a) {
 		uint data = (uint)(*(int*)a);
 		if (data != unchecked((uint)(0))) {
 			BstrData_Release((_bstr_t.Data_t*)data);
@@ -195,7 +195,7 @@ internal partial class Module1 {
 			}
 			uint errorInfo = (uint)(*(int*)((nint)a + 4));
 			if (errorInfo != unchecked((uint)(0))) {
-				stz(errorInfo);
+				OperatorDeleteArray(errorInfo);
 			}
 			delete((void*)a);
 		}
@@ -209,7 +209,7 @@ internal partial class Module1 {
 		}
 		uint errorInfo = (uint)(*(int*)((nint)a + 4));
 		if (errorInfo != unchecked((uint)(0))) {
-			stz(errorInfo);
+			OperatorDeleteArray(errorInfo);
 		}
 		// Bit 1 of b selects whether the block itself is deleted after its contents are freed.
 		if ((b & 1u) != unchecked((uint)(0))) {
@@ -218,33 +218,33 @@ internal partial class Module1 {
 		return a;
 	}
 
-	internal unsafe static char** poz(_bstr_t.Data_t* a) {
+	internal unsafe static char** BstrData_GetWString(_bstr_t.Data_t* a) {
 		return (char**)a;
 	}
 
-	internal unsafe static void* ppa(uint sz) {
+	internal unsafe static void* BstrData_OperatorNew(uint sz) {
 		return @new(sz);
 	}
 
-	internal unsafe static void ppb(_bstr_t.Data_t* a) {
+	internal unsafe static void BstrData_Free(_bstr_t.Data_t* a) {
 		uint data = (uint)(*(int*)a);
 		if (data != unchecked((uint)(0))) {
 			SysFreeString(data);
 		}
 		uint errorInfo = (uint)(*(int*)((nint)a + 4));
 		if (errorInfo != unchecked((uint)(0))) {
-			stz(errorInfo);
+			OperatorDeleteArray(errorInfo);
 		}
 	}
 
-	internal unsafe static void ppc(_bstr_t.Data_t* a) {
+	internal unsafe static void BstrData_Destruct(_bstr_t.Data_t* a) {
 		uint data = (uint)(*(int*)a);
 		if (data != unchecked((uint)(0))) {
 			SysFreeString(data);
 		}
 		uint errorInfo = (uint)(*(int*)((nint)a + 4));
 		if (errorInfo != unchecked((uint)(0))) {
-			stz(errorInfo);
+			OperatorDeleteArray(errorInfo);
 		}
 	}
 
@@ -284,7 +284,7 @@ internal partial class Module1 {
 		z = *(float*)((nint)@in + 8);
 		y = *(float*)((nint)@in + 4);
 		x = *(float*)(@in);
-		tiu(a, (float)(System.Math.Floor(x) + interval), (float)(System.Math.Floor(y) + interval), (float)(System.Math.Floor(z) + interval));
+		Vector3_Construct(a, (float)(System.Math.Floor(x) + interval), (float)(System.Math.Floor(y) + interval), (float)(System.Math.Floor(z) + interval));
 		return a;
 	}
 
@@ -311,7 +311,7 @@ internal partial class Module1 {
 			SelectObject(hdc, holdfont);
 			return null;
 		}
-		glyphset = (tagGLYPHSET*)(ugb(numRanges));
+		glyphset = (tagGLYPHSET*)(OperatorNewArray(numRanges));
 		*(int*)glyphset = (int)(numRanges);
 		GetFontUnicodeRanges(hdc, glyphset);
 		// The previously selected font is always restored so the caller's device context is left
@@ -372,7 +372,7 @@ internal partial class Module1 {
 					}
 				}
 				// The glyph set from GetFontGlyphSet is released here on every path that allocated it.
-				stz((void*)(pglyphset));
+				OperatorDeleteArray((void*)(pglyphset));
 			}
 		}
 	}
@@ -381,7 +381,7 @@ internal partial class Module1 {
 		if (interfaceID == textNodeInterfaceId) {
 			return a;
 		}
-		return pre((fj*)(a), interfaceID);
+		return GetInterface((fj*)(a), interfaceID);
 	}
 
 	internal unsafe static int GetHorizontalScreenResolution() {
@@ -405,17 +405,17 @@ internal partial class Module1 {
 		uml((OGS.Text.ATextNode*)(a), dc, objectState, iterator);
 	}
 
-	internal unsafe static void pqm(fj* a, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool bInWorld) {
+	internal unsafe static void InWorld(fj* a, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool bInWorld) {
 		*(bool*)((nint)a + 26) = bInWorld;
 	}
 
-	internal unsafe static void pqo(fj* a) {
+	internal unsafe static void CheckDeviceGeneration(fj* a) {
 		fj* t0 = (fj*)((nint)a + 148);
 		if (null != RendererRoot_Value(((msclr.gm*)(t0)))) {
 			// A change in device generation since the last check marks the node with flag 8192 so
 			// its resources are rebuilt; the stored generation is then updated.
 			if (RendererRoot_Dereference(((msclr.gm*)(t0))).kDeviceGeneration != *(byte*)((nint)a + 169)) {
-				tqm((OGS.Graphics.ARenderNode*)(a), 8192u, false);
+				ARenderNode_SetFlag((OGS.Graphics.ARenderNode*)(a), 8192u, false);
 			}
 			*(byte*)((nint)a + 169) = RendererRoot_Dereference(((msclr.gm*)(t0))).kDeviceGeneration;
 		}
@@ -424,7 +424,7 @@ internal partial class Module1 {
 	internal unsafe static void pqp(fj* a, msclr.gv* gcMPClipped) {
 	}
 
-	internal unsafe static void pqt(fj* a) {
+	internal unsafe static void Shutdown(fj* a) {
 		fj* t0 = (fj*)((nint)a + 8);
 		if (null != TreeNodeRoot_Value(((msclr.gu*)(t0)))) {
 			Autodesk.Catalyst.Components.OGSLink.TreeNodeCache rendererCache = TreeNodeRoot_Dereference(((msclr.gu*)(t0))).RendererCache as Autodesk.Catalyst.Components.OGSLink.TreeNodeCache;
@@ -438,29 +438,29 @@ internal partial class Module1 {
 	}
 
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool pqu(fj* a) {
+	internal unsafe static bool IsVisible(fj* a) {
 		return 0 != *(byte*)((nint)a + 26) || 0 != *(byte*)((nint)a + 27);
 	}
 
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool pqm(fj* a) {
+	internal unsafe static bool InWorld(fj* a) {
 		return 0 != *(byte*)((nint)a + 26);
 	}
 
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool pqv(fj* a) {
+	internal unsafe static bool IsInOverlay(fj* a) {
 		return 0 != *(byte*)((nint)a + 27);
 	}
 
-	internal unsafe static byte pqw(fj* a) {
+	internal unsafe static byte GetDepthLayer(fj* a) {
 		return TreeNodeRoot_Dereference(((msclr.gu*)((nint)a + 8))).Attributes.DepthLayer;
 	}
 
-	internal unsafe static OGS.Graphics.ARenderNode* pqz(fj* a) {
+	internal unsafe static OGS.Graphics.ARenderNode* GetRenderNode(fj* a) {
 		return (OGS.Graphics.ARenderNode*)((nint)a - 144);
 	}
 
-	internal unsafe static void pra(fj* a, msclr.gm* pRenderer) {
+	internal unsafe static void SetRenderer(fj* a, msclr.gm* pRenderer) {
 		IntPtr target;
 		Autodesk.Catalyst.Components.OGSLink.Renderer.Renderer managedRenderer = RendererRoot_Value(pRenderer);
 		target = new System.IntPtr(*(int*)((nint)a + 4));
@@ -478,7 +478,7 @@ internal partial class Module1 {
 	internal static unsafe void prd(fj* a, OGS.Devices.IRenderCamera* pCam, int height, float pixelsPerPoint) {
 	}
 
-	internal unsafe static void* pre(fj* a, OGS.Objects.UString* id) {
+	internal unsafe static void* GetInterface(fj* a, OGS.Objects.UString* id) {
 		// Each known interface id maps to a fixed offset inside this object; a null object yields
 		// null for those ids.
 		if (id == iev) {
@@ -498,18 +498,18 @@ internal partial class Module1 {
 				q = null;
 			}
 		} else {
-			q = umi((OGS.Text.ATextNode*)(a), id);
+			q = ATextNode_QueryInterface((OGS.Text.ATextNode*)(a), id);
 		}
 		return q;
 	}
 
-	internal unsafe static OGS.Graphics.IChangePacket* prh(fj* a) {
+	internal unsafe static OGS.Graphics.IChangePacket* CreateChangePacket(fj* a) {
 		iq* p = (iq*)(OperatorNew(144u));
 		bool constructed = false;
 		iq* changePacket;
 		try {
 			if (p != null) {
-				changePacket = ulw(p, a);
+				changePacket = ChangePacket_Construct(p, a);
 			} else {
 				changePacket = null;
 			}
@@ -524,28 +524,28 @@ internal partial class Module1 {
 		return (OGS.Graphics.IChangePacket*)(changePacket);
 	}
 
-	internal unsafe static uint prk(fj* a) {
+	internal unsafe static uint NodeType(fj* a) {
 		return (uint)(*(int*)((nint)a + 28));
 	}
 
-	internal unsafe static void prk(fj* a, uint type) {
+	internal unsafe static void NodeType(fj* a, uint type) {
 		*(int*)((nint)a + 28) = (int)(type);
 	}
 
-	internal unsafe static void prl(fj* a, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool bUpdate) {
+	internal unsafe static void SetUpdate(fj* a, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool bUpdate) {
 		*(bool*)((nint)a + 33) = bUpdate;
 	}
 
-	internal unsafe static void prm(fj* a, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool comp) {
+	internal unsafe static void Composite(fj* a, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool comp) {
 		*(bool*)((nint)a + 104) = comp;
 	}
 
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool prm(fj* a) {
+	internal unsafe static bool Composite(fj* a) {
 		return 0 != *(byte*)((nint)a + 104);
 	}
 
-	internal unsafe static void* prp(gw* a, OGS.Objects.UString* id) {
+	internal unsafe static void* GetInterface(gw* a, OGS.Objects.UString* id) {
 		if (id == hyt) {
 			void* r;
 			if (a != null) {
@@ -555,7 +555,7 @@ internal partial class Module1 {
 			}
 			return r;
 		}
-		return umi((OGS.Text.ATextNode*)(a), id);
+		return ATextNode_QueryInterface((OGS.Text.ATextNode*)(a), id);
 	}
 
 	internal unsafe static ushort StringBuffer_pbackfail(std.abg* a, ushort _Meta) {
@@ -620,7 +620,7 @@ internal partial class Module1 {
 		return 0 != *(int*)a;
 	}
 
-	internal unsafe static void* psg(abj* a, OGS.Objects.UString* id) {
+	internal unsafe static void* GetInterface(abj* a, OGS.Objects.UString* id) {
 		if (id == hyt) {
 			void* r;
 			if (a != null) {
@@ -630,7 +630,7 @@ internal partial class Module1 {
 			}
 			return r;
 		}
-		return ulz((OGS.Graphics.ARenderNode*)(a), id);
+		return ARenderNode_QueryInterface((OGS.Graphics.ARenderNode*)(a), id);
 	}
 
 	internal unsafe static msclr.buz* TextMeshRoot_Construct(msclr.buz* a, Autodesk.Catalyst.Components.Interfaces.Display.ITextMesh t) {
@@ -680,7 +680,7 @@ internal partial class Module1 {
 	}
 
 	internal unsafe static void pss(fj* a) {
-		tqm((OGS.Graphics.ARenderNode*)(a), 8192u, false);
+		ARenderNode_SetFlag((OGS.Graphics.ARenderNode*)(a), 8192u, false);
 	}
 
 	internal unsafe static void StringBuffer_Tidy(std.abg* a) {
@@ -693,7 +693,7 @@ internal partial class Module1 {
 			}
 			// When bit 1 of the mode is set, the buffered characters are copied out before the
 			// buffer pointers are cleared; the count is the byte distance halved.
-			stc(((std.act*)((nint)a + 68)), StreamBuffer_eback(((std.abw*)(a))), (uint)(((nint)_Last - (nint)StreamBuffer_eback(((std.abw*)(a)))) >> 1));
+			CharAllocator_Deallocate(((std.act*)((nint)a + 68)), StreamBuffer_eback(((std.abw*)(a))), (uint)(((nint)_Last - (nint)StreamBuffer_eback(((std.abw*)(a)))) >> 1));
 		}
 		StreamBuffer_setg(((std.abw*)(a)), (char*)(0), (char*)(0), (int)(0));
 		StreamBuffer_setp(((std.abw*)(a)), null, default(char*));
@@ -720,8 +720,8 @@ internal partial class Module1 {
 		return result;
 	}
 
-	internal unsafe static OGS.ak* ptk(OGS.ak* a, ref Autodesk.Catalyst.Components.Core.Math.Vector3f @in, int offset) {
-		tiu(a, @in[offset], @in[offset + 1], @in[offset + 2]);
+	internal unsafe static OGS.ak* SetFromVector(OGS.ak* a, ref Autodesk.Catalyst.Components.Core.Math.Vector3f @in, int offset) {
+		Vector3_Construct(a, @in[offset], @in[offset + 1], @in[offset + 2]);
 		return a;
 	}
 
@@ -834,9 +834,9 @@ internal partial class Module1 {
 	}
 
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool pvk(TwoSidedFaceShaderAgent* a, OGS.Devices.ADrawContext* dc, OGS.Objects.IWorld* world, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool multiThreaded) {
+	internal unsafe static bool TwoSidedFaceShaderAgent_Setup(TwoSidedFaceShaderAgent* a, OGS.Devices.ADrawContext* dc, OGS.Objects.IWorld* world, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool multiThreaded) {
 		// The state at offset 36 is reset before the base agent initialization runs.
 		thr(((OGS.Objects.rr*)((nint)a + 36)), 0);
-		return pyf(((Autodesk.Catalyst.Components.OGSLink.Agent*)(a)), dc, world, multiThreaded);
+		return Agent_Setup(((Autodesk.Catalyst.Components.OGSLink.Agent*)(a)), dc, world, multiThreaded);
 	}
 }

@@ -86,7 +86,7 @@ internal unsafe partial class Module1
     {
         *(int*)((nint)self + 12) = 0;
         *(int*)((nint)self + 4) = 0;
-        sub((OGS.ak*)((nint)self + 16), refPoint);
+        Vector3_Assign((OGS.ak*)((nint)self + 16), refPoint);
     }
 
     internal static void mth(Autodesk.Catalyst.Components.OGSLink.AggregateWorld* self)
@@ -182,18 +182,18 @@ internal unsafe partial class Module1
     }
 
     /// <summary>
-    /// The leading byte is copied directly. The two fields at offsets 4 and 8 go through sut so
+    /// The leading byte is copied directly. The two fields at offsets 4 and 8 go through StageHandle_Assign so
     /// that each is assigned by its own routine rather than byte-copied.
     /// </summary>
     internal static Autodesk.Catalyst.Components.OGSLink.RenderContext.LayerData* LayerData_Assign(Autodesk.Catalyst.Components.OGSLink.RenderContext.LayerData* self, Autodesk.Catalyst.Components.OGSLink.RenderContext.LayerData* other)
     {
         *(byte*)self = *(byte*)other;
-        sut((OGS.Objects.gq*)((nint)self + 4), (OGS.Objects.gq*)((nint)other + 4));
-        sut((OGS.Objects.gq*)((nint)self + 8), (OGS.Objects.gq*)((nint)other + 8));
+        StageHandle_Assign((OGS.Objects.gq*)((nint)self + 4), (OGS.Objects.gq*)((nint)other + 4));
+        StageHandle_Assign((OGS.Objects.gq*)((nint)self + 8), (OGS.Objects.gq*)((nint)other + 8));
         return self;
     }
 
-    internal static void mug(Autodesk.Catalyst.Components.OGSLink.FragmentStage.FragmentList* self)
+    internal static void FragmentList_dtor(Autodesk.Catalyst.Components.OGSLink.FragmentStage.FragmentList* self)
     {
         svq((OGS.Objects.ft*)self);
     }
@@ -208,15 +208,15 @@ internal unsafe partial class Module1
 
     internal static void DeleteMemory(void* pMemory)
     {
-        svm(pMemory);
+        FreeMemory(pMemory);
     }
 
     /// <summary>
-    /// The allocator argument is ignored; memory is always released through svm.
+    /// The allocator argument is ignored; memory is always released through FreeMemory.
     /// </summary>
     internal static void DeleteMemory(void* pMemory, OGS.Objects.IFixedBlockAllocator* allocator)
     {
-        svm(pMemory);
+        FreeMemory(pMemory);
     }
 
     /// <summary>
@@ -224,7 +224,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static void DeleteMemory(void* pMemory, sbyte* fileName, int line)
     {
-        svm(pMemory);
+        FreeMemory(pMemory);
     }
 
     internal static void muk(void* pMemory)
@@ -235,7 +235,7 @@ internal unsafe partial class Module1
     {
         if (catalystBucketKeyInterfaceId == null)
         {
-            catalystBucketKeyInterfaceId = suf(svl(catalystBucketKeyInterfaceName, 0));
+            catalystBucketKeyInterfaceId = CreateUString(svl(catalystBucketKeyInterfaceName, 0));
         }
 
         return catalystBucketKeyInterfaceId;
@@ -247,7 +247,7 @@ internal unsafe partial class Module1
         // same instance.
         if (catalystBucketKeyInterfaceId == null)
         {
-            catalystBucketKeyInterfaceId = suf(svl(catalystBucketKeyInterfaceName, 0));
+            catalystBucketKeyInterfaceId = CreateUString(svl(catalystBucketKeyInterfaceName, 0));
         }
 
         if (interfaceID == catalystBucketKeyInterfaceId)
@@ -264,7 +264,7 @@ internal unsafe partial class Module1
     {
         if (catalystBucketKeyInterfaceId == null)
         {
-            catalystBucketKeyInterfaceId = suf(svl(catalystBucketKeyInterfaceName, 0));
+            catalystBucketKeyInterfaceId = CreateUString(svl(catalystBucketKeyInterfaceName, 0));
         }
 
         return catalystBucketKeyInterfaceId;
@@ -540,19 +540,19 @@ internal unsafe partial class Module1
     }
 
     /// <summary>
-    /// The count and storage are zeroed first so that mvv fills an empty vector from _Right's
+    /// The count and storage are zeroed first so that Valarray_Grow fills an empty vector from _Right's
     /// storage and count.
     /// </summary>
     [SpecialName]
-    internal static std.gd* mvr(std.gd* self, std.gd* _Right)
+    internal static std.gd* Valarray_CopyConstruct(std.gd* self, std.gd* _Right)
     {
         *(int*)((nint)self + 4) = 0;
         *(int*)self = 0;
-        mvv(self, *(uint*)((nint)_Right + 4), *(int*)_Right, 1u);
+        Valarray_Grow(self, *(uint*)((nint)_Right + 4), *(int*)_Right, 1u);
         return self;
     }
 
-    internal static uint mvs(std.gd* self)
+    internal static uint Valarray_size(std.gd* self)
     {
         return *(uint*)((nint)self + 4);
     }
@@ -577,7 +577,7 @@ internal unsafe partial class Module1
     /// from index 1 up to count minus one, then deletes the storage. The fields are zeroed either
     /// way, so a repeat call does not delete again.
     /// </summary>
-    internal static void mvw(std.gd* self, [MarshalAs(UnmanagedType.U1)] bool _Constructed)
+    internal static void Valarray_Tidy(std.gd* self, [MarshalAs(UnmanagedType.U1)] bool _Constructed)
     {
         if (_Constructed && *(int*)self != 0)
         {
@@ -671,7 +671,7 @@ internal unsafe partial class Module1
     {
         if (lodConsolidatedWorldInterfaceId == null)
         {
-            lodConsolidatedWorldInterfaceId = suf(svl(lodConsolidatedWorldInterfaceName, 0));
+            lodConsolidatedWorldInterfaceId = CreateUString(svl(lodConsolidatedWorldInterfaceName, 0));
         }
 
         return lodConsolidatedWorldInterfaceId;
@@ -681,7 +681,7 @@ internal unsafe partial class Module1
     {
         if (lodConsolidatedWorldInterfaceId == null)
         {
-            lodConsolidatedWorldInterfaceId = suf(svl(lodConsolidatedWorldInterfaceName, 0));
+            lodConsolidatedWorldInterfaceId = CreateUString(svl(lodConsolidatedWorldInterfaceName, 0));
         }
 
         if (interfaceID == lodConsolidatedWorldInterfaceId)
@@ -696,7 +696,7 @@ internal unsafe partial class Module1
     {
         if (lodConsolidatedWorldInterfaceId == null)
         {
-            lodConsolidatedWorldInterfaceId = suf(svl(lodConsolidatedWorldInterfaceName, 0));
+            lodConsolidatedWorldInterfaceId = CreateUString(svl(lodConsolidatedWorldInterfaceName, 0));
         }
 
         return lodConsolidatedWorldInterfaceId;
@@ -783,7 +783,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static OGS.ex* RandomSamplePattern2D_GetSample(OGS.Devices.RandomSamplePattern2D* self, OGS.ex* result, int index)
     {
-        syh(result, (OGS.ex*)((nint)sxc(sxa((OGS.Objects.rz*)((nint)self + 4)), index) + 4));
+        Vector2_Construct(result, (OGS.ex*)((nint)SampleCollection_At(SampleCollectionPtr_Get((OGS.Objects.rz*)((nint)self + 4)), index) + 4));
         *(float*)result = *(float*)result - 0.5f;
         *(float*)((nint)result + 4) = *(float*)((nint)result + 4) - 0.5f;
         return result;
@@ -801,7 +801,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static int RandomSamplePattern2D_GetSampleCount(OGS.Devices.RandomSamplePattern2D* self)
     {
-        return sxb(sxa((OGS.Objects.rz*)((nint)self + 4)));
+        return SampleCollection_Count(SampleCollectionPtr_Get((OGS.Objects.rz*)((nint)self + 4)));
     }
 
     /// <summary>
@@ -863,12 +863,12 @@ internal unsafe partial class Module1
 
     internal static Autodesk.Catalyst.Components.Display.Renderer.DisplayList CatalystStageRenderer_DisplayList(Autodesk.Catalyst.Components.OGSLink.Renderer.CatalystStageRenderer* self)
     {
-        return myl((msclr.sk*)((nint)self + 20));
+        return DisplayListRoot_Get((msclr.sk*)((nint)self + 20));
     }
 
     internal static void CatalystStageRenderer_DisplayList(Autodesk.Catalyst.Components.OGSLink.Renderer.CatalystStageRenderer* self, Autodesk.Catalyst.Components.Display.Renderer.DisplayList pCatalystList)
     {
-        myk((msclr.sk*)((nint)self + 20), pCatalystList);
+        DisplayListRoot_Assign((msclr.sk*)((nint)self + 20), pCatalystList);
     }
 
     /// <summary>

@@ -39,14 +39,14 @@ internal unsafe partial class Module1
     internal static void TextureParameter(int table, int slot, TextureInstance* value) { ParameterValuesAt(table)->SetPointer(slot, value); }
     internal static ASamplerState* SamplerParameter(int table, int slot) { return (ASamplerState*)ParameterValuesAt(table)->GetPointer(slot); }
     internal static void SamplerParameter(int table, int slot, ASamplerState* value) { ParameterValuesAt(table)->SetPointer(slot, value); }
-    internal static ak* ugg(int table, int slot) { return (ak*)ParameterValuesAt(table)->GetPointer(slot); }
-    internal static void ugg(int table, int slot, ak* value) { ParameterValuesAt(table)->SetPointer(slot, value); }
-    internal static ex* vdn(int table, int slot) { return (ex*)ParameterValuesAt(table)->GetPointer(slot); }
-    internal static void vdn(int table, int slot, ex* value) { ParameterValuesAt(table)->SetPointer(slot, value); }
-    internal static void vdn(ParameterValues* values, int slot, ex* value) { values->SetPointer(slot, value); }
-    internal static ey* vdy(int table, int slot) { return (ey*)ParameterValuesAt(table)->GetPointer(slot); }
-    internal static void vdy(int table, int slot, ey* value) { ParameterValuesAt(table)->SetPointer(slot, value); }
-    internal static void vdy(ParameterValues* values, int slot, ey* value) { values->SetPointer(slot, value); }
+    internal static ak* Vector3Parameter(int table, int slot) { return (ak*)ParameterValuesAt(table)->GetPointer(slot); }
+    internal static void Vector3Parameter(int table, int slot, ak* value) { ParameterValuesAt(table)->SetPointer(slot, value); }
+    internal static ex* Vector2Parameter(int table, int slot) { return (ex*)ParameterValuesAt(table)->GetPointer(slot); }
+    internal static void Vector2Parameter(int table, int slot, ex* value) { ParameterValuesAt(table)->SetPointer(slot, value); }
+    internal static void Vector2Parameter(ParameterValues* values, int slot, ex* value) { values->SetPointer(slot, value); }
+    internal static ey* Vector4Parameter(int table, int slot) { return (ey*)ParameterValuesAt(table)->GetPointer(slot); }
+    internal static void Vector4Parameter(int table, int slot, ey* value) { ParameterValuesAt(table)->SetPointer(slot, value); }
+    internal static void Vector4Parameter(ParameterValues* values, int slot, ey* value) { values->SetPointer(slot, value); }
     internal static float FloatParameter(ParameterValues* values, int slot) { return values->GetFloat(slot); }
     internal static void FloatParameter(ParameterValues* values, int slot, float value) { values->SetFloat(slot, value); }
     internal static int IntParameter(ParameterValues* values, int slot) { return values->GetInt(slot); }
@@ -87,7 +87,7 @@ internal unsafe partial class Module1
     internal static float MatrixElement15(SharedMatrix* matrix) { return matrix->Elements[15]; }
 
     // A colour: its constructor stores the three channels, and the accessor gives back a channel.
-    internal static void tiu(ak* color, float red, float green, float blue)
+    internal static void Vector3_Construct(ak* color, float red, float green, float blue)
     {
         float* channels = (float*)color;
         channels[0] = red;
@@ -95,7 +95,7 @@ internal unsafe partial class Module1
         channels[2] = blue;
     }
 
-    internal static float* txa(eq* color, int channel) { return (float*)color + channel; }
+    internal static float* VectorElement(eq* color, int channel) { return (float*)color + channel; }
 
     /// <summary>Values handed to the hash combiner, in order, so that a test can read them.</summary>
     internal static readonly System.Collections.Generic.List<uint> HashedValues = new System.Collections.Generic.List<uint>();
@@ -126,7 +126,7 @@ internal unsafe partial class Module1
     internal static void ReleaseManagedClassFactories() { }
 
     // ATL CString::SetString.
-    internal static void ndb(ur* text, char* source, int length) { }
+    internal static void CSimpleString_SetString(ur* text, char* source, int length) { }
 
     internal static int _atexit_m(delegate*<void> function) { return default; }
     internal static void _com_issue_error(int arg0) { }
@@ -230,20 +230,19 @@ internal unsafe partial class Module1
     internal static void memmove_s(char* pchDest, uint arg1, char* pchSrc, uint arg3) { }
     internal static MeshGroupChangePacket* MeshGroupChangePacket_Construct(MeshGroupChangePacket* ptr, GeometryNode* node) { return default; }
     internal static AggregateWorldIterator* AggregateWorldIterator_Construct(AggregateWorldIterator* iterator, aj* arg1, ESceneFilter filter) { return default; }
-    internal static void mvv(gd* self, uint arg1, int right, uint arg3) { }
+    internal static void Valarray_Grow(gd* self, uint arg1, int right, uint arg3) { }
     internal static bool mwv(CatalystLODConsolidatedWorld* self, ISpatialNode* renderNode) { return default; }
     internal static RandomSamplePattern2D* RandomSamplePattern2D_CopyConstruct(RandomSamplePattern2D* pattern, RandomSamplePattern2D* self) { return default; }
     internal static void naq(tz* pThis) { }
-    internal static void ncu(ur* pThis, int realsize) { }
-    internal static void ndi(int arg0) { }
-    internal static void ndn(ur* pThis, int arg1) { }
-    internal static HINSTANCE__* ngz(uint nID, int arg1) { return default; }
-    internal static ATLSTRINGRESOURCEIMAGE* nhb(HINSTANCE__* hInstance, HRSRC__* hResInfo, uint id) { return default; }
-    internal static int nhg(wm* text, HINSTANCE__* instance, uint nID) { return default; }
-    internal static void nic(ey* b, ref System.Drawing.Color identifiedColor, int arg2) { }
+    internal static void CSimpleString_Reallocate(ur* pThis, int realsize) { }
+    internal static void CSimpleString_Fork(ur* pThis, int arg1) { }
+    internal static HINSTANCE__* AtlFindStringResourceInstance(uint nID, int arg1) { return default; }
+    internal static ATLSTRINGRESOURCEIMAGE* AtlGetStringResourceImage(HINSTANCE__* hInstance, HRSRC__* hResInfo, uint id) { return default; }
+    internal static int LoadStringFromInstance(wm* text, HINSTANCE__* instance, uint nID) { return default; }
+    internal static void SetFromColor(ey* b, ref System.Drawing.Color identifiedColor, int arg2) { }
     internal static HLRAgent* HLRAgent_Construct(HLRAgent* memory) { return default; }
     internal static void njm(HLRAgent* agent, ADrawContext* dc) { }
-    internal static void nkx(ez* vDest, System.Drawing.Color[] arg1, int arg2, int arg3, int arg4) { }
+    internal static void ConvertColors(ez* vDest, System.Drawing.Color[] arg1, int arg2, int arg3, int arg4) { }
     internal static LineStyleShaderAgent* LineStyleShaderAgent_Construct(LineStyleShaderAgent* memory) { return default; }
     internal static void nmo(LineStyleShaderAgent* agent, ADrawContext* dc) { }
     internal static void nnh(ux* container) { }
@@ -256,7 +255,7 @@ internal unsafe partial class Module1
     internal static ViewportAgent* ViewportAgent_Construct(ViewportAgent* memory) { return default; }
     internal static void ntt(ahj* self) { }
     internal static void ntu(aif* self) { }
-    internal static void nxz(gn* self) { }
+    internal static void CameraEntryDeque_dtor(gn* self) { }
     internal static XShapeNode* XRenderNodeExtended_QueryInterface(XRenderNodeExtended* a, UString* interfaceID) { return default; }
     internal static XPolyLine3dNode* XRenderNode3dBase_QueryInterface(XRenderNode3dBase* a, UString* interfaceID) { return default; }
     internal static void OcclusionTypeContainerBase_dtor(OcclusionTypeContainerBase* a) { }
@@ -279,14 +278,14 @@ internal unsafe partial class Module1
     internal static void PlaneSet_dtor(PlaneSet* key) { }
     internal static void PlaneSetListBase_dtor(PlaneSetListBase* a) { }
     internal static void PlaneWorldMapBase_dtor(PlaneWorldMapBase* a) { }
-    internal static void plz(vb* a, IRenderNode.DirtyFlags dirtyFlags) { }
+    internal static void OnDirty(vb* a, IRenderNode.DirtyFlags dirtyFlags) { }
     internal static void pqj(TextNode* a) { }
     internal static uint PriorityData_count(PriorityData* m_default_priority_data) { return default; }
     internal static void* ProxySourceHandle_Get(ProxySourceHandle* handle) { return default; }
     internal static void prr(abe* b) { }
     internal static TwoSidedFaceShaderAgent* TwoSidedFaceShaderAgent_Construct(TwoSidedFaceShaderAgent* tp) { return default; }
-    internal static msclr.gr* pyd(Agent* agent, ADrawContext* dc) { return default; }
-    internal static bool pyf(Agent* a, ADrawContext* dc, IWorld* world, bool multiThreaded) { return default; }
+    internal static msclr.gr* Agent_GetSceneRoot(Agent* agent, ADrawContext* dc) { return default; }
+    internal static bool Agent_Setup(Agent* a, ADrawContext* dc, IWorld* world, bool multiThreaded) { return default; }
     internal static void Agent_OnDisplaySnapshot(Agent* agent, ADrawContext* dc, IWorld* world) { }
     internal static void qdr(bwc* dest, agd* val1, bvx* val2) { }
     internal static EdgeCompositeShaderAgent* EdgeCompositeShaderAgent_Construct(EdgeCompositeShaderAgent* a_new) { return default; }
@@ -303,8 +302,8 @@ internal unsafe partial class Module1
     internal static PositioningShaderAgent* PositioningShaderAgent_Construct(PositioningShaderAgent* memory) { return default; }
     internal static SelectionHighlightingShaderAgent* SelectionHighlightingShaderAgent_Construct(SelectionHighlightingShaderAgent* memory) { return default; }
     internal static SelectionHighlightingShaderAgentOld* SelectionHighlightingShaderAgentOld_Construct(SelectionHighlightingShaderAgentOld* memory) { return default; }
-    internal static bool qpa(ShaderAgent* a, IRenderNode* pNode, ref Guid selectionId) { return default; }
-    internal static void qtd(gn* self, kf* val) { }
+    internal static bool HasShaderInNode(ShaderAgent* a, IRenderNode* pNode, ref Guid selectionId) { return default; }
+    internal static void CameraEntryDeque_push_back(gn* self, kf* val) { }
     internal static kf* qte(gn* self) { return default; }
     internal static void qtf(gn* self) { }
     internal static bool qva(char* name) { return default; }
@@ -335,43 +334,42 @@ internal unsafe partial class Module1
     internal static SolidDepth* SolidDepth_ctor(SolidDepth* t_ctor_CreateEffect, AVirtualDevice* device) { return default; }
     internal static SolidEffectInstance* SolidEffectInstance_ctor(SolidEffectInstance* t_ctor_CreateEffectInstance, IRenderEffect* a, uint instanceId) { return default; }
     internal static SolidTexEffect* SolidTexEffect_Construct(SolidTexEffect* ptr, AVirtualDevice* device) { return default; }
-    internal static void sru(_Iterator_base12* self, _Container_base12* pdeque) { }
     internal static MutableSeriesStage* StageHandle_get(StageHandle* handle) { return default; }
     internal static void StageHandle_set(StageHandle* handle, MutableSeriesStage* pStage) { }
-    internal static void stc(act* buffer, char* text, uint count) { }
+    internal static void CharAllocator_Deallocate(act* buffer, char* text, uint count) { }
     internal static void StorageBase_dtor(StorageBase* a) { }
     internal static void stq(am* arg0) { }
     internal static int str(am* arg0) { return default; }
     internal static void stx(ek* self) { }
-    internal static void stz(uint errorInfo) { }
-    internal static void stz(void* pglyphset) { }
-    internal static void sua(ak* result, ak* value) { }
-    internal static void sub(ak* arg0, ak* refPoint) { }
+    internal static void OperatorDeleteArray(uint errorInfo) { }
+    internal static void OperatorDeleteArray(void* pglyphset) { }
+    internal static void Vector3_CopyConstruct(ak* result, ak* value) { }
+    internal static void Vector3_Assign(ak* arg0, ak* refPoint) { }
     internal static void suc(eq* self) { }
-    internal static UString* suf(sbyte* text) { return default; }
+    internal static UString* CreateUString(sbyte* text) { return default; }
     internal static void* World_QueryInterface(IWorld* self, UString* interfaceID) { return default; }
-    internal static void sut(gq* arg0, gq* arg1) { }
+    internal static void StageHandle_Assign(gq* arg0, gq* arg1) { }
     internal static void suy(int arg0) { }
     internal static void svb(pe* self) { }
     internal static void* BaseBucketKey_QueryInterface(BaseBucketKey* self, UString* interfaceID) { return default; }
     internal static sbyte* svl(sbyte* text, int flags) { return text; }
-    internal static void svm(void* pMemory) { }
+    internal static void FreeMemory(void* pMemory) { }
     internal static void svq(ft* self) { }
     internal static void svu(qr* self) { }
     internal static bool LODConsolidatedWorld_AddRenderNode(LODConsolidatedWorld* self, ARenderNode* renderNode) { return default; }
     internal static void RenderNodeList_Add(RenderNodeList* arg0, ARenderNode* renderNode) { }
     internal static void* LODConsolidatedWorld_QueryInterface(LODConsolidatedWorld* self, UString* interfaceID) { return default; }
     internal static Autodesk.Catalyst.Components.OGSLink.Renderer.CatalystStageRenderer* CatalystStageRenderer_CopyConstruct(Autodesk.Catalyst.Components.OGSLink.Renderer.CatalystStageRenderer* renderer, Autodesk.Catalyst.Components.OGSLink.Renderer.CatalystStageRenderer* self) { return default; }
-    internal static void* sxa(rz* samples) { return default; }
-    internal static int sxb(void* samples) { return default; }
-    internal static nint sxc(void* samples, int index) { return default; }
+    internal static void* SampleCollectionPtr_Get(rz* samples) { return default; }
+    internal static int SampleCollection_Count(void* samples) { return default; }
+    internal static nint SampleCollection_At(void* samples, int index) { return default; }
     internal static UString* sxy() { return default; }
     internal static uint syb(IBaseRaster* raster) { return default; }
     internal static uint syc(IBaseRaster* raster) { return default; }
     internal static UString* syd() { return default; }
-    internal static void syh(ex* target, ex* source) { }
-    internal static void syh(ex* vector, float x, float y) { }
-    internal static void syh(ex* result, int arg1) { }
+    internal static void Vector2_Construct(ex* target, ex* source) { }
+    internal static void Vector2_Construct(ex* vector, float x, float y) { }
+    internal static void Vector2_Construct(ex* result, int arg1) { }
     internal static void syi(oh* result, int arg1, int arg2) { }
     internal static void syj(qn* pThis) { }
     internal static char* SysAllocString(char* s) { return default; }
@@ -380,63 +378,59 @@ internal unsafe partial class Module1
     internal static uint SysStringByteLen(uint text) { return default; }
     internal static void syz(int arg0) { }
     internal static void sza(gp* arg0) { }
-    internal static void taj(vo* arg0, vo* al) { }
-    internal static void tak(wb* arg0, int pThis, uint arg2) { }
+    internal static void ConstructAllocator(vo* arg0, vo* al) { }
+    internal static void NodeAllocator_Deallocate(wb* arg0, int pThis, uint arg2) { }
     internal static uint tan(vo* arg0) { return default; }
-    internal static void taz(wb* arg0, vo* al) { }
-    internal static void tbh(_Iterator_base0* pResult, void* pList) { }
-    internal static void* tbj(RapidRTProgressiveFragment* pThis, UString* interfaceID) { return default; }
-    internal static void* tbl(RapidRTSingleShotFragment* pThis, UString* interfaceID) { return default; }
+    internal static void ConstructNodeAllocator(wb* arg0, vo* al) { }
+    internal static void* RapidRTProgressiveFragment_QueryInterface(RapidRTProgressiveFragment* pThis, UString* interfaceID) { return default; }
+    internal static void* RapidRTSingleShotFragment_QueryInterface(RapidRTSingleShotFragment* pThis, UString* interfaceID) { return default; }
     internal static int tch(uh* right) { return default; }
     internal static void tck(uh* self) { }
-    internal static void tdb(AParameter* pThis, AParameter* pOther) { }
-    internal static void tde(UnicodeString* arg0, UnicodeString* arg1) { }
-    internal static int tdm(int arg0) { return default; }
-    internal static bool teo(ARenderNode* renderNode, uint arg1) { return default; }
-    internal static void tet(AParameter* arg0, TextureInfo* t) { }
+    internal static void AParameter_Assign(AParameter* pThis, AParameter* pOther) { }
+    internal static void UnicodeString_Assign(UnicodeString* arg0, UnicodeString* arg1) { }
+    internal static int StageList_Count(int arg0) { return default; }
+    internal static bool ARenderNode_TestFlag(ARenderNode* renderNode, uint arg1) { return default; }
+    internal static void AParameter_SetTexture(AParameter* arg0, TextureInfo* t) { }
     internal static void tew(yc* pThis, yc* pOther) { }
-    internal static IBaseRaster* tfc(TextureInstance* texture) { return default; }
+    internal static IBaseRaster* TextureInstance_GetRaster(TextureInstance* texture) { return default; }
     internal static int tfd(FormatDesc* format) { return default; }
     internal static int tfe(FormatDesc* format) { return default; }
     internal static int tff(FormatDesc* format) { return default; }
     internal static int tfg(FormatDesc* format) { return default; }
-    internal static uint tfh(IBaseRaster* raster) { return default; }
-    internal static FormatDesc* tfi(uint format) { return default; }
-    internal static void tfj(hu* strings, UString* text) { }
+    internal static uint BaseRaster_GetFormat(IBaseRaster* raster) { return default; }
+    internal static FormatDesc* GetFormatDesc(uint format) { return default; }
+    internal static void StringList_PushBack(hu* strings, UString* text) { }
     internal static void thg(AParameter* parameter) { }
     internal static bool thn(AParameter* arg0) { return default; }
-    internal static TextureInfo* tho(AParameter* arg0) { return default; }
+    internal static TextureInfo* AParameter_GetTexture(AParameter* arg0) { return default; }
     internal static void thp(AParameter* arg0) { }
     internal static void thr(rr* arg0, int arg1) { }
     internal static void thz(ARenderNode* arg0, int arg1) { }
     internal static nint thz(ARenderNode* renderNode) { return default; }
     internal static void TidyHatchingStageMap(HatchingStageMap* tree) { }
     internal static UString* tig() { return default; }
-    internal static void tii(ey* x, ey* color) { }
+    internal static void Vector4_CopyConstruct(ey* x, ey* color) { }
     internal static bool tin(BaseStage* self, bool bInitialize) { return default; }
-    internal static void tix(aak* attributeState, int arg1) { }
-    internal static bool tjb(aak* attributeState) { return default; }
-    internal static void* tjr(OGS.Graphics.GeometryNode* a, UString* id) { return default; }
-    internal static void* tka(xc* source) { return default; }
+    internal static void RefCountPtr_Assign(aak* attributeState, int arg1) { }
+    internal static bool RefCountPtr_IsNull(aak* attributeState) { return default; }
+    internal static void* ProxySourceHandle_Get(xc* source) { return default; }
     internal static int tkn(ADrawContext* dc) { return default; }
     internal static void* Agent_QueryInterface(AAgent* agent, UString* interfaceID) { return default; }
     internal static void tku(BaseStage* self) { }
     internal static FilterClampEffect* FilterClampEffect_Construct(FilterClampEffect* memory, AVirtualDevice* device) { return default; }
-    internal static void tow(adn* attributeState, int arg1) { }
-    internal static bool tpa(adn* attributeState) { return default; }
-    internal static void tpc(ado* node, int arg1) { }
-    internal static bool tpg(ado* node) { return default; }
-    internal static void tpx(afc* arg0, afc* al) { }
-    internal static void tpy(wh* arg0, int rectangles, uint arg2) { }
+    internal static void RefCountPtr_Assign(adn* attributeState, int arg1) { }
+    internal static bool RefCountPtr_IsNull(adn* attributeState) { return default; }
+    internal static void RefCountPtr_Assign(ado* node, int arg1) { }
+    internal static bool RefCountPtr_IsNull(ado* node) { return default; }
+    internal static void ConstructAllocator(afc* arg0, afc* al) { }
+    internal static void NodeAllocator_Deallocate(wh* arg0, int rectangles, uint arg2) { }
     internal static void tpz(afj* values) { }
-    internal static uint tqd(afc* arg0) { return default; }
-    internal static void tqi(wh* arg0, afc* al) { }
-    internal static void tqm(ARenderNode* a, uint arg1, bool arg2) { }
-    internal static void* trf(AAttachable* attachable, UString* key) { return default; }
-    internal static void tsk(aii* arg0, aii* al) { }
-    internal static void tsl(aiv* arg0, int self, uint arg2) { }
-    internal static void tsm(aiy* arg0, int self, uint arg2) { }
-    internal static void tss(aiy* arg0, aii* al) { }
+    internal static uint Allocator_MaxSize(afc* arg0) { return default; }
+    internal static void ConstructNodeAllocator(wh* arg0, afc* al) { }
+    internal static void ConstructAllocator(aii* arg0, aii* al) { }
+    internal static void NodeAllocator_Deallocate(aiv* arg0, int self, uint arg2) { }
+    internal static void NodeAllocator_Deallocate(aiy* arg0, int self, uint arg2) { }
+    internal static void ConstructNodeAllocator(aiy* arg0, aii* al) { }
     internal static EchoFragmentParamsCallback* EchoFragmentParamsCallback_Construct(EchoFragmentParamsCallback* memory) { return default; }
     internal static SetZParametersCallback* SetZParametersCallback_Construct(SetZParametersCallback* memory) { return default; }
     internal static IRenderEffect* PositioningIntersectEffect_Construct(PositioningIntersectEffect* created, AVirtualDevice* device) { return default; }
@@ -448,7 +442,6 @@ internal unsafe partial class Module1
     internal static ClearDepthEffect* ClearDepthEffect_Construct(ClearDepthEffect* memory, AVirtualDevice* device) { return default; }
     internal static ProxyRenderItem* ProxyRenderItem_Construct(ProxyRenderItem* memory, void* source) { return memory; }
     internal static void TwoSidedFaceShaderAgent_Finish(TwoSidedFaceShaderAgent* agent, ADrawContext* dc) { }
-    internal static void tww(CameraParameters* arg0) { }
     internal static void AgentHolder_Construct(ut* arg0, AAgent* agent) { }
     internal static void AgentHolder_Reset(ut* arg0, int arg1) { }
     internal static void AgentHolder_Destruct(ut* arg0) { }
@@ -469,38 +462,36 @@ internal unsafe partial class Module1
     internal static void uev(py* arg0) { }
     internal static byte* RenderNode3dTemplate_QueryInterface(RenderNode3dTemplate* a, UString* id) { return default; }
     internal static byte* RenderNodeTemplate_QueryInterface(RenderNodeTemplate* a, UString* id) { return default; }
-    internal static tagGLYPHSET* ugb(uint numRanges) { return default; }
-    internal static int* ugv(int arg0, int num) { return default; }
+    internal static tagGLYPHSET* OperatorNewArray(uint numRanges) { return default; }
+    internal static int* StageList_At(int arg0, int num) { return default; }
     internal static bool AParentStage_RunChild(AParentStage* self, IStage* stage, double time, void* userData, bool trulyRun) { return default; }
-    internal static PositioningIntersectEffect* ujy(EffectInstance* instance) { return default; }
     internal static char* StreamBuffer_eback(abw* a) { return default; }
     internal static char* StreamBuffer_egptr(abw* a) { return default; }
     internal static void StreamBuffer_setg(abw* a, void* first, void* next, int last) { }
     internal static char* StreamBuffer_epptr(abw* a) { return default; }
     internal static void StreamBuffer_setp(abw* a, char* begin, char* end) { }
-    internal static iq* ulw(iq* p, fj* a) { return default; }
-    internal static void* ulz(ARenderNode* a, UString* id) { return default; }
+    internal static iq* ChangePacket_Construct(iq* p, fj* a) { return default; }
+    internal static void* ARenderNode_QueryInterface(ARenderNode* a, UString* id) { return default; }
     internal static void StreamBuffer_gbump(abw* a, int arg1) { }
     internal static ushort* StreamBuffer_gptr(abw* a) { return default; }
     internal static char* StreamBuffer_pptr(abw* a) { return default; }
-    internal static void* umi(ATextNode* a, UString* id) { return default; }
+    internal static void* ATextNode_QueryInterface(ATextNode* a, UString* id) { return default; }
     internal static void uml(ATextNode* a, ADrawContext* dc, TraversalState* objectState, IWorldIterator** iterator) { }
     internal static void umm(acg* b) { }
     internal static nint uqk(ahq* arg0) { return default; }
     internal static int uqq(bvw* val1) { return default; }
     internal static void urk(vj* arg0, int arg1) { }
-    internal static void urz(ahx* agent, int arg1) { }
-    internal static bool usd(ahx* agent) { return default; }
-    internal static void usl(aib* agent, int arg1) { }
-    internal static bool usp(aib* agent) { return default; }
+    internal static void RefCountPtr_Assign(ahx* agent, int arg1) { }
+    internal static bool RefCountPtr_IsNull(ahx* agent) { return default; }
+    internal static void RefCountPtr_Assign(aib* agent, int arg1) { }
+    internal static bool RefCountPtr_IsNull(aib* agent) { return default; }
     internal static void utg(akx* arg0) { }
-    internal static void uva(ahy* agent, int arg1) { }
-    internal static bool uve(ahy* agent) { return default; }
+    internal static void RefCountPtr_Assign(ahy* agent, int arg1) { }
+    internal static bool RefCountPtr_IsNull(ahy* agent) { return default; }
     internal static void uvk(agz* arg0, int arg1) { }
     internal static void uvt(ahu* arg0, int arg1) { }
-    internal static uint uyy(iv* arg0) { return default; }
+    internal static uint Allocator_MaxSize(iv* arg0) { return default; }
     internal static void CopyCameraParameters(CameraParameters* arg0, CameraParameters* val2) { }
-    internal static void uzg(_Iterator_base12* self) { }
     internal static int VariantChangeType(tagVARIANT* a, tagVARIANT* pSrc, ushort arg2, ushort vartype) { return default; }
     internal static void VariantClear(tagVARIANT* a) { }
     internal static int VariantCopy(tagVARIANT* target, tagVARIANT* varSrc) { return default; }
@@ -510,9 +501,9 @@ internal unsafe partial class Module1
     internal static int* VertexBufferVector_At(VertexBufferVector* ptr, uint index) { return default; }
     internal static int VertexBufferVector_Size(VertexBufferVector* ptr) { return default; }
     internal static CatalystScriptPipeRenderer* CatalystScriptPipeRenderer_CopyConstruct(CatalystScriptPipeRenderer* ptr2, CatalystScriptPipeRenderer* arg1) { return default; }
-    internal static nint vkn(gt* ptr) { return default; }
-    internal static ScriptInterpreter* vko(gt* ptr) { return default; }
-    internal static nint vkp(SScriptCommand.Argument* arg0) { return default; }
+    internal static nint ScriptInterpreterHandle_Get(gt* ptr) { return default; }
+    internal static ScriptInterpreter* ScriptInterpreterHandle_Dereference(gt* ptr) { return default; }
+    internal static nint ScriptCommandArgument_GetString(SScriptCommand.Argument* arg0) { return default; }
     internal static SScriptCommand* ScriptFragment_GetCommand(ScriptFragment* pFragment, int num) { return default; }
     internal static int ScriptFragment_GetCommandCount(ScriptFragment* pFragment) { return default; }
     internal static void vkt(BaseStage* self, bool isAbort) { }

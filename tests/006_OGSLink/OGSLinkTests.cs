@@ -182,12 +182,12 @@ namespace Tests.OGSLinkTests
             for (int i = 0; i < axes.Length; i++)
             {
                 Assert.Equal((Orientation)i, LinkModule1.GetFloorPlaneOrientation(axes[i]));
-                Assert.Equal((Orientation)i, Module1.qup(axes[i]));
+                Assert.Equal((Orientation)i, Module1.GetFloorPlaneOrientation(axes[i]));
                 Assert.Equal((Orientation)i, Module1.qzo(axes[i]));
             }
 
             Assert.Equal(Orientation.PositiveZ, LinkModule1.GetFloorPlaneOrientation(new Vector3d(0, 0.70710678, 0.70710678)));
-            Assert.Equal(Orientation.PositiveZ, Module1.qup(new Vector3d(0, 0, 2)));
+            Assert.Equal(Orientation.PositiveZ, Module1.GetFloorPlaneOrientation(new Vector3d(0, 0, 2)));
         }
 
         [Fact]

@@ -373,9 +373,9 @@ namespace Autodesk.Catalyst.Components.OGSLink
             // render, so drawing uses the updated member.
             EdgeCompositeShaderAgent* _agent = (EdgeCompositeShaderAgent*)((byte*)a + 32);
 
-            if (!usd((ahx*)_agent))
+            if (!RefCountPtr_IsNull((ahx*)_agent))
             {
-                urz((ahx*)_agent, 0);
+                RefCountPtr_Assign((ahx*)_agent, 0);
             }
 
             Agent_OnDisplaySnapshot((Agent*)a, dc, world);
@@ -394,10 +394,10 @@ namespace Autodesk.Catalyst.Components.OGSLink
         [return: MarshalAs(UnmanagedType.U1)]
         internal static bool FilterAgent_Setup(FilterAgent* a, ADrawContext* dc, IWorld* world, [MarshalAs(UnmanagedType.U1)] bool multiThreaded)
         {
-            pyf((Agent*)a, dc, world, multiThreaded);
+            Agent_Setup((Agent*)a, dc, world, multiThreaded);
             // The base setup runs first for its side effects; its result is ignored, and the
             // return only tells whether the draw context has the attachment looked up by lhm.
-            return IntPtr.Zero != (IntPtr)trf((AAttachable*)((byte*)dc + 8), lhm);
+            return IntPtr.Zero != (IntPtr)FindAttachable((AAttachable*)((byte*)dc + 8), lhm);
         }
 
         internal static void cctor_flat_shaded_a()
@@ -448,9 +448,9 @@ namespace Autodesk.Catalyst.Components.OGSLink
             // Same check-then-update as in Render, so preparing ahead of a render leaves the
             // member ready and the later check skips the update.
             FlatShadedAgent* _agent = (FlatShadedAgent*)((byte*)a + 32);
-            if (!usp((aib*)_agent))
+            if (!RefCountPtr_IsNull((aib*)_agent))
             {
-                usl((aib*)_agent, 0);
+                RefCountPtr_Assign((aib*)_agent, 0);
             }
         }
 
@@ -459,9 +459,9 @@ namespace Autodesk.Catalyst.Components.OGSLink
             qge(a);
 
             FlatShadedAgent* _agent = (FlatShadedAgent*)((byte*)a + 32);
-            if (!usp((aib*)_agent))
+            if (!RefCountPtr_IsNull((aib*)_agent))
             {
-                usl((aib*)_agent, 0);
+                RefCountPtr_Assign((aib*)_agent, 0);
             }
 
             Agent_OnDisplaySnapshot((Agent*)a, dc, world);
@@ -547,12 +547,12 @@ namespace Autodesk.Catalyst.Components.OGSLink
             // The value at offset 36 is reset only when the base setup reports a change; the scene
             // handle at offset 48 is refreshed on every call, as it is cheap and may differ per
             // context.
-            bool changed = pyf((Agent*)a, dc, world, multiThreaded);
+            bool changed = Agent_Setup((Agent*)a, dc, world, multiThreaded);
             if (changed)
             {
                 thr((rr*)((byte*)a + 36), 0);
             }
-            set_t((msclr.gr*)((byte*)a + 48), SceneRoot_Dereference(pyd((Agent*)a, dc)));
+            set_t((msclr.gr*)((byte*)a + 48), SceneRoot_Dereference(Agent_GetSceneRoot((Agent*)a, dc)));
             return changed;
         }
 
@@ -668,12 +668,12 @@ namespace Autodesk.Catalyst.Components.OGSLink
         {
             // Same order as the floor reflection setup: reset on change, then always refresh the
             // scene reference at offset 48.
-            bool changed = pyf((Agent*)a, dc, world, multiThreaded);
+            bool changed = Agent_Setup((Agent*)a, dc, world, multiThreaded);
             if (changed)
             {
                 thr((rr*)((byte*)a + 36), 0);
             }
-            set_t((msclr.gr*)((byte*)a + 48), SceneRoot_Dereference(pyd((Agent*)a, dc)));
+            set_t((msclr.gr*)((byte*)a + 48), SceneRoot_Dereference(Agent_GetSceneRoot((Agent*)a, dc)));
             return changed;
         }
 
@@ -723,9 +723,9 @@ namespace Autodesk.Catalyst.Components.OGSLink
             qis(a, dc);
 
             GrayscaleShaderAgent* _agent = (GrayscaleShaderAgent*)((byte*)a + 32);
-            if (!uve((ahy*)_agent))
+            if (!RefCountPtr_IsNull((ahy*)_agent))
             {
-                uva((ahy*)_agent, 0);
+                RefCountPtr_Assign((ahy*)_agent, 0);
             }
 
             Agent_OnDisplaySnapshot((Agent*)a, dc, world);
@@ -788,7 +788,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             if (pNode != null)
             {
                 Guid selectionId = SelectionShaderFactory.kUniqueIdentifier;
-                if (qpa((ShaderAgent*)a, pNode, ref selectionId))
+                if (HasShaderInNode((ShaderAgent*)a, pNode, ref selectionId))
                 {
                     return EAgentControl.kHandled;
                 }
@@ -857,7 +857,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 
 		internal static OverrideEffectInitialization* OverrideEffectInitialization_ctor(OverrideEffectInitialization* x, ey* color)
         {
-			tii((ey*)x, color);
+			Vector4_CopyConstruct((ey*)x, color);
             return x;
         }
 

@@ -20,7 +20,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 		/// Packs the pointer into the first 4 bytes and the flag at offset 4. Pointers are cut to
 		/// int, so this layout holds only in a 32-bit process.
 		/// </summary>
-		internal static unsafe caf* rzb(caf* self, _CheckPlaneWithViewDirection* checkPlane, [MarshalAs(UnmanagedType.U1)] bool bRevertNormal)
+		internal static unsafe caf* Functor_Construct(caf* self, _CheckPlaneWithViewDirection* checkPlane, [MarshalAs(UnmanagedType.U1)] bool bRevertNormal)
 		{
 			*(int*)self = (int)checkPlane;
 			*(bool*)((nint)self + 4) = bRevertNormal;
@@ -28,10 +28,10 @@ namespace Autodesk.Catalyst.Components.OGSLink
 		}
 
 		/// <summary>
-		/// Same two-slot layout as rzb: the map pointer at offset 0 and the caf record at offset 4,
+		/// Same two-slot layout as Functor_Construct: the map pointer at offset 0 and the caf record at offset 4,
 		/// both stored as 32-bit values.
 		/// </summary>
-		internal static unsafe cag* rzc(cag* self, std.bzs* planeSetsMap, caf* createPlaneSetForStencil)
+		internal static unsafe cag* Functor_Construct(cag* self, std.bzs* planeSetsMap, caf* createPlaneSetForStencil)
 		{
 			*(int*)self = (int)planeSetsMap;
 			*(int*)((nint)self + 4) = (int)createPlaneSetForStencil;
@@ -41,7 +41,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 		/// <summary>
 		/// Pairs the begin operation with the end operation in two 32-bit slots.
 		/// </summary>
-		internal static unsafe cah* rzd(cah* self, cag* opBegin, _RecordNodePlaneSetMap* opEnd)
+		internal static unsafe cah* Functor_Construct(cah* self, cag* opBegin, _RecordNodePlaneSetMap* opEnd)
 		{
 			*(int*)self = (int)opBegin;
 			*(int*)((nint)self + 4) = (int)opEnd;
@@ -49,23 +49,23 @@ namespace Autodesk.Catalyst.Components.OGSLink
 		}
 
 		/// <summary>
-		/// Same layout as rzb, built around a key-based plane check.
+		/// Same layout as Functor_Construct, built around a key-based plane check.
 		/// </summary>
-		internal static unsafe cai* rze(cai* self, _CheckPlaneWithKey* checkPlane, [MarshalAs(UnmanagedType.U1)] bool bRevertNormal)
+		internal static unsafe cai* Functor_Construct(cai* self, _CheckPlaneWithKey* checkPlane, [MarshalAs(UnmanagedType.U1)] bool bRevertNormal)
 		{
 			*(int*)self = (int)checkPlane;
 			*(bool*)((nint)self + 4) = bRevertNormal;
 			return self;
 		}
 
-		internal static unsafe caj* rzf(caj* self, cai* opBegin, _RecordNodePlaneSetMap* opEnd)
+		internal static unsafe caj* Functor_Construct(caj* self, cai* opBegin, _RecordNodePlaneSetMap* opEnd)
 		{
 			*(int*)self = (int)opBegin;
 			*(int*)((nint)self + 4) = (int)opEnd;
 			return self;
 		}
 
-		internal static unsafe cak* rzg(cak* self, cai* opBegin, _Noop* opEnd)
+		internal static unsafe cak* Functor_Construct(cak* self, cai* opBegin, _Noop* opEnd)
 		{
 			*(int*)self = (int)opBegin;
 			*(int*)((nint)self + 4) = (int)opEnd;
@@ -77,7 +77,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 			return _Arg;
 		}
 
-		internal static unsafe std.bzn* rzu(std.bzn* self, GeometryNode** _Val1, py* _Val2)
+		internal static unsafe std.bzn* construct_pair(std.bzn* self, GeometryNode** _Val1, py* _Val2)
 		{
 			*(int*)self = *(int*)_Val1;
 			ueu((py*)((nint)self + 4), _Val2);
@@ -109,7 +109,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 		/// frees the object's own memory. The returned pointer is then dangling and must not be
 		/// read.
 		/// </summary>
-		internal static unsafe void* sac(std.bzx* self, uint flags)
+		internal static unsafe void* ScalarDeletingDestructor(std.bzx* self, uint flags)
 		{
 			uev((py*)((nint)self + 4));
 			if ((flags & 1U) != 0)
@@ -124,7 +124,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 			return _Arg;
 		}
 
-		internal static unsafe std.bzo* saj(std.bzo* self, GeometryNode** _Val1, py* _Val2)
+		internal static unsafe std.bzo* construct_pair(std.bzo* self, GeometryNode** _Val1, py* _Val2)
 		{
 			*(int*)self = *(int*)_Val1;
 			ueu((py*)((nint)self + 4), _Val2);
@@ -163,7 +163,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 		/// Copies the leading 32-bit value, then builds the offset-4 member from the source's
 		/// member at the same offset.
 		/// </summary>
-		internal static unsafe std.bzx* sax(std.bzx* self, std.bzn* _Right)
+		internal static unsafe std.bzx* copy_construct(std.bzx* self, std.bzn* _Right)
 		{
 			*(int*)self = *(int*)_Right;
 			ueu((py*)((nint)self + 4), (py*)((nint)_Right + 4));
@@ -198,7 +198,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 			if (trulyRun)
 			{
 				// The renderer at offset 184 draws with the object held at offset 188.
-				rendered = RendererRoot_Dereference((msclr.gm*)((nint)self + 184))._Render(myl((msclr.sk*)((nint)self + 188)));
+				rendered = RendererRoot_Dereference((msclr.gm*)((nint)self + 184))._Render(DisplayListRoot_Get((msclr.sk*)((nint)self + 188)));
 			}
 			else
 			{
@@ -365,9 +365,9 @@ namespace Autodesk.Catalyst.Components.OGSLink
 		{
 			vkt((BaseStage*)self, isAbort);
 			FragmentStage* ptr = (FragmentStage*)((nint)self + 188);
-			if ((nint)vkn((gt*)ptr) != 0)
+			if ((nint)ScriptInterpreterHandle_Get((gt*)ptr) != 0)
 			{
-				vkw(vbc((ScriptInterpreter*)vko((gt*)ptr)), isAbort);
+				vkw(vbc((ScriptInterpreter*)ScriptInterpreterHandle_Dereference((gt*)ptr)), isAbort);
 			}
 		}
 
@@ -392,12 +392,12 @@ namespace Autodesk.Catalyst.Components.OGSLink
 					{
 						SScriptCommand* ptr = ScriptFragment_GetCommand(pFragment, num);
 						if ((nint)cmdName == (nint)(nuint)(uint)(*(int*)ptr)
-							&& (nint)arg0 == (nint)vkp((SScriptCommand.Argument*)((nint)ScriptFragment_GetCommand(pFragment, num) + 8))
-							&& (nint)arg1 == (nint)vkp((SScriptCommand.Argument*)((nint)ScriptFragment_GetCommand(pFragment, num) + 32))
-							&& (nint)arg2 == (nint)vkp((SScriptCommand.Argument*)((nint)ScriptFragment_GetCommand(pFragment, num) + 56))
-							&& (nint)arg3 == (nint)vkp((SScriptCommand.Argument*)((nint)ScriptFragment_GetCommand(pFragment, num) + 80))
-							&& (nint)arg4 == (nint)vkp((SScriptCommand.Argument*)((nint)ScriptFragment_GetCommand(pFragment, num) + 104))
-							&& (nint)arg5 == (nint)vkp((SScriptCommand.Argument*)((nint)ScriptFragment_GetCommand(pFragment, num) + 128)))
+							&& (nint)arg0 == (nint)ScriptCommandArgument_GetString((SScriptCommand.Argument*)((nint)ScriptFragment_GetCommand(pFragment, num) + 8))
+							&& (nint)arg1 == (nint)ScriptCommandArgument_GetString((SScriptCommand.Argument*)((nint)ScriptFragment_GetCommand(pFragment, num) + 32))
+							&& (nint)arg2 == (nint)ScriptCommandArgument_GetString((SScriptCommand.Argument*)((nint)ScriptFragment_GetCommand(pFragment, num) + 56))
+							&& (nint)arg3 == (nint)ScriptCommandArgument_GetString((SScriptCommand.Argument*)((nint)ScriptFragment_GetCommand(pFragment, num) + 80))
+							&& (nint)arg4 == (nint)ScriptCommandArgument_GetString((SScriptCommand.Argument*)((nint)ScriptFragment_GetCommand(pFragment, num) + 104))
+							&& (nint)arg5 == (nint)ScriptCommandArgument_GetString((SScriptCommand.Argument*)((nint)ScriptFragment_GetCommand(pFragment, num) + 128)))
 						{
 							*count += 1;
 							// Only the first match sets the index; later matches only raise the
@@ -451,9 +451,9 @@ namespace Autodesk.Catalyst.Components.OGSLink
 			{
 				if ((nint)uqk((ahq*)((nint)self + 132)) == (nint)childStage || (nint)uqk((ahq*)((nint)self + 136)) == (nint)childStage)
 				{
-					tfj((hu*)excludeFromChild, sxy());
-					tfj((hu*)excludeFromChild, tig());
-					tfj((hu*)excludeFromChild, syd());
+					StringList_PushBack((hu*)excludeFromChild, sxy());
+					StringList_PushBack((hu*)excludeFromChild, tig());
+					StringList_PushBack((hu*)excludeFromChild, syd());
 				}
 			}
 		}
@@ -540,18 +540,18 @@ namespace Autodesk.Catalyst.Components.OGSLink
 			int num;
 			bool result = true;
 			num = 0;
-			if (num < tdm(*(int*)((nint)self + 128)))
+			if (num < StageList_Count(*(int*)((nint)self + 128)))
 			{
 				while (result)
 				{
 					*(int*)((nint)self + 160) = num;
-					IStage* stage = (IStage*)*(int*)ugv(*(int*)((nint)self + 128), num);
+					IStage* stage = (IStage*)*(int*)StageList_At(*(int*)((nint)self + 128), num);
 					if (!AParentStage_RunChild((AParentStage*)self, stage, time, userData, trulyRun))
 					{
 						result = false;
 					}
 					num = num + 1;
-					if (num >= tdm(*(int*)((nint)self + 128)))
+					if (num >= StageList_Count(*(int*)((nint)self + 128)))
 					{
 						break;
 					}
@@ -656,14 +656,14 @@ namespace Autodesk.Catalyst.Components.OGSLink
 			vmo((std.cco*)self);
 		}
 
-		internal static unsafe std.ccz* sjg(std.ccz* self, UString** _Val1, char** _Val2)
+		internal static unsafe std.ccz* construct_pair(std.ccz* self, UString** _Val1, char** _Val2)
 		{
 			*(int*)self = *(int*)_Val1;
 			*(int*)((nint)self + 4) = *(int*)_Val2;
 			return self;
 		}
 
-		internal static unsafe std.cdb* sjh(std.cdb* self, UString** _Val1, char** _Val2)
+		internal static unsafe std.cdb* construct_pair(std.cdb* self, UString** _Val1, char** _Val2)
 		{
 			*(int*)self = *(int*)_Val1;
 			*(int*)((nint)self + 4) = *(int*)_Val2;
@@ -690,7 +690,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 			return _Arg;
 		}
 
-		internal static unsafe std.ccw* sjq(std.ccw* self, std.ccz* _Right)
+		internal static unsafe std.ccw* copy_construct(std.ccw* self, std.ccz* _Right)
 		{
 			*(int*)self = *(int*)_Right;
 			*(int*)((nint)self + 4) = *(int*)((nint)_Right + 4);
@@ -876,19 +876,19 @@ namespace Autodesk.Catalyst.Components.OGSLink
 		/// </summary>
 		internal static unsafe ey* smh(VizStandardHighlightStage.Config* self, ey* result)
 		{
-			tii(result, (ey*)((nint)self + 8));
+			Vector4_CopyConstruct(result, (ey*)((nint)self + 8));
 			return result;
 		}
 
 		internal static unsafe ey* smi(VizStandardHighlightStage.Config* self, ey* result)
 		{
-			tii(result, (ey*)((nint)self + 24));
+			Vector4_CopyConstruct(result, (ey*)((nint)self + 24));
 			return result;
 		}
 
 		internal static unsafe ey* smj(VizStandardHighlightStage.Config* self, ey* result)
 		{
-			tii(result, (ey*)((nint)self + 40));
+			Vector4_CopyConstruct(result, (ey*)((nint)self + 40));
 			return result;
 		}
 
@@ -899,7 +899,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 
 		internal static unsafe ey* sml(VizStandardHighlightStage.Config* self, ey* result)
 		{
-			tii(result, (ey*)((nint)self + 60));
+			Vector4_CopyConstruct(result, (ey*)((nint)self + 60));
 			return result;
 		}
 
@@ -910,13 +910,13 @@ namespace Autodesk.Catalyst.Components.OGSLink
 
 		internal static unsafe ey* smn(VizStandardHighlightStage.Config* self, ey* result)
 		{
-			tii(result, (ey*)((nint)self + 80));
+			Vector4_CopyConstruct(result, (ey*)((nint)self + 80));
 			return result;
 		}
 
 		internal static unsafe ey* smo(VizStandardHighlightStage.Config* self, ey* result)
 		{
-			tii(result, (ey*)((nint)self + 96));
+			Vector4_CopyConstruct(result, (ey*)((nint)self + 96));
 			return result;
 		}
 

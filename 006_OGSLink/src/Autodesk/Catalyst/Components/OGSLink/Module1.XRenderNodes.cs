@@ -404,7 +404,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
                 // Byte 116 is set to 1 only when the owning node returns a nonzero result and the
                 // test with 256 is false. Nothing here clears the byte back to 0.
                 if ((0 != (nint)thz((OGS.Graphics.ARenderNode*)ptr3)) &&
-                    !teo((OGS.Graphics.ARenderNode*)ptr3, 256u))
+                    !ARenderNode_TestFlag((OGS.Graphics.ARenderNode*)ptr3, 256u))
                 {
                     *(sbyte*)((byte*)a + 116) = 1;
                 }
@@ -471,7 +471,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             {
                 XPoints3dAppearance* ptr3 = (XPoints3dAppearance*)((byte*)(a)-208);
                 if ((0 != (nint)thz((OGS.Graphics.ARenderNode*)ptr3)) &&
-                    !teo((OGS.Graphics.ARenderNode*)ptr3, 256u))
+                    !ARenderNode_TestFlag((OGS.Graphics.ARenderNode*)ptr3, 256u))
                 {
                     *(sbyte*)((byte*)a + 116) = 1;
                 }
@@ -536,7 +536,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             {
                 XPolyLineAppearance* ptr3 = (XPolyLineAppearance*)((byte*)(a)-208);
                 if ((0 != (nint)thz((OGS.Graphics.ARenderNode*)ptr3)) &&
-                    !teo((OGS.Graphics.ARenderNode*)ptr3, 256u))
+                    !ARenderNode_TestFlag((OGS.Graphics.ARenderNode*)ptr3, 256u))
                 {
                     *(sbyte*)((byte*)a + 116) = 1;
                 }
@@ -602,7 +602,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             {
                 XPolyLine3dAppearance* ptr3 = (XPolyLine3dAppearance*)((byte*)(a)-208);
                 if ((0 != (nint)thz((OGS.Graphics.ARenderNode*)ptr3)) &&
-                    !teo((OGS.Graphics.ARenderNode*)ptr3, 256u))
+                    !ARenderNode_TestFlag((OGS.Graphics.ARenderNode*)ptr3, 256u))
                 {
                     *(sbyte*)((byte*)a + 116) = 1;
                 }
@@ -667,7 +667,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             {
                 XShapeAppearance* ptr3 = (XShapeAppearance*)((byte*)(a)-208);
                 if ((0 != (nint)thz((OGS.Graphics.ARenderNode*)ptr3)) &&
-                    !teo((OGS.Graphics.ARenderNode*)ptr3, 256u))
+                    !ARenderNode_TestFlag((OGS.Graphics.ARenderNode*)ptr3, 256u))
                 {
                     *(sbyte*)((byte*)a + 116) = 1;
                 }
@@ -732,7 +732,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
             {
                 XShape3dAppearance* ptr3 = (XShape3dAppearance*)((byte*)(a)-208);
                 if ((0 != (nint)thz((OGS.Graphics.ARenderNode*)ptr3)) &&
-                    !teo((OGS.Graphics.ARenderNode*)ptr3, 256u))
+                    !ARenderNode_TestFlag((OGS.Graphics.ARenderNode*)ptr3, 256u))
                 {
                     *(sbyte*)((byte*)a + 116) = 1;
                 }

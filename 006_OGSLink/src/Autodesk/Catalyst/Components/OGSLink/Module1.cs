@@ -466,7 +466,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 
         internal static unsafe void ntp(std.aip* self)
         {
-            tsl((std.aiv*)((nint)self + 8), *(int *)self, 1u);
+            NodeAllocator_Deallocate((std.aiv*)((nint)self + 8), *(int *)self, 1u);
         }
 
         internal static unsafe void ntq(std.aif* self)
@@ -476,7 +476,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 
         internal static unsafe void nts(std.aiu* self)
         {
-            tsm((std.aiy*)((nint)self + 8), *(int *)self, 1u);
+            NodeAllocator_Deallocate((std.aiy*)((nint)self + 8), *(int *)self, 1u);
         }
 
         internal static unsafe std.aix._Node** ntv(std.aix._Node* _Pnode)
@@ -491,8 +491,8 @@ namespace Autodesk.Catalyst.Components.OGSLink
 
         internal static unsafe std.aix* ntx(std.aix* self, std.aii* _Al)
         {
-            tss((std.aiy*)((nint)self + 8), _Al);
-            tsk((std.aii*)((nint)self + 9), _Al);
+            ConstructNodeAllocator((std.aiy*)((nint)self + 8), _Al);
+            ConstructAllocator((std.aii*)((nint)self + 9), _Al);
             return self;
         }
 
@@ -531,8 +531,8 @@ namespace Autodesk.Catalyst.Components.OGSLink
                 if (memory != null)
                 {
                     // The copy is built from the value read out of the field 8 bytes into the
-                    // source, so the clone shares what tka returns for it.
-                    clone = ProxyRenderItem_Construct(memory, tka((OGS.Objects.xc*)((nint)self + 8)));
+                    // source, so the clone shares what ProxySourceHandle_Get returns for it.
+                    clone = ProxyRenderItem_Construct(memory, ProxySourceHandle_Get((OGS.Objects.xc*)((nint)self + 8)));
                     constructed = true;
                 }
                 else
@@ -575,9 +575,9 @@ namespace Autodesk.Catalyst.Components.OGSLink
             RendererRoot_Assign((msclr.gm*)((nint)self + 304), r);
         }
 
-        internal static unsafe void nxg(std.fi* self)
+        internal static unsafe void CameraEntries_dtor(std.fi* self)
         {
-            nxz((std.gn*)self);
+            CameraEntryDeque_dtor((std.gn*)self);
         }
 
         internal static unsafe void mzb(Autodesk.Catalyst.Components.OGSLink.RenderContext* self, [MarshalAs(UnmanagedType.U1)] Boolean disable)
@@ -601,7 +601,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         /// </summary>
         internal static unsafe OGS.ak* SetFromColor(OGS.ak* self, ref System.Drawing.Color @in, int offset)
         {
-            tiu(self, (float)((float)@in.R / 255.0), (float)((float)@in.G / 255.0), (float)((float)@in.B / 255.0));
+            Vector3_Construct(self, (float)((float)@in.R / 255.0), (float)((float)@in.G / 255.0), (float)((float)@in.B / 255.0));
             return self;
         }
 
@@ -629,15 +629,15 @@ namespace Autodesk.Catalyst.Components.OGSLink
             float* greenB;
             System.Double greenA;
             float* blueB;
-            System.Double blueA = (System.Double)(*txa((OGS.eq*)colorA, 2)) * (System.Double)inverse;
+            System.Double blueA = (System.Double)(*VectorElement((OGS.eq*)colorA, 2)) * (System.Double)inverse;
 
-            blueB = txa((OGS.eq*)colorB, 2);
-            greenA = (System.Double)(*txa((OGS.eq*)colorA, 1)) * (System.Double)inverse;
-            greenB = txa((OGS.eq*)colorB, 1);
-            redAPtr = txa((OGS.eq*)colorA, 0);
+            blueB = VectorElement((OGS.eq*)colorB, 2);
+            greenA = (System.Double)(*VectorElement((OGS.eq*)colorA, 1)) * (System.Double)inverse;
+            greenB = VectorElement((OGS.eq*)colorB, 1);
+            redAPtr = VectorElement((OGS.eq*)colorA, 0);
             redA = (System.Double)inverse * (System.Double)(*redAPtr);
-            redB = txa((OGS.eq*)colorB, 0);
-            tiu(self, (float)((System.Double)(*redB) * (System.Double)factor + redA), (float)((System.Double)(*greenB) * (System.Double)factor + greenA), (float)((System.Double)factor * (System.Double)(*blueB) + blueA));
+            redB = VectorElement((OGS.eq*)colorB, 0);
+            Vector3_Construct(self, (float)((System.Double)(*redB) * (System.Double)factor + redA), (float)((System.Double)(*greenB) * (System.Double)factor + greenA), (float)((System.Double)factor * (System.Double)(*blueB) + blueA));
             return self;
         }
 
@@ -679,7 +679,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
 
         internal static unsafe void CatalystSceneStage_SetDisplayList(Autodesk.Catalyst.Components.OGSLink.CatalystSceneStage* self, Autodesk.Catalyst.Components.Display.Renderer.DisplayList pCatalystList)
         {
-            myk((msclr.sk*)((nint)self + 188), pCatalystList);
+            DisplayListRoot_Assign((msclr.sk*)((nint)self + 188), pCatalystList);
         }
 
         /// <summary>
@@ -814,7 +814,7 @@ namespace Autodesk.Catalyst.Components.OGSLink
         internal static unsafe OGS.ex* StaticSamplePattern2D_GetSample(OGS.Devices.StaticSamplePattern2D* self, OGS.ex* result, int index)
         {
             // Each sample occupies 8 bytes, starting from the base stored at offset 12.
-            syh(result, index * 8 + *(int *)((nint)self + 12));
+            Vector2_Construct(result, index * 8 + *(int *)((nint)self + 12));
             return result;
         }
 
@@ -883,9 +883,9 @@ namespace Autodesk.Catalyst.Components.OGSLink
         /// Destroys the camera parameters at offset 8, and frees the object itself only when bit 0
         /// of flags is set.
         /// </summary>
-        internal static unsafe void* nym(std.kf* self, uint flags)
+        internal static unsafe void* DeleteCameraEntry(std.kf* self, uint flags)
         {
-            tww((AutoCam.CameraParameters*)((nint)self + 8));
+            DestroyCameraParameters((AutoCam.CameraParameters*)((nint)self + 8));
             if ((uint)(flags & 1) != 0u)
             {
                 delete((void*)self);
