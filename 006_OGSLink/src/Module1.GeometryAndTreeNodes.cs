@@ -47,11 +47,11 @@ internal partial class Module1
 		bool result;
 		// Any transparency value below 1, for example 0.5, makes the instance transparent no
 		// matter what the bump settings are.
-		if (FloatValue(parms, 1) < 1f)
+		if (FloatParameter(parms, 1) < 1f)
 		{
 			result = true;
 		}
-		else if (TextureValue(parms, 3) != null && BoolValue(parms, 2))
+		else if (TextureParameter(parms, 3) != null && BoolParameter(parms, 2))
 		{
 			result = true;
 		}
@@ -67,72 +67,72 @@ internal partial class Module1
 		// Set-flags are read from the instance's own parameters, while values come from the block
 		// at offset 76. Target slot indices are stored in the effect at offsets 200, 204, 208 and
 		// 212, in the same order as source slots 0 to 3.
-		OGS.Devices.ParameterValues* ptr = GetParameters(instance);
-		OGS.Devices.ParameterValues* parms = GetParameters(instanceFX);
+		OGS.Devices.ParameterValues* ptr = GetParameterValues(instance);
+		OGS.Devices.ParameterValues* parms = GetParameterValues(instanceFX);
 		OGS.Devices.ParameterValues* source = (OGS.Devices.ParameterValues*)(*(int*)((nint)instance + 76));
 		// Only slots explicitly set are copied, so unset values in the target keep whatever they
 		// held.
-		if (IsValueSet(ptr, 0))
+		if (IsParameterSet(ptr, 0))
 		{
-			OGS.Devices.ASamplerState* sampler = SamplerValue(source, 0);
-			SamplerValue(parms, *(int*)((nint)effect + 200), sampler);
+			OGS.Devices.ASamplerState* sampler = SamplerParameter(source, 0);
+			SamplerParameter(parms, *(int*)((nint)effect + 200), sampler);
 		}
-		if (IsValueSet(ptr, 1))
+		if (IsParameterSet(ptr, 1))
 		{
-			float transparency = FloatValue(source, 1);
-			FloatValue(parms, *(int*)((nint)effect + 204), transparency);
+			float transparency = FloatParameter(source, 1);
+			FloatParameter(parms, *(int*)((nint)effect + 204), transparency);
 		}
-		if (IsValueSet(ptr, 2))
+		if (IsParameterSet(ptr, 2))
 		{
-			bool flag = BoolValue(source, 2);
-			BoolValue(parms, *(int*)((nint)effect + 208), flag);
+			bool flag = BoolParameter(source, 2);
+			BoolParameter(parms, *(int*)((nint)effect + 208), flag);
 		}
-		if (IsValueSet(ptr, 3))
+		if (IsParameterSet(ptr, 3))
 		{
-			OGS.Devices.TextureInstance* texture = TextureValue(source, 3);
-			TextureValue(parms, *(int*)((nint)effect + 212), texture);
+			OGS.Devices.TextureInstance* texture = TextureParameter(source, 3);
+			TextureParameter(parms, *(int*)((nint)effect + 212), texture);
 		}
 	}
 
 	public unsafe static OGS.Devices.ASamplerState* SolidTexEffectInstance_TextureMap(SolidTexEffectInstance* instance)
 	{
-		return SamplerValue((OGS.Devices.ParameterValues*)(*(int*)((nint)instance + 76)), 0);
+		return SamplerParameter((OGS.Devices.ParameterValues*)(*(int*)((nint)instance + 76)), 0);
 	}
 
 	public unsafe static void SolidTexEffectInstance_TextureMap(SolidTexEffectInstance* instance, OGS.Devices.ASamplerState* pVal)
 	{
-		SamplerValue((OGS.Devices.ParameterValues*)(*(int*)((nint)instance + 76)), 0, pVal);
+		SamplerParameter((OGS.Devices.ParameterValues*)(*(int*)((nint)instance + 76)), 0, pVal);
 	}
 
 	public unsafe static float SolidTexEffectInstance_Transparency(SolidTexEffectInstance* instance)
 	{
-		return FloatValue((OGS.Devices.ParameterValues*)(*(int*)((nint)instance + 76)), 1);
+		return FloatParameter((OGS.Devices.ParameterValues*)(*(int*)((nint)instance + 76)), 1);
 	}
 
 	public unsafe static void SolidTexEffectInstance_Transparency(SolidTexEffectInstance* instance, float fVal)
 	{
-		FloatValue((OGS.Devices.ParameterValues*)(*(int*)((nint)instance + 76)), 1, fVal);
+		FloatParameter((OGS.Devices.ParameterValues*)(*(int*)((nint)instance + 76)), 1, fVal);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static bool SolidTexEffectInstance_ShowBump(SolidTexEffectInstance* instance)
 	{
-		return BoolValue((OGS.Devices.ParameterValues*)(*(int*)((nint)instance + 76)), 2);
+		return BoolParameter((OGS.Devices.ParameterValues*)(*(int*)((nint)instance + 76)), 2);
 	}
 
 	public unsafe static void SolidTexEffectInstance_ShowBump(SolidTexEffectInstance* instance, [MarshalAs(UnmanagedType.U1)] bool bVal)
 	{
-		BoolValue((OGS.Devices.ParameterValues*)(*(int*)((nint)instance + 76)), 2, bVal);
+		BoolParameter((OGS.Devices.ParameterValues*)(*(int*)((nint)instance + 76)), 2, bVal);
 	}
 
 	public unsafe static OGS.Devices.TextureInstance* SolidTexEffectInstance_BumpMap(SolidTexEffectInstance* instance)
 	{
-		return TextureValue((OGS.Devices.ParameterValues*)(*(int*)((nint)instance + 76)), 3);
+		return TextureParameter((OGS.Devices.ParameterValues*)(*(int*)((nint)instance + 76)), 3);
 	}
 
 	public unsafe static void SolidTexEffectInstance_BumpMap(SolidTexEffectInstance* instance, OGS.Devices.TextureInstance* pVal)
 	{
-		TextureValue((OGS.Devices.ParameterValues*)(*(int*)((nint)instance + 76)), 3, pVal);
+		TextureParameter((OGS.Devices.ParameterValues*)(*(int*)((nint)instance + 76)), 3, pVal);
 	}
 
 	public static void InitializeExtrusionSubsequent()

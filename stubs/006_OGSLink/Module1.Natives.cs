@@ -26,9 +26,7 @@ internal unsafe partial class Module1
     private static ParameterValues* ParameterValuesAt(int table) { return (ParameterValues*)table; }
 
     internal static ParameterValues* GetParameterValues(EffectInstance* instance) { return instance->parameterId; }
-    internal static ParameterValues* GetParameters(EffectInstance* instance) { return instance->parameterId; }
     internal static bool IsParameterSet(ParameterValues* values, int slot) { return values->IsSet(slot); }
-    internal static bool IsValueSet(ParameterValues* values, int slot) { return values->IsSet(slot); }
     internal static int IntParameter(int table, int slot) { return ParameterValuesAt(table)->GetInt(slot); }
     internal static void IntParameter(int table, int slot, int value) { ParameterValuesAt(table)->SetInt(slot, value); }
     internal static bool BoolParameter(int table, int slot) { return ParameterValuesAt(table)->GetInt(slot) != 0; }
@@ -59,14 +57,6 @@ internal unsafe partial class Module1
     internal static void SamplerParameter(ParameterValues* values, int slot, ASamplerState* value) { values->SetPointer(slot, value); }
     internal static OGS.Color* ColorParameter(ParameterValues* values, int slot) { return (OGS.Color*)values->GetPointer(slot); }
     internal static void ColorParameter(ParameterValues* values, int slot, OGS.Color* value) { values->SetPointer(slot, value); }
-    internal static float FloatValue(ParameterValues* values, int slot) { return values->GetFloat(slot); }
-    internal static void FloatValue(ParameterValues* values, int slot, float value) { values->SetFloat(slot, value); }
-    internal static bool BoolValue(ParameterValues* values, int slot) { return values->GetInt(slot) != 0; }
-    internal static void BoolValue(ParameterValues* values, int slot, bool value) { values->SetInt(slot, value ? 1 : 0); }
-    internal static TextureInstance* TextureValue(ParameterValues* values, int slot) { return (TextureInstance*)values->GetPointer(slot); }
-    internal static void TextureValue(ParameterValues* values, int slot, TextureInstance* value) { values->SetPointer(slot, value); }
-    internal static ASamplerState* SamplerValue(ParameterValues* values, int slot) { return (ASamplerState*)values->GetPointer(slot); }
-    internal static void SamplerValue(ParameterValues* values, int slot, ASamplerState* value) { values->SetPointer(slot, value); }
 
     // Elements of a shared matrix, one accessor pair per element; each getter returns what its
     // setter stored.
