@@ -325,6 +325,7 @@ namespace Tests.Annotations
             callout.Leaders.AddLeader(primary, true);
             Assert.Same(primary, callout.Leaders.PrimaryLeader);
             Assert.Equal(3, callout.Leaders.Count);
+            Assert.Equal(LeaderType.Elbow, callout.Leaders.Last().LeaderType);
 
             callout.Leaders.UpdateEndPosition(new Point3d(9, 9, 9));
             Assert.All(callout.Leaders, l => Assert.Equal(new Point3d(9, 9, 9), l.EndPoint));

@@ -138,9 +138,8 @@ namespace Autodesk.Catalyst.Components.Annotations.Objects
         /// <param name="arrowHead">arrow head/symbol '0'</param>
         public void AddLeader(Point3d startPoint, Point3d endPoint, LeaderType leaderType, System.Guid arrowHead)
         {
-            // The leaderType argument is not passed on, so every leader made here is built the
-            // same way whatever type is given.
             Leader leader = new Leader(mCallout, startPoint, endPoint, arrowHead);
+            leader.LeaderType = leaderType;
             // Appended at the end, so the primary leader stays as it is and no change event is
             // fired.
             mLeaders.Add(leader);
