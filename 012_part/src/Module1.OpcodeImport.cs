@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
 using System.Globalization;
+using System.Linq;
 using System.Security;
 using Autodesk.Catalyst.Components.Core.Math;
 using DWFCore;
@@ -289,7 +290,8 @@ internal partial class Module1
 			text = new string((sbyte*)str_id);
 			if (IsRemappingSegmentKeys(v) && text.Length > 0 && char.IsDigit(text, 0))
 			{
-				RegisterSegmentKey(tk, int.Parse(text));
+				// The key is the name's leading digits, as atoi reads them.
+				RegisterSegmentKey(tk, int.Parse(new string(text.TakeWhile(char.IsDigit).ToArray()), CultureInfo.InvariantCulture));
 				int num = GetCurrentKey(tk);
 				text = num.ToString(CultureInfo.InvariantCulture);
 			}

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.Runtime.InteropServices;
 using System.Text;
 using Autodesk.Catalyst.Components.Body.Objects;
 using Autodesk.Catalyst.Components.Core.Math;
@@ -177,6 +178,18 @@ namespace Tests.DWFTranslator
             Module1.ImportCloseSegment(New<CHoopsTKCloseSegmentHandler>(), null);
             Module1.ImportCloseSegment(New<CHoopsTKCloseSegmentHandler>(), null);
             Assert.True(c->pCurrentSegment == null);
+        }
+
+        [Fact]
+        public void ASegmentNamedByADigitIsRemappedByItsLeadingNumber()
+        {
+            CHoopsImporterContext* c = NewContext();
+            c->bRemapSegmentKeys = true;
+            BStreamFileToolkit* tk = New<BStreamFileToolkit>();
+            CHoopsTKOpenSegmentHandler* h = New<CHoopsTKOpenSegmentHandler>();
+            h->m_record.m_string = (sbyte*)Marshal.StringToHGlobalAnsi("12abc");
+            Module1.ImportOpenSegment(h, tk);
+            Assert.Equal(12, tk->m_currentKey);
         }
 
         [Fact]
