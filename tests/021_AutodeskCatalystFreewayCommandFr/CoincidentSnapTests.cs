@@ -85,6 +85,12 @@ namespace Tests.CommandFramework
 
             handle.OnDragEnd(new DragEventEndContext(mApp, null, null, null, DragTo(33).MouseEventContext));
             Assert.Equal(30.0, interactor.Distance.Value, 9);
+
+            // A cylinder whose axis lies straight behind the handle: the side under the cursor is taken.
+            var behind = new Cylinder(2, new Point3d(-10, 0, 0), Vector3d.kAxisZ);
+            handle.InteractiveEntitySnap_OnEntitySelected(new SnappedSelection(face, new PickItem { PointWorld = new Point3d(-9, 0, 0), PathedObjectFull = face },
+                new Plane(Point3d.kOrigin, Vector3d.kAxisX), behind, SnappedSelection.eSnapReferenceType.None, SnappedSelection.eEntityType.CylindricalFace));
+            Assert.Equal(-8.0, handle.DraggedDistance, 9);
         }
 
         [Fact]

@@ -117,6 +117,9 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
             }
             set
             {
+                // The arrow geometry is built for one leading reference, so a change rebuilds it.
+                if (mLeadingReference != value)
+                    mbPositionChanged = true;
                 mLeadingReference = value;
             }
         }
@@ -254,9 +257,9 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
                     // calc the translation & set it
                     Point3d translate;
                     Vector3d dir2;
-                    // The base-leading offset is applied only on the update where the leading
-                    // reference changes. On every later update, only the current position is used
-                    // as the translation.
+                    // A reference changed through LeadingReference rebuilds the arrow above. This
+                    // offset covers only a field changed without it, once; later updates use the
+                    // current position alone.
                     if (mLeadingReference != mOldLeadingReference)
                     {
                         translate = mCurrentPosition;
@@ -901,12 +904,17 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
                     if (!distanceVector.isParallelTo(mDirection, Tol.defaultTol))
                     {
                         thetaA = Vector3d.getAngleBetweenVectors(distanceVector, mDirection, distanceVector.crossProduct(mDirection));
-
-                        Vector3d vector1 = pinPlaneClosestPointToMousePoint - target.origin;
-                        Vector3d vector2 = mDirection;
-                        double thetaB = Vector3d.getAngleBetweenVectors(vector1, vector2, vector1.crossProduct(vector2));
-                        isReverseSection = thetaB > (Math.PI / 2) && thetaB < (3 * Math.PI / 2);
                     }
+                    else if (!distanceVector.isCodirectionalTo(mDirection, Tol.defaultTol))
+                    {
+                        // An axis straight behind the drag direction is half a turn from it.
+                        thetaA = Math.PI;
+                    }
+
+                    Vector3d vector1 = pinPlaneClosestPointToMousePoint - target.origin;
+                    Vector3d vector2 = mDirection;
+                    double thetaB = Vector3d.getAngleBetweenVectors(vector1, vector2, vector1.crossProduct(vector2));
+                    isReverseSection = thetaB > (Math.PI / 2) && thetaB < (3 * Math.PI / 2);
                     newDraggedDistance = (distanceVector.length() * Math.Cos(thetaA)) + (isReverseSection ? -1 : 1) * target.radius;
                 }
             }

@@ -179,7 +179,8 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
             Point3d firstPt = new Point3d(0, 0, 0);
             // Geometry is built about the local origin, and the group transform moves it to
             // mCurrentPosition. When the cone leads, the shapes are shifted back so the tip lands
-            // at the origin.
+            // at the origin. The reference built with is recorded for UpdateGraphicalRepresentation.
+            mOldLeadingReference = LeadingReference;
             if (LeadingReference == DataForModifier.LeadingReference.BaseLeading)
             {
                 firstPt -= direction * (mdCylLen + mdConeLen); ;
