@@ -392,7 +392,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.SketchFramework
                     if (InferenceData.GetSketchPosition(mPoint, out sketchPosition))
                     {
                         // A release without an active drag, including a plain click, raises
-                        // neither DragEnd nor MouseUp.
+                        // MouseUp alone.
                         if(IsDragActive)
                         {
                             //fire the drag end event
@@ -401,11 +401,11 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.SketchFramework
                             // they see the release. Neither context carries drag flags, so both
                             // read false.
                             FireDragEnd(dragContext);
-                        
-                            //fire the mouse up event
-                            SkInferencerEventContext skContext = new SkInferencerEventContext(Application, context.Sender, sketchPosition, context); 
-                            FireMouseUp(skContext);   
                         }
+                        
+                        //fire the mouse up event
+                        SkInferencerEventContext skContext = new SkInferencerEventContext(Application, context.Sender, sketchPosition, context); 
+                        FireMouseUp(skContext);   
                     }
 
                 // Cleared even when the release point cannot be resolved, so a release off the
