@@ -68,17 +68,16 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework
 
         internal override void Activate(bool resuming)
         {
-            // Selection state is cleared on every activation, resume included. The pill shows
-            // unsatisfied until a new drag ends with a snapped selection.
+            // Selection state is cleared on a first activation. The pill then shows unsatisfied
+            // until a new drag ends with a snapped selection.
             base.Activate(resuming);
 
-            mSelectionSatisfied = false;
-            mSnappedSelection = null;
-
-            // mSelSlotActive is kept across a resume, so a slot that was active before suspension
-            // is reactivated below.
+            // The selection and mSelSlotActive are kept across a resume, so a slot that was active
+            // before suspension is reactivated below with the face it had.
             if (!resuming)
             {
+                mSelectionSatisfied = false;
+                mSnappedSelection = null;
                 mSelSlotActive = false;
             }
 
