@@ -45,6 +45,7 @@ namespace Autodesk.Catalyst.Freeway.Components.FreewayInterfaces.Names
         public const string AliasPointGrabHandleId = "AliasPointGrabHandleId";
         public const string ChamferAngleValueModifierId = "ChamferAngleValueModifierId";
         public const string ChamferEqualDistLinearGrabHandleId = "ChamferEqualDistLinearGrabHandleId";
+        public const string ChamferEqualDistModifierId = "ChamferEqualDistModifierId";
         public const string CircleDiaDefinerId = "CircleDiaDefinerId";
         public const string CircleDiaModifierId = "CircleDiaModifierId";
         public const string CircularPatternCountGrabHandleId = "CircularPatternCountGrabHandleId";

@@ -36,7 +36,7 @@ namespace Autodesk.Catalyst.Freeway.CommandFramework.Modifiers
             mDistanceGrabHandle.BiDirectionalChange = false;
             mDistanceGrabHandle.LeadingReference = leadingReference;
             AddModifierComponent(mDistanceGrabHandle);
-            UniqueIdentifier = Autodesk.Catalyst.Freeway.Components.FreewayInterfaces.Names.ModifierIdentification.ChamferAngleValueModifierId;
+            UniqueIdentifier = Autodesk.Catalyst.Freeway.Components.FreewayInterfaces.Names.ModifierIdentification.ChamferEqualDistModifierId;
         }
         #endregion
 
