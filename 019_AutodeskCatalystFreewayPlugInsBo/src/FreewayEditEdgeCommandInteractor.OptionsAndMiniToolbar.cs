@@ -564,14 +564,14 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
          {
             if (mLockEntitiesTracker != null)
             {
-               // When the tracked tag changed, the handle is removed and then added again under
-               // the new id before its lock status is set. The new id is also returned so the
+               // When the tracked tag changed, the old id's handle is removed and then added again
+               // under the new id before its lock status is set. The new id is also returned so the
                // caller can re-key its own state.
                TagIdType retTagId = mLockEntitiesTracker.GetUpdatedTagId(edgeId);
                if (retTagId != null && retTagId != edgeId)
                {
-                  edgeId = retTagId;   
                   aliasCNStateBase.RemoveCurveHandle(edgeId);
+                  edgeId = retTagId;   
                   aliasCNStateBase.AddCurveHandle(edgeId);
                }   
             }
@@ -646,7 +646,7 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
          }
 
          // hard code the scale value.
-         double scaleFactor = workPlane == null ? 0.3 : 0;
+         double scaleFactor = workPlane == null ? 0.3 : 1.0;
          Point3d location = planeInfo.Center;
          planeInfo = planeInfo.scaleBy(scaleFactor, location) as BoundedPlane;
 
