@@ -417,6 +417,16 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
 		{
 			if (selCmdState.UniqueIdentifier == IDS_INSERT_EDGE_SELECT_FACE)
 			{
+				// A face picked in the revealed slot is the target face, with its body and component.
+				var faceInformation = selCmdState.GetSelectedEntityInfo(selCmdEventArgs.mLastSelection.PathedObject) as SelectedFaceInformation;
+				if (faceInformation != null)
+				{
+					mFaceId = faceInformation.mFaceId;
+					mBodyId = faceInformation.mBodyId;
+					mBody = faceInformation.mBody as FreewayBody;
+					mActiveComponent = faceInformation.mComponent;
+				}
+
 				if (mFaceHighlightAdorner != null)
 				{
 					Document.Adorners.Remove(mFaceHighlightAdorner);
