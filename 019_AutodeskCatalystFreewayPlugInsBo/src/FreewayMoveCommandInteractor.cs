@@ -260,9 +260,8 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                     {
                         this.mMoveFaceSolveRequest = new FITweakFaceWithSolveRequest(pActiveDoc, this.mActiveComponent, preview);
                         // mActiveFaces, mActiveFaceIds, mActiveFaceBodies and mActiveFaceBodyIds
-                        // are read at the same index. The face-set branches in
-                        // ProcessSelectionChange add a body only when it is not in mActiveBodies,
-                        // so these lists can differ in length.
+                        // are read at the same index. ProcessSelectionChange adds each face with
+                        // its body, and leaves out the faces of bodies in mActiveBodies.
                         for (int i = 0; i < mActiveFaces.Count; i++)
                         {
                           this.mMoveFaceSolveRequest.AddFace(mActiveFaceBodyIds[i], mActiveFaceBodies[i], mActiveFaceIds[i]);
@@ -1605,12 +1604,14 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                         {
                             break; // Select the first face in the face set. Else when we select the instance first and then move the instance all the faces are modified                                  
                         }
+                        if (mActiveBodies.Contains(pBody))
+                            continue;
 
                         mActiveFaces.Add(pFace);
                         mActiveFaceIds.Add(pSelectedFaceProvInfo.mFaceID);
 
-                        // The body lists grow only for bodies not in mActiveBodies. Face and body
-                        // lists can then fall out of step; see the index reads in ExecuteRequest.
+                        // A face whose body is in mActiveBodies was skipped above, so face and body
+                        // lists stay in step for the index reads in ExecuteRequest.
                         if (!mActiveBodies.Contains(pBody))
                         {
                             // Don't duplicate the face if it has already been selected.
@@ -1628,6 +1629,9 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                     FreewayFaceSet pFacePointSet = userData as FreewayFaceSet;
                     foreach (FreewayFace pFace in pFacePointSet.GetFeatureFaces())
                     {
+                        // A face on a selected body moves with the body, so it is not tweaked too.
+                        if (mActiveBodies.Contains(pFace.Payload.Body as FreewayBody))
+                            continue;
                         mActiveFaces.Add(pFace);
 
                         FreewayProviderInformationForFace pSelectedFaceProvInfo = pFace.ProviderInformation as FreewayProviderInformationForFace;
@@ -1651,6 +1655,8 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                     FreewayPatternOccurrence pFreewayPatternOccurrence = userData as FreewayPatternOccurrence;
                     foreach (FreewayFace pFace in pFreewayPatternOccurrence.GetFeatureFaces())
                     {
+                        if (mActiveBodies.Contains(pFace.Payload.Body as FreewayBody))
+                            continue;
                         mActiveFaces.Add(pFace);
 
                         FreewayProviderInformationForFace pSelectedFaceProvInfo = pFace.ProviderInformation as FreewayProviderInformationForFace;
