@@ -356,11 +356,12 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                                 {
                                     if (mTargetBody == b)//target body is invalid to select as tool body
                                     {
+                                        p.IsPermitted = false;
                                         return;
                                     } 
                                     // This runs inside the loop, so a component with no bodies
-                                    // stays refused. A component is accepted only after its bodies
-                                    // pass the target check in order.
+                                    // stays refused, and one that holds the target body is refused
+                                    // wherever that body stands.
                                     p.IsPermitted = true;
                                 }
                             }
@@ -535,15 +536,15 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
 
                 case SelectionCommandStateEventArgs.SelectionStateContext.UnSelected:
                     // After a box deselect, any cached state whose set is now empty is cleared.
-                    // Otherwise the remaining selection is re-extracted, which adds to the tool
-                    // lists rather than replacing them.
+                    // The tool lists are also cleared when the tools state deselects, so the
+                    // remaining selection re-extracted below replaces them.
                     if (targetSelSet.Count == 0)
                     {
                         mTargetBody = null;
                         mTargetComponentInstance = null;
                     }
 
-                    if (toolsSelSet.Count == 0)
+                    if (toolsSelSet.Count == 0 || freewayCmdState.UniqueIdentifier == BodyModificationCommandsRes.IDS_BOOLEAN_TOOLS_GROUP_NAME)
                     {
                         mToolBodies.Clear();
                         mToolBodyIds.Clear();
