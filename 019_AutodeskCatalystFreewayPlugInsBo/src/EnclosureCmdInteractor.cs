@@ -683,11 +683,10 @@ namespace Autodesk.Catalyst.Freeway.PlugIns.BodyModificationCommands
                     // UseSimilar may return an existing equivalent material instead of the new
                     // one, so its result replaces the local reference.
                     proteinMaterial = doc.ProteinMaterials.UseSimilar(proteinMaterial);
-                    // Override resolution is set only when the material had to be created. When
-                    // the material already existed, the instance keeps its current resolution
-                    // mode.
-                    newCompRequest.CreatedComponentInstance.ProteinMaterialResolution = Autodesk.Catalyst.Components.Interfaces.Core.ProteinMaterialResolution.Override;
                 }
+                // Every new instance gets override resolution, whether the material was created
+                // now or already existed.
+                newCompRequest.CreatedComponentInstance.ProteinMaterialResolution = Autodesk.Catalyst.Components.Interfaces.Core.ProteinMaterialResolution.Override;
                 
                 // defaults the missing materials to Glass-010
                 FreewayApplyProteinMaterialTransaction applyTransaction =
