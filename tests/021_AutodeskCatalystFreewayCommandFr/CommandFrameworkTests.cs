@@ -13,6 +13,7 @@ using Autodesk.Catalyst.Freeway.CommandFramework;
 using Autodesk.Catalyst.Freeway.CommandFramework.HUDControls;
 using Autodesk.Catalyst.Freeway.CommandFramework.Inferencing;
 using Autodesk.Catalyst.Freeway.CommandFramework.Modifiers;
+using Autodesk.Catalyst.Freeway.CommandFramework.SketchFramework;
 using Autodesk.Catalyst.Freeway.CommandFramework.SketchFramework.Inferencing;
 using Autodesk.Catalyst.Freeway.PlugIns.Objects;
 using Autodesk.Catalyst.Freeway.UI.CommandFramework;
@@ -366,6 +367,22 @@ namespace Tests.CommandFramework
             Assert.IsType<LineMidpointSkInference>(intent.InferencesSatisfied.Cast<object>().Single());
             Assert.True(intent.InferredPosition.isEqualTo(new Point3d(2, 0, 0), Tol.defaultTol));
             Assert.Equal(0, intent.RemainingDOF);
+        }
+
+        [Fact]
+        public void APlainClickOnTheSketchPlaneRaisesMouseUp()
+        {
+            var events = new SkInferencerEvents(mApp)
+            {
+                InferenceData = new SketchInferenceData(mDoc, new Sketch(), new Plane(Point3d.kOrigin, Vector3d.kAxisZ)),
+                Enabled = true,
+            };
+            int ups = 0;
+            events.OnInferencerEventMouseUp += context => ups++;
+            var click = new MouseEventContext(mApp, null, new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+            mApp.EventManager.MouseEvents.FireMouseDown(click);
+            mApp.EventManager.MouseEvents.FireMouseUp(click);
+            Assert.Equal(1, ups);
         }
 
         [Fact]
