@@ -3,7 +3,9 @@ using System.Windows.Forms;
 using Autodesk.Catalyst.Components.Body.Objects;
 using Autodesk.Catalyst.Components.Core.Math;
 using Autodesk.Catalyst.Components.Core.Utility;
+using Autodesk.Catalyst.Components.Display.Attributes;
 using Autodesk.Catalyst.Components.Display.Common;
+using Autodesk.Catalyst.Components.Display.Scene;
 using Autodesk.Catalyst.Components.Framework.Events;
 using Autodesk.Catalyst.Components.Framework.Objects;
 using Autodesk.Catalyst.Components.Model.Objects;
@@ -18,13 +20,18 @@ namespace Tests.CommandFramework
     /// <summary>A command whose interactor takes a distance along X from the origin through a drag handle.</summary>
     internal class DistanceCommand : FreewayCommand
     {
-        public DistanceCommand(Application application) : base(application) { }
+        private readonly bool mTerminations;
+
+        public DistanceCommand(Application application, bool terminations = false) : base(application)
+        {
+            mTerminations = terminations;
+        }
 
         public override string UniqueIdentifier { get { return "DistanceCommand"; } }
 
         protected override FreewayCmdInteractor CreateCommandInteractor()
         {
-            return new DistanceInteractor(Application, Application.ActiveDocument as FreewayDocument, this);
+            return new DistanceInteractor(Application, Application.ActiveDocument as FreewayDocument, this, mTerminations);
         }
 
         protected override void SetCommandType() { }
@@ -33,12 +40,16 @@ namespace Tests.CommandFramework
     internal class DistanceInteractor : FreewayCmdInteractor
     {
         public LinearDistanceValueState Distance;
+        private readonly bool mTerminations;
 
-        public DistanceInteractor(Application app, FreewayDocument doc, Command cmd) : base(app, doc, cmd) { }
+        public DistanceInteractor(Application app, FreewayDocument doc, Command cmd, bool terminations) : base(app, doc, cmd)
+        {
+            mTerminations = terminations;
+        }
 
         protected override void CreateCommandStates()
         {
-            Distance = new LinearDistanceValueState(Application, this);
+            Distance = mTerminations ? new TerminationDistanceValueState(Application, this) : new LinearDistanceValueState(Application, this);
             AddCommandState(Distance);
         }
 
@@ -91,6 +102,53 @@ namespace Tests.CommandFramework
             handle.InteractiveEntitySnap_OnEntitySelected(new SnappedSelection(face, new PickItem { PointWorld = new Point3d(-9, 0, 0), PathedObjectFull = face },
                 new Plane(Point3d.kOrigin, Vector3d.kAxisX), behind, SnappedSelection.eSnapReferenceType.None, SnappedSelection.eEntityType.CylindricalFace));
             Assert.Equal(-8.0, handle.DraggedDistance, 9);
+        }
+
+        [Fact]
+        public void AFaceSnappedByAToTerminationStaysSatisfiedAcrossASuspendAndResume()
+        {
+            var command = new DistanceCommand(mApp, terminations: true);
+            command.Execute(mDoc);
+            var interactor = (DistanceInteractor)command.Interactor;
+            var state = (TerminationDistanceValueState)interactor.Distance;
+            state.TerminationType = TerminationType.To;
+            var handle = (LinearGrabHandle)mDoc.Modifiers.OfType<TerminationsModifier>().Single().ModifierComponents[0];
+            var face = new PathedObject(new Face { Surface = new Plane(new Point3d(30, 0, 0), Vector3d.kAxisX) });
+            handle.InteractiveEntitySnap_OnEntitySelected(new SnappedSelection(face, new PickItem { PointWorld = new Point3d(30, 0, 0), PathedObjectFull = face },
+                new Plane(Point3d.kOrigin, Vector3d.kAxisX), new Point3d(30, 0, 0), SnappedSelection.eSnapReferenceType.None, SnappedSelection.eEntityType.PlanarFace));
+            Assert.True(state.Satisfied);
+
+            interactor.OnSuspend();
+            interactor.OnResume();
+            Assert.True(state.Satisfied);
+            Assert.True(state.Contains(face));
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void AnArrowTurnedToBaseLeadingHoldsItsPlaceOnLaterUpdates(bool terminations)
+        {
+            var command = new DistanceCommand(mApp, terminations);
+            command.Execute(mDoc);
+            var state = ((DistanceInteractor)command.Interactor).Distance;
+            var modifier = mDoc.Modifiers.OfType<LinearDistanceModifier>().Single();
+            var handle = (LinearGrabHandle)modifier.ModifierComponents[0];
+            mDoc.Sheet3D.GraphicsCache = new Group(Autodesk.Catalyst.Components.Interfaces.Storage.GlobalStorageProvider.Instance);
+            modifier.AddVisualization();
+
+            state.SetDataForModifier(new DataForModifier(Point3d.kOrigin, Vector3d.kAxisX) { mDistance = 100, mLeadingReference = DataForModifier.LeadingReference.TipLeading });
+            modifier.UpdateGraphics();
+            state.SetDataForModifier(new DataForModifier(Point3d.kOrigin, Vector3d.kAxisX) { mDistance = 100, mLeadingReference = DataForModifier.LeadingReference.BaseLeading });
+            Point3d placed = ArrowTranslation(handle);
+            modifier.UpdateGraphics();
+            Assert.True(ArrowTranslation(handle).isEqualTo(placed, Tol.defaultTol));
+        }
+
+        private static Point3d ArrowTranslation(LinearGrabHandle handle)
+        {
+            Node arrow = handle.GetNodeForUpdate("arrow") ?? handle.GetNodeForUpdate(handle.UniqueIdentifier);
+            return arrow.Attributes.Find<TransformAttribute>().Matrix.getTranslation();
         }
 
         [Fact]
