@@ -198,10 +198,13 @@ namespace Tests.BodyModificationCommands
         {
             FreewayBody target = AddBody(FreewayBodyType.Extruded);
             FreewayBody tool = AddBody(FreewayBodyType.Extruded);
+            FreewayBody dropped = AddBody(FreewayBodyType.Extruded);
             var placed = new ComponentInstance { Child = new FreewayComponent(), ChildToParentTransform = new Matrix3d(new Vector3d(0, 0, 5)) };
             FreewayCmdInteractor interactor = Run(Commands.BooleanCommand);
             Pick(new PathedObject(mDoc.Sheet3D.Model.ComponentInstance, target), new Point3d(1, 0, 0));
             Pick(new PathedObject(placed, tool), new Point3d(2, 0, 5));
+            Pick(new PathedObject(placed, dropped), new Point3d(3, 0, 5));
+            Deselect(new PathedObject(placed, dropped));
             State<OptionsCommandState>(interactor, "Options").SelectedOption = "Cut";
             Press(Keys.Enter);
 
@@ -211,6 +214,7 @@ namespace Tests.BodyModificationCommands
             Assert.Equal(new Point3d(0, 0, 5), request.ToolBodies.Single().Transform * Point3d.kOrigin);
             Assert.Equal(1, request.BooleanOption);
             Assert.Contains(mDoc.ProcessedRequests.OfType<FIDeleteBodyRequest>(), r => r.Bodies.Any(b => b.Value == tool));
+            Assert.DoesNotContain(mDoc.ProcessedRequests.OfType<FIDeleteBodyRequest>(), r => r.Bodies.Any(b => b.Value == dropped));
         }
 
         [Fact]

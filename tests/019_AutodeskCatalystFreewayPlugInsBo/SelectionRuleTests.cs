@@ -21,7 +21,11 @@ namespace Tests.BodyModificationCommands
     {
         private void Deselect(object entity)
         {
-            var path = new PathedObject(entity);
+            Deselect(new PathedObject(entity));
+        }
+
+        private void Deselect(PathedObject path)
+        {
             var selection = new ModelSelection(new DefaultSelectionContext(), path, new PickItem { PointWorld = Point3d.kOrigin, PathedObjectFull = path });
             mApp.EventManager.SelectionEvents.FireUnSelect(new SelectionEventContext(mApp, null, selection, mDoc.SelectionSet));
         }
@@ -33,13 +37,18 @@ namespace Tests.BodyModificationCommands
             FreewayBody tool = AddBody(FreewayBodyType.Extruded);
             ComponentInstance top = mDoc.Sheet3D.Model.ComponentInstance;
             var placed = new ComponentInstance { Child = new FreewayComponent() };
+            // An assembly with a body of its own ahead of a further occurrence of the target's component.
+            var holder = new ComponentInstance { Child = new FreewayComponent() };
+            holder.Child.Bodies.Add(new FreewayBody { BodyType = FreewayBodyType.Extruded });
+            holder.Child.ReferencedComponentInstances.Add(new ComponentInstance { Child = mComponent });
             FreewayCmdInteractor interactor = Run(Commands.BooleanCommand);
             Pick(new PathedObject(top, target), Point3d.kOrigin);
             Pick(new PathedObject(placed, target), Point3d.kOrigin);
+            Pick(new PathedObject(holder), Point3d.kOrigin);
             Pick(new PathedObject(top, tool), Point3d.kOrigin);
             Press(Keys.Enter);
 
-            Assert.DoesNotContain(State<SelectionCommandState>(interactor, "Tool").GetSelectionSet(), p => p.Object == target);
+            Assert.DoesNotContain(State<SelectionCommandState>(interactor, "Tool").GetSelectionSet(), p => p.Object == target || p.Object == holder);
             var request = mDoc.ProcessedRequests.OfType<FIBooleanModificationRequest>().Single();
             Assert.Same(target, request.TargetBody);
             Assert.Equal(new[] { tool }, request.ToolBodies.Select(t => t.Body));
