@@ -444,6 +444,15 @@ namespace Tests.BodyModificationCommands
             Assert.Same(created, request.TargetComponentPath.Object);
             Assert.Equal(emptyBody, request.EmptyBody);
             Assert.Equal("Glass-010", created.ProteinMaterial.AssetDefinitionName);
+            Assert.Equal(ProteinMaterialResolution.Override, created.ProteinMaterialResolution);
+
+            Run(Commands.EnclosureCommand);
+            Pick(tool, Point3d.kOrigin);
+            Press(Keys.Enter);
+            var again = mDoc.ProcessedRequests.OfType<NewComponentRequest>().Last().CreatedComponentInstance;
+            Assert.NotSame(created, again);
+            Assert.Same(created.ProteinMaterial, again.ProteinMaterial);
+            Assert.Equal(ProteinMaterialResolution.Override, again.ProteinMaterialResolution);
         }
     
         [Fact]
