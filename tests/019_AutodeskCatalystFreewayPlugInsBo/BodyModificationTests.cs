@@ -542,6 +542,31 @@ namespace Tests.BodyModificationCommands
             Assert.Empty(mDoc.ProcessedRequests.OfType<FIInsertEdgeRequest>());
         }
 
+        /// <summary>
+        /// Edge slot 1 revisited stays active, so a second edge that shares no face with the first is taken in
+        /// slot 2 and the face slot is revealed; the face picked there is the target face.
+        /// </summary>
+        [Fact]
+        public void InsertEdgeJoinsTheEdgesAcrossTheFacePickedInTheRevealedFaceSlot()
+        {
+            FreewayBody body = AddBody(FreewayBodyType.Alias);
+            Face top = AddPlanarFace(body, Point3d.kOrigin, Vector3d.kAxisZ);
+            Edge first = AddLine(body, Point3d.kOrigin, new Point3d(4, 0, 0), false, top);
+            Edge second = AddLine(body, new Point3d(0, 3, 0), new Point3d(4, 3, 0), false, AddPlanarFace(body, Point3d.kOrigin, Vector3d.kAxisY));
+            FreewayCmdInteractor interactor = Run(Commands.InsertEdgeCommand);
+            Pick(first, new Point3d(1, 0, 0));
+            State<SelectionCommandState>(interactor, "EdgeSelCmdState1").ActivateSlot();
+            State<SelectionCommandState>(interactor, "EdgeSelCmdState2").ActivateSlot();
+            Pick(second, new Point3d(1, 3, 0));
+            Pick(top, new Point3d(2, 1, 0));
+            Press(Keys.Enter);
+
+            var request = mDoc.ProcessedRequests.OfType<FIInsertEdgeRequest>().Single();
+            Assert.Equal(TagOf(top), request.TargetFaceId);
+            Assert.Equal(new Point3d(1, 0, 0), request.ToolWire.start);
+            Assert.Equal(new Point3d(1, 3, 0), request.ToolWire.end);
+        }
+
         [Fact]
         public void MoveTweaksPlainFacesFirstAndReblendFacesByAscendingRadius()
         {
