@@ -198,10 +198,13 @@ namespace Tests.BodyModificationCommands
         {
             FreewayBody target = AddBody(FreewayBodyType.Extruded);
             FreewayBody tool = AddBody(FreewayBodyType.Extruded);
+            FreewayBody dropped = AddBody(FreewayBodyType.Extruded);
             var placed = new ComponentInstance { Child = new FreewayComponent(), ChildToParentTransform = new Matrix3d(new Vector3d(0, 0, 5)) };
             FreewayCmdInteractor interactor = Run(Commands.BooleanCommand);
             Pick(new PathedObject(mDoc.Sheet3D.Model.ComponentInstance, target), new Point3d(1, 0, 0));
             Pick(new PathedObject(placed, tool), new Point3d(2, 0, 5));
+            Pick(new PathedObject(placed, dropped), new Point3d(3, 0, 5));
+            Deselect(new PathedObject(placed, dropped));
             State<OptionsCommandState>(interactor, "Options").SelectedOption = "Cut";
             Press(Keys.Enter);
 
@@ -211,6 +214,7 @@ namespace Tests.BodyModificationCommands
             Assert.Equal(new Point3d(0, 0, 5), request.ToolBodies.Single().Transform * Point3d.kOrigin);
             Assert.Equal(1, request.BooleanOption);
             Assert.Contains(mDoc.ProcessedRequests.OfType<FIDeleteBodyRequest>(), r => r.Bodies.Any(b => b.Value == tool));
+            Assert.DoesNotContain(mDoc.ProcessedRequests.OfType<FIDeleteBodyRequest>(), r => r.Bodies.Any(b => b.Value == dropped));
         }
 
         [Fact]
@@ -440,6 +444,15 @@ namespace Tests.BodyModificationCommands
             Assert.Same(created, request.TargetComponentPath.Object);
             Assert.Equal(emptyBody, request.EmptyBody);
             Assert.Equal("Glass-010", created.ProteinMaterial.AssetDefinitionName);
+            Assert.Equal(ProteinMaterialResolution.Override, created.ProteinMaterialResolution);
+
+            Run(Commands.EnclosureCommand);
+            Pick(tool, Point3d.kOrigin);
+            Press(Keys.Enter);
+            var again = mDoc.ProcessedRequests.OfType<NewComponentRequest>().Last().CreatedComponentInstance;
+            Assert.NotSame(created, again);
+            Assert.Same(created.ProteinMaterial, again.ProteinMaterial);
+            Assert.Equal(ProteinMaterialResolution.Override, again.ProteinMaterialResolution);
         }
     
         [Fact]
@@ -527,6 +540,31 @@ namespace Tests.BodyModificationCommands
 
             Assert.Empty(State<SelectionCommandState>(interactor, "EdgeSelCmdState2").GetSelectionSet());
             Assert.Empty(mDoc.ProcessedRequests.OfType<FIInsertEdgeRequest>());
+        }
+
+        /// <summary>
+        /// Edge slot 1 revisited stays active, so a second edge that shares no face with the first is taken in
+        /// slot 2 and the face slot is revealed; the face picked there is the target face.
+        /// </summary>
+        [Fact]
+        public void InsertEdgeJoinsTheEdgesAcrossTheFacePickedInTheRevealedFaceSlot()
+        {
+            FreewayBody body = AddBody(FreewayBodyType.Alias);
+            Face top = AddPlanarFace(body, Point3d.kOrigin, Vector3d.kAxisZ);
+            Edge first = AddLine(body, Point3d.kOrigin, new Point3d(4, 0, 0), false, top);
+            Edge second = AddLine(body, new Point3d(0, 3, 0), new Point3d(4, 3, 0), false, AddPlanarFace(body, Point3d.kOrigin, Vector3d.kAxisY));
+            FreewayCmdInteractor interactor = Run(Commands.InsertEdgeCommand);
+            Pick(first, new Point3d(1, 0, 0));
+            State<SelectionCommandState>(interactor, "EdgeSelCmdState1").ActivateSlot();
+            State<SelectionCommandState>(interactor, "EdgeSelCmdState2").ActivateSlot();
+            Pick(second, new Point3d(1, 3, 0));
+            Pick(top, new Point3d(2, 1, 0));
+            Press(Keys.Enter);
+
+            var request = mDoc.ProcessedRequests.OfType<FIInsertEdgeRequest>().Single();
+            Assert.Equal(TagOf(top), request.TargetFaceId);
+            Assert.Equal(new Point3d(1, 0, 0), request.ToolWire.start);
+            Assert.Equal(new Point3d(1, 3, 0), request.ToolWire.end);
         }
 
         [Fact]
